@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty class.
+/// </summary>
+public class CreateAssetBundles
+{
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members, so it adds no behaviour.
+/// </summary>
+public class MostrarenJerarquia : MonoBehaviour
+{
+
+}

@@ -1,0 +1,11 @@
+namespace UnrealTPS
+{
+    /// <summary>
+    /// Saved reload modes map by position, so never reorder the members.
+    /// </summary>
+    public enum ReloadType
+    {
+        Default,
+        Sequential
+    }
+}

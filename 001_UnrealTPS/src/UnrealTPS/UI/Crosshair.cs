@@ -1,0 +1,13 @@
+using HurricaneVR.Framework.Core.Grabbers;
+using UnityEngine;
+
+
+namespace UnrealTPS.UI
+{
+    /// <summary>
+    /// Controls the Crosshair UI
+    /// </summary>
+    public class Crosshair : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Text;
+
+[Serializable]
+public class VariableBaseMIMENIX
+{
+    public long IDvar = MIMENIX_XML.DameKeyNumerica_SuperFast_Int64();
+    public string Name = "new variable";
+    public long IDAsset = -1;
+    public TipoVariableSIX Tipo = TipoVariableSIX.String;
+    public object value;
+    public bool EsGlobal
+    {
+        get
+        {
+            return IDAsset == -1;
+        }
+    }
+    public virtual StringBuilder ToXML()
+    {
+        MIMENIX_XML XML = new MIMENIX_XML();
+
+        XML.CrearNodo("N--T", Name, true);
+        XML.CrearNodo("T", (int)Tipo, true);
+        XML.CrearNodo("IDvar", IDvar, true);
+        XML.CrearNodo("IDAsset", IDAsset, true);
+
+        return XML.XML;
+    }
+
+    public virtual void Dispose()
+    {
+    }
+    public virtual StringBuilder ToXML_especifico()
+    {
+        return new StringBuilder("");
+    }
+
+    public virtual void FromXML(string nodo)
+    {
+        MIMENIX_XML XML = new MIMENIX_XML(nodo);
+
+        Name = XML.Nodo("N--T", "", "0", true, false, false);
+        Tipo = (TipoVariableSIX)XML.Nodo("T", "", "0", true, false, false).ToINT();
+        IDvar = StringExtensions.ToLong(XML.Nodo("IDvar", "", "0", true, false, false));
+        IDAsset = StringExtensions.ToLong(XML.Nodo("IDAsset", "", "0", true, false, false));
+
+    }
+
+    public virtual void FromXML_Especifico(string nodo)
+    {
+
+    }
+
+    /// <summary>
+    /// Copies identity and name only, not type or value.
+    /// </summary>
+    internal void CopyBase(ref VariableBaseMIMENIX tmp)
+    {
+        tmp.Name = Name;
+        tmp.IDvar = IDvar;
+        tmp.IDAsset = IDAsset;
+    }
+}

@@ -1,0 +1,57 @@
+using System;
+using System.Text;
+
+[Serializable]
+public class VariableBoolMIMENIX : VariableBaseMIMENIX
+{
+    public VariableBoolMIMENIX() : base()
+    {
+        Tipo = TipoVariableSIX.Boolean;
+        Name = "New bool";
+    }
+
+    /// <summary>
+    /// Casts the boxed base.value on every read.
+    /// </summary>
+    public new bool value { get => (bool)base.value; set => base.value = value; }
+    /// <summary>
+    /// Adds an Esp node after the base fields, then wraps the whole in a Var node, the format
+    /// FromXML_Variables reads.
+    /// </summary>
+    public override StringBuilder ToXML()
+    {
+        StringBuilder XMLterminado = base.ToXML();
+        XMLterminado.Append(ToXML_especifico());
+
+        {
+
+            MIMENIX_XML IxxyXML = new MIMENIX_XML();
+            IxxyXML.XML = XMLterminado;
+            return IxxyXML.CrearNodoFinal("Var", IxxyXML.XML);
+        }
+    }
+    public override StringBuilder ToXML_especifico()
+    {
+
+        MIMENIX_XML XML = new MIMENIX_XML();
+
+        XML.CrearNodo("V", value, true);
+
+        return XML.CrearNodoFinal("Esp", XML.XML);
+    }
+    public override void FromXML(string xml)
+    {
+        MIMENIX_XML XML = new MIMENIX_XML(xml);
+
+        base.FromXML(xml);
+        FromXML_Especifico(XML.Nodo("Esp", "", "0", true, false, false));
+
+    }
+    public override void FromXML_Especifico(string nodo)
+    {
+        MIMENIX_XML XML = new MIMENIX_XML(nodo);
+
+        value = XML.Nodo("V", "", "0", true, false, false).ToBool();
+
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component deriving from MonoBehaviourPTW.
+/// </summary>
+public class VoxelsFuerzaController : MonoBehaviourPTW
+{
+	
+	
+}

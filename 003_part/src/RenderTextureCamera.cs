@@ -1,0 +1,21 @@
+using NetworkCorePTW;
+using PorralCore;
+using UnityEngine;
+
+/// <summary>
+/// Added to the main camera to pass each rendered frame to subscribers.
+/// </summary>
+public class RenderTextureCamera : MonoBehaviour
+{
+    public delegate void TexturaGrabadaDelegate(RenderTexture RenderTexture);
+
+    public event TexturaGrabadaDelegate TexturaGrabada;
+    /// <summary>
+    /// Nothing is blitted from source to destination here.
+    /// </summary>
+    public void OnRenderImage(RenderTexture source, RenderTexture destination)
+    {
+        TexturaGrabada?.Invoke(source);
+
+    }
+}

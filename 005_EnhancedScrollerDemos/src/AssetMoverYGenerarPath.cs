@@ -1,0 +1,175 @@
+using UnityEngine;
+using System.Collections.Generic;
+using SIXView;
+using UnityEngine.EventSystems;
+using HurricaneVR.Framework.ControllerInput;
+using HurricaneVR.Framework.Core;
+using HurricaneVR.Framework.Core.Utils;
+using HurricaneVR.Framework.Shared;
+using HurricaneVR.Framework.Core.Grabbers;
+using HurricaneVR.Framework.Core.HandPoser;
+using HurricaneVR.Framework.Core.Player;
+using HurricaneVR.Framework.Components;
+using ProBuilder2.Common;
+
+/// <summary>
+/// Links a scene object to its asset, path, controller and property panels.
+/// </summary>
+public class AssetMoverYGenerarPath : MonoBehaviour
+{
+   
+    public bool RotandodesdelPivotedelObjeto= false ;
+    public Transform PivotRotation;
+    
+    public Transform PivotOffset_y_Escala;
+    public PathGameObject PathActivo;
+
+    public Asset Asset;
+    public ControllerAssets ControllerAssets;
+
+    public TipoGameObject TipoElemento;
+   
+    public bool SeleccionableConRaton;
+
+    public BasixObject BasixObject;
+
+    public List<TipoPropiedadObjeto> PanelesPropiedades;
+    public Transform PivotEscala;
+    public GameObject ObjetoPadre;
+}
+
+/// <summary>
+/// Keeps a renderer's normal material and a highlight copy of the outline material so the two can
+/// be swapped.
+/// </summary>
+[System.Serializable]
+public class RenderesYMateriales
+{
+    Material MaterialNormal;
+    Renderer Renderer;
+    Material MaterialResalte;
+
+    public  void Add(Renderer Render)
+    {
+        MaterialNormal = Render.material;
+        Renderer = Render;
+        CrearMaterialdeResalte();
+    }
+
+    public void CrearMaterialdeResalte()
+    {
+        // The highlight copies the normal material's texture and color so the object stays
+        // recognisable.
+        MaterialResalte = new Material(helperPTW.CintaMain.OutLineMaterial);
+        MaterialResalte.mainTexture = MaterialNormal.mainTexture;
+        MaterialResalte.color = MaterialNormal.color;        
+    }
+
+    internal void AplicarMaterialResalte()
+    {
+        Renderer.sharedMaterial = MaterialResalte;
+    }
+    internal void AplicarMaterialNormal()
+    {
+        Renderer.sharedMaterial = MaterialNormal;
+    }
+}
+/// <summary>
+/// Saves a material's shader, keywords and color so a highlight shader can be put on and taken off
+/// the same material.
+/// </summary>
+[System.Serializable]
+public class MaterialesObjeto
+{
+    string[] shaderKeywords;
+    Shader MaterialNormal;
+    Color MainColorNormal;
+    Material Material;
+    public  void Add(Material Material)
+    {
+        try
+        {
+            shaderKeywords = Material.shaderKeywords;
+            MaterialNormal = Material.shader;
+            if (Material.HasProperty("_Color"))
+            { 
+                MainColorNormal = Material.color;
+            }
+            this.Material = Material;
+            CrearMaterialdeResalte(Material);
+        }
+        catch(System.Exception)
+        {
+
+        }
+    }
+
+    public void CrearMaterialdeResalte(Material MaterialNormal)
+    {
+        
+    }
+
+    internal Material AplicarMaterialResalte(Material Material)
+    {
+        if (this.Material.shader.name.IndexOf("Particles/") == -1)
+        {
+            // Only materials with no keywords, or just _NORMALMAP, get the shader swap, so
+            // restoring them later loses no other keyword.
+            if (shaderKeywords.Length == 0 || (shaderKeywords.Length == 1 && shaderKeywords[0] == "_NORMALMAP"))
+            {
+
+                this.Material.shader = Material.shader;
+                Material.SetFloat("_Outline",0.1f );                
+            }            
+        }
+        
+        return this.Material;
+    }
+    internal void AplicarMaterialNormal()
+    {
+        if (shaderKeywords.Length == 0 || (shaderKeywords.Length == 1 && shaderKeywords[0] =="_NORMALMAP" ))
+        {
+            
+            Material.shader = MaterialNormal;
+            if (Material.HasProperty("_Color"))
+            { 
+                Material.color = MainColorNormal;
+            }
+            for (var cont=0;cont<shaderKeywords.Length;cont++ )
+            {
+                Material.EnableKeyword(shaderKeywords[cont]);
+            }
+            
+        }
+    }
+}
+
+
+/// <summary>
+/// Remembers a collider's enabled state so it can be turned off for a while and restored.
+/// </summary>
+public class ColliderActivo
+{
+    public Collider Collider;
+    public bool EstadoActual;
+    public bool ModificadoEstado;
+   
+
+    internal void DesactivarCollider()
+    {
+        // Only the first disable records the state, so repeated calls never save "off" as the
+        // state to restore.
+        if (ModificadoEstado== false)
+        {            
+                EstadoActual = Collider.enabled;
+                Collider.enabled = false;
+                ModificadoEstado = true;            
+        }
+    }
+
+    internal void ReactivarCollideraEstadoAnterior()
+    {        
+        Collider.enabled = EstadoActual;
+        ModificadoEstado = false;        
+    }        
+}

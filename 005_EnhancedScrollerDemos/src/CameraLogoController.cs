@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using AdvancedDissolveSamples;
+using UnityEngine;
+
+public class CameraLogoController : MonoBehaviour
+{
+    public List<MonoBehaviour> Efectos=new List<MonoBehaviour>();
+    public Camera CamaraLogo;
+    public int EfectoActivo;
+
+    /// <summary>
+    /// Every other MonoBehaviour on the logo camera counts as an effect. When several are enabled,
+    /// the last one scanned becomes EfectoActivo.
+    /// </summary>
+    private void Awake()
+    {
+        var EFC = CamaraLogo.gameObject.GetComponents<MonoBehaviour>();
+        for (int i=0;i<EFC.Length;i++)
+        {
+            if (EFC[i] != (MonoBehaviour)this) Efectos.Add(EFC[i]);
+            if (EFC[i].enabled)
+            {
+                EfectoActivo = i;
+            }
+        }
+
+    }
+    private void Start()
+    {
+
+    }
+    /// <summary>
+    /// Disables the current effect and enables the next, wrapping around: with 3 effects, index 2
+    /// goes to 0.
+    /// </summary>
+    public void ActivarEfecto()
+    {
+        Efectos[EfectoActivo].enabled = false;
+        EfectoActivo++;
+        EfectoActivo %= Efectos.Count;
+        Efectos[EfectoActivo].enabled = true;
+    }
+
+    public void OnMouse_Click()
+    {
+        ActivarEfecto();
+       
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+[RequireComponent(typeof(WaterBase))]
+[ExecuteInEditMode]
+public class GerstnerDisplace : Displace { }

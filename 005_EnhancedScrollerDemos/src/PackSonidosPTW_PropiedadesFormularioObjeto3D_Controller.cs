@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal class PackSonidosPTW_PropiedadesFormularioObjeto3D_Controller : PropiedadesFormularioController
+{
+
+}

@@ -1,0 +1,229 @@
+using Borodar.FarlandSkies.LowPoly.Demo;
+using SAPTechnologies.VitaliyNULL.ThreeDContextMenu;
+using System;
+using System.Xml.Serialization;
+using TMPro;
+using UI.Tree;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using HighlightPlus;
+using UnityEngine.EventSystems;
+using MovementEffects;
+using System.IO;
+using SolvotoCore;
+using Battlehub.UIControls;
+
+/// <summary>
+/// Header exclusivo para la ventana de treeview de jerarquias de objetos (assetsmesh)
+/// </summary>
+public class VTreeViewAssetsMeshItem2D : VirtualizingTreeViewItemMIMENIX
+{
+    public GameObject Expander;
+    public TMP_Dropdown SeleccionarTipoCarpeta;
+    public VTreeView_LayersAssetMeshNew2D TreeView;
+    public TipoGameObjectIcon TipoGameObjectIcon;
+
+    public Toggle EnabledToModify;
+    public Toggle Visible;
+    public Toggle VisibleinSix;    
+    public Toggle Zbrush;    
+    public Toggle VisibleGizmo;
+    public Toggle VisibleGizmo3D;
+    public Button EditarRoad;
+    public Button Desatado;
+    public Toggle Link;
+    public Button CarpetaIcon;
+
+    public Toggle CamIcon;
+
+    /// <summary>
+    /// Data perteneciente al item
+    /// </summary>
+    internal TreeViewAssetMeshDataNew2D data;
+    /// <summary>
+    /// Any exception is logged and swallowed, so a failed refresh leaves the row partly updated.
+    /// </summary>
+    public void Refresh()
+    {
+        try
+        {
+            if (data != null && data.Asset != null)
+            {
+                Desatado.gameObject.SetActive(false);
+                Desatado.ColorNormal(Color.white);
+
+                Zbrush.isOn = data.Asset.TipoGameObject == PlayerEnumsData.TipoGameObject.ZBrush;
+                // The ZBrush toggle is shown only for ZBrush objects.
+                Zbrush.gameObject.SetActive(Zbrush.isOn);                
+                CamIcon.gameObject.SetActive(false);
+            }
+        }
+        catch (Exception e)
+        {
+            DebugMIMENIX.LogError("Error Refresh Treeview_AssetsMeshItemContainer");
+            return;
+        }
+    }
+
+    /// <summary>
+    /// Passes null binding args, so the CanDrag propagation in Init is skipped.
+    /// </summary>
+    public override void Reinit()
+    {
+        base.Reinit();
+        Init(data, null);
+    }
+
+    public override void Init(DataItemBase dataItem, VirtualizingTreeViewItemDataBindingArgs e, GameObject TreeView2D)
+    {
+        base.Init(dataItem, e);
+        // The data must be TreeViewAssetMeshDataNew2D or the cast throws. Linking both ways lets
+        // the click handlers check selection through data.TreeViewItem.
+        data = (TreeViewAssetMeshDataNew2D)dataItem;
+        data.TreeViewItem = this;
+
+        if (data.Asset != null)
+        {
+            Desatado.gameObject.SetActive(false);
+            Desatado.ColorNormal(Color.white);
+            // The tree view is looked up only when the item has an asset; items without one keep
+            // whatever TreeView was set before.
+            TreeView = TreeView2D.GetComponentInChildren<VTreeView_LayersAssetMeshNew2D>();
+            data.Asset.VTreeViewAssetsMeshItem = this;
+            EnabledToModify.gameObject.SetActive(true);
+            Visible.gameObject.SetActive(true);
+            VisibleinSix.gameObject.SetActive(true);            
+            CamIcon.gameObject.SetActive(false);
+            EnabledToModify.isOn = data.Asset.EnabledToModify;
+            Visible.isOn = data.Asset.Visible;
+            Link.isOn = data.Asset.Link;
+
+            TipoGameObjectIcon.Init(data.Asset.TipoGameObject);
+            // Always starts unchecked, whatever the asset's current path visibility is.
+            VisibleinSix.isOn = false;
+            CanDrag = true;
+            if (e != null)
+            {
+                e.CanDrag = CanDrag;
+            }
+
+            // Toggle states are assigned before the tooltips are built, because the tooltip text
+            // is read from isOn.
+            UpdateToolTips();
+
+            VisibleGizmo.gameObject.SetActive(data.TieneGizmo);
+            VisibleGizmo.isOn = data.VisibleGizmo;
+            VisibleGizmo3D.gameObject.SetActive(data.TieneGizmo3D);
+            VisibleGizmo3D.isOn = data.VisibleGizmo3D;            
+            CarpetaIcon.gameObject.SetActive(false);
+           
+            // The Link toggle is shown only when the node has children.
+            Link.gameObject.SetActive(data.Hijos.Count > 0);
+            Refresh();
+        }
+        else
+        {
+            EditarRoad.gameObject.SetActive(false);
+            Link.gameObject.SetActive(false);
+            Visible.gameObject.SetActive(false);
+            EnabledToModify.gameObject.SetActive(false);
+            Zbrush.gameObject.SetActive(false);
+            CarpetaIcon.gameObject.SetActive(false);
+            
+        }
+        Nombre.text = dataItem.Nombre;
+    }
+
+    private void UpdateToolTips()
+    {
+        // Each toggle needs a ToolTipBlack among its children, otherwise this throws.
+        EnabledToModify.GetComponentInChildren<ToolTipBlack>().TextoToolTip = EnabledToModify.isOn ? helperMIMENIX.Traducir("Enabled to modify") : helperMIMENIX.Traducir("Disabled to modify");
+        VisibleinSix.GetComponentInChildren<ToolTipBlack>().TextoToolTip = VisibleinSix.isOn ? helperMIMENIX.Traducir("with animation Path Six3D") : helperMIMENIX.Traducir("whitout animation Path");
+        Visible.GetComponentInChildren<ToolTipBlack>().TextoToolTip = Visible.isOn ? helperMIMENIX.Traducir("Visible in Scene") : helperMIMENIX.Traducir("Hidden in Scene");
+
+        VisibleGizmo.GetComponentInChildren<ToolTipBlack>().TextoToolTip = VisibleGizmo.isOn ? helperMIMENIX.Traducir("Visible Gizmo in Scene") : helperMIMENIX.Traducir("Hidden Gizmo in Scene");
+        VisibleGizmo3D.GetComponentInChildren<ToolTipBlack>().TextoToolTip = VisibleGizmo3D.isOn ? helperMIMENIX.Traducir("Visible Gizmo 3D in Scene") : helperMIMENIX.Traducir("Hidden Gizmo 3D in Scene");
+        Zbrush.GetComponentInChildren<ToolTipBlack>().TextoToolTip = Zbrush.isOn ? helperMIMENIX.Traducir("Editable Object") : helperMIMENIX.Traducir("Not editable object");
+    }
+
+    public override void AddCarpeta_click()
+    {
+        TreeView.OnAddElemento(data);
+    }
+
+    public void EnabledToModify_Click()
+    {
+        // The asset is updated first. The tree view is told only when this row is selected, and
+        // then it can apply the change to the rest of the selection.
+        data.Asset.EnabledToModify = EnabledToModify.isOn;
+
+        if (data.TreeViewItem.IsSelected)
+        {
+            TreeView.EnabledToModify_Click(this);
+        }
+        UpdateToolTips();
+    }
+    public void Visible_Click()
+    {
+        data.Asset.Visible = Visible.isOn;
+
+        if (data.TreeViewItem.IsSelected)
+        {
+            TreeView.Visible_click(this);
+        }
+        UpdateToolTips();
+    }
+
+    public void VisibleGizmo_Click()
+    {
+        data.Asset.VisibleGizmo = VisibleGizmo.isOn;
+
+        if (data.TreeViewItem.IsSelected)
+        {
+            TreeView.VisibleGizmo_click(this);
+        }
+        UpdateToolTips();
+    }
+
+    public void VisibleGizmo3D_Click()
+    {
+        data.Asset.VisibleGizmo3D = VisibleGizmo3D.isOn;
+        if (data.TreeViewItem.IsSelected)
+        {
+            TreeView.VisibleGizmo3D_click(this);
+        }
+        UpdateToolTips();
+    }
+
+    public void visibleChange()
+    {
+    }
+    public void VisibleinSix_Click()
+    {
+        // Without paths the flag is forced to false and the tree view is not told, while the
+        // toggle keeps whatever the user set.
+        if (data.Asset.TienePaths)
+        {
+            data.Asset.VisiblePathEnMeshMaker = VisibleinSix.isOn;
+            TreeView.VisibleinSix_Click(this);
+            return;
+        }
+        data.Asset.VisiblePathEnMeshMaker = false;
+    }
+
+    public void link_Click()
+    {
+        data.Asset.Link = Link.isOn;
+        if (data.TreeViewItem.IsSelected)
+        {
+            TreeView.link_Click(this);
+        }
+        UpdateToolTips();
+    }
+    
+    public void ZBrush_Click()
+    {
+        UpdateToolTips();
+    }    
+}

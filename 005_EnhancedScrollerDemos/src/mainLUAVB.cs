@@ -1,0 +1,21 @@
+using AudioManager;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class mainLUAVB : MonoBehaviour
+{
+    public List<AudioClip> Sonidos = new List<AudioClip>();
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        // Registers this instance in a static field so helpers can reach its sound list.
+        LUAHelperMIMENIX.mainLUAVB = this;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Unity saves enum fields as numbers, so inserting members shifts stored choices.
+/// </summary>
+public enum TipoWorldUIElement { TiempoVida, Vida, LabelHit}

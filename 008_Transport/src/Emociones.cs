@@ -1,0 +1,4 @@
+public class Emociones
+{
+    public byte Happy;
+}

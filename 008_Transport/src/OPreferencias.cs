@@ -1,0 +1,6 @@
+using UnityEngine;
+using PorralCore;
+
+public class OPreferencias
+{
+}

@@ -1,0 +1,18 @@
+using com.csutil;
+using com.csutil.http.rest;
+using com.csutil.model.immutable;
+using Cysharp.Text;
+using UnityEngine;
+using Debug = UnityEngine.Debug;
+
+/// <summary>
+/// enum que indica la dirección de la sincronización
+/// </summary>
+public enum TipoNetSyncBase
+{
+    /// <summary>
+    /// ServidorToClientes is 0 and so is the default.
+    /// </summary>
+    ServidorToClientes,
+    ClienteToServidor        
+}
