@@ -17,7 +17,7 @@ public class Anim3D_GrupoAnimacion_Controller : MonoBehaviour
     public RectTransform Content;
     public RectTransform CaptionPanel;
     public Text Nombre;
-    AnimationPTWGrid_Controller AnimationPTWGrid_Controller;
+    AnimationMIMENIXGrid_Controller AnimationPTWGrid_Controller;
 
     public bool isMaximizado = true;
     public Sprite Maximizado_on;
@@ -56,7 +56,7 @@ public class Anim3D_GrupoAnimacion_Controller : MonoBehaviour
     {
 
     }
-    public void Init(Anim3D_GrupoAnimacion Anim3D_GrupoAnimacion, AnimationPTWGrid_Controller AnimationPTWGrid_Controller)
+    public void Init(Anim3D_GrupoAnimacion Anim3D_GrupoAnimacion, AnimationMIMENIXGrid_Controller AnimationPTWGrid_Controller)
     {
 
 

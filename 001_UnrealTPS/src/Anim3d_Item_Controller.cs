@@ -17,7 +17,7 @@ public class Anim3d_Item_Controller : MonoBehaviour
     public RectTransform Content;
     public RectTransform CaptionPanel;
     public Text Nombre;
-    AnimationPTWGrid_Controller AnimationPTWGrid_Controller;
+    AnimationMIMENIXGrid_Controller AnimationPTWGrid_Controller;
 
     public bool isMaximizado = true;
     public Sprite Maximizado_on;
@@ -73,7 +73,7 @@ public class Anim3d_Item_Controller : MonoBehaviour
     {
         this.gameObject.SetActive(true);
     }
-    public void Init(Anim3d_Item Anim3d_Item, AnimationPTWGrid_Controller AnimationPTWGrid_Controller)
+    public void Init(Anim3d_Item Anim3d_Item, AnimationMIMENIXGrid_Controller AnimationPTWGrid_Controller)
     {
         // Total of the clip-row heights, used as the expanded height below the caption.
         this.AltoItems = 0;

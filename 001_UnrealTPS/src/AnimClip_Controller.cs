@@ -13,11 +13,11 @@ public class AnimClip_Controller : MonoBehaviour
     public Toggle Seleccionado;
     public Toggle On;
     public Toggle Off;
-    public List<AnimationPTW_Key_Controller> ItemsKeys = new List<AnimationPTW_Key_Controller>();
-    public List<AnimationPTW_Key_Controller> KeysController = new List<AnimationPTW_Key_Controller>();
+    public List<AnimationMIMENIX_Key_Controller> ItemsKeys = new List<AnimationMIMENIX_Key_Controller>();
+    public List<AnimationMIMENIX_Key_Controller> KeysController = new List<AnimationMIMENIX_Key_Controller>();
     public AnimationClipPTW AnimationClipPTW;
     Anim3d_Item_Controller Padre;
-    AnimationPTWGrid_Controller AnimationPTWGrid_Controller;
+    AnimationMIMENIXGrid_Controller AnimationPTWGrid_Controller;
 
 
     public GameObject PanelOnOFF;
@@ -81,7 +81,7 @@ public class AnimClip_Controller : MonoBehaviour
 
     internal void Init(Anim3d_Item_Controller Padre,
         AnimationClipPTW AnimationClipPTW,
-        AnimationPTWGrid_Controller AnimationPTWGrid_Controller)
+        AnimationMIMENIXGrid_Controller AnimationPTWGrid_Controller)
     {
         // Key editors are destroyed and rebuilt on every Init instead of being pooled.
         for (int i = 0; i < this.KeysController.Count; i++)
@@ -164,7 +164,7 @@ public class AnimClip_Controller : MonoBehaviour
         }
     }
 
-    private AnimationPTW_Key_Controller DameItemsKeys(TipoKeyAnimationClipPTW Tipo)
+    private AnimationMIMENIX_Key_Controller DameItemsKeys(TipoKeyAnimationClipPTW Tipo)
     {
         return ItemsKeys.Find(e => e.TipoKey == Tipo);
     }

@@ -88,7 +88,7 @@ public class AnimacionesAnim3d_Controller : MonoBehaviour
 
         for (int k = 0; k < animationClipsSeleccionados.Seleccionados.Count; k++)
         {
-            var c = animationClipsSeleccionados.Seleccionados[k].AnimationClipPTW;
+            var c = animationClipsSeleccionados.Seleccionados[k].AnimationClipMIMENIX;
             c.Ejecutar(ObligarEjecutar);
         }
 
@@ -278,7 +278,7 @@ public void StopAllAnimations()
     }
     private void UpdateAnimationClipPTW(AnimationClipSeleccionado AnimationClipSeleccionado)
     {
-        SustituirAnimacionClipPTW(AnimationClipSeleccionado, AnimationClipSeleccionado.AnimationClipPTW);
+        SustituirAnimacionClipPTW(AnimationClipSeleccionado, AnimationClipSeleccionado.AnimationClipMIMENIX);
     }
     /// <summary>
     /// Sustituye AnimationClipPTW por item buscando por AnimationClipSeleccionado(Animgroup, Anim3dItem, AnimClip)

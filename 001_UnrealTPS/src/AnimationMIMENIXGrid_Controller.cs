@@ -166,7 +166,7 @@ public class AnimationMIMENIXGrid_Controller : MonoBehaviour
                         var Animgroup = Anim3D_GrupoAnimaciones[g].Nombre.text;
                         var Anim3dItem = Anim3D_GrupoAnimaciones[g].Anims3DItems[i].Nombre.text;
                         var Animclip = Anim3D_GrupoAnimaciones[g].Anims3DItems[i].AnimClips[c].Nombre.text;
-                        AnimationClipsSeleccionados.AddClip( Animgroup,  Anim3dItem,  Animclip, Anim3D_GrupoAnimaciones[g].Anims3DItems[i].AnimClips[c].AnimationClipMIMENIX);
+                        AnimationClipsSeleccionados.AddClip( Animgroup,  Anim3dItem,  Animclip, Anim3D_GrupoAnimaciones[g].Anims3DItems[i].AnimClips[c].AnimationClipPTW);
                     }
                 }
 

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class AnimationMIMENIX_Key_Controller : MonoBehaviour
 {
-    public TipoKeyAnimationClipMIMENIX TipoKey = TipoKeyAnimationClipMIMENIX.PropiedadAudio;
+    public TipoKeyAnimationClipPTW TipoKey = TipoKeyAnimationClipPTW.PropiedadAudio;
     public GameObject PanelVolumen;
     public Slider Volumen;
     public KeyAnim KeyAnim;
@@ -22,7 +22,7 @@ public class AnimationMIMENIX_Key_Controller : MonoBehaviour
 
     public virtual void Refresh(KeyAnim KeyAnim) {
         this.KeyAnim = KeyAnim;
-        Volumen.value = AnimClip_Controller.AnimationClipMIMENIX.Volumen;
+        Volumen.value = AnimClip_Controller.AnimationClipPTW.Volumen;
         CalcularAlto();
 
     }
@@ -48,8 +48,8 @@ public class AnimationMIMENIX_Key_Controller : MonoBehaviour
     /// Writes the slider value to both the clip and the key data, so the two stay equal.
     /// </summary>
     public virtual void ToPath() { 
-        AnimClip_Controller.AnimationClipMIMENIX.Volumen = Volumen.value;
-        KeyAnim.AnimationMIMENIX_Key_Data.Volumen = Volumen.value;
+        AnimClip_Controller.AnimationClipPTW.Volumen = Volumen.value;
+        KeyAnim.AnimationPTW_Key_Data.Volumen = Volumen.value;
     }
     public float Alto { 
         get { return GetComponent<RectTransform>().rect.height; }

@@ -17,7 +17,7 @@ public class AnimationMIMENIX_Key_Data
     public bool TieneAudios;
     public AudioSource[] Audios;
     public  bool Dirty;
-    public TipoKeyAnimationClipMIMENIX TipoKeyAnimationClipMIMENIX;
+    public TipoKeyAnimationClipPTW TipoKeyAnimationClipPTW;
     public float _Volumen = 1f;
     /// <summary>
     /// Setting it flags Dirty only when the value changes, and pushes the new volume to every audio
@@ -41,9 +41,9 @@ public class AnimationMIMENIX_Key_Data
     /// <summary>
     /// New data starts dirty, with no audio sources.
     /// </summary>
-    public AnimationMIMENIX_Key_Data(TipoKeyAnimationClipMIMENIX TipoKeyAnimationClipMIMENIX)
+    public AnimationMIMENIX_Key_Data(TipoKeyAnimationClipPTW TipoKeyAnimationClipPTW)
     {
-        this.TipoKeyAnimationClipMIMENIX = TipoKeyAnimationClipMIMENIX;
+        this.TipoKeyAnimationClipPTW = TipoKeyAnimationClipPTW;
         TieneAudios = false;
         Audios = null;
         Dirty = true;
@@ -54,21 +54,21 @@ public class AnimationMIMENIX_Key_Data
     /// Casts by Tipo rather than by the runtime type, so Tipo must match the real subclass or the
     /// cast throws.
     /// </summary>
-    public void CopyTo(ref AnimationMIMENIX_Key_Data Target, TipoKeyAnimationClipMIMENIX Tipo)
+    public void CopyTo(ref AnimationMIMENIX_Key_Data Target, TipoKeyAnimationClipPTW Tipo)
     {
         switch (Tipo)
         {
 
             default:
                 break;
-            case TipoKeyAnimationClipMIMENIX.PropiedadAudio:
+            case TipoKeyAnimationClipPTW.PropiedadAudio:
                 ((Propiedad_KeyData)this).CopyTo(ref Target);
                 break;
-            case TipoKeyAnimationClipMIMENIX.HumoLibre:
+            case TipoKeyAnimationClipPTW.HumoLibre:
                 ((Humo_KeyData)this).CopyTo(ref Target);
                 break;
 
-            case TipoKeyAnimationClipMIMENIX.Enabled:
+            case TipoKeyAnimationClipPTW.Enabled:
                 break;
 
         }
@@ -81,7 +81,7 @@ public class AnimationMIMENIX_Key_Data
     public virtual  void CopyTo(ref AnimationMIMENIX_Key_Data Target) {
         Target.Dirty = true;
         Target._Volumen = _Volumen;
-        Target.TipoKeyAnimationClipMIMENIX = this.TipoKeyAnimationClipMIMENIX;
+        Target.TipoKeyAnimationClipPTW = this.TipoKeyAnimationClipPTW;
         Target.TieneAudios = TieneAudios;
         
     }
@@ -89,20 +89,20 @@ public class AnimationMIMENIX_Key_Data
     /// <summary>
     /// Enabled and unknown types write an empty "AKD" node.
     /// </summary>
-    public virtual StringBuilder ToXML(TipoKeyAnimationClipMIMENIX Tipo) {
+    public virtual StringBuilder ToXML(TipoKeyAnimationClipPTW Tipo) {
 
 
             switch (Tipo)
         {
 
-            case TipoKeyAnimationClipMIMENIX.Enabled:
+            case TipoKeyAnimationClipPTW.Enabled:
                 return ToXML();
 
 
-            case TipoKeyAnimationClipMIMENIX.PropiedadAudio:
+            case TipoKeyAnimationClipPTW.PropiedadAudio:
                 return ((Propiedad_KeyData)this).ToXML();
 
-            case TipoKeyAnimationClipMIMENIX.HumoLibre:
+            case TipoKeyAnimationClipPTW.HumoLibre:
                 return ((Humo_KeyData)this).ToXML();
 
             default:
@@ -111,7 +111,7 @@ public class AnimationMIMENIX_Key_Data
     }
     public virtual StringBuilder ToXML()
     {
-        MIMENIX_XML PW_XML = new MIMENIX_XML();
+        PTW_XML PW_XML = new PTW_XML();
         return PW_XML.CrearNodoFinal("AKD", PW_XML.XML);
     }
     public virtual void FromXML(StringBuilder xml) {

@@ -1,26 +1,14 @@
 using System.Text;
 using Febucci.UI;
-using Febucci.UI.Core.Parsing;
-using MarchinGTools;
 
 using System.Xml.Serialization;
 using System;
-using PTWDataStructures;
 using TMPro;
 using System.Linq;
-using DataStructures.PiroXarray;
 using UnityEngine;
 using UnityEngine.AI;
-using M3DLoaderT;
-using PuntosMedios;
 using UnityEngine.EventSystems;
-using MinijuegosPTW;
 using ReadyPlayerMe;
-using Interaccion3D;
-using HurricaneVR.Framework.ControllerInput;
-using HurricaneVR.Framework.ControllerInput.Utils;
-using HurricaneVR.Framework.Anchors;
-using HurricaneVR.Framework.ControllerInput.InputSources;
 
 /// <summary>
 /// Editor data for a picture element: holds the picture settings, writes them to XML and reads them

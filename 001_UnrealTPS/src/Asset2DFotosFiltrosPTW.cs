@@ -1,10 +1,9 @@
-using SIX2D;
+using static SIX2D;
 using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Rendering;
-using PortalAssembly;
 
 /// <summary>
 /// Snapshot of one keyframe: transition, filters and source texture.

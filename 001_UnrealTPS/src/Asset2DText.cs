@@ -1,7 +1,4 @@
-using MarchinGTools;
 using MovementEffects;
-using PortalBasic4.XMLPTW;
-using PTWDataStructures;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,16 +7,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Febucci.UI;
-using Febucci.UI.Effects;
 using TMPro;
-using FD.Ext;
-using FD.Core;
-using TMPEditor;
-using ReadyPlayerMe.Samples.QuickStart;
 using System.Linq;
-using UnityEngine.TextCore;
-using static UnityEngine.UI.CanvasScaler;
-using Interaccion3D;
 
 /// <summary>
 /// Text element on the 2D canvas; it keeps the TMP input field and Asset2DTextData in step and

@@ -20,7 +20,7 @@ public class Asset2DTextData : Rect2DAssetData
     /// <summary>
     /// Calculated from Text on every read and never stored.
     /// </summary>
-    public string TextRaw { get => PorralCore.StringExtensions.TextRaw(_text); }
+    public string TextRaw { get => StringExtensions.TextRaw(_text); }
 
     public long LA_ID = -1;              //Linked Asset ID
 

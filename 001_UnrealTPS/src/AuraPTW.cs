@@ -1,6 +1,5 @@
 using Aura2API;
 using UnityEngine;
-using uTools;
 
 /// <summary>
 /// Serialisable subset of an Aura light's settings, usable for keyframe interpolation.

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-public class AutoExpandMIMENIXController : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
+public class AutoExpandPTWController : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
 {
 
     public float TiempoAnimacion = .5f;

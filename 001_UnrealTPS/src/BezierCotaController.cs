@@ -10,9 +10,9 @@ public class BezierCotaController : MonoBehaviour
 
     public float InitSize = .5f;
     public float multiplicador = .05f;
-    public SplinePointMIMENIXController Padre;
+    public SplinePointPTWController Padre;
     public float multiplicadorDistanciaCamara;
-    public void Init(SplinePointMIMENIXController Padre)
+    public void Init(SplinePointPTWController Padre)
     {
      this.Padre = Padre;
     }

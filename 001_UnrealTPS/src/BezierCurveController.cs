@@ -16,7 +16,7 @@ public class BezierCurveController : MonoBehaviour
     public Color ColorPuntoInicial = Color.green;
     public Color ColorPuntoFinal = Color.red;
     public Color ColorPuntoIntermedio = new Color(1.0f, 1.0f, 0.25f, 1f);
-    public List<SplinePointMIMENIXController> Puntos = new List<SplinePointMIMENIXController>();
+    public List<SplinePointPTWController> Puntos = new List<SplinePointPTWController>();
     public bool DrawPrimerPunto = true;
     public bool DrawCenter = true;
     private bool _PlanoXY = true;
@@ -57,12 +57,12 @@ public class BezierCurveController : MonoBehaviour
     }
     BezierCurveController _CurvaPadre = null;
 
-    private BezierEditorMIMENIX BezierEditorMIMENIX;
+    private BezierEditorPTW BezierEditorMIMENIX;
     public TipoSpline TipoSpline = TipoSpline.Spline;
     public TipoEdicionSpline TipoEdicionSpline = TipoEdicionSpline.Clasica;
     public string NombreSpline;
     public CurvaDragController DragCurve;
-    public SplinePointMIMENIXController PuntoSeleccionado= null;
+    public SplinePointPTWController PuntoSeleccionado= null;
     public int PuntosSeleccionadoIndex;
 
     public BezierCurveController CurvaPadre
@@ -81,9 +81,9 @@ public class BezierCurveController : MonoBehaviour
     }
 
 
-    public delegate void SplinePointSeleccionado(BezierCurveController Curva, SplinePointMIMENIXController punto);
+    public delegate void SplinePointSeleccionado(BezierCurveController Curva, SplinePointPTWController punto);
     public event SplinePointSeleccionado PuntoSeleccionadoEvent;
-    public SplinePointMIMENIXController SplinePointITEM;
+    public SplinePointPTWController SplinePointITEM;
     public Vector3 Centro;
     public TipoCurvaBezier TipoCurva = TipoCurvaBezier.Road;
     public float AreaCaraPrincipal;
@@ -150,7 +150,7 @@ public class BezierCurveController : MonoBehaviour
     /// </summary>
     public StringBuilder ToXML()
     {
-        MIMENIX_XML Generador = new MIMENIX_XML();
+        PTW_XML Generador = new PTW_XML();
         int lenght = Puntos.Count;
         StringBuilder sbInfoCurve = new StringBuilder();
         for (int i = 0; i < lenght; i++)
@@ -169,7 +169,7 @@ public class BezierCurveController : MonoBehaviour
         return Generador.CrearNodoFinal("Curva", Generador.XML);
     }
 
-    public void SetPuntoSeleccionado(SplinePointMIMENIXController punto)
+    public void SetPuntoSeleccionado(SplinePointPTWController punto)
     {
         BezierEditorMIMENIX.PanelCotaBezier.Init(punto);
         this.PuntoSeleccionado = punto;
@@ -180,7 +180,7 @@ public class BezierCurveController : MonoBehaviour
         }
     }
 
-    public void RemovePuntos(List<SplinePointMIMENIXController> puntosSeleccionados) 
+    public void RemovePuntos(List<SplinePointPTWController> puntosSeleccionados) 
     {
         int lenght = puntosSeleccionados.Count;
         for (int i = 0; i < lenght; i++)
@@ -205,11 +205,11 @@ public class BezierCurveController : MonoBehaviour
             }
             Puntos.Clear();
         }
-        MIMENIX_XML Read = new MIMENIX_XML(xml);
+        PTW_XML Read = new PTW_XML(xml);
         StringBuilder Nodo = Read.NodotoStringBuilder("point");
         while (!Read.EOF)
         {
-            SplinePointMIMENIXController Punto = Instantiate(SplinePointITEM, SplinePointITEM.transform.parent).GetComponentInChildren<SplinePointMIMENIXController>(true);
+            SplinePointPTWController Punto = Instantiate(SplinePointITEM, SplinePointITEM.transform.parent).GetComponentInChildren<SplinePointPTWController>(true);
             Punto.gameObject.SetActive(true);
             Punto.transform.SetParent(gameObject.transform);
             Punto.FromXML(Nodo);
@@ -242,7 +242,7 @@ public class BezierCurveController : MonoBehaviour
         DrawCurve(true);
     }
 
-    public void Cota_Click(SplinePointMIMENIXController BezierCota)
+    public void Cota_Click(SplinePointPTWController BezierCota)
     {
         BezierEditorMIMENIX.PanelCotaBezier.Init(BezierCota);
         SetPuntoSeleccionado(BezierCota);
@@ -251,7 +251,7 @@ public class BezierCurveController : MonoBehaviour
     /// At the end of the list this returns the same point, and it returns null only when the
     /// point's index is -1.
     /// </summary>
-    public SplinePointMIMENIXController NextTrack(SplinePointMIMENIXController puntoSeleccionado)
+    public SplinePointPTWController NextTrack(SplinePointPTWController puntoSeleccionado)
     {
         int index = puntoSeleccionado.index;
         if (index != -1)
@@ -270,7 +270,7 @@ public class BezierCurveController : MonoBehaviour
     /// <summary>
     /// At the start of the list this returns the same point rather than wrapping around to the end.
     /// </summary>
-    public SplinePointMIMENIXController PreviousTrack(SplinePointMIMENIXController puntoSeleccionado)
+    public SplinePointPTWController PreviousTrack(SplinePointPTWController puntoSeleccionado)
     {
         int index = puntoSeleccionado.index;
         if (index != -1)
@@ -287,7 +287,7 @@ public class BezierCurveController : MonoBehaviour
         return null;
     }
 
-    public void Init(Material LineRendererMaterial, Material LineRendererSegmentoSeleccionadoMaterial, float AnchoLinea, BezierEditorMIMENIX BezierEditorMIMENIX,TipoSpline TipoSpline)
+    public void Init(Material LineRendererMaterial, Material LineRendererSegmentoSeleccionadoMaterial, float AnchoLinea, BezierEditorPTW BezierEditorMIMENIX,TipoSpline TipoSpline)
     {
         this.BezierEditorMIMENIX = BezierEditorMIMENIX;
         this.TipoSpline = TipoSpline;
@@ -415,9 +415,9 @@ public class BezierCurveController : MonoBehaviour
         return 0;
     }
 
-    internal int DameIndexPoint(SplinePointMIMENIXController splinePointMIMENIXController)
+    internal int DameIndexPoint(SplinePointPTWController splinePointMIMENIXController)
     {
-        return Puntos.FindIndex((SplinePointMIMENIXController e) => { return e == splinePointMIMENIXController; });
+        return Puntos.FindIndex((SplinePointPTWController e) => { return e == splinePointMIMENIXController; });
     }
 
     public void CrearArrayPuntosControl()
@@ -742,7 +742,7 @@ public class BezierCurveController : MonoBehaviour
     /// With FromXML set, the undo capture, the Z flattening and the redraw are skipped, so the
     /// caller is expected to redraw once after the batch.
     /// </summary>
-    public void AddPunto(SplinePointMIMENIXController point,bool FromXML)
+    public void AddPunto(SplinePointPTWController point,bool FromXML)
     {
         if (!FromXML)
         {
@@ -816,7 +816,7 @@ public class BezierCurveController : MonoBehaviour
     /// Pixels on all points are cleared first, because the segments on both sides of the removed
     /// point change.
     /// </summary>
-    public void RemovePunto(SplinePointMIMENIXController Punto)
+    public void RemovePunto(SplinePointPTWController Punto)
     {
         BezierEditorMIMENIX.Before_CurvarModificada(this);
         for (int i = 0; i < Puntos.Count; i++)
@@ -833,11 +833,11 @@ public class BezierCurveController : MonoBehaviour
     /// The new point goes right after Hermano. If Hermano is not in the list, FindIndex returns -1
     /// and the point is inserted at index 0.
     /// </summary>
-    public SplinePointMIMENIXController InsertPunto(BezierEditorMIMENIX Editor, SplinePointMIMENIXController Hermano, Vector3 Position)
+    public SplinePointPTWController InsertPunto(BezierEditorPTW Editor, SplinePointPTWController Hermano, Vector3 Position)
     {
         BezierEditorMIMENIX.Before_CurvarModificada(this);
-        int index = Puntos.FindIndex((SplinePointMIMENIXController e) => { return e == Hermano; });
-        SplinePointMIMENIXController Item = Instantiate(Editor.SplinePointITEM, this.gameObject.transform).GetComponentInChildren<SplinePointMIMENIXController>(true);
+        int index = Puntos.FindIndex((SplinePointPTWController e) => { return e == Hermano; });
+        SplinePointPTWController Item = Instantiate(Editor.SplinePointITEM, this.gameObject.transform).GetComponentInChildren<SplinePointPTWController>(true);
         Item.gameObject.SetActive(true);
 
 

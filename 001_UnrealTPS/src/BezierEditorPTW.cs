@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
+#if false // second copy of TipoCurvaBezier; TipoCurvaBezier is built from 001_UnrealTPS/src/Enumeraciones_Estaticos_Interfaces.cs
 public enum TipoCurvaBezier
 {
     Road,
@@ -16,6 +17,7 @@ public enum TipoCurvaBezier
     AbiertayRedonda,
     AbiertayRectangular,
 }
+#endif
 
 public class BezierEditorPTW : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using RFLib.Extension;
 
 /// <summary>
 /// Toggle control for one bool field. The value property reads and writes Toggle.isOn directly.
@@ -12,15 +11,15 @@ public class BoolReflectController : MonoBehaviour
     public Text Caption;
     [SerializeField] private Toggle Toggle;
 
-    public UnityEvent<FieldBasePTW, bool> OnValueChange = new UnityEvent<FieldBasePTW, bool>();
-    public FieldBasePTW _field;
+    public UnityEvent<FieldBaseMIMENIX, bool> OnValueChange = new UnityEvent<FieldBaseMIMENIX, bool>();
+    public FieldBaseMIMENIX _field;
 
 
     /// <summary>
     /// Assigning the field immediately copies its value into the toggle, so the field must be
     /// readable as bool.
     /// </summary>
-    public FieldBasePTW field
+    public FieldBaseMIMENIX field
     {
         get => _field;
         set

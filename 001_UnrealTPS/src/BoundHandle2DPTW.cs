@@ -1,4 +1,3 @@
-using Paroxe.PDFRenderer;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;

@@ -732,7 +732,7 @@ public class BoundingBox2D : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
 
             // The anchor type is remembered, then the anchors are reset so the marker position
             // converts to a pivot without anchor effects, and then the anchors are restored.
-            AnchorType anchorType = MyRect.GetAnchorsPTWMaxyMin();
+            AnchorType anchorType = MyRect.GetAnchorsMIMENIXMaxyMin();
             RectTransformExtensions.ResetAnchor(MyRect);
             Vector2 mypivot = MyRect.Position2Pivot(Pivot.anchoredPosition);
 

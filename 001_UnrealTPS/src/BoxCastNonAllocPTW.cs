@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using PTW;
 
 /// <summary>
 /// Holds the parameters of a box cast along with a place for its hit results, so that equal queries

@@ -1,5 +1,3 @@
-using PTW.GameManagers;
-using SIX;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -7,7 +5,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using PeldeRo_PTW;
 
 
 public class Canvas2DController : MonoBehaviour

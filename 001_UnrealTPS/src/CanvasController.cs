@@ -1,6 +1,4 @@
-using HurricaneVR.UnitySDK.Framework.Interactors;
 using RTEditor_V12;
-using RTEditor_V12.OptionalComponents;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -4,8 +4,6 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 using GPUInstancer;
-using NetworkCoreSIX;
-using ScrollerPTW;
 
 /// <summary>
 /// Builds an editing form for a ReflectedObjectPTW, with one control per field chosen by field type
@@ -52,7 +50,7 @@ public class CanvasReflectPropertiesController : MonoBehaviour
 
     public MonoBehaviour Script;
 
-    public delegate void ReflectObjectDelegate(ReflectedObjectPTW Reflect, FieldBasePTW propiedadCambiada);
+    public delegate void ReflectObjectDelegate(ReflectedObjectPTW Reflect, FieldBaseMIMENIX propiedadCambiada);
 
     public event ReflectObjectDelegate PropiedadCambiada;
 
@@ -175,7 +173,7 @@ public class CanvasReflectPropertiesController : MonoBehaviour
         CrearForm();
     }
 
-    void BoolChange(FieldBasePTW field, bool arg1)
+    void BoolChange(FieldBaseMIMENIX field, bool arg1)
     {
         PropiedadCambiadaAvisar(field);
         Refresh();
@@ -288,37 +286,37 @@ public class CanvasReflectPropertiesController : MonoBehaviour
     /// GameObject. DontRequireReceiver avoids an error when no such method exists. Script must be
     /// set, which only the Init overloads do.
     /// </summary>
-    public void PropiedadCambiadaAvisar(FieldBasePTW field)
+    public void PropiedadCambiadaAvisar(FieldBaseMIMENIX field)
     {
         PropiedadCambiada?.Invoke(Reflect, field);
         Script.SendMessage("PropiedadCambiadaMSG", field, SendMessageOptions.DontRequireReceiver);
     }
 
-    private void EnumChange(FieldBasePTW field, int arg0)
+    private void EnumChange(FieldBaseMIMENIX field, int arg0)
     {
         PropiedadCambiadaAvisar(field);
         Refresh();
     }
 
-    private void Vector_OnValueChange(FieldBasePTW field, Vector3 valor)
+    private void Vector_OnValueChange(FieldBaseMIMENIX field, Vector3 valor)
     {
         PropiedadCambiadaAvisar(field);
         Refresh();
     }
 
-    private void FotoChange(FieldBasePTW field, TexturaEscena arg0)
+    private void FotoChange(FieldBaseMIMENIX field, TexturaEscena arg0)
     {
         PropiedadCambiadaAvisar(field);
         Refresh();
     }
 
-    private void Colorpicker_CambiandoColor(FieldBasePTW field, Color valor)
+    private void Colorpicker_CambiandoColor(FieldBaseMIMENIX field, Color valor)
     {
         PropiedadCambiadaAvisar(field);
         Refresh();
     }
 
-    void SliderValueChange(FieldBasePTW field, float arg0)
+    void SliderValueChange(FieldBaseMIMENIX field, float arg0)
     {
         PropiedadCambiadaAvisar(field);
         Refresh();

@@ -1,4 +1,3 @@
-using NAudio.Wave;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,9 +1,7 @@
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
-using Obi;
 using Mewlist.MassiveClouds;
-using PorralVoiceDirector.VoiceLineEditor;
 using UIWidgets;
 
 public class CieloMassiveCloudsController : MonoBehaviour

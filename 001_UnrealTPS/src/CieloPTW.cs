@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Aura2API;
-using HorizonSkyboxPTW;
 using UIWidgets;
 using UnityEngine;
 using UnityEngine.Rendering;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using static ColliderControllerLODs;
 
-using static PorralCore.HTTPPTW;
 
 public class ColliderControllerLODs : MonoBehaviour
 {

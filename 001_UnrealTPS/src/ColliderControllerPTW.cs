@@ -1,24 +1,12 @@
-using HurricaneVR.Framework.ControllerInput;
-using HurricaneVR.Framework.Core.Grabbers;
-using HurricaneVR.Framework.Core.Player;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Rendering;
-using static MinijuegoClaseBase;
 using Vector3 = UnityEngine.Vector3;
-using KriptoFX.WaterEffects;
-using MinijuegosPTW;
 using PorralCore;
-using VIDE_Data;
-using PorralClipeo;
 using Physics = PhysicsPTW;
-using DrariTix;
-using HurricaneVR.Framework.ControllerInput.Trackers;
 using RayFire;
-using HurricaneVR.Framework.Shared;
-using StreamVideo.Core;
 
 /// <summary>
 /// Per-object hover and click handler. It draws or removes a selection outline by editing the

@@ -10,8 +10,8 @@ public class ColorPickerReflect : ColorPicker
 {
 
     public Text Caption;
-    public FieldBasePTW field;
-    public delegate void ColorDelegado(FieldBasePTW field, Color valor);
+    public FieldBaseMIMENIX field;
+    public delegate void ColorDelegado(FieldBaseMIMENIX field, Color valor);
 
     public event ColorDelegado OnValueChange;
     bool Cancel;

@@ -1,6 +1,5 @@
 using System;
 using TMPro;
-using UI.Dates;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using GPUInstancer;
 using System;
 using System.Collections.Generic;
-using UI.Tooltip;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

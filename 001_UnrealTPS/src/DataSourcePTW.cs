@@ -233,10 +233,10 @@ public class DataSourcePTW
     public IEnumerator<float> CargarDatosUser()
     {
         WWWForm form = new WWWForm();
-        form.AddField("Idsix", PorralCore.StringExtensions.Encode64(IDSix));
-        form.AddField("idpropietario", PorralCore.StringExtensions.Encode64(IDPropietarioSIX));
-        form.AddField("idjugador", PorralCore.StringExtensions.Encode64(IDjugador));
-        form.AddField("IDDataSource", PorralCore.StringExtensions.Encode64(IDDataSource.ToString()));
+        form.AddField("Idsix", StringExtensions.Encode64(IDSix));
+        form.AddField("idpropietario", StringExtensions.Encode64(IDPropietarioSIX));
+        form.AddField("idjugador", StringExtensions.Encode64(IDjugador));
+        form.AddField("IDDataSource", StringExtensions.Encode64(IDDataSource.ToString()));
 
         string url = "https://www.data-service.example/Formularios/Account/Database/DataSourceDameDatos.aspx";
         UnityWebRequest www = UnityWebRequest.Post(url, form);

@@ -57,8 +57,8 @@ public class DataSource_EditorController : MonoBehaviour
             ConectServer.Show("Conect to Server, please wait...");
         }
         WWWForm    form = new WWWForm();
-        form.AddField("Idsix", PorralCore.StringExtensions.Encode64(IDSix));
-        form.AddField("idpropietario", PorralCore.StringExtensions.Encode64(IDPropietario));
+        form.AddField("Idsix", StringExtensions.Encode64(IDSix));
+        form.AddField("idpropietario", StringExtensions.Encode64(IDPropietario));
         string Url = "https://www.dataserver.example/Formularios/Account/Database/DataSourceDameUsuarios.aspx";
         UnityWebRequest w = UnityWebRequest.Post(Url, form);
         w.SendWebRequest();

@@ -1,4 +1,3 @@
-using StickyNotePTW;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,7 +5,6 @@ using TMPro;
 using UnityEngine;
 using Dropdown = UnityEngine.UI.Dropdown;
 using static TMPro.TMP_Dropdown;
-using BaseScript;
 public class DropDownEditablePTW: MonoBehaviour
 {
     public  List<DropDownDataPTW> Items = new List<DropDownDataPTW>();

@@ -13,13 +13,13 @@ public class EnumReflectController : MonoBehaviour
     public Text Caption;
     [SerializeField] private Dropdown Drop;
 
-    public UnityEvent<FieldBasePTW,int> OnValueChange = new UnityEvent<FieldBasePTW, int>();
+    public UnityEvent<FieldBaseMIMENIX,int> OnValueChange = new UnityEvent<FieldBaseMIMENIX, int>();
 
-    public FieldBasePTW _field;
+    public FieldBaseMIMENIX _field;
 
     internal Enum value;
 
-    public FieldBasePTW field
+    public FieldBaseMIMENIX field
     {
         get => _field;
         set

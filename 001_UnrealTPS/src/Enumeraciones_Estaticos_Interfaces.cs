@@ -172,12 +172,12 @@ public enum TipoGameObject
     AudioSource=-16,
     Six=-14,
     Player = -13,
-    Nodefinido = -12,
+    NoDefinido = -12,
     DisolverUnico= -11,
     Enviroment = -10,
     Luz = -9,
     CotaLaser = -8,
-    PlanodeCorte = -7,
+    PlanoDeCorte = -7,
     Camara = -6,
     pb_Object = -5,
     Nulo=-4,
@@ -309,7 +309,7 @@ public enum TiposDeAvatares
 
 public enum ContentPackSex
 {
-    male,
+    Male,
     female,
 }
 
@@ -326,8 +326,8 @@ public enum DisolveShaderType
 public enum TipodeLog
 {
     info,
-    error,
-    help,
+    Error,
+    Help,
     Warning,
 }
 

@@ -1,5 +1,3 @@
-using HurricaneVR.Framework.Core;
-using PortalASembly;
 using PorralCore;
 using System;
 using System.Collections;

@@ -1,5 +1,4 @@
 using LuxWater;
-using LuxWater_Rebuild;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using HurricaneVR.Framework;
 #endif
 using MovementEffects;
 using PorralCore;
-using PriviTor3D;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -17,8 +17,8 @@ public class FieldBaseMIMENIX
     public string Name; //Nombre de la variable
     public bool Serialize = true;
     public RangeAttribute Rango = new RangeAttribute(0, 0);
-    public FieldInfoMIMENIX field = new FieldInfoMIMENIX(null,null);                 //Referencia de la variable
-    public FieldInfoMIMENIX fieldInterpolado =  new FieldInfoMIMENIX(null, null);            //Referencia de la variable   
+    public FieldInfoPTW field = new FieldInfoPTW(null,null);                 //Referencia de la variable
+    public FieldInfoPTW fieldInterpolado =  new FieldInfoPTW(null, null);            //Referencia de la variable   
     private string v0 ="";
     public TypesMIMENIX Tipo = TypesMIMENIX.NoDefinido;    //Tipo de Variable
     public bool IsBinding;
@@ -33,7 +33,7 @@ public class FieldBaseMIMENIX
 
     public ColorPickerReflect ColorPicker { get; private set; }
 
-    private SliderMIMENIXReflect Slider; 
+    private SliderPTWReflect Slider; 
     //********
 
 
@@ -86,7 +86,7 @@ public class FieldBaseMIMENIX
     {
         if (field != null)
         {
-            this.field = new FieldInfoMIMENIX(RootObject, field);
+            this.field = new FieldInfoPTW(RootObject, field);
             this.RootObject = RootObject;
             // Rango stays (0,0) when the field has no RangeAttribute. TieneRango treats (0,0) as
             // "no range".
@@ -107,7 +107,7 @@ public class FieldBaseMIMENIX
     /// </summary>
     public StringBuilder ToXML()
     {
-        MIMENIX_XML XML = new MIMENIX_XML();
+        PTW_XML XML = new PTW_XML();
         XML.CrearNodo("n", field.Name, true);
         XML.CrearNodo("T", (int)Tipo, true);
         XML.CrearNodo("i", InterpolateField, true);
@@ -124,7 +124,7 @@ public class FieldBaseMIMENIX
 
     public void FromXML(string xml)
     {
-        MIMENIX_XML tempXML = new MIMENIX_XML(xml);
+        PTW_XML tempXML = new PTW_XML(xml);
 
         // Name is copied into field.Name so the texture lookup in ValueFromXML gets the saved
         // name.
@@ -158,12 +158,12 @@ public class FieldBaseMIMENIX
                     int b = From.GetValue<int>();
                     // The eased result is truncated toward zero by the int cast. For example, a
                     // blend from 0 to 10 that gives 9.9 stores 9.
-                    SetValue((int)FloatMIMENIX.Lerp(b, a, PorcentajeSUBsegmento, TweenType));
+                    SetValue((int)FloatPTW.Lerp(b, a, PorcentajeSUBsegmento, TweenType));
                     return true;
                 case TypesMIMENIX.Float:
                     float af = To.GetValue<float>();
                     float bf = From.GetValue<float>();
-                    SetValue((float)FloatMIMENIX.Lerp(bf, af, PorcentajeSUBsegmento, TweenType));
+                    SetValue((float)FloatPTW.Lerp(bf, af, PorcentajeSUBsegmento, TweenType));
                     return true;
 
                 case TypesMIMENIX.Bool:
@@ -178,17 +178,17 @@ public class FieldBaseMIMENIX
                     
                     Vector2 av2 = To.GetValue<Vector2>();
                     Vector2 bv2 = From.GetValue<Vector2>();
-                    SetValue((Vector2)Vector3MIMENIX.Lerp(bv2, av2, PorcentajeSUBsegmento, TweenType));
+                    SetValue((Vector2)Vector3PTW.Lerp(bv2, av2, PorcentajeSUBsegmento, TweenType));
                     return true;
                 case TypesMIMENIX.Vector3:
                     Vector3 av3 = To.GetValue<Vector3>();
                     Vector3 bv3 = From.GetValue<Vector3>();
-                    SetValue(Vector3MIMENIX.Lerp(bv3, av3, PorcentajeSUBsegmento, TweenType));
+                    SetValue(Vector3PTW.Lerp(bv3, av3, PorcentajeSUBsegmento, TweenType));
                     return true;
                 case TypesMIMENIX.Vector4:
                     Vector4 av4 = To.GetValue<Vector4>();
                     Vector4 bv4 = From.GetValue<Vector4>();
-                    SetValue(Vector4MIMENIX.Lerp(bv4, av4, PorcentajeSUBsegmento, TweenType));
+                    SetValue(Vector4PTW.Lerp(bv4, av4, PorcentajeSUBsegmento, TweenType));
                     return true;
                 case TypesMIMENIX.Color:
                 case TypesMIMENIX.Color32:
@@ -197,7 +197,7 @@ public class FieldBaseMIMENIX
 
                     // Color fields are read as Vector4 here, and the arguments are passed as (To,
                     // From), the reverse of the order the other numeric branches use.
-                    SetValue(Vector4MIMENIX.Lerp(ac, bc, PorcentajeSUBsegmento, TweenType));
+                    SetValue(Vector4PTW.Lerp(ac, bc, PorcentajeSUBsegmento, TweenType));
                     return true;
 
                 case TypesMIMENIX.String:
@@ -258,7 +258,7 @@ public class FieldBaseMIMENIX
     /// Byte and Char are written as their int code. Textures are written as a photo bank ID from
     /// BancoFotos. Enums are written as their int value.
     /// </summary>
-    public void ToXMLValue(TypesMIMENIX tipo, ref MIMENIX_XML XML)
+    public void ToXMLValue(TypesMIMENIX tipo, ref PTW_XML XML)
     {
         switch (tipo)
         {
@@ -738,7 +738,7 @@ public class FieldBaseMIMENIX
         }
     }
 
-    public void Bind(SliderMIMENIXReflect Slider)
+    public void Bind(SliderPTWReflect Slider)
     {
         Cancel = true;
         IsBinding = true;
@@ -848,7 +848,7 @@ public static class FieldInfoExtensions
         if (tipo != TypesMIMENIX.NoDefinido)
         {
             //En este punto monto mi "mini xml"
-            MIMENIX_XML XML = new MIMENIX_XML();
+            PTW_XML XML = new PTW_XML();
             XML.CrearNodo("n", field.Name, true);//Nombre de la variable
             XML.CrearNodo("t", (int)tipo, true);//Tipo de la variable
             XML.XML.Append(field.RangeAtributeToXML());
@@ -876,7 +876,7 @@ public static class FieldInfoExtensions
 
         //Si las poroiedades max y min del rango no están a ceros es que tenemos algo que hacer con este atributo guardar y leer cuando procese el XML
         //para que no se guarde vamos
-        MIMENIX_XML XML = new MIMENIX_XML();
+        PTW_XML XML = new PTW_XML();
         // The RA node is always written. (0,0) marks "no range", which matches what TieneRango
         // expects.
         if (ra.min != 0 || ra.max != 0)
@@ -932,7 +932,7 @@ public static class FieldInfoExtensions
 
         for (int a = 0, b = ras.Length; a < b; a++)
         {
-            if (ras[a].GetType() == typeof(HideInReflectionMIMENIX))
+            if (ras[a].GetType() == typeof(HideInReflectionPTW))
             {
                 hide = true;
                 return hide;

@@ -1,6 +1,3 @@
-using Cyvezo;
-using HurricaneVR.Framework.Core.Player;
-using HurricaneVR.Framework.Core.UI;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,3 @@
-using PortalAssembly;
 using System;
 using System.Text;
 using UnityEngine;

@@ -1,12 +1,10 @@
 using System.Collections.Generic;
 
-using SIX2D;
-using SIX2D.Canvas2D;
+using static SIX2D;
+using static SIX2D.Canvas2D;
 using UnityEngine;
 using UnityEngine.UI;
 using Color = UnityEngine.Color;
-using PortalAssembly;
-using PTW_NetworkCorePTW;
 using UnityEngine.Events;
 
 /// <summary>

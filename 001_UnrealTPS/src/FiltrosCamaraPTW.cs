@@ -1,4 +1,3 @@
-using PortalAssembly;
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -1,12 +1,9 @@
-using PortalAssembly;
-using SIX2D;
-using SIX2D.Canvas2D;
+using static SIX2D;
 using System;
 using System.Collections.Generic;
 
 using UnityEngine;
 using UnityEngine.UI;
-using PTW_NetworkCorePTW;
 
 public class Camaras_Filtros_FotosController : MonoBehaviour
 {

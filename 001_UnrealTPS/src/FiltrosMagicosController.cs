@@ -1,5 +1,3 @@
-using HeneGames.DialogSystem;
-using ReadyPlayerMe.Core;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

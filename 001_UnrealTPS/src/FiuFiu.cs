@@ -1,6 +1,5 @@
 using PorralCore;
 using UnityEngine;
-using Easings;
 
 /// <summary>
 /// Moves a light back and forth along local X with an easing loop, keeping its initial Y and Z.

@@ -1,5 +1,5 @@
 using System;
-using SIX2D;
+using static SIX2D;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;

@@ -13,9 +13,9 @@ public class FotoBancoSelectorReflectController : FotoBancoSelectorController
 {
 
     public Text Caption;
-    public FieldBasePTW field;
+    public FieldBaseMIMENIX field;
     public event FotoCambiadaDelegado FotoCambiadaReflect;
-    public delegate void FotoCambiadaDelegado(FieldBasePTW field, TexturaEscena valor);
+    public delegate void FotoCambiadaDelegado(FieldBaseMIMENIX field, TexturaEscena valor);
     
 
     void Awake()
@@ -49,12 +49,12 @@ public class FotoBancoSelectorReflectController : FotoBancoSelectorController
 
         switch (field.Tipo)
         {
-            case TypesPTW.Texture:
+            case TypesMIMENIX.Texture:
                 var textura = field.GetValue<Texture>();
                 if (textura != null)
                     data = SIX2D.BancoFotos.DameTexturaPTW(textura, GO, IDAsset, field.Name,true);
                 break;
-            case TypesPTW.Texture2D:
+            case TypesMIMENIX.Texture2D:
                 // Texture2D fields are read as Texture and then cast.
                 var textura2D = (Texture2D)field.GetValue<Texture>();
                 if (textura2D != null)

@@ -1,4 +1,3 @@
-using NWH.VehiclePhysics;
 using UnityEngine;
 using UnityEngine.UI;
 

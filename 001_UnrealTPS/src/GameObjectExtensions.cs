@@ -6,7 +6,7 @@ using UnityEngine.Rendering;
 /// <summary>
 /// Contains some nice usefull Extension methods that you can use in your code
 /// </summary>
-public static class GameObjectExtensions
+public static partial class GameObjectExtensions
 {
     /// <summary>
     /// Ancho del rect de un objeto con RectTransform
@@ -51,7 +51,7 @@ public static class GameObjectExtensions
         GO.GetComponent<RectTransform>().sizeDelta = new Vector2(Ancho, GO.GetComponent<RectTransform>().sizeDelta.y);
     }
 
-    public static void SendMessageMIMENIX(this GameObject go, string Mensaje, object Objeto, bool IncluirObjetoDesactivado, SendMessageOptions options= SendMessageOptions.RequireReceiver)
+    public static void SendMessagePTW(this GameObject go, string Mensaje, object Objeto, bool IncluirObjetoDesactivado, SendMessageOptions options= SendMessageOptions.RequireReceiver)
     {
         // Inactive objects do not receive SendMessage, so a hidden target is switched on just long
         // enough to deliver the message.
@@ -87,7 +87,7 @@ public static class GameObjectExtensions
     /// es decir la posicion en su situacion de pivote. Es UTIL para asegurarte de que te traes el hijo bien hechas sus correcciones
     /// de posición.
     /// </summary>
-    public static void AssetLocalPositionOriginal(this GameObject go, ref TransformMIMENIX T)
+    public static void AssetLocalPositionOriginal(this GameObject go, ref TransformPTW T)
     {
         T.Position=Vector3.zero;
         // GetComponentsInParent returns the object's own Transform first and then its ancestors
@@ -302,7 +302,7 @@ public static class GameObjectExtensions
     /// <param name="TenerEnCuentalaTransformada">si deseas que el cuadro se corresponda a el cubo con el tamaño y posicion que son; Si deseas el cubo con la posicion del pivote pero al mismo tamaño desactivalo</param>
     public static Bounds Bounds(this GameObject GameObject, bool IncluirMallasInvisibles, bool TenerEnCuentalaTransformada)
     {
-        if (MethodExtenders.IsNullMIMENIX(GameObject)) return new Bounds();
+        if (MethodExtenders.IsNullPTW(GameObject)) return new Bounds();
         // Here the flag only decides whether inactive renderers are included.
         Renderer[] childRenderers = GameObject.GetComponentsInChildren<Renderer>(IncluirMallasInvisibles);
 

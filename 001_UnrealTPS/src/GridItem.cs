@@ -37,7 +37,7 @@ public class AnimationClipsSeleccionados
     /// Entries are added as given: duplicates are kept and nothing checks the names against the
     /// grid.
     /// </summary>
-    public void AddClip(string AnimGroup, string Anim3dItem, string Animclip, AnimationClipMIMENIX AnimationClipMIMENIX)
+    public void AddClip(string AnimGroup, string Anim3dItem, string Animclip, AnimationClipPTW AnimationClipMIMENIX)
     {
         AnimationClipSeleccionado animationClipSeleccionado = new AnimationClipSeleccionado();
         animationClipSeleccionado.AnimClip = Animclip;
@@ -57,7 +57,7 @@ public class AnimationClipsSeleccionados
   /// Produces the volume node and then the "Sels" list, which is the order FromXML reads back.
   /// </summary>
   public  StringBuilder ToXML() {
-        MIMENIX_XML PW_XML = new MIMENIX_XML();
+        PTW_XML PW_XML = new PTW_XML();
         PW_XML.CrearNodo("V", Volumen);
         PW_XML.XML.Append( Seleccionados_ToXML());
        
@@ -69,12 +69,12 @@ public class AnimationClipsSeleccionados
    /// object.
    /// </summary>
    public void FromXML(GameObject GO,StringBuilder xml) {
-        MIMENIX_XML PW_XML = new MIMENIX_XML(xml);
+        PTW_XML PW_XML = new PTW_XML(xml);
         Volumen = PW_XML.Nodo("V").ToFloat();
         Seleccionados = Seleccionados_FromXML(GO, PW_XML.NodotoStringBuilder("Sels"));
     }
     public StringBuilder Seleccionados_ToXML() {
-        MIMENIX_XML PW_XML = new MIMENIX_XML();
+        PTW_XML PW_XML = new PTW_XML();
         for (int i = 0; i < Seleccionados.Count; i++)
         {
             PW_XML.XML.Append(Seleccionados[i].ToXML()) ;
@@ -88,7 +88,7 @@ public class AnimationClipsSeleccionados
     /// </summary>
     public List<AnimationClipSeleccionado>  Seleccionados_FromXML(GameObject GO, StringBuilder xml)
     {
-        MIMENIX_XML PW_XML = new MIMENIX_XML(xml);
+        PTW_XML PW_XML = new PTW_XML(xml);
         StringBuilder ListatoStr = PW_XML.NodotoStringBuilder("ACs");
         List<AnimationClipSeleccionado> Seleccionados = new List<AnimationClipSeleccionado>();
         while (PW_XML.EOF==false)
@@ -113,7 +113,7 @@ public class AnimationClipsSeleccionados
   bool cambiadoSegmento)
     {
        
-        Volumen = FloatMIMENIX.Lerp(
+        Volumen = FloatPTW.Lerp(
            From.Volumen,
            To.Volumen,
            porcentajeSUBsegmento,
@@ -150,11 +150,11 @@ public struct AnimationClipSeleccionado
     public string Animgroup;
     public string Anim3dItem;
     public string AnimClip;
-    public AnimationClipMIMENIX AnimationClipMIMENIX;
+    public AnimationClipPTW AnimationClipMIMENIX;
 
 
    public  StringBuilder ToXML() {
-        MIMENIX_XML PW_XML = new MIMENIX_XML();
+        PTW_XML PW_XML = new PTW_XML();
         PW_XML.CrearNodo("Ag", Animgroup);
         PW_XML.CrearNodo("A3d", Anim3dItem);
         PW_XML.CrearNodo("Ac", AnimClip);
@@ -166,7 +166,7 @@ public struct AnimationClipSeleccionado
     }
     internal void FromXML(GameObject GO, StringBuilder nodo)
     {
-        MIMENIX_XML PW_XML = new MIMENIX_XML(nodo);
+        PTW_XML PW_XML = new PTW_XML(nodo);
         Animgroup = PW_XML.Nodo("Ag");
         Anim3dItem = PW_XML.Nodo("A3d");
         AnimClip = PW_XML.Nodo("Ac");
@@ -181,7 +181,7 @@ public struct AnimationClipSeleccionado
         Target.AnimClip = AnimClip;
         // A new target clip is made first so the copy does not write into the source's clip
         // object.
-        Target.AnimationClipMIMENIX = new AnimationClipMIMENIX(true);
+        Target.AnimationClipMIMENIX = new AnimationClipPTW(true);
         AnimationClipMIMENIX.CopyTo(ref Target.AnimationClipMIMENIX);
     }
 }

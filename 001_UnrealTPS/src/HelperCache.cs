@@ -1,6 +1,4 @@
-using CreativeSpore.SkillBar;
 using RayFire;
-using RTEditor;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -11,7 +11,7 @@ public class Humo_KeyController : AnimationMIMENIX_Key_Controller
     public override void init(KeyAnim KeyAnim, AnimClip_Controller AnimClip_Controller)
     {
         base.init(KeyAnim, AnimClip_Controller);
-        HumoLibre = (Humo_KeyData)KeyAnim.AnimationMIMENIX_Key_Data;
+        HumoLibre = (Humo_KeyData)KeyAnim.AnimationPTW_Key_Data;
 
         Instancias.maxValue = HumoLibre.Instancias;
         Instancias.value = HumoLibre.Instancias;

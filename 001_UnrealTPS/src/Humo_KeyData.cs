@@ -61,9 +61,9 @@ public class Humo_KeyData : AnimationMIMENIX_Key_Data
             _Gravedad = value;
         }
     }
-    public Humo_KeyData(TipoKeyAnimationClipMIMENIX TipoKeyAnimationClipMIMENIX) :base( TipoKeyAnimationClipMIMENIX)
+    public Humo_KeyData(TipoKeyAnimationClipPTW TipoKeyAnimationClipPTW) :base( TipoKeyAnimationClipPTW)
     {
-        this.TipoKeyAnimationClipMIMENIX = TipoKeyAnimationClipMIMENIX;
+        this.TipoKeyAnimationClipPTW = TipoKeyAnimationClipPTW;
     }
 
     /// <summary>
@@ -72,7 +72,7 @@ public class Humo_KeyData : AnimationMIMENIX_Key_Data
     /// </summary>
     public override void CopyTo(ref AnimationMIMENIX_Key_Data Target)
     {
-        Humo_KeyData Humo_KeyData = new Humo_KeyData(TipoKeyAnimationClipMIMENIX.HumoLibre);
+        Humo_KeyData Humo_KeyData = new Humo_KeyData(TipoKeyAnimationClipPTW.HumoLibre);
         // Going through the setters leaves the copy dirty, and Audios is not copied, so the volume
         // reaches no source.
         Humo_KeyData.Volumen = this.Volumen;
@@ -87,7 +87,7 @@ public class Humo_KeyData : AnimationMIMENIX_Key_Data
     /// Node order V, I, C, S, G matches FromXML.
     /// </summary>
     public override StringBuilder ToXML() {
-        MIMENIX_XML PW_XML = new MIMENIX_XML();
+        PTW_XML PW_XML = new PTW_XML();
         PW_XML.CrearNodo("V", Volumen);
         PW_XML.CrearNodo("I", Instancias);
         PW_XML.CrearNodo("C", Color);
@@ -102,7 +102,7 @@ public class Humo_KeyData : AnimationMIMENIX_Key_Data
     /// </summary>
     public override void FromXML(StringBuilder xml)
     {
-        MIMENIX_XML PW_XML = new MIMENIX_XML(xml);
+        PTW_XML PW_XML = new PTW_XML(xml);
         Volumen = PW_XML.Nodo("V").ToFloat();
         Instancias = PW_XML.Nodo("I").ToINT();
         Color = PW_XML.Nodo("C").toColor();

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine.Playables;
 using UnityEngine;
 using PorralCore;
 
@@ -17,7 +16,7 @@ public struct KeyAnim
     public string Value;
     public GameObject GO;
     public TipoKeyAnimationClipPTW TipoKey;
-    public AnimationPTW_Key_Data AnimationPTW_Key_Data;
+    public AnimationMIMENIX_Key_Data AnimationPTW_Key_Data;
     /// <summary>
     /// Starts as an audio key with empty strings; CalcularTipoKey later replaces the kind and data
     /// from the object's components.
@@ -30,7 +29,7 @@ public struct KeyAnim
         Value = "";
         this.GO = GO;
         TipoKey = TipoKeyAnimationClipPTW.PropiedadAudio;
-        AnimationPTW_Key_Data =new AnimationPTW_Key_Data(TipoKey);
+        AnimationPTW_Key_Data =new AnimationMIMENIX_Key_Data(TipoKey);
     }
     /// <summary>
     /// Target gets a new data object of the subclass that matches TipoKey, so editing the copy's
@@ -49,7 +48,7 @@ public struct KeyAnim
             switch (TipoKey)
             {
                 case TipoKeyAnimationClipPTW.Enabled:
-                    Target.AnimationPTW_Key_Data = new AnimationPTW_Key_Data(TipoKeyAnimationClipPTW.Enabled);
+                    Target.AnimationPTW_Key_Data = new AnimationMIMENIX_Key_Data(TipoKeyAnimationClipPTW.Enabled);
                     break;
                 case TipoKeyAnimationClipPTW.PropiedadAudio:
                     Target.AnimationPTW_Key_Data = new Propiedad_KeyData(TipoKeyAnimationClipPTW.PropiedadAudio);
@@ -58,7 +57,7 @@ public struct KeyAnim
                     Target.AnimationPTW_Key_Data = new Humo_KeyData(TipoKeyAnimationClipPTW.HumoLibre);
                     break;
                 default:
-                    Target.AnimationPTW_Key_Data = new AnimationPTW_Key_Data(TipoKeyAnimationClipPTW.Enabled);
+                    Target.AnimationPTW_Key_Data = new AnimationMIMENIX_Key_Data(TipoKeyAnimationClipPTW.Enabled);
                     break;
             }
             // Runs after the typed instance exists so the fields are copied into the matching

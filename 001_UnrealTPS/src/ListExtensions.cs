@@ -6,7 +6,7 @@ using static UnityEngine.UI.Dropdown;
 /// <summary>
 /// Keeps only entries that are Dropdown.OptionData; any other entries are dropped, not cast.
 /// </summary>
-public static class ListExtensions
+public static partial class ListExtensions
 {
     public static List<OptionData> ToListOptions(this List<DropDownDataPTW> Lista)
     {

@@ -1,5 +1,5 @@
 using UnityEngine;
-public static class MaterialExtensions
+public static partial class MaterialExtensions
 {
 
     public static bool EsStandardShader(this Material mat)

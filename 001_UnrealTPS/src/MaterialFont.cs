@@ -1,7 +1,7 @@
 using System;
 using TMPro;
 using UnityEngine;
-using SIX2D;
+using static SIX2D;
 
 
 	[Serializable]

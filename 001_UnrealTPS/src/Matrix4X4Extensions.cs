@@ -9,7 +9,7 @@ public static class Matrix4x4Extensions
     /// </summary>
     public static StringBuilder ToXML(this Matrix4x4 M)
     {
-        MIMENIX_XML xml = new MIMENIX_XML();
+        PTW_XML xml = new PTW_XML();
         xml.CrearNodo("m0", M.GetRow(0), true);
         xml.CrearNodo("m1", M.GetRow(1), true);
         xml.CrearNodo("m2", M.GetRow(2), true);
@@ -21,7 +21,7 @@ public static class Matrix4x4Extensions
     /// </summary>
     public static void FromXML(this Matrix4x4 M,string xml)
     {
-        MIMENIX_XML lxml = new MIMENIX_XML(xml);
+        PTW_XML lxml = new PTW_XML(xml);
         M.SetRow(0,lxml.Nodo("m0").toVector4());
         M.SetRow(1, lxml.Nodo("m1").toVector4());
         M.SetRow(2, lxml.Nodo("m2").toVector4());

@@ -1,10 +1,8 @@
-using HurricaneVR.Framework.Core;
 using RayFire;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using static PorralCore.ListExtensions;
 
 public class MeshDeformer : MonoBehaviour
 {

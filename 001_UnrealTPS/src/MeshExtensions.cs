@@ -1,9 +1,8 @@
 using System;
-using PortalASembly;
 using UnityEngine;
 using Mono.Simd;
 
-public static class MeshExtensions
+public static partial class MeshExtensions
 {
     /// <summary>
     /// True only when both the vertex count and the name match.

@@ -1,18 +1,13 @@
 using Forge3D;
-using Paroxe.PDFRenderer;
-using Calnerio.SIX3D.Sincronizacion;
 using PorralCore;
 using ReadyPlayerMe;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Runtime.Remoting.Messaging;
 using UnityEngine;
 using UnityEngine.Rendering.PostProcessing;
 using UnrealTPS;
 using UnityEngine.SceneManagement;
-using static MeetusVerseAPIKeyStatic_Data;
-using static NetMensajesXBytes;
 
 public class MetaversoController : MonoBehaviour
 {
@@ -451,7 +446,7 @@ public class MetaversoController : MonoBehaviour
         }
         else
         {
-            PorralCore.DebugPTW.logError("No se ha definido el MainCamaraPostProcessLayer en MetaversoController!!!");
+            DebugPTW.logError("No se ha definido el MainCamaraPostProcessLayer en MetaversoController!!!");
         }
 
         // Only PaintBall resets the ink canvases and player health; every other type just
@@ -1004,7 +999,7 @@ public class MetaversoController : MonoBehaviour
         OpcionesJuego opcionesJuego = HelperCache.GameOptions;
         // Real weapons are used only for a pegi18 setting with paintball off; everything else gets
         // paintball weapons.
-        if (opcionesJuego.Pegi == PegiType.pegi18 && !opcionesJuego.PaintBall)
+        if (opcionesJuego.Pegi == PegiType.Pegi18 && !opcionesJuego.PaintBall)
         {
             return WeaponsPrefabs;
         }
@@ -1275,7 +1270,7 @@ public class MetaversoController : MonoBehaviour
         }
         catch (Exception E)
         {
-            PorralCore.DebugPTW.logError("Error en TMP_MiAvatarCargado: " + E.Message);
+            DebugPTW.logError("Error en TMP_MiAvatarCargado: " + E.Message);
         }
         Cancel = false;
 

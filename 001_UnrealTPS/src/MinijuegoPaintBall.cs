@@ -1,4 +1,3 @@
-using HurricaneVR.Framework.Core;
 using PorralCore;
 using System.Collections.Generic;
 using UnityEngine;

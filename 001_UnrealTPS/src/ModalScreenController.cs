@@ -1,5 +1,4 @@
 using Michsky.UI.ModernUIPack;
-using MilkShake;
 using System;
 using System.Collections.Generic;
 using TMPro;
@@ -303,7 +302,7 @@ public class ModalScreenController : MonoBehaviour
                 }
                 break;
 
-            case MsgboxButtons.OkCancel:
+            case MsgboxButtons.OK_Cancel:
                 BotonOKYes.gameObject.SetActive(true);
                 Cancel_No.gameObject.SetActive(true);
 
@@ -321,7 +320,7 @@ public class ModalScreenController : MonoBehaviour
                     tmpsc[a].text = Traductor.Traducir("Cancel");
                 }
                 break;
-            case MsgboxButtons.YesNo:
+            case MsgboxButtons.Yes_No:
                 BotonOKYes.gameObject.SetActive(true);
                 Cancel_No.gameObject.SetActive(true);
 

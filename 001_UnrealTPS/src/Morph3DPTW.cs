@@ -5,11 +5,7 @@ using System.Collections.Generic;
 using MORPH3D;
 using System.Text;
 using UnityEngine.UI;
-using MORPH3D.PERSISTENCE;
 using MORPH3D.COSTUMING;
-using MORPH3D.PERSISTENCE.SALVAGE;
-using MORPH3D.CIEngines.BJSON;
-using MORPH3D.SERVICES.StreamingMorphs;
 using System.Linq;
 using System;
 

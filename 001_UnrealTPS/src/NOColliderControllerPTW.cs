@@ -2,19 +2,7 @@ using UnityEngine;
 using PorralCore;
 using System.Collections.Generic;
 using System;
-using PortalASembly;
-using UnityEngine.LowLevel;
-using MinijuegosPTW;
-using HurricaneVR.Framework.ControllerInitialization;
-using HurricaneVR.Framework.Core.Player;
 using VolumetricFogAndMist;
-using UnityEngine.SocialPlatforms;
-using AnimacionesPTW;
-using ParchadorDesfinition;
-using PaintIn3D;
-using NETWORKCORE;
-using NYHLib;
-using AviadorPTW;
 public class NOColliderControllerPTW :MonoBehaviour{
 	
 }

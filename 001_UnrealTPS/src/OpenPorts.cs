@@ -118,6 +118,7 @@ public static class DebugPort
         Texto = "";
     }
 }
+#if false // second copy of MsgboxButtons, MsgboxButtonsPulsado, MsgboxIcon; they are built from 008_Transport/src/Network.cs
 public enum MsgboxButtons
     {
         OK,
@@ -141,3 +142,4 @@ public enum MsgboxButtons
         Error,
         Question
     }
+#endif

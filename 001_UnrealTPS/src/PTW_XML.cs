@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 using System.IO;
-using PTW;
 
 /// <summary>
 /// Esta clase está pensada para leer y escribir en un xml directamente

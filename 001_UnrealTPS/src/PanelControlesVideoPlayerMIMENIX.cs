@@ -2,7 +2,7 @@ using LightShaft.Scripts;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class PanelControlesVideoPlayerMIMENIX : MonoBehaviour
+public class PanelControlesVideoPlayerPTW : MonoBehaviour
 {
     public YoutubePlayer YoutubePlayer;
     public Button PlayPause;
@@ -25,7 +25,7 @@ public class PanelControlesVideoPlayerMIMENIX : MonoBehaviour
     /// <summary>
     /// Empty: the player passed in is not stored, and this class has no other methods.
     /// </summary>
-    public void AsociarYoutubePlayer(YoutubePlayerMIMENIX YoutubePlayerMIMENIX)
+    public void AsociarYoutubePlayer(YoutubePlayerPTW YoutubePlayerMIMENIX)
     {
 
     }

@@ -1,4 +1,4 @@
-using SIX2D;
+using static SIX2D;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using YOUTUBE;
 using TMPro;
 using UIWidgets;
 using UnityEngine.UI;

@@ -1,7 +1,4 @@
 using System;
-using StringTable;
-using MOVFX3D;
-using ReadyPlayerMe.Core;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;

@@ -1,4 +1,3 @@
-using HurricaneVR.Framework.Core.Player.Controllers.Virtual;
 
 using UnityEngine;
 using UnityEngine.UI;

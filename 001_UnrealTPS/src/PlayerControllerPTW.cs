@@ -1,4 +1,3 @@
-using HurricaneVR.Framework.Core.Player.Controllers.Virtual;
 
 using System.Collections.Generic;
 using UnityEngine;

@@ -7,9 +7,9 @@ using UnityEngine;
 public class Propiedad_KeyData : AnimationMIMENIX_Key_Data
 {
 
-    public Propiedad_KeyData(TipoKeyAnimationClipMIMENIX TipoKeyAnimationClipMIMENIX) : base(TipoKeyAnimationClipMIMENIX)
+    public Propiedad_KeyData(TipoKeyAnimationClipPTW TipoKeyAnimationClipPTW) : base(TipoKeyAnimationClipPTW)
     {
-        this.TipoKeyAnimationClipMIMENIX = TipoKeyAnimationClipMIMENIX;
+        this.TipoKeyAnimationClipPTW = TipoKeyAnimationClipPTW;
     }
 
     /// <summary>
@@ -18,14 +18,14 @@ public class Propiedad_KeyData : AnimationMIMENIX_Key_Data
     /// </summary>
     public override void CopyTo(ref AnimationMIMENIX_Key_Data Target)
     {
-        Propiedad_KeyData Propiedad_KeyData = new Propiedad_KeyData(TipoKeyAnimationClipMIMENIX.PropiedadAudio);
+        Propiedad_KeyData Propiedad_KeyData = new Propiedad_KeyData(TipoKeyAnimationClipPTW.PropiedadAudio);
         Propiedad_KeyData.TieneAudios = this.TieneAudios;
         Propiedad_KeyData.Volumen = this.Volumen;
         Target = Propiedad_KeyData;
     }
 
     public override StringBuilder ToXML() {
-        MIMENIX_XML PW_XML = new MIMENIX_XML();
+        PTW_XML PW_XML = new PTW_XML();
         PW_XML.CrearNodo("V", Volumen);
         PW_XML.CrearNodo("TA", TieneAudios);
 
@@ -38,7 +38,7 @@ public class Propiedad_KeyData : AnimationMIMENIX_Key_Data
     /// </summary>
     public override void FromXML(StringBuilder xml)
     {
-        MIMENIX_XML PW_XML = new MIMENIX_XML(xml);
+        PTW_XML PW_XML = new PTW_XML(xml);
         Volumen = PW_XML.Nodo("V").ToFloat();
         TieneAudios = PW_XML.Nodo("TA").toBool();
     }

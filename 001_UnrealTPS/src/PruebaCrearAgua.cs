@@ -1,7 +1,6 @@
 using PorralCore;
 using System.Collections.Generic;
 using UnityEngine;
-using static PorralCore.HTTPPTW;
 
 public class PruebaCrearAgua : MonoBehaviour
 {

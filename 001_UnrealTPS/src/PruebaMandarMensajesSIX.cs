@@ -1,4 +1,3 @@
-using NetworkCoreSIX;
 using UnityEngine;
 using UnityEngine.UI;
 using Debug = DebugPTW;

@@ -8,7 +8,9 @@ using Color = UnityEngine.Color;
 using Object = System.Object;
 using Random = UnityEngine.Random;
 
+#if false // second copy of OpcionActivaRakuro; OpcionActivaRakuro is built from 001_UnrealTPS/src/Enumeraciones_Estaticos_Interfaces.cs
 public enum OpcionActivaRakuro { Rakuro, ExtrudePath }
+#endif
 public class RakuroManagerController : MonoBehaviour
 {
     private Transform t;

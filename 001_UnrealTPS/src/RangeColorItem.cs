@@ -1,4 +1,3 @@
-using MarchingCubesDemo;
 using System;
 using System.Text;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using ExtensionMethods;
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -1,19 +1,9 @@
-using HurricaneVR.Framework.ControllerInput;
-using HurricaneVR.Framework.Core.Grabbers;
-using HurricaneVR.Framework.Core.Player;
-using HurricaneVR.Framework.Shared;
 using System.ComponentModel.Design;
 using UnityEngine;
 using UnityEngine.Rendering;
 using Vector3 = UnityEngine.Vector3;
-using KriptoFX.WaterEffects;
-using MinijuegosPTW;
 using PorralCore;
-using VIDE_Data;
-using PorralClipeo;
 using Physics = PhysicsPTW;
-using DrariTix;
-using HurricaneVR.Framework.ControllerInput.Trackers;
 using RayFire;
 
 /// <summary>

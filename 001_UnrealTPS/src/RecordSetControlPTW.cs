@@ -1,6 +1,5 @@
 using System;
 
-using NetworkCoreSIX;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Networking;

@@ -4,19 +4,19 @@ using System.Text;
 /// Holds records of one data source with a cursor. Cursor -1 means before the first record; an
 /// index at or past Count means after the last. An empty set is both BOF and EOF.
 /// </summary>
-public class RecordSetMIMENIX
+public class RecordSetPTW
 {
-    private List<RecordMIMENIX> _Records;
-    public RecordMIMENIX RecordSeleccionado;
+    private List<RecordPTW> _Records;
+    public RecordPTW RecordSeleccionado;
     public int Cursor = -1;
     private long _idRecord = -1;
-    private RecordMIMENIX RecordDefinition;
+    private RecordPTW RecordDefinition;
 
     /// <summary>
     /// Reading snaps an out-of-range cursor back into range before returning, so a read can move
     /// the cursor. It returns null only when there are no records.
     /// </summary>
-    public RecordMIMENIX value
+    public RecordPTW value
     {
         get
         {
@@ -29,7 +29,7 @@ public class RecordSetMIMENIX
                 }
                 else
                 {
-                    DebugMIMENIX.logError("Recordset Lower Out of index!!!");
+                    DebugPTW.logError("Recordset Lower Out of index!!!");
                     return null;
                 }
             }
@@ -44,7 +44,7 @@ public class RecordSetMIMENIX
                 }
                 else
                 {
-                    DebugMIMENIX.logError("Recordset Upper Out of index!!!");
+                    DebugPTW.logError("Recordset Upper Out of index!!!");
                     return null;
                 }
             }
@@ -188,7 +188,7 @@ public class RecordSetMIMENIX
             }
         }
     }
-    public List<RecordMIMENIX> Records
+    public List<RecordPTW> Records
     {
         get
         {
@@ -229,15 +229,15 @@ public class RecordSetMIMENIX
     /// comes from the data source counter, which is incremented after the value is taken: with
     /// IDCursor 5 the record gets 5 and the source then holds 6.
     /// </summary>
-    public RecordMIMENIX AddNewRecord(DataSourceMIMENIX dataSource)
+    public RecordPTW AddNewRecord(DataSourcePTW dataSource)
     {
-        RecordMIMENIX tmp = new RecordMIMENIX(dataSource);
+        RecordPTW tmp = new RecordPTW(dataSource);
         tmp.FromXML(RecordPrefabXML);
         tmp.IDRecord = dataSource.IDCursor++;
         AddRecord(tmp, true);
         return tmp;
     }
-    public void AddRecord(RecordMIMENIX Record)
+    public void AddRecord(RecordPTW Record)
     {
         AddRecord(Record, false);
 
@@ -246,7 +246,7 @@ public class RecordSetMIMENIX
     /// <summary>
     /// Only the two-argument form with true moves the cursor, onto the added record.
     /// </summary>
-    public void AddRecord(RecordMIMENIX Record, bool UpdateCursor)
+    public void AddRecord(RecordPTW Record, bool UpdateCursor)
     {
         Records.Add(Record);
         if (UpdateCursor)
@@ -256,7 +256,7 @@ public class RecordSetMIMENIX
 
     }
 
-    public void SetCursorAtRecord(RecordMIMENIX Record)
+    public void SetCursorAtRecord(RecordPTW Record)
     {
         Cursor = RecordIndex(Record);
     }
@@ -266,7 +266,7 @@ public class RecordSetMIMENIX
     /// Matching is by IDRecord, not by reference. With duplicate IDs the first match wins; with no
     /// match the result is -1.
     /// </summary>
-    public int RecordIndex(RecordMIMENIX Record)
+    public int RecordIndex(RecordPTW Record)
     {
         int TheIndex = Records.FindIndex(e => e.IDRecord == Record.IDRecord);
         return TheIndex;
@@ -284,12 +284,12 @@ public class RecordSetMIMENIX
         }
     }
 
-    public void RemoveRecord(RecordMIMENIX Record)
+    public void RemoveRecord(RecordPTW Record)
     {
         Records.Remove(Record);
     }
 
-    public void Ocultar(RecordMIMENIX Record)
+    public void Ocultar(RecordPTW Record)
     {
         Record.Visible = false;
     }
@@ -339,9 +339,9 @@ public class RecordSetMIMENIX
             Records[Cursor].GetValue(IdField);
         }
     }
-    public RecordSetMIMENIX(RecordMIMENIX RecordDefinition)
+    public RecordSetPTW(RecordPTW RecordDefinition)
     {
-        Records = new List<RecordMIMENIX>();
+        Records = new List<RecordPTW>();
 
         this.RecordDefinition = RecordDefinition;
     }
@@ -358,7 +358,7 @@ public class RecordSetMIMENIX
     public StringBuilder ToXML_Records(bool crearnodoFinal)
     {
 
-        MIMENIX_XML XML = new MIMENIX_XML();
+        PTW_XML XML = new PTW_XML();
 
         for (int i = 0, c = Records.Count; i < c; i++)
         {
@@ -377,7 +377,7 @@ public class RecordSetMIMENIX
     /// <summary>
     /// The definition is replaced before parsing, because each loaded record is built from it.
     /// </summary>
-    public void FromXML(string xml, RecordMIMENIX RecordDefinition)
+    public void FromXML(string xml, RecordPTW RecordDefinition)
     {
         ClearRecordSets();
         this.RecordDefinition = RecordDefinition;
@@ -388,7 +388,7 @@ public class RecordSetMIMENIX
     {
         // The definition XML is read once and reused for every record.
         string RecordPrefab = RecordPrefabXML;
-        MIMENIX_XML XML = new MIMENIX_XML(xml);
+        PTW_XML XML = new PTW_XML(xml);
 
         // The first node is read before the loop, and the loop stops when the reader reaches EOF.
         // Records are added without moving the cursor, which is set to 0 at the end, even when
@@ -396,7 +396,7 @@ public class RecordSetMIMENIX
         string DataRecord = XML.Nodo("RS", "", "0", true, false, false);
         while (!XML.EOF)
         {
-            RecordMIMENIX tmp = new RecordMIMENIX(RecordDefinition.DataSource);
+            RecordPTW tmp = new RecordPTW(RecordDefinition.DataSource);
             tmp.FromXML(RecordPrefab);
             tmp.FromXML_Record(DataRecord);
             AddRecord(tmp, false);
@@ -413,7 +413,7 @@ public class RecordSetMIMENIX
 
         if (Records == null)
         {
-            Records = new List<RecordMIMENIX>();
+            Records = new List<RecordPTW>();
         }
         Records.Clear();
     }
@@ -454,7 +454,7 @@ public class RecordSetMIMENIX
     /// Clears the flag on the previous selection, then selects the record by ID. If the ID is not
     /// found the cursor becomes -1, and reading value then snaps it back to the first record.
     /// </summary>
-    internal int Seleccionado(RecordMIMENIX Record)
+    internal int Seleccionado(RecordPTW Record)
     {
         if (RecordSeleccionado != null)
         {

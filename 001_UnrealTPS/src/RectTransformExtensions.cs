@@ -411,7 +411,7 @@ public static class RectTransformExtensions
            
         }
     }
-    public static void SetAnchorsMIMENIX(this RectTransform rect,Vector2 Anchors)//no sirve
+    public static void SetAnchorsPTW(this RectTransform rect,Vector2 Anchors)//no sirve
     {
     }
     public static Vector2 GetAnchorsMIMENIX(this RectTransform rect)
@@ -473,7 +473,7 @@ public static class RectTransformExtensions
     //adding XML serialization to your RectTransform
     public static StringBuilder ToXML(this RectTransform Rect)
     {
-        MIMENIX_XML NodoXML = new MIMENIX_XML();
+        PTW_XML NodoXML = new PTW_XML();
         NodoXML.CrearNodo("anchoredPosition3D", Rect.anchoredPosition3D);
         NodoXML.CrearNodo("sizeDelta", Rect.sizeDelta);
         NodoXML.CrearNodo("anchorMin", Rect.anchorMin);
@@ -489,7 +489,7 @@ public static class RectTransformExtensions
         try
         {
 
-            MIMENIX_XML NodoXML = new MIMENIX_XML();
+            PTW_XML NodoXML = new PTW_XML();
             NodoXML.XML = XMLNodo;
 
             RectTransform TemporalRect = new RectTransform
@@ -504,7 +504,7 @@ public static class RectTransformExtensions
         }
         catch (Exception)
         {
-            DebugMIMENIX.LogError("Error en RecTransform.FromXML");
+            DebugPTW.LogError("Error en RecTransform.FromXML");
             return Rect;
         }
     }

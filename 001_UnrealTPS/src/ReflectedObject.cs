@@ -23,7 +23,7 @@ public sealed class HideSerializeReflectionMIMENIX : Attribute
     {
     }
 }
-public class ReflectedObjectMIMENIX
+public class ReflectedObjectPTW
 {
     ReflectedObjectNew Obj;
 
@@ -36,11 +36,11 @@ public class ReflectedObjectMIMENIX
     public Dictionary<string, FieldBaseMIMENIX> FieldsInterpolados = new Dictionary<string, FieldBaseMIMENIX>();
     public List<FieldBaseMIMENIX> FieldsInterpoladosLista = new List<FieldBaseMIMENIX>();
 
-    public ReflectedObjectMIMENIX()
+    public ReflectedObjectPTW()
     {
         ReflectedObjectMIMENIX_INT(null, "", false);
     }
-    public ReflectedObjectMIMENIX(object obj, string name, bool ExcluirVariablesStaticas)
+    public ReflectedObjectPTW(object obj, string name, bool ExcluirVariablesStaticas)
     {
         ReflectedObjectMIMENIX_INT(obj, name, ExcluirVariablesStaticas);
     }
@@ -104,7 +104,7 @@ public class ReflectedObjectMIMENIX
 
     public StringBuilder ToXML()
     {
-        MIMENIX_XML _xml = new MIMENIX_XML();
+        PTW_XML _xml = new PTW_XML();
 
         _xml.CrearNodo("N", Name);
         _xml.XML.Append(ToXML_Propiedades());
@@ -113,7 +113,7 @@ public class ReflectedObjectMIMENIX
     }
     public StringBuilder ToXML_Propiedades()
     {
-        MIMENIX_XML _xml = new MIMENIX_XML();
+        PTW_XML _xml = new PTW_XML();
 
         foreach (var item in Fields)
         {
@@ -123,16 +123,16 @@ public class ReflectedObjectMIMENIX
         return _xml.XML;
     }
 
-    public ReflectedObjectMIMENIX Clone(bool binding)
+    public ReflectedObjectPTW Clone(bool binding)
     {
-        ReflectedObjectMIMENIX clon;
+        ReflectedObjectPTW clon;
         if (binding)
         {
-            clon = new ReflectedObjectMIMENIX(this.RootObject, "", true);
+            clon = new ReflectedObjectPTW(this.RootObject, "", true);
         }
         else
         {
-            clon = new ReflectedObjectMIMENIX();
+            clon = new ReflectedObjectPTW();
 
             clon.Name = this.Name;
             foreach (var item in this.Fields)
@@ -149,7 +149,7 @@ public class ReflectedObjectMIMENIX
 
     public bool FromXML(string xml)
     {
-        MIMENIX_XML _xml = new MIMENIX_XML(xml);
+        PTW_XML _xml = new PTW_XML(xml);
         string name = _xml.Nodo("N");
 
         if (Name == "" || name == Name)
@@ -164,12 +164,12 @@ public class ReflectedObjectMIMENIX
     }
     public bool FromXML_Propiedades(string xml)
     {
-        MIMENIX_XML _xml = new MIMENIX_XML(xml);
+        PTW_XML _xml = new PTW_XML(xml);
         string Nodo_Prop = _xml.Nodo("Fld");
 
         while (_xml.EOF == false)
         {
-            MIMENIX_XML xmlP = new MIMENIX_XML(Nodo_Prop);
+            PTW_XML xmlP = new PTW_XML(Nodo_Prop);
 
             string n = xmlP.Nodo("n");
 
@@ -199,10 +199,10 @@ public class ReflectedObjectMIMENIX
             item.Value.UnBindControls();
         }
     }
-    public void Interpolate(ReflectedObjectMIMENIX To, float PorcentajeSUBsegmento, EaseType TweenType)
+    public void Interpolate(ReflectedObjectPTW To, float PorcentajeSUBsegmento, EaseType TweenType)
     {
     }
-    public void Interpolate(ReflectedObjectMIMENIX From, ReflectedObjectMIMENIX To, float PorcentajeSUBsegmento, EaseType TweenType, bool InterpolarValorPrincipal)
+    public void Interpolate(ReflectedObjectPTW From, ReflectedObjectPTW To, float PorcentajeSUBsegmento, EaseType TweenType, bool InterpolarValorPrincipal)
     {
         if (!InterpolarValorPrincipal && FieldsInterpoladosLista.Count == 0)
         {
@@ -231,7 +231,7 @@ public class ReflectedObjectMIMENIX
         }
     }
 
-    internal void PropiedadesFromOther(ReflectedObjectMIMENIX Propiedades)
+    internal void PropiedadesFromOther(ReflectedObjectPTW Propiedades)
     {
         for (int i = 0, j = Propiedades.FieldsLista.Count; i < j; i++)
         {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class RendererExtensions
+public static partial class RendererExtensions
 {
     public static void SetsharedMaterials1(this Renderer R, Material[] materiales)
     {

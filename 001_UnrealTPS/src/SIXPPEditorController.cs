@@ -1,4 +1,4 @@
-using SolvotoCore;
+using PorralCore;
 using Paroxe.PdfRenderer;
 using System;
 using System.Collections.Generic;

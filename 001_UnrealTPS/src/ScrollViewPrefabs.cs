@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using Ikkiki;
 using UnityEngine;
 using UnityEngine.UI;
 using Voxeland5;
-using static Voxeland5.VLBuffer;
 
 /// <summary>
 /// Scrollable list of toggle buttons, one per placeable object, whose toggles drive prefab

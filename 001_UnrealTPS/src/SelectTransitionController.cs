@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using EnhancedUI.EnhancedScroller;
 using static PhotoshopRealTimeController;
-using RFLib.Extensions;
 using static SIX2D;
 using UnityEngine;
 using UnityEngine.UI;

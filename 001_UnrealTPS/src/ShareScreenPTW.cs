@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using FMETP;
-using NetworkCore;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using ScrollerPTW;
 using UnityEngine.UI;
 
 /// <summary>
@@ -7,9 +6,9 @@ using UnityEngine.UI;
 public class SliderPTWReflect : SliderPTW
 {
     public Text Caption;
-    public FieldBasePTW field;
+    public FieldBaseMIMENIX field;
 
-    public delegate void ColorDelegado(FieldBasePTW field, float valor);
+    public delegate void ColorDelegado(FieldBaseMIMENIX field, float valor);
 
     public event ColorDelegado OnValueChange;
 
@@ -39,11 +38,11 @@ public class SliderPTWReflect : SliderPTW
     {
         switch (field.Tipo)
         {
-            case TypesPTW.Interger:
+            case TypesMIMENIX.Interger:
                 wholeNumbers = true;
                 value = field.GetValue<int>();
                 break;
-            case TypesPTW.Float:
+            case TypesMIMENIX.Float:
                 wholeNumbers = false;
                 value = field.GetValue<float>();
                 break;

@@ -34,8 +34,8 @@ public class SliderVectorReflectController : MonoBehaviour
             }
         }
     }
-    public FieldBasePTW field;
-    public delegate void Vector3Delegado(FieldBasePTW field, Vector3 valor);
+    public FieldBaseMIMENIX field;
+    public delegate void Vector3Delegado(FieldBaseMIMENIX field, Vector3 valor);
 
     public event Vector3Delegado OnValueChange;
     private bool Cancel;

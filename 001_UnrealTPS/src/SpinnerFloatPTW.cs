@@ -3,7 +3,6 @@ using UIWidgets;
 using UnityEngine.UI;
 using TMPro;
 using UnityEngine.EventSystems;
-using UnityEngine.Serialization;
 
 
 /// <summary>

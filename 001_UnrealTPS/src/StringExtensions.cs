@@ -5,7 +5,7 @@ using System.Text;
 using System.Globalization;
 using UnityEngine;
 
-public static class StringExtensions
+public static partial class StringExtensions
 {
   public static char[] charsMathMatics =new char[] {' ','(',')','[',']','{','}', '+', '-', '/', '\\', '*',"=".ToCharArray()[0], "'".ToCharArray()[0],'\"','.',',',':',';' }; 
     /// <summary>
@@ -142,7 +142,7 @@ public static class StringExtensions
     /// empty an outer one. For example, "&lt;b&gt;&lt;i&gt;&lt;/i&gt;&lt;/b&gt;" needs two passes.
     /// inputfield is not read.
     /// </summary>
-    public static string QuitarEtiquetasIncompletas(this string texto1,TMPInputFieldMIMENIX inputfield)
+    public static string QuitarEtiquetasIncompletas(this string texto1,TMPInputFieldPTW inputfield)
     {
         bool Fin = false;
         string textofinal = "";
@@ -295,7 +295,7 @@ public static class StringExtensions
     /// closing tag after it, and repeats on the result. If no closing tag is found, the input is
     /// returned unchanged, opening tag included. Padre is only passed down.
     /// </summary>
-    public static string QuitarEtiqueta(this string textoetiqueta, string etiqueta, TMPInputFieldMIMENIX Padre)
+    public static string QuitarEtiqueta(this string textoetiqueta, string etiqueta, TMPInputFieldPTW Padre)
     {
         string Retorno = "";
         int PosInicioEtiqueta = textoetiqueta.IndexOf("<" + etiqueta);
@@ -555,7 +555,7 @@ public static class StringExtensions
         }
         catch (Exception e1)
         {
-            DebugMIMENIX.LogError("StringExtensions: '" + Quaternion1 + "'");
+            DebugPTW.LogError("StringExtensions: '" + Quaternion1 + "'");
             return Quaternion.identity;
         }
 
@@ -608,7 +608,7 @@ public static class StringExtensions
         }
         catch (Exception error)
         {
-            DebugMIMENIX.Log(error.Message);
+            DebugPTW.Log(error.Message);
             return "";
         }
     }
@@ -636,7 +636,7 @@ public static class StringExtensions
         }
         catch (Exception error)
         {
-            DebugMIMENIX.LogError("XMLtoColor: '" + color + "'");
+            DebugPTW.LogError("XMLtoColor: '" + color + "'");
             return ColorDefecto;
         }
     }
@@ -656,7 +656,7 @@ public static class StringExtensions
         }
         catch (Exception error)
         {
-            DebugMIMENIX.LogError("XMLtoColor32: '" + color + "'");
+            DebugPTW.LogError("XMLtoColor32: '" + color + "'");
             return ColorDefecto;
         }
     }
@@ -669,7 +669,7 @@ public static class StringExtensions
         }
         catch (Exception error)
         {
-            DebugMIMENIX.LogError("XMLtoVector: '" + vector + "'");
+            DebugPTW.LogError("XMLtoVector: '" + vector + "'");
             return DefaultValor;
         }
     }
@@ -688,7 +688,7 @@ public static class StringExtensions
         }
         catch (Exception error)
         {
-            DebugMIMENIX.LogError("XMLtoVector: '" + vector + "'");
+            DebugPTW.LogError("XMLtoVector: '" + vector + "'");
             return DefaultValor;
         }
     }
@@ -755,7 +755,7 @@ public static class StringExtensions
         }
         catch (Exception error)
         {
-            DebugMIMENIX.LogError("Error en ToDouble: "+p);
+            DebugPTW.LogError("Error en ToDouble: "+p);
             return 0;
         }
 
@@ -833,7 +833,7 @@ public static class StringExtensions
         }
         catch (Exception error)
         {
-            DebugMIMENIX.LogError("Error en ToFloat: " + p);
+            DebugPTW.LogError("Error en ToFloat: " + p);
             return 0;
         }
 
@@ -877,7 +877,7 @@ public static class StringExtensions
         }
         catch (Exception error)
         {
-            DebugMIMENIX.LogError("Error en ToLongFromError: " + p);
+            DebugPTW.LogError("Error en ToLongFromError: " + p);
 
             return 0;
         }
@@ -891,7 +891,7 @@ public static class StringExtensions
         }
         catch (Exception error)
         {
-            DebugMIMENIX.LogError("XMLtoVector: '" + vector + "'");
+            DebugPTW.LogError("XMLtoVector: '" + vector + "'");
             return Vector4.zero;
         }
     }
@@ -914,7 +914,7 @@ public static class StringExtensions
 
         if (vector == "")
         {
-            DebugMIMENIX.Log("Vector a zero!!!!");
+            DebugPTW.Log("Vector a zero!!!!");
             return Vector3.zero;
         }
         string[] Partes = vector.Split(",".ToCharArray());
@@ -925,7 +925,7 @@ public static class StringExtensions
         catch (Exception error)
         {
             if (ShowError == true)
-                DebugMIMENIX.LogError("XMLtoVector: '" + vector + "'");
+                DebugPTW.LogError("XMLtoVector: '" + vector + "'");
             return ValorSiNulo;
         }
     }
@@ -938,7 +938,7 @@ public static class StringExtensions
         }
         catch (Exception error)
         {
-            DebugMIMENIX.LogError("XMLtoVector: '" + vector + "'");
+            DebugPTW.LogError("XMLtoVector: '" + vector + "'");
             return Vector2.zero;
         }
     }
@@ -967,16 +967,16 @@ public static class StringExtensions
     /// <summary>
     /// "0", "1" and "-2" map to Off, On and Nulo; every other value maps to Error.
     /// </summary>
-    public static ToggleMIMENIXValor ToToggleMIMENIX(this string valor)
+    public static TogglePTWValor ToTogglePTW(this string valor)
     {
         if (valor == "0")
-            return ToggleMIMENIXValor.Off;
+            return TogglePTWValor.Off;
         else if (valor == "1")
-            return ToggleMIMENIXValor.On;
+            return TogglePTWValor.On;
         else if (valor == "-2")
-            return ToggleMIMENIXValor.Nulo;
+            return TogglePTWValor.Nulo;
         else
-            return ToggleMIMENIXValor.Error;
+            return TogglePTWValor.Error;
 
 
     }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PortalASembly;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,4 @@
-using PortalAssembly;
-using SIX2D;
-using SIX2D.Canvas2D;
+using static SIX2D;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

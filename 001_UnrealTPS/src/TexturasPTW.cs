@@ -1,7 +1,7 @@
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 
+#if false // second copy of TexturasPTW; TexturasPTW is built from 005_EnhancedScrollerDemos/src/DisolversPTW.cs
 /// <summary>
 /// Holds the texture and transition state of one screen object.
 /// </summary>
@@ -76,6 +76,7 @@ public class TexturasPTW
     }
 }
 
+#endif
 [System.Serializable]
 public class ObjetosAsociadosATexturas
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Llamamos a Start antes y a End al final y obtenemos el tiempo promedio en los campos publicos:
 /// TiempoPromedioSegundos y TiempoPromedioSegundosSTR
 /// </summary>
-public class TimeProfileMIMENIX
+public class TimeProfilePTW
 {
     /// <summary>
     /// Ponemos a iniciar el Medidor en todos los frames nos da solo el tiempo de inicio del primer
@@ -29,7 +29,7 @@ public class TimeProfileMIMENIX
     /// The argument is ignored and the divisor is always 1, so the average is the total time for
     /// the frame.
     /// </summary>
-    public TimeProfileMIMENIX(int fotogramaspromedio)
+    public TimeProfilePTW(int fotogramaspromedio)
     {
         this.fotogramaspromedio = 1;
     }

@@ -96,7 +96,7 @@ public class TipoObjetoVoxelPTW
 
         ObjetoVoxelInstancido OA = new ObjetoVoxelInstancido();
         OA.Entity = HelperCache.entityManager.Instantiate(Variantes[index].Entity);
-        if (this.TipoObjetoVoxel != TipoObjetoVoxel.Hierva)
+        if (this.TipoObjetoVoxel != TipoObjetoVoxel.hierva)
         {
             OA.CollidersPadre = Variantes[index].CloneColliders();
             OA.tienecolliders = Variantes[index].tienecolliders;
@@ -115,7 +115,7 @@ public class TipoObjetoVoxelPTW
     public ObjetoVoxelInstancido InstanciarEntity(CoordDir coord, Transform PadreHierva, Transform PadreColliders)
     {
 
-        if (this.TipoObjetoVoxel == TipoObjetoVoxel.Hierva)
+        if (this.TipoObjetoVoxel == TipoObjetoVoxel.hierva)
 
 
         {

@@ -2,6 +2,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
+#if false // second copy of TogglePTWValor; TogglePTWValor is built from 001_UnrealTPS/src/EnumGenerales.cs
 /// <summary>
 /// Three-state toggle value; Nulo means mixed or unknown and shows the null button.
 /// </summary>
@@ -12,6 +13,7 @@ public enum TogglePTWValor
     Nulo = 2,
     Error=3
 }
+#endif
 
 public static class TogglePTWValorExtensions
 {

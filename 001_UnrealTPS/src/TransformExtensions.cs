@@ -75,10 +75,10 @@ public static class TransformExtensions
        Vector3 ScaleOriginal = Tr.localScale;
        // The shared Tmp transform is placed at the pivot with the old rotation, so parenting Tr to
        // it and rotating it moves Tr around the pivot.
-       RotacionMIMENIX.Tmp.Reset(PivotRotation, AntiguaRotacion);//En el nuevo realizamos aceleramos la rotacion al modo del tranform
+       RotacionPTW.Tmp.Reset(PivotRotation, AntiguaRotacion);//En el nuevo realizamos aceleramos la rotacion al modo del tranform
        // Parenting keeps Tr's world pose, so it follows Tmp's rotation as a rigid child.
-       Tr.SetParent(RotacionMIMENIX.Tmp);
-       RotacionMIMENIX.Tmp.RotateAroundPivot(PivotRotation, RotacionMIMENIX.Tmp.rotation, NuevaRotacion, false); // Reescalamos la rotacion
+       Tr.SetParent(RotacionPTW.Tmp);
+       RotacionPTW.Tmp.RotateAroundPivot(PivotRotation, RotacionPTW.Tmp.rotation, NuevaRotacion, false); // Reescalamos la rotacion
        Tr.SetParent(PadreOriginal);
        // Restores local scale after re-parenting back, since re-parenting can alter it.
        Tr.localScale = ScaleOriginal;//lo puse por que al perernder un objeto sin hijo el triada hago un scale y el que tenia lo deja en cero
@@ -91,7 +91,7 @@ public static class TransformExtensions
         if (Aux.x > (1000 * 1000 * 1000) || Aux.x < (-1000 * 1000 * 1000) || Aux.y > (1000 * 1000 * 1000) || Aux.y < (-1000 * 1000 * 1000) || Aux.z > (1000 * 1000 * 1000) || Aux.z < (-1000 * 1000 * 1000))
         {
             Aux = Vector3Extensions.nulo;
-            DebugMIMENIX.LogError("Error en LocalPosition " + Tr.gameObject.name);
+            DebugPTW.LogError("Error en LocalPosition " + Tr.gameObject.name);
             Tr.localPosition = Aux;
         }
      
@@ -99,7 +99,7 @@ public static class TransformExtensions
         if (Aux.x > (1000 * 1000 * 1000) || Aux.x < (-1000 * 1000 * 1000) || Aux.y > (1000 * 1000 * 1000) || Aux.y < (-1000 * 1000 * 1000) || Aux.z > (1000 * 1000 * 1000) || Aux.z < (-1000 * 1000 * 1000))
         {
             Aux = Vector3Extensions.nulo;
-            DebugMIMENIX.LogError("Error en localEulerAngles " + Tr.gameObject.name);
+            DebugPTW.LogError("Error en localEulerAngles " + Tr.gameObject.name);
             Tr.localEulerAngles = Aux;
         }
         // A corrupted scale is also replaced by Vector3Extensions.nulo, the same value used for
@@ -108,7 +108,7 @@ public static class TransformExtensions
         if (Aux.x > (1000 * 1000 * 1000) || Aux.x < (-1000 * 1000 * 1000) || Aux.y > (1000 * 1000 * 1000) || Aux.y < (-1000 * 1000 * 1000) || Aux.z > (1000 * 1000 * 1000) || Aux.z < (-1000 * 1000 * 1000))
         {
             Aux = Vector3Extensions.nulo;
-            DebugMIMENIX.LogError("Error en localScale " + Tr.gameObject.name);
+            DebugPTW.LogError("Error en localScale " + Tr.gameObject.name);
             Tr.localScale = Aux;
         }
  
@@ -131,7 +131,7 @@ public static class TransformExtensions
         }
         // Position is computed from the old and new world rotations around the pivot, so
         // AntiguaRotacion must be the rotation the object has now.
-        Vector3 Posicion = RotacionMIMENIX.RotarPosicionUnicoVector(Tr.position, PivotRotation, AntiguaRotacion, NuevaRotacion,Tr.parent);//calculamos la rotacion del objeto a trozo del pibote
+        Vector3 Posicion = RotacionPTW.RotarPosicionUnicoVector(Tr.position, PivotRotation, AntiguaRotacion, NuevaRotacion,Tr.parent);//calculamos la rotacion del objeto a trozo del pibote
         Tr.SetPositionAndRotation(Posicion, NuevaRotacion);
     }
 

@@ -1,6 +1,5 @@
 using static PhotoshopRealTimeController;
 using System.Text;
-using RFLib.XML;
 
 /// <summary>
 /// Serialized settings for one image transition; only BlendFilter, Thickness and the two texture

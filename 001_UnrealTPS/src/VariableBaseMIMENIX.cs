@@ -4,7 +4,7 @@ using System.Text;
 [Serializable]
 public class VariableBaseMIMENIX
 {
-    public long IDvar = MIMENIX_XML.DameKeyNumerica_SuperFast_Int64();
+    public long IDvar = PTW_XML.DameKeyNumerica_SuperFast_Int64();
     public string Name = "new variable";
     public long IDAsset = -1;
     public TipoVariableSIX Tipo = TipoVariableSIX.String;
@@ -18,7 +18,7 @@ public class VariableBaseMIMENIX
     }
     public virtual StringBuilder ToXML()
     {
-        MIMENIX_XML XML = new MIMENIX_XML();
+        PTW_XML XML = new PTW_XML();
 
         XML.CrearNodo("N--T", Name, true);
         XML.CrearNodo("T", (int)Tipo, true);
@@ -38,7 +38,7 @@ public class VariableBaseMIMENIX
 
     public virtual void FromXML(string nodo)
     {
-        MIMENIX_XML XML = new MIMENIX_XML(nodo);
+        PTW_XML XML = new PTW_XML(nodo);
 
         Name = XML.Nodo("N--T", "", "0", true, false, false);
         Tipo = (TipoVariableSIX)XML.Nodo("T", "", "0", true, false, false).ToINT();

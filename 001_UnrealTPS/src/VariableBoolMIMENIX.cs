@@ -25,7 +25,7 @@ public class VariableBoolMIMENIX : VariableBaseMIMENIX
 
         {
 
-            MIMENIX_XML IxxyXML = new MIMENIX_XML();
+            PTW_XML IxxyXML = new PTW_XML();
             IxxyXML.XML = XMLterminado;
             return IxxyXML.CrearNodoFinal("Var", IxxyXML.XML);
         }
@@ -33,7 +33,7 @@ public class VariableBoolMIMENIX : VariableBaseMIMENIX
     public override StringBuilder ToXML_especifico()
     {
 
-        MIMENIX_XML XML = new MIMENIX_XML();
+        PTW_XML XML = new PTW_XML();
 
         XML.CrearNodo("V", value, true);
 
@@ -41,7 +41,7 @@ public class VariableBoolMIMENIX : VariableBaseMIMENIX
     }
     public override void FromXML(string xml)
     {
-        MIMENIX_XML XML = new MIMENIX_XML(xml);
+        PTW_XML XML = new PTW_XML(xml);
 
         base.FromXML(xml);
         FromXML_Especifico(XML.Nodo("Esp", "", "0", true, false, false));
@@ -49,7 +49,7 @@ public class VariableBoolMIMENIX : VariableBaseMIMENIX
     }
     public override void FromXML_Especifico(string nodo)
     {
-        MIMENIX_XML XML = new MIMENIX_XML(nodo);
+        PTW_XML XML = new PTW_XML(nodo);
 
         value = XML.Nodo("V", "", "0", true, false, false).ToBool();
 

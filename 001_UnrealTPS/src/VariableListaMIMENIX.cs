@@ -56,7 +56,7 @@ public class VariableListaMIMENIX : VariableBaseMIMENIX
 
         {
 
-            MIMENIX_XML IxxyXML = new MIMENIX_XML();
+            PTW_XML IxxyXML = new PTW_XML();
             IxxyXML.XML = XMLterminado;
             return IxxyXML.CrearNodoFinal("Var", IxxyXML.XML);
         }
@@ -65,7 +65,7 @@ public class VariableListaMIMENIX : VariableBaseMIMENIX
     public override StringBuilder ToXML_especifico()
     {
 
-        MIMENIX_XML XML = new MIMENIX_XML();
+        PTW_XML XML = new PTW_XML();
 
         XML.CrearNodo("V", ToXML_Lista(), true);
 
@@ -79,7 +79,7 @@ public class VariableListaMIMENIX : VariableBaseMIMENIX
     {
 
 
-        MIMENIX_XML XML = new MIMENIX_XML();
+        PTW_XML XML = new PTW_XML();
 
         for (int i = 0, c = value.Count; i < c; i++)
         {
@@ -92,7 +92,7 @@ public class VariableListaMIMENIX : VariableBaseMIMENIX
     }
     public override void FromXML(string xml)
     {
-        MIMENIX_XML XML = new MIMENIX_XML(xml);
+        PTW_XML XML = new PTW_XML(xml);
 
         base.FromXML(xml);
         FromXML_Especifico(XML.Nodo("Esp", "", "0", true, false, false));
@@ -104,7 +104,7 @@ public class VariableListaMIMENIX : VariableBaseMIMENIX
     /// </summary>
     public override void FromXML_Especifico(string xml)
     {
-        MIMENIX_XML XML = new MIMENIX_XML(xml);
+        PTW_XML XML = new PTW_XML(xml);
 
         string item = XML.Nodo("It", "", "0", true, false, false);
         while (!XML.EOF)

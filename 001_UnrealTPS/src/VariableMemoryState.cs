@@ -6,7 +6,7 @@ using MovementEffects;
 public class VariableMemoryState
 {
     public List<VariableBaseMIMENIX> Variables = new List<VariableBaseMIMENIX>();
-    public List<DataSourceMIMENIX> DataSources = new List<DataSourceMIMENIX>();
+    public List<DataSourcePTW> DataSources = new List<DataSourcePTW>();
     public void Dispose()
     {
         Variables.Clear();
@@ -14,7 +14,7 @@ public class VariableMemoryState
 
     }
 
-    public void DataSourcesAdd(DataSourceMIMENIX Datasource)
+    public void DataSourcesAdd(DataSourcePTW Datasource)
     {
         if (!DataSources.Contains(Datasource))
         {
@@ -22,7 +22,7 @@ public class VariableMemoryState
         }
     }
 
-    internal void DataSourcesRemove(DataSourceMIMENIX data)
+    internal void DataSourcesRemove(DataSourcePTW data)
     {
         DataSources.Remove(data);
     }
@@ -42,7 +42,7 @@ public class VariableMemoryState
 
     public StringBuilder ToXML()
     {
-        MIMENIX_XML XML = new MIMENIX_XML();
+        PTW_XML XML = new PTW_XML();
         XML.XML.Append(ToXML_Variables());
         XML.XML.Append(ToXML_DataSources());
 
@@ -51,7 +51,7 @@ public class VariableMemoryState
 
     public StringBuilder ToXML_DataSources()
     {
-        MIMENIX_XML XML = new MIMENIX_XML();
+        PTW_XML XML = new PTW_XML();
         for (int i = 0, c = DataSources.Count; i < c; i++)
         {
             XML.XML.Append(DataSources[i].ToXML());
@@ -61,7 +61,7 @@ public class VariableMemoryState
 
     public StringBuilder ToXML_Variables()
     {
-        MIMENIX_XML XML = new MIMENIX_XML();
+        PTW_XML XML = new PTW_XML();
         for (int i = 0, c = Variables.Count; i < c; i++)
         {
             XML.XML.Append(Variables[i].ToXML());
@@ -77,7 +77,7 @@ public class VariableMemoryState
     {
         if (xml != "")
         {
-            MIMENIX_XML XML = new MIMENIX_XML(xml);
+            PTW_XML XML = new PTW_XML(xml);
             FromXML_Variables(XML.Nodo("VariablesSIX", "", "0", true, false, false));
         }
     }
@@ -87,13 +87,13 @@ public class VariableMemoryState
     /// </summary>
     public IEnumerator<float> FromXML_DataSources(string xml)
     {
-        MIMENIX_XML XML = new MIMENIX_XML(xml);
+        PTW_XML XML = new PTW_XML(xml);
 
         string DataSource = XML.Nodo("DatS", "", "0", true, false, false);
 
         while (!XML.EOF)
         {
-            DataSourceMIMENIX tmp = new DataSourceMIMENIX();
+            DataSourcePTW tmp = new DataSourcePTW();
             yield return Timing.WaitUntilDone(Timing.RunCoroutine(tmp.FromXML(DataSource)));
             DataSourcesAdd(tmp);
             DataSource = XML.Nodo("DatS", "", "0", true, false, false);
@@ -106,13 +106,13 @@ public class VariableMemoryState
     public void FromXML_Variables(string xml)
     {
 
-        MIMENIX_XML XML = new MIMENIX_XML(xml);
+        PTW_XML XML = new PTW_XML(xml);
 
         string variable = XML.Nodo("Var", "", "0", true, false, false);
 
         while (!XML.EOF)
         {
-            MIMENIX_XML XMLVARIABLE = new MIMENIX_XML(variable);
+            PTW_XML XMLVARIABLE = new PTW_XML(variable);
 
             string nombrevariable = XMLVARIABLE.Nodo("N--T", "", "0", true, false, false);
             TipoVariableSIX tipo = (TipoVariableSIX)XMLVARIABLE.Nodo("T", "", "0", true, false, false).ToINT();
@@ -223,7 +223,7 @@ public class VariableMemoryState
                 }
                 catch (Exception error)
                 {
-                    DebugMIMENIX.logError("Error en DameVariable!!! " + error.Message);
+                    DebugPTW.logError("Error en DameVariable!!! " + error.Message);
                 }
 
 
@@ -231,13 +231,13 @@ public class VariableMemoryState
             }
             else
             {
-                DebugMIMENIX.logError("La variable no es una lista!!!");
+                DebugPTW.logError("La variable no es una lista!!!");
                 return variable;
             }
         }
         else
         {
-            DebugMIMENIX.logError("Variable no encontrada!!!");
+            DebugPTW.logError("Variable no encontrada!!!");
             return null;
         }
     }
@@ -249,13 +249,13 @@ public class VariableMemoryState
         VariableBaseMIMENIX variable = Variables.Find(e => e.IDvar == ID);
         if (variable == null)
         {
-            DebugMIMENIX.logError("Variable no encontrada!!!");
+            DebugPTW.logError("Variable no encontrada!!!");
 
         }
 
         return variable;
     }
-    internal DataSourceMIMENIX DameDataSource(long IDDataSource)
+    internal DataSourcePTW DameDataSource(long IDDataSource)
     {
         return DataSources.Find(e => e.IDDataSource == IDDataSource);
     }

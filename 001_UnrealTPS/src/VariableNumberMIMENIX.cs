@@ -25,7 +25,7 @@ public class VariableNumberMIMENIX : VariableBaseMIMENIX
 
         {
 
-            MIMENIX_XML IxxyXML = new MIMENIX_XML();
+            PTW_XML IxxyXML = new PTW_XML();
             IxxyXML.XML = XMLterminado;
             return IxxyXML.CrearNodoFinal("Var", IxxyXML.XML);
         }
@@ -34,7 +34,7 @@ public class VariableNumberMIMENIX : VariableBaseMIMENIX
     public override StringBuilder ToXML_especifico()
     {
 
-        MIMENIX_XML XML = new MIMENIX_XML();
+        PTW_XML XML = new PTW_XML();
 
         XML.CrearNodo("V", value, true);
 
@@ -42,7 +42,7 @@ public class VariableNumberMIMENIX : VariableBaseMIMENIX
     }
     public override void FromXML(string xml)
     {
-        MIMENIX_XML XML = new MIMENIX_XML(xml);
+        PTW_XML XML = new PTW_XML(xml);
 
         base.FromXML(xml);
         FromXML_Especifico(XML.Nodo("Esp", "", "0", true, false, false));
@@ -50,7 +50,7 @@ public class VariableNumberMIMENIX : VariableBaseMIMENIX
     }
     public override void FromXML_Especifico(string nodo)
     {
-        MIMENIX_XML XML = new MIMENIX_XML(nodo);
+        PTW_XML XML = new PTW_XML(nodo);
 
         value = XML.Nodo("V", "", "0", true, false, false).ToFloat();
 

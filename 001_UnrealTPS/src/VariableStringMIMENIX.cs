@@ -23,7 +23,7 @@ public class VariableStringMIMENIX : VariableBaseMIMENIX
 
         {
 
-            MIMENIX_XML IxxyXML = new MIMENIX_XML();
+            PTW_XML IxxyXML = new PTW_XML();
             IxxyXML.XML = XMLterminado;
             return IxxyXML.CrearNodoFinal("Var", IxxyXML.XML);
         }
@@ -31,7 +31,7 @@ public class VariableStringMIMENIX : VariableBaseMIMENIX
     public override StringBuilder ToXML_especifico()
     {
 
-        MIMENIX_XML XML = new MIMENIX_XML();
+        PTW_XML XML = new PTW_XML();
 
         // Uses the V--T tag, unlike the V of the other types, and FromXML_Especifico has to match
         // it.
@@ -41,7 +41,7 @@ public class VariableStringMIMENIX : VariableBaseMIMENIX
     }
     public override void FromXML(string xml)
     {
-        MIMENIX_XML XML = new MIMENIX_XML(xml);
+        PTW_XML XML = new PTW_XML(xml);
 
         base.FromXML(xml);
         FromXML_Especifico(XML.Nodo("Esp", "", "0", true, false, false));
@@ -49,7 +49,7 @@ public class VariableStringMIMENIX : VariableBaseMIMENIX
     }
     public override void FromXML_Especifico(string nodo)
     {
-        MIMENIX_XML XML = new MIMENIX_XML(nodo);
+        PTW_XML XML = new PTW_XML(nodo);
 
         value = XML.Nodo("V--T", "", "0", true, false, false);
 

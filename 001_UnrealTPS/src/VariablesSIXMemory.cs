@@ -14,12 +14,12 @@ public static class VariablesSIXMemory
     public static List<string> ErroresCargarDatos = new List<string>();
     public static string RecsCargados;
 
-    public static void AddDataSource(DataSourceMIMENIX data)
+    public static void AddDataSource(DataSourcePTW data)
     {
         VariableMemoryState.DataSourcesAdd(data);
     }
 
-    public static void RemoveDataSource(DataSourceMIMENIX data)
+    public static void RemoveDataSource(DataSourcePTW data)
     {
         VariableMemoryState.DataSourcesRemove(data);
     }
@@ -65,7 +65,7 @@ public static class VariablesSIXMemory
     public static IEnumerator<float> FromXML(string xml)
     {
         Dispose();
-        MIMENIX_XML XML = new MIMENIX_XML(xml);
+        PTW_XML XML = new PTW_XML(xml);
         VariableMemoryState.FromXML_Variables(XML.Nodo("VariablesSIX", "", "0", true, false, false));
         yield return Timing.WaitUntilDone(Timing.RunCoroutine(VariableMemoryState.FromXML_DataSources(XML.Nodo("DataSources", "", "0", true, false, false))));
 
@@ -166,7 +166,7 @@ public static class VariablesSIXMemory
                 }
                 catch (Exception error)
                 {
-                    DebugMIMENIX.logError("Error en DameVariable!!! " + error.Message);
+                    DebugPTW.logError("Error en DameVariable!!! " + error.Message);
                 }
 
 
@@ -174,13 +174,13 @@ public static class VariablesSIXMemory
             }
             else
             {
-                DebugMIMENIX.logError("La variable no es una lista!!!");
+                DebugPTW.logError("La variable no es una lista!!!");
                 return variable;
             }
         }
         else
         {
-            DebugMIMENIX.logError("Variable no encontrada!!!");
+            DebugPTW.logError("Variable no encontrada!!!");
             return null;
         }
     }
@@ -189,13 +189,13 @@ public static class VariablesSIXMemory
         VariableBaseMIMENIX variable = VariableMemoryState.Variables.Find(e => e.IDvar == ID);
         if (variable == null)
         {
-            DebugMIMENIX.logError("Variable no encontrada!!!");
+            DebugPTW.logError("Variable no encontrada!!!");
 
         }
 
         return variable;
     }
-    internal static DataSourceMIMENIX DameDataSource(long IDDataSource)
+    internal static DataSourcePTW DameDataSource(long IDDataSource)
     {
         return VariableMemoryState.DataSources.Find(e => e.IDDataSource == IDDataSource);
     }

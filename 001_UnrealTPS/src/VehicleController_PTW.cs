@@ -1,4 +1,3 @@
-using HurricaneVR.Framework.Shared;
 using System;
 using System.Security.AccessControl;
 using TMPro;

@@ -1,5 +1,4 @@
 using Battlehub.UIControls;
-using PortalASembly;
 using System;
 using System.Collections.Generic;
 using TMPro;

@@ -5,12 +5,8 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using System.IO;
 using UIWidgets;
-using PortalASembly;
-using EnhancedScrollerV2;
 using PorralCore;
 using UnityEngine.EventSystems;
-using YoutubeVideoNamespace;
-using HurricaneVR.Framework.ControllerInput.PlayerInputHand;
 using Voxeland5;
 
 public class VoxelandController : MonoBehaviour

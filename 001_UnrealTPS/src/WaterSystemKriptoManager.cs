@@ -5,7 +5,6 @@ using UnityEngine;
 using KWS;
 using UnityEngine.EventSystems;
 using PorralCore;
-using ParchadorDesfinition;
 
 
 /// <summary>

@@ -655,7 +655,7 @@ public class AnimationsPTW
             var index = UnityEngine.Random.Range(0, Animacion.Clips.Count);
             return Animacion.Clips[index];
         }
-        PorralCore.DebugPTW.LogError("Clip no encontrado!!!");
+        DebugPTW.LogError("Clip no encontrado!!!");
         return null;
     }
     internal AnimationClipPTWNew DameClip(TipoAnimacion tipoClip, int index)
@@ -666,7 +666,7 @@ public class AnimationsPTW
             // The index is passed through IndexClamp with the clip count before indexing.
             return Animacion.Clips[index.IndexClamp(Animacion.Clips.Count)];
         }
-        PorralCore.DebugPTW.LogError("Clip no encontrado!!!");
+        DebugPTW.LogError("Clip no encontrado!!!");
         return null;
     }
     internal AnimationClipPTWNew DameClip(TipoAnimacion tipoClip, long iD)
@@ -676,7 +676,7 @@ public class AnimationsPTW
         {
             return Animacion.Clips.Find(q => q.ID == iD);
         }
-        PorralCore.DebugPTW.LogError("Clip no encontrado!!!");
+        DebugPTW.LogError("Clip no encontrado!!!");
         return null;
     }
 }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using static PorralCore.objectExtensions;
 public struct TipoJugadorNombre
 {
     public TipoJugador Tipo;

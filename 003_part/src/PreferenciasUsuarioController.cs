@@ -1,4 +1,3 @@
-using HurricaneVR.Framework.Core.Locomotion;
 using NetworkCorePTW;
 using PorralCore;
 using System;
@@ -79,7 +78,7 @@ public class PreferenciasUsuarioController : MonoBehaviour
         else
         {
             // The last two arguments are the names of the methods called on accept and on cancel.
-            MsgBox_Show?.Invoke(gameObject, "User Account", $"You are logged in as a guest user, in order to customize your avatar you have to create an account in SIX3D.", MsgboxIcon.INFO, MsgboxButtons.ACCEPORCANCEL, "CrearCuentaSIX", "CrearCuentaSIXKO");
+            MsgBox_Show?.Invoke(gameObject, "User Account", $"You are logged in as a guest user, in order to customize your avatar you have to create an account in SIX3D.", MsgboxIcon.Info, MsgboxButtons.ACCEPORCANCEL, "CrearCuentaSIX", "CrearCuentaSIXKO");
             Show();
             InputPTW.CursorActivar();
             return false;
@@ -120,7 +119,7 @@ public class PreferenciasUsuarioController : MonoBehaviour
 
     public void RandomAvatar_Click()
     {
-        MsgBox_Show?.Invoke(gameObject, "User Account", $"Getting Random Avatar... Please Wait", MsgboxIcon.INFO, MsgboxButtons.NOBUTTONS, "", "");
+        MsgBox_Show?.Invoke(gameObject, "User Account", $"Getting Random Avatar... Please Wait", MsgboxIcon.Info, MsgboxButtons.NOBUTTONS, "", "");
 
         var h = new HTTPPTW(HelperNetWork.ServidorURL + "/formularios/Account/AddUser/DameAvatarRandom.aspx");
         h.AddField("idusuario", Ologin.IDUsuario);
@@ -129,7 +128,7 @@ public class PreferenciasUsuarioController : MonoBehaviour
 
     private void AvatarRandomError(string result, HTTPPTW hTTPPTW)
     {
-        MsgBox_Show?.Invoke(gameObject, "User Account", $"Server or Internet Connection ERROR!!!", MsgboxIcon.ERROR, MsgboxButtons.OKBUTTON, "", "");
+        MsgBox_Show?.Invoke(gameObject, "User Account", $"Server or Internet Connection ERROR!!!", MsgboxIcon.Error, MsgboxButtons.OKBUTTON, "", "");
     }
     /// <summary>
     /// The reply is expected as "OK#&lt;base64 URL&gt;" or "&lt;code&gt;#&lt;base64 message&gt;"; a
@@ -147,7 +146,7 @@ public class PreferenciasUsuarioController : MonoBehaviour
         }
         else
         {
-            MsgBox_Show?.Invoke(gameObject, "User Account", $"Error: " + a[1].Decode64toString(), MsgboxIcon.ERROR, MsgboxButtons.OKBUTTON,"","");
+            MsgBox_Show?.Invoke(gameObject, "User Account", $"Error: " + a[1].Decode64toString(), MsgboxIcon.Error, MsgboxButtons.OKBUTTON,"","");
         }
             
 
@@ -206,7 +205,7 @@ public class PreferenciasUsuarioController : MonoBehaviour
     {
         if (MsgBox_Show != null)
         {
-            MsgBox_Show?.Invoke(gameObject, "User Account", $"Do you want Really update your Avatar?", MsgboxIcon.INFO, MsgboxButtons.ACCEPORCANCEL, "UpdateAvatarOK","");
+            MsgBox_Show?.Invoke(gameObject, "User Account", $"Do you want Really update your Avatar?", MsgboxIcon.Info, MsgboxButtons.ACCEPORCANCEL, "UpdateAvatarOK","");
         }
         
     }
@@ -236,18 +235,18 @@ public class PreferenciasUsuarioController : MonoBehaviour
         // The wait message goes up after Send; a reply is handled by the callbacks, which show
         // their own box.
         h.Send(false, AvatarActualizadoOK, ErrorServidor);
-        MsgBox_Show?.Invoke(gameObject, "User Account", $"Updating Avatar... Please Wait", MsgboxIcon.INFO, MsgboxButtons.NOBUTTONS, "", "");
+        MsgBox_Show?.Invoke(gameObject, "User Account", $"Updating Avatar... Please Wait", MsgboxIcon.Info, MsgboxButtons.NOBUTTONS, "", "");
     }
 
     private void ErrorServidor(string result, HTTPPTW hTTPPTW)
     {
-        MsgBox_Show?.Invoke(gameObject, "User Account", $"Error Server, Try Again!!!", MsgboxIcon.ERROR, MsgboxButtons.OKBUTTON, "", "");
+        MsgBox_Show?.Invoke(gameObject, "User Account", $"Error Server, Try Again!!!", MsgboxIcon.Error, MsgboxButtons.OKBUTTON, "", "");
     }
 
     private void AvatarActualizadoOK(string result, HTTPPTW hTTPPTW)
     {
         MsgBox_Hide?.Invoke("");
-        MsgBox_Show?.Invoke(gameObject, "User Account", $"Updating Avatar... Please Wait", MsgboxIcon.INFO, MsgboxButtons.OKBUTTON, "", "");
+        MsgBox_Show?.Invoke(gameObject, "User Account", $"Updating Avatar... Please Wait", MsgboxIcon.Info, MsgboxButtons.OKBUTTON, "", "");
     }
 
     /// <summary>
@@ -282,7 +281,7 @@ public class PreferenciasUsuarioController : MonoBehaviour
     {
         if (MsgBox_Show != null)
         {
-            MsgBox_Show?.Invoke(gameObject, "User Account", Texto, MsgboxIcon.INFO, MsgboxButtons.OKBUTTON, "","");
+            MsgBox_Show?.Invoke(gameObject, "User Account", Texto, MsgboxIcon.Info, MsgboxButtons.OKBUTTON, "","");
         }
         else
         {
@@ -313,13 +312,13 @@ public class PreferenciasUsuarioController : MonoBehaviour
     {
         PanelEmocionesAvatar.Init(Avatar);
         UpdateAvatar.interactable = true;
-        MsgBox_Show?.Invoke(gameObject, "Avatar Load OK", "Your new Avatar is now in SIX3D, press Update for Save", MsgboxIcon.INFO, MsgboxButtons.OKBUTTON, "", "");
+        MsgBox_Show?.Invoke(gameObject, "Avatar Load OK", "Your new Avatar is now in SIX3D, press Update for Save", MsgboxIcon.Info, MsgboxButtons.OKBUTTON, "", "");
         URLAvatarBotones(true, true);
     }
 
     public void ErrorAlCargarAvatar(string URLAvatar)
     {
-        MsgBox_Show?.Invoke(gameObject, "Avatar Load Error", "Can't Load the Avatar, review the URL and Try Again", MsgboxIcon.ERROR, MsgboxButtons.OKBUTTON, "", "");
+        MsgBox_Show?.Invoke(gameObject, "Avatar Load Error", "Can't Load the Avatar, review the URL and Try Again", MsgboxIcon.Error, MsgboxButtons.OKBUTTON, "", "");
         URLAvatarBotones(true, false);
     }
 

@@ -1,4 +1,3 @@
-using HurricaneVR.Framework.Shared.Utilities;
 using PorralCore;
 using System;
 using System.Collections;

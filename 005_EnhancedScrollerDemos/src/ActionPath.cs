@@ -1,9 +1,11 @@
+#if false // second copy of TipoPropiedadObjeto; TipoPropiedadObjeto is built from 005_EnhancedScrollerDemos/src/UI_SixEasyRoadsEditor.cs
 public enum TipoPropiedadObjeto
 {
     bloom,
     HDRdescontrol,
     dyingParticulesSystemInicioFin
 }
+#endif
 
 public class PropiedadAplicada
 {

@@ -1,4 +1,3 @@
-using MinijuegosPTW;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

@@ -1,4 +1,3 @@
-using ManadaPatrolPTW;
 using PorralCore;
 using System;
 using System.Collections.Generic;
@@ -6,7 +5,6 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
-using DebugPTW = ManadaPatrolPTW.DebugPTW;
 #if UNITY_EDITOR
 using UnityEditor;
 using UnityEditor.Animations;

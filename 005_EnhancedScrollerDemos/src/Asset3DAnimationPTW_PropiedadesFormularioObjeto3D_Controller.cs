@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using PorralCore;
-using ManadaPatrolPTW;
-using DebugPTW = ManadaPatrolPTW.DebugPTW;
 using System.Xml.Serialization;
 
 public class Asset3DAnimationPTW_PropiedadesFormularioObjeto3D_Controller : PropiedadesFormularioController
 {
-    public AnimationPTWGrid_Controller AnimationPTWGrid_Controller;
+    public AnimationMIMENIXGrid_Controller AnimationPTWGrid_Controller;
     public AnimacionesAnim3d_Controller AnimacionesAnim3d_Controller;
     public override void Init(AssetBase[] Assets, TipoPropiedadObjeto TipoPropiedad)
     {
@@ -27,7 +25,7 @@ public class Asset3DAnimationPTW_PropiedadesFormularioObjeto3D_Controller : Prop
 
 
 
-        AnimationPTWGrid_Controller = gameObject.GetComponentInChildren<AnimationPTWGrid_Controller>(true);
+        AnimationPTWGrid_Controller = gameObject.GetComponentInChildren<AnimationMIMENIXGrid_Controller>(true);
         AnimacionesAnim3d_Controller = this.Asset.GameObject.GetComponentInChildren<AnimacionesAnim3d_Controller>(true);
 
         AnimationPTWGrid_Controller.ToPathRaiseEvent += ToPathEvent;

@@ -1,8 +1,6 @@
 using UnityEngine.EventSystems;
 using UnityEngine;
 using PorralCore;
-using SpatialTracking;
-using ManadaGames.ManadaPatrol;
 
 /// <summary>
 /// This class assigns none of these internal references itself.

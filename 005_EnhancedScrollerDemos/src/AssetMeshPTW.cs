@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using PTW.DecalsPainter;
-using alravik.PTW;
 using CielaSpike;
 using PorralCore;
 using ProBuilder2.Common;
@@ -323,7 +321,7 @@ public partial class AssetMesh : IComparable<AssetMesh>, IEquatable<AssetMesh>
         set
         {
             Asset.TipoGameObject = TipoGameObject.PlanoDeCorte;
-            Controller.MeshPTW.TipodeMayaMeshMaker = TipodeMayaMeshMaker.PlanoDeCorte;
+            Controller.MeshPTW.TipodeMayaMeshMaker = TipodeMayaMeshMaker.PlanodeCorte;
         }
     }
 

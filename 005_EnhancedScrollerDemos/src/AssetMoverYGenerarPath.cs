@@ -1,15 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SIXView;
 using UnityEngine.EventSystems;
-using HurricaneVR.Framework.ControllerInput;
-using HurricaneVR.Framework.Core;
-using HurricaneVR.Framework.Core.Utils;
-using HurricaneVR.Framework.Shared;
-using HurricaneVR.Framework.Core.Grabbers;
-using HurricaneVR.Framework.Core.HandPoser;
-using HurricaneVR.Framework.Core.Player;
-using HurricaneVR.Framework.Components;
 using ProBuilder2.Common;
 
 /// <summary>
@@ -74,6 +65,7 @@ public class RenderesYMateriales
         Renderer.sharedMaterial = MaterialNormal;
     }
 }
+#if false // second copy of MaterialesObjeto (another version, unused); MaterialesObjeto is built from 001_UnrealTPS/src/MaterialesObjeto.cs
 /// <summary>
 /// Saves a material's shader, keywords and color so a highlight shader can be put on and taken off
 /// the same material.
@@ -143,6 +135,7 @@ public class MaterialesObjeto
         }
     }
 }
+#endif
 
 
 /// <summary>

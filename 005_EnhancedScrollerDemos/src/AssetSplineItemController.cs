@@ -13,7 +13,7 @@ public class AssetSplineItemController : MonoBehaviour
     public Toggle Visible;
     public RawImage Icono;
     public AssetSplineData AssetSplineData;
-    public GPUInstancePTW GPUInstancia;
+    public GPUInstancePTW1 GPUInstancia;
 
     public delegate void SplineItemSeleccionado(AssetSplineItemController item);
     public event SplineItemSeleccionado SplineItemSeleccionadoEvent;

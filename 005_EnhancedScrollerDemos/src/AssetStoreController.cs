@@ -643,7 +643,7 @@ public class AssetStoreController : MonoBehaviour
     {
         if (SeleccionadosParaDescargar_Comprar.Count == 0)
         {
-            HelperCache.MsgBox_Iniciar(gameObject, "Enviar Descripcion", "Debes seleccionar algun asset para poder actualizar su Descripcion!!!", MsgboxIcon.alerta, MsgboxButtons.ok);
+            HelperCache.MsgBox_Iniciar(gameObject, "Enviar Descripcion", "Debes seleccionar algun asset para poder actualizar su Descripcion!!!", MsgboxIcon.alerta, MsgboxButtons.OK);
             return;
         }
         HelperCache.MsgBox_Iniciar(gameObject, "Enviar Descripcion", "¿Quieres actualizar la Descripcion de los elementos seleccionados?", MsgboxIcon.Opcion, MsgboxButtons.SiNo, "UpdateDescripcion");
@@ -707,7 +707,7 @@ public class AssetStoreController : MonoBehaviour
         }
         else
         {
-            HelperCache.MsgBox_Iniciar(gameObject, "Update Descripcion", "Error Actualizando la Descripcion!!!!", MsgboxIcon.error, MsgboxButtons.ok);
+            HelperCache.MsgBox_Iniciar(gameObject, "Update Descripcion", "Error Actualizando la Descripcion!!!!", MsgboxIcon.Error, MsgboxButtons.OK);
         }
     }
 
@@ -715,7 +715,7 @@ public class AssetStoreController : MonoBehaviour
     {
         if (SeleccionadosParaDescargar_Comprar.Count == 0)
         {
-            HelperCache.MsgBox_Iniciar(gameObject, "Eliminar", "Debes seleccionar algun asset para poder Eliminarlo!!!", MsgboxIcon.alerta, MsgboxButtons.ok);
+            HelperCache.MsgBox_Iniciar(gameObject, "Eliminar", "Debes seleccionar algun asset para poder Eliminarlo!!!", MsgboxIcon.alerta, MsgboxButtons.OK);
             return;
         }
         HelperCache.MsgBox_Iniciar(gameObject, "Eliminar", "¿Quieres Eliminar los elementos seleccionados?", MsgboxIcon.Opcion, MsgboxButtons.SiNo, "UpdateEliminar");
@@ -778,7 +778,7 @@ public class AssetStoreController : MonoBehaviour
         }
         else
         {
-            HelperCache.MsgBox_Iniciar(gameObject, "Eliminando Assets", "Error Eliminando Assets!!!!", MsgboxIcon.error, MsgboxButtons.ok);
+            HelperCache.MsgBox_Iniciar(gameObject, "Eliminando Assets", "Error Eliminando Assets!!!!", MsgboxIcon.Error, MsgboxButtons.OK);
         }
     }
 
@@ -786,7 +786,7 @@ public class AssetStoreController : MonoBehaviour
     {
         if (SeleccionadosParaDescargar_Comprar.Count == 0)
         {
-            HelperCache.MsgBox_Iniciar(gameObject, "Enviar Tags", "Debes seleccionar algun asset para poder actualizar su Tag!!!", MsgboxIcon.alerta, MsgboxButtons.ok);
+            HelperCache.MsgBox_Iniciar(gameObject, "Enviar Tags", "Debes seleccionar algun asset para poder actualizar su Tag!!!", MsgboxIcon.alerta, MsgboxButtons.OK);
             return;
         }
         HelperCache.MsgBox_Iniciar(gameObject, "Enviar Tags", "¿Quieres actualizar el tag de los elementos seleccionados?", MsgboxIcon.Opcion, MsgboxButtons.SiNo, "UpdateTag");
@@ -848,7 +848,7 @@ public class AssetStoreController : MonoBehaviour
         }
         else
         {
-            HelperCache.MsgBox_Iniciar(gameObject, "Update Tags", "Error Actualizando Tags!!!!", MsgboxIcon.error, MsgboxButtons.ok);
+            HelperCache.MsgBox_Iniciar(gameObject, "Update Tags", "Error Actualizando Tags!!!!", MsgboxIcon.Error, MsgboxButtons.OK);
         }
     }
 
@@ -856,7 +856,7 @@ public class AssetStoreController : MonoBehaviour
     {
         if (SeleccionadosParaDescargar_Comprar.Count == 0)
         {
-            HelperCache.MsgBox_Iniciar(gameObject, "Actualizar Precio", "Debes seleccionar algun asset para poder actualizar su precio!!!", MsgboxIcon.alerta, MsgboxButtons.ok);
+            HelperCache.MsgBox_Iniciar(gameObject, "Actualizar Precio", "Debes seleccionar algun asset para poder actualizar su precio!!!", MsgboxIcon.alerta, MsgboxButtons.OK);
             return;
         }
         HelperCache.MsgBox_Iniciar(gameObject, "Actualizar Precio", "¿Quieres actualizar el precio de los elementos seleccionados?", MsgboxIcon.Opcion, MsgboxButtons.SiNo, "UpdatePrecio");
@@ -919,7 +919,7 @@ public class AssetStoreController : MonoBehaviour
         }
         else
         {
-            HelperCache.MsgBox_Iniciar(gameObject, "Update Precios", "Error Actualizando Precios!!!!", MsgboxIcon.error, MsgboxButtons.ok);
+            HelperCache.MsgBox_Iniciar(gameObject, "Update Precios", "Error Actualizando Precios!!!!", MsgboxIcon.Error, MsgboxButtons.OK);
         }
     }
 
@@ -971,7 +971,7 @@ public class AssetStoreController : MonoBehaviour
             // The new folder becomes the current directory and is opened at once through
             // AssetSeleccionado.
             IDDirectorio = parameter[1];
-            HelperCache.MsgBox_Iniciar(gameObject, "Crear Directorio", "Directorio creado Correctamente con id: '" + IDDirectorio + "'", MsgboxIcon.Sucess, MsgboxButtons.ok);
+            HelperCache.MsgBox_Iniciar(gameObject, "Crear Directorio", "Directorio creado Correctamente con id: '" + IDDirectorio + "'", MsgboxIcon.Sucess, MsgboxButtons.OK);
 
             TileAssetStore tile = new TileAssetStore();
             tile.idassetDB = IDDirectorio;
@@ -986,12 +986,12 @@ public class AssetStoreController : MonoBehaviour
     {
         if (SeleccionadosParaDescargar_Comprar.Count == 0)
         {
-            HelperCache.MsgBox_Iniciar(gameObject, "Mover Assets", "Debes seleccionar algun asset para poder moverlo!!!", MsgboxIcon.alerta, MsgboxButtons.ok);
+            HelperCache.MsgBox_Iniciar(gameObject, "Mover Assets", "Debes seleccionar algun asset para poder moverlo!!!", MsgboxIcon.alerta, MsgboxButtons.OK);
             return;
         }
         if (IDDirectorio == "")
         {
-            HelperCache.MsgBox_Iniciar(gameObject, "Mover Assets", "Debes seleccionar algun Directorio donde mover los Assets!!!", MsgboxIcon.alerta, MsgboxButtons.ok);
+            HelperCache.MsgBox_Iniciar(gameObject, "Mover Assets", "Debes seleccionar algun Directorio donde mover los Assets!!!", MsgboxIcon.alerta, MsgboxButtons.OK);
             return;
         }
 
@@ -1056,7 +1056,7 @@ public class AssetStoreController : MonoBehaviour
         }
         else
         {
-            HelperCache.MsgBox_Iniciar(gameObject, "Mover Assets", "Error moviendo Assets!!!!", MsgboxIcon.error, MsgboxButtons.ok);
+            HelperCache.MsgBox_Iniciar(gameObject, "Mover Assets", "Error moviendo Assets!!!!", MsgboxIcon.Error, MsgboxButtons.OK);
         }
     }
 

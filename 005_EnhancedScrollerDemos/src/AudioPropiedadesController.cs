@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DesdeUnity;
 /// <summary>
 /// This panel binds the audio widgets to an AudioData. It pushes data into the widgets with ToForm
 /// and reads widget values back with ToData.

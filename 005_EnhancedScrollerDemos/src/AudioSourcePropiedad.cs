@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Text;
-using MainFolder;
 using SolvotoCore;
 using UnityEngine;
 using Object = UnityEngine.Object;

@@ -1,10 +1,8 @@
 using System;
 using System.Text;
 using cakeslice;
-using MainFolder;
 using SolvotoCore;
 using UnityEngine;
-using UnityEngine.Animations;
 using Object = UnityEngine.Object;
 
 /// <summary>

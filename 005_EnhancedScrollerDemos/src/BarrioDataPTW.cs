@@ -1,6 +1,5 @@
 using CScape;
 using PorralCore;
-using Valve.VR;
 
 using System.Text;
 using UnityEngine;

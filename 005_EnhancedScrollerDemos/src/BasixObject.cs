@@ -2,15 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using I2.Loc;
-using Lua;
 using MoonSharp.Interpreter;
 using TMPro;
 using UIWidgets;
 using UnityEngine;
 using UnityEngine.UI;
 using VacuumShaders.TextureAdjustments;
-using XNode;
-using helperPTW.LUA.PTW;
 
 
 /// <summary>

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using PorralCore;
-using helperPTW;
+using static helperPTW;
 using UnityEngine;
 /// <summary>
 /// A face stored as its edges, each with endpoint positions rather than vertex indices.

@@ -1,4 +1,3 @@
-using MoonSharp.Interpreter.Loaders;
 using System;
 using System.Collections.Generic;
 using TMPro;
@@ -6,7 +5,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using static UnityEngine.UI.Slider;
 
 public class BloqueLUA_FOR_Controller : BloqueLUA_Controller
 {

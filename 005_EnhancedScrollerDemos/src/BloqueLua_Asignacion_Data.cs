@@ -1,7 +1,6 @@
 using MoonSharp.Interpreter;
 using System.Text;
 using UnityEngine;
-using static LUA_Helper;
 using static LUAPTW_Interprete;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using MoonSharp.Interpreter;
 using UnityEngine;
-using static LUA_Helper;
 
 [System.Serializable]
 public class BloqueLua_FOR_Data: BloqueLuaData

@@ -1,12 +1,8 @@
 using Cinemachine;
-using DG.DemiLib.Attributes;
-using HurricaneVR.Framework.Core.HandPoser.Data;
 using PorralCore;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.EventSystems;
-using UnityEngine.UI.Extensions;
 using Cinemachine.Utility;
 using Object = UnityEngine.Object;
 using System;

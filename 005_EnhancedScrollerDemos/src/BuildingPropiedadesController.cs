@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using SRF;
 
 /// <summary>
 /// Editor panel for the selected building. ToForm copies the building into the controls and ToPath

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using SRF;
 
 /// <summary>
 /// Panel for the citywide snow and puddle amounts. Init must run before ToForm or ToPath because

@@ -1,6 +1,5 @@
 using CScape;
 using MovementEffects;
-using PorralCodeGenerator;
 using RayFire;
 using System;
 using System.Collections;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using AdvancedDissolveSamples;
 using UnityEngine;
 
 public class CameraLogoController : MonoBehaviour

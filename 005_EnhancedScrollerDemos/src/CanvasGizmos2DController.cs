@@ -1,18 +1,11 @@
-using DG.Tweening;
-using EnhancedScrollerDemos.EnhancedScrollerEmailClient;
 using I2.Loc;
 using TMPro;
 using UIWidgets;
 using UnityEngine;
-using UnityEngine.Purchasing.MiniJSON;
 using UnityEngine.UI;
-using static ExportHelper;
-using static FinFrameAreaPTW;
-using static FinFramePTW;
-using static TutorialManager;
-using static UnityEngine.GraphicsBuffer;
-using static UnityEngine.UI.GridLayoutGroup;
+#if false // second copy of Gizmos2DType; Gizmos2DType is built from 005_EnhancedScrollerDemos/src/UI_SixEasyRoadsEditor.cs
 public enum Gizmos2DType { Carpeta, Rayo, Spot, Upd };
+#endif
 /// <summary>
 /// Floating label that follows a scene object at Offset and turns to face the main camera each
 /// update while visible.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using MinijuegosPTW;
 using System.Globalization;
 
 public class CaptionTrackController : MonoBehaviour

@@ -1,18 +1,10 @@
-using DG.Tweening;
 using I2.Loc;
 using ProBuilder2.Common;
-using Riten.Native.Cursors;
 using RTEditor_V12;
 using System.Text;
 using UIWidgets;
 using UnityEngine;
-using UnityEngine.UI.Extensions;
 using static ControllerAssets;
-using static FinFrameAreaPTW;
-using static FinFramePTW;
-using static GranjaController;
-using static MyHistoryModificacion;
-using static UnityEngine.GraphicsBuffer;
 
 /// <summary>
 /// Folder asset controller: it has no mesh of its own, writes no specific XML and is represented in

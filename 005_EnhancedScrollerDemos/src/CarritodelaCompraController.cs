@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
-using Ionic.Zip;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using Cinemachine;
-using PropiedadObjeto;
 using UnityEngine;
 
 public class CineMachinePropiedadPTW : PropiedadObjetoPTW

@@ -1,68 +1,31 @@
-using FormasBase;
 using I2.Loc;
-using MapasXY;
 using MoonSharp.Interpreter;
 using MovementEffects;
 using PorralCore;
 using ProBuilder2.Common;
-using Prewision;
-using SuperRayCast;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
-using UCL.Core.FsmLib;
 using UnityEngine;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
-using parserXML;
 using UnityEngine.Rendering;
-using EditoraActividad;
 using Inventario;
-using SRDebugger;
+using MeshMakerPTW;
 
 using UnityEngine.Networking;
-using static PorralCore.PanelSeleccionMaterialesMultipleController;
-using ras;
-using static ThProject.CraneController;
-using static AuraAPI.AuraLightEnums;
-using Aura2Engine;
 using System.Diagnostics;
-using CurvedUI;
 using UnityEngine.SpatialTracking;
-using Unity.VisualScripting;
 using Debug = UnityEngine.Debug;
-using static UIWidgets.ListViewIcons;
-using UIMCQPanels;
 using UnityEngine.Profiling;
-using UnityEngine.VFX;
-using leguar.third.party.TotalJSON;
-using static TutorialGeneratorPTW.TutorialGeneratorPTW;
-using AnimacionesPTW;
-using static PathCartPTW.PathCart;
-using static PuertaPTW.PuertaRata;
-using static Aura2Engine.AuraCamera;
-using static CCPV2_Helper.Lens2DArea;
-using static Mono.CSharp.Parameter;
 using UnityEngine.AI;
-using static BallController;
-using static Prewision.PrewisionManager_Controller;
 
-using static MeshMakerPTW.MeshEditorPTW;
-using static TouchInputType;
-using static TooltipHelperWorldCanvas;
-using TeleportacionPTW;
-using HurricaneVR.Framework.Core.Grabbers;
 
-using static UnityEngine.GraphicsBuffer;
 
 using UIWidgets;
-using TeleportRayPTW;
-using AssetLogicaBit;
-using ProBuilder.Core;
 using UnityEngine.Video;
 
-using UnityEngine.UI.Extensions;
 
 public class MeshFilerWithPath
 {

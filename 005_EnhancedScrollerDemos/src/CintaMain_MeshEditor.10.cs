@@ -3,13 +3,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using GlobalID;
-using DG.DeExtensions;
-using DG.Metrics;
-using MadMap;
 using MovementEffects;
 using static HelperCache;
-using static TipoPuntosPintura;
 
 public partial class CintaMain_MeshEditor : MonoBehaviour
 {

@@ -2,27 +2,18 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using HydraDynamics;
 using I2.Loc;
 using TMPro;
 using UnityEngine.UI;
-using WhiteBits;
-using ToolsBoxEditor;
 using Voxeland5;
 using RTEditor_V12;
 using MoonSharp.Interpreter;
 using Object = UnityEngine.Object;
-using SerializationPTW;
-using HybridStaticEditorPTW;
 using GPUInstancer;
 using Debug = UnityEngine.Debug;
 using UIWidgets;
-using Assets.Core.Scripts;
 using Random = UnityEngine.Random;
-using Assets.NepheWork.Scripts.Plugins;
-using static RTEditor_V12.EditorObjectSelection_V12;
 using UnityEngine.Profiling;
-using SuperRayCastNamespace;
 
 public partial class CintaMain_MeshEditor : MonoBehaviour
 {

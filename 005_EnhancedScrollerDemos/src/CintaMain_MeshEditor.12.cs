@@ -95,7 +95,7 @@ public partial class CintaMain_MeshEditor : UnityEngine.MonoBehaviour
                 }
                 else
                 {
-                    AddLog("Objeto no Clonable!!!", TipodeLog.Info);
+                    AddLog("Objeto no Clonable!!!", TipodeLog.info);
                 }
 
             }
@@ -573,7 +573,7 @@ public partial class CintaMain_MeshEditor : UnityEngine.MonoBehaviour
         string CaptionName = "";
         switch (info)
         {
-            case TipodeLog.Info:
+            case TipodeLog.info:
                 CaptionName = "Info";
                 break;
 
@@ -596,7 +596,7 @@ public partial class CintaMain_MeshEditor : UnityEngine.MonoBehaviour
 
     internal void AddLog(string mensaje)
     {
-        AddLog(mensaje, TipodeLog.Info);
+        AddLog(mensaje, TipodeLog.info);
     }
 
     internal void AddLog(string Caption, string mensaje, TipodeLog TipodeLog)
@@ -958,14 +958,14 @@ public partial class CintaMain_MeshEditor : UnityEngine.MonoBehaviour
         {
             HelperCache.MsgBox_Iniciar(false, "", this.gameObject, "Crear nuevo",
                 "¿Crear nuevo proyecto?", MsgboxIcon.RedAlert,
-                           MsgboxButtons.YesNo, "CrearNuevo_OK", "CrearNuevo_Cancel");
+                           MsgboxButtons.Yes_No, "CrearNuevo_OK", "CrearNuevo_Cancel");
         }
         else
         {
             HelperCache.MsgBox_Iniciar(false, "", this.gameObject, "Crear nuevo",
                 "Para crear un nuevo proyecto tienes que estar logueado. ¿Quieres Loguearte?",
                            MsgboxIcon.RedAlert,
-                           MsgboxButtons.YesNo, "LogueraseOK_MSG", "MSGBox_Cancel_Msg");
+                           MsgboxButtons.Yes_No, "LogueraseOK_MSG", "MSGBox_Cancel_Msg");
         }
     }
 

@@ -1,8 +1,5 @@
-using HurricaneVR.Framework.Core;
-using HurricaneVR.Framework.Shared;
 using MovementEffects;
 using PorralCore;
-using ProBuilder2.API;
 using ProBuilder2.Common;
 using ProBuilder2.MeshOperations;
 using System;
@@ -15,8 +12,7 @@ using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.Scripting;
 using UnityEngine.UI;
-using UnityEngine.XR.Interaction.Toolkit;
-using Debug = PorralCore.DebugPTW;
+using Debug = DebugPTW;
 public partial class CintaMain_MeshEditor : MonoBehaviour
 {
     public IEnumerator<float> RecomponerObjetos_FromAssetStore(FicheroMeshesPTW MeshPTW, ProgresoPTW Progreso3, GameObject RootObject)
@@ -184,9 +180,9 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         {
             this.CanvasLogin.SetActive(false);
             if (!BackUpotrousuario)
-                HelperCache.MsgBox_Iniciar(gameObject, "Carga Fichero", "Error al Cargar el fichero. Intentalo de nuevo", MsgboxIcon.Error, MsgboxButtons.Ok, "VolverACargarFichero", "");
+                HelperCache.MsgBox_Iniciar(gameObject, "Carga Fichero", "Error al Cargar el fichero. Intentalo de nuevo", MsgboxIcon.Error, MsgboxButtons.OK, "VolverACargarFichero", "");
             else
-                HelperCache.MsgBox_Iniciar(gameObject, "Carga Fichero BackUp", "El fichero de Backup no pertenece al usuario con el que te has logueado. No se puede cargar el fichero", MsgboxIcon.Error, MsgboxButtons.Ok, "VolverACargarFichero", "");
+                HelperCache.MsgBox_Iniciar(gameObject, "Carga Fichero BackUp", "El fichero de Backup no pertenece al usuario con el que te has logueado. No se puede cargar el fichero", MsgboxIcon.Error, MsgboxButtons.OK, "VolverACargarFichero", "");
             TimingPTW.KillCoroutines();
         }
         yield break;
@@ -514,6 +510,10 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         return TMP;
     }
     #endregion Cámaras
+    internal DrawPoligonPTW_Controller CrearObjetoFromAsset(AssetMMLoad AssetMMLOAD)
+    {
+        return CrearObjetoFromAsset(AssetMMLOAD, null, AssetMMLoad.TipoGameObjectSeparable.Nulo);
+    }
     internal DrawPoligonPTW_Controller CrearObjetoFromAsset(AssetMMLoad AssetMMLOAD, ObjetoFicheroMeshPTW ObjetoFichero1, AssetMMLoad.TipoGameObjectSeparable TipoGameObjectSeparable)
     {
         TransformPTW T = new TransformPTW();

@@ -6,13 +6,11 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using System.Linq;
-using PlayScope;
 using MoonSharp.Interpreter;
 using Voxeland5;
 using RTEditor_V12;
 using TMPro;
 using I2.Loc;
-using AdvancedDissolve;
 using UnityEngine.AI;
 using UnityEngine.Rendering.PostProcessing;
 
@@ -729,7 +727,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
     public void WeldVertex_Click()
     {
         // Welding runs only after the user confirms. WeldVertex_OK is the name of the callback.
-        HelperCache.MsgBox_Iniciar(false, "", gameObject, "Weld Vertex", "When you weld the vertex, you cant not extrude faces of the object. Do you want Weld Vertex?", MsgboxIcon.Exclamation, MsgboxButtons.OKCancel, "WeldVertex_OK", "WeldVertex_Cancel");
+        HelperCache.MsgBox_Iniciar(false, "", gameObject, "Weld Vertex", "When you weld the vertex, you cant not extrude faces of the object. Do you want Weld Vertex?", MsgboxIcon.Exclamation, MsgboxButtons.OK_Cancel, "WeldVertex_OK", "WeldVertex_Cancel");
     }
 
     public void WeldVertex_OK()

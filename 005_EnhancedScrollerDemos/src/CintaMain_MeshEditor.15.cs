@@ -4,9 +4,7 @@ using TMPro;
 using UnityEngine.EventSystems;
 using Random = UnityEngine.Random;
 
-using RLD;
 using Aura2API;
-using UnityEngine.UI.Extensions;
 using System;
 
 public partial class CintaMain_MeshEditor

@@ -1,10 +1,7 @@
-using DarkTonic.MasterAudio;
-using HurricaneVR.Framework.Shared.Utilities;
 using MyBox;
 using SolvotoCore;
 using ProBuilder2.Common;
 using ProBuilder2.MeshOperations;
-using ProBuilder2.UI;
 using RTEditor_V12;
 using System;
 using System.Collections;
@@ -17,7 +14,6 @@ using UnityEngine.Rendering;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
-using Semaphore = SolvotoCore.Semaphore;
 
 
 public partial class CintaMain_MeshEditor : MonoBehaviour
@@ -474,7 +470,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
             if (!ErrorClon)
             {
 
-                AddLog("Clone Object, OK", TipodeLog.Info);
+                AddLog("Clone Object, OK", TipodeLog.info);
             }
             else
             {

@@ -6,28 +6,19 @@ using UnityEngine.EventSystems;
 using System.Collections;
 using System.Xml;
 using UIWidgets;
-using Siccity.GLTFUtility;
-using STDBaseMetodosExtensionsPTW;
 using TMPro;
-using EnhancedScroller.ContentSizeFitter;
-using Nodester;
 using PorralCore;
 using MovementEffects;
 using UnityEngine.Networking;
-using GM;
 using GPUInstancer;
 using Object = UnityEngine.Object;
-using AssetCollections;
-using JaspersFunction;
 using ProBuilder2.Common;
 //————DEBUG
 using Debug = UnityEngine.Debug;
-using PTW.UDP;
 
 public partial class CintaMain_MeshEditor : MonoBehaviour
 {
     
-    public delegate void EntrandoModoSixEvento(bool Entrando);
     
     
 

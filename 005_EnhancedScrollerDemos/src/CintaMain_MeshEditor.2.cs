@@ -1,11 +1,3 @@
-using GameDevTV.SaveSystem;
-using HurricaneVR.Framework.Core;
-using HurricaneVR.Framework.ControllerInput;
-using HurricaneVR.Framework.Core.Bags;
-using HurricaneVR.Framework.Core.Grabbers;
-using HurricaneVR.Framework.Core.HandPoser;
-using HurricaneVR.Framework.Core.HandPoser.Data;
-using HurricaneVR.Framework.Core.Player;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,20 +6,14 @@ using UIWidgets;
 using UnityEngine;
 using System.Diagnostics;
 using UnityEngine.UI;
-using static HelperPTW;
 using Vector3 = UnityEngine.Vector3;
 using Debug = UnityEngine.Debug;
-using SuperRaycast;
 using TMPro;
-using HelperPTWCore;
 using UnityEngine.SpatialTracking;
-using Newtonsoft.Json.Linq;
-using PTWMap;
 using static CintaMain_MeshEditor;
 using UnityEngine.Video;
 using PorralCore;
 using static HelperCache;
-using FMODUnity;
 
 
 public partial class CintaMain_MeshEditor : MonoBehaviour
@@ -807,7 +793,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
             AddLog(
                 "Select Near Vertext",
                 "Pass the mouse over the Vertex holding Crtl Key to Add the vertex to selection and hold Shift for remove the vertex from selection. Press the Esc. Key for terminate",
-                TipodeLog.Info,
+                TipodeLog.info,
                 10
             );
         }

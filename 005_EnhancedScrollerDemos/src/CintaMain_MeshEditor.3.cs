@@ -3,51 +3,21 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.IO;
-using Battlehub.RTHandles;
 using System.Linq;
-using VacuumShaders.CurvedWorld;
-using UnityEngine.VR;
 using ProBuilder2.Common;
-using Battlehub.RTEditor;
 using Battlehub.UIControls;
-using Battlehub.RTGizmos;
 using System.Xml.Serialization;
-using RTEditor_c616f966_579e_4ffa_837d_f178dce15336;
 using System.Threading;
 using Triangulator = ProBuilder2.Common.Triangulator;
-using Poly2Tri;
-using ProBuilder2.Interface;
 using System.Diagnostics;
-using TriangleNet;
-using TriangleNet.Geometry;
 using System.Security.AccessControl;
 using System.Security.Principal;
-using SFB;
-using ShatterToolkit;
-using DigitalRuby.LightningBolt;
-using XNode;
-using ProBuilder2.MenuCommands;
-using AnimacionesPTW;
-using Valve.VR;
-using HurricaneVR.Framework.Shared;
-using ProBuilder2.Actions;
-using CimicCie;
-using DsplashParticles;
 using I2.Loc;
-using NavMeshBuilder;
 using Cinemachine;
 using UnityEngine.Events;
-using episodes.sprites;
-using Base64;
-using InfinityCode.RealWorldTerrain;
-using UnityEngine.Assertions;
 using UnityEngine.SpatialTracking;
-using HurricaneVR.Framework.ControllerInput;
 using EVP;
-using ManadaPatrolPTW;
-using PostProcessing.ImageEffects;
 using UnityEngine.Rendering.PostProcessing;
-using Sirenix.OdinInspector;
 using UnityEngine.Rendering;
 using UIWidgets;
 using PorralCore;
@@ -66,7 +36,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour {
 			dInfo.SetAccessControl(dSecurity);
 			return true;
 		} catch (Exception ex) {
-			HelperCache.MsgBox_Iniciar(null, "Update Checker", "Error GrantAccess: " + ex.Message, MsgboxIcon.Error, MsgboxButtons.Ok);
+			HelperCache.MsgBox_Iniciar(null, "Update Checker", "Error GrantAccess: " + ex.Message, MsgboxIcon.Error, MsgboxButtons.OK);
 			return false;
 		}
 	}
@@ -86,7 +56,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour {
 			if(Ultima != "Actualizado") {
 				// Answering Yes calls InstallUpdateOK by name on this gameObject, so renaming that
 				// method breaks the prompt.
-				HelperCache.MsgBox_Iniciar(gameObject, "Update Checker", "Update available, Do you want Install now?. This action will cause you to exit SIX3D", MsgboxIcon.Question, MsgboxButtons.YesNo, "InstallUpdateOK", "");
+				HelperCache.MsgBox_Iniciar(gameObject, "Update Checker", "Update available, Do you want Install now?. This action will cause you to exit SIX3D", MsgboxIcon.Question, MsgboxButtons.Yes_No, "InstallUpdateOK", "");
 			}
 		}
 	}

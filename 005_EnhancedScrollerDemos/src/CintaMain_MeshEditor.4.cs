@@ -1,15 +1,10 @@
-using DrawPrilera;
-using EnhancedScrollerDemos.GridChatDemo;
-using LinqTools;
 using MeshMakerPTW;
 using MovementEffects;
-using PolybrushPTW;
 using PorralCore;
 using RTEditor_V12;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using MiscTools;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Scripting;
@@ -17,14 +12,7 @@ using UnityEngine.UI;
 using static MeshMakerPTW.EscenaMM;
 using LuxWater;
 using RuntimeAudioClipLoader;
-using PlasticPipe.Server;
 using UnityEngine.SceneManagement;
-using UnityEngine.XR.Interaction.Toolkit;
-using HurricaneVR.Framework.Core.Player;
-using HurricaneVR.Framework.Core.Scenes;
-using HurricaneVR.Framework.Core.Grabbers;
-using static PolybrushPTW.Polybrush_MG_GameObject;
-using mimevo.polybrush;
 
 public partial class CintaMain_MeshEditor
 {
@@ -472,7 +460,7 @@ public partial class CintaMain_MeshEditor
         ObjetosPBTransparentes.Clear();
         // The player controller is reset before the scene is torn down, while GizmoPlayer and its
         // children still exist.
-        if (GizmoPlayer != null) GizmoPlayer.GetComponentInChildren<PlayerController>().SetPlayerGizmo(TipoControllerPlayer.nulo);
+        if (GizmoPlayer != null) GizmoPlayer.GetComponentInChildren<PlayerController>().SetPlayerGizmo(TipoControllerPlayer.Nulo);
         VersionFicheroXMLCargado = VersionFicheroXML_ToSave;
         GizmoVisible(false);
         helperPTW.CloseEscena();

@@ -2,18 +2,13 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using MoonSharp.Interpreter;
-using PB_Transform_Handles;
 using RTEditor_V12;
-using OEBinaryFormat;
 using PorralCore;
-using ManadaPatrol;
+using static ManadaPatrol;
 
-using DesignPTW;
-using Shapes;
 using UnityEngine.Events;
-using DebugPTW;
+using static DebugPTW;
 using CielaSpike;
-using AnimacionesPTW;
 
 public partial class CintaMain_MeshEditor : MonoBehaviour
 {
@@ -124,7 +119,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         {
             // The Yes and No handlers are passed by name, so renaming GuardarModificiacion_OK or
             // GuardarModificiacion_Cancel breaks the dialog.
-            HelperCache.MsgBox_Iniciar(false, "", base.gameObject, "Guardar Modificación", "¿Guardar las modificaciones de Terreno?", MsgboxIcon.Question, MsgboxButtons.YesNo, nameof(GuardarModificiacion_OK), nameof(GuardarModificiacion_Cancel));
+            HelperCache.MsgBox_Iniciar(false, "", base.gameObject, "Guardar Modificación", "¿Guardar las modificaciones de Terreno?", MsgboxIcon.Question, MsgboxButtons.Yes_No, nameof(GuardarModificiacion_OK), nameof(GuardarModificiacion_Cancel));
         }
         else
         {
@@ -434,7 +429,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
     {
         if (VersionFicheroXMLCargado != VersionFicheroXML_ToSave)
         {
-            HelperCache.MsgBox_Iniciar(null, helperPTW.Traducir("Old File Version"), helperPTW.Traducir("File version that you has loaded is older, check that's all Right, before save it!!!"), MsgboxIcon.Warning, MsgboxButtons.Ok, $"MSGBox_Ok_Msg", $"MSGBox_Cancel_Msg");
+            HelperCache.MsgBox_Iniciar(null, helperPTW.Traducir("Old File Version"), helperPTW.Traducir("File version that you has loaded is older, check that's all Right, before save it!!!"), MsgboxIcon.Warning, MsgboxButtons.OK, $"MSGBox_Ok_Msg", $"MSGBox_Cancel_Msg");
             VersionFicheroXMLCargado = VersionFicheroXML_ToSave;
             return false;
         }
@@ -557,7 +552,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         {
             // Objects of the OnlyShader_PostProcess_Manager type are never cloned, even with Ctrl
             // held.
-            if (InputPTW.Control && AssetAColocar.Clonable && AssetAColocar.Asset.TipoGameObject != AssetMMLoad.TipoGameObjectSeparable.OnlyShader_PostProcess_Manager)
+            if (InputPTW.Control && AssetAColocar.Clonable && AssetAColocar.TipoGameObjectSeparable != AssetMMLoad.TipoGameObjectSeparable.OnlyShader_PostProcess_Manager)
             {
                 // Pivot and vertices are refreshed before cloning, so the clone is made from the
                 // asset's current placed state.

@@ -189,7 +189,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                     // then hold at least one item.
                     if (Objetos[i].CarasSeleccionadasIndex[Objetos[i].FaceSelecciona[j]] == DesseleccionarCara)
                     {
-                        PorralCore.ListExtensions.AddIfnoExist(ElmentosCambiados, Objetos[i]);
+                        ListExtensions.AddIfnoExist(ElmentosCambiados, Objetos[i]);
                         if (!VerticesCambiados.Contains(Objetos[i].VerticesSeleccionados[0]))
                         {
                             VerticesCambiados.Add(Objetos[i].VerticesSeleccionados[0]);
@@ -206,7 +206,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                         // and removing either line changes that behaviour.
                         Objetos[i].CarasSeleccionadasIndex.Remove(Objetos[i].FaceSelecciona[j]);
 
-                        PorralCore.ListExtensions.AddIfnoExist(ElmentosCambiados, Objetos[i]);
+                        ListExtensions.AddIfnoExist(ElmentosCambiados, Objetos[i]);
                         if (!VerticesCambiados.Contains(Objetos[i].VerticesSeleccionados[0]))
                         {
                             VerticesCambiados.Add(Objetos[i].VerticesSeleccionados[0]);
@@ -1053,7 +1053,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                 {
                     // The 3D tab lists only visible root object layers that are 3D; 2D and camera
                     // tabs list every root item of their kind.
-                    if (!ElementosJerarquia[j].Asset.OcultarEnJerarquia && ElementosJerarquia[j].AssetMesh.TipoLayer == TipoLayerMesh.Objeto && ElementosJerarquia[j].AssetMesh.IDPadre == 0 && ElementosJerarquia[j].AssetMesh.Es3D)
+                    if (!ElementosJerarquia[j].Asset.OcultarEnJerarquia && ElementosJerarquia[j].AssetMesh.TipoLayer == TipoTreeViewLayerMesh._3D && ElementosJerarquia[j].AssetMesh.IDPadre == 0 && ElementosJerarquia[j].AssetMesh.Es3D)
                     {
                         Assets.AddIfnoExist(ElementosJerarquia[j].AssetMesh);
                     }

@@ -1,23 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
-using HighlightPlus;
-using ManadaPatrolPTW;
-using MathUXF;
 using PorralCore;
 using ProBuilder2.Common;
 using QuickEngine.Extensions;
 using RTEditor_V12;
-using RayFireBase;
-using RayFireBase.Modes.Slice;
-using RayFireModifier;
-using PTW_Lib;
 using UIWidgets;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.InputSystem;
 using UnityEngine.Networking;
-using UXF.GR;
-using UXF.GR.Reflection;
 using Random = UnityEngine.Random;
 
 
@@ -29,7 +19,7 @@ public partial class CintaMain_MeshEditor
     {
         // Selection changes are ignored entirely while a curve is being edited or the water editor
         // has a mode active, so neither undo nor vertex state is touched.
-        if (CurvaActiva != null || WaterSystemKriptoManager.WaterEditorMode != QuickEngine.Extensions.WaterEditorModeEnumPTW.None) return;
+        if (CurvaActiva != null || WaterSystemKriptoManager.WaterEditorMode != WaterEditorModeEnumPTW.None) return;
 
         // Set during the previous pass below, so the SetSelectedObjects call this handler makes
         // does not feed back into it before the next update.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using MovementEffects;
 using RTEditor_V12;
 using Inventario;
-using UC;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SpatialTracking;

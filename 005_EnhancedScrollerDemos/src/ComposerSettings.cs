@@ -1,7 +1,6 @@
 using System;
 using Cinemachine;
 using UnityEngine;
-using MIMENIX;
 
 /// <summary>
 /// Holds the composer's framing zones as edges, mirrors every set into data, and pushes zone sizes

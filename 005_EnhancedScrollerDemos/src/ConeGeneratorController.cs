@@ -3,7 +3,6 @@ using ProBuilder2.Common;
 using ProBuilder2.MeshOperations;
 using UIWidgets;
 using UnityEngine.UI;
-using ProMouse;
 
 public class ConeGeneratorController : MonoBehaviour
 {

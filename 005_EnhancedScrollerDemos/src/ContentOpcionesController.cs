@@ -1,23 +1,14 @@
-using Cysharp.Threading.Tasks;
-using HighlightingSystem;
 using MovementEffects;
-using PolyCollider2DToMesh;
 using ProBuilder2.Common;
-using PTW.UDP;
-using PTW.Voice;
-using SFB;
-using SingleProjectionPlane;
 using System;
 using System.IO.Ports;
 using System.Security.AccessControl;
-using TriLibCore.Utils;
 using Unity.Mathematics;
 using UnityEngine;
 using UnityEngine.Networking;
 using Debug = UnityEngine.Debug;
 using Color = UnityEngine.Color;
 using Random = UnityEngine.Random;
-using Steamworks;
 using UnityEngine.EventSystems;
 
 public class ContentOpcionesController:MonoBehaviour

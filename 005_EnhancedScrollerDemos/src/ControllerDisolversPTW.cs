@@ -1,18 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
-using BG.ExtensionMethods;
 using System;
-using SuperRayCast;
 using Object = UnityEngine.Object;
 using AdvancedDissolve_Example;
 using System.Runtime.CompilerServices;
-using HurricaneVR.Framework.Core;
 using I2.Loc;
-using PTW.Core.Assets;
-using PTW.Core.Editor;
-using PTW.Core.Propiedades;
-using PTW.UserControl;
-using PTW.Core.Propiedades.Formulario;
 
 /// <summary>
 /// Keeps the dissolve materials, up to four mask objects, and the Advanced Dissolve mask

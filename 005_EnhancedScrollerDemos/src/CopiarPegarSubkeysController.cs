@@ -10,13 +10,13 @@ public class CopiarPegarSubkeysController : MonoBehaviour
         public Button PegarAnteriorBoton;
         public Button PegarBoton;
         public Button PegarPosteriorBoton;
-        public PropiedadObjetoMIMENIX SubkeyCopiada;
+        public PropiedadObjetoPTW SubkeyCopiada;
         public TipoPropiedadObjeto TipoPropiedadObjeto;
         public RectTransform Rect;
         public string Padre;
 
-        public delegate void Subkey(PropiedadObjetoMIMENIX subkey);
-        public delegate PropiedadObjetoMIMENIX CopiarSubkey();
+        public delegate void Subkey(PropiedadObjetoPTW subkey);
+        public delegate PropiedadObjetoPTW CopiarSubkey();
         public delegate void Empty();
         public event Subkey PegarAnteriores;
         public event Subkey PegarPosteriores;
@@ -63,8 +63,8 @@ public class CopiarPegarSubkeysController : MonoBehaviour
                          PegarBoton.interactable = false;
                          PegarPosteriorBoton.interactable = false;
                 }
-                PegarAnteriorBoton.gameObject.SetActive(!helperMIMENIX.EditandoMeshMaker);
-                PegarPosteriorBoton.gameObject.SetActive(!helperMIMENIX.EditandoMeshMaker);
+                PegarAnteriorBoton.gameObject.SetActive(!helperPTW.EditandoMeshMaker);
+                PegarPosteriorBoton.gameObject.SetActive(!helperPTW.EditandoMeshMaker);
         }
         /// <summary>
         /// Listeners are told to unhook their handlers before hiding, so a later Show for another

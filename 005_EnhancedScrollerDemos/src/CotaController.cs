@@ -1,10 +1,9 @@
-using ManadaPatrolPTW;
 using PorralCore;
 using System;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using static RTEditor_V12;
+using RTEditor_V12;
 
 /// <summary>
 /// Displays one measurement (distance, angle or surface) in the scene. Its label, panel and cones

@@ -1,12 +1,5 @@
-using BG.ExtensionMethods;
 using UnityEngine;
 using UnityEngine.UI;
-using NaughtyAttributes;
-using PTW.Core.Assets;
-using PTW.Core.Editor;
-using PTW.UserControl;
-using PTW.Core.Propiedades;
-using SpinnerType = PTW.UserControl.SpinnerType;
 
 /// <summary>
 /// Panel choosing the laser's axes, gizmo space, single size, and spacing. It supports several

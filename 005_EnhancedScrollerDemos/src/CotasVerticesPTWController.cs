@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using static DrawFunctionsPTW;
 
 /// <summary>
 /// Owns all measurement controllers in the scene. It creates them from a pool, selects and deletes

@@ -23,7 +23,7 @@ public class CursorGeneralPanel : MonoBehaviour
     public Scrollbar ScrollBar;
     private bool Cargando;
     public float _multiplicadorZoom;
-    public MontajeEscena SixMontajeactivo => helperMIMENIX.SixActivo.SixMontajeActivo;
+    public MontajeEscena SixMontajeactivo => helperPTW.SixActivo.SixMontajeActivo;
     public float AltoInicial = 133.8478f;
     public float AltoInicialOffset = 15;
     /// <summary>
@@ -53,7 +53,7 @@ public class CursorGeneralPanel : MonoBehaviour
         {
             Cursor.value = value;
             // In director mode the scene panel cursor is not moved.
-            if (!helperMIMENIX.ModoRealizador) PanelMontajeEscena.SetCursorValue(value);
+            if (!helperPTW.ModoRealizador) PanelMontajeEscena.SetCursorValue(value);
         }
     }
 
@@ -77,14 +77,14 @@ public class CursorGeneralPanel : MonoBehaviour
         Stop.SetActive(true);
         // Playing from the end restarts at the start.
         Cursor.value = Cursor.value == 1 ? 0 : Cursor.value;
-        helperMIMENIX.CintaMain_MeshEditor.PlaySix_Click();
+        helperPTW.CintaMain_MeshEditor.PlaySix_Click();
     }
 
     public void Stop_Click()
     {
         Play.SetActive(true);
         Stop.SetActive(false);
-        helperMIMENIX.CintaMain_MeshEditor.StopSix_Click();
+        helperPTW.CintaMain_MeshEditor.StopSix_Click();
     }
 
     public void Show()
@@ -114,13 +114,13 @@ public class CursorGeneralPanel : MonoBehaviour
     }
     private void UpdateUndo()
     {
-        if (!helperMIMENIX.EditandoMeshMaker)
+        if (!helperPTW.EditandoMeshMaker)
         {
-            if (InputMIMENIX.GetKeyDown(KeyCode.Z, name) && InputMIMENIX.Control)
+            if (InputPTW.GetKeyDown(KeyCode.Z, name) && InputPTW.Control)
             {
                 Undo_Click();
             }
-            if (InputMIMENIX.GetKeyDown(KeyCode.Y, name) && InputMIMENIX.Control)
+            if (InputPTW.GetKeyDown(KeyCode.Y, name) && InputPTW.Control)
             {
                 Redo_Click();
             }
@@ -142,12 +142,12 @@ public class CursorGeneralPanel : MonoBehaviour
             AddUndo(Repuesto);
             PathBarRefresh(path);
             // The path bar is rebuilt because it may still hold the replaced path object.
-            if (helperMIMENIX.CintaMain_MeshEditor.PathBar.Activo && helperMIMENIX.CintaMain_MeshEditor.PathBar.Path.PathID == path.PathID)
+            if (helperPTW.CintaMain_MeshEditor.PathBar.Activo && helperPTW.CintaMain_MeshEditor.PathBar.Path.PathID == path.PathID)
             {
-                helperMIMENIX.CintaMain_MeshEditor.PathBar.Hide();
-                helperMIMENIX.CintaMain_MeshEditor.PathBar.Init(path, false);
+                helperPTW.CintaMain_MeshEditor.PathBar.Hide();
+                helperPTW.CintaMain_MeshEditor.PathBar.Init(path, false);
             }
-            helperMIMENIX.escena.UpdatePathActivos();
+            helperPTW.escena.UpdatePathActivos();
             evUndo.Asset.Refresh();
 
         }
@@ -158,10 +158,10 @@ public class CursorGeneralPanel : MonoBehaviour
     /// </summary>
     public void PathBarRefresh(PathGameObject Path)
     {
-        if (helperMIMENIX.CintaMain_MeshEditor.PathBar.Path != null && helperMIMENIX.CintaMain_MeshEditor.PathBar.Path.PathID == Path.PathID)
+        if (helperPTW.CintaMain_MeshEditor.PathBar.Path != null && helperPTW.CintaMain_MeshEditor.PathBar.Path.PathID == Path.PathID)
         {
-            helperMIMENIX.CintaMain_MeshEditor.PathBar.Path = Path;
-            helperMIMENIX.CintaMain_MeshEditor.PathBar.Refresh();
+            helperPTW.CintaMain_MeshEditor.PathBar.Path = Path;
+            helperPTW.CintaMain_MeshEditor.PathBar.Refresh();
         }
     }
 
@@ -178,12 +178,12 @@ public class CursorGeneralPanel : MonoBehaviour
             PathGameObject Repuesto = evUndo.Asset.Paths.Remplace(path);
             AddRedo(Repuesto);
             PathBarRefresh(path);
-            if (helperMIMENIX.CintaMain_MeshEditor.PathBar.Activo && helperMIMENIX.CintaMain_MeshEditor.PathBar.Path.PathID == path.PathID)
+            if (helperPTW.CintaMain_MeshEditor.PathBar.Activo && helperPTW.CintaMain_MeshEditor.PathBar.Path.PathID == path.PathID)
             {
-                helperMIMENIX.CintaMain_MeshEditor.PathBar.Hide();
-                helperMIMENIX.CintaMain_MeshEditor.PathBar.Init(path, true);
+                helperPTW.CintaMain_MeshEditor.PathBar.Hide();
+                helperPTW.CintaMain_MeshEditor.PathBar.Init(path, true);
             }
-            helperMIMENIX.escena.UpdatePathActivos();
+            helperPTW.escena.UpdatePathActivos();
             evUndo.Asset.Refresh();
         }
         UpdateBotonesUndoRedo();
@@ -214,7 +214,7 @@ public class CursorGeneralPanel : MonoBehaviour
         UndoSix evUndo = new UndoSix(Path);
         Undo.Push(evUndo);
         UpdateBotonesUndoRedo();
-        helperMIMENIX.escenaMM.Modificada = true;
+        helperPTW.escenaMM.Modificada = true;
     }
     /// <summary>
     /// A new edit invalidates the redo history, so Redo is cleared before recording the current
@@ -222,10 +222,10 @@ public class CursorGeneralPanel : MonoBehaviour
     /// </summary>
     public void AddUndo()
     {
-        if (helperMIMENIX.CintaMain_MeshEditor.PathBar.Activo)
+        if (helperPTW.CintaMain_MeshEditor.PathBar.Activo)
         {
             Redo.Clear();
-            AddUndo(helperMIMENIX.CintaMain_MeshEditor.PathBar.Path);
+            AddUndo(helperPTW.CintaMain_MeshEditor.PathBar.Path);
         }
     }
 
@@ -235,11 +235,11 @@ public class CursorGeneralPanel : MonoBehaviour
     /// </summary>
     public void UpdatePathActivoItem()
     {
-        if (!helperMIMENIX.EditandoSix)
+        if (!helperPTW.EditandoSix)
         {
             return;
         }
-        List<DrawPoligonMIMENIX_Controller> Seleccionadas = helperMIMENIX.CintaMain_MeshEditor.ObjetosSeleccionados;
+        List<DrawPoligonPTW_Controller> Seleccionadas = helperPTW.CintaMain_MeshEditor.ObjetosSeleccionados;
         int Cantidad = Seleccionadas.Count;
         if (Cantidad > 0)
         {
@@ -296,7 +296,7 @@ public class CursorGeneralPanel : MonoBehaviour
         ZoomReset_Click();
         StartCoroutine(UpdateSizeAsincrono());
         PanelPathActivos.Refresh();
-        value = Cursor.value.CabiarBase_ObtenerPorcentajeSobrenuevaDuracion(helperMIMENIX.SixActivo.Duracion);
+        value = Cursor.value.CabiarBase_ObtenerPorcentajeSobrenuevaDuracion(helperPTW.SixActivo.Duracion);
 
     }
 
@@ -307,14 +307,14 @@ public class CursorGeneralPanel : MonoBehaviour
     {
         if (!Cargando)
         {
-            helperMIMENIX.SixActivo.Timing = (MeshMakerMIMENIX.TimingSixType)Timing.value;
+            helperPTW.SixActivo.Timing = (MeshMakerPTW.TimingSixType)Timing.value;
             // Immediate timing keeps the old duration; minutes and seconds are ignored.
-            if (helperMIMENIX.SixActivo.Timing != MeshMakerMIMENIX.TimingSixType.Inmediato)
+            if (helperPTW.SixActivo.Timing != MeshMakerPTW.TimingSixType.Inmediato)
             {
-                helperMIMENIX.SixActivo.Duracion = Minutes.text.ToINT() * 60 + Seconds.text.ToINT();
+                helperPTW.SixActivo.Duracion = Minutes.text.ToINT() * 60 + Seconds.text.ToINT();
             }
-            helperMIMENIX.SixActivo.Nombre = Name.text;
-            helperMIMENIX.SixActivo.Order = Order.text.ToINT();
+            helperPTW.SixActivo.Nombre = Name.text;
+            helperPTW.SixActivo.Order = Order.text.ToINT();
             ToForm();
         }
     }
@@ -326,14 +326,14 @@ public class CursorGeneralPanel : MonoBehaviour
             Cargando = true;
             // Hours and milliseconds are discarded, so a duration of an hour or more shows only
             // the minute part.
-            PathBarController.ToTime(helperMIMENIX.SixActivo.Duracion, out int h, out int Minutos, out int Segundos, out int Milisegundo);
+            PathBarController.ToTime(helperPTW.SixActivo.Duracion, out int h, out int Minutos, out int Segundos, out int Milisegundo);
             Minutes.text = Minutos.ToString("00");
             Seconds.text = Segundos.ToString("00");
-            Minutes.interactable = (helperMIMENIX.SixActivo.Timing != MeshMakerMIMENIX.TimingSixType.Inmediato);
-            Seconds.interactable = (helperMIMENIX.SixActivo.Timing != MeshMakerMIMENIX.TimingSixType.Inmediato);
-            Timing.value = (int)helperMIMENIX.SixActivo.Timing;
-            Name.text = helperMIMENIX.SixActivo.Nombre;
-            Order.text = helperMIMENIX.SixActivo.Order.ToString();
+            Minutes.interactable = (helperPTW.SixActivo.Timing != MeshMakerPTW.TimingSixType.Inmediato);
+            Seconds.interactable = (helperPTW.SixActivo.Timing != MeshMakerPTW.TimingSixType.Inmediato);
+            Timing.value = (int)helperPTW.SixActivo.Timing;
+            Name.text = helperPTW.SixActivo.Nombre;
+            Order.text = helperPTW.SixActivo.Order.ToString();
             Cargando = false;
         }
     }

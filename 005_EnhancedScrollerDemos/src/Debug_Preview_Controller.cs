@@ -9,8 +9,8 @@ public class Debug_Preview_Controller : MonoBehaviour
     /// </summary>
     public void Resize()
     {
-        UnityEngine.Camera.main.targetTexture = new RenderTexture((int)LUAPTW_Interprete.LuaControllers.LuaMIMENIX_EditorController.ScreenView.rectTransform.rect.width, (int)LUAPTW_Interprete.LuaControllers.LuaMIMENIX_EditorController.ScreenView.rectTransform.rect.height, 0, RenderTextureFormat.ARGB32, RenderTextureReadWrite.Default);
-        LUAPTW_Interprete.LuaControllers.LuaMIMENIX_EditorController.ScreenView.texture = Camera.main.targetTexture;
+        UnityEngine.Camera.main.targetTexture = new RenderTexture((int)LUAPTW_Interprete.LuaControllers.LuaPTW_EditorController.ScreenView.rectTransform.rect.width, (int)LUAPTW_Interprete.LuaControllers.LuaPTW_EditorController.ScreenView.rectTransform.rect.height, 0, RenderTextureFormat.ARGB32, RenderTextureReadWrite.Default);
+        LUAPTW_Interprete.LuaControllers.LuaPTW_EditorController.ScreenView.texture = Camera.main.targetTexture;
     }
     public void FuncionesToXML_Click()
     {

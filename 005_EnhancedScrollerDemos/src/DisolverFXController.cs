@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Object = UnityEngine.Object;
-using PTW.Core.Assets;
 
 /// <summary>
 /// Reads and writes its flags straight into the mesh asset's properties through Controller.

@@ -1,5 +1,3 @@
-using AdvancedDissolve;
-using PTW;
 using System.Text;
 
 

@@ -659,6 +659,7 @@ public class TexturasPTW : PropiedadObjetoPTW
         Intensidad = helperPTW.ToFloat(XML.Nodo("Intensidad", "", Intensidad.ToString()));
     }
 }
+#if false // second copy of TransicionFotosPTW; TransicionFotosPTW is built from 001_UnrealTPS/src/TransicionFotosPTW.cs
 public class TransicionFotosPTW
 {
     public float Thickness = 0.034f;
@@ -686,3 +687,4 @@ public class TransicionFotosPTW
         GradientTexture_ID = XML.Nodo("GradientTexture_ID").ToINT();
     }
 }
+#endif

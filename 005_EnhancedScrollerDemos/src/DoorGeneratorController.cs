@@ -2,7 +2,6 @@ using UnityEngine;
 using ProBuilder2.Common;
 using ProBuilder2.MeshOperations;
 using UIWidgets;
-using ProMouse;
 
 public class DoorGeneratorController : MonoBehaviour
 {

@@ -1,20 +1,10 @@
-using CapnProto.Framework.Codecs;
-using CapnProto.Framework.Rpc;
-using Cysharp.Threading.Tasks;
-using HighlightingSystem;
 using MovementEffects;
-using PolyCollider2DToMesh;
 using ProBuilder2.Common;
-using PTW.UDP;
-using PTW.Voice;
-using SFB;
-using SingleProjectionPlane;
 using System;
 using System.IO.Ports;
 using System.Runtime.CompilerServices;
 using System.Security.AccessControl;
 using System.Security.Cryptography;
-using TriLibCore.Utils;
 using Unity.Mathematics;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -23,10 +13,7 @@ using UnityEngine.UI;
 using Debug = UnityEngine.Debug;
 using Color = UnityEngine.Color;
 using Random = UnityEngine.Random;
-using Steamworks;
 using UnityEngine.EventSystems;
-using UnityEngine.Rendering.HighDefinition;
-using UnityEngine.Rendering.Universal;
 using TMPro;
 
 /// <summary>

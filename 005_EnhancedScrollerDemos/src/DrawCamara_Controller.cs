@@ -1,4 +1,3 @@
-using IndiePixel;
 using UnityEngine;
 
 /// <summary>

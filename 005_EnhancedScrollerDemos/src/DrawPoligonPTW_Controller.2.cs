@@ -5,7 +5,6 @@ using UnityEngine;
 using PorralCore;
 using CScape;
 using ProBuilder2.Common;
-using RTEditor;
 using Object = UnityEngine.Object;
 
 public partial class DrawPoligonPTW_Controller : MonoBehaviour
@@ -14,7 +13,6 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
     /// Backing field for Visible. The setter only does work when the value actually changes, so
     /// setting the same value again does nothing.
     /// </summary>
-    private bool _visible;
     public bool Visible
     {
         get { return _visible; }
@@ -66,7 +64,6 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
 
     }
 
-    private bool _Enabled;
 
     /// <summary>
     /// SetEnabled runs before the field is stored. It also spreads the value to every child through

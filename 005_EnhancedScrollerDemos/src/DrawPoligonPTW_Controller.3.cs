@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DebugPTW = PorralCore.DebugPTW;
 using UnityEngine;
 using PorralCore;
 using ProBuilder2.Common;

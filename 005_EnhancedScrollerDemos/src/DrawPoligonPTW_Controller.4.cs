@@ -1,26 +1,14 @@
-using HurricaneVR.Framework.Core.Bags;
-using HurricaneVR.Framework.Core.Player;
-using HurricaneVR.Framework.Core.Poser;
-using HurricaneVR.Framework.ControllerInput;
-using HurricaneVR.Framework.Core.Utils;
-using Modelers;
 using MoonSharp.Interpreter;
-using NavMeshComponents;
 using PorralCore;
 using ProBuilder2.Common;
 using ProBuilder2.MeshOperations;
-using RuntimeGizmos;
-using RuntimeSceneGizmo;
-using SpriteGlow;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Unity.Collections;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.Playables;
 using UnityEngine.UI;
-using VismaCraft;
 
 public partial class DrawPoligonPTW_Controller : MonoBehaviour
 {

@@ -5,26 +5,12 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SpatialTracking;
 using ProBuilder2.MeshOperations;
-using AnimacionesPTW;
 using PorralCore;
-using static PorralCore.PorralGenericClasses;
-using PorralCore.CDT;
-using ManadaPatrolPTW;
-using ProBuilder2.Math;
-using static ManadaPatrolPTW.HelperPTW;
-using static ManadaPatrolPTW.DrawPoligonHelper;
-using static DrawPoligonPTW_Controller_Partial_Baked;
-using static HelperMallaEditorPTW;
 using System.Linq.Expressions;
-using RuntimeUnityEditor.Core.Input;
 using UnityEngine.UI;
-using static CielaSpike.Clipper;
-using static DrawPoligonPTW_Controller_Partial_CDT_Pintura;
-using UIWidgets.Examples;
 using System.Runtime.CompilerServices;
 using GPUInstancer;
 using VacuumShaders.TextureAdjustments;
-using PolyWorldPTW.Core;
 
 public partial class DrawPoligonPTW_Controller : MonoBehaviour {
 

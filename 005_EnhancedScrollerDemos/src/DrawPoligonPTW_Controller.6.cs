@@ -4,25 +4,14 @@ using ProBuilder2.MeshOperations;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using AssetBundles;
 using EnhancedUI.EnhancedScroller;
 using LuxWater;
 using UnityEngine;
 using UnityEngine.SpatialTracking;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using HurricaneVR.Framework.Interactables;
-using IMDrawDef;
-using PintarCintaPTW;
-using static TeleP_PTW.TeleP_PTW;
-using ManadaPatrolPTW;
-using VacuumShaders;
-using static MallaPTW.EditableMeshBasePTW;
 using Random = UnityEngine.Random;
-using static PintarCintaPTW.PintarCintaPTW_Controller;
 using static helperPTW;
-using SRaycastScript;
-using PathCreation;
 
 public partial class DrawPoligonPTW_Controller : MonoBehaviour{
 
@@ -531,9 +520,9 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour{
     internal void MakeShotState(DrawPoligonPTW_ControllerData drawPoligonPTW_ControllerData){
 
         drawPoligonPTW_ControllerData.CarasSeleccionadas = this.m_Mesh.FacetoFacePTW(this.CarasSeleccionadas.ToArray()).ToArray();
-        drawPoligonPTW_ControllerData.EdgesSeleccionados = PorralCore.ListExtensions.Clone(EdgesSeleccionados);
-        drawPoligonPTW_ControllerData.VerticesSeleccionados = PorralCore.ListExtensions.Clone(VerticesSeleccionados);
-        drawPoligonPTW_ControllerData.VerticesaDibujar = PorralCore.ListExtensions.Clone(VerticesaDibujar);
+        drawPoligonPTW_ControllerData.EdgesSeleccionados = ListExtensions.Clone(EdgesSeleccionados);
+        drawPoligonPTW_ControllerData.VerticesSeleccionados = ListExtensions.Clone(VerticesSeleccionados);
+        drawPoligonPTW_ControllerData.VerticesaDibujar = ListExtensions.Clone(VerticesaDibujar);
 
         //las tranformadas
         drawPoligonPTW_ControllerData.ObjetoT = new TransformPTW(this.Objeto.transform);
@@ -557,7 +546,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour{
         ClearAllSelected();
         CarasSeleccionadas = m_Mesh.FacePTWtoFace(UndoMesh.DrawPoligonPTW_ControllerData.CarasSeleccionadas);
 
-        VerticesSeleccionados = PorralCore.ListExtensions.Clone(UndoMesh.DrawPoligonPTW_ControllerData.VerticesSeleccionados);
+        VerticesSeleccionados = ListExtensions.Clone(UndoMesh.DrawPoligonPTW_ControllerData.VerticesSeleccionados);
         VerticesSeleccionadosGameObjects.Clear();
         int nVertices = VerticesSeleccionados.Count;
         for (int iVertices = 0; iVertices < nVertices; iVertices++) {

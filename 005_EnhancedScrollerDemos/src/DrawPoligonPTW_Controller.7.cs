@@ -1,7 +1,5 @@
-using HurricaneVR.Framework.Core.Scanner;
 using PorralCore;
 using ProBuilder2.Common;
-using PTW.BasixManagement.Controllers;
 using RayFire;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using HurricaneVR.Framework.ColliderGroup;
 using PorralCore;
 using ProBuilder2.Common;
 using RTEditor_V12;
@@ -14,7 +13,6 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
     public int HorizontalResolution = 64;
     public float RevolutionAngle = 360;
 
-    public delegate void nombreCambiadodelegado(Asset Asset);
     public Vector3 theCenter = Vector3Extensions.nulo;
     public float AlingTiempoAnimacion = 0.5f;
     public LeanTweenType Aling_LeanTweenType = LeanTweenType.easeOutElastic;

@@ -1,15 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using HurricaneVR.Framework.Core.Bow;
 using I2.Loc;
-using MiniappBuilderData;
 using MovementEffects;
 using TMPro;
 using UIWidgets;
 using ProBuilder2.Common;
 using ProBuilder2.MeshOperations;
-using UI_OEP.MapBuilderWindow;
 using UnityEngine;
 
 /// <summary>

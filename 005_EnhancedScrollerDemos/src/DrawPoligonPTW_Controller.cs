@@ -621,12 +621,9 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
     [SerializeField]
     private List<MeshDeformer> _meshdeformersSoloDescendencia = new List<MeshDeformer>();
     public bool InicializadosMeshDeformers = false;
-    private RoadSplinePTW _road = null;
-    private CScapePTW _CScape = null;
 
     public bool evaluando;
     private bool _Zbrush;
-    private bool _Link;
     public bool TransformadaCambiada;
     private Transform PadreTransformBeforeSave;
     private Vector3 PosicionDragScale0;
@@ -641,7 +638,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
     /// A non-null pb_Object switches the mesh type to pb_object and a null one switches it to
     /// Asset. This must happen before the esPBObject check that picks the vertex colour.
     /// </summary>
-    public pb_Object m_Mesh { get { return _m_mesh; } set { _m_mesh = value; AssetMesh.TipoMaya = value != null ? TipodeMayaMeshMaker.pb_object : TipodeMayaMeshMaker.Asset; if (esPBObject) ColorVerticesNormales = helperPTW.CintaMain_MeshEditor.VertexColorPBObjectNormal; MeshPTW.MeshInit(_m_mesh); } }
+    public pb_Object m_Mesh { get { return _m_mesh; } set { _m_mesh = value; AssetMesh.TipoMaya = value != null ? TipodeMayaMeshMaker.Pb_object : TipodeMayaMeshMaker.Asset; if (esPBObject) ColorVerticesNormales = helperPTW.CintaMain_MeshEditor.VertexColorPBObjectNormal; MeshPTW.MeshInit(_m_mesh); } }
     public pb_Face nearest_Face;
     private bool DrawOverBool;
     private GameObject GameObject;
@@ -780,7 +777,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
         get { return AssetMesh.Asset.EsCamara; }
     }
 
-    public bool esPBObject { get { return AssetMesh.TipoMaya == TipodeMayaMeshMaker.pb_object; } }
+    public bool esPBObject { get { return AssetMesh.TipoMaya == TipodeMayaMeshMaker.Pb_object; } }
     public bool EsPlayer { get { return AssetMesh.TipoMaya == TipodeMayaMeshMaker.Player; } }
     public bool esAsset { get { return AssetMesh.TipoMaya == TipodeMayaMeshMaker.Asset; } }
     public bool esVideoplayer { get { return AssetMesh.TipoMaya == TipodeMayaMeshMaker.VideoPlayer || AssetMesh.TipoMaya == TipodeMayaMeshMaker.VideoPlayerYoutube; } }
@@ -793,7 +790,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
     {
         get
         {
-            return esPBObject && AssetMesh.TipoPbObject == TipodeMayaMeshMaker.pb_object || CarpetaConPB_objects();
+            return esPBObject && AssetMesh.TipoPbObject == TipodeMayaMeshMaker.Pb_object || CarpetaConPB_objects();
         }
     }
     private bool AnimationMeshTesteado;

@@ -123,7 +123,7 @@ public class FXPTW{
 	/// Blends From toward filtroPTW effect by effect, by the fraction PorcentajeSUBsegmento shaped
 	/// by TweenType. Each effect's own Interpolar decides its on or off state.
 	/// </summary>
-	internal FXPTW Interpolar(FXPTW From, FXPTW filtroPTW, float PorcentajeSUBsegmento, Helpers.EaseType TweenType) {
+	internal FXPTW Interpolar(FXPTW From, FXPTW filtroPTW, float PorcentajeSUBsegmento, EaseType TweenType) {
 
 		FXPTW NuevoFiltroPTW = new FXPTW();
 		// Enabled is taken from this instance, not from From or filtroPTW. Bloom is not blended
@@ -227,7 +227,7 @@ public class SSAOPTW {
     {
         
     }
-	internal SSAOPTW Interpolar(SSAOPTW To,   float PorcentajeSUBsegmento, Helpers.EaseType TweenType)
+	internal SSAOPTW Interpolar(SSAOPTW To,   float PorcentajeSUBsegmento, EaseType TweenType)
 	{
 		SSAOPTW NewParams = new SSAOPTW();
         // The on or off state is taken from this side for any fraction other than exactly 1, so it
@@ -365,7 +365,7 @@ public class AutoExposurePTW
     }
 
 
-    internal AutoExposurePTW Interpolar(AutoExposurePTW To, float PorcentajeSUBsegmento, Helpers.EaseType TweenType)
+    internal AutoExposurePTW Interpolar(AutoExposurePTW To, float PorcentajeSUBsegmento, EaseType TweenType)
     {
         AutoExposurePTW NewParams = new AutoExposurePTW();
         NewParams.Enabled = Enabled;
@@ -490,7 +490,7 @@ public class AntialiasPTW
         }
     }
 
-    internal AntialiasPTW Interpolar(AntialiasPTW To, float PorcentajeSUBsegmento, Helpers.EaseType TweenType)
+    internal AntialiasPTW Interpolar(AntialiasPTW To, float PorcentajeSUBsegmento, EaseType TweenType)
     {
         AntialiasPTW NewParams = new AntialiasPTW();
         NewParams.Enabled = Enabled;
@@ -605,7 +605,7 @@ public class MotionBlurPTW
         }
     }
 
-    internal MotionBlurPTW Interpolar(MotionBlurPTW To, float PorcentajeSUBsegmento, Helpers.EaseType TweenType)
+    internal MotionBlurPTW Interpolar(MotionBlurPTW To, float PorcentajeSUBsegmento, EaseType TweenType)
     {
         MotionBlurPTW NewParams = new MotionBlurPTW();
         NewParams.Enabled = Enabled;
@@ -760,7 +760,7 @@ public class ColorGradingPTW
         return XMLPTW.CrearNodoFinal("CCPTW",XMLPTW.XML);
 	}
 
-    internal ColorGradingPTW Interpolar(ColorGradingPTW To, float PorcentajeSUBsegmento, Helpers.EaseType TweenType)
+    internal ColorGradingPTW Interpolar(ColorGradingPTW To, float PorcentajeSUBsegmento, EaseType TweenType)
     {
         ColorGradingPTW NewParams = new ColorGradingPTW();
 

@@ -1,7 +1,6 @@
 using GPUInstancer;
 using UnityEngine;
 using UnityEngine.UI;
-using PTW.Helpers;
 
 /// <summary>
 /// Property panel for camera effects and lighting. It copies slider, toggle and colour picker

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using MainFolder;
 using SolvotoCore;
 using UnityEngine;
 using Object = UnityEngine.Object;

@@ -1,11 +1,7 @@
-using HurricaneVR.Framework.Core.Bags;
 using PorralCore;
-using Pathfinding;
 using System.Collections.Generic;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
-using static RTEditor.EditorConstants;
 
 /// <summary>
 /// Buoyancy panel for the selected assets; reads mass, Y offset and the buoyancy toggle from each

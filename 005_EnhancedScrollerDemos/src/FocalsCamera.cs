@@ -1,26 +1,12 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using BG.ExtensionMethods;
-using Sirenix.Utilities;
 using UnityEngine.SceneManagement;
-using HierarchyData;
-using SuperRayCast;
 using CielaSpike;
-using UnityEngine.Assertions;
 using UnityEngine.Video;
 using VacuumShaders.TextureAdjustments;
-using Newtonsoft.Json;
-using PTW.Core.Assets.PathGameOBjects;
 using I2.Loc;
-using PTW.Core.Assets;
 using Debug = UnityEngine.Debug;
-using PTW.Core.Editor;
-using PTW.Core.Physics;
-using PTW.UserControl;
-using PTW.Core.PPSVolumes;
-using PTW.Core.Propiedades;
-using PTW.Core.Propiedades.Formulario;
 
 /// <summary>
 /// Property panel for a camera's depth of field. The form writes to the active focal-camera

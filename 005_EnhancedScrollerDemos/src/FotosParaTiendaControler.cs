@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using SuperBlur;
 using TMPro;
 using UnityEngine.SceneManagement;
 using PorralCore;
@@ -45,7 +44,7 @@ public class FotosParaTiendaControler : MonoBehaviour
             }
             else
             {
-                HelperCache.MsgBox_Iniciar(false, "", gameObject, "Publicar Foto", "La resolucion debe ser 1920 x 1080",MsgboxIcon.ERROR,MsgboxButtons.OK,"","");
+                HelperCache.MsgBox_Iniciar(false, "", gameObject, "Publicar Foto", "La resolucion debe ser 1920 x 1080",MsgboxIcon.Error,MsgboxButtons.OK,"","");
             }
 		}
 	}
@@ -108,12 +107,12 @@ public class FotosParaTiendaControler : MonoBehaviour
             {
                 // The answer from this input box arrives in PublicarFotoDirectorio_MSG, which is
                 // named here by string, so renaming that method breaks the callback.
-                HelperCache.MsgBox_InputField(false, "",this.gameObject, "Publicar Foto Directorio", "Introduce ID Directorio", MsgboxIcon.QUESTION, MsgboxButtons.OKandCancel,"PublicarFotoDirectorio_MSG", "");
+                HelperCache.MsgBox_InputField(false, "",this.gameObject, "Publicar Foto Directorio", "Introduce ID Directorio", MsgboxIcon.Question, MsgboxButtons.OKandCancel,"PublicarFotoDirectorio_MSG", "");
             }
         }
         catch (Exception ex)
         {
-            HelperCache.MsgBox_Iniciar(false, "",this.gameObject, "Publicar Foto", "Error: " + ex.Message,MsgboxIcon.ERROR,MsgboxButtons.OK,"","");
+            HelperCache.MsgBox_Iniciar(false, "",this.gameObject, "Publicar Foto", "Error: " + ex.Message,MsgboxIcon.Error,MsgboxButtons.OK,"","");
         }
 		AllCanvas.SetActive(true);
 	}
@@ -220,13 +219,13 @@ public class FotosParaTiendaControler : MonoBehaviour
                 if (www.text.Split("#".ToCharArray())[0].Trim() == "OK")
                 {
                     var dist_Pero_Olavido = www.text.Split("#".ToCharArray());
-                    HelperCache.MsgBox_Iniciar(false, "",actual.gameObject, "Publicar Foto", "Foto Publicada Correctamente ", MsgboxIcon.INFO, MsgboxButtons.OK, "", "");
+                    HelperCache.MsgBox_Iniciar(false, "",actual.gameObject, "Publicar Foto", "Foto Publicada Correctamente ", MsgboxIcon.Info, MsgboxButtons.OK, "", "");
 
                 }
             }
             else
             {
-                HelperCache.MsgBox_Iniciar(false, "",actual.gameObject, "Publicar Foto", "Error: " + www.error, MsgboxIcon.ERROR, MsgboxButtons.OK,"","");
+                HelperCache.MsgBox_Iniciar(false, "",actual.gameObject, "Publicar Foto", "Error: " + www.error, MsgboxIcon.Error, MsgboxButtons.OK,"","");
             }
             www = null;
             try

@@ -1,4 +1,3 @@
-using HurricaneVR.Framework.Weapons.Melee;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -5,10 +5,8 @@ using UnityEngine.UI;
 using Battlehub.UIControls;
 using Battlehub.UIControlsPTW;
 
-using SpatialTracking;
 using TMPro;
 using PorralCore;
-using Battlehub.UIControlsDemo;
 
 /// <summary>
 /// Tree node that wraps an Asset2D; ID, Zorder and the gizmo flags all read through to the wrapped

@@ -1,5 +1,3 @@
-using DG.Tweening;
-using EnhancedScrollerDemos.EnhancedScrollerEmailClient;
 using I2.Loc;
 using System;
 using System.Collections.Generic;
@@ -7,14 +5,7 @@ using System.Xml.Linq;
 using TMPro;
 using UIWidgets;
 using UnityEngine;
-using UnityEngine.Purchasing.MiniJSON;
 using UnityEngine.UI;
-using static ExportHelper;
-using static FinFrameAreaPTW;
-using static FinFramePTW;
-using static TutorialManager;
-using static UnityEngine.GraphicsBuffer;
-using static UnityEngine.UI.GridLayoutGroup;
 /// <summary>
 /// Inspector pairing of a gizmo type with the prefab that is cloned for it.
 /// </summary>

@@ -1,14 +1,8 @@
 using UnityEngine;
 using PorralCore;
 using TMPro;
-using PathologicalGames;
-using RTEditor;
 using UnityEngine.UI;
-using SimpleJSON;
-using Pathfinding;
-using static RTEditor.EditorConstants;
 using MoonSharp.Interpreter;
-using MoonSharp.Interpreter.Interop.BasicDescriptors;
 
 /// <summary>
 /// Horizon panel; adds the horizon modifier on top of the common property form.

@@ -33,8 +33,8 @@ public class KeyActivaItemController : MonoBehaviour
     public void init(TipoPropiedadObjeto TipoPropiedadObjeto, PanelKeysActivasController Padre)
     {
         // The hint about clicking is only added when the toggle is interactable.
-        ToolTip.TextoToolTip = helperMIMENIX.PropiedadSubkey_Nombre(TipoPropiedadObjeto) + (Toggle.interactable ? ". Click for show/hide the subkeys in PathBar" : "");
-        Fondo.color = helperMIMENIX.PropiedadSubkey_Color(TipoPropiedadObjeto);
+        ToolTip.TextoToolTip = helperPTW.PropiedadSubkey_Nombre(TipoPropiedadObjeto) + (Toggle.interactable ? ". Click for show/hide the subkeys in PathBar" : "");
+        Fondo.color = helperPTW.PropiedadSubkey_Color(TipoPropiedadObjeto);
         this.TipoPropiedadObjeto = TipoPropiedadObjeto;
         this.Padre = Padre;
         gameObject.SetActive(true);

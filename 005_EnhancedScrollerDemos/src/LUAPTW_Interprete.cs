@@ -5,12 +5,9 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Linq;
 using UnityEngine;
-using MoonSharp.Interpreter.Loaders;
 using MoonSharp.Interpreter;
 using UIWidgets;
 using PorralCore;
-using MoonSharp.Interpreter.Interop;
-using static MoonSharp.Interpreter.Table;
 using System.Runtime;
 /// <summary>
 /// Interprete de lenguajes tipo C#, C, C++
@@ -1971,7 +1968,7 @@ public static class LUAPTW_Interprete
         while (!xml.EOF)
         {
 
-            BloqueLuaTipo tipo = (BloqueLuaTipo)PorralCore.helperPTW.ToINT(tmp.Nodo("T", "", "0", true, false, false));
+            BloqueLuaTipo tipo = (BloqueLuaTipo)helperPTW.ToINT(tmp.Nodo("T", "", "0", true, false, false));
 
             switch (tipo)
             {

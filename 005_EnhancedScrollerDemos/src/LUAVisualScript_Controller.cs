@@ -1,8 +1,5 @@
-using MoonSharp.Interpreter.DataStructs;
-using MoonSharp.Interpreter.Debugging;
 using UnityEngine;
 using System.Collections.Generic;
-using LUAPTW;
 using UnityEngine.UI;
 using System.Text;
 using System;
@@ -82,7 +79,7 @@ public class LUAVisualScript_Controller : MonoBehaviour
         {
             BloquesLUAControllers[i].Check_Expresion();
 
-            if (BloquesLUAControllers[i].BloqueData != null && BloquesLUAControllers[i].BloqueData.BloqueAsignacion != null && BloquesLUAControllers[i].BloqueData.BloqueAsignacion.CheckError() != CheckErrorType.NoError)
+            if (BloquesLUAControllers[i].BloqueData != null && BloquesLUAControllers[i].BloqueData.BloqueAsignacion != null && BloquesLUAControllers[i].BloqueData.BloqueAsignacion.CheckError() != TipoErroresBloqueAsignacion.NoError)
                 Errores++;
         }
 

@@ -1,19 +1,11 @@
-using DG.Tweening;
 using ProBuilder2.Common;
-using Riten.Native.Cursors;
 using RTEditor_V12;
 using System.Text;
 using I2.Loc;
 using TMPro;
 using UIWidgets;
 using UnityEngine;
-using UnityEngine.UI.Extensions;
 using static ControllerAssets;
-using static FinFrameAreaPTW;
-using static FinFramePTW;
-using static GranjaController;
-using static MyHistoryModificacion;
-using static UnityEngine.GraphicsBuffer;
 using UnityEngine.UI;
 
 

@@ -650,7 +650,7 @@ public class LayersAssetMeshController : PanelTreeViewBase {
         // one shown.
         if (!EliminarEnArrayCarpeta)
             {
-                HelperCache.MsgBox_Iniciar(false, "", gameObject, "Eliminar Elemento", "¿Deseas eliminar el elementos seleccionados?", MsgboxIcon.QUESTION, MsgboxButtons.OKCancel, "Eliminar_OK", "Eliminar_Cancel");
+                HelperCache.MsgBox_Iniciar(false, "", gameObject, "Eliminar Elemento", "¿Deseas eliminar el elementos seleccionados?", MsgboxIcon.Question, MsgboxButtons.OK_Cancel, "Eliminar_OK", "Eliminar_Cancel");
                
             }
         else

@@ -1,7 +1,6 @@
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Security.Principal;
-using Ionic.Zip;
 using UnityEngine;
 using UnityEngine.UI;
 

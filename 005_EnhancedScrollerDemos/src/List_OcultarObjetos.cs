@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.Rendering;
 using static AssetBase;
-using static PTW_Editor;
 [Serializable]
 public class ObjetoaOcultar
 {

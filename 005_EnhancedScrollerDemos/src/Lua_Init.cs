@@ -2,7 +2,7 @@ using UnityEngine;
 [System.Serializable]
 public class Lua_Init
 {
-    public LuaMIMENIX_EditorController LuaMIMENIX_EditorController;
+    public LuaPTW_EditorController LuaPTW_EditorController;
     public LUAVisualScript_Controller LUAVisualScript;
     public ConsolaLUA_Controller Consola;
 
@@ -12,7 +12,7 @@ public class Lua_Init
     /// </summary>
     public void CargarInterpreteFromGameObjectBasix(GameObject Basix)
     {
-        LuaMIMENIX_EditorController = Basix.GetComponentInChildren<LuaMIMENIX_EditorController>(true);
+        LuaPTW_EditorController = Basix.GetComponentInChildren<LuaPTW_EditorController>(true);
         LUAVisualScript = Basix.GetComponentInChildren<LUAVisualScript_Controller>(true);
         Consola = Basix.GetComponentInChildren<ConsolaLUA_Controller>(true);
     }

@@ -1,4 +1,3 @@
-using PTW.Controls;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using HurricaneVR.Framework.Core.Player;
 using PorralCore;
 using UnityEngine;
 using UnityEngine.SpatialTracking;

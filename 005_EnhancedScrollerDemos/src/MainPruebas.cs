@@ -1,27 +1,15 @@
 using Aura2API;
-using DevionGames.UIWidgets;
 using FIMSpace.Basics;
 using I2.Loc;
-using MPUIKIT;
-using NavMeshPTW;
-using Newtonsoft.Json;
-using Org.BouncyCastle.Asn1.Ocsp;
 using PaquetesPTW.AIPTW.NavMSystem;
 using PorralCore;
 using ProBuilder2.Common;
-using PTW_Weapons_System;
-using RootMotion.Dynamics;
-using SampleManadaPatrol;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Unity.VisualScripting.FullSerializer;
 using UnityEngine;
-using UnityEngine.Animations.Rigging;
-using UnityEngine.Playables;
 using UnityEngine.Rendering;
 using UnityEngine.UI;
-using UnityEngine.XR.OpenXR.Input;
 
 /// <summary>
 /// Test harness for an animal pack. It supplies assets to the pack controller by index and shows

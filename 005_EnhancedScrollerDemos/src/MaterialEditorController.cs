@@ -1,8 +1,4 @@
-using EasyUI.Toast;
 using GPUInstancer;
-using SolvotoCreations.BancoFotos.Controller;
-using SolvotoCreations.BancoFotos.Data;
-using SolvotoCreations.BancoFotos.UI;
 using System;
 using UIWidgets;
 using UnityEngine;

@@ -1,7 +1,6 @@
-using SolvotoCreations.BancoFotos.Data;
 using UnityEngine;
 
-public static class MaterialExtensions
+public static partial class MaterialExtensions
 {
     internal static void UpdateMaterialFrom(this Material Material, Material material,bool All)
     {

@@ -1,6 +1,3 @@
-using EasyUI.Toast;
-using SolvotoCreations.BancoFotos.Data;
-using SolvotoCreations.BancoFotos.UI;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -99,7 +96,7 @@ public class MaterialPropiedad_ControllerAsset_PropiedadesFormulario : Propiedad
             if (SharedMaterial.isOn)
             {
                 
-                HelperCache.MsgBox_Iniciar(false, "", gameObject, "Change Material Status", "Warning!!! if Change to \'Apply to All Scene Material\', all elements withs this materials can be change, this action can\'t be revert!!!. Do you want continue?", MsgboxIcon.WarningOption, MsgboxButtons.YesNo, "ChangeShared_OK", "ChangeShared_KO");
+                HelperCache.MsgBox_Iniciar(false, "", gameObject, "Change Material Status", "Warning!!! if Change to \'Apply to All Scene Material\', all elements withs this materials can be change, this action can\'t be revert!!!. Do you want continue?", MsgboxIcon.WarningOption, MsgboxButtons.Yes_No, "ChangeShared_OK", "ChangeShared_KO");
                
             }
             else

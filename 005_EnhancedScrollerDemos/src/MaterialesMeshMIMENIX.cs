@@ -1,16 +1,12 @@
-using HighlightPlus;
 using SolvotoCore;
 using System;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using UnityEngine.Experimental.Rendering;
-using static helperMIMENIX;
-using static SolvotoCore.ETools;
-using static SolvotoCore.ShaderExtensions;
+using static helperPTW;
 
 [System.Serializable]
-public class MaterialesMeshMIMENIX
+public class MaterialesMeshPTW
 {
     public  bool MaterialNuevo;
     public Material MaterialSistemaOriginal;
@@ -109,7 +105,7 @@ public class MaterialesMeshMIMENIX
         // has a material to build from.
         if(MaterialTMP==null)
         {
-            MaterialTMP = helperMIMENIX.MaterialesyShaders.Standard;
+            MaterialTMP = helperPTW.MaterialesyShaders.Standard;
         }
         if (MaterialData == null)
         {
@@ -121,7 +117,7 @@ public class MaterialesMeshMIMENIX
     public MaterialItemData MaterialData;
     public bool InicializadoColor;
 
-    public MaterialesMeshMIMENIX(MaterialItemData ItemData)
+    public MaterialesMeshPTW(MaterialItemData ItemData)
     {
         MaterialTMP = MaterialesyShadersController.DameMaterialFromItemData(ItemData);
         MaterialData = ItemData;
@@ -143,27 +139,27 @@ public class MaterialesMeshMIMENIX
     }
 
 
-    public MaterialesMeshMIMENIX()
+    public MaterialesMeshPTW()
     {
 
     }
-    public MaterialesMeshMIMENIX(Material Material, GrupoMaterial GrupoMaterial)
+    public MaterialesMeshPTW(Material Material, GrupoMaterial GrupoMaterial)
     {
         MaterialTMP = Material;
         MaterialData = new MaterialItemData(Material);
         this.Material = Material;
-        MaterialData.MaterialProperties = new List<MaterialPropertyMIMENIX>();
+        MaterialData.MaterialProperties = new List<MaterialPropertyPTW>();
         MaterialData.GrupoMaterial = GrupoMaterial;
 
         // Only user materials get a fresh numeric key and initialisation. Other groups keep the ID
         // taken from the material.
         if (GrupoMaterial == GrupoMaterial.User)
         {
-            MaterialData.IDMaterial = helperMIMENIX.DameKeyNumerica();
+            MaterialData.IDMaterial = helperPTW.DameKeyNumerica();
             MaterialData.Init();
         }
 
-        helperMIMENIX.MaterialesyShadersController.BancoSharedMaterials.Add(MaterialData);
+        helperPTW.MaterialesyShadersController.BancoSharedMaterials.Add(MaterialData);
     }
 
     public static GrupoMaterial NamtoToGrupoMaterial(string name)
@@ -234,7 +230,7 @@ public class MaterialesMeshMIMENIX
         return ((GrupoMaterial)GrupoIndex).ToString();
     }
 
-    public MaterialesMeshMIMENIX Clone(MaterialesyShadersController MaterialesyShadersController, bool CloneIDMAterial)
+    public MaterialesMeshPTW Clone(MaterialesyShadersController MaterialesyShadersController, bool CloneIDMAterial)
     {
         if (MaterialTMP == null)
         {
@@ -247,7 +243,7 @@ public class MaterialesMeshMIMENIX
         // The clone starts from a new Material copy and its own item data, so edits to the clone
         // never reach this material. The constructor also registers the new data in
         // BancoSharedMaterials.
-        MaterialesMeshMIMENIX Clon = new MaterialesMeshMIMENIX(new Material(MaterialTMP), MaterialData.GrupoMaterial);
+        MaterialesMeshPTW Clon = new MaterialesMeshPTW(new Material(MaterialTMP), MaterialData.GrupoMaterial);
         // This replaces the data built by the constructor with a copy of this data. The fields
         // below are then read back from the live material, so unsaved edits on it carry over to
         // the clone.
@@ -262,7 +258,7 @@ public class MaterialesMeshMIMENIX
         Clon.MaterialData.SetMaterial(Clon.MaterialTMP);
         // The copy is registered to be deleted when the scene unloads, so clones do not outlive
         // the scene.
-        helperMIMENIX.MaterialesNuevosParaEliminarAldescargarEscena(Clon.MaterialTMP);
+        helperPTW.MaterialesNuevosParaEliminarAldescargarEscena(Clon.MaterialTMP);
         return Clon;
     }
 
@@ -302,7 +298,7 @@ public class MaterialesMeshMIMENIX
 }
 
 [System.Serializable]
-public struct MaterialPropertyMIMENIX
+public struct MaterialPropertyPTW
 {
     public string Name;
     public int PropertyID;
@@ -365,7 +361,7 @@ public struct MaterialPropertyMIMENIX
     // ------------------------------------
     public StringBuilder ToXML()
     {
-        MIMENIX_XML MPXML = new MIMENIX_XML();
+        PTW_XML MPXML = new PTW_XML();
 
         MPXML.CrearNodo("TV", (int)TipoValor, true);
         MPXML.CrearNodo("N", Name, true);
@@ -395,7 +391,7 @@ public struct MaterialPropertyMIMENIX
 
     public void FromXML(string xml)
     {
-        MIMENIX_XML XML = new MIMENIX_XML(xml);
+        PTW_XML XML = new PTW_XML(xml);
 
         // A missing TV node defaults to 0, and a missing V node is parsed from "0".
         TipoValor = (TipoValorMaterialProperty)XML.ToINT(XML.Nodo("TV", "", "0"));
@@ -464,9 +460,9 @@ public class MaterialesItemData: IPTW_XML
 
     [PTWXML_HideField]
     [SerializeField]
-    RendereresMIMENIX _renderers;
+    RendereresPTW _renderers;
     [PTWXML_HideField]
-    public RendereresMIMENIX Renderers
+    public RendereresPTW Renderers
     {
         get
         {
@@ -554,7 +550,7 @@ public class MaterialesItemData: IPTW_XML
         {
             // Any failure is logged and the loop stops, which can leave later renderers
             // unprocessed.
-            DebugMIMENIX.LogError("Error en RefreshData ", e);
+            DebugPTW.LogError("Error en RefreshData ", e);
         }
     }
 
@@ -574,7 +570,7 @@ public class MaterialesItemData: IPTW_XML
                 // continues.
                 if (mat.GrupoMaterial == GrupoMaterial.User)
                 {
-                    DebugMIMENIX.logError("Esto no se deberia dar nunca!! ya que los materiales del usaurio son todos SharedMaterial, pues tiene la opción de crear un nuevo material.");
+                    DebugPTW.logError("Esto no se deberia dar nunca!! ya que los materiales del usaurio son todos SharedMaterial, pues tiene la opción de crear un nuevo material.");
                 }
                 mat.ToMaterial();
                 return mat;
@@ -582,7 +578,7 @@ public class MaterialesItemData: IPTW_XML
         }
         else
         {
-            DebugMIMENIX.LogError("Material no encontrado DameMaterial: " + iD);
+            DebugPTW.LogError("Material no encontrado DameMaterial: " + iD);
             return null;
         }
     }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.Serialization;
 
 [System.Serializable]
 public class MaterialItemData

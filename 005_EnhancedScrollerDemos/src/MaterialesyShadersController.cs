@@ -637,7 +637,7 @@ public class ShaderyPropiedades
     }
 }
 
-public static class RendererExtensions
+public static partial class RendererExtensions
 {
     /// <summary>
     /// The old materials are unreferenced before the swap and the new ones referenced after it.

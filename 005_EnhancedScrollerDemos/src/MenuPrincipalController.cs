@@ -1,5 +1,3 @@
-using Battlehub.UIControls.MenuControl;
-using SpatialTracking;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -199,7 +197,7 @@ public class MenuPrincipalController : MonoBehaviour
 
     private void CargarAvatarFromNewURL(string NewURL)
     {
-        HelperCache.MsgBox_Iniciar(gameObject, "Loading Avatar", "Loading Avatar, please wait...", MsgboxIcon.INFO, MsgboxButtons.Cancel, "", "");
+        HelperCache.MsgBox_Iniciar(gameObject, "Loading Avatar", "Loading Avatar, please wait...", MsgboxIcon.Info, MsgboxButtons.Cancel, "", "");
         // Both callbacks are registered for this load. Whichever fires removes them, so they don't
         // fire again on a later load.
         helperPTW.MetaversoController.AddErrorCargarAvatarEvent(ErrorCargarAvatar);
@@ -246,9 +244,9 @@ public class MenuPrincipalController : MonoBehaviour
     {
         if(helperPTW.escenaMM.Modificada) {
             // "SalirOK" is passed as the OK message, which matches the method below that quits.
-            HelperCache.MsgBox_Iniciar(gameObject, "Exit Program", "Warning!. The SIX has been modified and you don`t save it.The changes will be lose if you don't save. Do you really want exit whitout save?", MsgboxIcon.QUESTION, MsgboxButtons.OKCancel, "SalirOK", "");
+            HelperCache.MsgBox_Iniciar(gameObject, "Exit Program", "Warning!. The SIX has been modified and you don`t save it.The changes will be lose if you don't save. Do you really want exit whitout save?", MsgboxIcon.Question, MsgboxButtons.OK_Cancel, "SalirOK", "");
         } else {
-            HelperCache.MsgBox_Iniciar(gameObject, "Exit Program", "Do you want quit", MsgboxIcon.QUESTION, MsgboxButtons.OKCancel, "SalirOK", "");
+            HelperCache.MsgBox_Iniciar(gameObject, "Exit Program", "Do you want quit", MsgboxIcon.Question, MsgboxButtons.OK_Cancel, "SalirOK", "");
         }
     }
     public void SalirOK()

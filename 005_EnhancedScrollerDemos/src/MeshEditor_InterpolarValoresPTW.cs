@@ -5,7 +5,6 @@ using PorralCore;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using static PTW_Editor;
 /// <summary>
 /// Shared registry of running float interpolators. Each Update call advances every registered one
 /// by one step.

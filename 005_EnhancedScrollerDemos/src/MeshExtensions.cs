@@ -12,7 +12,7 @@ using ProBuilder2.Common;
 using static BytesHelper;
 
 
-public static class MeshExtensions
+public static partial class MeshExtensions
 {
     /// <summary>
     /// Expands an index list into positions, one entry per index. Shared vertices repeat, so 2
@@ -498,53 +498,6 @@ public static class MeshExtensions
         return temp;
     }
 
-
-    /// <summary>
-    /// Sums signed tetrahedron volumes from a reference point to each triangle. Only a closed mesh
-    /// gives a meaningful total, and the triangle index count must be a multiple of 3.
-    /// </summary>
-    public static float ComputeVolume(this Mesh that, Transform transform)
-    {
-        float volume = 0;
-
-        Mesh obj = that;
-        Vector3[] vertices = obj.vertices;
-        int[] triangles = obj.triangles;
-
-        int num = triangles.Length;
-
-        // compensate for origin?
-        Vector3 center = transform.InverseTransformPoint(that.bounds.center);
-
-        int i = 0;
-        while (i < num)
-        {
-            // ignore botched winding, since it'll be closed out by the initial tri
-            Vector3 p1 = vertices[triangles[i++]] - center;
-            Vector3 p2 = vertices[triangles[i++]] - center;
-            Vector3 p3 = vertices[triangles[i++]] - center;
-            volume += SignedVolumeOfTriangle(p1, p2, p3);
-        }
-
-        Vector3 scale = transform.lossyScale;
-        // Abs makes the result independent of winding direction, and the product of the lossy
-        // scale axes turns local volume into world volume.
-        return Mathf.Abs(volume) * scale.x * scale.y * scale.z;
-    }
-
-    /// <summary>
-    /// Equals dot(p1, cross(p2, p3)) / 6. For example, p1=(1,0,0), p2=(0,1,0), p3=(0,0,1) give 1/6.
-    /// </summary>
-    public static float SignedVolumeOfTriangle(Vector3 p1, Vector3 p2, Vector3 p3)
-    {
-        float v321 = p3.x * p2.y * p1.z;
-        float v231 = p2.x * p3.y * p1.z;
-        float v312 = p3.x * p1.y * p2.z;
-        float v132 = p1.x * p3.y * p2.z;
-        float v213 = p2.x * p1.y * p3.z;
-        float v123 = p1.x * p2.y * p3.z;
-        return (1.0f / 6.0f) * (-v321 + v231 + v312 - v132 - v213 + v123);
-    }
 
     public static byte[] SharedIndices2Bytes(this Mesh mesh, MeshRenderer meshRenderer, out string xml)
     {

@@ -1,13 +1,4 @@
 using Aura2API;
-using MIMENIX.Assets;
-using MIMENIX.Camaras.DirectorController;
-using MIMENIX.INPUT;
-using MIMENIX.MainController;
-using MIMENIX.UITextureSelector;
-using MIMENIX.Assets.VectorModel;
-using MIMENIX.Mesh;
-using MIMENIX.PanelOpcionesLayerNew;
-using MIMENIX.SaveLoad;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -15,9 +6,7 @@ using UnityEngine.UI;
 using SolvotoCore;
 using UnityEngine;
 using UnityEngine.Rendering.PostProcessing;
-using MIMENIX.Camaras;
 using Dropdown = UnityEngine.UI.Dropdown;
-using MIMENIX;
 
 /// <summary>
 /// Editor panel that renders the selected virtual camera into a RenderTexture shown in ScreenView,
@@ -29,9 +18,9 @@ public class MonitorPreviewPanelController : MonoBehaviour
     public AuraCamera AuraCamera;
     public PostProcessVolume PostProcess;
     public GameObject PanelDirectorMode;
-    public CinemaChineCoreMIMENIX BrainCore;
+    public CinemaChineCorePTW BrainCore;
 
-    public CinemachineMIMENIX VCam;
+    public CinemachinePTW VCam;
     public Toggle ShowinMainScreen;
     public Toggle PostFX;
     public Toggle ShowCameraGizmos;
@@ -52,7 +41,7 @@ public class MonitorPreviewPanelController : MonoBehaviour
             Panel.SetActive(value);
         }
     }
-    CinemaChineCoreMIMENIX CinemachineCore;
+    CinemaChineCorePTW CinemachineCore;
     bool Cargando=false;
     /// <summary>
     /// Also called from Init when RenderTexture is still null, so calling it there hides the panel
@@ -77,7 +66,7 @@ public class MonitorPreviewPanelController : MonoBehaviour
         {
             return;
         }
-        MIMENIX_XML XML = new MIMENIX_XML(xml);
+        PTW_XML XML = new PTW_XML(xml);
         // Setting the dropdown value can raise ActiveCamera_Cambiada, which selects that camera
         // when Cargando is false.
         ActiveCamera.value = XML.Nodo("ActiveCamera", "", "0").ToINT();
@@ -87,7 +76,7 @@ public class MonitorPreviewPanelController : MonoBehaviour
     }
     public StringBuilder ToXML()
     {
-        MIMENIX_XML XML = new MIMENIX_XML();
+        PTW_XML XML = new PTW_XML();
         XML.CrearNodo("ActiveCamera", ActiveCamera.value);
         XML.CrearNodo("ShowinMainScreen", ShowinMainScreen.isOn);
         XML.CrearNodo("PostFX", PostFX.isOn);
@@ -115,7 +104,7 @@ public class MonitorPreviewPanelController : MonoBehaviour
     /// The event handler is attached only on the first call, so calling Init again never subscribes
     /// NombreCambiado twice.
     /// </summary>
-    public void Init(CinemaChineCoreMIMENIX CinemachineCore)
+    public void Init(CinemaChineCorePTW CinemachineCore)
     {
 
         if (this.CinemachineCore == null)
@@ -136,7 +125,7 @@ public class MonitorPreviewPanelController : MonoBehaviour
     {
         // Renames are ignored while a file is loading; index must match the dropdown order that
         // CargarComboCamaras built.
-        if (!helperMIMENIX.CargandoFichero)
+        if (!helperPTW.CargandoFichero)
         {
             ActiveCamera.options[index].text = Asset.NombreAssetPublico;
             ActiveCamera.RefreshShownValue();
@@ -160,34 +149,34 @@ public class MonitorPreviewPanelController : MonoBehaviour
 
         // The name takes the count plus one, so with 2 cameras the new one is "Camera 3", even if
         // that name already exists.
-        DrawCamara_Controller VCAM = helperMIMENIX.CintaMain_MeshEditor.CrearCamara("Camera " + (CinemachineCore.VCamsActivas.Count + 1).ToString(), true);
-        VCAM.Asset.VirtualCamara.FollowOffset = helperMIMENIX.CamaraPrincipalTransformada.position;
+        DrawCamara_Controller VCAM = helperPTW.CintaMain_MeshEditor.CrearCamara("Camera " + (CinemachineCore.VCamsActivas.Count + 1).ToString(), true);
+        VCAM.Asset.VirtualCamara.FollowOffset = helperPTW.CamaraPrincipalTransformada.position;
         // The tracker target is placed 3 units ahead of the main camera along its forward axis.
-        VCAM.Asset.VirtualCamara.TrackerOffset = helperMIMENIX.CamaraPrincipalTransformada.position + (helperMIMENIX.CamaraPrincipalTransformada.forward * 3);
+        VCAM.Asset.VirtualCamara.TrackerOffset = helperPTW.CamaraPrincipalTransformada.position + (helperPTW.CamaraPrincipalTransformada.forward * 3);
 
         // Both offsets are made relative to the asset height by subtracting Position.y, e.g. main
         // camera y 5 with asset y 2 gives 3.
         VCAM.Asset.VirtualCamara.FollowOffset = new Vector3(VCAM.Asset.VirtualCamara.FollowOffset.x, VCAM.Asset.VirtualCamara.FollowOffset.y - VCAM.Asset.Position.y, VCAM.Asset.VirtualCamara.FollowOffset.z);
         VCAM.Asset.VirtualCamara.TrackerOffset = new Vector3(VCAM.Asset.VirtualCamara.TrackerOffset.x, VCAM.Asset.VirtualCamara.TrackerOffset.y - VCAM.Asset.Position.y, VCAM.Asset.VirtualCamara.TrackerOffset.z);
 
-        if (helperMIMENIX.CintaMain_MeshEditor.TabLayerSeleccionada == PanelOpcionesLayerController.TablayerSeleccionada._Cam)
+        if (helperPTW.CintaMain_MeshEditor.TabLayerSeleccionada == PanelOpcionesLayerController.TablayerSeleccionada._Cam)
         {
-            helperMIMENIX.CintaMain_MeshEditor.RefreshLayers();
+            helperPTW.CintaMain_MeshEditor.RefreshLayers();
         }
         CargarComboCamaras();
-        helperMIMENIX.CineMachineCoreMIMENIX.CalcularCamaraPosition(VCAM.Asset.VirtualCamara);
+        helperPTW.CineMachineCorePTW.CalcularCamaraPosition(VCAM.Asset.VirtualCamara);
         // Select the new camera, which is last in VCamsActivas.
         ActiveCamera.value = CinemachineCore.VCamsActivas.Count - 1;
     }
     public void DelCamara_Click()
     {
-        HelperCache.MsgBox_Iniciar(gameObject, helperMIMENIX.Traducir("Delete Cam"), helperMIMENIX.Traducir("Are you sure delete this Camera?"), MsgboxIcon.Question, MsgboxButtons.YesNo, "DeleteCam_Yes", "DeleteCam_No");
+        HelperCache.MsgBox_Iniciar(gameObject, helperPTW.Traducir("Delete Cam"), helperPTW.Traducir("Are you sure delete this Camera?"), MsgboxIcon.Question, MsgboxButtons.Yes_No, "DeleteCam_Yes", "DeleteCam_No");
     }
     public void DeleteCam_Yes()
     {
         // Deletes the camera currently shown in the preview, not the dropdown entry if the two
         // differ.
-        helperMIMENIX.CintaMain_MeshEditor.BorrarCamara(VCam, true);
+        helperPTW.CintaMain_MeshEditor.BorrarCamara(VCam, true);
     }
     public void DeleteCam_No()
     {
@@ -230,14 +219,14 @@ public class MonitorPreviewPanelController : MonoBehaviour
         // again.
         if (!Cargando)
         {
-            helperMIMENIX.SeleccionarCamara(CinemachineCore.VCamsActivas[ActiveCamera.value]);
+            helperPTW.SeleccionarCamara(CinemachineCore.VCamsActivas[ActiveCamera.value]);
         }
     }
     /// <summary>
     /// Switches the preview to VCam: the old camera is stopped and unsubscribed before the new one
     /// is wired in.
     /// </summary>
-    public void Init(CinemachineMIMENIX VCam)
+    public void Init(CinemachinePTW VCam)
     {
         if (RenderTexture ==null)
         {
@@ -294,18 +283,18 @@ public class MonitorPreviewPanelController : MonoBehaviour
         VCam.ActualizarPosicionCamaraPrincipaloSecundaria = ShowinMainScreen.isOn;
         ApplyColorKeys();
 
-        if (helperMIMENIX.CintaMain_MeshEditor.TabLayerSeleccionada == PanelOpcionesLayerController.TablayerSeleccionada._Cam)
+        if (helperPTW.CintaMain_MeshEditor.TabLayerSeleccionada == PanelOpcionesLayerController.TablayerSeleccionada._Cam)
         {
-            helperMIMENIX.CintaMain_MeshEditor.LayersAssetMeshNew.RefreshVisibleItems();
+            helperPTW.CintaMain_MeshEditor.LayersAssetMeshNew.RefreshVisibleItems();
         }
     }
     public void ShowGizmos_Click()
     {
       
         VCam.ShowCameraFrustrum = ShowCameraGizmos.isOn;
-        if (helperMIMENIX.CintaMain_MeshEditor.TabLayerSeleccionada == PanelOpcionesLayerController.TablayerSeleccionada._Cam)
+        if (helperPTW.CintaMain_MeshEditor.TabLayerSeleccionada == PanelOpcionesLayerController.TablayerSeleccionada._Cam)
         {
-            helperMIMENIX.CintaMain_MeshEditor.LayersAssetMeshNew.RefreshVisibleItems();
+            helperPTW.CintaMain_MeshEditor.LayersAssetMeshNew.RefreshVisibleItems();
         }
     }
     public void ShowinMainScreen_Change()
@@ -320,17 +309,17 @@ public class MonitorPreviewPanelController : MonoBehaviour
     {
         // During a presentation or in main-screen mode, post effects are always on; otherwise the
         // PostFX toggle decides.
-        if (helperMIMENIX.IsPlayingPresentacion || ShowinMainScreen.isOn)
+        if (helperPTW.IsPlayingPresentacion || ShowinMainScreen.isOn)
         {
-            helperMIMENIX.PostFxEnabled = true;
+            helperPTW.PostFxEnabled = true;
             PostProcess.enabled = true;
         }
         else
         {
-            helperMIMENIX.PostFxEnabled = PostFX.isOn;
+            helperPTW.PostFxEnabled = PostFX.isOn;
             PostProcess.enabled = PostFX.isOn;
         }
-        helperMIMENIX.CintaMain_MeshEditor.EnviromentContoller.Cielo.UpdateTodaslasAuroras();
+        helperPTW.CintaMain_MeshEditor.EnviromentContoller.Cielo.UpdateTodaslasAuroras();
     }
     public void EnterPlayMode()
     {
@@ -344,14 +333,14 @@ public class MonitorPreviewPanelController : MonoBehaviour
     }
     public void Update()
     {
-        if (!helperMIMENIX.IsPlayingPresentacion)
+        if (!helperPTW.IsPlayingPresentacion)
         {
             // Mouse wheel, middle drag or left+right drag leaves main-screen mode, so the user
             // takes over the view.
-            bool IsMoving = InputMIMENIX.Mouse_X != 0 || InputMIMENIX.Mouse_Y != 0;
-            bool EstoyRotando = (InputMIMENIX.GetMouseButton(2) && IsMoving);
-            bool EstoyMoviendo = ((InputMIMENIX.GetMouseButton(0) && InputMIMENIX.GetMouseButton(1))) && IsMoving;
-            if (InputMIMENIX.MouseWheel.x != 0 || InputMIMENIX.MouseWheel.y != 0 || EstoyMoviendo || EstoyRotando)
+            bool IsMoving = InputPTW.Mouse_X != 0 || InputPTW.Mouse_Y != 0;
+            bool EstoyRotando = (InputPTW.GetMouseButton(2) && IsMoving);
+            bool EstoyMoviendo = ((InputPTW.GetMouseButton(0) && InputPTW.GetMouseButton(1))) && IsMoving;
+            if (InputPTW.MouseWheel.x != 0 || InputPTW.MouseWheel.y != 0 || EstoyMoviendo || EstoyRotando)
             {
                 ShowinMainScreen.isOn = false;
             }

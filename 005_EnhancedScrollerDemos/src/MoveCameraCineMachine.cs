@@ -1,7 +1,3 @@
-using MIMENIX.Camaras;
-using MIMENIX.Camaras.DirectorController;
-using MIMENIX.INPUT;
-using MIMENIX.MainController;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -37,7 +33,7 @@ public class MoveCameraCineMachine : MonoBehaviour
     public Camera Camara;
     public float PanningSensibilidad = 2f;
 
-    public bool isRotating { get { return _isRotating; } set { _isRotating = value; helperMIMENIX.RotandoCamara = value; } }
+    public bool isRotating { get { return _isRotating; } set { _isRotating = value; helperPTW.RotandoCamara = value; } }
 
 
     public Vector3 mouseOrigin = new Vector3(22, 9, 1974);
@@ -67,7 +63,7 @@ public class MoveCameraCineMachine : MonoBehaviour
             PanSpeedMultiplicador = 1;
         }
 
-        if (helperMIMENIX.IsPlayingPresentacion)
+        if (helperPTW.IsPlayingPresentacion)
         {
             return;
         }
@@ -85,7 +81,7 @@ public class MoveCameraCineMachine : MonoBehaviour
         // hold when it is off.
         if (AutoSpeed)
         {
-            if (helperMIMENIX.FPS > 60)
+            if (helperPTW.FPS > 60)
             {
                 turnSpeed = 5f;
                 panSpeed = 1;
@@ -109,21 +105,21 @@ public class MoveCameraCineMachine : MonoBehaviour
         {
             return;
         }
-        helperMIMENIX.MoviendoCamara = false;
-        helperMIMENIX.MoverCamaraEnable=true;
+        helperPTW.MoviendoCamara = false;
+        helperPTW.MoverCamaraEnable=true;
         if (Input.GetMouseButton(1) && !Input.GetMouseButton(0))
         {
             isRotating = true;
         }
         if (Input.GetMouseButtonUp(0))
         {
-            helperMIMENIX.ObjetoArrastrando = null;
+            helperPTW.ObjetoArrastrando = null;
         }
 
-        if (Input.GetMouseButton(2) && Input.touchCount != 3 && helperMIMENIX.ObjetoArrastrando == null)
+        if (Input.GetMouseButton(2) && Input.touchCount != 3 && helperPTW.ObjetoArrastrando == null)
         {
             isPanning = true;
-            helperMIMENIX.PanningCamera = true;
+            helperPTW.PanningCamera = true;
         }
         // All three clauses test the same buttons; left+right held together means zoom, and it
         // cancels rotation.
@@ -133,7 +129,7 @@ public class MoveCameraCineMachine : MonoBehaviour
         {
             isZooming = true;
             isRotating = false;
-            helperMIMENIX.isZooming = true;
+            helperPTW.isZooming = true;
         }
         if (!Input.GetMouseButton(1))
         {
@@ -142,7 +138,7 @@ public class MoveCameraCineMachine : MonoBehaviour
         if (!Input.GetMouseButton(2))
         {
             isPanning = false;
-            helperMIMENIX.PanningCamera = false;
+            helperPTW.PanningCamera = false;
         }
         if (!Input.GetMouseButton(1) || (!Input.GetMouseButton(0)))
         {
@@ -170,12 +166,12 @@ public class MoveCameraCineMachine : MonoBehaviour
 
         if (isRotating)
         {
-            helperMIMENIX.MoviendoCamara = true;
+            helperPTW.MoviendoCamara = true;
             this.PanelCineMachineDebug_Controller.FollowOffset += new Vector3(pos.x * turnSpeed, -pos.y * turnSpeed, 0);
         }
         if (isPanning)
         {
-            helperMIMENIX.MoviendoCamara = true;
+            helperPTW.MoviendoCamara = true;
             // Pan writes the offset's y and z, while rotate writes x and y.
             Vector3 dif = new Vector3(0,-pos.y * turnSpeed, pos.x * turnSpeed);
             
@@ -183,7 +179,7 @@ public class MoveCameraCineMachine : MonoBehaviour
         }
         if (isZooming)
         {
-            helperMIMENIX.MoviendoCamara = true;
+            helperPTW.MoviendoCamara = true;
             pos = Camara.ScreenToViewportPoint(Input.mousePosition - mouseOrigin);
             // zoomSpeedSmoothPlayMode is used here, not the zoomSpeedSmooth value that AutoSpeed
             // sets.

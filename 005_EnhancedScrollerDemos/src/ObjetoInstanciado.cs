@@ -2,11 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using HurricaneVR.Framework.ControllerInput;
-using KinematicCharacterController;
 using MovementEffects;
 using UnityEngine;
-using NorveTor_DebugPTW;
 
 /// <summary>
 /// Holds one asset's XML hierarchy and builds it in the scene. Each node becomes an empty object or

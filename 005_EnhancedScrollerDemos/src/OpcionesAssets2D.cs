@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Serialization;
 
 /// <summary>
 /// Registers the option forms with the canvas on Awake, so the canvas sees them before any Start

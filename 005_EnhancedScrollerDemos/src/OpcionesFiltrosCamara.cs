@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using PorralCore;
-using ImpossibleColliders;
-using static PorralCore.Triggers;
 using UnityEngine.EventSystems;
 
 /// <summary>
@@ -71,7 +69,7 @@ public class OpcionesFiltrosCamara : MonoBehaviour
     /// Every edit writes the whole property set back as XML onto the selected filter; this needs
     /// PropiedadesFiltro_Click to have run first, otherwise FiltroTexturaSeleccionado is null.
     /// </summary>
-    private void FiltrosPropiedades_PropiedadCambiada(ReflectedObjectPTW Reflect, FieldBasePTW propiedadCambiada)
+    private void FiltrosPropiedades_PropiedadCambiada(ReflectedObjectPTW Reflect, FieldBaseMIMENIX propiedadCambiada)
     {
         FiltroTexturaSeleccionado.PropiedadesXML = Reflect.ToXML_Propiedades().ToString();
     }

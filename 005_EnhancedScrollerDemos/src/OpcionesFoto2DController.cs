@@ -428,7 +428,7 @@ public class OpcionesFoto2DController : MonoBehaviour
         }
     }
 
-    void FiltrosPropiedades_PropiedadCambiada(ReflectedObjectPTW Reflect, FieldBasePTW propiedadCambiada)
+    void FiltrosPropiedades_PropiedadCambiada(ReflectedObjectPTW Reflect, FieldBaseMIMENIX propiedadCambiada)
     {
         SIX2D.Canvas2D.AddUndo(Asset);
 

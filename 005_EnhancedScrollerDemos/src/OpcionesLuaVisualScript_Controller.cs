@@ -1,5 +1,4 @@
-using LUAPTW_Interprete;
-using LUAPTW_Interprete.LuaControllers;
+using static LUAPTW_Interprete;
 using UnityEngine;
 using UnityEngine.UI;
 

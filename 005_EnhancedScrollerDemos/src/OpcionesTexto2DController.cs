@@ -4,7 +4,6 @@ using GPUInstancer;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using static TMPro.TMP_Text;
 using Toggle = UnityEngine.UI.Toggle;
 
 /// <summary>
@@ -49,7 +48,7 @@ public class OpcionesTexto2DController : MonoBehaviour
     public GameObject ColorPickerPanel;
     public Dropdown TipoLetra;
     public Dropdown Material;
-    public SliderMIMENIX FontSize;
+    public SliderPTW FontSize;
     public GameObject TaparOverflow;
     public int OverFlow_Dropdownvalue;
 
@@ -72,7 +71,7 @@ public class OpcionesTexto2DController : MonoBehaviour
         }
     }
 
-    private FontsMIMENIX Fonts;
+    private FontsPTW Fonts;
     private MaterialsFont Materiales;
 
 
@@ -80,47 +79,47 @@ public class OpcionesTexto2DController : MonoBehaviour
 
     public ColorPicker FaceColor;
     public FotoBancoSelectorController FaceTexture;
-    public SliderMIMENIXVector2 Face_Speed;
-    public SliderMIMENIX Face_Dilate;
+    public SliderPTWVector2 Face_Speed;
+    public SliderPTW Face_Dilate;
 
     [Header("Ourline")]
-    public SliderMIMENIX OutLine_Softness;
+    public SliderPTW OutLine_Softness;
     public ColorPicker Outline_Color;
     public FotoBancoSelectorController Outline_Texture;
-    public SliderMIMENIXVector2 Outline_Speed;
-    public SliderMIMENIX Outline_Thickness;
-    public SliderMIMENIX Outline_Thickness1;
+    public SliderPTWVector2 Outline_Speed;
+    public SliderPTW Outline_Thickness;
+    public SliderPTW Outline_Thickness1;
 
     [Header("UnderLay")]
     public Toggle UnderLayEnabled;
     public ColorPicker Underlay_Color;
-    public SliderMIMENIXVector2 Underlay_Offset;
+    public SliderPTWVector2 Underlay_Offset;
 
-    public SliderMIMENIX Underlay_Dilate;
-    public SliderMIMENIX Underlay_Softness;
+    public SliderPTW Underlay_Dilate;
+    public SliderPTW Underlay_Softness;
 
     [Header("Ligthing & Bevel")]
     public Toggle Ligthing;
     public Dropdown BevelType;
-    public SliderMIMENIX BevelAmount;
-    public SliderMIMENIX Bevel_Offset;
-    public SliderMIMENIX Bevel_Width;
-    public SliderMIMENIX Bevel_Roundness;
-    public SliderMIMENIX Bevel_Clamp;
+    public SliderPTW BevelAmount;
+    public SliderPTW Bevel_Offset;
+    public SliderPTW Bevel_Width;
+    public SliderPTW Bevel_Roundness;
+    public SliderPTW Bevel_Clamp;
 
-    public SliderMIMENIX Bevel_LigthAngle;
+    public SliderPTW Bevel_LigthAngle;
 
     public ColorPicker Bevel_SpecularColor;
-    public SliderMIMENIX Bevel_SpecularPowe;
+    public SliderPTW Bevel_SpecularPowe;
 
-    public SliderMIMENIX Bevel_ReflectivityPower;
+    public SliderPTW Bevel_ReflectivityPower;
 
-    public SliderMIMENIX Bevel_DiffuseShadow;
-    public SliderMIMENIX Bevel_AmbientShadow;
+    public SliderPTW Bevel_DiffuseShadow;
+    public SliderPTW Bevel_AmbientShadow;
 
     public FotoBancoSelectorController Bevel_BumpTexture;
-    public SliderMIMENIX Bevel_Face;
-    public SliderMIMENIX Bevel_Outline;
+    public SliderPTW Bevel_Face;
+    public SliderPTW Bevel_Outline;
 
     public ColorPicker Bevel_FaceColor;
     public ColorPicker Bevel_OutlineColor;
@@ -129,16 +128,16 @@ public class OpcionesTexto2DController : MonoBehaviour
     public Toggle GlowEnabled;
 
     public ColorPicker Glow_Color;
-    public SliderMIMENIX Glow_offset;
-    public SliderMIMENIX Glow_Inner;
-    public SliderMIMENIX Glow_Outer;
-    public SliderMIMENIX Glow_Power;
+    public SliderPTW Glow_offset;
+    public SliderPTW Glow_Inner;
+    public SliderPTW Glow_Outer;
+    public SliderPTW Glow_Power;
 
     [Header("Spacing")]
-    public SliderMIMENIX Spacing_Character;
-    public SliderMIMENIX Spacing_Word;
-    public SliderMIMENIX Spacing_Line;
-    public SliderMIMENIX Spacing_Paragraph;
+    public SliderPTW Spacing_Character;
+    public SliderPTW Spacing_Word;
+    public SliderPTW Spacing_Line;
+    public SliderPTW Spacing_Paragraph;
 
     [Header("Overflow")]
     public GameObject TaparTodoUnderlay;
@@ -151,7 +150,7 @@ public class OpcionesTexto2DController : MonoBehaviour
 
     public Button SelectLinked;
 
-    public SliderMIMENIX PorcentajeOverFlow;
+    public SliderPTW PorcentajeOverFlow;
     public GameObject PanelPorcentajeOverFlow;
 
     public Toggle HideOverflowControls;
@@ -289,7 +288,7 @@ public class OpcionesTexto2DController : MonoBehaviour
     /// cleared first, so a style that is no longer tagged shows as off. Cancel blocks the click
     /// handlers while the toggles are set.
     /// </summary>
-    private void Asset2d_EtiquetasEfectosCambiadas(EffectsTextMIMENIX NuevasEtiquetas)
+    private void Asset2d_EtiquetasEfectosCambiadas(EffectsTextPTW NuevasEtiquetas)
     {
         this.Cancel = true;
         //Quito las negritas, cursivas subrayados y alineaciones y recálculo sólo con las etiquetas de la campanya;
@@ -300,15 +299,15 @@ public class OpcionesTexto2DController : MonoBehaviour
         this.Negrita.isOn = false;
         this.Cursiva.isOn = false;
         this.Subrayado.isOn = false;
-        List<EffectTextMIMENIX> Etiquetas = NuevasEtiquetas.Etiquetas;
+        List<EffectTextPTW> Etiquetas = NuevasEtiquetas.Etiquetas;
         int ii = Etiquetas.Count;
 
         for (int i = 0; i < ii; i++)
         {
-            EffectTextRTF_TypeMIMENIX TRTF = Etiquetas[i].TipoRTF;
+            EffectTextRTF_TypePTW TRTF = Etiquetas[i].TipoRTF;
             switch (TRTF)
             {
-                case EffectTextRTF_TypeMIMENIX.Aling:
+                case EffectTextRTF_TypePTW.Aling:
                     // The first attribute value keeps its surrounding double quotes, so the cases
                     // compare quoted strings. A value that matches no case leaves every alignment
                     // toggle off.
@@ -329,21 +328,21 @@ public class OpcionesTexto2DController : MonoBehaviour
                             break;
                     }
                     break;
-                case EffectTextRTF_TypeMIMENIX.Bold:
+                case EffectTextRTF_TypePTW.Bold:
                     this.Negrita.isOn = true;
                     break;
-                case EffectTextRTF_TypeMIMENIX.Itatic:
+                case EffectTextRTF_TypePTW.Itatic:
                     this.Cursiva.isOn = true;
                     break;
-                case EffectTextRTF_TypeMIMENIX.Underline:
+                case EffectTextRTF_TypePTW.Underline:
                     this.Subrayado.isOn = true;
                     break;
                     //Ignoro otras etiquetas
             }
         }
 
-        ScrollViewTextEffectsTipoTypeWritter_Controller.Init(Asset2d, TipoEffectTextMIMENIX.Writter, NuevasEtiquetas);
-        ScrollViewTextEffectsTipoBehavior_Controller.Init(Asset2d, TipoEffectTextMIMENIX.Behavior, NuevasEtiquetas);
+        ScrollViewTextEffectsTipoTypeWritter_Controller.Init(Asset2d, TipoEffectTextPTW.Writter, NuevasEtiquetas);
+        ScrollViewTextEffectsTipoBehavior_Controller.Init(Asset2d, TipoEffectTextPTW.Behavior, NuevasEtiquetas);
 
         UpdateTapar();
         if (AssetCambiado != null) AssetCambiado(Asset2d);
@@ -721,7 +720,7 @@ public class OpcionesTexto2DController : MonoBehaviour
             UpdateLinkedText();
             if (After_SeleccionarCampoLinkado != null) After_SeleccionarCampoLinkado(Asset);
             // Calls the edited asset's own mouse-down handler with null as its argument.
-            Asset2d.OnMouseDownMIMENIX(null);
+            Asset2d.OnMouseDownPTW(null);
             if (AssetCambiado != null) AssetCambiado(Asset2d);
         }
     }
@@ -822,7 +821,7 @@ public class OpcionesTexto2DController : MonoBehaviour
     /// Rebuilds the font dropdown in collection order. Font_Change reads Fonts.Items by the
     /// dropdown index, so the two orders must match.
     /// </summary>
-    public void CargarFonts(FontsMIMENIX Fonts)
+    public void CargarFonts(FontsPTW Fonts)
     {
         try
         {
@@ -897,7 +896,7 @@ public class OpcionesTexto2DController : MonoBehaviour
         SIX2D.Canvas2D.AddUndo(Asset2d);
         // The dropdown index is cast to the enum, so the option order must follow
         // EffectTexteBehaviorTypeMIMENIX.
-        Asset2d.AddTextEffect((EffectTexteBehaviorTypeMIMENIX)TextEffect_Dropdown.value);
+        Asset2d.AddTextEffect((EffectTexteBehaviorTypePTW)TextEffect_Dropdown.value);
         if (AssetCambiado != null) AssetCambiado(Asset2d);
         ToForm();
     }   //ApplyTextEffect_click()
@@ -912,7 +911,7 @@ public class OpcionesTexto2DController : MonoBehaviour
         SIX2D.Canvas2D.AddUndo(Asset2d);
         // The dropdown index is cast to EffectTextAppearanceTypeMIMENIX, so the option order must
         // follow that enum.
-        Asset2d.AddTextEffect((EffectTextAppearanceTypeMIMENIX)TextEWrtieffect_Dropdown.value);
+        Asset2d.AddTextEffect((EffectTextAppearanceTypePTW)TextEWrtieffect_Dropdown.value);
         if (AssetCambiado != null) AssetCambiado(Asset2d);
     }   //ApplyTextEWrtieffect_click()
 

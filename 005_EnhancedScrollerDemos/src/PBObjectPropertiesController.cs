@@ -1,12 +1,7 @@
 using UnityEngine;
 using PorralCore;
 using TMPro;
-using PathologicalGames;
-using RTEditor;
 using UnityEngine.UI;
-using SimpleJSON;
-using Pathfinding;
-using static RTEditor.EditorConstants;
 
 /// <summary>
 /// Property form with no extra behaviour; every override defers to the base class.

@@ -35,7 +35,7 @@ public class AssetBundleStorePTW_Info
 
     public string PNGFilePath = "";
     public string StoreName = "";
-    public TipoGameObject TipoGameObject = TipoGameObject.Asset3d;
+    public TipoGameObject TipoGameObject = TipoGameObject.Asset3D;
     public string IDDirectory = "";
     public string keywords = "";
     public string descripcion_es = "";
@@ -264,7 +264,7 @@ public class Bundle : IComparable<Bundle>
 
     internal void AddObjetoMMSacadodelBundle(ObjetoInstanciado objeto)
     {
-        PorralCore.ListExtensions.AddIfnoExist<ObjetoInstanciado>(MeshMakerPTW.EscenaMM.ObjetosMMSacadosdelBundle, objeto);
+        ListExtensions.AddIfnoExist<ObjetoInstanciado>(MeshMakerPTW.EscenaMM.ObjetosMMSacadosdelBundle, objeto);
     }
 
     internal ObjetoInstanciado DameCopiaObjetoMMSacadodelBundle(long IDAssetDB)
@@ -350,7 +350,7 @@ public class SixMontajesEscena
 
     private void MontajeEscena_Add(MontajeEscena q)
     {
-        PorralCore.ListExtensions.AddIfnoExist<MontajeEscena>(MontajesEscena, q);
+        ListExtensions.AddIfnoExist<MontajeEscena>(MontajesEscena, q);
     }
 
     internal void Dispose()
@@ -1005,7 +1005,7 @@ public class ObjetoFicheroMeshPTW
             if (value == TipoGameObject.Nulo)
             {
                 DebugPTW.LogError("TipoGameObject defiido como nulo al publicarlo!!!, se pondrá como Asset3d. Pero hay que revisarlo en la tienda!!!");
-                value = TipoGameObject.Asset3d;
+                value = TipoGameObject.Asset3D;
             }
             _TipoGameObject = value;
             if (AssetMMLoad != null)

@@ -135,7 +135,7 @@ public class PanelCarpetasDescargasController : PanelTreeViewBase
 
 		if (!HayElementos)
 		{
-			HelperCache.MsgBox_Iniciar(false, "", gameObject, "Eliminar Elemento", "¿Deseas eliminar las carpetas seleccionadas?", MsgboxIcon.Question, MsgboxButtons.YesNo, "Eliminar_OK", "Eliminar_Cancel");
+			HelperCache.MsgBox_Iniciar(false, "", gameObject, "Eliminar Elemento", "¿Deseas eliminar las carpetas seleccionadas?", MsgboxIcon.Question, MsgboxButtons.Yes_No, "Eliminar_OK", "Eliminar_Cancel");
 		}
 		else
 		{

@@ -1,4 +1,3 @@
-using MisMetaversos;
 using PorralCore;
 using System;
 using UnityEngine;

@@ -70,7 +70,7 @@ public class PanelKeysActivasController : MonoBehaviour
     /// </summary>
     internal void Item_Click(KeyActivaItemController KeyActivaClick)
     {
-        if (!InputMIMENIX.Control && !InputMIMENIX.Shift)
+        if (!InputPTW.Control && !InputPTW.Shift)
         {
             for (int i = Items.Count, j = 0; j < i; j++)
             {

@@ -4,7 +4,7 @@ using UnityEngine;
 using EnhancedUI.EnhancedScroller;
 using MovementEffects;
 using PorralCore;
-using helperPTW;
+using static helperPTW;
 
 /// <summary>
 /// Material picker: filters materials by group and search text, lays them in rows of Item.Cols, and
@@ -194,7 +194,7 @@ public class PanelMaterialesController : MonoBehaviour, IEnhancedScrollerDelegat
     public void Show()
     {
         //agarro el foco
-        helperPTW.InputPTW.SetModuloActivo(this.name);
+        InputPTW.SetModuloActivo(this.name);
         if (Padre)
             Padre.SetActive(true);
         else
@@ -203,7 +203,7 @@ public class PanelMaterialesController : MonoBehaviour, IEnhancedScrollerDelegat
     }
     private void Update()
     {
-        if (helperPTW.InputPTW.GetKeyDown(KeyCode.Escape, this.name, false, true))
+        if (InputPTW.GetKeyDown(KeyCode.Escape, this.name, false, true))
         {
             Close_Click();
         }
@@ -233,7 +233,7 @@ public class PanelMaterialesController : MonoBehaviour, IEnhancedScrollerDelegat
     public void Hide()
     {
         //liberamos el foco
-        helperPTW.InputPTW.SetModuloActivo();
+        InputPTW.SetModuloActivo();
         if (Padre)
             Padre.SetActive(false);
         else

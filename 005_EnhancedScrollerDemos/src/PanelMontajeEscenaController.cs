@@ -1,4 +1,3 @@
-using EnhancedScrollerDemos.JumpScrollerSystem;
 using PorralCore;
 using System.Collections.Generic;
 using TMPro;

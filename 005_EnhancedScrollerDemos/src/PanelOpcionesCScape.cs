@@ -199,7 +199,7 @@ public class PanelOpcionesCScape : MonoBehaviour
             return;
         }
         HelperCache.MsgBox_Iniciar(this.gameObject, "Make City".Traducir(), "Do you want DELETE this city and build a new city?".Traducir(), MsgboxIcon.Question,
-         MsgboxButtons.YesNo, "CrearCiudadInt", "");
+         MsgboxButtons.Yes_No, "CrearCiudadInt", "");
     }
 
     public void CrearCiudadInt()

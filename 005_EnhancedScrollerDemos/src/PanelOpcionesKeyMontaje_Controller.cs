@@ -130,7 +130,7 @@ public class PanelOpcionesKeyMontaje_Controller : MonoBehaviour
     {
         float Offset1 = KeyMontaje.inicio * PanelMontajeEscena.SixMontajeActivo.Duracion;
         float Offset2 = PathInicio.value * PanelMontajeEscena.SixMontajeActivo.Duracion;
-        DuracionPathInicio.text = floatExtensions.ToTimeString(Offset2 - Offset1, floatExtensions.TipoTimeToString.MinutosSegundos);
+        DuracionPathInicio.text = floatExtensions.ToTimeString(Offset2 - Offset1, floatExtensions.TipoTimeToString.Minutos_Segundos);
         PanelDuracionPathInicio.SetActive( Mathf.Abs(Offset1 -Offset2) > 0.01f);
     }
 

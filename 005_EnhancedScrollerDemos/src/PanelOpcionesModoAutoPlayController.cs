@@ -1,5 +1,3 @@
-using HurricaneVR.Framework.ControllerInput;
-using Kino;
 using MovementEffects;
 using System;
 using System.Collections;

@@ -1,4 +1,3 @@
-using RTEditor;
 using UIWidgets;
 using UnityEngine;
 using UnityEngine.UI;

@@ -49,7 +49,7 @@ public class PanelPublicarMetaversoController : MonoBehaviour
 
 
 
-        HelperCache.MsgBox_Iniciar(null, "Metaverse Creation", "Plase Wait...", MsgboxIcon.Exclamation, MsgboxButtons.OkCancel, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
+        HelperCache.MsgBox_Iniciar(null, "Metaverse Creation", "Plase Wait...", MsgboxIcon.Exclamation, MsgboxButtons.OK_Cancel, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
         http.Send(true, RecuperarPresupuestoOK, PromocionErrorServer);
 
 
@@ -70,12 +70,12 @@ public class PanelPublicarMetaversoController : MonoBehaviour
         // returns.
         http.Send(true, DespublicarPromocionOK, PromocionErrorServer);
 
-        HelperCache.MsgBox_Iniciar(null, "Promotion", "Disabling promotion, Plase Wait...", MsgboxIcon.Exclamation, MsgboxButtons.OkCancel, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
+        HelperCache.MsgBox_Iniciar(null, "Promotion", "Disabling promotion, Plase Wait...", MsgboxIcon.Exclamation, MsgboxButtons.OK_Cancel, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
 
     }
     void DespublicarPromocionOK(string result, HTTPPTW HTTPPTW)
     {
-        HelperCache.MsgBox_Iniciar(gameObject, "Promotion", "Disabling promotion OK!!!.", MsgboxIcon.Exclamation, MsgboxButtons.Ok, "DespublicarPromocionOK_MSG", "MSGBox_Cancel_Msg");
+        HelperCache.MsgBox_Iniciar(gameObject, "Promotion", "Disabling promotion OK!!!.", MsgboxIcon.Exclamation, MsgboxButtons.OK, "DespublicarPromocionOK_MSG", "MSGBox_Cancel_Msg");
 
 
     }
@@ -86,7 +86,7 @@ public class PanelPublicarMetaversoController : MonoBehaviour
 
     void PromocionErrorServer(string result, HTTPPTW HTTPPTW)
     {
-        HelperCache.MsgBox_Iniciar(null, "Promotion", "Server error... " + result, MsgboxIcon.Error, MsgboxButtons.Ok, "ErrorServidorOK_MSG", "MSGBox_Cancel_Msg");
+        HelperCache.MsgBox_Iniciar(null, "Promotion", "Server error... " + result, MsgboxIcon.Error, MsgboxButtons.OK, "ErrorServidorOK_MSG", "MSGBox_Cancel_Msg");
 
     }
     public void ErrorServidorOK_MSG()
@@ -119,7 +119,7 @@ public class PanelPublicarMetaversoController : MonoBehaviour
             correcto = false;
             // On KO the withdraw button is hidden because the caller did not create this world.
             DespublicarButton.SetActive(false);
-            HelperCache.MsgBox_Iniciar(gameObject, "Metaverse Publishing", "This Metaverse it's created by another user!!!", MsgboxIcon.Error, MsgboxButtons.Ok, "PromocionOtroUsuarioOK", "");
+            HelperCache.MsgBox_Iniciar(gameObject, "Metaverse Publishing", "This Metaverse it's created by another user!!!", MsgboxIcon.Error, MsgboxButtons.OK, "PromocionOtroUsuarioOK", "");
 
 
         }
@@ -153,7 +153,7 @@ public class PanelPublicarMetaversoController : MonoBehaviour
 
         http.Send(true, PublicarMetaversoOK, PromocionErrorServer);
 
-        HelperCache.MsgBox_Iniciar(null, "Publish Metaverse", "Publishing Plase Wait...", MsgboxIcon.Exclamation, MsgboxButtons.OkCancel, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
+        HelperCache.MsgBox_Iniciar(null, "Publish Metaverse", "Publishing Plase Wait...", MsgboxIcon.Exclamation, MsgboxButtons.OK_Cancel, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
 
     }
     void PublicarMetaversoOK(string result, HTTPPTW HTTPPTW)
@@ -162,7 +162,7 @@ public class PanelPublicarMetaversoController : MonoBehaviour
         // Caso OK
         if (Datos[0] == "OK")
         {
-            HelperCache.MsgBox_Iniciar(gameObject, "Publishing Metaverse", "Metaverse Publishing OK", MsgboxIcon.Exclamation, MsgboxButtons.Ok, "PublicadoOK_MSG", "MSGBox_Cancel_Msg");
+            HelperCache.MsgBox_Iniciar(gameObject, "Publishing Metaverse", "Metaverse Publishing OK", MsgboxIcon.Exclamation, MsgboxButtons.OK, "PublicadoOK_MSG", "MSGBox_Cancel_Msg");
             return;
 
 
@@ -172,7 +172,7 @@ public class PanelPublicarMetaversoController : MonoBehaviour
         // Caso de error
         {
             // On failure the second part is Base64 error text; a reply with no '#' throws here.
-            HelperCache.MsgBox_Iniciar(null, "Publishing Metaverse", "Error publishing Metaverse " + Datos[1].Decode64toString(), MsgboxIcon.Error, MsgboxButtons.Ok, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
+            HelperCache.MsgBox_Iniciar(null, "Publishing Metaverse", "Error publishing Metaverse " + Datos[1].Decode64toString(), MsgboxIcon.Error, MsgboxButtons.OK, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
         }
     }
     public void PublicadoOK_MSG()

@@ -343,7 +343,7 @@ public class PanelTipoSelectorController :MonoBehaviour
             int conteo = ObjetosSeleccionados.Count;
             for (int i = 0; i < conteo; i++)
             {
-                if (ObjetosSeleccionados[i].Asset.TipoGameObject == TipoGameObject._Player)
+                if (ObjetosSeleccionados[i].Asset.TipoGameObject == TipoGameObject.Player)
                 {
                     OpcionesObjetoSeleccionado_Player.ActivarOpciones();
 

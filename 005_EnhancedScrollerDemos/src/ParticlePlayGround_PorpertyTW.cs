@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using DebugPTW_Folder;
 using SolvotoCore;
 using UnityEngine;
 using Object = UnityEngine.Object;

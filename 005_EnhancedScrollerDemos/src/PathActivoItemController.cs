@@ -66,7 +66,7 @@ public class PathActivoItemController : MonoBehaviour
         {
                 if (Final.value < Slider.value)
                         Final.value = Slider.value;
-                Path.duracion = (Final.value - Path.InicioOffset) * helperMIMENIX.SixActivo.SixMontajeActivo.Duracion;
+                Path.duracion = (Final.value - Path.InicioOffset) * helperPTW.SixActivo.SixMontajeActivo.Duracion;
                 UpdateSizeRectHandle();
                 UpdateTimesCaptions();
         }
@@ -117,8 +117,8 @@ public class PathActivoItemController : MonoBehaviour
         {
                 if (!QuitarCarteles && RectHandle.sizeDelta.x > AnchoMinimoparaCarteles)
                 {
-                        TimeInicio.text = (Path.InicioOffset * helperMIMENIX.SixActivo.SixMontajeActivo.Duracion).ToTimeString();
-                        TimeFinal.text = (Path.InicioOffset * helperMIMENIX.SixActivo.SixMontajeActivo.Duracion + Path.duracion).ToTimeString();
+                        TimeInicio.text = (Path.InicioOffset * helperPTW.SixActivo.SixMontajeActivo.Duracion).ToTimeString();
+                        TimeFinal.text = (Path.InicioOffset * helperPTW.SixActivo.SixMontajeActivo.Duracion + Path.duracion).ToTimeString();
                         TimeDuracion.text = (Path.duracion).ToTimeString();
                         TimeInicioPadre.gameObject.SetActive(true);
                         TimeFinalPadre.gameObject.SetActive(true);
@@ -138,7 +138,7 @@ public class PathActivoItemController : MonoBehaviour
         /// </summary>
         public void PointerEnter()
         {
-                if (!InputMIMENIX.GetMouseButton(MouseButtonMIMENIX.Left))
+                if (!InputPTW.GetMouseButton(MouseButtonPTW.Left))
                         QuitarCarteles = false;
                 SobreMi = true;
                 UpdateTimesCaptions();
@@ -150,7 +150,7 @@ public class PathActivoItemController : MonoBehaviour
         /// </summary>
         public void PointerExit()
         {
-                if (!InputMIMENIX.GetMouseButton(MouseButtonMIMENIX.Left))
+                if (!InputPTW.GetMouseButton(MouseButtonPTW.Left))
                 {
                         QuitarCarteles = true;
                         UpdateTimesCaptions();

@@ -7,8 +7,6 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using HurricaneVR.Framework.Shared.Utilities;
-using AnimacionesPTW;
 using UnityEngine.EventSystems;
 using MeshMakerPTW;
 public class PathBarController : MonoBehaviour

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using static PTW_Editor;
 
 /// <summary>
 /// IDs of the default paths, stored as a list of "id" nodes.

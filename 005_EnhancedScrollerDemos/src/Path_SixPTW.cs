@@ -1,9 +1,7 @@
 using PorralCore;
-using PTW_CintaMeshEditor;
 using System;
 using System.Text;
 using UnityEngine;
-using static PTW_Editor;
 
 /// <summary>
 /// Measurement between two mesh vertices. IDCota comes from helperPTW on construction and is not

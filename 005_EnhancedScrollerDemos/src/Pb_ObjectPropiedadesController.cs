@@ -1,13 +1,9 @@
 using System;
 using UnityEngine;
-using HurricaneVR.Framework.Core.Grabbers;
 using PorralCore ;
 using UnityEngine.UI;
 using TMPro;
-using AnimacionesPTW;
 using UnityEngine.EventSystems;
-using OEB_IF;
-using GDOCDefinition;
 
 /// <summary>
 /// Property panel for one mesh object: ToForm copies the controller into the widgets, ToPath writes
@@ -169,7 +165,7 @@ public class Pb_ObjectPropiedadesController : PropiedadesFormularioController
         {            
             if (!ArgumentosSIX.CargarArgumentos(Controller.ShareLink))
             {
-                HelperCache.MsgBox_Iniciar (null, "ShareLink Error", helperPTW.Traducir("This is not a valid ShareLink, try with a valid ShareLink!!"), MsgboxIcon.openinbrowser, MsgboxButtons.Ok, "", "");
+                HelperCache.MsgBox_Iniciar (null, "ShareLink Error", helperPTW.Traducir("This is not a valid ShareLink, try with a valid ShareLink!!"), MsgboxIcon.openinbrowser, MsgboxButtons.OK, "", "");
                 ShareLinkOK.SetActive(false);
                 return;
             }
@@ -189,7 +185,7 @@ public class Pb_ObjectPropiedadesController : PropiedadesFormularioController
 
     void RecienteItemdataError(string result, HTTPPTW HTTPPTW)
     {
-        HelperCache.MsgBox_Iniciar (null, "ShareLink Error", helperPTW.Traducir("Error to connect SIX3D Server "), MsgboxIcon.openinbrowser, MsgboxButtons.Ok,"","");
+        HelperCache.MsgBox_Iniciar (null, "ShareLink Error", helperPTW.Traducir("Error to connect SIX3D Server "), MsgboxIcon.openinbrowser, MsgboxButtons.OK,"","");
         ShareLinkOK.SetActive(false);
         // On a failed check the text box is emptied, but Controller.ShareLink keeps the rejected
         // value.
@@ -206,7 +202,7 @@ public class Pb_ObjectPropiedadesController : PropiedadesFormularioController
         }
         else
         {
-            HelperCache.MsgBox_Iniciar (null, "ShareLink Error", helperPTW.Traducir("This is not a valid ShareLink, try with a valid ShareLink!!"), MsgboxIcon.openinbrowser, MsgboxButtons.Ok,"","");
+            HelperCache.MsgBox_Iniciar (null, "ShareLink Error", helperPTW.Traducir("This is not a valid ShareLink, try with a valid ShareLink!!"), MsgboxIcon.openinbrowser, MsgboxButtons.OK,"","");
             ShareLinkOK.SetActive(false);
             ShareLink.text = "";
         }      

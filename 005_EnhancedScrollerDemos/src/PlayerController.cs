@@ -1,5 +1,3 @@
-using AxGrid;
-using AxGrid.Base;
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -1,4 +1,3 @@
-using HurricaneVR.Tutorial.Haptics;
 using MovementEffects;
 using System;
 using UnityEngine;

@@ -1,7 +1,5 @@
-using DuloGames.UI;
 using ProBuilder2.Common;
 using ProBuilder2.MeshOperations;
-using PTW.Eventos;
 using RTEditor_V12;
 using System;
 using System.Collections.Generic;

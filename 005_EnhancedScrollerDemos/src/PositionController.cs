@@ -1,4 +1,3 @@
-using RTEditor;
 using System;
 
 
@@ -58,7 +57,7 @@ public class PositionController : PropiedadesFormularioController
         {
             Cancel = true;
 
-            HelperCache.MsgBox_Iniciar(AvisarA, helperPTW.Traducir("Paste in Local Position"), helperPTW.Traducir("You are trying paste a local position over a object that have a Parent.If you want that this object have the same position that the original, paste the global position instead. Do you want continue?"), MsgboxIcon.Question, MsgboxButtons.OKCancel, msgOK, msgCancel);
+            HelperCache.MsgBox_Iniciar(AvisarA, helperPTW.Traducir("Paste in Local Position"), helperPTW.Traducir("You are trying paste a local position over a object that have a Parent.If you want that this object have the same position that the original, paste the global position instead. Do you want continue?"), MsgboxIcon.Question, MsgboxButtons.OK_Cancel, msgOK, msgCancel);
         }
         else
         {

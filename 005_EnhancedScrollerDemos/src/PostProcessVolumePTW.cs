@@ -5,7 +5,6 @@ using System.Text;
 using LuxWater;
 using Plawius;
 using ProBuilder2.Common;
-using SWS;
 
 public class PostProcessVolumePTW : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using Crosstales.LoadingScreen;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using PorralCore;
+using Unity.Networking.Transport;
 
 /// <summary>
 /// Test component that starts a lobby with a fixed user id, public name and base port.

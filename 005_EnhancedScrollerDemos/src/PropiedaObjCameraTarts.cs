@@ -1,21 +1,13 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using PTW;
 using UnityEngine.Rendering.PostProcessing;
 using TMPro;
 using UIWidgets;
-using Ciela.AvatarPTW.Skeleton;
-using static PTW.Asset_BasePTW;
 using System;
 using System.Text;
-using MoreMountains.NiceVibrations;
-using Part_Weapons;
-using VacuumShaders.FadeObjectsByDistanceWithNoise;
 using Aura2API;
-using mba_Water;
 using GPUInstancer;
-using Ciela.Dynamics;
 using Input = UnityEngine.Input;
 
 

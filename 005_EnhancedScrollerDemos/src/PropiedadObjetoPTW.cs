@@ -1,15 +1,10 @@
 using System;
 using System.Text;
 using CielaSpike;
-using DebugPTW_Folder;
-using i3dtools;
-using Lux_Water;
-using MainFolder;
 using SolvotoCore;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using static VariablesEventosPTW;
 using Object = UnityEngine.Object;
 
 /// <summary>

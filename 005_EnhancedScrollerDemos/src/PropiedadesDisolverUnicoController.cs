@@ -3,9 +3,7 @@ using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using ElementExtensions;
 using UIWidgets;
-using static ScreenUtils;
 using UnityEngine.SceneManagement;
 
 /// <summary>

@@ -1,16 +1,7 @@
-using HurricaneVR.Framework.Core.ScriptableObjects;
 using UnityEngine;
-using ElementExtensions;
-using static ScreenUtils;
-using Newtonsoft.Json;
 using UIWidgets;
-using RengeGames.HealthBars;
 using static FloatInterpolerPTW;
-using HurricaneVR.Framework.ControllerInput;
-using ProBuilder.Core;
 using Cinemachine;
-using DevionGames;
-using HurricaneVR.Framework.Weapons;
 using TMPro;
 
 /// <summary>

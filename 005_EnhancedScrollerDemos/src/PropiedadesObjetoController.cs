@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UIWidgets;
 using UnityEngine;
 using UnityEngine.UI;
-using static EVP;
+using EVP;
 
 /// <summary>
 /// Property panel for one or more selected AssetMesh objects. Each widget shows either the shared

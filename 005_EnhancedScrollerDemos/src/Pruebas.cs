@@ -1,18 +1,12 @@
 using Aura2API;
-using DevionGames.UIWidgets;
-using FIMSpace.FEditor;
 using I2.Loc;
-using MPUIKIT;
 using PorralCore;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using Unity.VisualScripting.FullSerializer;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngineInternal;
-using static PorralCore.ExtensionesPTW;
 
 /// <summary>
 /// Test harness for the 2D scene editor: photos, camera filters, reflected-property editing with
@@ -29,7 +23,7 @@ public class Pruebas : MonoBehaviour {
   public InputField Ancho;
   public InputField Alto;
 
-  public List<VariableBasePTW> Variables;
+  public List<VariableBaseMIMENIX> Variables;
   public InputField YoutubePlayerPTWURL;
   public Button BotonUndo;
   public Button BotonRedo;
@@ -148,7 +142,7 @@ public class Pruebas : MonoBehaviour {
 
     FiltrosCamara.FiltrosFrom.Add(FiltroCamara.Tipo);
   }
-  private void CanvasReflect_PropiedadCambiada(ReflectedObjectPTW Reflect, FieldBasePTW propiedadCambiada) {
+  private void CanvasReflect_PropiedadCambiada(ReflectedObjectPTW Reflect, FieldBaseMIMENIX propiedadCambiada) {
    
   }
 
@@ -271,7 +265,7 @@ public class Pruebas : MonoBehaviour {
   }
 
   public void AddBoton_Click() {
-    SIX2D_Editor.Canvas2D.AddAsset2D(TipoRect2DAsset.Boton, "Button", true);
+    SIX2D_Editor.Canvas2D.AddAsset2D(TipoRect2DAsset.boton, "Button", true);
   }
 
   public void AddDropDown_Click() {

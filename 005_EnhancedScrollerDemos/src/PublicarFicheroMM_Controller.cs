@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using AnimacionesPTW;
-using Crosstales.FB;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;

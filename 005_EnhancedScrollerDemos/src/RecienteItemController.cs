@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using SolvotoCore;
+using PorralCore;
 using TMPro;
 using System.Globalization;
 using System.IO;

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Video;
 using System;
-using PorralCore.structs;
 
 public class RecientesController : MonoBehaviour
 {
@@ -761,7 +760,7 @@ public class RecientesController : MonoBehaviour
             {
                 HelperCache.MsgBox_Iniciar(false, "", this.gameObject,
                 "Crear nuevo",
-                @"Para crear un nuevo proyecto tienes que estar logueado. ¿Quieres Loguearte?", MsgboxIcon.Question, MsgboxButtons.YesNo, "LogueraseOK_MSG", "MSGBox_Cancel_Msg");
+                @"Para crear un nuevo proyecto tienes que estar logueado. ¿Quieres Loguearte?", MsgboxIcon.Question, MsgboxButtons.Yes_No, "LogueraseOK_MSG", "MSGBox_Cancel_Msg");
             }
            
 
@@ -784,7 +783,7 @@ public class RecientesController : MonoBehaviour
             {
                 HelperCache.MsgBox_Iniciar(false, "", this.gameObject,
                 "Make New SIX",
-                @"To create a SIX experience you must be logged in. Do you want to log in?", MsgboxIcon.Question, MsgboxButtons.YesNo, "LogueraseOK_MSG", "MSGBox_Cancel_Msg");
+                @"To create a SIX experience you must be logged in. Do you want to log in?", MsgboxIcon.Question, MsgboxButtons.Yes_No, "LogueraseOK_MSG", "MSGBox_Cancel_Msg");
             }
 
         }

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using PorralCore;
-using ImpossibleColliders;
-using static PorralCore.Triggers;
 
 /// <summary>
 /// Properties panel bound to one Rect2DAsset; Init stores the asset, passes it to the anchor

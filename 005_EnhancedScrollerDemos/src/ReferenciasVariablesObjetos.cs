@@ -1,4 +1,3 @@
-using PTW.WGF.LUAPTW;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

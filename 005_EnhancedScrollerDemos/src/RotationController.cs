@@ -1,9 +1,7 @@
 using PorralCore;
-using RTEditor;
 using System;
 using TMPro;
 using UnityEngine;
-using static RTEditor.EditorConstants;
 
 /// <summary>
 /// Rotation panel for one or several assets, plus the LadoLittle toggle of each local rotation.

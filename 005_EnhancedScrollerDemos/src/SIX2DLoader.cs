@@ -1,7 +1,6 @@
-using SIX2D;
+using static SIX2D;
 using System;
 using System.Collections.Generic;
-using static SIX2D.Canvas2DSIX;
 
 /// <summary>
 /// Loads through the static Canvas2DSIX path, so no canvas instance is needed.
@@ -13,7 +12,7 @@ public static class SIX2DLoader
     /// </summary>
     public static List<Asset2D> Asset2dFromXML(String xml)
     {
-        var Canvas2D = new MIMENIX_XML(xml);
+        var Canvas2D = new PTW_XML(xml);
 
         // Only the first "Canvas2D" node is read.
         Canvas2DSIX.FromXMLStatic(Canvas2D.Nodo("Canvas2D", "", "0"));

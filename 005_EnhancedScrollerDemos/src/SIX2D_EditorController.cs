@@ -1,13 +1,10 @@
-using HurricaneVR.Framework.Extensions;
 using SolvotoCore;
-using SIX2D;
+using static SIX2D;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using TMPro;
 using UnityEngine;
-using UnityEngine.InputSystem;
 using UnityEngine.UI;
-using static SIX2D.Canvas2DSIX;
 
 public class SIX2D_EditorController : MonoBehaviour
 {
@@ -24,7 +21,7 @@ public class SIX2D_EditorController : MonoBehaviour
     public Toggle AlingObjects;
 
     public VTreeView_LayersAssetMeshNew2D LayersAssetMeshNew;
-    public CanvasTransfomrsControllerMIMENIX CanvasTransfomrsControllerMIMENIX;
+    public CanvasTransfomrsControllerPTW CanvasTransfomrsControllerMIMENIX;
 
     bool Inicializado = false;
 
@@ -36,16 +33,16 @@ public class SIX2D_EditorController : MonoBehaviour
     {
         if (!Inicializado)
         {
-            this.Canvas2D = helperMIMENIX.Canvas2DSIX;
+            this.Canvas2D = helperPTW.Canvas2DSIX;
             if (this.Canvas2D == null)
             {
                 // Only logged; InitCanvasyOpciones then dereferences Canvas2D and throws.
-                DebugMIMENIX.logError("Canvas2D no Asignado!!!!");
+                DebugPTW.logError("Canvas2D no Asignado!!!!");
             }    
             InitCanvasyOpciones();
             Inicializado = true;
             Canvas2DRoot.gameObject.SetActive(true);
-            helperMIMENIX.SIX2D_EditorController = this;
+            helperPTW.SIX2D_EditorController = this;
             // Each XML load rebuilds the layer tree and switches the transform controller into 2D
             // editing.
             Canvas2D.Assets2DCargadosFromXML += Canvas2D_Assets2DCargadosFromXML;
@@ -126,7 +123,7 @@ public class SIX2D_EditorController : MonoBehaviour
             case TipoRect2DAsset.TextBox:
                 this.OpcionesAssets2D.OpcionesTexto.Init((Asset2DText)boundingBox2D.RectAsset);
                 break;
-            case TipoRect2DAsset.Boton:
+            case TipoRect2DAsset.boton:
                 this.OpcionesAssets2D.OpcionesBoton.Init((Asset2dBoton)boundingBox2D.RectAsset);
                 break;
             case TipoRect2DAsset.DropDown:
@@ -204,7 +201,7 @@ public class SIX2D_EditorController : MonoBehaviour
     private void CargarXML_Assets2D(string xml)
     {
         // This local shadows the Canvas2D field; the field is reached through this.
-        var Canvas2D = new MIMENIX_XML(xml);
+        var Canvas2D = new PTW_XML(xml);
         this.Canvas2D.FromXML(Canvas2D.Nodo("Canvas2D", "", "0"));
     }
 
@@ -231,7 +228,7 @@ public class SIX2D_EditorController : MonoBehaviour
 
     public void AddBoton_Click()
     {
-        var Asset2D = Canvas2D.AddAsset2D(TipoRect2DAsset.Boton, "Button");
+        var Asset2D = Canvas2D.AddAsset2D(TipoRect2DAsset.boton, "Button");
         LayersAssetMeshNew.AddElemento(Asset2D);
     }
 

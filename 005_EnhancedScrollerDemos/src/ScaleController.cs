@@ -3,10 +3,7 @@ using UnityEngine;
 using System;
 using TMPro;
 using I2.Loc;
-using HurricaneVR.Framework.ControllerInput;
-using HurricaneVR.Framework.Components;
 using VacuumShaders.TextureAdjustments;
-using GD.OC;
 using RTEditor_V12;
 
 /// <summary>

@@ -1,12 +1,9 @@
-using HurricaneVR.Framework.ControllerInput;
 using Michsky.UI.ModernUIPack;
-using Obi;
 using System;
 using System.Collections.Generic;
 using TMPro;
 using UIWidgets;
 using UnityEngine;
-using WebSocketSharp;
 
 /// <summary>
 /// Chooser for a folder type. Type 0 is left out, so list item i-1 stands for type i.

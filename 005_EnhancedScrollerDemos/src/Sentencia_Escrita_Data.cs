@@ -1,4 +1,4 @@
-using LUAPTW_Interprete;
+using static LUAPTW_Interprete;
 using MoonSharp.Interpreter;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-using LUAPTW_Interprete;
+using static LUAPTW_Interprete;
 using System;
 using System.Text;
 using UnityEngine;

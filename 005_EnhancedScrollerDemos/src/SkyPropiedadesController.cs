@@ -3,9 +3,7 @@ using UnityEngine;
 using System;
 using I2.Loc;
 using UnityEngine.Rendering;
-using HurricaneVR.Framework.Components;
 using VacuumShaders.TextureAdjustments;
-using TigerForge;
 
 /// <summary>
 /// Property panel for sky settings, edited through the sky scroll view.

@@ -2,11 +2,13 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
+#if false // second copy of SoftHardEdge_Type; SoftHardEdge_Type is built from 005_EnhancedScrollerDemos/src/UI_SixEasyRoadsEditor.cs
 /// <summary>
 /// Button stands for the bottom edge. AllSoft and none never come from a drag; they only steer the
 /// clamping in the debug controller.
 /// </summary>
 public enum SoftHardEdge_Type { none, SoftLeft, SoftRight, SoftButton, SoftTop, HardLeft, HardRight, HardButton, HardTop,AllSoft}
+#endif
 
 /// <summary>
 /// Drag handle for one framing edge. It resizes its strip by the pointer delta and immediately

@@ -1,5 +1,4 @@
 using System.Text;
-using DebugPTW_Folder;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

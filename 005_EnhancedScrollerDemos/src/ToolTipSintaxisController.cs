@@ -1,5 +1,4 @@
 using System;
-using PaintTheWorld;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
-using EnviromentPTW;
-using PTW;
+using static EnviromentPTW;
 
 
 /// <summary>

@@ -1,4 +1,3 @@
-using HurricaneVR.Framework.ControllerInput;
 using UnityEngine;
 
 /// <summary>

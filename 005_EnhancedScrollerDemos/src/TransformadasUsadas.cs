@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using HurricaneVR.Framework.ControllerInput;
 using UnityEngine;
 
 /// <summary>

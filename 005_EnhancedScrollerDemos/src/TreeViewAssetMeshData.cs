@@ -1,11 +1,9 @@
 using Battlehub.UIControls;
-using HurricaneVR.Framework.Core.Utils;
 using SolvotoCore;
 using System;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using static SIX2D.Canvas2DSIX;
 
 /// <summary>
 /// Contenedor de datos,que son representados en el treeview (nombre,icono y subelementos (más carpetas))

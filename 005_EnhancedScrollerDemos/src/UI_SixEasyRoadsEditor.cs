@@ -141,6 +141,7 @@ public enum Gizmos2DType
     Player
 }
 
+#if false // second copy of Gizmos2d; Gizmos2d is built from 005_EnhancedScrollerDemos/src/Gizmos2DController.cs
 /// <summary>
 /// Serializable lets Unity store arrays of this struct and show them in the Inspector; as a value
 /// type, edits to a copy read from an array do not reach the element.
@@ -151,6 +152,7 @@ public struct Gizmos2d
     public Gizmos2DType Tipo;
     public CanvasGizmos2DController Controller;
 }
+#endif
 
 /// <summary>
 /// Negative values mark groups outside the numbered categories; All is zero and is therefore the
@@ -232,12 +234,14 @@ public enum RV_Type
     Gear,
 }
 
+#if false // second copy of SliderDataPathType; SliderDataPathType is built from 005_EnhancedScrollerDemos/src/SliderDataPath.cs
 public enum SliderDataPathType
 {
     Normal,
     Key,
     Subkey
 }
+#endif
 
 public enum SoftHardEdge_Type
 {

@@ -1,5 +1,4 @@
 using PorralCore;
-using ProBuilderPTW;
 using System.Collections.Generic;
 using UIWidgets;
 using UnityEngine;

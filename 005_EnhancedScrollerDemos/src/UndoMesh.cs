@@ -1,6 +1,5 @@
 using ProBuilder2.Common;
 using ProBuilder2.MeshOperations;
-using STDBaseMetodosExtensionsPTW;
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -1,13 +1,8 @@
 using System;
 using Battlehub.UIControls;
-using DG.Tweening;
-using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
-using HurricaneVR.Framework.Shared.Utilities;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.Playables;
 using UnityEngine.UI;
 
 /// <summary>

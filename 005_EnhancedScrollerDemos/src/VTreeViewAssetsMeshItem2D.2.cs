@@ -7,16 +7,10 @@ using UnityEngine.UI;
 /// One virtualized layer row. Pointer presses on its toggles are sent to the owning tree, which
 /// applies them to the whole selection.
 /// </summary>
-public class VTreeViewAssetsMeshItem2D : VirtualizingTreeViewItemPTW
+public partial class VTreeViewAssetsMeshItem2D : VirtualizingTreeViewItemPTW
 
 {
 
-    public Toggle VisibleinSix;
-    public Toggle Visible;
-    public Toggle Link;
-    public Toggle EnabledToModify;
-    public Toggle VisibleGizmo;
-    public Toggle VisibleGizmo3D;
     public PanelOpcionesLayerController PanelOpcionesLayer;
     public Transform PanelCarpetaOptions;
     public Image PanelCarpetaSeleccionado;
@@ -131,35 +125,14 @@ public class VTreeViewAssetsMeshItem2D : VirtualizingTreeViewItemPTW
         EventoDowPanelDeOpciones.triggers.Add(PTPanelDeOpciones);
     }
 
-    public void link_Click()
-    {
-        if (data != null)
-        {
-            // TreeView must be a LayerManager2D, or this cast throws.
-            LayerManager2D VTMAM = (LayerManager2D)TreeView;
-
-            VTMAM.link_Click((VTreeViewAssetsMeshItem2D)data.TreeViewItem);
-        }
-    }
-
 
     public void VisibleGizmo_click()
     {
         if (data != null)
         {
-            LayerManager2D VTMAM = (LayerManager2D)TreeView;
+            VTreeView_LayersAssetMeshNew2D VTMAM = (VTreeView_LayersAssetMeshNew2D)TreeView;
 
             VTMAM.VisibleGizmo_click((VTreeViewAssetsMeshItem2D)data.TreeViewItem);
-        }
-    }
-
-    public void EnabledToModify_Click()
-    {
-        if (data != null)
-        {
-            LayerManager2D VTMAM = (LayerManager2D)TreeView;
-
-            VTMAM.EnabledToModify_Click((VTreeViewAssetsMeshItem2D)data.TreeViewItem);
         }
     }
 
@@ -167,19 +140,9 @@ public class VTreeViewAssetsMeshItem2D : VirtualizingTreeViewItemPTW
     {
         if (data != null)
         {
-            LayerManager2D VTMAM = (LayerManager2D)TreeView;
+            VTreeView_LayersAssetMeshNew2D VTMAM = (VTreeView_LayersAssetMeshNew2D)TreeView;
 
             VTMAM.Visible_click((VTreeViewAssetsMeshItem2D)data.TreeViewItem);
-        }
-    }
-
-    public void VisibleinSix_Click()
-    {
-        if (data != null)
-        {
-            LayerManager2D VTMAM = (LayerManager2D)TreeView;
-
-            VTMAM.VisibleinSix_Click((VTreeViewAssetsMeshItem2D)data.TreeViewItem);
         }
     }
 
@@ -187,7 +150,7 @@ public class VTreeViewAssetsMeshItem2D : VirtualizingTreeViewItemPTW
     {
         if (data != null)
         {
-            LayerManager2D VTMAM = (LayerManager2D)TreeView;
+            VTreeView_LayersAssetMeshNew2D VTMAM = (VTreeView_LayersAssetMeshNew2D)TreeView;
 
             VTMAM.VisibleGizmo3D_click((VTreeViewAssetsMeshItem2D)data.TreeViewItem);
         }
@@ -198,7 +161,7 @@ public class VTreeViewAssetsMeshItem2D : VirtualizingTreeViewItemPTW
 
         if (data != null)
         {
-            LayerManager2D VTMAM = (LayerManager2D)TreeView;
+            VTreeView_LayersAssetMeshNew2D VTMAM = (VTreeView_LayersAssetMeshNew2D)TreeView;
             PanelOpcionesLayer.OpcionseleccionadaDropDow(Visible.isOn,
                 EnabledToModify.isOn,
                 VisibleGizmo.isOn,
@@ -215,7 +178,7 @@ public class VTreeViewAssetsMeshItem2D : VirtualizingTreeViewItemPTW
     {
         if (data != null)
         {
-            LayerManager2D VTMAM = (LayerManager2D)TreeView;
+            VTreeView_LayersAssetMeshNew2D VTMAM = (VTreeView_LayersAssetMeshNew2D)TreeView;
             // Holding Left Control adds the asset to the current selection instead of replacing
             // it.
             VTMAM.SeleccionarenTreeview(data.Asset, Input.GetKey(KeyCode.LeftControl), false, false);
@@ -227,7 +190,7 @@ public class VTreeViewAssetsMeshItem2D : VirtualizingTreeViewItemPTW
     /// </summary>
     public void EditarRoad_Click()
     {
-        LayerManager2D VTMAM = (LayerManager2D)TreeView;
+        VTreeView_LayersAssetMeshNew2D VTMAM = (VTreeView_LayersAssetMeshNew2D)TreeView;
         VTMAM.EditarRoad_Click(data.Asset);
     }
 

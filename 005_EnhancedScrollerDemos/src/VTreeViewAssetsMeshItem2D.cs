@@ -1,13 +1,9 @@
-using Borodar.FarlandSkies.LowPoly.Demo;
-using SAPTechnologies.VitaliyNULL.ThreeDContextMenu;
 using System;
 using System.Xml.Serialization;
 using TMPro;
-using UI.Tree;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using HighlightPlus;
 using UnityEngine.EventSystems;
 using MovementEffects;
 using System.IO;
@@ -17,7 +13,7 @@ using Battlehub.UIControls;
 /// <summary>
 /// Header exclusivo para la ventana de treeview de jerarquias de objetos (assetsmesh)
 /// </summary>
-public class VTreeViewAssetsMeshItem2D : VirtualizingTreeViewItemMIMENIX
+public partial class VTreeViewAssetsMeshItem2D : VirtualizingTreeViewItemPTW
 {
     public GameObject Expander;
     public TMP_Dropdown SeleccionarTipoCarpeta;
@@ -61,7 +57,7 @@ public class VTreeViewAssetsMeshItem2D : VirtualizingTreeViewItemMIMENIX
         }
         catch (Exception e)
         {
-            DebugMIMENIX.LogError("Error Refresh Treeview_AssetsMeshItemContainer");
+            DebugPTW.LogError("Error Refresh Treeview_AssetsMeshItemContainer");
             return;
         }
     }
@@ -138,13 +134,13 @@ public class VTreeViewAssetsMeshItem2D : VirtualizingTreeViewItemMIMENIX
     private void UpdateToolTips()
     {
         // Each toggle needs a ToolTipBlack among its children, otherwise this throws.
-        EnabledToModify.GetComponentInChildren<ToolTipBlack>().TextoToolTip = EnabledToModify.isOn ? helperMIMENIX.Traducir("Enabled to modify") : helperMIMENIX.Traducir("Disabled to modify");
-        VisibleinSix.GetComponentInChildren<ToolTipBlack>().TextoToolTip = VisibleinSix.isOn ? helperMIMENIX.Traducir("with animation Path Six3D") : helperMIMENIX.Traducir("whitout animation Path");
-        Visible.GetComponentInChildren<ToolTipBlack>().TextoToolTip = Visible.isOn ? helperMIMENIX.Traducir("Visible in Scene") : helperMIMENIX.Traducir("Hidden in Scene");
+        EnabledToModify.GetComponentInChildren<ToolTipBlack>().TextoToolTip = EnabledToModify.isOn ? helperPTW.Traducir("Enabled to modify") : helperPTW.Traducir("Disabled to modify");
+        VisibleinSix.GetComponentInChildren<ToolTipBlack>().TextoToolTip = VisibleinSix.isOn ? helperPTW.Traducir("with animation Path Six3D") : helperPTW.Traducir("whitout animation Path");
+        Visible.GetComponentInChildren<ToolTipBlack>().TextoToolTip = Visible.isOn ? helperPTW.Traducir("Visible in Scene") : helperPTW.Traducir("Hidden in Scene");
 
-        VisibleGizmo.GetComponentInChildren<ToolTipBlack>().TextoToolTip = VisibleGizmo.isOn ? helperMIMENIX.Traducir("Visible Gizmo in Scene") : helperMIMENIX.Traducir("Hidden Gizmo in Scene");
-        VisibleGizmo3D.GetComponentInChildren<ToolTipBlack>().TextoToolTip = VisibleGizmo3D.isOn ? helperMIMENIX.Traducir("Visible Gizmo 3D in Scene") : helperMIMENIX.Traducir("Hidden Gizmo 3D in Scene");
-        Zbrush.GetComponentInChildren<ToolTipBlack>().TextoToolTip = Zbrush.isOn ? helperMIMENIX.Traducir("Editable Object") : helperMIMENIX.Traducir("Not editable object");
+        VisibleGizmo.GetComponentInChildren<ToolTipBlack>().TextoToolTip = VisibleGizmo.isOn ? helperPTW.Traducir("Visible Gizmo in Scene") : helperPTW.Traducir("Hidden Gizmo in Scene");
+        VisibleGizmo3D.GetComponentInChildren<ToolTipBlack>().TextoToolTip = VisibleGizmo3D.isOn ? helperPTW.Traducir("Visible Gizmo 3D in Scene") : helperPTW.Traducir("Hidden Gizmo 3D in Scene");
+        Zbrush.GetComponentInChildren<ToolTipBlack>().TextoToolTip = Zbrush.isOn ? helperPTW.Traducir("Editable Object") : helperPTW.Traducir("Not editable object");
     }
 
     public override void AddCarpeta_click()

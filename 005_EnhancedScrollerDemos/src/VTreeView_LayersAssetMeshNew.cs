@@ -1,7 +1,4 @@
 using Battlehub.UIControls;
-using HurricaneVR.Framework.Core.Utils;
-using PLAYERTOOLS.OptimizitationTool;
-using PTW;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

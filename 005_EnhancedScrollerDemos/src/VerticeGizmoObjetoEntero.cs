@@ -1,8 +1,6 @@
-using DarkTonic.MasterAudio;
 using PorralCore;
 using UnityEngine;
 using static AssetMesh;
-using Core.Geometry;
 
 /// <summary>
 /// Vertex handle standing for a whole object: it has no hover or release behaviour and gets its

@@ -1,4 +1,3 @@
-using DarkTonic.MasterAudio;
 using PorralCore;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using PorralCore;
 using static AssetMesh;
 using UnityEngine;
-using Core.Geometry;
 
 public class VerticeModifierPTW_Controller : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using static PTW_Editor;
 
 /// <summary>
 /// Property panel for the video player subkey of the first selected asset. Cargando blocks the

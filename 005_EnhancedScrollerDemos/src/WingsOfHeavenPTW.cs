@@ -1,5 +1,3 @@
-using Porral;
-using UnityEngine.PlayerLoop;
 using UnityEngine;
 
 

@@ -6,7 +6,6 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using AutocompletionInput.Utils;
 using MovementEffects;
-using PaintTheWorld;
 
 /// <summary>
 /// Completion drop list. Words are bucketed by their upper-cased first character, rows are pooled

@@ -250,7 +250,7 @@ public class cargando_UI : MonoBehaviour
 
         // An error shows a message but does not stop the land download or the final handler call.
         if (wwwSIXMM.error!=null && wwwSIXMM.error != "")
-            HelperCache.MsgBox_Iniciar(this.gameObject, "Loading SIX File Error", wwwSIXMM.error, MsgboxIcon.Err, MsgboxButtons.Ok);
+            HelperCache.MsgBox_Iniciar(this.gameObject, "Loading SIX File Error", wwwSIXMM.error, MsgboxIcon.Err, MsgboxButtons.OK);
 
 
 
@@ -286,7 +286,7 @@ public class cargando_UI : MonoBehaviour
         }
 
         if (WWWenviroment.error != null && WWWenviroment.error != "")
-            HelperCache.MsgBox_Iniciar(this.gameObject, "Loading Land File Error", WWWenviroment.error, MsgboxIcon.Err, MsgboxButtons.Ok);
+            HelperCache.MsgBox_Iniciar(this.gameObject, "Loading Land File Error", WWWenviroment.error, MsgboxIcon.Err, MsgboxButtons.OK);
 
         // Always invoked after both downloads, so handlers must accept null for either file.
         DescargadoFicheroMM?.Invoke(FicheroEscenario,
@@ -316,7 +316,7 @@ public class cargando_UI : MonoBehaviour
     {
         if (helperPTW.ModoKiosko.Activo)
         {
-            HelperCache.MsgBox_Iniciar(this.gameObject, "Exit Program", "Do you want quit", MsgboxIcon.Question, MsgboxButtons.YesNo, "SalirOK_MSG");
+            HelperCache.MsgBox_Iniciar(this.gameObject, "Exit Program", "Do you want quit", MsgboxIcon.Question, MsgboxButtons.Yes_No, "SalirOK_MSG");
         }
         else
         {

@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using AnimacionesPTW;
 using I2.Loc;
 using MeshMakerPTW;
 using MovementEffects;
 using NetworkCorePTW;
 using PorralCore;
-using ProMouse;
-using RuntimeGizmos;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 
@@ -631,6 +628,10 @@ public static PlayerTransformsUtiles PlayerActivo { get { return HelperCache.Pla
 	internal static bool CreandoEnviromentInicial;
 	internal static GameObject Cargando;
 
+	public static List<AssetMMLoad> CargarListaLinealAssest(StringBuilder NodoAssets, Transform Padre)
+	{
+		return CargarListaLinealAssest(NodoAssets, Padre, escenaMM.DiapositivaROOT.AssetsDiapositiva_Listalineal);
+	}
 	public static  List<AssetMMLoad> CargarListaLinealAssest(StringBuilder NodoAssets, Transform Padre, List<AssetMMLoad> ListaAssestDiapositiva)
 	{
 		List<AssetMMLoad> ListaAssestDiapositivaNueva = new List<AssetMMLoad>();

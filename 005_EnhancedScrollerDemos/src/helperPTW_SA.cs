@@ -1,4 +1,3 @@
-using ManadaProBuilderExtensions;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using AudioManager;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,7 +9,7 @@ public class mainLUAVB : MonoBehaviour
     void Start()
     {
         // Registers this instance in a static field so helpers can reach its sound list.
-        LUAHelperMIMENIX.mainLUAVB = this;
+        LUAHelperPTW.mainLUAVB = this;
     }
 
     // Update is called once per frame

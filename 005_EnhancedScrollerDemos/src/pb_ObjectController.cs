@@ -1,22 +1,13 @@
-using AnimacionesPTW;
-using GDOCDefinition;
-using AudioConclusiones;
 #region Usings
 using Forge3D;
-using HttpOperation;
-using Processors.Generator;
-using TileProcessors.Generator;
 using UnityEngine;
 using System.Linq;
 using System.Text;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Thinksquirrel.CShark.Runtime;
 using UnityEngine.Profiling;
 using UnityEngine.SceneManagement;
-using SimpleSchemaParser;
 using PorralCore;
-using HurricaneVR.Framework.Shared;
 
 
 #endregion

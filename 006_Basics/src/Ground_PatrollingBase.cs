@@ -1,5 +1,4 @@
 using FIMSpace.Basics;
-using IMDrawDef;
 using PorralCore;
 using System;
 using System.Collections.Generic;

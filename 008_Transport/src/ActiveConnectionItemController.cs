@@ -2,6 +2,7 @@ using PorralCore;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Unity.Networking.Transport;
 
 /// <summary>
 /// One row of the active connection list, showing a connection's state and its sent and received

@@ -10,8 +10,8 @@ public class BolaAvisosController : MonoBehaviour
 {
 
     public TextMeshProUGUI Avisos;
-    public MIMENIXZoomConfigData ZoomData;
-    public MIMENIXZoomSync Zoom;
+    public PTWZoomConfigData ZoomData;
+    public PTWZoomSync Zoom;
     public Vector2 AnchoredPositionInicial;
 
     private RectTransform MyRect;
@@ -57,12 +57,12 @@ public class BolaAvisosController : MonoBehaviour
             this.Zoom.Dispose();
         }
 
-        this.Zoom = new MIMENIXZoomSync(this.ZoomData, this.ZoomValorCambiado, this.ZoomFin, null);
+        this.Zoom = new PTWZoomSync(this.ZoomData, this.ZoomValorCambiado, this.ZoomFin, null);
         gameObject.SetActive(true);
 
     }
 
-    void ZoomFin(MIMENIXZoomSync MIMENIXZoom)
+    void ZoomFin(PTWZoomSync MIMENIXZoom)
     {
     }
 
@@ -70,7 +70,7 @@ public class BolaAvisosController : MonoBehaviour
     /// valor is an offset from the starting y; for example, a start of 10 and valor 4 places the
     /// badge at 14.
     /// </summary>
-    void ZoomValorCambiado(float valor, MIMENIXZoomSync MIMENIXZoom)
+    void ZoomValorCambiado(float valor, PTWZoomSync MIMENIXZoom)
     {
         this.MyRect.anchoredPosition = new Vector2(this.AnchoredPositionInicial.x, this.AnchoredPositionInicial.y + valor);
     }

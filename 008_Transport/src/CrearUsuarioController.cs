@@ -1,7 +1,7 @@
 using System;
 using TMPro;
 using UnityEngine;
-using SolvotoCore;
+using PorralCore;
 using UnityEngine.UI;
 
 /// <summary>

@@ -1,6 +1,4 @@
-using HelperNetWork;
-using PersonajePortal;
-using Portal;
+using static HelperNetWork;
 using PorralCore;
 using System;
 using System.Collections.Generic;

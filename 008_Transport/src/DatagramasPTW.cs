@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Unity.Networking.Transport;
 
 /// <summary>
 /// Holds the datagrams of one channel, either those being filled for sending or those received, and

@@ -77,7 +77,7 @@ public class LobbyConexion
     /// </summary>
     public StringBuilder ToXML()
     {
-        MIMENIX_XML xml = new MIMENIX_XML();
+        PTW_XML xml = new PTW_XML();
         xml.CrearNodo("IDLobby_IDInstancia", IDLobby_IDInstancia, true);
         xml.CrearNodo("IdusuarioHost", IdusuarioHost, true);
         xml.CrearNodo("IDusuarioCreador", IDusuarioCreador, true);
@@ -93,7 +93,7 @@ public class LobbyConexion
 
     public void FromXML(string xml)
     {
-        MIMENIX_XML mimenix_xml = new MIMENIX_XML( xml );
+        PTW_XML mimenix_xml = new PTW_XML( xml );
 
         IDLobby_IDInstancia = mimenix_xml.Nodo("IDLobby_IDInstancia");
         IdusuarioHost = mimenix_xml.Nodo("IdusuarioHost");

@@ -12,14 +12,15 @@ using Unity.Collections.LowLevel.Unsafe;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Unity.Networking.Transport;
 /// <summary>
 /// Esta clase está asociada al uso y administración del Lobby, que es la recepción de visitantes y la creación del Metaverso.
 /// Esta clase está relacionada con el objeto Puertos del prefab Lobby. 
 /// </summary>
-[RequireComponent(typeof(NetworkControllerMIMENIX))]
+[RequireComponent(typeof(NetworkControllerPTW))]
 [DisallowMultipleComponent]
 
-public class LobbyManagerMIMENIX : MonoBehaviour
+public class LobbyManagerPTW : MonoBehaviour
 {
     public TipoNetCoreConexion TipoNetCoreConexion = TipoNetCoreConexion.Host;
 
@@ -53,7 +54,7 @@ public class LobbyManagerMIMENIX : MonoBehaviour
     private int ProgresoConfigurarRouterINT = 0;
 
     public PanelMicroController PanelMicro;//Panel Propiedad Gestionar Microfono.
-    public NetworkControllerMIMENIX NetworkControllerMIMENIX;
+    public NetworkControllerPTW NetworkControllerMIMENIX;
     public GameObject ChekRouter;
     public LobbyConexion LobbyConexion;
 
@@ -130,7 +131,7 @@ public class LobbyManagerMIMENIX : MonoBehaviour
 
     void Awake()
     {
-        HelperNetWork.NetworkSyncManagerMIMENIX = NetworkControllerMIMENIX.NetworkSyncManagerMIMENIX;
+        HelperNetWork.NetworkSyncManagerPTW = NetworkControllerMIMENIX.NetworkSyncManagerPTW;
         PanelMicro.MicrofonoCambiado += PanelMicro_MicrofonoCambiado;
         HelperNetWork.ChatController = ChatController;
         ToForm();
@@ -223,7 +224,7 @@ public class LobbyManagerMIMENIX : MonoBehaviour
     }
     public void Desconectar()
     {
-        HelperNetWork.NetworkControllerMIMENIX.CloseLobby();
+        HelperNetWork.NetworkControllerPTW.CloseLobby();
         LobbyConnectOptionsButton.SetActive(false);
         Hide();
     }
@@ -277,7 +278,7 @@ public class LobbyManagerMIMENIX : MonoBehaviour
         {
             Process p = null;
             string PathExe = Application.streamingAssetsPath + "\\upnpc.exe";
-            int NumeroCanales = HelperNetWork.NetworkSyncManagerMIMENIX.CanalesConfig.NumeroCanales;
+            int NumeroCanales = HelperNetWork.NetworkSyncManagerPTW.CanalesConfig.NumeroCanales;
 
             for (int i = 0; i < NumeroCanales; i++)
             {
@@ -371,7 +372,7 @@ public class LobbyManagerMIMENIX : MonoBehaviour
         AbriendoPuertos = ReabrirPuertos;
         // JumpToUnity and JumpBack switch the coroutine between the Unity thread and a worker
         // thread. UI objects are touched only after JumpToUnity.
-        yield return MultiHiloMIMENIX.JumpToUnity;
+        yield return MultiHiloPTW.JumpToUnity;
 
         PanelConfigurandoPuertos.SetActive(false);
         ConfigurandoRouter = true;
@@ -390,7 +391,7 @@ public class LobbyManagerMIMENIX : MonoBehaviour
         string PathExe = Application.streamingAssetsPath + "\\upnpc.exe";
 
 
-        NumeroPuertos = HelperNetWork.NetworkSyncManagerMIMENIX.CanalesConfig.NumeroCanales;
+        NumeroPuertos = HelperNetWork.NetworkSyncManagerPTW.CanalesConfig.NumeroCanales;
 
         PuertoBase = StringExtensions.ToINT(PortManualServer.text);
         bool Error = false;
@@ -407,7 +408,7 @@ public class LobbyManagerMIMENIX : MonoBehaviour
             // From here the loop runs off the Unity thread. Progress goes through
             // ConfigurandoRouterCaptionSTR and ProgresoConfigurarRouterINT, and Update copies them
             // into the UI.
-            yield return MultiHiloMIMENIX.JumpBack;
+            yield return MultiHiloPTW.JumpBack;
             //Abrir una sola vez cada puerto
 
             for (int i = 0; i < NumeroPuertos; i++)
@@ -497,7 +498,7 @@ public class LobbyManagerMIMENIX : MonoBehaviour
 
             // Back on the Unity thread before panels are shown and CrearLobbyINT starts the HTTP
             // request.
-            yield return MultiHiloMIMENIX.JumpToUnity;
+            yield return MultiHiloPTW.JumpToUnity;
             if (Error)
             {
                 PanelCheckRouter.SetActive(false);
@@ -514,7 +515,7 @@ public class LobbyManagerMIMENIX : MonoBehaviour
         }
         else
         {
-            yield return MultiHiloMIMENIX.JumpToUnity;
+            yield return MultiHiloPTW.JumpToUnity;
             CrearLobbyINT();
         }
         AbriendoPuertos = false;
@@ -548,7 +549,7 @@ public class LobbyManagerMIMENIX : MonoBehaviour
 
 
 
-        NumeroPuertos = HelperNetWork.NetworkSyncManagerMIMENIX.CanalesConfig.NumeroCanales;
+        NumeroPuertos = HelperNetWork.NetworkSyncManagerPTW.CanalesConfig.NumeroCanales;
 
         // PuertoBase and NumeroPuertos are kept in fields because the port-error handler later
         // uses them in its message.
@@ -714,7 +715,7 @@ public class LobbyManagerMIMENIX : MonoBehaviour
     {
     }
 
-    public void InputMIMENIX_CursorVisibleChange(bool activo)
+    public void InputPTW_CursorVisibleChange(bool activo)
     {
         if (HelperNetWork.ConectadoaLobby_o_Metaverso)
         {
@@ -729,7 +730,7 @@ public class LobbyManagerMIMENIX : MonoBehaviour
     /// <summary>
     /// 14/04/2023 Por ahora no se usa el sonido de Grabado de posicion, se usa el de conexión. 
     /// </summary>
-    private void NetworkControllerMIMENIX_SonidoGrabadoenDatagramas(DatagramasMIMENIX Datagramas)
+    private void NetworkControllerMIMENIX_SonidoGrabadoenDatagramas(DatagramasPTW Datagramas)
     {
     }
 
@@ -743,7 +744,7 @@ public class LobbyManagerMIMENIX : MonoBehaviour
     /// automatically. After that, a message box with manual instructions is shown, unless a mapping
     /// is still running. Errors are ignored once connected.
     /// </summary>
-    private void NetworkControllerMIMENIX_ServidorErrorPuerto(NetCoreBaseMIMENIX Core, CanalBase Canal, string mensaje, Unity.Networking.Transport.Error.StatusCode status)
+    private void NetworkControllerMIMENIX_ServidorErrorPuerto(NetCoreBasePTW Core, CanalBase Canal, string mensaje, Unity.Networking.Transport.Error.StatusCode status)
     {
 
         if (!ConectadoOK)
@@ -779,7 +780,7 @@ public class LobbyManagerMIMENIX : MonoBehaviour
     /// Listening does not yet mean someone can reach the host. The wait panel offers a manual retry
     /// of port opening until a client is accepted.
     /// </summary>
-    private void Servidor_EscuchandoOK(NetCoreBaseMIMENIX Core, CanalBase Canal, string mensaje)
+    private void Servidor_EscuchandoOK(NetCoreBasePTW Core, CanalBase Canal, string mensaje)
     {
         LobbyPanelWaitConnectionText.text = "Click on 'Open Router`s Ports' for Try to open the ports of the Router. This action is performed the first time this computer creates a Lobby on this network. If this option fails, you must manually configure the ports on your router or enable your router's UPNP option";
         OpenPortsBoton.SetActive(true);
@@ -799,7 +800,7 @@ public class LobbyManagerMIMENIX : MonoBehaviour
     /// Used both for a server accepting a client and for a client being accepted. The component is
     /// disabled afterwards, which stops Update.
     /// </summary>
-    private void Servidor_ConexionAceptada(NetCoreBaseMIMENIX Core, CanalBase Canal, NetworkConnectionMIMENIX c)
+    private void Servidor_ConexionAceptada(NetCoreBasePTW Core, CanalBase Canal, NetworkConnectionPTW c)
     {
         HelperNetWork.MsgBox_Hide();
         Hide();
@@ -908,7 +909,7 @@ public class LobbyManagerMIMENIX : MonoBehaviour
 
 
 
-    private void Cliente_ConexionCerrada(NetCoreBaseMIMENIX Core, CanalBase Canal, NetworkConnectionMIMENIX c, Unity.Networking.Transport.Error.DisconnectReason DisconnectReason)
+    private void Cliente_ConexionCerrada(NetCoreBasePTW Core, CanalBase Canal, NetworkConnectionPTW c, Unity.Networking.Transport.Error.DisconnectReason DisconnectReason)
     {
         UnityEngine.Debug.LogError("Conexion del canal " + Canal.TipoCanalSTR(c) + " cerrada con el servidor!!!");
         // Only the handshake channel closing counts as losing the server. When other channels

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using PorralCore;
-using static PorralCore.StringExtensions;
 public struct UsuarioActivoMetaverso
 {
     public ushort IDCliente;
@@ -30,7 +29,7 @@ public struct LogServer
     public StringBuilder ToXML()
     {
 
-        MIMENIX_XML xml = new MIMENIX_XML();
+        PTW_XML xml = new PTW_XML();
         xml.CrearNodo("F", Fecha, true);
         xml.CrearNodo("M", Mensaje, true);
         xml.CrearNodo("T", (int)Tipo, true);
@@ -43,7 +42,7 @@ public struct LogServer
     /// </summary>
     public void FromXML(string xml)
     {
-        MIMENIX_XML mimenix_XML = new MIMENIX_XML(xml);
+        PTW_XML mimenix_XML = new PTW_XML(xml);
         Fecha = mimenix_XML.Nodo("F").ToDateTime();
         Mensaje = mimenix_XML.Nodo("M");
         Tipo = (TipoMensajeLog)mimenix_XML.Nodo("T").ToINT();
@@ -64,7 +63,7 @@ public struct LogsServer
 
     public StringBuilder ToXML()
     {
-        MIMENIX_XML xml = new MIMENIX_XML();
+        PTW_XML xml = new PTW_XML();
         if (Log == null)
         {
             Log = new List<LogServer>();
@@ -86,7 +85,7 @@ public struct LogsServer
         {
             Log = new List<LogServer>();
         }
-        MIMENIX_XML mimenix_XML = new MIMENIX_XML(xml);
+        PTW_XML mimenix_XML = new PTW_XML(xml);
         xml = mimenix_XML.Nodo("Log");
         while (!mimenix_XML.EOF)
         {
@@ -134,7 +133,7 @@ public struct MetaversoInstanciaEstadisticas
     }
     public StringBuilder ToXML()
     {
-        MIMENIX_XML xml = new MIMENIX_XML();
+        PTW_XML xml = new PTW_XML();
         xml.CrearNodo("UA", UsuariosActivos, true);
         xml.CrearNodo("UT", UsuariosTotales, true);
         xml.CrearNodo("TI", TiempoInicio, true);
@@ -142,7 +141,7 @@ public struct MetaversoInstanciaEstadisticas
     }
     public void FromXML(string xml)
     {
-        MIMENIX_XML mimenix_XML = new MIMENIX_XML(xml);
+        PTW_XML mimenix_XML = new PTW_XML(xml);
         UsuariosActivos = mimenix_XML.Nodo("UA").ToINT();
         UsuariosTotales = mimenix_XML.Nodo("UT").ToINT();
         TiempoInicio = mimenix_XML.Nodo("TI").ToDateTime();
@@ -186,7 +185,7 @@ public struct MetaversoInstanciaData
     /// </summary>
     public StringBuilder ToXML()
     {
-        MIMENIX_XML xml = new MIMENIX_XML();
+        PTW_XML xml = new PTW_XML();
         xml.CrearNodo("N", NombreMetaverso, true);
         xml.CrearNodo("IDM", IDMetaverso, true);
         xml.CrearNodo("IDI", IDInstancia, true);
@@ -202,7 +201,7 @@ public struct MetaversoInstanciaData
     }
     public void FromXML(string xml)
     {
-        MIMENIX_XML mimenix_XML = new MIMENIX_XML(xml);
+        PTW_XML mimenix_XML = new PTW_XML(xml);
 
         NombreMetaverso = mimenix_XML.Nodo("N");
         IDMetaverso = mimenix_XML.Nodo("IDM").ToLong();
@@ -223,7 +222,7 @@ public class ConectMetaverse
     public int PuertoBase = -1;
     public StringBuilder ToXML()
     {
-        MIMENIX_XML xml = new MIMENIX_XML();
+        PTW_XML xml = new PTW_XML();
         xml.CrearNodo("url", ServerURL, true);
         xml.CrearNodo("IP", IP, true);
         xml.CrearNodo("Port", PuertoBase, true);
@@ -231,7 +230,7 @@ public class ConectMetaverse
     }
     public void FromXML(string xml)
     {
-        MIMENIX_XML mimenix_XML = new MIMENIX_XML(xml);
+        PTW_XML mimenix_XML = new PTW_XML(xml);
 
         ServerURL = mimenix_XML.Nodo("url");
         IP = mimenix_XML.Nodo("IP");

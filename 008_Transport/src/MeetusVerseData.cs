@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Text;
 using PorralCore;
-using static PorralCore.StringExtensions;
 using static PorralCore.objectExtensions;
 [System.Serializable]
 public class MeetusVerseData
@@ -87,7 +86,7 @@ public class MeetusVerseData
 
     public StringBuilder ToXML()
     {
-        MIMENIX_XML xml = new MIMENIX_XML();
+        PTW_XML xml = new PTW_XML();
         xml.CrearNodo("ID", IDMetaverso, true);
         xml.CrearNodo("IDS1", IDSIX1, true);
         xml.CrearNodo("IDP", IDPublicador, true);
@@ -105,7 +104,7 @@ public class MeetusVerseData
     }
     public void FromXML(string xml)
     {
-        MIMENIX_XML mimenix_XML = new MIMENIX_XML(xml);
+        PTW_XML mimenix_XML = new PTW_XML(xml);
         IDMetaverso = mimenix_XML.Nodo("ID").ToLong();
         IDSIX1 = mimenix_XML.Nodo("IDS1").ToLong();
         IDPublicador = mimenix_XML.Nodo("IDP").ToLong();
@@ -160,7 +159,7 @@ public struct MeetUsVerses_Regiones
     }
     public StringBuilder ToXML()
     {
-        MIMENIX_XML xml = new MIMENIX_XML();
+        PTW_XML xml = new PTW_XML();
         // Serializing an empty or null list also changes the in-memory list to contain España.
         if (Items == null || Items.Count == 0)
         {
@@ -184,7 +183,7 @@ public struct MeetUsVerses_Regiones
         {
             Items.Clear();
         }
-        MIMENIX_XML mimenix_XML = new MIMENIX_XML(xml);
+        PTW_XML mimenix_XML = new PTW_XML(xml);
         xml = mimenix_XML.Nodo("Reg");
         while (!mimenix_XML.EOF)
         {
@@ -315,7 +314,7 @@ public class MeetusVerseInstancia
 
     public StringBuilder ToXML()
     {
-        MIMENIX_XML xml = new MIMENIX_XML();
+        PTW_XML xml = new PTW_XML();
         xml.AppendXML(this.MetaversoInstanciaData.ToXML());
         xml.CrearNodo("NombreInstancia", NombreInstancia, true);
         xml.CrearNodo("SlotIndex", SlotIndex, true);
@@ -323,7 +322,7 @@ public class MeetusVerseInstancia
     }
     public void FromXML(string xml)
     {
-        MIMENIX_XML mimenix_XML = new MIMENIX_XML(xml);
+        PTW_XML mimenix_XML = new PTW_XML(xml);
         this.MetaversoInstanciaData = new MetaversoInstanciaData();
         this.MetaversoInstanciaData.FromXML(mimenix_XML.Nodo("MIDat"));
         NombreInstancia = mimenix_XML.Nodo("NombreInstancia");
@@ -350,10 +349,10 @@ public struct MensajeCola
     public string XML;
     public StringBuilder ToXML()
     {
-        MIMENIX_XML xml = new MIMENIX_XML();
+        PTW_XML xml = new PTW_XML();
         // A fresh numeric key is written on every serialization, not the ID field, so the stored
         // ID changes each time the message is written.
-        xml.CrearNodo("ID", MIMENIX_XML.DameKeyNumerica_SuperFast_Int64(), true);
+        xml.CrearNodo("ID", PTW_XML.DameKeyNumerica_SuperFast_Int64(), true);
         xml.CrearNodo("T", Tipo.ToInt(), true);
         xml.CrearNodo("II", SlotIndex, true);
         xml.CrearNodo("Time", Time, true);
@@ -363,7 +362,7 @@ public struct MensajeCola
     }
     public void FromXML(string xml)
     {
-        MIMENIX_XML mimenix_XML = new MIMENIX_XML(xml);
+        PTW_XML mimenix_XML = new PTW_XML(xml);
         ID = mimenix_XML.Nodo("ID").ToLong();
         Tipo = (TipoMensajesCola)mimenix_XML.Nodo("T").ToINT();
         SlotIndex = mimenix_XML.Nodo("II").ToINT();
@@ -387,7 +386,7 @@ public class MensajeColaBase
     /// </summary>
     public virtual StringBuilder ToXML()
     {
-        MIMENIX_XML xml = new MIMENIX_XML();
+        PTW_XML xml = new PTW_XML();
         xml.CrearNodo("T", Tipo.ToInt(), true);
         xml.CrearNodo("DT", Date, true);
         xml.CrearNodo("II", SlotIndex, true);
@@ -399,7 +398,7 @@ public class MensajeColaBase
     /// </summary>
     public virtual MensajeColaBase FromXML(string xml)
     {
-        MIMENIX_XML mimenix_XML = new MIMENIX_XML(xml);
+        PTW_XML mimenix_XML = new PTW_XML(xml);
         this.Tipo = (TipoMensajesCola)mimenix_XML.Nodo("T").ToINT();
         this.Date = mimenix_XML.Nodo("DT").ToDateTime();
         this.SlotIndex = mimenix_XML.Nodo("II").ToInt();
@@ -484,7 +483,7 @@ public class MensajeCola_TomaInstanciaMetaverso : MensajeColaBase
 
     public override StringBuilder ToXML()
     {
-        MIMENIX_XML xml = new MIMENIX_XML();
+        PTW_XML xml = new PTW_XML();
         xml.AppendXML(base.ToXML());
         xml.AppendXML(this.MetaversoInstanciaData.ToXML());
         return xml.CrearNodoFinal("Mensaje", xml.XML);
@@ -495,7 +494,7 @@ public class MensajeCola_TomaInstanciaMetaverso : MensajeColaBase
     /// </summary>
     public override MensajeColaBase FromXML(string xml)
     {
-        MIMENIX_XML mimenix_XML = new MIMENIX_XML(xml);
+        PTW_XML mimenix_XML = new PTW_XML(xml);
         this.MetaversoInstanciaData.FromXML(mimenix_XML.Nodo("MeetusVerseInstancia"));
         return this;
     }
@@ -515,14 +514,14 @@ public class MensajeCola_DameInstanciaMetaverso : MensajeColaBase
 
     public override StringBuilder ToXML()
     {
-        MIMENIX_XML xml = new MIMENIX_XML();
+        PTW_XML xml = new PTW_XML();
         xml.AppendXML(base.ToXML());
         xml.AppendXML(this.MeetusVerseData.ToXML());
         return xml.CrearNodoFinal("Mensaje", xml.XML);
     }
     public override MensajeColaBase FromXML(string xml)
     {
-        MIMENIX_XML mimenix_XML = new MIMENIX_XML(xml);
+        PTW_XML mimenix_XML = new PTW_XML(xml);
         this.MeetusVerseData.FromXML(mimenix_XML.Nodo("MVD"));
         return this;
     }
@@ -542,14 +541,14 @@ public class MensajeCola_SIX3DServerInformacion : MensajeColaBase
 
     public override StringBuilder ToXML()
     {
-        MIMENIX_XML xml = new MIMENIX_XML();
+        PTW_XML xml = new PTW_XML();
         xml.AppendXML(base.ToXML());
         xml.CrearNodo("UA", UsuariosActivos, true);
         return xml.CrearNodoFinal("Mensaje", xml.XML);
     }
     public override MensajeColaBase FromXML(string xml)
     {
-        MIMENIX_XML mimenix_XML = new MIMENIX_XML(xml);
+        PTW_XML mimenix_XML = new PTW_XML(xml);
         UsuariosActivos = mimenix_XML.Nodo("UA").ToINT();
         return this;
     }
@@ -583,7 +582,7 @@ public class MensajeCola_GoodBayServer : MensajeColaBase
 
     public override StringBuilder ToXML()
     {
-        MIMENIX_XML xml = new MIMENIX_XML();
+        PTW_XML xml = new PTW_XML();
         xml.AppendXML(base.ToXML());
         // The ushort is written as an int and cast back when read, so values outside 0 to 65535
         // wrap around.
@@ -594,7 +593,7 @@ public class MensajeCola_GoodBayServer : MensajeColaBase
     }
     public override MensajeColaBase FromXML(string xml)
     {
-        MIMENIX_XML mimenix_XML = new MIMENIX_XML(xml);
+        PTW_XML mimenix_XML = new PTW_XML(xml);
         this.ClienteID = (ushort)(mimenix_XML.Nodo("CID").ToINT());
         this.IDUsuario = mimenix_XML.Nodo("IDU").ToLong();
         this.NombreJugador = mimenix_XML.Nodo("NJ");

@@ -1,5 +1,4 @@
 using System;
-using Porral.Sincronizacion;
 using PorralCore;
 using Unity.Collections;
 using Unity.Networking.Transport;

@@ -4,7 +4,6 @@ using Unity.Collections;
 using Unity.Networking.Transport;
 using PorralCore;
 using UnityEngine;
-using MonoNat;
 using Image = UnityEngine.UI.Image;
 using Button = UnityEngine.UI.Button;
 using I2.Loc;

@@ -14,6 +14,7 @@ public enum TipoEventoMonoBehaviourNetPTW { MensajeSincronizacionRecibido = 0 }
 /// Explicit values keep the age ratings stable when stored as integers.
 /// </summary>
 public enum PegiType { Pegi3 = 0, Pegi7 = 1, Pegi12 = 2, Pegi16 = 3, Pegi18 = 4 }
+#if false // second copy of RegionesMetaversos; RegionesMetaversos is built from 008_Transport/src/MeetusVerseData.cs
 public enum RegionesMetaversos
 {
     /// <summary>
@@ -28,6 +29,7 @@ public enum RegionesMetaversos
     [PTW_EnumDescription("Alemania")]
     Alemania
 }
+#endif
 public enum PanelesNetworkType { NoDefinido = -1, Chat = 0, Audio = 1, Minijuego = 2 }
 [Serializable]
 public struct HumanbodySync

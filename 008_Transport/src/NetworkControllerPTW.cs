@@ -4,10 +4,7 @@ using Unity.Networking.Transport;
 using Unity.Networking.Transport.Error;
 using UnityEngine;
 using UnityEngine.Audio;
-using UnityEngine.SocialPlatforms;
-using UnityEngine.Serialization;
 using PorralCore;
-using Unity.Networking.Transport.Utilities;
 using UnityEngine.UI;
 
 /// <summary>

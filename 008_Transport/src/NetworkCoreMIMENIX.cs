@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using EnhancedScrollerDemos.EmojiPicker;
 using EnhancedUI.EnhancedScroller;
 using I2.Loc;
-using IMD.Application;
 using PorralCore;
-using Six.Portal;
 using TMPro;
 using UIWidgets;
 using Unity.Collections;
@@ -21,11 +18,11 @@ using UnityEngine.UI;
 public struct DataGramaAudioAvatar
 {
     public long               IDUsuario;
-    public List<DatagramaMIMENIX> Datagramas;
+    public List<DatagramaPTW> Datagramas;
 
     public DataGramaAudioAvatar(long IDUsuario)
     {
-        Datagramas     = new List<DatagramaMIMENIX>();
+        Datagramas     = new List<DatagramaPTW>();
         this.IDUsuario = IDUsuario;
     }
 }
@@ -47,8 +44,8 @@ public struct DatagramasSolicitantesAcuseRecibo : IEquatable<DatagramasSolicitan
 {
     internal int  Reenvios;
     public   long Frame;// Frame de meternos en la cola de datagramas que solicitan acuse de recibo.
-    public DatagramaMIMENIX Datagrama;
-    public NetworkConnectionMIMENIX Conexion;
+    public DatagramaPTW Datagrama;
+    public NetworkConnectionPTW Conexion;
     public CanalComunicacion Canal;
     public long NumeroDatagrama;
     public long IDusuarioQueDebeMandarAcusedeRecibo;
@@ -73,7 +70,7 @@ public struct DatagramasSolicitantesAcuseRecibo : IEquatable<DatagramasSolicitan
         }
     }
 
-    public DatagramasSolicitantesAcuseRecibo(DatagramaMIMENIX Datagrama, NetworkConnectionMIMENIX Conexion, CanalComunicacion Canal, long IDusuarioQueDebeMandarAcusedeRecibo, long ClientID)
+    public DatagramasSolicitantesAcuseRecibo(DatagramaPTW Datagrama, NetworkConnectionPTW Conexion, CanalComunicacion Canal, long IDusuarioQueDebeMandarAcusedeRecibo, long ClientID)
     {
         this.Datagrama  = Datagrama;
         this.Conexion   = Conexion;
@@ -136,7 +133,7 @@ public struct BytesProcesadosMIMENIX
 }
 
 [Serializable]
-public class NetStadisticsMIMENIX
+public class NetStadisticsPTW
 {
     public float TiempoProcesoMS; // cantidad de tiempo sin incluir el enviar los datagram.
     public float BytesProcesadosSyncPorSegundo; // bytes que se han mandado por segundo desde el servidor a los clientes.
@@ -178,9 +175,9 @@ public static class HelperNetWork
     public static List<ProfileIconCache>              ProfilesIcon = new List<ProfileIconCache>();
     public static bool                               ObligarMostrarAvatar = false;
     public static bool                               VolandoSpring = false;
-    private static NetworkControllerMIMENIX _NetworkControllerMIMENIX;
-    private static NetworkSyncManagerMIMENIX _NetworkSyncManagerMIMENIX;
-    public static PorralCore.HMACMD5_MIMENIX has = new HMACMD5_MIMENIX(Encoding.ASCII.GetBytes("HMAC_KEY_PLACEHOLDER"));
+    private static NetworkControllerPTW _NetworkControllerMIMENIX;
+    private static NetworkSyncManagerPTW _NetworkSyncManagerMIMENIX;
+    public static PorralCore.HMACMD5_PTW has = new HMACMD5_PTW(Encoding.ASCII.GetBytes("HMAC_KEY_PLACEHOLDER"));
     internal static long NumFrame;
     public static bool SalirdelSIX;
     private static Crc32                              CRC32 = new Crc32();
@@ -293,17 +290,17 @@ public static class HelperNetWork
     /// <summary>
     /// Returns null when there is no controller or avatar yet, rather than throwing.
     /// </summary>
-    public static          TransformNetSyncMIMENIX_Data TransformadaAvatarData            { get { try { return NetworkControllerMIMENIX.MiAvatarSyncController.T; } catch (Exception){ return null;}  } }
-    public static          Transform                TransformadaAvatarSerializar            { get { return NetworkControllerMIMENIX.MiAvatarSyncController.TransformadaaSerializar; } }
+    public static          TransformNetSyncPTW_Data TransformadaAvatarData            { get { try { return NetworkControllerPTW.MiAvatarSyncController.T; } catch (Exception){ return null;}  } }
+    public static          Transform                TransformadaAvatarSerializar            { get { return NetworkControllerPTW.MiAvatarSyncController.TransformadaaSerializar; } }
     public static          Camera                   MainCamera        { get; set; }
     public static          Transform                MainCameraPadre        { get; set; }
     /// <summary>
     /// When the avatar is missing, the getter returns false and the setter does nothing; both write
     /// the exception message to the log.
     /// </summary>
-    public static          bool                     TransformadaAvatarDirty { get { try { return NetworkControllerMIMENIX.MiAvatarSyncController.Dirty; } catch (Exception e){UnityEngine.Debug.Log(e.Message);  return false;}  } set { try { NetworkControllerMIMENIX.MiAvatarSyncController.Dirty = value; } catch (Exception e){UnityEngine.Debug.Log(e.Message);  }  } }
+    public static          bool                     TransformadaAvatarDirty { get { try { return NetworkControllerPTW.MiAvatarSyncController.Dirty; } catch (Exception e){UnityEngine.Debug.Log(e.Message);  return false;}  } set { try { NetworkControllerPTW.MiAvatarSyncController.Dirty = value; } catch (Exception e){UnityEngine.Debug.Log(e.Message);  }  } }
 
-    public static NetworkControllerMIMENIX NetworkControllerMIMENIX
+    public static NetworkControllerPTW NetworkControllerPTW
     {
         get { return _NetworkControllerMIMENIX; }
         set { _NetworkControllerMIMENIX = value; }
@@ -339,16 +336,16 @@ public static class HelperNetWork
 
     internal static uint DameNumeroDatagrama(CanalComunicacion canal)
     {
-        return NetworkSyncManagerMIMENIX.CanalesConfig.DameNumeroDatagrama(canal);
+        return NetworkSyncManagerPTW.CanalesConfig.DameNumeroDatagrama(canal);
     }
 
-    public static AvatarSyncMIMENIXController DameAvatar(long IDUsuario, bool LogErrorSinoEncontrado)
+    public static AvatarSyncPTWController DameAvatar(long IDUsuario, bool LogErrorSinoEncontrado)
     {
         // LogErrorSinoEncontrado is ignored: the lookup always passes true.
-        return NetworkControllerMIMENIX.DameAvatar(IDUsuario, true);
+        return NetworkControllerPTW.DameAvatar(IDUsuario, true);
     }
 
-    public static NetworkSyncManagerMIMENIX NetworkSyncManagerMIMENIX
+    public static NetworkSyncManagerPTW NetworkSyncManagerPTW
     {
         get
         {
@@ -357,9 +354,9 @@ public static class HelperNetWork
             // read.
             if (_NetworkSyncManagerMIMENIX == null)
             {
-                if (NetworkControllerMIMENIX != null)
+                if (NetworkControllerPTW != null)
                 {
-                    _NetworkSyncManagerMIMENIX = NetworkControllerMIMENIX.NetworkSyncManagerMIMENIX;
+                    _NetworkSyncManagerMIMENIX = NetworkControllerPTW.NetworkSyncManagerPTW;
                 }
                 else
                 {
@@ -373,15 +370,15 @@ public static class HelperNetWork
 
     public static void SetAudio3D(float minDistance, float maxdistance)
     {
-        NetworkControllerMIMENIX.MiAvatarSyncController.SetAudio3D(minDistance, maxdistance);
+        NetworkControllerPTW.MiAvatarSyncController.SetAudio3D(minDistance, maxdistance);
 
     }
     public static void  GetAudio3D(ref float minDistance, ref float maxdistance)
     {
-        NetworkControllerMIMENIX.MiAvatarSyncController.GetAudio3D(ref minDistance, ref maxdistance);
+        NetworkControllerPTW.MiAvatarSyncController.GetAudio3D(ref minDistance, ref maxdistance);
     }
-    public static bool IsServer { get { return NetworkControllerMIMENIX.IsServer; } }
-    public static bool IsClientHost { get { return NetworkControllerMIMENIX.IsClientHost; } }
+    public static bool IsServer { get { return NetworkControllerPTW.IsServer; } }
+    public static bool IsClientHost { get { return NetworkControllerPTW.IsClientHost; } }
 
     internal static void MensajeSacadodeDatagramaRaiseEvent(NetMensajeBase mensajeSIX, bool RecibidoCliente)
     {
@@ -390,7 +387,7 @@ public static class HelperNetWork
 
     public static bool IsOnlyClient
     {
-        get { return NetworkControllerMIMENIX.IsOnlyCliente; }
+        get { return NetworkControllerPTW.IsOnlyCliente; }
     }
 
     public static bool IsHost
@@ -399,7 +396,7 @@ public static class HelperNetWork
         {
             try
             {
-                return NetworkControllerMIMENIX.IsHost;
+                return NetworkControllerPTW.IsHost;
 
             }
             catch (Exception )
@@ -418,7 +415,7 @@ public static class HelperNetWork
 
     public static AudioRECPTW AudioRECPTW
     {
-        get { return NetworkControllerMIMENIX.AudioRECPTW; }
+        get { return NetworkControllerPTW.AudioRECPTW; }
     }
 
     public static long IDUsuario
@@ -435,7 +432,7 @@ public static class HelperNetWork
                     _Idusuario = value;
                 } else
                 {
-                    PorralCore.DebugMIMENIX.logError("Se ha cambiado el ID de usuario que ya se habia dado!!!. IDActual:" + _Idusuario.ToString() + " por el Nuevo IDUsuario:" + value.ToString());
+                    DebugPTW.logError("Se ha cambiado el ID de usuario que ya se habia dado!!!. IDActual:" + _Idusuario.ToString() + " por el Nuevo IDUsuario:" + value.ToString());
                     _Idusuario = value;
                 }
             }
@@ -444,21 +441,21 @@ public static class HelperNetWork
 
     public static string NombreJugador
     {
-        get { return NetworkControllerMIMENIX.NombreJugador; }
-        set { NetworkControllerMIMENIX.NombreJugador = value; }
+        get { return NetworkControllerPTW.NombreJugador; }
+        set { NetworkControllerPTW.NombreJugador = value; }
     }
 
     public static CanalesConfig ConexionesConfig
     {
-        get { return NetworkControllerMIMENIX.NetworkSyncManagerMIMENIX.CanalesConfig; }
+        get { return NetworkControllerPTW.NetworkSyncManagerPTW.CanalesConfig; }
     }
 
     public static Sincronizaciones Sincronizaciones
     {
-        get { return NetworkSyncManagerMIMENIX.Sincronizaciones; }
+        get { return NetworkSyncManagerPTW.Sincronizaciones; }
     }
 
-    internal static void ADDtoDatagramasQueSolicitanAcusedeRecibo(bool servidor, DatagramaMIMENIX datagrama, ref NetworkConnectionMIMENIX conexion)
+    internal static void ADDtoDatagramasQueSolicitanAcusedeRecibo(bool servidor, DatagramaPTW datagrama, ref NetworkConnectionPTW conexion)
     {
         // Only datagrams that ask for an acknowledgement are queued; any other datagram is ignored
         // here.
@@ -470,7 +467,7 @@ public static class HelperNetWork
             if (servidor)
             {
                 DatagramasSolicitantesAcuseRecibo v = new DatagramasSolicitantesAcuseRecibo(datagrama, conexion, datagrama.Canal, conexion.IDUsuario, conexion.ClientID);
-                NetworkControllerMIMENIX.Servidor_AddDatagramaSolicitanteAcuseRecibo(v);
+                NetworkControllerPTW.Servidor_AddDatagramaSolicitanteAcuseRecibo(v);
             }
             else
             {
@@ -481,11 +478,11 @@ public static class HelperNetWork
     }
 
     internal static void RemoveDatagramasQueSolicitanAcusedeRecibo(bool servidor, NetAcuseRecibo NetAcuseRecibo, CanalComunicacion Canal
-        ,ref NetworkConnectionMIMENIX Conexion)
+        ,ref NetworkConnectionPTW Conexion)
     {
         if (servidor)
         {
-            NetworkControllerMIMENIX.Servidor_RemoveDatagramaSolicitanteAcuseRecibo(NetAcuseRecibo, Canal);
+            NetworkControllerPTW.Servidor_RemoveDatagramaSolicitanteAcuseRecibo(NetAcuseRecibo, Canal);
         }
         else
         {
@@ -548,7 +545,7 @@ public static class HelperNetWork
         get { return ConectadoaLobby_o_Metaverso && Ologin.RecienteItem_Data.IDMetaverso == 0; }
     }
 
-    public static bool ServidorAlone { get { return NetworkControllerMIMENIX.ConectAs == TipoNetCoreConexion.ServidorAlone; } }
+    public static bool ServidorAlone { get { return NetworkControllerPTW.ConectAs == TipoNetCoreConexion.ServidorAlone; } }
 
     internal static void TeletransportadoElementoSeguidoporlaCamaraRaiseEvent()
     {
@@ -594,42 +591,42 @@ public static class HelperNetWork
 
     internal static void Log(string lOG, CanalComunicacion Canal, Color color)
     {
-        if (NetworkControllerMIMENIX.DebugOptions.LogsEnabled)
+        if (NetworkControllerPTW.DebugOptions.LogsEnabled)
         {
-            if (NetworkControllerMIMENIX.DebugOptions.CanalComunicacion == CanalComunicacionDebug.Todos || (int) NetworkControllerMIMENIX.DebugOptions.CanalComunicacion == (int) Canal)
+            if (NetworkControllerPTW.DebugOptions.CanalComunicacion == CanalComunicacionDebug.Todos || (int) NetworkControllerPTW.DebugOptions.CanalComunicacion == (int) Canal)
             {
-                DebugMIMENIX.Log("<color=#" + PorralCore.ColorExtensions.ToHexColor(color) +">" + lOG + "</color>");
+                DebugPTW.Log("<color=#" + ColorExtensions.ToHexColor(color) +">" + lOG + "</color>");
             }
         }
     }
 
     internal static void LogError(string v, CanalComunicacion Canal)
     {
-        if (NetworkControllerMIMENIX.DebugOptions.LogsEnabled)
+        if (NetworkControllerPTW.DebugOptions.LogsEnabled)
         {
-            if (NetworkControllerMIMENIX.DebugOptions.CanalComunicacion == CanalComunicacionDebug.Todos || (int) NetworkControllerMIMENIX.DebugOptions.CanalComunicacion == (int) Canal)
+            if (NetworkControllerPTW.DebugOptions.CanalComunicacion == CanalComunicacionDebug.Todos || (int) NetworkControllerPTW.DebugOptions.CanalComunicacion == (int) Canal)
             {
-                DebugMIMENIX.LogError(Time.frameCount.ToStringSeparacion() + ": " + v);
+                DebugPTW.LogError(Time.frameCount.ToStringSeparacion() + ": " + v);
             }
         }
     }
 
     internal static void LogWarning(string v, CanalComunicacion Canal)
     {
-        if (NetworkControllerMIMENIX.DebugOptions.LogsEnabled)
+        if (NetworkControllerPTW.DebugOptions.LogsEnabled)
         {
-            if (NetworkControllerMIMENIX.DebugOptions.CanalComunicacion == CanalComunicacionDebug.Todos || (int) NetworkControllerMIMENIX.DebugOptions.CanalComunicacion == (int) Canal)
+            if (NetworkControllerPTW.DebugOptions.CanalComunicacion == CanalComunicacionDebug.Todos || (int) NetworkControllerPTW.DebugOptions.CanalComunicacion == (int) Canal)
             {
                 Debug.LogWarning(Time.frameCount.ToStringSeparacion() + ": " + v);
             }
         }
     }
 
-    internal static bool ExisteTipoCabezaMensaje(TipoMensajeNetworkMIMENIX tipo)
+    internal static bool ExisteTipoCabezaMensaje(TipoMensajeNetworkPTW tipo)
     {
         // Type numbers above the last number used in the header count as unknown. There is no
         // lower bound, so negative values are accepted.
-        return (int) tipo <= CabeceraMensaje.TipoMensajeNetWorkMIMENIX_UltimonumeroUsado;
+        return (int) tipo <= CabeceraMensaje.TipoMensajeNetWorkPTW_UltimonumeroUsado;
     }
 
     public static string traducir(string v)
@@ -729,7 +726,7 @@ public class CanalesConfig
     {
         // The payload room is the channel size minus the control bytes; with the default of 1024
         // this is 1024 - DatagramaMIMENIX.LongitudBytesControls.
-        return LogitudCanal(Canal) - DatagramaMIMENIX.LongitudBytesControls;
+        return LogitudCanal(Canal) - DatagramaPTW.LongitudBytesControls;
     }
 
     internal bool DatagramaRecibidoPosterior(uint numeroDatagrana, CanalComunicacion canal, out int ultimodatagramarecibido)

@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using PorralCore;
 using UnityEngine;
 
+#if false // second copy of TipoMensajeColaLOG; TipoMensajeColaLOG is built from 008_Transport/src/Network.cs
 public enum TipoMensajeColaLOG { Error, OK, Informacion, RepetirMensaje, Crashed, None }
+#endif
 
 [System.Serializable]
 

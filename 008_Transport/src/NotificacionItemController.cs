@@ -187,7 +187,7 @@ public class NotificacionItemController : EnhancedScrollerCellView
                 var httMsg = new HTTPPTW(HelperNetWork.ServidorURL + "/formularios/Account/social/ArchivarMensaje.aspx");
                 httMsg.AddField("IDS", Ologin.IDUsuario);
                 httMsg.AddField("IDM", avisoServidor.IDAviso.ToString());
-                httMsg.AddField("Del", false.ToStringMIMENIX("1"));
+                httMsg.AddField("Del", false.ToStringPTW("1"));
                 httMsg.Send(true, this.MensajeServidorAceptarOK, null, null);
                 break;
         }

@@ -83,7 +83,7 @@ public class PanelCentroUsuariosController : MonoBehaviour
     /// </summary>
     private void CentroUsuarios_DameElementos(int index, int NuemorElementos)
     {
-        DebugMIMENIX.Log(index);
+        DebugPTW.Log(index);
         this.Http = new HTTPPTW(HelperNetWork.ServidorURL + "/formularios/Account/social/BuscarUsuario.aspx");
         this.Http.SetPaginador(index, NuemorElementos);
         this.Http.AddField("IDS", IDUsuario);

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using PorralCore;
 using System;
 using TMPro;
-using PortalA.Avisos;
 
 public class PanelOpcionesProfileController : MonoBehaviour
 {

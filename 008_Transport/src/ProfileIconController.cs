@@ -1,4 +1,3 @@
-using EnhancedScrollerV2.Helper;
 using PorralCore;
 using System;
 using UnityEngine;

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using static HelperNetWork;
+using Unity.Networking.Transport;
 
 /// <summary>
 /// Standalone server entry point: starts a ServidorAlone on the base port and regularly reports

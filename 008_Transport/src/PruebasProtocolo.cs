@@ -1,6 +1,7 @@
 using PorralCore;
 
 using UnityEngine;
+using Unity.Networking.Transport;
 
 
 /// <summary>

@@ -84,7 +84,7 @@ public class RecienteItem_Data
             if (!_saveAs == value && value)
             {
                 IDSix1_Old = IDSix1;
-                IDSix1 = PorralCore.PTW_XML.DameKeyNumerica_SuperFast_Int64().ToString();
+                IDSix1 = PTW_XML.DameKeyNumerica_SuperFast_Int64().ToString();
             }
             _saveAs = value;
         }
@@ -143,7 +143,7 @@ public class RecienteItem_Data
 
     public void FromXML(string xml)
     {
-        PorralCore.PTW_XML oXML = new PorralCore.PTW_XML(xml);
+        PTW_XML oXML = new PTW_XML(xml);
         XML = xml;
 
         IDusuario = oXML.Nodo("IDusuario");
@@ -164,7 +164,7 @@ public class RecienteItem_Data
         DisLikes = Convert.ToInt16(oXML.Nodo("DisLikes"));
         Views = Convert.ToInt16(oXML.Nodo("Views"));
         MiniaturaKB = Convert.ToInt64(oXML.Nodo("MiniaturaKB"));
-        Plantilla = PorralCore.PTW_XML.String2Bool(oXML.Nodo("Plantilla"));
+        Plantilla = PTW_XML.String2Bool(oXML.Nodo("Plantilla"));
 
 
         LongitudBytes = Convert.ToInt64(oXML.Nodo("LongitudBytes"));

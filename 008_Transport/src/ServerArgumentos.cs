@@ -3,8 +3,12 @@ using PorralCore;
 using UnityEngine;
 
 
+#if false // second copy of RegionesMetaversos; RegionesMetaversos is built from 008_Transport/src/MeetusVerseData.cs
 public enum RegionesMetaversos { Global, España }
+#endif
+#if false // second copy of TipoUsuario; TipoUsuario is built from 008_Transport/src/TipoUsuario.cs
 public enum TipoUsuario { GuestUser, NormalUser, DeveloperUser, DeveloperCanario, DeveloperSIX, Agencia }
+#endif
 public static class ServerArgumentos
 {
     public static bool Server = false;

@@ -1,7 +1,3 @@
-using com.csutil;
-using com.csutil.http.rest;
-using com.csutil.model.immutable;
-using DarkRoomVR;
 using I2.Loc;
 using TMPro;
 using UnityEngine;

@@ -1,7 +1,3 @@
-using com.csutil;
-using com.csutil.http.rest;
-using com.csutil.model.immutable;
-using Cysharp.Text;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 

@@ -1,4 +1,4 @@
-using HelperNetWork;
+using static HelperNetWork;
 using PorralCore;
 using System;
 using System.Linq;

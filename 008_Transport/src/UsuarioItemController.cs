@@ -102,7 +102,7 @@ public class UsuarioItemController : EnhancedScrollerCellView
         }
         catch (Exception ex)
         {
-            DebugMIMENIX.logError("Erroe en UsuarioItemController.init: " + ex.StackTrace);
+            DebugPTW.logError("Erroe en UsuarioItemController.init: " + ex.StackTrace);
         }
     }
 

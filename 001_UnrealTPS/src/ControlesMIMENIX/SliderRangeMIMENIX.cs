@@ -19,21 +19,21 @@ using UnityEngine.Networking;
 
 using UnityEngine.UI;
 
-namespace ControlesMIMENIX
+namespace ControlesPTW
 {
-    public class SliderRangeMIMENIX: MonoBehaviour
+    public class SliderRangePTW: MonoBehaviour
     {
         // Inspector
         public RectTransform Fill;
 
-        public SliderMIMENIX Min;
-        public SliderMIMENIX Max;
+        public SliderPTW Min;
+        public SliderPTW Max;
         public RectTransform FillArea;
 
         public Vector2 Range = new Vector2(0, 10);
 
         // Events
-        public UnityEvent<SliderRangeMIMENIX> Cambiado;
+        public UnityEvent<SliderRangePTW> Cambiado;
         /// <summary>
         /// While true, Values_Change still redraws the fill but does not raise Cambiado.
         /// </summary>

@@ -8,9 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.AI;
 using PorralCore;
 using RTEditor_V12;
-using DebugPTW;
-using EnhancedScrollerDemos.FlickrExample;
-using VacuumShaders;
+using static DebugPTW;
 
 namespace MeshMakerPTW
 {
@@ -908,7 +906,7 @@ namespace MeshMakerPTW
             }
             else
             {
-                if(MostrarError) DebugPTW.DebugPTW.LogError("DameBundlebyID: Bundle no encontrado: '" + IDBundle + "'");
+                if(MostrarError) DebugPTW.LogError("DameBundlebyID: Bundle no encontrado: '" + IDBundle + "'");
                 return null;
             }
         }
@@ -1198,13 +1196,13 @@ namespace MeshMakerPTW
                     case TipodeBundle.Carpeta:
                         return new GameObject() { name = "carpeta" };
                     case TipodeBundle.DiapositivaRoot:                    
-                        DebugPTW.DebugPTW.LogError("Prefab no encontrado: '" + Prefab + "'");
+                        DebugPTW.LogError("Prefab no encontrado: '" + Prefab + "'");
                         return null;
                     case TipodeBundle.AssetStoreBundle:                    
-                        DebugPTW.DebugPTW.LogError("Prefab no encontrado: '" + Prefab + "'");
+                        DebugPTW.LogError("Prefab no encontrado: '" + Prefab + "'");
                         return null;
                     default:
-                        DebugPTW.DebugPTW.LogError("Prefab no encontrado: '" + Prefab + "'");
+                        DebugPTW.LogError("Prefab no encontrado: '" + Prefab + "'");
                         return null;
                 }
             }
@@ -1212,11 +1210,11 @@ namespace MeshMakerPTW
         /// <summary>
         /// NO TOCAR. Usado por CLONAR. Por que se clona un gameObject existente no gestionado por la escena.
         /// </summary>
-        public void AddAsset(long Diapositiva, AssetMMLoad asset, bool Asociarpath, bool UpdateLayers, bool LLamadodesdeCLonarOK)
+        public void AddAsset(long Diapositiva, AssetMMLoad asset, bool Asociarpath = true, bool UpdateLayers = true, bool LLamadodesdeCLonarOK = false)
         {
             if (asset == null)
             {
-                DebugPTW.DebugPTW.Log("AddAset Null");
+                DebugPTW.Log("AddAset Null");
                 return;
             }            
 
@@ -1278,7 +1276,7 @@ namespace MeshMakerPTW
                 else
                     if (Material.shader.name.IndexOf("Error") != -1)
                 {
-                    DebugPTW.DebugPTW.LogError("Shader con Error!!! '" + Material.shader.name + "' Aplicando el Standard:" + Material.name);
+                    DebugPTW.LogError("Shader con Error!!! '" + Material.shader.name + "' Aplicando el Standard:" + Material.name);
                     Shader = Shader.Find("Standard");
                     Material.shader = Shader;
                 }
@@ -1361,7 +1359,7 @@ namespace MeshMakerPTW
                 progreso3.Init("Download progress", 1, TipoBarraProgreso.porcentaje);
                 if (MaterialesReferenciados.DameMaterialReferenciado(CodeNameMaterial) == null)
                 {
-                    DebugPTW.DebugPTW.Log(newMaterial);
+                    DebugPTW.Log(newMaterial);
                     // Version 0 is always passed here, so once a file is cached it is served from
                     // the cache on every later run.
                     WWW www = WWW.LoadFromCacheOrDownload(newMaterial, 0);
@@ -1403,17 +1401,17 @@ namespace MeshMakerPTW
                         }
                         catch (Exception)
                         {
-                            DebugPTW.DebugPTW.LogError("Error Cargando Materiales Referenciados:" + www.url);
+                            DebugPTW.LogError("Error Cargando Materiales Referenciados:" + www.url);
                         }
                     }
                     else
                     {
-                        DebugPTW.DebugPTW.LogError("Error Cargando Materiales Referenciados:" + www.error);
+                        DebugPTW.LogError("Error Cargando Materiales Referenciados:" + www.error);
                     }
                 }
                 else
                 {
-                    DebugPTW.DebugPTW.Log("Material ya Cargado");
+                    DebugPTW.Log("Material ya Cargado");
                 }
             }
             #endregion

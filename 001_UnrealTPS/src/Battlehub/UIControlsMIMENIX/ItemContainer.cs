@@ -3,14 +3,12 @@
 #pragma warning disable 0414
 
 using System;
-using Battlehub.Utils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 
-namespace Battlehub.UIControlsMIMENIX
+namespace Battlehub.UIControlsPTW
 {
     [RequireComponent(typeof(RectTransform), typeof(LayoutElement))]
     public class ItemContainer : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, IBeginDragHandler, IDragHandler, IDropHandler, IEndDragHandler
@@ -236,7 +234,7 @@ namespace Battlehub.UIControlsMIMENIX
                     // second press raises neither event and DobleClick keeps its earlier value.
                     DobleClick = true;
                     DoubleClick(this, eventData);
-                    DebugMIMENIX.ClearDeveloperConsole();
+                    DebugPTW.ClearDeveloperConsole();
                 }
             }
             else
@@ -383,7 +381,7 @@ namespace Battlehub.UIControlsMIMENIX
             }
             else
             {
-                DebugMIMENIX.LogError("PadreDeshabilitado es null, debes rellenarlo!!! en Init del Prefab");
+                DebugPTW.LogError("PadreDeshabilitado es null, debes rellenarlo!!! en Init del Prefab");
                 gameObject.transform.SetParent(null, false);
                 gameObject.SetActive(false);
             }

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.Events;
-namespace Battlehub.UIControlsMIMENIX
+namespace Battlehub.UIControlsPTW
 {
     public class SelectionChangedEventArgs : EventArgs
     {

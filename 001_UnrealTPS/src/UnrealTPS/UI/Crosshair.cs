@@ -1,4 +1,3 @@
-using HurricaneVR.Framework.Core.Grabbers;
 using UnityEngine;
 
 

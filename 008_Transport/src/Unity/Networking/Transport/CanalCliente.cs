@@ -1,4 +1,3 @@
-using MensajesNetWork;
 using Unity.Collections.LowLevel.Unsafe;
 using Unity.Jobs;
 using Unity.Networking.Transport;

@@ -1,8 +1,5 @@
-using MensajesNetWork;
 using Unity.Networking.Transport.Error;
 using UnityEngine;
-using AudioGrabar;
-using static AudioGrabar.AudioGarbar_3;
 using System.Collections.Generic;
 namespace Unity.Networking.Transport
 {

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using HelpersPTW;
-using MensajesNetWork;
 using PorralCore;
 using Unity.Collections;
 using Unity.Collections.LowLevel.Unsafe;

@@ -3,15 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Unity.Collections;
 using Unity.Networking.Transport.Error;
-using UnityEngine.Serialization;
-using MensajesNetWork;
 using PorralCore;
-using MessageDataNCPTW;
-using AvatarSync.Mensajes;
-using HelpersPTW;
-using AvatarsArmature;
-using Avatar;
-using Composer;
 namespace Unity.Networking.Transport
 {
     /// <summary>

@@ -1,0 +1,465 @@
+// The author's own code, missing from the tree, written from its callers: Asset, the 3D scene object
+// of the editor and the player (sibling of Asset2D; what both share is in AssetBase). It is the data
+// side of one object: its AssetMesh row in the layers tree, its DrawPoligonPTW_Controller (the
+// GameObject with the mesh), the transforms the gizmos move (PositionTransformada, RotationTransformada,
+// ScaleTransformada, the pivot vertex), its parent and children in the scene tree, its camera when it
+// is one, and what the editor may do with it (clone, scale, rotate, delete, detach).
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+[Serializable]
+public class Asset : AssetBase
+{
+	#region Enlaces
+	/// <summary>La fila del árbol de capas (AssetMesh.Asset lo enlaza al ponerlo).</summary>
+	[NonSerialized]
+	public AssetMesh AssetMesh;
+
+	[NonSerialized]
+	private DrawPoligonPTW_Controller _DrawPoligonPTW_Controller;
+
+	/// <summary>El controlador de la malla: el puesto, o el de su AssetMesh.</summary>
+	public override DrawPoligonPTW_Controller DrawPoligonPTW_Controller
+	{
+		get
+		{
+			if (_DrawPoligonPTW_Controller != null) return _DrawPoligonPTW_Controller;
+			return AssetMesh != null ? AssetMesh._Controller : null;
+		}
+		set { _DrawPoligonPTW_Controller = value; }
+	}
+
+	/// <summary>La cámara del objeto cuando es una cámara (EsCamara).</summary>
+	public Camera Camara;
+	/// <summary>La segunda cámara (la de efectos) de un objeto cámara.</summary>
+	public Camera CamaraSecundaria;
+	/// <summary>La cámara virtual (Cinemachine) de un objeto cámara.</summary>
+	public CinemachinePTW VirtualCamara;
+	public AnimacionesPTWController AnimacionesPTWController;
+	public GPUInstancingControllerPTW GPUInstancingControllerPTW;
+	public Rigidbody Rigidbody;
+	/// <summary>La transformada que giran los gizmos (PositionTransformada es la que mueven).</summary>
+	public Transform RotationTransformada;
+	#endregion
+
+	#region Tipo
+	public TipoPbObject TipoPbObject = TipoPbObject.Normal;
+	/// <summary>El índice de la malla dentro del fichero del que viene (0: la principal).</summary>
+	public int TipoIndexMalla;
+	/// <summary>El tipo de carpeta cuando el objeto es una carpeta.</summary>
+	public int TipoCarpeta;
+	/// <summary>Es la raíz de una diapositiva.</summary>
+	public bool EsDiapositiva;
+	#endregion
+
+	#region Permisos
+	public bool Clonable = true;
+	public bool SePuedeEliminar = true;
+	public bool SepuedeEscalar = true;
+	public bool SepuedeRotar = true;
+	public bool PuedeTenerLOD = true;
+	/// <summary>Se ha separado (desatado) de su padre original.</summary>
+	public bool Desatado;
+	/// <summary>Se puede borrar de la escena.</summary>
+	public bool EsDestruible
+	{
+		get { return SePuedeEliminar && !EsDiapositiva; }
+	}
+	/// <summary>Se puede separar de su padre.</summary>
+	public bool EsDeatable
+	{
+		get { return !EsDiapositiva && Padre != null; }
+	}
+	#endregion
+
+	#region Editor
+	public bool DrawGizmosEnabled;
+	public bool IsExpandedinTreeView;
+	/// <summary>El porcentaje del path al empezar a reproducir.</summary>
+	public float porcentaje0;
+	public bool EnModoSix { get; private set; }
+	public bool EnPlayMode { get; private set; }
+	private Vector3 GizmoRotacionInicio;
+	#endregion
+
+	public Asset()
+	{
+		Tipo = TipoAsset.normal;
+	}
+
+	#region Arbol
+	[NonSerialized]
+	public Asset Padre;
+	[NonSerialized]
+	public List<Asset> Hijos = new List<Asset>();
+
+	public int NumHijos
+	{
+		get { return Hijos.Count; }
+	}
+
+	internal override void AddHijo(AssetBase hijo)
+	{
+		Asset h = hijo as Asset;
+		if (h == null || h == this) return;
+		if (h.Padre != null && h.Padre != this) h.Padre.Hijos.Remove(h);
+		if (!Hijos.Contains(h)) Hijos.Add(h);
+		h.Padre = this;
+	}
+
+	/// <summary>Cuelga el objeto de otro (null: de la raíz).</summary>
+	internal void SetParent(Asset NuevoPadre)
+	{
+		if (NuevoPadre == Padre) return;
+		if (Padre != null) Padre.Hijos.Remove(this);
+		Padre = null;
+		if (NuevoPadre != null) NuevoPadre.AddHijo(this);
+	}
+	#endregion
+
+	#region Transformadas
+	/// <summary>
+	/// Toma las transformadas del controlador: la raíz es la que mueven, giran y escalan los gizmos,
+	/// y VerticesPivot es el vértice pivote.
+	/// </summary>
+	internal void AsociarPosicionRotacionyEscala(DrawPoligonPTW_Controller Controller)
+	{
+		if (Controller == null) return;
+		_DrawPoligonPTW_Controller = Controller;
+		_GameObject = Controller.gameObject;
+		PositionTransformada = Controller.transform;
+		RotationTransformada = Controller.transform;
+		ScaleTransformada = Controller.transform;
+		if (Controller.VerticesPivot != null)
+		{
+			VerticePivot = Controller.VerticesPivot;
+			if (VerticePivot0 == null) VerticePivot0 = Controller.VerticesPivot;
+		}
+	}
+
+	/// <summary>Pone posición, giro y escala locales de una transformada guardada.</summary>
+	internal void SetTransformada(TransformPTW T)
+	{
+		if (PositionTransformada == null) return;
+		if (T.Esnulo) return;
+		PositionTransformada.localPosition = T.LocalPosition;
+		(RotationTransformada ?? PositionTransformada).localEulerAngles = T.LocalEulerRotation;
+		(ScaleTransformada ?? PositionTransformada).localScale = T.LocalScale;
+	}
+
+	public override Vector3 Position
+	{
+		get { return PositionTransformada != null ? PositionTransformada.position : Vector3.zero; }
+		set { SetPosition(value); }
+	}
+
+	internal override void SetPosition(Vector3 position)
+	{
+		if (PositionTransformada == null) return;
+		PositionTransformada.position = position;
+		DispararMoviendoEvent(PositionTransformada.localPosition);
+	}
+
+	public override Vector3 LocalPosition
+	{
+		get { return PositionTransformada != null ? PositionTransformada.localPosition : Vector3.zero; }
+		set
+		{
+			if (PositionTransformada == null) return;
+			PositionTransformada.localPosition = value;
+			DispararMoviendoEvent(value);
+		}
+	}
+
+	public override Vector3 PositionToPathGameObject
+	{
+		get { return LocalPosition; }
+	}
+
+	/// <summary>Lo que el vértice pivote está separado del origen del objeto.</summary>
+	public override Vector3 Offset
+	{
+		get { return VerticePivot != null ? VerticePivot.localPosition : Vector3.zero; }
+	}
+
+	internal override Vector3 GetPositionOrLocalPosition()
+	{
+		return Padre != null ? LocalPosition : Position;
+	}
+
+	/// <summary>La posición desde el panel de posición o un raycast: global, o local si se pide.</summary>
+	internal void SetpositionFromPositionController(Vector3 Posicion, bool Local)
+	{
+		if (Local) LocalPosition = Posicion;
+		else Position = Posicion;
+		MovidoEventInvoke(Posicion);
+	}
+
+	internal override void SetLocalPositionorPositionFromPositionController(Vector3 Position, ref Vector3 Position0, SpinnerModificadoType SpinnerModificadoType)
+	{
+		if (helperPTW.CintaMain_MeshEditor != null && helperPTW.CintaMain_MeshEditor.LocalGizmo) LocalPosition = Position;
+		else this.Position = Position;
+		Position0 = Position;
+	}
+
+	internal override void SetLocalPositionAddDelta_FromPositionController(Vector3 Delta)
+	{
+		LocalPosition = LocalPosition + Delta;
+	}
+
+	public override Vector3 EulerRotation
+	{
+		set
+		{
+			Transform t = RotationTransformada ?? PositionTransformada;
+			if (t != null) t.eulerAngles = value;
+		}
+	}
+
+	public override Vector3 LocalEulerRotation
+	{
+		set
+		{
+			Transform t = RotationTransformada ?? PositionTransformada;
+			if (t != null) t.localEulerAngles = value;
+		}
+	}
+
+	internal override Vector3 GetEulerRotation()
+	{
+		Transform t = RotationTransformada ?? PositionTransformada;
+		return t != null ? t.eulerAngles : Vector3.zero;
+	}
+
+	internal override Vector3 GetLocalEulerRotation()
+	{
+		Transform t = RotationTransformada ?? PositionTransformada;
+		return t != null ? t.localEulerAngles : Vector3.zero;
+	}
+
+	internal override Quaternion GetRotation()
+	{
+		Transform t = RotationTransformada ?? PositionTransformada;
+		return t != null ? t.rotation : Quaternion.identity;
+	}
+
+	internal override Quaternion GetLocalRotation()
+	{
+		Transform t = RotationTransformada ?? PositionTransformada;
+		return t != null ? t.localRotation : Quaternion.identity;
+	}
+
+	public override Vector3 LocalScale
+	{
+		set
+		{
+			Transform t = ScaleTransformada ?? PositionTransformada;
+			if (t != null) t.localScale = value;
+		}
+	}
+
+	internal override Vector3 GetLocalScale()
+	{
+		Transform t = ScaleTransformada ?? PositionTransformada;
+		return t != null ? t.localScale : Vector3.one;
+	}
+
+	internal override Vector3 GetScale()
+	{
+		Transform t = ScaleTransformada ?? PositionTransformada;
+		return t != null ? t.lossyScale : Vector3.one;
+	}
+
+	internal override Vector3 SetScaleFromLocalScale(Vector3 LocalScale)
+	{
+		if (!SepuedeEscalar) return GetLocalScale();
+		this.LocalScale = LocalScale;
+		return GetLocalScale();
+	}
+
+	internal override Vector3 SetScaleADDDelta_FromLossyScale(Vector3 Deltavalue)
+	{
+		if (!SepuedeEscalar) return GetLocalScale();
+		Vector3 escala = GetLocalScale() + Deltavalue;
+		LocalScale = escala;
+		return escala;
+	}
+
+	/// <summary>Cuánto se ha movido desde que empezó el arrastre (cero si no se arrastra).</summary>
+	public Vector3 DeltaPosition
+	{
+		get
+		{
+			if (Vector3Extensions.Esnulo(Posicion0)) return Vector3.zero;
+			return Position - Posicion0;
+		}
+	}
+	#endregion
+
+	#region Pivote y vertices
+	/// <summary>Crea los vértices pivote (el amarillo y el rojo de la animación) si no existen.</summary>
+	internal void InitVertices()
+	{
+		if (VerticePivot == null && PositionTransformada != null)
+		{
+			VerticePivot = new GameObject("VerticePivot").transform;
+			VerticePivot.SetParent(PositionTransformada, false);
+		}
+		if (VerticePivot0 == null) VerticePivot0 = VerticePivot;
+		if (VerticeAnimacion_Rojo == null && PositionTransformada != null)
+		{
+			VerticeAnimacion_Rojo = new GameObject("VerticeAnimacion_Rojo").transform;
+			VerticeAnimacion_Rojo.SetParent(PositionTransformada, false);
+		}
+		InitVerticePivotRotation();
+	}
+
+	/// <summary>El vértice pivote gira con el objeto: su giro local vuelve a cero.</summary>
+	internal void InitVerticePivotRotation()
+	{
+		if (VerticePivot != null) VerticePivot.localRotation = Quaternion.identity;
+		if (VerticeAnimacion_Rojo != null) VerticeAnimacion_Rojo.localRotation = Quaternion.identity;
+	}
+
+	/// <summary>Pone el vértice pivote en esa posición del mundo.</summary>
+	internal void SetPivotObjet(Vector3 position)
+	{
+		if (VerticePivot == null) InitVertices();
+		if (VerticePivot != null) VerticePivot.position = position;
+	}
+
+	public override void VerticeAmarillo2VerticeRojo()
+	{
+		if (VerticePivot != null && VerticeAnimacion_Rojo != null)
+		{
+			VerticeAnimacion_Rojo.position = VerticePivot.position;
+			VerticeAnimacion_Rojo.rotation = VerticePivot.rotation;
+		}
+	}
+
+	/// <summary>
+	/// La posición en el mundo del vértice VertexIndex de la malla MeshIndex del objeto; el vector
+	/// nulo si no existe.
+	/// </summary>
+	internal Vector3 PosicionVertice(int MeshIndex, int VertexIndex)
+	{
+		DrawPoligonPTW_Controller c = DrawPoligonPTW_Controller;
+		if (c == null) return Vector3Extensions.nulo;
+		MeshFilter[] filtros = c.GetComponentsInChildren<MeshFilter>(true);
+		if (MeshIndex < 0 || MeshIndex >= filtros.Length || filtros[MeshIndex].sharedMesh == null) return Vector3Extensions.nulo;
+		Vector3[] vertices = filtros[MeshIndex].sharedMesh.vertices;
+		if (VertexIndex < 0 || VertexIndex >= vertices.Length) return Vector3Extensions.nulo;
+		return filtros[MeshIndex].transform.TransformPoint(vertices[VertexIndex]);
+	}
+	#endregion
+
+	#region Paths
+	public bool HayPathActivo
+	{
+		get { return _PathActivo != null; }
+	}
+
+	/// <summary>El path activo tal como está, sin crear el de por defecto.</summary>
+	public PathGameObject PathActivoSinCrearNuevo
+	{
+		get { return _PathActivo; }
+	}
+
+	/// <summary>Crea el path cero (la posición de partida) si no lo hay.</summary>
+	internal void PathCeroCrear()
+	{
+		CrearPathCeroFromAsset();
+	}
+
+	/// <summary>Quita el path cero; si era el activo, el objeto se queda sin path activo.</summary>
+	internal void EliminarPathCero()
+	{
+		if (PathCero == null) return;
+		if (_PathActivo == PathCero) _PathActivo = null;
+		PathCero = null;
+	}
+	#endregion
+
+	#region Arrastres
+	internal void DragStart()
+	{
+		Posicion0 = Position;
+		LocalPosicionPath0 = LocalPosition;
+	}
+
+	internal void DragTranslationEnd()
+	{
+		MovidoEventInvoke(Position);
+		Posicion0 = Vector3Extensions.nulo;
+	}
+
+	internal void DragRotationStart(Vector3 PosicionGizmo)
+	{
+		GizmoRotacionInicio = PosicionGizmo;
+	}
+
+	internal void DragRotationEnd()
+	{
+		RotadoEventInvoke();
+	}
+	#endregion
+
+	#region Modos
+	/// <summary>Un frame del objeto: mira a su objetivo si lo tiene.</summary>
+	internal void UpdatePTW(bool MovidaCamara)
+	{
+		if (PositionTransformada != null) UpdateLookAt();
+	}
+
+	/// <summary>Al entrar o salir de la reproducción de un Six se guarda o se olvida el porcentaje de partida.</summary>
+	internal void EntrarSalirModoSix(bool Entrando)
+	{
+		EnModoSix = Entrando;
+		if (Entrando && _PathActivo != null) porcentaje0 = _PathActivo.Porcentaje;
+	}
+
+	internal void EnterPlayMode()
+	{
+		EnPlayMode = true;
+	}
+
+	internal void ExitPlayMode()
+	{
+		EnPlayMode = false;
+	}
+
+	/// <summary>Cuando termina de cargarse la escena: asegura sus vértices.</summary>
+	internal void FinCargaEscena()
+	{
+		Creandose = false;
+		if (PositionTransformada != null) InitVertices();
+	}
+
+	/// <summary>Un objeto cámara muestra en su pantalla lo que pide la propiedad de cámara.</summary>
+	internal void AplicarTextura(CineMachinePropiedadPTW Propiedad)
+	{
+		UltimaPropiedadCamara = Propiedad;
+	}
+
+	/// <summary>La última propiedad de cámara aplicada (AplicarTextura).</summary>
+	[NonSerialized]
+	public CineMachinePropiedadPTW UltimaPropiedadCamara;
+	#endregion
+
+	/// <summary>Suelta sus enlaces del árbol y de la escena.</summary>
+	internal void Dispose()
+	{
+		SetParent(null);
+		for (int i = Hijos.Count - 1; i >= 0; i--)
+		{
+			Hijos[i].Padre = null;
+		}
+		Hijos.Clear();
+		_DrawPoligonPTW_Controller = null;
+		Camara = null;
+		CamaraSecundaria = null;
+		VirtualCamara = null;
+		Rigidbody = null;
+	}
+}

@@ -1,0 +1,13 @@
+// Stand-in for Lux Water (namespace LuxWater): LuxWater_PlanarReflection. Plain. Written from the scripts' calls.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace LuxWater
+{
+    public class LuxWater_PlanarReflection : MonoBehaviour
+    {
+        public Material[] WaterMaterials;
+        public bool ReflejodelAgua;
+    }
+}

@@ -1,0 +1,41 @@
+// Stand-in for UIWidgets: RangeSliderFloat, a slider with two handles (float). Holds ValueMin and ValueMax and
+// raises OnValuesChange when either changes.
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace UIWidgets
+{
+    public class RangeSliderFloat : MonoBehaviour
+    {
+        [Serializable] public class RangeSliderFloatEvent : UnityEvent<float, float> { }
+
+        [SerializeField] float valueMin;
+        [SerializeField] float valueMax = 100f;
+        public RangeSliderFloatEvent OnValuesChange = new RangeSliderFloatEvent();
+
+        public float ValueMin
+        {
+            get { return valueMin; }
+            set
+            {
+                float v = value;
+                if (v == valueMin) return;
+                valueMin = v;
+                OnValuesChange.Invoke(valueMin, valueMax);
+            }
+        }
+
+        public float ValueMax
+        {
+            get { return valueMax; }
+            set
+            {
+                float v = value;
+                if (v == valueMax) return;
+                valueMax = v;
+                OnValuesChange.Invoke(valueMin, valueMax);
+            }
+        }
+    }
+}

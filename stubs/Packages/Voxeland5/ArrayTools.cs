@@ -1,0 +1,54 @@
+// Stand-in for Voxeland 5's plugin helpers (namespace Voxeland5): ArrayTools (grow, insert, remove and
+// swap array elements, for real) and TextureArrayTools (one layer of a texture array).
+// Written from the scripts' calls.
+using System;
+using UnityEngine;
+
+namespace Voxeland5
+{
+    public static class ArrayTools
+    {
+        public static void Add<T>(ref T[] array)
+        {
+            Insert(ref array, array == null ? 0 : array.Length, default);
+        }
+
+        public static void Insert<T>(ref T[] array, int position, T item)
+        {
+            array = array ?? new T[0];
+            position = Math.Max(0, Math.Min(position, array.Length));
+            var result = new T[array.Length + 1];
+            Array.Copy(array, 0, result, 0, position);
+            result[position] = item;
+            Array.Copy(array, position, result, position + 1, array.Length - position);
+            array = result;
+        }
+
+        public static void RemoveAt<T>(ref T[] array, int position)
+        {
+            if (array == null || position < 0 || position >= array.Length) return;
+            var result = new T[array.Length - 1];
+            Array.Copy(array, 0, result, 0, position);
+            Array.Copy(array, position + 1, result, position, array.Length - position - 1);
+            array = result;
+        }
+
+        public static void Switch<T>(T[] array, int a, int b)
+        {
+            if (array == null || a < 0 || b < 0 || a >= array.Length || b >= array.Length) return;
+            T tmp = array[a];
+            array[a] = array[b];
+            array[b] = tmp;
+        }
+    }
+
+    public static class TextureArrayTools
+    {
+        /// <summary>Layer index of the texture array (the stand-in keeps texture arrays as Texture2D[]); null when missing.</summary>
+        public static Texture2D GetTexture(Texture2D[] textureArray, int index, bool readable)
+        {
+            if (textureArray == null || index < 0 || index >= textureArray.Length) return null;
+            return textureArray[index];
+        }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for ZenFulcrum Embedded Browser (namespace ZenFulcrum.EmbeddedBrowser): Browser. Plain: holds the URL; draws nothing. Written from the scripts' calls.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace ZenFulcrum.EmbeddedBrowser
+{
+    public class Browser : MonoBehaviour
+    {
+        public void LoadURL(string arg0, bool arg1) { }
+    }
+}

@@ -1,0 +1,156 @@
+// Stand-in only (not Unity API): the host that drives the engine stand-in. The Player and the tests register the
+// scenes (root script type names), load one with SceneManager.LoadScene and call Step() once a frame.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Threading;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public static class EngineHost
+    {
+        internal sealed class SceneEntry
+        {
+            public string name;
+            public string[] rootScripts;
+        }
+
+        internal static readonly List<SceneEntry> s_Scenes = new List<SceneEntry>();
+        static readonly ConcurrentQueue<Action> s_Posted = new ConcurrentQueue<Action>();
+        static int s_MainThreadId = Thread.CurrentThread.ManagedThreadId;
+        static bool s_QuitHandled;
+
+        // Simulated length of one frame in seconds (Time.deltaTime at timeScale 1).
+        public const float FrameDuration = 1f / 60f;
+
+        // Set by Application.Quit; the Player stops stepping when it is true.
+        public static bool QuitRequested { get; set; }
+
+        public static int ExitCode { get; set; }
+
+        // Whether Debug.Log and friends print to the console (they always raise Application.logMessageReceived).
+        public static bool LogToConsole { get; set; } = Environment.GetEnvironmentVariable("PROGRAM_QUIET") != "1";
+
+        internal static bool IsMainThread { get { return Thread.CurrentThread.ManagedThreadId == s_MainThreadId; } }
+
+        // Registers a scene; its build index is the order of registration. Root scripts are type names,
+        // looked up in all loaded assemblies when the scene loads; an unknown name is skipped.
+        public static void AddScene(string name, params string[] rootScripts)
+        {
+            s_Scenes.Add(new SceneEntry { name = name, rootScripts = rootScripts ?? new string[0] });
+        }
+
+        public static int SceneCount { get { return s_Scenes.Count; } }
+
+        // Runs an action on the engine's thread at the start of the next frame (for stand-ins finishing work on other threads).
+        public static void Post(Action action)
+        {
+            if (action != null) s_Posted.Enqueue(action);
+        }
+
+        // One frame: pending scene load; Start of new components; FixedUpdate; Update; coroutines (yield null, timed waits,
+        // async operations); Invoke timers; LateUpdate; WaitForEndOfFrame coroutines; deferred destroys; time advances.
+        public static void Step()
+        {
+            s_MainThreadId = Thread.CurrentThread.ManagedThreadId;
+            Time.s_FrameCount++;
+
+            while (s_Posted.TryDequeue(out Action a))
+            {
+                try { a(); } catch (Exception e) { Debug.LogException(e); }
+            }
+
+            Input.BeginFrame();
+            SceneLoader.ProcessPending();
+            EngineRuntime.RunPendingStarts();
+
+            // fixed steps: as many as fit in the time since the last one
+            double target = Time.s_Time;
+            while (Time.s_FixedTime + Time.fixedDeltaTime <= target + 1e-9)
+            {
+                Time.s_FixedTime += Time.fixedDeltaTime;
+                Time.s_InFixedStep = true;
+                try
+                {
+                    EngineRuntime.RunMessage("FixedUpdate");
+                    Coroutines.RunPhase(Coroutines.WaitKind.FixedUpdate);
+                }
+                finally { Time.s_InFixedStep = false; }
+            }
+
+            EngineRuntime.RunPendingStarts();
+            EngineRuntime.RaiseFrameTick();
+            EngineRuntime.RunMessage("Update");
+            Coroutines.RunPhase(Coroutines.WaitKind.NextFrame);
+            Invokes.Run();
+            EngineRuntime.RunMessage("LateUpdate");
+            Coroutines.RunPhase(Coroutines.WaitKind.EndOfFrame);
+            EngineRuntime.ProcessDestroyQueue(false);
+            EngineRuntime.Compact();
+
+            if (QuitRequested && !s_QuitHandled)
+            {
+                s_QuitHandled = true;
+                EngineRuntime.BroadcastAll("OnApplicationQuit");
+                Application.RaiseQuitting();
+            }
+
+            Time.s_Time += Time.deltaTime;
+            Time.s_Unscaled += FrameDuration;
+        }
+
+        public static void Run(int frames)
+        {
+            for (int i = 0; i < frames; i++)
+            {
+                Step();
+                if (QuitRequested) break;
+            }
+        }
+
+        // Runs frames until the condition holds (checked before each frame) or maxFrames have run; returns whether it holds.
+        public static bool RunUntil(Func<bool> condition, int maxFrames)
+        {
+            for (int i = 0; i < maxFrames; i++)
+            {
+                if (condition()) return true;
+                Step();
+            }
+            return condition();
+        }
+
+        // Destroys every object and clears the queues, the time and the loaded scenes (the scene list stays). For tests.
+        public static void Reset()
+        {
+            SceneLoader.Clear();
+            Coroutines.Clear();
+            Invokes.Clear();
+            EngineRuntime.ResetAll();
+            SceneData.ResetAll();
+            SceneManager.ClearEvents();
+            Application.ClearEvents();
+            while (s_Posted.TryDequeue(out Action _)) { }
+            Time.ResetClock();
+            Application.ResetPaths();
+            QuitRequested = false;
+            ExitCode = 0;
+            s_QuitHandled = false;
+            Input.ResetState();
+            Screen.ResetState();
+            Cursor.visible = true;
+            Cursor.lockState = CursorLockMode.None;
+        }
+
+        // Input for tests: a key (or KeyCode.Mouse0 + n) pressed now is "down" during the next frame and held until released.
+        public static void PressKey(KeyCode key) { Input.Press(key); }
+        public static void ReleaseKey(KeyCode key) { Input.Release(key); }
+        public static void PressMouseButton(int button) { Input.Press(KeyCode.Mouse0 + button); }
+        public static void ReleaseMouseButton(int button) { Input.Release(KeyCode.Mouse0 + button); }
+        public static void SetMousePosition(Vector3 position) { Input.SetMouse(position); }
+        public static void ScrollMouse(float delta) { Input.Scroll(new Vector2(0f, delta)); }
+
+        // Forgets the registered scenes (for tests that build their own list).
+        public static void ClearScenes() { s_Scenes.Clear(); }
+    }
+}

@@ -1,0 +1,60 @@
+// Stand-in for Unity: the Animator's value types and enums (AnimatorStateInfo, AnimatorClipInfo,
+// AnimatorUpdateMode, AnimatorCullingMode, HumanBodyBones).
+namespace UnityEngine
+{
+    public struct AnimatorStateInfo
+    {
+        internal int m_FullPath;
+        internal int m_Name;
+        internal int m_Path;
+        internal float m_NormalizedTime;
+        internal float m_Length;
+        internal float m_Speed;
+        internal bool m_Loop;
+
+        public bool IsName(string name)
+        {
+            int h = Animator.StringToHash(name);
+            return h == m_FullPath || h == m_Name || h == m_Path;
+        }
+
+        public int fullPathHash => m_FullPath;
+        public int shortNameHash => m_Name;
+        public float normalizedTime => m_NormalizedTime;
+        public float length => m_Length;
+        public float speed => m_Speed;
+        public bool loop => m_Loop;
+    }
+
+    public struct AnimatorClipInfo
+    {
+        internal AnimationClip m_Clip;
+        internal float m_Weight;
+
+        public AnimationClip clip => m_Clip;
+        public float weight => m_Weight;
+    }
+
+    public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
+
+    public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
+
+    public enum HumanBodyBones
+    {
+        Hips = 0, LeftUpperLeg = 1, RightUpperLeg = 2, LeftLowerLeg = 3, RightLowerLeg = 4, LeftFoot = 5, RightFoot = 6,
+        Spine = 7, Chest = 8, UpperChest = 54, Neck = 9, Head = 10, LeftShoulder = 11, RightShoulder = 12,
+        LeftUpperArm = 13, RightUpperArm = 14, LeftLowerArm = 15, RightLowerArm = 16, LeftHand = 17, RightHand = 18,
+        LeftToes = 19, RightToes = 20, LeftEye = 21, RightEye = 22, Jaw = 23,
+        LeftThumbProximal = 24, LeftThumbIntermediate = 25, LeftThumbDistal = 26,
+        LeftIndexProximal = 27, LeftIndexIntermediate = 28, LeftIndexDistal = 29,
+        LeftMiddleProximal = 30, LeftMiddleIntermediate = 31, LeftMiddleDistal = 32,
+        LeftRingProximal = 33, LeftRingIntermediate = 34, LeftRingDistal = 35,
+        LeftLittleProximal = 36, LeftLittleIntermediate = 37, LeftLittleDistal = 38,
+        RightThumbProximal = 39, RightThumbIntermediate = 40, RightThumbDistal = 41,
+        RightIndexProximal = 42, RightIndexIntermediate = 43, RightIndexDistal = 44,
+        RightMiddleProximal = 45, RightMiddleIntermediate = 46, RightMiddleDistal = 47,
+        RightRingProximal = 48, RightRingIntermediate = 49, RightRingDistal = 50,
+        RightLittleProximal = 51, RightLittleIntermediate = 52, RightLittleDistal = 53,
+        LastBone = 55,
+    }
+}

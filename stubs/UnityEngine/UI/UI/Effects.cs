@@ -1,0 +1,86 @@
+// Stand-in for Unity: UnityEngine.UI.BaseMeshEffect, Shadow, Outline, PositionAsUV1, Mask, RectMask2D
+// (settings only; no mesh is modified, nothing is clipped).
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [ExecuteAlways]
+    public abstract class BaseMeshEffect : UIBehaviour
+    {
+        [System.NonSerialized] private Graphic m_Graphic;
+        protected BaseMeshEffect() { }
+        protected Graphic graphic => m_Graphic != null ? m_Graphic : (m_Graphic = GetComponent<Graphic>());
+    }
+
+    [AddComponentMenu("UI/Effects/Shadow", 80)]
+    public class Shadow : BaseMeshEffect
+    {
+        [SerializeField] private Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
+        [SerializeField] private Vector2 m_EffectDistance = new Vector2(1f, -1f);
+        [SerializeField] private bool m_UseGraphicAlpha = true;
+
+        protected Shadow() { }
+
+        public Color effectColor { get => m_EffectColor; set => m_EffectColor = value; }
+
+        /// <summary>Clamped to ±600 on each axis, as in Unity.</summary>
+        public Vector2 effectDistance
+        {
+            get => m_EffectDistance;
+            set => m_EffectDistance = new Vector2(Mathf.Clamp(value.x, -600f, 600f), Mathf.Clamp(value.y, -600f, 600f));
+        }
+
+        public bool useGraphicAlpha { get => m_UseGraphicAlpha; set => m_UseGraphicAlpha = value; }
+    }
+
+    [AddComponentMenu("UI/Effects/Outline", 81)]
+    public class Outline : Shadow
+    {
+        protected Outline() { }
+    }
+
+    [AddComponentMenu("UI/Mask", 13)]
+    [ExecuteAlways]
+    [RequireComponent(typeof(RectTransform))]
+    [DisallowMultipleComponent]
+    public class Mask : UIBehaviour, ICanvasRaycastFilter
+    {
+        [SerializeField] private bool m_ShowMaskGraphic = true;
+        private Graphic m_Graphic;
+
+        protected Mask() { }
+
+        public RectTransform rectTransform => transform as RectTransform;
+        public bool showMaskGraphic { get => m_ShowMaskGraphic; set => m_ShowMaskGraphic = value; }
+        public Graphic graphic => m_Graphic != null ? m_Graphic : (m_Graphic = GetComponent<Graphic>());
+
+        public virtual bool MaskEnabled() => IsActive() && graphic != null;
+
+        /// <summary>Points outside the mask's rect do not reach the graphics under it.</summary>
+        public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
+        {
+            if (!isActiveAndEnabled) return true;
+            return RectTransformUtility.RectangleContainsScreenPoint(rectTransform, sp, eventCamera);
+        }
+    }
+
+    [AddComponentMenu("UI/Rect Mask 2D", 13)]
+    [ExecuteAlways]
+    [DisallowMultipleComponent]
+    [RequireComponent(typeof(RectTransform))]
+    public class RectMask2D : UIBehaviour, ICanvasRaycastFilter
+    {
+        protected RectMask2D() { }
+
+        public RectTransform rectTransform => transform as RectTransform;
+
+        public Rect canvasRect => rectTransform != null ? rectTransform.rect : default(Rect);
+
+        public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
+        {
+            if (!isActiveAndEnabled) return true;
+            return RectTransformUtility.RectangleContainsScreenPoint(rectTransform, sp, eventCamera);
+        }
+    }
+}
