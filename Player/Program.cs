@@ -14,8 +14,8 @@ public static class Scenes
 		if (registered) return;
 		registered = true;
 		EngineHost.AddScene("Preloader", "PreloaderSIXController");
-		EngineHost.AddScene("Editor", "CintaMain_MeshEditor", "Controller_Login_UI", "MetaversoController");
-		EngineHost.AddScene("ServerAloneNew", "LobbyManagerMIMENIX");
+		EngineHost.AddScene("Editor", "Canvas2DSIX", "CintaMain_MeshEditor", "Controller_Login_UI", "MetaversoController");
+		EngineHost.AddScene("ServerAloneNew", "PruebaServidor");
 	}
 }
 

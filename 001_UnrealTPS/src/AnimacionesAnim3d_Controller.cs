@@ -93,7 +93,7 @@ public class AnimacionesAnim3d_Controller : MonoBehaviour
         }
 
     }
-    public void EjecutarAnimaciones(List<AnimationClipPTW> AnimationClip, bool On, float volumen, float velocidad,float Velocidadmaxima)
+    public void EjecutarAnimaciones(List<AnimationClipPTW> AnimationClip, bool On, float volumen = .5f, float velocidad = 0,float Velocidadmaxima = 0)
     {
 
         for (int j = AnimationClip.Count, s = 0; s < j; s++)

@@ -9,7 +9,7 @@ using System;
 /// </summary>
 public static class TipoAnimacionAnim3DFunciones
 {
-   public static bool EsArma(TipoAnimacionAnim3D T)
+   public static bool EsArma(this TipoAnimacionAnim3D T)
    {
       switch(T)
     {

@@ -40,7 +40,7 @@ public class AuraPTW_EditController : MonoBehaviour
 
         AuraPTW.overridingScattering = Scattering.value;
         
-        if (!auraLight.IsNullPTW())
+        if (!auraLight.IsNull())
             AuraPTW.Aplicar(auraLight, light);
 
     }

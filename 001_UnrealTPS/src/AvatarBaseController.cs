@@ -182,7 +182,7 @@ public class AvatarBaseController : MonoBehaviourNetPTW
     public void UpdatePTW()
     {
         if(Jugador != null)
-        if(Jugador.EstadoJugador == EstadoJugador.Muerto)
+        if(Jugador.EstadoJugador == EstadoJugador.EliminadoModoDios)
         {
             CanvasAvatar.SliderVida.value = Jugador.Vida;
         }
@@ -371,13 +371,13 @@ public class AvatarBaseController : MonoBehaviourNetPTW
     /// </summary>
     public void AsociarEventos()
     {
-        if (AvatarSyncPTWController.AsociadoEvento(TipoEventoMonoBehaviourNetPTW.ClienteServidor) == false)
+        if (AvatarSyncPTWController.AsociadoEvento(TipoEventoMonoBehaviourNetPTW.MensajeSincronizacionRecibido) == false)
         {
             AvatarSyncPTWController.MensajeSincronizacionRecibido += AvatarSyncPTWController_MensajeSincronizacionRecibido;
         }
     }
 
-    private void AvatarSyncPTWController_MensajeSincronizacionRecibido(PTW.MonoBehaviourNetPTW Mono, NetMensajeBase Mensaje)
+    private void AvatarSyncPTWController_MensajeSincronizacionRecibido(MonoBehaviourNetPTW Mono, NetMensajeBase Mensaje)
     {
         SyncFromMensaje(Mensaje);
     }
@@ -620,7 +620,7 @@ public class AvatarBaseController : MonoBehaviourNetPTW
                 // The local avatar publishes its motor state every frame for the sync controller
                 // to send out.
                 AvatarSyncPTWController.TPCMotorBytes = SyncToBytes();
-                if (Collider.IsNullPTW() == false)
+                if (Collider.IsNull() == false)
                 {
                     if (TPCMotor.isCrouching)
                     {
@@ -644,7 +644,7 @@ public class AvatarBaseController : MonoBehaviourNetPTW
                 if (TCPMotorPTWSync.capsuleCollider != null)
                     TCPMotorPTWSync.UpdateMotor();
                 {
-                    if (Collider.IsNullPTW() == false)
+                    if (Collider.IsNull() == false)
                     {
                         if (TCPMotorPTWSync.isCrouching)
                         {
@@ -692,7 +692,7 @@ public class AvatarBaseController : MonoBehaviourNetPTW
                     SyncFromBytes(((AvatarSincronizacionMensaje)Mensaje).BytesSync);
                     break;
                 }
-            case TipoMensajeNetworkPTW.AvatarTransforamdaEnteraMensaje:
+            case TipoMensajeNetworkPTW.AvatarTransformada:
                 {
                     SyncTramformadaFromMensaje(((AvatarTransformadaEnteraMensaje)Mensaje));
                     break;

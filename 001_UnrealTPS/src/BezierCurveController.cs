@@ -59,7 +59,7 @@ public class BezierCurveController : MonoBehaviour
 
     private BezierEditorPTW BezierEditorMIMENIX;
     public TipoSpline TipoSpline = TipoSpline.Spline;
-    public TipoEdicionSpline TipoEdicionSpline = TipoEdicionSpline.Clasica;
+    public TipoEdicionSpline TipoEdicionSpline = TipoEdicionSpline.EdicionNormal;
     public string NombreSpline;
     public CurvaDragController DragCurve;
     public SplinePointPTWController PuntoSeleccionado= null;

@@ -913,7 +913,7 @@ public class BezierEditorPTW : MonoBehaviour
         this.Padre = Padre;
         return CrearCurva(RaiseEventCurvaModificada, XML, false);
     }
-    public BezierCurveController CrearCurva(bool RaiseEventCurvaModificada, string XML, bool Cerrada )
+    public BezierCurveController CrearCurva(bool RaiseEventCurvaModificada, string XML, bool Cerrada = false)
     {
         return CrearCurva(RaiseEventCurvaModificada, XML, Cerrada, TipoCurvaBezier.CerradayRedonda);
     }

@@ -108,7 +108,7 @@ public class CanvasAvatarItemController : MonoBehaviour
     {
         switch (Mensaje.Tipo)
         {
-            case TipoMensajeNetworkPTW.EnviarTexto:
+            case TipoMensajeNetworkPTW.NetMensajeChat:
                 NetMensajeChat NMC = (NetMensajeChat)Mensaje;
                 PanelChatAvatarPTW.AddTexto(NMC.MensajeTexto);
                 break;

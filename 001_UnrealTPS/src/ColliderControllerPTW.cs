@@ -215,7 +215,7 @@ public class ColliderControllerPTW : MonoBehaviour
     /// </summary>
     public void OnMouseUpAsButton()
     {
-        if (WaterSystemKriptoManager.WaterEditorMode == PintaConAguaActivo.SinActivar)
+        if (WaterSystemKriptoManager.WaterEditorMode == WaterEditorModeEnumPTW.Default)
         {
             if (OverGUI.NewUIPointerOver == false && OverGUI.NewUIPointerOver_and_BottonDown == false)
             {
@@ -514,7 +514,7 @@ public class ColliderControllerPTW : MonoBehaviour
         get
         {
             // False when there is no collider; the setter does nothing in that case.
-            if (!Collider.IsNullPTW() && Collider.enabled)
+            if (!Collider.IsNull() && Collider.enabled)
             {
                 return true;
             }

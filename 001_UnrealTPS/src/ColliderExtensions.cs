@@ -18,7 +18,7 @@ public static class ColliderExtensions
 	}
 
 	/// <summary>True si los puntos están a menos de Distancia (sin raíz cuadrada).</summary>
-	public static bool DistanceCloseFast(Vector3 a, Vector3 b, float Distancia)
+	public static bool DistanceCloseFast(this Vector3 a, Vector3 b, float Distancia)
 	{
 		return (a - b).sqrMagnitude < Distancia * Distancia;
 	}
@@ -36,6 +36,15 @@ public static class ColliderExtensions
 		float l2 = d.sqrMagnitude;
 		if (l2 == 0f) return a;
 		return a + d * (Vector3.Dot(p - a, d) / l2);
+	}
+
+	/// <summary>El punto del segmento a-b más cercano a p (la proyección, recortada a los extremos).</summary>
+	public static Vector3 ProyectarenSegmento(this Vector3 p, Vector3 a, Vector3 b)
+	{
+		Vector3 d = b - a;
+		float l2 = d.sqrMagnitude;
+		if (l2 == 0f) return a;
+		return a + d * Mathf.Clamp01(Vector3.Dot(p - a, d) / l2);
 	}
 
 	/// <summary>El ángulo en grados en el vértice a entre los lados a-b y a-c.</summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using MORPH3D.COSTUMING;
 
 public class ContectPackItem_Controller : MonoBehaviour
 {

@@ -1,3 +1,4 @@
+using MORPH3D.COSTUMING;
 /// <summary>
 /// Pairs a loaded content pack with the saved data that placed it.
 /// </summary>

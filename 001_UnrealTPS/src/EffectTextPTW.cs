@@ -754,7 +754,7 @@ public class EffectTextPTW
 /// </summary>
 public static class IntExtensions
 {
-    public static bool Between(this int i, int desde, int hasta, bool abierto)
+    public static bool Between(this int i, int desde, int hasta, bool abierto = false)
     {
         if (abierto)
         {

@@ -81,7 +81,8 @@ public enum TipoMensajeSIXBase
 /// </summary>
 public enum DataSourceType
 {
-    ReadOnly = 1, User = 2, HiScore = 3
+    ReadOnly = 1, User = 2, HiScore = 3,
+    MemoryJugador, MemoryState, TriggerBuildMAP,
 }
 
 
@@ -149,6 +150,21 @@ public enum TipodeMayaMeshMaker
     City = 8,
     AguaHQ,
     OlasHQ,
+    Road, SingleObject_FromAsset, MeshMakerPTWSinMesh, MeshRenderer, NuevoXML, 
+    MeshRendererImportado, MeshBooleana, MayaMesh, GameObjectInstanciado, Terrain,
+    WaterHighQualityV2, VideoExtendible, AssetBundle, PBO,
+    NurbsCube, NurbsSphere, NurbsPyramid, NurbsCone, NurbsCylinder, TASKBARAGUAS, 
+    TASKBAROLAS, Amasadora, Grass, Trees, MeshMakerPropUV, QUADS, MeshCompletas, VW, CreadoEnGame_PTW,
+    FX, PostPro, JesusController, AcornController, Sonido, WallSphere, 
+    AssetInstanciadoGameObject, CityGenerator, Roads, FromAsset_Objeto, Collider, Pozo, Laser,
+    Carretera, Izometrico, Edificio, edificioMesh, MallaDecorativa, Cueva,
+    CarreteraG, VigaProcedural, PilaresBridgeFraming, TerrainFractal, EscaneraProcedural, Vegetacion,
+    MeshDeformer, MeshCombiner, PersonalizadoFencePieceSystem, Character, moduleWall, tower, moduleTower, 
+    GameObjectFolder, Poligono, VideoPlayerYoutube, WATER_URP, WATER_URP2, Water_Lux,
+    GameobjectLibre, Boolean, BooleanRokuro, Material, MeshMakerHabitacion, MeshMakerProp, MeshMakerMesh,
+    MeshMakerMesh2, SIMPLEMESH, mayamalla, Configuradory3kt, Ned, MallaCuerpo, MallaAnidada,
+    CuerpoEnemigosConcreto, markPos, posFinal, WPP, WPP_Controller, PuntosFinReset, PuntosViaje, MallaGratis,
+    Objetos, BolasK3MU, PanelDiabule, nextSceneCollider,
 
 }
 
@@ -160,6 +176,10 @@ public enum TipoControllerPlayer
     Coche = 1,
     Avion = 2,
     Helicoptero = 3,
+    Aire,
+    Firstperson,
+    Vr,
+    Ajedrez, Dron,
 }
 
 public enum Aura_Quality { Low, Medium, Higth }
@@ -221,6 +241,18 @@ public enum TipoGameObject
     AguaHQ=37,
     OlasHQ=38,
     VideoPlayer360=39,
+    Prefab, Road, MeshRenderer, Malla, Contenedor, Terrain, MeshPTW,
+    Mapa, Carpeta, 
+    RuntimeTimelineSequencePlayer, GameObjectAnimation, VideoPlayer3D, AssetsSpline, Textura2D, 
+    Directorio, Fbx, SistemaParticulas, TriggerTerrain, MeshRendererImportado, MeshBooleana, AguaHQV2,
+    VideoPlayerExtendible, WaveEditor, WaterEstanqueHQEditor, WaterEditor, PrivimitaBox, 
+    PolybrushPTW, SoundElement, AuxCargarAssets, PuntaLaser,
+    PoligonoTriggerFinalDeJuego, TaskBarAgua, TaskBarOlas, GOModelMM, GOModel, MM_Gamefolder,
+    Arbol_propiedadesstaticas, Base, Bsh_AguaLux, NavMeshLocationGrupo_GameObject,
+    NavMeshLocationParamDinamicoGrupo_GameObject, SonidoLoopWWW_AudioMC, 
+    AnimacionExportadaHasObject, RoadObject, contornoHasObject, CityObject, Youtube, AvatarR15, Youtube360,
+    Model3dZbrush, Obstaculo, RoadGuia, City2D, Building2D, Material,
+    TerrainGrassProcedural, Mar,
 
 }
 
@@ -320,7 +352,9 @@ public enum AlphaMaskPTW { Static, Dinamic }
 /// nulo and All sit below the shape values, so shapes keep 0 to 5.
 /// </summary>
 public enum DisolveShaderType
-{ nulo=-2,All=-1, Sphere = 0, Plane = 1, Box = 2, Cilinder = 3, Cone = 4, Mask_XYZ = 5 };
+{ nulo=-2,All=-1, Sphere = 0, Plane = 1, Box = 2, Cilinder = 3, Cone = 4, Mask_XYZ = 5, 
+ Multi, Mask_Box_Edge_Cutout, Mask_Cylinder_Edge_Cutout, Mask_Cone_Edge_Cutout,
+ Mask_XYZ_Axis_Edge_Cutout, No_Mask_Edge_Cutout, Mask_Sphere_Edge_Cutout, Mask_Plane_Edge_Cutout, };
 
 
 public enum TipodeLog
@@ -329,6 +363,7 @@ public enum TipodeLog
     Error,
     Help,
     Warning,
+    Normal, Default, print, Realizacion, Pantalla, Log, Question, SinEspecificar,
 }
 
 
@@ -339,7 +374,8 @@ public enum TipodeTextura
     nulo = -1,
     Textura = 0,
     RenderTextura = 1,
-    VideoTextura = 2
+    VideoTextura = 2,
+    NADA, SIX, NORMAL, VIDEO, None, JPG, PNG, ScreenShot,
 }
 
 
@@ -422,6 +458,7 @@ public enum QueHermanosType
     Todos = 0,
     DebajoJerarquia = 1,
     ArribaJerarquia = 2,
+    TodosMenosYo, DescendenciaSiguientedeYo, DescendenciaAnteriordeYo,
 }
 
 
@@ -442,6 +479,7 @@ public enum TipoPosicionenPantalla
 
     Arriba = 0,
     Abajo = 1,
+    Esquina_Superior_Izquierda,
 
 
 
@@ -459,7 +497,8 @@ public enum GizmoRotacionTipo
     Back = 3,
     Left = 4,
     Rigth = 5,
-    Cubo = 6
+    Cubo = 6,
+    Ortografico,
 
 }
 
@@ -519,7 +558,8 @@ public enum TipoEventoAtmosferico
 
 public enum TipodePortal
 {
-    Normal,SIX
+    Normal,SIX,
+    Simple,
 }
 
 /// <summary>
@@ -564,6 +604,9 @@ public enum SpinnerModificadoType
     MinusDown=11,
     ValorMasAlto=12,
     ValorMasBajo=13,
+    SpinnerValue, SpinnerArrows, SingleUI, DragUI, Incremento, 
+    ReleasedSpinnerPlus, PressedSpinnerPlus, PressedSpinnerMinus, IteratorSpinnerPlus, IteratorSpinnerMinus,
+    InputFieldEditValue, RangeSlider_true, 
 }
 
 
@@ -575,7 +618,8 @@ public enum TipoMeshKriptoFX
 public enum TipoObjectType
 {
     NoDefinido = -1,
-    Arbol=0
+    Arbol=0,
+    Hojas,
 }
 /// <summary>
 /// Value 1 is unused; the default 0 reads as CerradayRedonda.
@@ -587,6 +631,7 @@ public enum TipoCurvaBezier
     AbiertayRedonda=3,
     AbiertayRectangular=4,
     Road=5,
+    Circular, Rokuro, Curve_4,
 }
 
 /// <summary>
@@ -598,18 +643,21 @@ public enum TipoRect2DAsset
 }
 public enum TipoSpline
 {
-    Spline = 0, Path = 1
+    Spline = 0, Path = 1,
+    Carril, CatmullRom,
 }
 public enum TipoSplinePoint
 {
 
     Bezier=0,
     Recto=1,
+    Ejerotacion, 
 }
 
 public enum TipoRoad
 {
-    Carretera,Rio,Lava
+    Carretera,Rio,Lava,
+    Terrain,
 }
 
 
@@ -704,7 +752,8 @@ public enum TipoBarraProgreso
 {
     porcentaje,
     division,
-    megas
+    megas,
+    Discreta, Mostrar, Normal, Continua, Instant, numero, Contador, Ocultar,
 }
 
 /// <summary>
@@ -766,5 +815,6 @@ public enum TipoEdicionSpline
     EdicionNormal=0,
     TipoRoad=1,
     TipoArray=2,
+    Generar, AñadirNodo, MovePoint, Enviroment,
 
 }

@@ -5,6 +5,8 @@
 // cipher, e-mail checks, UI sibling order, HDR colour ...). Global, as the author's floatExtensions,
 // intExtensions and longExtensions beside it are.
 using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.Globalization;
 using System.Reflection;
 using System.Security.Cryptography;
@@ -12,6 +14,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
+using TMPro;
 
 public static class ExtensionesPTW
 {
@@ -249,6 +252,30 @@ public static class ExtensionesPTW
 		return (int)Desplegable.options[Desplegable.value].DameID(Desplegable.value);
 	}
 
+	/// <summary>El índice de la opción cuyo valor (DameID) es ID; -1 si ninguna lo tiene (AnimacionesPTW).</summary>
+	public static int DameIndex(this Dropdown Desplegable, long ID)
+	{
+		if (Desplegable == null || Desplegable.options == null) return -1;
+		for (int i = 0; i < Desplegable.options.Count; i++)
+		{
+			if (Desplegable.options[i].DameID(i) == ID) return i;
+		}
+		return -1;
+	}
+
+	/// <summary>Elige la opción cuyo valor (DameID) es ID; si ninguna lo tiene, la elección no cambia.</summary>
+	public static void ValuebyID(this Dropdown Desplegable, long ID)
+	{
+		int index = Desplegable.DameIndex(ID);
+		if (index >= 0) Desplegable.value = index;
+	}
+
+	/// <summary>Todos los valores del enum T, en su orden numérico (la lista dada solo dice el tipo).</summary>
+	public static List<T> GetEnumList<T>(this List<T> Lista) where T : Enum
+	{
+		return new List<T>((T[])Enum.GetValues(typeof(T)));
+	}
+
 	/// <summary>El valor de la opción (OptionDataPTW.value); Defecto si no es una OptionDataPTW.</summary>
 	public static long DameID(this Dropdown.OptionData Opcion, long Defecto = -1)
 	{
@@ -279,4 +306,128 @@ public static class ExtensionesPTW
 		}
 		return nombre;
 	}
+
+	#region Añadidos del editor (005)
+	/// <summary>1 si es true, 0 si es false (como se guardan los bool en el XML).</summary>
+	public static int Bool2Int(this bool Valor)
+	{
+		return Valor ? 1 : 0;
+	}
+
+	/// <summary>El texto traducido al idioma del usuario (helperPTW.Traducir).</summary>
+	public static string Traducir(this string Texto)
+	{
+		return helperPTW.Traducir(Texto);
+	}
+
+	/// <summary>Las dos listas tienen los mismos bytes en el mismo orden.</summary>
+	public static bool EsIgual(this List<byte> Lista, List<byte> Otra)
+	{
+		if (ReferenceEquals(Lista, Otra)) return true;
+		if (Lista == null || Otra == null || Lista.Count != Otra.Count) return false;
+		for (int i = 0; i < Lista.Count; i++)
+		{
+			if (Lista[i] != Otra[i]) return false;
+		}
+		return true;
+	}
+
+	/// <summary>Los enteros en bytes (4 cada uno, como los lee Bytes2Ints).</summary>
+	public static byte[] toBytes(this int[] Valores)
+	{
+		if (Valores == null) return new byte[0];
+		byte[] salida = new byte[Valores.Length * 4];
+		Buffer.BlockCopy(Valores, 0, salida, 0, salida.Length);
+		return salida;
+	}
+
+	/// <summary>Los vectores en bytes (x, y: 4 bytes cada float).</summary>
+	public static byte[] toBytes(this Vector2[] Valores)
+	{
+		if (Valores == null) return new byte[0];
+		float[] f = new float[Valores.Length * 2];
+		for (int i = 0; i < Valores.Length; i++) { f[i * 2] = Valores[i].x; f[i * 2 + 1] = Valores[i].y; }
+		byte[] salida = new byte[f.Length * 4];
+		Buffer.BlockCopy(f, 0, salida, 0, salida.Length);
+		return salida;
+	}
+
+	/// <summary>Los vectores en bytes (x, y, z: 4 bytes cada float).</summary>
+	public static byte[] toBytes(this Vector3[] Valores)
+	{
+		if (Valores == null) return new byte[0];
+		float[] f = new float[Valores.Length * 3];
+		for (int i = 0; i < Valores.Length; i++) { f[i * 3] = Valores[i].x; f[i * 3 + 1] = Valores[i].y; f[i * 3 + 2] = Valores[i].z; }
+		byte[] salida = new byte[f.Length * 4];
+		Buffer.BlockCopy(f, 0, salida, 0, salida.Length);
+		return salida;
+	}
+
+	/// <summary>Lo contrario de toBytes(Vector2[]).</summary>
+	public static Vector2[] Bytes2Vectors2(this byte[] Bytes)
+	{
+		if (Bytes == null) return new Vector2[0];
+		float[] f = new float[Bytes.Length / 4];
+		Buffer.BlockCopy(Bytes, 0, f, 0, f.Length * 4);
+		Vector2[] salida = new Vector2[f.Length / 2];
+		for (int i = 0; i < salida.Length; i++) salida[i] = new Vector2(f[i * 2], f[i * 2 + 1]);
+		return salida;
+	}
+
+	/// <summary>Lo contrario de toBytes(Vector3[]).</summary>
+	public static Vector3[] Bytes2Vectors3(this byte[] Bytes)
+	{
+		if (Bytes == null) return new Vector3[0];
+		float[] f = new float[Bytes.Length / 4];
+		Buffer.BlockCopy(Bytes, 0, f, 0, f.Length * 4);
+		Vector3[] salida = new Vector3[f.Length / 3];
+		for (int i = 0; i < salida.Length; i++) salida[i] = new Vector3(f[i * 3], f[i * 3 + 1], f[i * 3 + 2]);
+		return salida;
+	}
+
+	/// <summary>Desplegables en estado "nulo" (varios objetos con valores distintos: no se muestra ninguno).</summary>
+	private static readonly ConditionalWeakTable<TMP_Dropdown, object> DropdownsNulos = new ConditionalWeakTable<TMP_Dropdown, object>();
+	private static readonly ConditionalWeakTable<TMP_Dropdown, object> DropdownsEscuchados = new ConditionalWeakTable<TMP_Dropdown, object>();
+
+	/// <summary>
+	/// Deja el desplegable sin valor (los objetos seleccionados tienen valores distintos): no muestra
+	/// texto, y DameValor devuelve el valor de cada objeto hasta que el usuario elija uno.
+	/// </summary>
+	public static void SetNull(this TMP_Dropdown Dropdown)
+	{
+		if (Dropdown == null) return;
+		DropdownsNulos.Remove(Dropdown);
+		DropdownsNulos.Add(Dropdown, null);
+		if (Dropdown.captionText != null) Dropdown.captionText.text = "";
+		object nada;
+		if (!DropdownsEscuchados.TryGetValue(Dropdown, out nada))
+		{
+			DropdownsEscuchados.Add(Dropdown, null);
+			Dropdown.onValueChanged.AddListener(v => DropdownsNulos.Remove(Dropdown));
+		}
+	}
+
+	/// <summary>El valor elegido, o ValorActual si el desplegable está en estado nulo.</summary>
+	public static int DameValor(this TMP_Dropdown Dropdown, int ValorActual)
+	{
+		if (Dropdown == null) return ValorActual;
+		object nada;
+		if (DropdownsNulos.TryGetValue(Dropdown, out nada)) return ValorActual;
+		return Dropdown.value;
+	}
+
+	/// <summary>
+	/// El modo de render del material según sus ajustes de mezcla (_Mode del shader estándar; si no
+	/// lo tiene, por la cola de render y las palabras clave).
+	/// </summary>
+	public static ModoRenderizadoMaterial RenderMode(this Material Material)
+	{
+		if (Material == null) return ModoRenderizadoMaterial.Opaque;
+		if (Material.HasProperty("_Mode")) return (ModoRenderizadoMaterial)(int)Material.GetFloat("_Mode");
+		if (Material.IsKeywordEnabled("_ALPHAPREMULTIPLY_ON")) return ModoRenderizadoMaterial.Transparent;
+		if (Material.IsKeywordEnabled("_ALPHABLEND_ON")) return ModoRenderizadoMaterial.Fade;
+		if (Material.IsKeywordEnabled("_ALPHATEST_ON")) return ModoRenderizadoMaterial.Cutout;
+		return ModoRenderizadoMaterial.Opaque;
+	}
+	#endregion
 }

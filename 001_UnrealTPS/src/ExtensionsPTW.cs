@@ -105,6 +105,23 @@ public static class DropdownExtensions
 public static class Vector3Extensions
 {
     /// <summary>
+    /// Each component made positive.
+    /// </summary>
+    public static Vector3 ABS(this Vector3 V)
+    {
+        return new Vector3(Mathf.Abs(V.x), Mathf.Abs(V.y), Mathf.Abs(V.z));
+    }
+    /// <summary>
+    /// The point on the way from Punto towards Desde at which the whole of bounds is in view: twice
+    /// the bounds' half-diagonal away from Punto (straight back along -z when Desde is Punto).
+    /// </summary>
+    public static Vector3 PuntoMasCercano(this Vector3 Punto, Vector3 Desde, Bounds bounds)
+    {
+        Vector3 direccion = Desde - Punto;
+        if (direccion.sqrMagnitude < 1e-8f) direccion = Vector3.back;
+        return Punto + direccion.normalized * bounds.extents.magnitude * 2f;
+    }
+    /// <summary>
     /// Convierte pixeles de pantalla a porcentaje (0,1) si es objeto 2D.
     /// </summary>
     public static Vector3 ScreenToPercentaje(this Vector3 Pixeles, bool EsObjeto2D)
@@ -234,7 +251,7 @@ public static class Vector3Extensions
         Original.z = (float)zz;
     }
 
-    public static Vector3 Restar(Vector3 A, Vector3 B)
+    public static Vector3 Restar(this Vector3 A, Vector3 B)
     {
         return new Vector3(A.x - B.x, A.y - B.y, A.z - B.z);
     }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using static SIX2D;
-using static SIX2D.Canvas2D;
 using UnityEngine;
 using UnityEngine.UI;
 using Color = UnityEngine.Color;
@@ -47,7 +46,7 @@ public class FiltroSelectorController : MonoBehaviour
 
             // The dropdown is filled only once, while it still has no options.
             if (FiltrosCamara.options.Count == 0)
-                Camaras_Filtros_Fotos.CargarComboFiltrosCamara(FiltrosCamara);
+                Canvas2D.Camaras_Filtros_Fotos.CargarComboFiltrosCamara(FiltrosCamara);
 
             int c = this.Filtros.Filtros_CameraFilterPack.Count;
 
@@ -85,7 +84,7 @@ public class FiltroSelectorController : MonoBehaviour
 
     public void Add_Click()
     {
-        FiltroTexturaAplicado f = new FiltroTexturaAplicado(Camaras_Filtros_Fotos.DameTipo(FiltrosCamara.valueText));
+        FiltroTexturaAplicado f = new FiltroTexturaAplicado(Canvas2D.Camaras_Filtros_Fotos.DameTipo(FiltrosCamara.valueText));
 
         // Duplicates are rejected: a filter already in the set adds no event and no row.
         if (!Filtros.ExisteFiltro(f))

@@ -215,335 +215,335 @@ public class FiltrosCameraHelperPTW : MonoBehaviour
         switch (tipo)
         {
             case FiltrosCamaraPTW_Type.CameraFilterPack_Vision_Hell_Blood:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Hell_Blood>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Hell_Blood>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Vision_Blood_Fast:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Blood_Fast>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Blood_Fast>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Glow_Glow_Color:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Glow_Glow_Color>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Glow_Glow_Color>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Glow_Glow:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Glow_Glow>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Glow_Glow>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_DarkMatter:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_DarkMatter>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_DarkMatter>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Paper3:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Paper3>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Paper3>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Paper2:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Paper2>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Paper2>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Paper:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Paper>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Paper>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_BluePrint:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_BluePrint>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_BluePrint>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_Aspiration:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Aspiration>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Aspiration>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Blur_Tilt_Shift_V:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Tilt_Shift_V>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Tilt_Shift_V>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Blur_Tilt_Shift_Hole:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Tilt_Shift_Hole>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Tilt_Shift_Hole>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Blur_Tilt_Shift:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Tilt_Shift>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Tilt_Shift>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Antialiasing_FXAA:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Antialiasing_FXAA>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Antialiasing_FXAA>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Vision_Warp2:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Warp2>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Warp2>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Vision_Warp:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Warp>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Warp>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Vision_Tunnel:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Tunnel>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Tunnel>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Vision_Psycho:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Psycho>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Psycho>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Vision_Plasma:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Plasma>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Plasma>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Vision_Crystal:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Crystal>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Crystal>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Vision_Blood:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Blood>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Blood>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_WideScreenVertical:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_WideScreenVertical>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_WideScreenVertical>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_WideScreenHV:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_WideScreenHV>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_WideScreenHV>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_WideScreenHorizontal:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_WideScreenHorizontal>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_WideScreenHorizontal>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_WideScreenCircle:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_WideScreenCircle>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_WideScreenCircle>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Tiles:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Tiles>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Tiles>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Special_Bubble:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Special_Bubble>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Special_Bubble>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Pixelisation_Dot:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Pixelisation_Dot>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Pixelisation_Dot>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Pixel_Pixelisation:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Pixel_Pixelisation>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Pixel_Pixelisation>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Oculus_NightVision5:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_NightVision5>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_NightVision5>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_NightVisionFX:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_NightVisionFX>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_NightVisionFX>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_NightVision_4:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_NightVision_4>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_NightVision_4>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Gradients_Therma:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Therma>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Therma>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Gradients_Tech:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Tech>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Tech>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Gradients_Stripe:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Stripe>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Stripe>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Gradients_Rainbow:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Rainbow>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Rainbow>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Gradients_NeonGradient:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_NeonGradient>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_NeonGradient>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Gradients_Hue:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Hue>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Hue>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Gradients_FireGradient:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_FireGradient>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_FireGradient>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Gradients_ElectricGradient:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_ElectricGradient>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_ElectricGradient>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Gradients_Desert:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Desert>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Desert>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Gradients_Ansi:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Ansi>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Ansi>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Hypno:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Hypno>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Hypno>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Glitch3:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Glitch3>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Glitch3>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_EarthQuake:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_EarthQuake>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_EarthQuake>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Film_ColorPerfection:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Film_ColorPerfection>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Film_ColorPerfection>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_EXTRA_SHOWFPS:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_EXTRA_SHOWFPS>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_EXTRA_SHOWFPS>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_ShockWave:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_ShockWave>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_ShockWave>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_Flush:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Flush>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Flush>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_Dissipation:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Dissipation>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Dissipation>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Colors_NewPosterize:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_NewPosterize>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_NewPosterize>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Colors_DarkColor:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_DarkColor>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_DarkColor>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Colors_Adjust_PreFilters:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_Adjust_PreFilters>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_Adjust_PreFilters>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Colors_Adjust_FullColors:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_Adjust_FullColors>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_Adjust_FullColors>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Colors_Adjust_ColorRGB:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_Adjust_ColorRGB>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_Adjust_ColorRGB>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Blur_Radial_Fast:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Radial_Fast>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Radial_Fast>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Blur_Radial:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Radial>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Radial>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Noise:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Noise>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Noise>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_AAA_SuperHexagon:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_AAA_SuperHexagon>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_AAA_SuperHexagon>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Sharpen_Sharpen:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Sharpen_Sharpen>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Sharpen_Sharpen>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Pixelisation_OilPaintHQ:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Pixelisation_OilPaintHQ>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Pixelisation_OilPaintHQ>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Pixelisation_OilPaint:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Pixelisation_OilPaint>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Pixelisation_OilPaint>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Oculus_ThermaVision:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_ThermaVision>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_ThermaVision>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Oculus_NightVision3:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_NightVision3>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_NightVision3>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Oculus_NightVision2:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_NightVision2>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_NightVision2>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Oculus_NightVision1:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_NightVision1>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_NightVision1>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Light_Water2:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Light_Water2>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Light_Water2>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Light_Water:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Light_Water>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Light_Water>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Light_Rainbow2:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Light_Rainbow2>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Light_Rainbow2>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Light_Rainbow:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Light_Rainbow>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Light_Rainbow>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_ZebraColor:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_ZebraColor>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_ZebraColor>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_superDot:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_superDot>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_superDot>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Spot:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Spot>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Spot>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Screens:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Screens>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Screens>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Psycho:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Psycho>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Psycho>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Plasma:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Plasma>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Plasma>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Mirror:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Mirror>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Mirror>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_InverChromiLum:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_InverChromiLum>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_InverChromiLum>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Hexagon_Black:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Hexagon_Black>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Hexagon_Black>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Hexagon:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Hexagon>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Hexagon>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Grid:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Grid>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Grid>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Glitch2:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Glitch2>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Glitch2>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Glitch1:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Glitch1>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Glitch1>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Funk:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Funk>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Funk>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Drunk2:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Drunk2>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Drunk2>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Drunk:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Drunk>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Drunk>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Dot_Circle:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Dot_Circle>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Dot_Circle>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Ascii:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Ascii>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Ascii>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_8bits_gb:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_8bits_gb>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_8bits_gb>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_8bits:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_8bits>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_8bits>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Film_Grain:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Film_Grain>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Film_Grain>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Edge_Sobel:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Sobel>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Sobel>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Edge_Sigmoid:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Sigmoid>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Sigmoid>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Edge_Neon:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Neon>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Neon>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Edge_Golden:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Golden>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Golden>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Edge_Edge_filter:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Edge_filter>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Edge_filter>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Edge_BlackLine:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_BlackLine>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_BlackLine>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Toon:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Toon>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Toon>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_NewCellShading:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_NewCellShading>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_NewCellShading>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Manga_Color:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga_Color>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga_Color>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Manga5:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga5>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga5>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Manga4:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga4>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga4>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Manga3:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga3>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga3>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Manga2:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga2>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga2>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Manga:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Laplacian:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Laplacian>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Laplacian>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Halftone:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Halftone>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Halftone>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_EnhancedComics:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_EnhancedComics>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_EnhancedComics>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Crosshatch:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Crosshatch>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Crosshatch>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Comics:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Comics>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Comics>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_CellShading2:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_CellShading2>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_CellShading2>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_CellShading:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_CellShading>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_CellShading>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_Wave_Horizontal:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Wave_Horizontal>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Wave_Horizontal>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_Water_Drop:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Water_Drop>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Water_Drop>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_Noise:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Noise>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Noise>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_Lens:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Lens>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Lens>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_Heat:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Heat>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Heat>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_Half_Sphere:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Half_Sphere>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Half_Sphere>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_Flag:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Flag>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Flag>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_FishEye:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_FishEye>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_FishEye>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_Dream2:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Dream2>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Dream2>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_Dream:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Dream>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Dream>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_BlackHole:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_BlackHole>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_BlackHole>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_BigFace:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_BigFace>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_BigFace>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Color_GrayScale:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_GrayScale>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_GrayScale>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Color_Switching:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_Switching>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_Switching>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Color_Sepia:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_Sepia>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_Sepia>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Color_RGB:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_RGB>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_RGB>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Color_Noise:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_Noise>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_Noise>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Color_Invert:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_Invert>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_Invert>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Blur_Blurry:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Blurry>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Blurry>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Blur_BlurHole:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_BlurHole>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_BlurHole>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Blur_Bloom:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Bloom>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Bloom>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Atmosphere_Snow_8bits:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Atmosphere_Snow_8bits>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Atmosphere_Snow_8bits>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_Alien_Vision:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_Alien_Vision>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Alien_Vision>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_AAA_WaterDrop:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_AAA_WaterDrop>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_AAA_WaterDrop>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_AAA_SuperComputer:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_AAA_SuperComputer>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_AAA_SuperComputer>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_BrokenGlass:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_BrokenGlass>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_BrokenGlass>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_EyesVision_1:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_EyesVision_1>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_EyesVision_1>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_EyesVision_2:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_EyesVision_2>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_EyesVision_2>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_VHS:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_VHS>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_VHS>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_VHS_Rewind:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_VHS_Rewind>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_VHS_Rewind>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_VHS_Tracking:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_VHS_Tracking>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_VHS_Tracking>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_OldFilm_Cutting1:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_OldFilm_Cutting1>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_OldFilm_Cutting1>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_OldFilm_Cutting2:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_OldFilm_Cutting2>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_OldFilm_Cutting2>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_50:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_50>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_50>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_80:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_80>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_80>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_ARCADE:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_ARCADE>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_ARCADE>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_ARCADE_2:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_ARCADE_2>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_ARCADE_2>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Artefact:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Artefact>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Artefact>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Chromatical:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Chromatical>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Chromatical>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Chromatical2:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Chromatical2>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Chromatical2>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_CompressionFX:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_CompressionFX>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_CompressionFX>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Distorted:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Distorted>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Distorted>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_LED:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_LED>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_LED>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Old:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Old>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Old>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Old_Movie:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Old_Movie>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Old_Movie>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Old_Movie_2:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Old_Movie_2>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Old_Movie_2>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_PlanetMars:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_PlanetMars>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_PlanetMars>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Posterize:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Posterize>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Posterize>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Rgb:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Rgb>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Rgb>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Vcr:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Vcr>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Vcr>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Video3D:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Video3D>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Video3D>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Videoflip:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Videoflip>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Videoflip>();
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Vintage:
-                return FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Vintage>();
+                return SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Vintage>();
         }
 
         return null;
@@ -976,664 +976,664 @@ public class FiltrosCameraHelperPTW : MonoBehaviour
         switch (Filtro)
         {
             case FiltrosCamaraPTW_Type.CameraFilterPack_Vision_Hell_Blood:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Hell_Blood>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Hell_Blood>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Hell_Blood>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Hell_Blood>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Vision_Blood_Fast:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Blood_Fast>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Blood_Fast>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Blood_Fast>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Blood_Fast>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Glow_Glow_Color:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Glow_Glow_Color>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Glow_Glow_Color>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Glow_Glow_Color>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Glow_Glow_Color>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Glow_Glow:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Glow_Glow>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Glow_Glow>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Glow_Glow>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Glow_Glow>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_DarkMatter:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_DarkMatter>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_DarkMatter>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_DarkMatter>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_DarkMatter>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Paper3:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Paper3>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Paper3>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Paper3>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Paper3>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Paper2:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Paper2>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Paper2>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Paper2>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Paper2>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Paper:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Paper>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Paper>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Paper>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Paper>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_BluePrint:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_BluePrint>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_BluePrint>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_BluePrint>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_BluePrint>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_Aspiration:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Aspiration>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Aspiration>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Aspiration>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Aspiration>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Blur_Tilt_Shift_V:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Tilt_Shift_V>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Tilt_Shift_V>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Tilt_Shift_V>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Tilt_Shift_V>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Blur_Tilt_Shift_Hole:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Tilt_Shift_Hole>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Tilt_Shift_Hole>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Tilt_Shift_Hole>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Tilt_Shift_Hole>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Blur_Tilt_Shift:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Tilt_Shift>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Tilt_Shift>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Tilt_Shift>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Tilt_Shift>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Antialiasing_FXAA:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Antialiasing_FXAA>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Antialiasing_FXAA>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Antialiasing_FXAA>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Antialiasing_FXAA>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Vision_Warp2:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Warp2>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Warp2>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Warp2>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Warp2>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Vision_Warp:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Warp>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Warp>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Warp>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Warp>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Vision_Tunnel:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Tunnel>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Tunnel>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Tunnel>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Tunnel>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Vision_Psycho:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Psycho>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Psycho>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Psycho>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Psycho>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Vision_Plasma:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Plasma>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Plasma>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Plasma>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Plasma>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Vision_Crystal:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Crystal>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Crystal>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Crystal>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Crystal>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Vision_Blood:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Blood>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Blood>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Blood>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Vision_Blood>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_WideScreenVertical:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_WideScreenVertical>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_WideScreenVertical>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_WideScreenVertical>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_WideScreenVertical>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_WideScreenHV:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_WideScreenHV>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_WideScreenHV>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_WideScreenHV>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_WideScreenHV>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_WideScreenHorizontal:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_WideScreenHorizontal>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_WideScreenHorizontal>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_WideScreenHorizontal>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_WideScreenHorizontal>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_WideScreenCircle:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_WideScreenCircle>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_WideScreenCircle>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_WideScreenCircle>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_WideScreenCircle>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Tiles:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Tiles>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Tiles>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Tiles>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Tiles>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Special_Bubble:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Special_Bubble>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Special_Bubble>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Special_Bubble>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Special_Bubble>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Pixelisation_Dot:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Pixelisation_Dot>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Pixelisation_Dot>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Pixelisation_Dot>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Pixelisation_Dot>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Pixel_Pixelisation:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Pixel_Pixelisation>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Pixel_Pixelisation>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Pixel_Pixelisation>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Pixel_Pixelisation>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Oculus_NightVision5:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_NightVision5>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_NightVision5>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_NightVision5>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_NightVision5>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_NightVisionFX:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_NightVisionFX>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_NightVisionFX>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_NightVisionFX>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_NightVisionFX>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_NightVision_4:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_NightVision_4>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_NightVision_4>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_NightVision_4>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_NightVision_4>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Gradients_Therma:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Therma>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Therma>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Therma>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Therma>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Gradients_Tech:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Tech>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Tech>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Tech>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Tech>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Gradients_Stripe:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Stripe>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Stripe>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Stripe>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Stripe>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Gradients_Rainbow:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Rainbow>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Rainbow>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Rainbow>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Rainbow>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Gradients_NeonGradient:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_NeonGradient>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_NeonGradient>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_NeonGradient>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_NeonGradient>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Gradients_Hue:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Hue>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Hue>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Hue>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Hue>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Gradients_FireGradient:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_FireGradient>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_FireGradient>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_FireGradient>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_FireGradient>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Gradients_ElectricGradient:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_ElectricGradient>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_ElectricGradient>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_ElectricGradient>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_ElectricGradient>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Gradients_Desert:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Desert>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Desert>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Desert>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Desert>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Gradients_Ansi:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Ansi>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Ansi>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Ansi>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Gradients_Ansi>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Hypno:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Hypno>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Hypno>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Hypno>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Hypno>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Glitch3:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Glitch3>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Glitch3>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Glitch3>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Glitch3>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_EarthQuake:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_EarthQuake>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_EarthQuake>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_EarthQuake>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_EarthQuake>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Film_ColorPerfection:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Film_ColorPerfection>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Film_ColorPerfection>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Film_ColorPerfection>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Film_ColorPerfection>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_EXTRA_SHOWFPS:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_EXTRA_SHOWFPS>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_EXTRA_SHOWFPS>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_EXTRA_SHOWFPS>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_EXTRA_SHOWFPS>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_ShockWave:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_ShockWave>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_ShockWave>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_ShockWave>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_ShockWave>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_Flush:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Flush>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Flush>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Flush>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Flush>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_Dissipation:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Dissipation>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Dissipation>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Dissipation>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Dissipation>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Colors_NewPosterize:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_NewPosterize>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_NewPosterize>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_NewPosterize>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_NewPosterize>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Colors_DarkColor:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_DarkColor>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_DarkColor>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_DarkColor>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_DarkColor>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Colors_Adjust_PreFilters:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_Adjust_PreFilters>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_Adjust_PreFilters>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_Adjust_PreFilters>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_Adjust_PreFilters>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Colors_Adjust_FullColors:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_Adjust_FullColors>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_Adjust_FullColors>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_Adjust_FullColors>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_Adjust_FullColors>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Colors_Adjust_ColorRGB:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_Adjust_ColorRGB>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_Adjust_ColorRGB>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_Adjust_ColorRGB>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Colors_Adjust_ColorRGB>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Blur_Radial_Fast:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Radial_Fast>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Radial_Fast>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Radial_Fast>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Radial_Fast>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Blur_Radial:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Radial>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Radial>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Radial>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Radial>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Noise:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Noise>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Noise>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Noise>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Noise>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_AAA_SuperHexagon:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_AAA_SuperHexagon>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_AAA_SuperHexagon>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_AAA_SuperHexagon>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_AAA_SuperHexagon>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Sharpen_Sharpen:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Sharpen_Sharpen>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Sharpen_Sharpen>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Sharpen_Sharpen>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Sharpen_Sharpen>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Pixelisation_OilPaintHQ:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Pixelisation_OilPaintHQ>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Pixelisation_OilPaintHQ>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Pixelisation_OilPaintHQ>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Pixelisation_OilPaintHQ>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Pixelisation_OilPaint:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Pixelisation_OilPaint>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Pixelisation_OilPaint>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Pixelisation_OilPaint>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Pixelisation_OilPaint>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Oculus_ThermaVision:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_ThermaVision>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_ThermaVision>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_ThermaVision>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_ThermaVision>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Oculus_NightVision3:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_NightVision3>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_NightVision3>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_NightVision3>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_NightVision3>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Oculus_NightVision2:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_NightVision2>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_NightVision2>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_NightVision2>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_NightVision2>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Oculus_NightVision1:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_NightVision1>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_NightVision1>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_NightVision1>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Oculus_NightVision1>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Light_Water2:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Light_Water2>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Light_Water2>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Light_Water2>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Light_Water2>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Light_Water:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Light_Water>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Light_Water>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Light_Water>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Light_Water>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Light_Rainbow2:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Light_Rainbow2>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Light_Rainbow2>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Light_Rainbow2>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Light_Rainbow2>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Light_Rainbow:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Light_Rainbow>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Light_Rainbow>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Light_Rainbow>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Light_Rainbow>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_ZebraColor:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_ZebraColor>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_ZebraColor>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_ZebraColor>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_ZebraColor>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_superDot:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_superDot>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_superDot>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_superDot>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_superDot>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Spot:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Spot>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Spot>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Spot>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Spot>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Screens:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Screens>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Screens>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Screens>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Screens>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Psycho:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Psycho>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Psycho>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Psycho>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Psycho>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Plasma:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Plasma>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Plasma>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Plasma>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Plasma>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Mirror:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Mirror>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Mirror>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Mirror>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Mirror>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_InverChromiLum:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_InverChromiLum>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_InverChromiLum>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_InverChromiLum>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_InverChromiLum>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Hexagon_Black:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Hexagon_Black>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Hexagon_Black>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Hexagon_Black>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Hexagon_Black>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Hexagon:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Hexagon>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Hexagon>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Hexagon>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Hexagon>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Grid:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Grid>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Grid>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Grid>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Grid>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Glitch2:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Glitch2>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Glitch2>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Glitch2>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Glitch2>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Glitch1:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Glitch1>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Glitch1>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Glitch1>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Glitch1>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Funk:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Funk>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Funk>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Funk>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Funk>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Drunk2:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Drunk2>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Drunk2>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Drunk2>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Drunk2>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Drunk:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Drunk>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Drunk>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Drunk>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Drunk>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Dot_Circle:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Dot_Circle>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Dot_Circle>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Dot_Circle>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Dot_Circle>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_Ascii:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Ascii>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Ascii>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Ascii>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_Ascii>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_8bits_gb:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_8bits_gb>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_8bits_gb>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_8bits_gb>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_8bits_gb>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_FX_8bits:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_8bits>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_8bits>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_8bits>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_FX_8bits>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Film_Grain:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Film_Grain>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Film_Grain>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Film_Grain>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Film_Grain>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Edge_Sobel:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Sobel>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Sobel>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Sobel>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Sobel>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Edge_Sigmoid:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Sigmoid>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Sigmoid>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Sigmoid>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Sigmoid>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Edge_Neon:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Neon>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Neon>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Neon>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Neon>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Edge_Golden:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Golden>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Golden>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Golden>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Golden>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Edge_Edge_filter:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Edge_filter>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Edge_filter>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Edge_filter>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_Edge_filter>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Edge_BlackLine:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_BlackLine>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_BlackLine>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_BlackLine>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Edge_BlackLine>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Toon:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Toon>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Toon>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Toon>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Toon>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_NewCellShading:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_NewCellShading>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_NewCellShading>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_NewCellShading>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_NewCellShading>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Manga_Color:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga_Color>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga_Color>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga_Color>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga_Color>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Manga5:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga5>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga5>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga5>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga5>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Manga4:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga4>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga4>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga4>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga4>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Manga3:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga3>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga3>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga3>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga3>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Manga2:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga2>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga2>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga2>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga2>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Manga:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Manga>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Laplacian:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Laplacian>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Laplacian>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Laplacian>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Laplacian>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Halftone:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Halftone>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Halftone>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Halftone>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Halftone>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_EnhancedComics:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_EnhancedComics>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_EnhancedComics>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_EnhancedComics>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_EnhancedComics>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Crosshatch:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Crosshatch>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Crosshatch>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Crosshatch>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Crosshatch>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_Comics:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Comics>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Comics>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Comics>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_Comics>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_CellShading2:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_CellShading2>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_CellShading2>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_CellShading2>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_CellShading2>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Drawing_CellShading:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_CellShading>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_CellShading>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_CellShading>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Drawing_CellShading>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_Wave_Horizontal:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Wave_Horizontal>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Wave_Horizontal>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Wave_Horizontal>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Wave_Horizontal>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_Water_Drop:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Water_Drop>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Water_Drop>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Water_Drop>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Water_Drop>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_Noise:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Noise>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Noise>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Noise>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Noise>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_Lens:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Lens>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Lens>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Lens>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Lens>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_Heat:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Heat>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Heat>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Heat>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Heat>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_Half_Sphere:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Half_Sphere>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Half_Sphere>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Half_Sphere>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Half_Sphere>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_Flag:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Flag>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Flag>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Flag>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Flag>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_FishEye:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_FishEye>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_FishEye>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_FishEye>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_FishEye>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_Dream2:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Dream2>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Dream2>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Dream2>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Dream2>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_Dream:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Dream>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Dream>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Dream>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_Dream>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_BlackHole:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_BlackHole>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_BlackHole>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_BlackHole>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_BlackHole>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_BigFace:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_BigFace>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_BigFace>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_BigFace>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Distortion_BigFace>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Color_GrayScale:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_GrayScale>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_GrayScale>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_GrayScale>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_GrayScale>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Color_Switching:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_Switching>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_Switching>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_Switching>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_Switching>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Color_Sepia:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_Sepia>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_Sepia>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_Sepia>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_Sepia>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Color_RGB:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_RGB>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_RGB>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_RGB>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_RGB>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Color_Noise:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_Noise>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_Noise>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_Noise>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_Noise>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Color_Invert:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_Invert>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_Invert>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_Invert>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Color_Invert>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Blur_Blurry:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Blurry>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Blurry>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Blurry>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Blurry>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Blur_BlurHole:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_BlurHole>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_BlurHole>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_BlurHole>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_BlurHole>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Blur_Bloom:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Bloom>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Bloom>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Bloom>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Blur_Bloom>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Atmosphere_Snow_8bits:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Atmosphere_Snow_8bits>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Atmosphere_Snow_8bits>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Atmosphere_Snow_8bits>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Atmosphere_Snow_8bits>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_Alien_Vision:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Alien_Vision>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_Alien_Vision>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Alien_Vision>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_Alien_Vision>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_AAA_WaterDrop:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_AAA_WaterDrop>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_AAA_WaterDrop>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_AAA_WaterDrop>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_AAA_WaterDrop>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_AAA_SuperComputer:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_AAA_SuperComputer>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_AAA_SuperComputer>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_AAA_SuperComputer>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_AAA_SuperComputer>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_BrokenGlass:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_BrokenGlass>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_BrokenGlass>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_BrokenGlass>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_BrokenGlass>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_EyesVision_1:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_EyesVision_1>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_EyesVision_1>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_EyesVision_1>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_EyesVision_1>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_EyesVision_2:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_EyesVision_2>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_EyesVision_2>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_EyesVision_2>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_EyesVision_2>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_VHS:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_VHS>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_VHS>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_VHS>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_VHS>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_VHS_Rewind:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_VHS_Rewind>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_VHS_Rewind>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_VHS_Rewind>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_VHS_Rewind>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_VHS_Tracking:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_VHS_Tracking>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_VHS_Tracking>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_VHS_Tracking>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_VHS_Tracking>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_OldFilm_Cutting1:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_OldFilm_Cutting1>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_OldFilm_Cutting1>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_OldFilm_Cutting1>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_OldFilm_Cutting1>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_OldFilm_Cutting2:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_OldFilm_Cutting2>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_OldFilm_Cutting2>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_OldFilm_Cutting2>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_OldFilm_Cutting2>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_50:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_50>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_50>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_50>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_50>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_80:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_80>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_80>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_80>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_80>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_ARCADE:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_ARCADE>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_ARCADE>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_ARCADE>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_ARCADE>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_ARCADE_2:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_ARCADE_2>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_ARCADE_2>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_ARCADE_2>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_ARCADE_2>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Artefact:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Artefact>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Artefact>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Artefact>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Artefact>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Chromatical:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Chromatical>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Chromatical>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Chromatical>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Chromatical>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Chromatical2:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Chromatical2>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Chromatical2>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Chromatical2>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Chromatical2>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_CompressionFX:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_CompressionFX>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_CompressionFX>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_CompressionFX>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_CompressionFX>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Distorted:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Distorted>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Distorted>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Distorted>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Distorted>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_LED:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_LED>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_LED>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_LED>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_LED>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Old:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Old>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Old>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Old>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Old>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Old_Movie:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Old_Movie>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Old_Movie>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Old_Movie>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Old_Movie>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Old_Movie_2:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Old_Movie_2>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Old_Movie_2>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Old_Movie_2>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Old_Movie_2>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_PlanetMars:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_PlanetMars>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_PlanetMars>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_PlanetMars>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_PlanetMars>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Posterize:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Posterize>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Posterize>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Posterize>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Posterize>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Rgb:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Rgb>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Rgb>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Rgb>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Rgb>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Vcr:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Vcr>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Vcr>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Vcr>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Vcr>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Video3D:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Video3D>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Video3D>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Video3D>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Video3D>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Videoflip:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Videoflip>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Videoflip>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Videoflip>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Videoflip>().OnRenderImage(sourceTexture, destTexture1);
                 break;
             case FiltrosCamaraPTW_Type.CameraFilterPack_TV_Vintage:
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Vintage>().enabled = true;
-                FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Vintage>().OnRenderImage(sourceTexture, destTexture1);
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Vintage>().enabled = true;
+                SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_TV_Vintage>().OnRenderImage(sourceTexture, destTexture1);
                 break;
         }
     }

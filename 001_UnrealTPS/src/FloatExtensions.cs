@@ -15,6 +15,13 @@ public static class floatExtensions
     {
         return num.Isnull() ? valorsinulo : num;
     }
+    /// <summary>
+    /// True when num lies between desde and hasta; each bound counts when its flag is set.
+    /// </summary>
+    public static bool Between(this float num, float desde, float hasta, bool IncluirDesde, bool IncluirHasta)
+    {
+        return (IncluirDesde ? num >= desde : num > desde) && (IncluirHasta ? num <= hasta : num < hasta);
+    }
     public static bool Isnull(this float num)
     {
         if (num == nullvalue)
@@ -59,7 +66,7 @@ public static class floatExtensions
     /// The duration is in seconds and truncated to whole milliseconds. For example, 3725.5 gives
     /// "01:02:05.500" with HorasMinutosSegundosyMilisegundos.
     /// </summary>
-    public static string ToTimeString(this float duracion, TipoTimeToString Tipo)
+    public static string ToTimeString(this float duracion, TipoTimeToString Tipo = TipoTimeToString.HorasMinutosSegundosyMilisegundos)
     {
         float ms = (int)(duracion * (float)1000);
         float hours = ms / (float)3600000;
@@ -112,7 +119,7 @@ public static class floatExtensions
 
 
 
-    public enum TipoTimeToString { HorasMinutosSegundosyMilisegundos, Horas_Minutos_Segundos, Minutos_Segundos, Minutos_Segundos_Milisegundos, Segundos_Milisegundos }
+    public enum TipoTimeToString { HorasMinutosSegundosyMilisegundos, Horas_Minutos_Segundos, Minutos_Segundos, Minutos_Segundos_Milisegundos, Segundos_Milisegundos, MinutosSegundosDecimas, Milisegundos, ShortNumbers }
 
     /// <summary>
     /// This rescales a value from one total to another. For example, 5 over a total of 10 re-based

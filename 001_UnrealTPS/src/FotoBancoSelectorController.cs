@@ -37,7 +37,7 @@ public class FotoBancoSelectorController : MonoBehaviour
             CargarCombo();
             _IDFoto = IDFoto;
 
-            int index = BancoFotos.DameIndexFoto(IDFoto);
+            int index = SIX2D.BancoFotos.DameIndexFoto(IDFoto);
             // If the photo is not in the bank, the preview is cleared and the first entry is
             // selected.
             if (index == -1)
@@ -47,7 +47,7 @@ public class FotoBancoSelectorController : MonoBehaviour
             }
             else
             {
-                Foto.texture = BancoFotos.DameTextura(IDFoto, GO, IDAsset, Propiedad);
+                Foto.texture = SIX2D.BancoFotos.DameTextura(IDFoto, GO, IDAsset, Propiedad);
                 Fotos.value = index;
             }
 
@@ -71,7 +71,7 @@ public class FotoBancoSelectorController : MonoBehaviour
 
     }
 
-    public void Init(long IDFoto, GameObject GO, long IDAsset, string Propiedad)
+    public void Init(long IDFoto, GameObject GO = null, long IDAsset = -1, string Propiedad = "")
     {
         // With no resolution given, the slider is hidden and the mask is AlphaMaskPTW.Static.
         Init(IDFoto, GO, IDAsset, Propiedad, TipoResolucion.Null, AlphaMaskPTW.Static);
@@ -87,7 +87,7 @@ public class FotoBancoSelectorController : MonoBehaviour
         if (Fotos == null)
             Fotos = GetComponentInChildren<DropdownPTW>(true);
 
-        BancoFotos.CargarCombo(Fotos);
+        SIX2D.BancoFotos.CargarCombo(Fotos);
     }
 
     void Awake()
@@ -115,7 +115,7 @@ public class FotoBancoSelectorController : MonoBehaviour
     {
         if (!Cancel)
         {
-            FotoPTW = BancoFotos.DameFotoPTW(Fotos.value);
+            FotoPTW = SIX2D.BancoFotos.DameFotoPTW(Fotos.value);
             OnValueChange.Invoke(FotoPTW);
         }
     }

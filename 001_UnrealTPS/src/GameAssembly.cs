@@ -92,7 +92,7 @@ public class GestionarMensajesMetaverso
 						":: Clientes-> ",
 						HelperNetWork.NumClientes.ToString(),
 						" / AvatarColeccion -> ",
-						this.MetaversoController.AvatarColeccion.Count.ToString(),
+						this.MetaversoController.Avatares.Count.ToString(),
 						" / Yo -> ",
 						this.MetaversoController.Yo.IDJugador.ToString(),
 						" /  "
@@ -342,12 +342,12 @@ public class GestionarMensajesMetaverso
 				if (opcionesPaintBall.EliminateAndReplay)
 				{
 					avatarBaseController.Jugador.ReplayAfterDead(opcionesPaintBall.ReplayWithPointsofLossPlayer);
-					MinijuegoBase.SetEstadoJugador(muerto_MSG.IDMuerto, EstadoJugador.ehost);
+					MinijuegoBase.SetEstadoJugador(muerto_MSG.IDMuerto, EstadoJugador.MuertoyEsperandoaVolveraEmpezar);
 					this.AplicarFieldForce(avatarBaseController, 5f);
 				}
 				else
 				{
-					MinijuegoBase.SetEstadoJugador(muerto_MSG.IDMuerto, EstadoJugador.und);
+					MinijuegoBase.SetEstadoJugador(muerto_MSG.IDMuerto, EstadoJugador.EliminadoModoDios);
 					avatarBaseController.Desactivar();
 					avatarBaseController.Jugador.ResetVida();
 				}
@@ -536,7 +536,7 @@ public class MensajeSIXBase : NetMensajeBase
 	public void CrearCabecera(long IDusuario_IDRed, TipoMensajeSIXBase TipoMensajeSIXBase)
 	{
 		this.TipoMensajeSIXBase = TipoMensajeSIXBase;
-		this.Cabecera = new CabeceraMensaje(TipoMensajeNetworkPTW.TipoMensajeSIXPPBase, IDusuario_IDRed);
+		this.Cabecera = new CabeceraMensaje(TipoMensajeNetworkPTW.MensajesSIX, IDusuario_IDRed);
 		this.writer.WriteBytes((byte)TipoMensajeSIXBase);
 	}
 

@@ -12,4 +12,15 @@ public static partial class GameObjectExtensions
 		if ((Component)componente == null) componente = go.AddComponent<T>();
 		return componente;
 	}
+
+	/// <summary>Los componentes T de los hijos directos del objeto (ni el objeto ni los nietos), activos o no.</summary>
+	public static T[] GetComponentsInChildrens_SinDescendencia<T>(this GameObject go) where T : Component
+	{
+		var lista = new System.Collections.Generic.List<T>();
+		foreach (Transform hijo in go.transform)
+		{
+			lista.AddRange(hijo.GetComponents<T>());
+		}
+		return lista.ToArray();
+	}
 }

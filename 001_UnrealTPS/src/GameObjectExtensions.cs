@@ -46,12 +46,16 @@ public static partial class GameObjectExtensions
             return 0;
         }
     }
+    public static void Alto(this GameObject GO, float Alto)
+    {
+        GO.GetComponent<RectTransform>().sizeDelta = new Vector2(GO.GetComponent<RectTransform>().sizeDelta.x, Alto);
+    }
     public static void Ancho(this GameObject GO, float Ancho)
     {
         GO.GetComponent<RectTransform>().sizeDelta = new Vector2(Ancho, GO.GetComponent<RectTransform>().sizeDelta.y);
     }
 
-    public static void SendMessagePTW(this GameObject go, string Mensaje, object Objeto, bool IncluirObjetoDesactivado, SendMessageOptions options= SendMessageOptions.RequireReceiver)
+    public static void SendMessagePTW(this GameObject go, string Mensaje, object Objeto, bool IncluirObjetoDesactivado = true, SendMessageOptions options= SendMessageOptions.RequireReceiver)
     {
         // Inactive objects do not receive SendMessage, so a hidden target is switched on just long
         // enough to deliver the message.
@@ -300,9 +304,9 @@ public static partial class GameObjectExtensions
 
     /// <param name="IncluirMallasInvisibles"> Incluir las mallas desactivadas</param>
     /// <param name="TenerEnCuentalaTransformada">si deseas que el cuadro se corresponda a el cubo con el tamaño y posicion que son; Si deseas el cubo con la posicion del pivote pero al mismo tamaño desactivalo</param>
-    public static Bounds Bounds(this GameObject GameObject, bool IncluirMallasInvisibles, bool TenerEnCuentalaTransformada)
+    public static Bounds Bounds(this GameObject GameObject, bool IncluirMallasInvisibles = false, bool TenerEnCuentalaTransformada = false)
     {
-        if (MethodExtenders.IsNullPTW(GameObject)) return new Bounds();
+        if (MethodExtenders.IsNull(GameObject)) return new Bounds();
         // Here the flag only decides whether inactive renderers are included.
         Renderer[] childRenderers = GameObject.GetComponentsInChildren<Renderer>(IncluirMallasInvisibles);
 

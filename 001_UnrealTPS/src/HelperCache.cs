@@ -105,6 +105,13 @@ public static class HelperCache
     public static Color ColorSilueta_Naranja = new Color(1f, 0.3931035f, 0f);
     public static Color ColorSilueta_SePuedeDesatar = new Color(0.5f, 1f, 0f);
     public static Color ColorSilueta_SeleccionPiezas = new Color(0f, 1f, 0f);
+    /// <summary>How a face is picked (AssetMesh.FaceSelectioMethod): alone, or with the faces of the same material and height.</summary>
+    public enum FaceSelectioMethod
+    {
+        Normal,
+        Propiedades,
+    }
+
     public enum TipoModoSeleccion
     {
         nodefinida = -1,
@@ -119,6 +126,14 @@ public static class HelperCache
         CreandoCotaLaser,
         OpcionesEnviroment,
         FromSeleccionManualdeObjetos,
+        Pintura,
+        ModoSeleccionMulti,
+        AvatarSeleccionar,
+        MoveCamaraOrtografica, moverobjetos, SeleccionarDatos, 
+        SeleccionarSuperficie, SeleccionCajaNuevo, Rotar, Agua, Cuerpo, Escenario, Layer,
+        Atributos, Procedural, VerticesBorder, SelectFromBasix, True3d, TwoDRender,
+        EditarMinijuego, Apilar, poligonos, SeleccionarScripting,
+        SeleccionarAristaderecha, OpcionesAutoPlay, CrearTrainigSpline, Vertice_Poligono,
     }
 
     private static TipoModoSeleccion _ModoSeleccionActiva = TipoModoSeleccion.nodefinida;
@@ -362,7 +377,7 @@ public static class HelperCache
         get { return HelperNetWork.CanvasTop; }
         set { HelperNetWork.CanvasTop = value; }
     }
-    public static void MsgBox_Iniciar(UnityEngine.GameObject AvisarA, string Caption, string Mensaje, MsgboxIcon Icono, MsgboxButtons Botones, string MensajeOK = "MSGBox_Ok_Msg", string MensajeCancel = "MSGBox_Cancel_Msg")
+    public static void MsgBox_Iniciar(UnityEngine.GameObject AvisarA, string Caption, string Mensaje, MsgboxIcon Icono = MsgboxIcon.Info, MsgboxButtons Botones = MsgboxButtons.OK, string MensajeOK = "MSGBox_Ok_Msg", string MensajeCancel = "MSGBox_Cancel_Msg")
     {
         MsgBox_Iniciar(false, "", AvisarA, Caption, Mensaje, Icono, Botones, MensajeOK, MensajeCancel);
     }
@@ -869,8 +884,8 @@ public static class HelperCache
     {
         if (Inicializado == false)
         { CrearCacheFolder(); }
-        Path = Path.Replace("\\", @"\");
-        NombreFichero = NombreFichero.Replace("\\", @"\");
+        Path = Path.Replace("\\", System.IO.Path.DirectorySeparatorChar.ToString());
+        NombreFichero = NombreFichero.Replace("\\", System.IO.Path.DirectorySeparatorChar.ToString());
         return System.IO.Path.Combine(Path, NombreFichero);
     }
 

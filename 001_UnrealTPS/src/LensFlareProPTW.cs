@@ -44,6 +44,22 @@ public class LensFlareProPTW
 		return creado;
 	}
 
+	/// <summary>
+	/// Aplica los datos a ese destello (el de una luz de la escena); si es null se le da el propio,
+	/// o uno nuevo, y quien llama se queda con él.
+	/// </summary>
+	public void ToFlare(ref ProFlare Flare)
+	{
+		if (Flare == null)
+		{
+			Flare = ProFlare != null ? ProFlare : new GameObject("ProFlare").AddComponent<ProFlare>();
+		}
+		ProFlare = Flare;
+		Flare.enabled = enabled;
+		Flare.Tipo = Tipo;
+		Flare.MultiplicadorScale = MultiplicadorScale;
+	}
+
 	public StringBuilder ToXML()
 	{
 		PTW_XML XML = new PTW_XML();

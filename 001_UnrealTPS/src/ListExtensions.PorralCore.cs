@@ -12,6 +12,26 @@ public static partial class ListExtensions
 		return true;
 	}
 
+	/// <summary>Añade los elementos que la lista no tiene ya.</summary>
+	public static void AddIfnoExist<T>(this List<T> Lista, IEnumerable<T> Items)
+	{
+		if (Items == null) return;
+		foreach (T Item in Items)
+		{
+			if (!Lista.Contains(Item)) Lista.Add(Item);
+		}
+	}
+
+	/// <summary>Quita de la lista cada uno de los elementos (la primera aparición de cada uno).</summary>
+	public static void Remove<T>(this List<T> Lista, IEnumerable<T> Items)
+	{
+		if (Items == null) return;
+		foreach (T Item in new List<T>(Items))
+		{
+			Lista.Remove(Item);
+		}
+	}
+
 	/// <summary>Una lista nueva con los mismos elementos (null si la lista es null).</summary>
 	public static List<T> Clone<T>(this List<T> Lista)
 	{

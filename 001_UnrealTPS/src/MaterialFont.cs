@@ -1256,14 +1256,14 @@ using static SIX2D;
 
 			// Textures are saved as BancoFotos identifiers, not as image data. Loading only works
 			// where the same bank can resolve the identifier again.
-			xml.CrearNodo("_FT", BancoFotos.DameIDFoto(_FaceText), true);
+			xml.CrearNodo("_FT", SIX2D.BancoFotos.DameIDFoto(_FaceText), true);
 			xml.CrearNodo("FSX", _FaceUVSpeedX, true);
 			xml.CrearNodo("FSY", _FaceUVSpeedY, true);
 			xml.CrearNodo("FC", _FaceColor, true);
 			xml.CrearNodo("FD", _FaceDilate, true);
 
 			xml.CrearNodo("OC", _OutlineColor, true);
-			xml.CrearNodo("OT", BancoFotos.DameIDFoto(_OutlineTex), true);
+			xml.CrearNodo("OT", SIX2D.BancoFotos.DameIDFoto(_OutlineTex), true);
 			xml.CrearNodo("OSX", _OutlineUVSpeedX, true);
 			xml.CrearNodo("OSY", _OutlineUVSpeedY, true);
 			xml.CrearNodo("OW", _OutlineWidth, true);
@@ -1332,7 +1332,7 @@ using static SIX2D;
 			// equal to the one that wrote the XML.
 			ID = xml2.Nodo("ID").ToLong();
 
-			_FaceText = BancoFotos.DameTextura(xml2.Nodo("_FT").ToString(), GO, "FaceText");
+			_FaceText = SIX2D.BancoFotos.DameTextura(xml2.Nodo("_FT").ToString(), GO, "FaceText");
 			_FaceUVSpeedX = xml2.Nodo("FSX").ToFloat();
 			_FaceUVSpeedY = xml2.Nodo("FSY").ToFloat();
 			_FaceColor = xml2.Nodo("FC").toColor();
@@ -1340,7 +1340,7 @@ using static SIX2D;
 
 
 			_OutlineColor = xml2.Nodo("OC").toColor();
-			_OutlineTex = BancoFotos.DameTextura(xml2.Nodo("OT").ToString(), GO, "OutlineText");
+			_OutlineTex = SIX2D.BancoFotos.DameTextura(xml2.Nodo("OT").ToString(), GO, "OutlineText");
 			_OutlineUVSpeedX = xml2.Nodo("OSX").ToFloat();
 			_OutlineUVSpeedY = xml2.Nodo("OSY").ToFloat();
 			_OutlineWidth = xml2.Nodo("OW").ToFloat();
@@ -1371,7 +1371,7 @@ using static SIX2D;
 			_Diffuse = xml2.Nodo("D").ToFloat();
 			_Ambient = xml2.Nodo("Ab").ToFloat();
 
-			_BumpMap = BancoFotos.DameTextura(xml2.Nodo("BM").ToString(), GO, "BumpMap");
+			_BumpMap = SIX2D.BancoFotos.DameTextura(xml2.Nodo("BM").ToString(), GO, "BumpMap");
 			_BumpOutline = xml2.Nodo("Bo").ToFloat();
 			_BumpFace = xml2.Nodo("BF").ToFloat();
 

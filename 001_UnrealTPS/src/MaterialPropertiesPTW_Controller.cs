@@ -163,7 +163,7 @@ public class MaterialPropertiesPTW_Controller : MonoBehaviour
             // picker.
             if (MaterialModificado != null)
             {
-                MaterialModificado(Material, IDMaterial, EmissionColor.ColorHDR);
+                MaterialModificado(Material, IDMaterial, new ColorHDR(EmissionColor.ColorHDR, 0));
             }
         }
     }

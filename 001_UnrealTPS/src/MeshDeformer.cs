@@ -155,7 +155,7 @@ public class MeshDeformer : MonoBehaviour
             if (Collider != null)
                 for (int C = Collider.Count, i = 0; i < C; i++)
                 {
-                    if (Collider[i].IsNullPTW() == false)
+                    if (Collider[i].IsNull() == false)
                         Collider[i].sharedMaterial = value;
                     else
                     {

@@ -298,7 +298,7 @@ public class MetaversoController : MonoBehaviour
     public IEnumerator EsperarOK()
     {
         CancelEsperar = false;
-        HelperCache.MsgBox_Iniciar(true, "Esperando al Resto", gameObject, "Esperando Avatares", "Hay que esperar a que todos los Avatares estén preparados para iniciar el Minijuego. ¿Deseas iniciar la espera?", MsgboxIcon.Informacion, MsgboxButtons.SiNo, "", "CancelEspera");
+        HelperCache.MsgBox_Iniciar(true, "Esperando al Resto", gameObject, "Esperando Avatares", "Hay que esperar a que todos los Avatares estén preparados para iniciar el Minijuego. ¿Deseas iniciar la espera?", MsgboxIcon.Info, MsgboxButtons.Yes_No, "", "CancelEspera");
 
         yield return new WaitForEndOfFrame();
 
@@ -322,7 +322,7 @@ public class MetaversoController : MonoBehaviour
         // wait.
         if (HagoYoElMinijuego && !TodosLosAvatresOK)
         {
-            HelperCache.MsgBox_Iniciar(false, "", gameObject, "Esperando Avatares", "Hay que esperar a que todos los Avatares estén preparados para iniciar el Minijuego. ¿Deseas iniciar la espera?", MsgboxIcon.Warning, MsgboxButtons.OkCancelar, "Esperar_OK", "Esperar_Cancel");
+            HelperCache.MsgBox_Iniciar(false, "", gameObject, "Esperando Avatares", "Hay que esperar a que todos los Avatares estén preparados para iniciar el Minijuego. ¿Deseas iniciar la espera?", MsgboxIcon.Warning, MsgboxButtons.OK_Cancel, "Esperar_OK", "Esperar_Cancel");
             return;
         }
         if (HagoYoElMinijuego) { SendMensaje(new Minijuego_MensajeSinArgumentos(TipoMensajeMinijuego.SinArgumentos_CrearClick)); }
@@ -399,8 +399,8 @@ public class MetaversoController : MonoBehaviour
             // has its avatar deactivated.
             switch (Jugador.EstadoJugador)
             {
-                case EstadoJugador.Vivo:
-                    Jugador.EstadoJugador = EstadoJugador.Eliminado;
+                case EstadoJugador.Jugando:
+                    Jugador.EstadoJugador = EstadoJugador.EliminadoModoDios;
                     HelperNetWork.SetMiAvatarPosition(HelperNetWork.InicioEscenaTransform);
                     break;
                 case EstadoJugador.EspectadorTercerPersona:
@@ -726,7 +726,7 @@ public class MetaversoController : MonoBehaviour
         }
 
         LobbyManager.Hide();
-        HelperCache.MsgBox_Iniciar(gameObject, "Close Lobby", "Closing Lobby... Please Wait", MsgboxIcon.Informacion, MsgboxButtons.Cancel, "", "");
+        HelperCache.MsgBox_Iniciar(gameObject, "Close Lobby", "Closing Lobby... Please Wait", MsgboxIcon.Info, MsgboxButtons.Cancel, "", "");
 
         InputPTW.CursorDesactivar();
         ClosedLobby?.Invoke();
@@ -803,7 +803,7 @@ public class MetaversoController : MonoBehaviour
             {
                 // The creator must confirm first; the OK button calls ConectarseaMetaverso_MSG by
                 // name.
-                HelperCache.MsgBox_Iniciar(gameObject, "Connect Metaverse", "This Metaverse is created by you. Do you want to connect?. If you select No, you will enter edit mode.", MsgboxIcon.Question, MsgboxButtons.OkCancelar, "ConectarseaMetaverso_MSG", "");
+                HelperCache.MsgBox_Iniciar(gameObject, "Connect Metaverse", "This Metaverse is created by you. Do you want to connect?. If you select No, you will enter edit mode.", MsgboxIcon.Question, MsgboxButtons.OK_Cancel, "ConectarseaMetaverso_MSG", "");
                 return;
             }
             else
@@ -842,11 +842,11 @@ public class MetaversoController : MonoBehaviour
         Peticion.AddField("IDMetaverso", Ologin.RecienteItem_Data.IDMetaverso.ToString());
         Peticion.AddField("region", ((long)Ologin.Region.ToInt(0)));
         Peticion.Send(true, ConectarseMetaversoOK, ConectarseMetaversoKO, null);
-        HelperCache.MsgBox_Iniciar(null, "Conecting Metaverse", "Connecting whith Metaverse Information Server. Plase Wait...", MsgboxIcon.Informacion, MsgboxButtons.Cancel, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
+        HelperCache.MsgBox_Iniciar(null, "Conecting Metaverse", "Connecting whith Metaverse Information Server. Plase Wait...", MsgboxIcon.Info, MsgboxButtons.Cancel, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
     }
     private void ConectarseMetaversoKO(string result, HTTPPTW HTTPPTW)
     {
-        HelperCache.MsgBox_Iniciar("Conecting Metaverse", "Metaverse Information Server connection Error!!!. Try Again?", MsgboxIcon.Error, MsgboxButtons.OkCancelar, ConectarseaMetaverso_MSG, null);
+        HelperCache.MsgBox_Iniciar("Conecting Metaverse", "Metaverse Information Server connection Error!!!. Try Again?", MsgboxIcon.Error, MsgboxButtons.OK_Cancel, ConectarseaMetaverso_MSG, null);
 
     }
     private void ConectarseMetaversoOK(string result, HTTPPTW HTTPPTW)
@@ -863,7 +863,7 @@ public class MetaversoController : MonoBehaviour
 
             return;
         }
-        HelperCache.MsgBox_Iniciar(gameObject, "Conecting Metaverse", "MIS Connection Error!!!" + Partes[1] + ". Try Again?", MsgboxIcon.Error, MsgboxButtons.OkCancelar, "ConectarseaMetaverso_MSG", "");
+        HelperCache.MsgBox_Iniciar(gameObject, "Conecting Metaverse", "MIS Connection Error!!!" + Partes[1] + ". Try Again?", MsgboxIcon.Error, MsgboxButtons.OK_Cancel, "ConectarseaMetaverso_MSG", "");
     }
 
     public void SetCursorVisible(bool value)
@@ -881,7 +881,7 @@ public class MetaversoController : MonoBehaviour
 
     private void LobbyManager_BeforeDesconectarEvent()
     {
-        HelperCache.MsgBox_Iniciar(gameObject, "Close Lobby", "Are you sure to close the Lobby?", MsgboxIcon.Question, MsgboxButtons.OkCancelar, "CloseLobbyOK_MSG", "CloseLobbyKO_MSG");
+        HelperCache.MsgBox_Iniciar(gameObject, "Close Lobby", "Are you sure to close the Lobby?", MsgboxIcon.Question, MsgboxButtons.OK_Cancel, "CloseLobbyOK_MSG", "CloseLobbyKO_MSG");
     }
     public void CloseLobby()
     {

@@ -3,7 +3,7 @@ using System;
 public static class MethodExtenders
 {
 
-  public static bool IsNullPTW(this UnityEngine.Object pSrc)
+  public static bool IsNull(this UnityEngine.Object pSrc)
   {
     try
     {

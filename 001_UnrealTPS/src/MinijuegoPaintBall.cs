@@ -31,7 +31,7 @@ public class MinijuegoPaintBall : MinijuegoBase
         if (!Inicializado)
         {
             base.Init();
-            Tipo = TipoMinijuego.PaintBallFun;
+            Tipo = TipoMinijuego.PaintBall;
             NombreMinijuego = "PaintBall Game!!!";
             OpcionesMinijuegoData = new OpcionesPaintBall();
             this.OpcionesPaintBall = (OpcionesPaintBall)OpcionesMinijuegoData;
@@ -60,11 +60,11 @@ public class MinijuegoPaintBall : MinijuegoBase
             if (_OpcionesPaintBall.EliminateAndReplay)
             {
                 j.ReplayAfterDead(OpcionesPaintBall.ReplayWithPointsofLossPlayer);
-                j.EstadoJugador = EstadoJugador.Replay;
+                j.EstadoJugador = EstadoJugador.MuertoyEsperandoaVolveraEmpezar;
             }
             else
             {
-                j.EstadoJugador = EstadoJugador.Eliminado;
+                j.EstadoJugador = EstadoJugador.EliminadoModoDios;
             }
             HeSidoEliminadoRaiseEvent(j);
         }
@@ -177,7 +177,7 @@ public class OpcionesPaintBall : OpcionesEspecificasMinijuegoData
     #endregion
     public OpcionesPaintBall()
     {
-        Tipo=TipoMinijuego.PaintBallFun;
+        Tipo=TipoMinijuego.PaintBall;
         
 
     }

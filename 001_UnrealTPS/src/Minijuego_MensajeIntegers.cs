@@ -30,7 +30,7 @@ public class Minijuego_MensajeIntegers : MensajeSIXBase
 
     #region ContructoresYFromBytes
 
-    public Minijuego_MensajeIntegers(TipoMensajeMinijuego TipoMensaje, int int0, int int1, int int2 )
+    public Minijuego_MensajeIntegers(TipoMensajeMinijuego TipoMensaje, int int0, int int1 = 0, int int2 = 0)
     {
         CrearCabecera(HelperNetWork.IDUsuario, TipoMensajeSIXBase.MinijuegoCreando);
 

@@ -156,7 +156,7 @@ public class ModalScreenController : MonoBehaviour
         {
             switch (BotonPulsado)
             {
-                case MsgboxButtonsPulsado.OK:
+                case MsgboxButtonsPulsado.OK_Yes:
                     if (!InputField.gameObject.activeInHierarchy)
                     {
                         ActionOK?.Invoke();
@@ -166,7 +166,7 @@ public class ModalScreenController : MonoBehaviour
                         ActionOK?.Invoke();
                     }
                     break;
-                case MsgboxButtonsPulsado.Cancel:
+                case MsgboxButtonsPulsado.Cancel_No:
                     if (!InputField.gameObject.activeInHierarchy)
                     {
                         ActionCancel?.Invoke();
@@ -185,7 +185,7 @@ public class ModalScreenController : MonoBehaviour
         {
             switch (BotonPulsado)
             {
-                case MsgboxButtonsPulsado.OK:
+                case MsgboxButtonsPulsado.OK_Yes:
                     if (!InputField.gameObject.activeInHierarchy)
                     {
                         // Without input only the message name is sent; with input the typed text
@@ -198,7 +198,7 @@ public class ModalScreenController : MonoBehaviour
                         AvisarA.SendMessage(MensajeOK, InputField.text, SendMessageOptions.DontRequireReceiver);
                     }
                     break;
-                case MsgboxButtonsPulsado.Cancel:
+                case MsgboxButtonsPulsado.Cancel_No:
                     if (!InputField.gameObject.activeInHierarchy)
                     {
                         AvisarA.SendMessage(MensajeCancel, SendMessageOptions.DontRequireReceiver);
@@ -343,7 +343,7 @@ public class ModalScreenController : MonoBehaviour
 
     public void OK_Click()
     {
-        BotonPulsado = MsgboxButtonsPulsado.OK;
+        BotonPulsado = MsgboxButtonsPulsado.OK_Yes;
         // BotonPulsado must be set before MsgboxHide, because the handler that runs when hiding
         // completes reads it.
         MsgboxHide();
@@ -351,7 +351,7 @@ public class ModalScreenController : MonoBehaviour
 
     public void Cancel_Click()
     {
-        BotonPulsado = MsgboxButtonsPulsado.Cancel;
+        BotonPulsado = MsgboxButtonsPulsado.Cancel_No;
         MsgboxHide();
     }
 }

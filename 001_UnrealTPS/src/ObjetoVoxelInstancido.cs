@@ -33,7 +33,7 @@ public class ObjetoVoxelInstancido
         {
             _LocalOffset = value;
             // In entity mode Objeto can be unset, and then only the offset is stored.
-            if (!Objeto.IsNullPTW())
+            if (!Objeto.IsNull())
             {
 
                 Objeto.transform.localPosition = _LocalOffset;

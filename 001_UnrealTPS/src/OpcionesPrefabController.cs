@@ -34,7 +34,7 @@ public class OpcionesPrefabController : MonoBehaviour
                     gameObject.SetActive(false);
                     break;
 
-                case TipoObjectType.Tree:
+                case TipoObjectType.Arbol:
                     TintColor.Color = ObjectYpe.MatColor;
                     _TranslucencyColor.Color = ObjectYpe.TranslucencyColor;
                     // The slider shows the inverse of the cutoff, so a cutoff of 0.3 appears as
@@ -78,7 +78,7 @@ public class OpcionesPrefabController : MonoBehaviour
             case TipoObjectType.NoDefinido:
                 break;
 
-            case TipoObjectType.Tree:
+            case TipoObjectType.Arbol:
                 Objectype.MatColor = TintColor.Color;
                 Objectype.TranslucencyColor = _TranslucencyColor.Color;
                 Objectype._Cutoff = 1 - Cutoff.value;

@@ -85,11 +85,98 @@ public class OpenPorts : MonoBehaviour
 
 
     }
+
+    public delegate void PuertosAbiertosDelegate(bool AbiertosPuertos, string OpenPortsText, string AllScreenLog_RTFText);
+
+    /// <summary>
+    /// Ports this program has mapped on the router in this session.
+    /// </summary>
+    static readonly System.Collections.Generic.HashSet<int> PuertosAbiertos = new System.Collections.Generic.HashSet<int>();
+
+    public bool IsPortOpen(int Puerto)
+    {
+        lock (PuertosAbiertos) return PuertosAbiertos.Contains(Puerto);
+    }
+
+    /// <summary>
+    /// Maps UDP ports PuertoBase .. PuertoBase+NumeroPuertos-1 on the first router found. OK is
+    /// called with true once they are mapped; TimeOut with false when no router answers within
+    /// SegundosTimeOut or a mapping fails. Both get the log written so far.
+    /// </summary>
+    public void AbrirPuertos(int PuertoBase, int NumeroPuertos, float SegundosTimeOut, PuertosAbiertosDelegate OK, PuertosAbiertosDelegate TimeOut)
+    {
+        DebugPort.Clear();
+        bool Terminado = false;
+        bool Abiertos = false;
+        EventHandler<DeviceEventArgs> Encontrado = null;
+        Encontrado = async (sender, args) =>
+        {
+            NatUtility.DeviceFound -= Encontrado;
+            try
+            {
+                for (int i = 0; i < NumeroPuertos; i++)
+                {
+                    Mapping MAP = new Mapping(Protocol.Udp, PuertoBase + i, PuertoBase + i, 1024 * 1024 * 1024, "SIX3D");
+                    await args.Device.CreatePortMapAsync(MAP);
+                    lock (PuertosAbiertos) PuertosAbiertos.Add(PuertoBase + i);
+                    DebugPort.WriteLine("Mapping OK: " + MAP.ToString());
+                }
+                Abiertos = true;
+            }
+            catch (Exception e)
+            {
+                DebugPort.WriteLine("Error:" + e.Message);
+            }
+            Terminado = true;
+        };
+        NatUtility.DeviceFound += Encontrado;
+        NatUtility.StartDiscovery();
+        StartCoroutine(EsperarPuertos(() => Terminado, () => Abiertos, SegundosTimeOut, OK, TimeOut, () => NatUtility.DeviceFound -= Encontrado));
+    }
+
+    IEnumerator EsperarPuertos(Func<bool> Terminado, Func<bool> Abiertos, float SegundosTimeOut, PuertosAbiertosDelegate OK, PuertosAbiertosDelegate TimeOut, Action Quitar)
+    {
+        float Inicio = Time.realtimeSinceStartup;
+        while (!Terminado() && Time.realtimeSinceStartup - Inicio < SegundosTimeOut)
+            yield return null;
+        Quitar();
+        if (Abiertos())
+        {
+            if (OK != null) OK(true, DebugPort.Texto, DebugPort.Texto);
+        }
+        else
+        {
+            if (!Terminado()) DebugPort.WriteLine("No UPnP router answered in " + SegundosTimeOut + " s");
+            if (TimeOut != null) TimeOut(false, DebugPort.Texto, DebugPort.Texto);
+        }
+    }
 }
 public static class DebugPort
 {
 
     public static string Texto;
+
+    /// <summary>
+    /// This machine's IPv4 address on the local network (127.0.0.1 when it has none).
+    /// </summary>
+    public static string LocalIP
+    {
+        get
+        {
+            try
+            {
+                foreach (var ip in System.Net.Dns.GetHostAddresses(System.Net.Dns.GetHostName()))
+                {
+                    if (ip.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork && !System.Net.IPAddress.IsLoopback(ip))
+                        return ip.ToString();
+                }
+            }
+            catch (Exception)
+            {
+            }
+            return "127.0.0.1";
+        }
+    }
     internal static void WriteLine(string v, object obj = null)
     {
         if (obj != null)

@@ -280,7 +280,7 @@ public class PTWGizmos
 		}
 		GL.End();
 	}
-	public void DrawLine(Vector3 start, Vector3 end, Color color, float width)
+	public void DrawLine(Vector3 start, Vector3 end, Color color, float width = 1f)
 	{
 		DrawLine(start, end, color, width, Vector3.forward); //default
 	}

@@ -467,26 +467,26 @@ public class PTW_XML
 
 
    //these come from TransformPTW
-    public StringBuilder CrearNodo(StringBuilder NombreNodo, TransformPTW ContenidoNodo, bool AutoGuardar)
+    public StringBuilder CrearNodo(StringBuilder NombreNodo, TransformPTW ContenidoNodo, bool AutoGuardar = true)
     {
         return CrearNodo(NombreNodo, ContenidoNodo.ToXML(), AutoGuardar);
     }
 
 	//these come from TogglePTWValor
 
-	public StringBuilder CrearNodo(StringBuilder NombreNodo, TogglePTWValor TogglePTWValor, bool AutoGuardar)
+	public StringBuilder CrearNodo(StringBuilder NombreNodo, TogglePTWValor TogglePTWValor, bool AutoGuardar = true)
 	{
 		// AutoGuardar is ignored here and the node is always appended to XML.
 		return CrearNodo(NombreNodo.ToString(), TogglePTWValor, true);
 	}
 
-	public StringBuilder CrearNodo(string NombreNodo, TogglePTWValor TogglePTWValor, bool AutoGuardar)
+	public StringBuilder CrearNodo(string NombreNodo, TogglePTWValor TogglePTWValor, bool AutoGuardar = true)
 	{
 		// The toggle is stored as its integer value and is always appended.
 		return CrearNodo(NombreNodo, (int)TogglePTWValor, true);
 	}
 
-	public StringBuilder CrearNodo(string NombreNodo, TransformPTW ContenidoNodo, bool AutoGuardar)
+	public StringBuilder CrearNodo(string NombreNodo, TransformPTW ContenidoNodo, bool AutoGuardar = true)
 	{
 		return CrearNodo(NombreNodo, ContenidoNodo.ToXML(), AutoGuardar);
 	}
@@ -501,7 +501,7 @@ public class PTW_XML
     /// <param name="ContenidoNodo"></param>
     /// <param name="AutoGuardar"></param>
     /// <returns></returns>
-    public StringBuilder CrearNodo(StringBuilder NombreNodo, StringBuilder ContenidoNodo, bool AutoGuardar)
+    public StringBuilder CrearNodo(StringBuilder NombreNodo, StringBuilder ContenidoNodo, bool AutoGuardar = true)
     {
         StringBuilder Nodo = CrearNodo_sinGuardar(NombreNodo, ContenidoNodo);
         if (AutoGuardar)
@@ -533,7 +533,7 @@ public class PTW_XML
     /// <param name="ContenidoNodo"></param>
     /// <param name="AutoGuardar"></param>
     /// <returns></returns>
-    public StringBuilder CrearNodo(StringBuilder NombreNodo, string ContenidoNodo, bool AutoGuardar)
+    public StringBuilder CrearNodo(StringBuilder NombreNodo, string ContenidoNodo, bool AutoGuardar = true)
     {
         StringBuilder a = new StringBuilder(ContenidoNodo);
         return CrearNodo(NombreNodo, a, AutoGuardar);
@@ -548,14 +548,14 @@ public class PTW_XML
     /// <param name="ContenidoNodo"></param>
     /// <param name="AutoGuardar"></param>
     /// <returns></returns>
-    public StringBuilder CrearNodo(string NombreNodo, StringBuilder ContenidoNodo, bool AutoGuardar)
+    public StringBuilder CrearNodo(string NombreNodo, StringBuilder ContenidoNodo, bool AutoGuardar = true)
     {
         StringBuilder a = new StringBuilder(NombreNodo);
 		var nuevoXML= CrearNodo(a, ContenidoNodo, AutoGuardar);
         return nuevoXML;
     }
 
-    public StringBuilder CrearNodo(string NombreNodo, string ContenidoNodo, bool AutoGuardar)
+    public StringBuilder CrearNodo(string NombreNodo, string ContenidoNodo, bool AutoGuardar = true)
     {
         StringBuilder Contenido = new StringBuilder(ContenidoNodo);
         StringBuilder Nombre = new StringBuilder(NombreNodo);
@@ -839,25 +839,25 @@ public class PTW_XML
 
 
 
-    public StringBuilder CrearNodo(string NombreNodo, int ContenidoNodo, bool AutoGuardar)
+    public StringBuilder CrearNodo(string NombreNodo, int ContenidoNodo, bool AutoGuardar = true)
     {
         return CrearNodo(NombreNodo, ContenidoNodo.ToString(), AutoGuardar);
     }
 
 
 
-    public StringBuilder CrearNodo(string NombreNodo, EaseType ContenidoNodo, bool AutoGuardar)
+    public StringBuilder CrearNodo(string NombreNodo, EaseType ContenidoNodo, bool AutoGuardar = true)
     {
         return CrearNodo(NombreNodo, ((int)ContenidoNodo).ToString(), AutoGuardar);
     }
 
-    public StringBuilder CrearNodo(string NombreNodo, float ContenidoNodo, bool AutoGuardar)
+    public StringBuilder CrearNodo(string NombreNodo, float ContenidoNodo, bool AutoGuardar = true)
     {
         // Floats are written with a dot even on cultures that use a decimal comma.
         return CrearNodo(NombreNodo, ContenidoNodo.ToString().Replace(",", "."), AutoGuardar);
     }
 
-    public StringBuilder CrearNodo(string NombreNodo, decimal ContenidoNodo, bool AutoGuardar)
+    public StringBuilder CrearNodo(string NombreNodo, decimal ContenidoNodo, bool AutoGuardar = true)
     {		
         return CrearNodo(NombreNodo, ContenidoNodo.ToString(), AutoGuardar);
     }
@@ -866,68 +866,68 @@ public class PTW_XML
 
 
 
-    public StringBuilder CrearNodo(string NombreNodo, DateTime Fecha, bool AutoGuardar)
+    public StringBuilder CrearNodo(string NombreNodo, DateTime Fecha, bool AutoGuardar = true)
     {
         return CrearNodo(NombreNodo, Fecha2String(Fecha), AutoGuardar);
     }
 
 
 
-	public StringBuilder CrearNodo(string NombreNodo, Vector3 ContenidoNodo, bool AutoGuardar)
+	public StringBuilder CrearNodo(string NombreNodo, Vector3 ContenidoNodo, bool AutoGuardar = true)
     {
         return CrearNodo(NombreNodo, VectortoXML(ContenidoNodo), AutoGuardar);
     }
 
-    public StringBuilder CrearNodo(string NombreNodo, Vector4 ContenidoNodo, bool AutoGuardar)
-    {
-        return CrearNodo(NombreNodo, VectortoXML(ContenidoNodo), AutoGuardar);
-    }
-
-
-
-	public StringBuilder CrearNodo(string NombreNodo, Vector2 ContenidoNodo, bool AutoGuardar)
+    public StringBuilder CrearNodo(string NombreNodo, Vector4 ContenidoNodo, bool AutoGuardar = true)
     {
         return CrearNodo(NombreNodo, VectortoXML(ContenidoNodo), AutoGuardar);
     }
 
 
 
+	public StringBuilder CrearNodo(string NombreNodo, Vector2 ContenidoNodo, bool AutoGuardar = true)
+    {
+        return CrearNodo(NombreNodo, VectortoXML(ContenidoNodo), AutoGuardar);
+    }
 
-	public StringBuilder CrearNodo(string NombreNodo, Quaternion ContenidoNodo, bool AutoGuardar)
+
+
+
+	public StringBuilder CrearNodo(string NombreNodo, Quaternion ContenidoNodo, bool AutoGuardar = true)
 	{
 		return CrearNodo(NombreNodo, QuaterniontoXML(ContenidoNodo), AutoGuardar);
 	}
 
-    public StringBuilder CrearNodo(string NombreNodo, Color32 ContenidoNodo, bool AutoGuardar)
+    public StringBuilder CrearNodo(string NombreNodo, Color32 ContenidoNodo, bool AutoGuardar = true)
     {
         return CrearNodo(NombreNodo, ColorToXML(ContenidoNodo), AutoGuardar);
     }
 
-    public StringBuilder CrearNodo(string NombreNodo, Color ContenidoNodo, bool AutoGuardar)
+    public StringBuilder CrearNodo(string NombreNodo, Color ContenidoNodo, bool AutoGuardar = true)
     {
         return CrearNodo(NombreNodo, ColorToXML(ContenidoNodo), AutoGuardar);
     }
 
 
-    public StringBuilder CrearNodo(string NombreNodo, long ContenidoNodo, bool AutoGuardar)
+    public StringBuilder CrearNodo(string NombreNodo, long ContenidoNodo, bool AutoGuardar = true)
     {
         return CrearNodo(NombreNodo, ContenidoNodo.ToString().Replace(",", "."), AutoGuardar);
     }
 
-    public StringBuilder CrearNodo(string NombreNodo, double ContenidoNodo, bool AutoGuardar)
+    public StringBuilder CrearNodo(string NombreNodo, double ContenidoNodo, bool AutoGuardar = true)
     {
         return CrearNodo(NombreNodo, ContenidoNodo.ToString().Replace(",", "."), AutoGuardar);
     }
 
 
 
-	public StringBuilder CrearNodo(string NombreNodo, bool ContenidoNodo, bool AutoGuardar)
+	public StringBuilder CrearNodo(string NombreNodo, bool ContenidoNodo, bool AutoGuardar = true)
     {
         // Booleans are stored as 1 or 0, which both Tobool and String2Bool read as true or false.
         return CrearNodo(NombreNodo, Bool2Int(ContenidoNodo, 1), AutoGuardar);
     }
 
-	public StringBuilder CrearNodo(string NombreNodo, Transform ContenidoNodo, bool AutoGuardar)
+	public StringBuilder CrearNodo(string NombreNodo, Transform ContenidoNodo, bool AutoGuardar = true)
     {
         TransformPTW t = new TransformPTW(ContenidoNodo);
         return CrearNodo(NombreNodo, t.ToXML(), AutoGuardar);

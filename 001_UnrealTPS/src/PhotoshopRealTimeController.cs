@@ -346,7 +346,7 @@ public class PhotoshopRealTimeController : MonoBehaviour
         }
     }
 
-    internal void AplicarTextura(TransicionFotosPTW Transicion,Texture texturaFrom, Texture TexturaTo, float Porcentaje, GameObject ObjetoparaAplicarTextura, bool TransicionActiva)
+    internal void AplicarTextura(TransicionFotosPTW Transicion,Texture texturaFrom, Texture TexturaTo, float Porcentaje, GameObject ObjetoparaAplicarTextura, bool TransicionActiva = true)
     {
         CamaraEnabled(true);
         

@@ -18,7 +18,7 @@ public static class PhysicsPTW
     /// Runs a box cast unless it falls outside the radius set by InitBoxCastNonAlloc_PerThisFrame,
     /// the per-frame cap is spent, or the same request was already cast since the last reset.
     /// </summary>
-    public static int BoxCastNonAlloc(Vector3 center, Vector3 halfExtents, Vector3 direction, ref RaycastHit[] results, bool TenerenCuentaDistanciaMaxima)
+    public static int BoxCastNonAlloc(Vector3 center, Vector3 halfExtents, Vector3 direction, ref RaycastHit[] results, bool TenerenCuentaDistanciaMaxima = false)
     {
         if (Time.frameCount <CurrentFrameFinal)
         {

@@ -281,7 +281,7 @@ public class PlaneMovement : MonoBehaviour
             }
             else
             {
-                if (!CamaraController.IsNullPTW())
+                if (!CamaraController.IsNull())
                 {
                     if (CamaraController.mode != VehicleCameraController.CameraMode.DefaultDomePointOfView)
                     {

@@ -3,6 +3,14 @@ using UnityEngine;
 static class QuaternionExtensionsPTW
 {
     /// <summary>
+    /// The conjugate (-x, -y, -z, w): for a unit rotation, its inverse.
+    /// </summary>
+    public static Quaternion Conjugate(this Quaternion q)
+    {
+        return new Quaternion(-q.x, -q.y, -q.z, q.w);
+    }
+
+    /// <summary>
     /// Component-wise sum, not a rotation composition; the result is not normalized.
     /// </summary>
     public static Quaternion Add(Quaternion a, Quaternion b)
@@ -13,6 +21,39 @@ static class QuaternionExtensionsPTW
         result.y = a.y + b.y;
         result.z = a.z + b.z;
         return result;
+    }
+
+    public static Quaternion add(this Quaternion a, Quaternion b)
+    {
+        return Add(a, b);
+    }
+
+    /// <summary>
+    /// In place: the logarithm of a unit quaternion, (axis * half-angle, 0).
+    /// </summary>
+    public static void Log(this ref Quaternion q)
+    {
+        float len = Mathf.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z);
+        float k = len < 1e-6f ? 1f : Mathf.Atan2(len, q.w) / len;
+        q = new Quaternion(q.x * k, q.y * k, q.z * k, 0f);
+    }
+
+    /// <summary>
+    /// In place: the exponential of a pure quaternion (v, 0), a unit quaternion (axis sin|v|, cos|v|).
+    /// </summary>
+    public static void Exp(this ref Quaternion q)
+    {
+        float len = Mathf.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z);
+        float k = len < 1e-6f ? 1f : Mathf.Sin(len) / len;
+        q = new Quaternion(q.x * k, q.y * k, q.z * k, Mathf.Cos(len));
+    }
+
+    /// <summary>
+    /// In place: every component times s.
+    /// </summary>
+    public static void Scale(this ref Quaternion q, float s)
+    {
+        q = new Quaternion(q.x * s, q.y * s, q.z * s, q.w * s);
     }
 
     public static Quaternion Sub(Quaternion a, Quaternion b)

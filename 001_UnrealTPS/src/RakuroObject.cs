@@ -31,7 +31,7 @@ public class RakuroObject
     /// </summary>
     public RakuroObject(BezierCurveController Curva,Material DefaultMaterial,Material LineRendererMaterial, GameObject CotaRakuro)
     {
-        if (Curva.TipoSpline == BezierCurveController.ModoPath.Spline)
+        if (Curva.TipoSpline == TipoSpline.Spline)
            this.Spline = Curva;
         else
            this.PathToExtrude = Curva;

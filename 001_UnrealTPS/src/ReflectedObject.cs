@@ -40,7 +40,7 @@ public class ReflectedObjectPTW
     {
         ReflectedObjectMIMENIX_INT(null, "", false);
     }
-    public ReflectedObjectPTW(object obj, string name, bool ExcluirVariablesStaticas)
+    public ReflectedObjectPTW(object obj, string name, bool ExcluirVariablesStaticas = true)
     {
         ReflectedObjectMIMENIX_INT(obj, name, ExcluirVariablesStaticas);
     }

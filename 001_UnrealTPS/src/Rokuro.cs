@@ -40,7 +40,7 @@ public class Rokuro : MonoBehaviour {
             Mesh mesh = GetComponent<MeshFilter>().sharedMesh;
             // The previous mesh is destroyed before being replaced, since a mesh made with new
             // Mesh() is not freed when the filter drops it.
-            if(!mesh.IsNullPTW())
+            if(!mesh.IsNull())
                 DestroyImmediate(mesh);
 
             mesh = new Mesh();

@@ -51,7 +51,7 @@ public static class RotacionPTW
         Quaternion RotacionAnterior, Quaternion RotacionNueva, Transform Parent)
     {
         // Padre is reparented only under a scaled parent, so that scale is applied to the result.
-        if (!Parent.IsNullPTW() && !Parent.lossyScale.EsExatamenteIgual(Vector3.one, true))
+        if (!Parent.IsNull() && !Parent.lossyScale.EsExatamenteIgual(Vector3.one, true))
         {
             Padre.SetParent(Parent);
             ParentNull = false;

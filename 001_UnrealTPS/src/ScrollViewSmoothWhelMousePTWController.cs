@@ -254,7 +254,7 @@ public class ScrollViewSmoothWhelMousePTWController : MonoBehaviour, IScrollHand
     int itemsnum0 = -1;
     public void UpdateContentSize(bool DesplazarsealPrincipio)
     {
-        if (!MethodExtenders.IsNullPTW(Item))
+        if (!MethodExtenders.IsNull(Item))
             if (RectViewPort == null)
             {
                 RectViewPort = ScrollView.viewport;

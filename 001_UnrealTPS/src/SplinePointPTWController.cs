@@ -241,7 +241,7 @@ public class SplinePointPTWController : MonoBehaviour
 
     public TipoSplinePoint TipoSplinePoint = TipoSplinePoint.Recto;
 
-    public void EnableManejadores(bool P1,bool P2)
+    public void EnableManejadores(bool P1,bool P2 = true)
     {
         // The flags apply only when there is no curve yet or the curve draws handles. The line
         // renderer follows P1.

@@ -33,4 +33,24 @@ public static partial class StringExtensions
 	{
 		GUIUtility.systemCopyBuffer = cadena ?? "";
 	}
+
+	/// <summary>La ruta con sus separadores (\ o /) cambiados por Separador (CintaMain_MeshEditor.2: install.xml).</summary>
+	public static string FormatoPath(this string path, string Separador)
+	{
+		if (path == null) return null;
+		return path.Replace("\\", Separador).Replace("/", Separador);
+	}
+
+	/// <summary>El número del texto (coma o punto decimal); Defecto si no es un número.</summary>
+	public static float ToFloat(this string p, float Defecto)
+	{
+		try
+		{
+			return Convert.ToSingle(p.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
+		}
+		catch (Exception)
+		{
+			return Defecto;
+		}
+	}
 }

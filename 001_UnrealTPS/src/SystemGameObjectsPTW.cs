@@ -59,7 +59,7 @@ public class SystemGameObjectsPTW : MonoBehaviour
 	{
 		GameObject game = ObjetosInstaciadosItems.Find(e => e == gameObjeto);
 
-		if (game.IsNullPTW())
+		if (game.IsNull())
 		{
 			GameObject obj = Instantiate(gameObjeto, EnviromentPTW.SystemGameObjectsPTW.ObjetosInstanciadosBundle);
 

@@ -532,7 +532,7 @@ public class TMPInputFieldPTW : TMP_InputField
 		this.escribiendo = false;
 	}
 
-	public void RefreshAnimator(bool obligar, string texto)
+	public void RefreshAnimator(bool obligar = false, string texto = null)
 	{
 		if (this.TextAnimator != null)
 		{
@@ -715,7 +715,7 @@ public class TMPInputFieldPTW : TMP_InputField
 		return this.m_Text.QuitarEtiquetasIncompletas(this);
 	}
 
-	internal void SetAsset2dTextData(Asset2DTextData asset2DTextData, bool ActualizarTextEffect)
+	internal void SetAsset2dTextData(Asset2DTextData asset2DTextData, bool ActualizarTextEffect = true)
 	{
 		this.Asset2DTextData = asset2DTextData;
 		if (ActualizarTextEffect)

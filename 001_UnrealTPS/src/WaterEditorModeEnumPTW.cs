@@ -1,8 +1,9 @@
 // The author's own code, missing from the tree, written from its callers: what the water editor is
-// doing (nothing, the default tools, painting the flow map).
+// doing (nothing: the default tools, or painting the flow map). None and Default are the one "not
+// painting" mode, written both ways by the callers.
 public enum WaterEditorModeEnumPTW
 {
 	None,
-	Default,
+	Default = None,
 	FlowmapEditor,
 }

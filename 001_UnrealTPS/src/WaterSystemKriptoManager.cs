@@ -426,7 +426,7 @@ public class WaterSystemKriptoManager : MonoBehaviour
     /// Activar and Parent are not used. The sector is registered without duplicates, and each call
     /// adds the water to AguasControllers even if the pooled object was returned before.
     /// </summary>
-    internal static WaterSystemKiptoFX_PTW DameCuboAgua(bool Activar, Transform Parent,Vector2 Sector)
+    internal static WaterSystemKiptoFX_PTW DameCuboAgua(bool Activar, Transform Parent = null,Vector2 Sector = default)
     {
         WaterSystemKiptoFX_PTW Agua = WaterSystemKriptoManager.Aguas.DameObjetoLibre(false).GetComponentInChildren<WaterSystemKiptoFX_PTW>(true);
         ListExtensions.AddIfnoExist(WaterSystemKriptoManager.SectoresFlowMap,Sector);
@@ -440,7 +440,7 @@ public class WaterSystemKriptoManager : MonoBehaviour
     /// <summary>
     /// Returns null until the foam particles child has been found.
     /// </summary>
-    public static GameObject DameOlas(bool Activar, Transform Parent)
+    public static GameObject DameOlas(bool Activar, Transform Parent = null)
     {
         if (Instancia.Ready)
         {

@@ -15,6 +15,8 @@ public class AnimacionesPTWController : MonoBehaviour
     #endregion
 
     public AnimationsPTW Animations;
+    /// <summary>Las animaciones por defecto de cada tipo (el formulario de traslación las muestra).</summary>
+    public KeyAnimDefault KeyAnimDefault = new KeyAnimDefault();
     public long IDElemento;
     public Animator Animator;
 
@@ -699,6 +701,7 @@ public enum TipoBusquedaVariableClip
 {
     Minimo = 0,
     Maximo = 1,
+    ClipActivo,
 }
 
 public enum TipoAnimacion
@@ -716,5 +719,8 @@ public enum TipoAnimacion
     RunAttack=10,
     Talk=11,
     Aplaudir = 12,
-    Sit=13
+    Sit=13,
+    MovimientoIdle, IdleDead, Attack1, MovimientoAndable,
+    MovimientoCorriendo, SpecialIdle, Attack2, Attack3, Attack4, Trigons, Generales, Idle2, comer,
+    Ataque2, Ataque3, Salto, Custom,
 }

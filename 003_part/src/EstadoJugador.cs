@@ -6,14 +6,16 @@ public enum EstadoJugador
     Jugando,
     ModoEspera,
     EliminadoModoDios,
-    MuertoyEsperandoaVolveraEmpezar
+    MuertoyEsperandoaVolveraEmpezar,
+    EspectadorTercerPersona, 
 }
 
 public enum TipoJugador
 {
     NoDefinido = 0,
     Tipo1  = 1,
-    Tipo2  = 2
+    Tipo2  = 2,
+    Shotter, Medical,
 }
 
 /// <summary>
@@ -29,7 +31,8 @@ public enum FinishGameTipo
     [PTW_EnumDescription("Finish by Point or by Time")]
     Time_or_Points = 2,
     [PTW_EnumDescription("Finish when arraive to Meta")]
-    Meta = 3
+    Meta = 3,
+    NoFinishGame, RemainsNumberofPoints, RemainsLastMan,
 }
 
 /// <summary>

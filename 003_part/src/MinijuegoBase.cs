@@ -390,7 +390,7 @@ public class MinijuegoBase
     /// </summary>
     private static void MiniJuegosAdd(MinijuegoBase minijuegoBase)
     {
-        if (minijuegoBase.Tipo != TipoMinijuego.ninguno)
+        if (minijuegoBase.Tipo != TipoMinijuego.Nodefinido)
         {
             int ind = MiniJuegos.FindIndex(q => q.Tipo == minijuegoBase.Tipo);
             if (ind == -1)
@@ -424,7 +424,7 @@ public class MinijuegoBase
     /// total against the best total. Score names come from the first team, so every team is
     /// expected to have the same entries, and at least one team must exist.
     /// </summary>
-    public virtual void CalculaPuntuaciones(bool CalcularPuntuacionesNormalizadas)
+    public virtual void CalculaPuntuaciones(bool CalcularPuntuacionesNormalizadas = true)
     {
         int mEquiposCount = Equipos.Count;
         for (int i = 0; i < mEquiposCount; i++)

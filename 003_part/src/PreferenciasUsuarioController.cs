@@ -1,4 +1,3 @@
-using NetworkCorePTW;
 using PorralCore;
 using System;
 using System.Collections;
@@ -78,7 +77,7 @@ public class PreferenciasUsuarioController : MonoBehaviour
         else
         {
             // The last two arguments are the names of the methods called on accept and on cancel.
-            MsgBox_Show?.Invoke(gameObject, "User Account", $"You are logged in as a guest user, in order to customize your avatar you have to create an account in SIX3D.", MsgboxIcon.Info, MsgboxButtons.ACCEPORCANCEL, "CrearCuentaSIX", "CrearCuentaSIXKO");
+            MsgBox_Show?.Invoke(gameObject, "User Account", $"You are logged in as a guest user, in order to customize your avatar you have to create an account in SIX3D.", MsgboxIcon.Info, MsgboxButtons.OK_Cancel, "CrearCuentaSIX", "CrearCuentaSIXKO");
             Show();
             InputPTW.CursorActivar();
             return false;
@@ -119,7 +118,7 @@ public class PreferenciasUsuarioController : MonoBehaviour
 
     public void RandomAvatar_Click()
     {
-        MsgBox_Show?.Invoke(gameObject, "User Account", $"Getting Random Avatar... Please Wait", MsgboxIcon.Info, MsgboxButtons.NOBUTTONS, "", "");
+        MsgBox_Show?.Invoke(gameObject, "User Account", $"Getting Random Avatar... Please Wait", MsgboxIcon.Info, MsgboxButtons.NoButton, "", "");
 
         var h = new HTTPPTW(HelperNetWork.ServidorURL + "/formularios/Account/AddUser/DameAvatarRandom.aspx");
         h.AddField("idusuario", Ologin.IDUsuario);
@@ -128,7 +127,7 @@ public class PreferenciasUsuarioController : MonoBehaviour
 
     private void AvatarRandomError(string result, HTTPPTW hTTPPTW)
     {
-        MsgBox_Show?.Invoke(gameObject, "User Account", $"Server or Internet Connection ERROR!!!", MsgboxIcon.Error, MsgboxButtons.OKBUTTON, "", "");
+        MsgBox_Show?.Invoke(gameObject, "User Account", $"Server or Internet Connection ERROR!!!", MsgboxIcon.Error, MsgboxButtons.OK, "", "");
     }
     /// <summary>
     /// The reply is expected as "OK#&lt;base64 URL&gt;" or "&lt;code&gt;#&lt;base64 message&gt;"; a
@@ -146,7 +145,7 @@ public class PreferenciasUsuarioController : MonoBehaviour
         }
         else
         {
-            MsgBox_Show?.Invoke(gameObject, "User Account", $"Error: " + a[1].Decode64toString(), MsgboxIcon.Error, MsgboxButtons.OKBUTTON,"","");
+            MsgBox_Show?.Invoke(gameObject, "User Account", $"Error: " + a[1].Decode64toString(), MsgboxIcon.Error, MsgboxButtons.OK,"","");
         }
             
 
@@ -205,7 +204,7 @@ public class PreferenciasUsuarioController : MonoBehaviour
     {
         if (MsgBox_Show != null)
         {
-            MsgBox_Show?.Invoke(gameObject, "User Account", $"Do you want Really update your Avatar?", MsgboxIcon.Info, MsgboxButtons.ACCEPORCANCEL, "UpdateAvatarOK","");
+            MsgBox_Show?.Invoke(gameObject, "User Account", $"Do you want Really update your Avatar?", MsgboxIcon.Info, MsgboxButtons.OK_Cancel, "UpdateAvatarOK","");
         }
         
     }
@@ -235,18 +234,18 @@ public class PreferenciasUsuarioController : MonoBehaviour
         // The wait message goes up after Send; a reply is handled by the callbacks, which show
         // their own box.
         h.Send(false, AvatarActualizadoOK, ErrorServidor);
-        MsgBox_Show?.Invoke(gameObject, "User Account", $"Updating Avatar... Please Wait", MsgboxIcon.Info, MsgboxButtons.NOBUTTONS, "", "");
+        MsgBox_Show?.Invoke(gameObject, "User Account", $"Updating Avatar... Please Wait", MsgboxIcon.Info, MsgboxButtons.NoButton, "", "");
     }
 
     private void ErrorServidor(string result, HTTPPTW hTTPPTW)
     {
-        MsgBox_Show?.Invoke(gameObject, "User Account", $"Error Server, Try Again!!!", MsgboxIcon.Error, MsgboxButtons.OKBUTTON, "", "");
+        MsgBox_Show?.Invoke(gameObject, "User Account", $"Error Server, Try Again!!!", MsgboxIcon.Error, MsgboxButtons.OK, "", "");
     }
 
     private void AvatarActualizadoOK(string result, HTTPPTW hTTPPTW)
     {
         MsgBox_Hide?.Invoke("");
-        MsgBox_Show?.Invoke(gameObject, "User Account", $"Updating Avatar... Please Wait", MsgboxIcon.Info, MsgboxButtons.OKBUTTON, "", "");
+        MsgBox_Show?.Invoke(gameObject, "User Account", $"Updating Avatar... Please Wait", MsgboxIcon.Info, MsgboxButtons.OK, "", "");
     }
 
     /// <summary>
@@ -281,7 +280,7 @@ public class PreferenciasUsuarioController : MonoBehaviour
     {
         if (MsgBox_Show != null)
         {
-            MsgBox_Show?.Invoke(gameObject, "User Account", Texto, MsgboxIcon.Info, MsgboxButtons.OKBUTTON, "","");
+            MsgBox_Show?.Invoke(gameObject, "User Account", Texto, MsgboxIcon.Info, MsgboxButtons.OK, "","");
         }
         else
         {
@@ -312,13 +311,13 @@ public class PreferenciasUsuarioController : MonoBehaviour
     {
         PanelEmocionesAvatar.Init(Avatar);
         UpdateAvatar.interactable = true;
-        MsgBox_Show?.Invoke(gameObject, "Avatar Load OK", "Your new Avatar is now in SIX3D, press Update for Save", MsgboxIcon.Info, MsgboxButtons.OKBUTTON, "", "");
+        MsgBox_Show?.Invoke(gameObject, "Avatar Load OK", "Your new Avatar is now in SIX3D, press Update for Save", MsgboxIcon.Info, MsgboxButtons.OK, "", "");
         URLAvatarBotones(true, true);
     }
 
     public void ErrorAlCargarAvatar(string URLAvatar)
     {
-        MsgBox_Show?.Invoke(gameObject, "Avatar Load Error", "Can't Load the Avatar, review the URL and Try Again", MsgboxIcon.Error, MsgboxButtons.OKBUTTON, "", "");
+        MsgBox_Show?.Invoke(gameObject, "Avatar Load Error", "Can't Load the Avatar, review the URL and Try Again", MsgboxIcon.Error, MsgboxButtons.OK, "", "");
         URLAvatarBotones(true, false);
     }
 

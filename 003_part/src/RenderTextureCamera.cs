@@ -1,4 +1,3 @@
-using NetworkCorePTW;
 using PorralCore;
 using UnityEngine;
 

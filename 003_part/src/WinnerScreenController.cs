@@ -280,7 +280,7 @@ public class WinnerScreenController : MonoBehaviour
             ExitMinijuegos();
         }
         else
-            HelperNetWork.MsgBox_Iniciar(null, "Exit MiniGames", "Only the Creator can close this Screen... ;-) ", MsgboxIcon.infoIcon, MsgboxButtons.OK, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
+            HelperNetWork.MsgBox_Iniciar(null, "Exit MiniGames", "Only the Creator can close this Screen... ;-) ", MsgboxIcon.Info, MsgboxButtons.OK, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
     }
 
     public void ExitMinijuegos()

@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 public class AddRecuadroFXController : MonoBehaviour, IDragHandler, IEndDragHandler
 {
     public bool derecha;
-    public MinijuegosPTW.WaveSoundTrackPTWController WaveSoundTrackPTWController;
+    public WaveSoundTrackPTWController WaveSoundTrackPTWController;
 
     #region IDragHandler implementation
 

@@ -34,7 +34,7 @@ public class AguaPTWController : PropiedadesFormularioController
             Agua = Asset.GameObject.GetComponentInChildren<AguaVolumetricaPTW>(true);
             // The sea uses the shared environment water, while other water assets look theirs up
             // by ID. A missing one is logged and the previous properties remain.
-            if (Asset.TipoGameObject == TipoObjetoInt.Mar)
+            if (Asset.TipoGameObject == TipoGameObject.Mar)
             {
                 AguaVolumetricaPropiedades = EnviromentPTW.Mar.AguaVolumetricaPropiedades;
             }

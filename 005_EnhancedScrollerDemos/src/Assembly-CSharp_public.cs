@@ -58,7 +58,7 @@ public class AssetBase : IComparable<AssetBase>
     {
         get
         {
-            if (this.TipoGameObject == TipoGameObject.Asset_ThreeD_mesh)
+            if (this.TipoGameObject == TipoGameObject.Asset3D)
             {
                 if (_IDAssetDB == "123456")
                 {
@@ -435,7 +435,7 @@ public class AssetBase : IComparable<AssetBase>
         }
     }
 
-    internal TipoGameObject _TipoGameObject = TipoGameObject.None;
+    internal TipoGameObject _TipoGameObject = TipoGameObject.Nulo;
     public TipoGameObject TipoGameObject
     {
         get { return _TipoGameObject; }
@@ -445,7 +445,7 @@ public class AssetBase : IComparable<AssetBase>
             {
                 _TipoGameObject = value;
                 CrearListadePropiedadesdelGameObject();
-                if (_TipoGameObject == TipoGameObject.Camara_ThreeD)
+                if (_TipoGameObject == TipoGameObject.Camara)
                     EsCamara = true;
             }
         }
@@ -793,6 +793,20 @@ public class AssetBase : IComparable<AssetBase>
         set { _Paths = value; }
     }
     public bool EsEnviroment;
+    /// <summary>La fila del árbol de capas (AssetMesh.Asset lo enlaza al ponerlo).</summary>
+    [NonSerialized]
+    public AssetMesh AssetMesh;
+    /// <summary>La cámara virtual (Cinemachine) de un objeto cámara.</summary>
+    public CinemachinePTW VirtualCamara;
+    /// <summary>True cuando el asset tiene algún path; con CrearSinoExiste crea el de por defecto.</summary>
+    internal bool ExistePath(bool CrearSinoExiste)
+    {
+        if (Paths.Count > 0)
+            return true;
+        if (CrearSinoExiste)
+            return DameDefaultPath(true) != null;
+        return false;
+    }
     private Transform ObjetoTransform;
     public GameObject _GameObject;
     public GameObject GameObject

@@ -12,10 +12,6 @@ using UnityEngine;
 public class Asset : AssetBase
 {
 	#region Enlaces
-	/// <summary>La fila del árbol de capas (AssetMesh.Asset lo enlaza al ponerlo).</summary>
-	[NonSerialized]
-	public AssetMesh AssetMesh;
-
 	[NonSerialized]
 	private DrawPoligonPTW_Controller _DrawPoligonPTW_Controller;
 
@@ -34,8 +30,6 @@ public class Asset : AssetBase
 	public Camera Camara;
 	/// <summary>La segunda cámara (la de efectos) de un objeto cámara.</summary>
 	public Camera CamaraSecundaria;
-	/// <summary>La cámara virtual (Cinemachine) de un objeto cámara.</summary>
-	public CinemachinePTW VirtualCamara;
 	public AnimacionesPTWController AnimacionesPTWController;
 	public GPUInstancingControllerPTW GPUInstancingControllerPTW;
 	public Rigidbody Rigidbody;
@@ -355,6 +349,20 @@ public class Asset : AssetBase
 	#endregion
 
 	#region Paths
+	/// <summary>
+	/// El path que mueve el objeto: el elegido (SetPathActivo_Basix, el path bar, el path cero) o,
+	/// si no hay ninguno, el de por defecto, que se crea entonces.
+	/// </summary>
+	public override PathGameObject PathActivo
+	{
+		get
+		{
+			if (_PathActivo == null) _PathActivo = Paths.DameDefaultPath(true);
+			return _PathActivo;
+		}
+		set { _PathActivo = value; }
+	}
+
 	public bool HayPathActivo
 	{
 		get { return _PathActivo != null; }
@@ -436,16 +444,55 @@ public class Asset : AssetBase
 		if (PositionTransformada != null) InitVertices();
 	}
 
-	/// <summary>Un objeto cámara muestra en su pantalla lo que pide la propiedad de cámara.</summary>
-	internal void AplicarTextura(CineMachinePropiedadPTW Propiedad)
+	/// <summary>
+	/// La subkey de material (MaterialPropiedadPTW.AplicarTo) pone su material elegido en los
+	/// renderers del objeto.
+	/// </summary>
+	internal void AplicarTextura(MaterialPropiedadPTW Propiedad)
 	{
-		UltimaPropiedadCamara = Propiedad;
+		if (_GameObject == null || Propiedad.Material == null) return;
+		Renderer[] renderers = _GameObject.GetComponentsInChildren<Renderer>(true);
+		for (int i = 0; i < renderers.Length; i++)
+		{
+			renderers[i].sharedMaterial = Propiedad.Material.Material;
+		}
 	}
-
-	/// <summary>La última propiedad de cámara aplicada (AplicarTextura).</summary>
-	[NonSerialized]
-	public CineMachinePropiedadPTW UltimaPropiedadCamara;
 	#endregion
+
+	/// <summary>
+	/// La copia de este asset para el objeto clonado del editor (DrawPoligonPTW_Controller
+	/// CrearAssetMeshFromClone): un IDAsset nuevo, la fila NuevoAssetMesh, el tipo, los permisos y el
+	/// AssetDB; con ClonarPaths, sus paths clonados. El par original-copia queda en ClonadosData para
+	/// recolocar las referencias después (PostClonado).
+	/// </summary>
+	internal Asset Clone(AssetMesh NuevoAssetMesh, bool ClonarPaths, ref ClonadosPTW ClonadosData)
+	{
+		Asset copia = new Asset();
+		copia.IDAsset = PTW_XML.DameKeyNumerica_SuperFast_Int64();
+		copia.AssetMesh = NuevoAssetMesh;
+		copia.AssetDB = AssetDB;
+		copia.TipoGameObject = TipoGameObject;
+		copia.TipoPbObject = TipoPbObject;
+		copia.TipoIndexMalla = TipoIndexMalla;
+		copia.TipoCarpeta = TipoCarpeta;
+		copia.Clonable = Clonable;
+		copia.SePuedeEliminar = SePuedeEliminar;
+		copia.SepuedeEscalar = SepuedeEscalar;
+		copia.SepuedeRotar = SepuedeRotar;
+		copia.PuedeTenerLOD = PuedeTenerLOD;
+		copia.EsCamara = EsCamara;
+		copia.EsEnviroment = EsEnviroment;
+		if (ClonarPaths && Paths.Paths != null)
+		{
+			for (int i = 0; i < Paths.Paths.Count; i++)
+			{
+				copia.PathsAdd(Paths.Paths[i].Clone(copia, false));
+			}
+		}
+		if (ClonadosData == null) ClonadosData = new ClonadosPTW();
+		ClonadosData.Add(new ClonadoDataAsset(ClonadoDataBase.ClonadoDataType.Asset) { Old = this, New = copia });
+		return copia;
+	}
 
 	/// <summary>Suelta sus enlaces del árbol y de la escena.</summary>
 	internal void Dispose()

@@ -185,7 +185,7 @@ public partial class AssetMesh : IComparable<AssetMesh>, IEquatable<AssetMesh>
         // ObligarRecalcular forces a new pass down through the children.
         if (!BoundCalculado | ObligarRecalcular)
         {
-            BoundMallasOriginales = GameObject.Bounds(true);
+            BoundMallasOriginales = GameObject.Bounds(true, true);
             var boundMallasOriginales = new Bounds(BoundMallasOriginales.center, BoundMallasOriginales.size);
             // The box keeps the GameObject's size but is centred on its transform position, not on
             // the mesh centre.
@@ -342,12 +342,12 @@ public partial class AssetMesh : IComparable<AssetMesh>, IEquatable<AssetMesh>
     {
         get
         {
-            return Asset.TipoGameObject == TipoGameObject.EfectoDesintegracion;
+            return Asset.TipoGameObject == TipoGameObject.DisolverUnico;
         }
         set
         {
-            Asset.TipoGameObject = TipoGameObject.EfectoDesintegracion;
-            Controller.MeshPTW.TipodeMayaMeshMaker = TipodeMayaMeshMaker.EfectoDesintegracion;
+            Asset.TipoGameObject = TipoGameObject.DisolverUnico;
+            Controller.MeshPTW.TipodeMayaMeshMaker = TipodeMayaMeshMaker.DisolverUnico;
         }
     }
 
@@ -355,13 +355,13 @@ public partial class AssetMesh : IComparable<AssetMesh>, IEquatable<AssetMesh>
     {
         get
         {
-            return Asset.TipoGameObject == TipoGameObject.Light;
+            return Asset.TipoGameObject == TipoGameObject.Luz;
         }
         set
         {
             if (value)
             {
-                Asset.TipoGameObject = TipoGameObject.Light;
+                Asset.TipoGameObject = TipoGameObject.Luz;
                 Controller.MeshPTW.TipodeMayaMeshMaker = TipodeMayaMeshMaker.Luz;
                 Controller.EsLUZ = value;
                 Controller.CargarLuces();
@@ -386,9 +386,9 @@ public partial class AssetMesh : IComparable<AssetMesh>, IEquatable<AssetMesh>
         set
         {
             Asset.TipoGameObject = TipoGameObject.AudioSource;
-            Asset.AssetMesh.TipoMaya = TipodeMayaMeshMaker.Audio;
-            Controller.MeshPTW.TipodeMayaMeshMaker = TipodeMayaMeshMaker.Audio;
-            Controller.AssetMesh.TipoMaya = TipodeMayaMeshMaker.Audio;
+            Asset.AssetMesh.TipoMaya = TipodeMayaMeshMaker.SoundElement;
+            Controller.MeshPTW.TipodeMayaMeshMaker = TipodeMayaMeshMaker.SoundElement;
+            Controller.AssetMesh.TipoMaya = TipodeMayaMeshMaker.SoundElement;
         }
     }
 
@@ -759,6 +759,13 @@ public partial class AssetMesh : IComparable<AssetMesh>, IEquatable<AssetMesh>
     public List<AssetMesh> Hijos = new List<AssetMesh>();
 
     public PropiedadesAssetMesh PropiedadesAssetMesh = new PropiedadesAssetMesh();
+
+    /// <summary>Selecting faces from vertices may also take faces of other objects (vertex mode, stacking).</summary>
+    public bool MultiplesObjetosVerticeFace;
+    /// <summary>Selecting faces may also take faces of other objects (face mode).</summary>
+    public bool MultiplesObjetosFace;
+    /// <summary>How a face is picked: alone, or with the faces of the same material and height (Propiedades).</summary>
+    public HelperCache.FaceSelectioMethod FaceSelectioMethod = HelperCache.FaceSelectioMethod.Normal;
 
     public MeshPTWData MeshPTWData = new MeshPTWData();
 
@@ -1467,6 +1474,12 @@ public partial class AssetMesh : IComparable<AssetMesh>, IEquatable<AssetMesh>
             return true;
         }
         return EsEstaMalla(MeshDesatado.meshFilter.sharedMesh.vertexCount, MeshDesatado.meshFilter.sharedMesh.name);
+    }
+
+    /// <summary>This asset's own mesh has that vertex count and that name.</summary>
+    public bool EsEstaMalla(int vertexcount, string meshname)
+    {
+        return Controller.meshFilter.sharedMesh.EsEstaMalla(vertexcount, meshname);
     }
 
     /// <summary>

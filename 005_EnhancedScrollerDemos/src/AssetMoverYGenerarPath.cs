@@ -27,6 +27,29 @@ public class AssetMoverYGenerarPath : MonoBehaviour
     public List<TipoPropiedadObjeto> PanelesPropiedades;
     public Transform PivotEscala;
     public GameObject ObjetoPadre;
+    /// <summary>Los renderers del objeto con su material normal y su copia de resalte.</summary>
+    public List<RenderesYMateriales> RenderesYMateriales = new List<RenderesYMateriales>();
+
+    /// <summary>Vuelve a poner el material normal en cada renderer resaltado.</summary>
+    public void DesResaltar()
+    {
+        for (int i = 0; i < RenderesYMateriales.Count; i++)
+        {
+            RenderesYMateriales[i].AplicarMaterialNormal();
+        }
+    }
+
+    /// <summary>
+    /// Al soltar el ratón sobre el objeto (o sobre un hijo, AssetMoveryGenerarHijo) su asset pasa a
+    /// ser el activo del editor, si se puede seleccionar con el ratón.
+    /// </summary>
+    public void OnMouseUp()
+    {
+        if (SeleccionableConRaton && Asset != null)
+        {
+            helperPTW.CintaMain_MeshEditor.DrawPoligonPTW_Activo = Asset.DrawPoligonPTW_Controller;
+        }
+    }
 }
 
 /// <summary>

@@ -78,7 +78,7 @@ public class AssetSplineData
                             for (int MD = 0; MD < c; MD++)
                             {
                                 MDs[MD].PropiedadesAssetMesh = AssetMesh.PropiedadesAssetMesh;
-                                if (TipoControllerPlayerActivo != TipoControllerPlayer.Ninguno)
+                                if (TipoControllerPlayerActivo != TipoControllerPlayer.Nulo)
                                 {
                                     MDs[MD].EnterPlayMode(TipoControllerPlayerActivo, AssetMesh.PropiedadesAssetMesh);
                                 }
@@ -471,17 +471,17 @@ public class AssetSplineData
         int CC = AssetsRight.Count;
         for (int k = CountDerecha; k < CC; k++)
         {
-            SetActive(false, AssetsRight[k], TipoControllerPlayer.Ninguno, Road);
+            SetActive(false, AssetsRight[k], TipoControllerPlayer.Nulo, Road);
         }
         CC = AssetsPivotCenter.Count;
         for (int k = CountCentro; k < CC; k++)
         {
-            SetActive(false, AssetsPivotCenter[k], TipoControllerPlayer.Ninguno, Road);
+            SetActive(false, AssetsPivotCenter[k], TipoControllerPlayer.Nulo, Road);
         }
         CC = AssetsLeft.Count;
         for (int k = CountIzquierda; k < CC; k++)
         {
-            SetActive(false, AssetsLeft[k], TipoControllerPlayer.Ninguno, Road);
+            SetActive(false, AssetsLeft[k], TipoControllerPlayer.Nulo, Road);
         }
     }
 

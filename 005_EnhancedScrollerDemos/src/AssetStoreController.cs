@@ -457,8 +457,8 @@ public class AssetStoreController : MonoBehaviour
         Progreso2.value = 1;
         DebugPTW.ClearDeveloperConsole();
 
-        helperPTW.CintaMain.PreClonarRename(ref XMLAssetDB);
-        var wait = Timing.WaitUntilDone(Timing.RunCoroutine(helperPTW.CintaMain.InstanciarAsset(XMLAssetDB, Progreso1, Progreso2, Progreso3, useExcludeAsset: false, idasset: null, ClonarPath: false, Instanciar: IntanciaralDescargar)));
+        helperPTW.CintaMain.PreClonarRename(ref XMLAssetDB, false);
+        var wait = Timing.WaitUntilDone(Timing.RunCoroutine(helperPTW.CintaMain.InstanciarAsset(XMLAssetDB, Progreso1, Progreso2, Progreso3, Clonando: false, PathObjetoClonado: null, Instanciar: IntanciaralDescargar, FromStore: true)));
         yield return wait;
 
         // After a single download the bars hide. During a multi-selection download
@@ -643,10 +643,10 @@ public class AssetStoreController : MonoBehaviour
     {
         if (SeleccionadosParaDescargar_Comprar.Count == 0)
         {
-            HelperCache.MsgBox_Iniciar(gameObject, "Enviar Descripcion", "Debes seleccionar algun asset para poder actualizar su Descripcion!!!", MsgboxIcon.alerta, MsgboxButtons.OK);
+            HelperCache.MsgBox_Iniciar(gameObject, "Enviar Descripcion", "Debes seleccionar algun asset para poder actualizar su Descripcion!!!", MsgboxIcon.Warning, MsgboxButtons.OK);
             return;
         }
-        HelperCache.MsgBox_Iniciar(gameObject, "Enviar Descripcion", "¿Quieres actualizar la Descripcion de los elementos seleccionados?", MsgboxIcon.Opcion, MsgboxButtons.SiNo, "UpdateDescripcion");
+        HelperCache.MsgBox_Iniciar(gameObject, "Enviar Descripcion", "¿Quieres actualizar la Descripcion de los elementos seleccionados?", MsgboxIcon.Opcion, MsgboxButtons.Yes_No, "UpdateDescripcion");
     }
 
     public void UpdateDescripcion()
@@ -715,10 +715,10 @@ public class AssetStoreController : MonoBehaviour
     {
         if (SeleccionadosParaDescargar_Comprar.Count == 0)
         {
-            HelperCache.MsgBox_Iniciar(gameObject, "Eliminar", "Debes seleccionar algun asset para poder Eliminarlo!!!", MsgboxIcon.alerta, MsgboxButtons.OK);
+            HelperCache.MsgBox_Iniciar(gameObject, "Eliminar", "Debes seleccionar algun asset para poder Eliminarlo!!!", MsgboxIcon.Warning, MsgboxButtons.OK);
             return;
         }
-        HelperCache.MsgBox_Iniciar(gameObject, "Eliminar", "¿Quieres Eliminar los elementos seleccionados?", MsgboxIcon.Opcion, MsgboxButtons.SiNo, "UpdateEliminar");
+        HelperCache.MsgBox_Iniciar(gameObject, "Eliminar", "¿Quieres Eliminar los elementos seleccionados?", MsgboxIcon.Opcion, MsgboxButtons.Yes_No, "UpdateEliminar");
     }
 
     public void UpdateEliminar()
@@ -786,10 +786,10 @@ public class AssetStoreController : MonoBehaviour
     {
         if (SeleccionadosParaDescargar_Comprar.Count == 0)
         {
-            HelperCache.MsgBox_Iniciar(gameObject, "Enviar Tags", "Debes seleccionar algun asset para poder actualizar su Tag!!!", MsgboxIcon.alerta, MsgboxButtons.OK);
+            HelperCache.MsgBox_Iniciar(gameObject, "Enviar Tags", "Debes seleccionar algun asset para poder actualizar su Tag!!!", MsgboxIcon.Warning, MsgboxButtons.OK);
             return;
         }
-        HelperCache.MsgBox_Iniciar(gameObject, "Enviar Tags", "¿Quieres actualizar el tag de los elementos seleccionados?", MsgboxIcon.Opcion, MsgboxButtons.SiNo, "UpdateTag");
+        HelperCache.MsgBox_Iniciar(gameObject, "Enviar Tags", "¿Quieres actualizar el tag de los elementos seleccionados?", MsgboxIcon.Opcion, MsgboxButtons.Yes_No, "UpdateTag");
     }
 
     public void UpdateTag()
@@ -856,10 +856,10 @@ public class AssetStoreController : MonoBehaviour
     {
         if (SeleccionadosParaDescargar_Comprar.Count == 0)
         {
-            HelperCache.MsgBox_Iniciar(gameObject, "Actualizar Precio", "Debes seleccionar algun asset para poder actualizar su precio!!!", MsgboxIcon.alerta, MsgboxButtons.OK);
+            HelperCache.MsgBox_Iniciar(gameObject, "Actualizar Precio", "Debes seleccionar algun asset para poder actualizar su precio!!!", MsgboxIcon.Warning, MsgboxButtons.OK);
             return;
         }
-        HelperCache.MsgBox_Iniciar(gameObject, "Actualizar Precio", "¿Quieres actualizar el precio de los elementos seleccionados?", MsgboxIcon.Opcion, MsgboxButtons.SiNo, "UpdatePrecio");
+        HelperCache.MsgBox_Iniciar(gameObject, "Actualizar Precio", "¿Quieres actualizar el precio de los elementos seleccionados?", MsgboxIcon.Opcion, MsgboxButtons.Yes_No, "UpdatePrecio");
     }
 
     public void UpdatePrecio()
@@ -927,11 +927,11 @@ public class AssetStoreController : MonoBehaviour
     {
         if (IDDirectorio == "")
         {
-            HelperCache.MsgBox_Iniciar(gameObject, "Crear Directorio", "¿Crear Directorio en el Directorio Raiz?", MsgboxIcon.Opcion, MsgboxButtons.SiNo, "CrearDirectorio");
+            HelperCache.MsgBox_Iniciar(gameObject, "Crear Directorio", "¿Crear Directorio en el Directorio Raiz?", MsgboxIcon.Opcion, MsgboxButtons.Yes_No, "CrearDirectorio");
         }
         else
         {
-            HelperCache.MsgBox_Iniciar(gameObject, "Crear Directorio", "¿Crear Directorio dentro de '" + Directorio + "'", MsgboxIcon.Opcion, MsgboxButtons.SiNo, "CrearDirectorio");
+            HelperCache.MsgBox_Iniciar(gameObject, "Crear Directorio", "¿Crear Directorio dentro de '" + Directorio + "'", MsgboxIcon.Opcion, MsgboxButtons.Yes_No, "CrearDirectorio");
         }
     }
 
@@ -986,16 +986,16 @@ public class AssetStoreController : MonoBehaviour
     {
         if (SeleccionadosParaDescargar_Comprar.Count == 0)
         {
-            HelperCache.MsgBox_Iniciar(gameObject, "Mover Assets", "Debes seleccionar algun asset para poder moverlo!!!", MsgboxIcon.alerta, MsgboxButtons.OK);
+            HelperCache.MsgBox_Iniciar(gameObject, "Mover Assets", "Debes seleccionar algun asset para poder moverlo!!!", MsgboxIcon.Warning, MsgboxButtons.OK);
             return;
         }
         if (IDDirectorio == "")
         {
-            HelperCache.MsgBox_Iniciar(gameObject, "Mover Assets", "Debes seleccionar algun Directorio donde mover los Assets!!!", MsgboxIcon.alerta, MsgboxButtons.OK);
+            HelperCache.MsgBox_Iniciar(gameObject, "Mover Assets", "Debes seleccionar algun Directorio donde mover los Assets!!!", MsgboxIcon.Warning, MsgboxButtons.OK);
             return;
         }
 
-        HelperCache.MsgBox_Iniciar(gameObject, "Mover Assets", "¿Mover assets al directorio '" + Directorio + "'?", MsgboxIcon.Opcion, MsgboxButtons.SiNo, "MoveraDirectorio");
+        HelperCache.MsgBox_Iniciar(gameObject, "Mover Assets", "¿Mover assets al directorio '" + Directorio + "'?", MsgboxIcon.Opcion, MsgboxButtons.Yes_No, "MoveraDirectorio");
     }
 
     public void MoveraDirectorio()
@@ -1527,7 +1527,7 @@ public class AssetStoreController : MonoBehaviour
                 }
                 else
                 {
-                    CartelCargando.ShowMsg("Error" + parameter[1], "OK", gameObject, "OKError");
+                    CartelCargando.ShowMsg("Error" + parameter[1], "OK", gameObject, "OKError", false);
                 }
             }
         }
@@ -1883,7 +1883,7 @@ public class AssetStoreController : MonoBehaviour
         {
             if (Buscar.text != "")
             {
-                HelperCache.MsgBox_Iniciar(gameObject, "Buscar ", "No se ha encontrado ningun elemento en esta ruta. ¿Quieres buscar en toda la tienda?", MsgboxIcon.Sucess, MsgboxButtons.SiNo, "BuscardesdeHome_MSG", "NoBuscarDedeHome_MSG");
+                HelperCache.MsgBox_Iniciar(gameObject, "Buscar ", "No se ha encontrado ningun elemento en esta ruta. ¿Quieres buscar en toda la tienda?", MsgboxIcon.Sucess, MsgboxButtons.Yes_No, "BuscardesdeHome_MSG", "NoBuscarDedeHome_MSG");
             }
         }
         

@@ -17,7 +17,7 @@ public class AudioSource_ControllerAsset : ControllerAssets
         {
             if (base.PropiedadActiva == null)
             {
-                AudioSourcePropiedad AudioSourcePropiedad = new AudioSourcePropiedad();
+                AudioSourcePropiedad AudioSourcePropiedad = new AudioSourcePropiedad(null);
                 PropiedadActiva = AudioSourcePropiedad;
             }
             return (AudioSourcePropiedad)base.PropiedadActiva;
@@ -187,7 +187,7 @@ public class AudioSource_ControllerAsset : ControllerAssets
 
     internal AudioSourcePropiedad FromAsset()
     {
-        if (PropiedadActiva == null) PropiedadActiva = new AudioSourcePropiedad();
+        if (PropiedadActiva == null) PropiedadActiva = new AudioSourcePropiedad(null);
         FromAsset(PropiedadActiva);
         return (AudioSourcePropiedad)PropiedadActiva;
     }

@@ -48,7 +48,7 @@ public class AudioSource_ControllerAsset_PropiedadesFormulario : PropiedadesForm
 
     public void SeleccionarSonido_Click()
     {
-        helperPTW.CintaMain_MeshEditor.Inventario.Show(TipoGameObject.Sonido);
+        helperPTW.CintaMain_MeshEditor.Inventario.Show(TipoGameObject.AudioSource);
     }
 
     private void Inventario_SonidoSeleccionado(string IDAssetDB)

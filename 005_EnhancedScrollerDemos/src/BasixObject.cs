@@ -663,11 +663,11 @@ public class BasixObject : MonoBehaviour
    }
    public bool RunDebugStep(TipoEventoBasix TipoEvento)
    {
-      return ClaseBasix.RunStep(TipoEvento, this);
+      return ClaseBasix.RunStep(TipoEvento, this, null);
    }
    public bool RunDebug(TipoEventoBasix TipoEvento)
    {
-      return ClaseBasix.Run(TipoEvento, this);
+      return ClaseBasix.Run(TipoEvento, this, null);
    }
    public bool ReinitDebugStep(TipoEventoBasix TipoEvento, bool ReinitToUltimaSentencia)
    {
@@ -683,7 +683,7 @@ public class BasixObject : MonoBehaviour
    {
       // variabes de entorno
       CancelUpdateVariables = false;
-      var b = ClaseBasix.StopDebug(TipoEvento, this);
+      var b = ClaseBasix.StopDebug(TipoEvento, this, null);
       CancelUpdateVariables = true;
       return b;
    }

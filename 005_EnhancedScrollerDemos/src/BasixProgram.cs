@@ -41,7 +41,7 @@ public class BasixProgram
             // a node is only kept when EOF is still false after reading it.
             if (!_PTWXML.EOF)
             {
-                VariableLUA Variabe = VariableLUA.FromXML(Ve);
+                VariableLUA Variabe = VariableLUA.FromXML(Ve, null, true);
                 VariablesGlobales.Add(Variabe);
             }
         }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using PorralCore;
 using static helperPTW;
 using UnityEngine;
+using ProBuilder2.Common;
 /// <summary>
 /// A face stored as its edges, each with endpoint positions rather than vertex indices.
 /// </summary>

@@ -85,7 +85,7 @@ public class BloomPosprocessStackPTW
     public void FromCamera(PostProcessVolumePTW PostProcesing)
     {
         var LocalBloom = PostProcesing.Bloom;
-        Enabled = LocalBloom.active ? TogglePTWValor.activado : TogglePTWValor.desactivado;
+        Enabled = LocalBloom.active ? TogglePTWValor.On : TogglePTWValor.Off;
         intensity = LocalBloom.intensity.value;
         threshold = LocalBloom.threshold.value;
         softKnee = LocalBloom.softKnee.value;

@@ -22,7 +22,7 @@ using UnityEngine;
                     // The stored condition is the parsed form, so reading it back may differ from
                     // the text that was assigned.
                     _Condicion = LUAPTW_Interprete.ParsearExpresion(value);
-                    CondicionID = LUAPTW_Interprete.TextExpresionToIDExpresion(_Condicion, ClaseBasixPadre);
+                    CondicionID = LUAPTW_Interprete.TextExpresionToIDExpresion(_Condicion, ClaseBasixPadre, null);
                 }
             
             } }

@@ -91,7 +91,7 @@ public class BooleanOPerationController : MonoBehaviour
             RuntimeCSG.Target = ObjetoA.Objeto;
             RuntimeCSG.Brush = ObjetoB.Objeto;
             RuntimeCSG.OcultarBoleanos = false;
-            RuntimeCSG.BoolOperation_Click( CSG.Operation.Subtract, ref OperacionOK);
+            RuntimeCSG.BoolOperation_Click( CSG.Operation.Subtract, out OperacionOK);
 
             if (OperacionOK)
             {
@@ -120,7 +120,7 @@ public class BooleanOPerationController : MonoBehaviour
             RuntimeCSG.Brush = ObjetoB.Objeto;
             RuntimeCSG.OcultarBoleanos = false;
             CintaMain_Mesh.AddUndo(ObjetoA, false, TipoUndoMesh.Completo, true);
-            RuntimeCSG.BoolOperation_Click(CSG.Operation.Intersection, ref OperacionOK);
+            RuntimeCSG.BoolOperation_Click(CSG.Operation.Intersection, out OperacionOK);
 
             if (OperacionOK)
             {
@@ -145,7 +145,7 @@ public class BooleanOPerationController : MonoBehaviour
             RuntimeCSG.Brush = ObjetoB.Objeto;
             RuntimeCSG.OcultarBoleanos = false;
             CintaMain_Mesh.AddUndo(ObjetoA, false, TipoUndoMesh.Completo, true);
-            RuntimeCSG.BoolOperation_Click(CSG.Operation.Union, ref OperacionOK);
+            RuntimeCSG.BoolOperation_Click(CSG.Operation.Union, out OperacionOK);
 
             if (OperacionOK)
             {

@@ -158,7 +158,7 @@ public class CLocalRotations : Propiedades_BasePTW
         // Dirty is false.
         if (!Dirty)
         {
-            return LookAt3d;
+            return this.LookAt3d;
         }
 
         Propiedad_BasePTW[] arr = base.ToArray();

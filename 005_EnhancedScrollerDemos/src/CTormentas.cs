@@ -13,7 +13,7 @@ public class CTormentas : PropiedadObjetoPTW
     {
         TipoPropiedadObjeto = TipoPropiedadObjeto.Tormentas;
         // A new instance starts with no atmospheric event until a keyframe or the XML sets one.
-        TipoTormenta = TipoEventoAtmosferico.Ninguno;
+        TipoTormenta = TipoEventoAtmosferico.NOdefinido;
         this.Path = Path;
     }
 

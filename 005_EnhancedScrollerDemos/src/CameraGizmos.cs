@@ -296,7 +296,7 @@ public class CameraGizmos : MonoBehaviour
 		if (Vcam != null && Vcam.LookAt != null)
 		{
 			PTWGizmos.color = new Color(1f, 0f, 1f, 0.5f);
-			PTWGizmos.DrawLine(base.gameObject.transform.position, Vcam.LookAt.position + Vcam.TrackerOffsetOriented, infinite: false);
+			PTWGizmos.DrawLine(base.gameObject.transform.position, Vcam.LookAt.position + Vcam.TrackerOffsetOriented);
 		}
 	}
 

@@ -59,7 +59,7 @@ public class CarpetaPTWController : ControllerAssets
         {
             // Marks the collider as having no mesh type, since the folder is picked through its
             // label.
-            CC.TipoMaya = TipodeMayaMeshMaker.Nothing;
+            CC.TipoMaya = TipodeMayaMeshMaker.nulo;
         }
     }
 

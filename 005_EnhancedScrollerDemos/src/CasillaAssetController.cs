@@ -143,14 +143,14 @@ public class CasillaAssetController
                 {
 					case TipoGameObject.Prefab:
 					case TipoGameObject.Textura2D:
-					case TipoGameObject.Video:
+					case TipoGameObject.VideoPlayer:
 					case TipoGameObject.Directorio:
 					case TipoGameObject.Fbx:
 						// Audio tiles skip the thumbnail fetch and show the audio preview instead.
 						AssetStore.CargarTextura(this, value, _Tile.texturabytes);
 						PreviewAudio.SetActive(false);
 						break;
-					case TipoGameObject.Audio:
+					case TipoGameObject.AudioSource:
 						PreviewAudio.SetActive(true);
 						PreviewAudio.Init(Tile,false);
 						break;
@@ -473,7 +473,7 @@ public class CasillaAssetController
 	{
 		    // A tile whose audio is playing ignores the info click, so the preview is not
 		    // interrupted.
-		    if (Tile.TipoGameObject== TipoGameObject.Audio)
+		    if (Tile.TipoGameObject== TipoGameObject.AudioSource)
 		    {
 		        if (PreviewAudio.Playing)return;
 		   }

@@ -194,14 +194,14 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
     {
         if (!DrawPoligonPTW_Activo.IsNull())
         {
-            if (DrawPoligonPTW_Activo.Asset.TipoGameObject == TiposGameObjectPTW.TerrainGrassProcedural)
+            if (DrawPoligonPTW_Activo.Asset.TipoGameObject == TipoGameObject.TerrainGrassProcedural)
             {
                 return;
             }
         }
         switch (ModoSeleccionActiva)
         {
-            case HelperCache.TipoModoSeleccion.Vertice:
+            case HelperCache.TipoModoSeleccion.Verices:
                 if (AlingVertexByVertex)
                 {
                     // The flag passed on is a fresh left click with the right and middle buttons
@@ -264,7 +264,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
 
                 break;
 
-            case HelperCache.TipoModoSeleccion.Caras:
+            case HelperCache.TipoModoSeleccion.Faces:
                 if (!Overgui)
                 {
                     if (InputPTW.GetKeyDown(KeyCode.Escape, this.name))
@@ -274,7 +274,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                 }
                 break;
 
-            case HelperCache.TipoModoSeleccion.Objetos:
+            case HelperCache.TipoModoSeleccion.Object:
 
                 if (!Overgui)
                 {
@@ -351,7 +351,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
             helperPTW.SixActivo.SixMontajeActivo.Tracks.Add(aTrack);
             EditTracker.TiempoTimeLineSIX = helperPTW.SixActivo.Duracion;
             // The row index returned by AddTrack tells the reload coroutine which row to load.
-            int RowIndex = EditTracker.AddTrack(aTrack);
+            int RowIndex = EditTracker.AddTrack(aTrack, -1);
             Timing.RunCoroutine(EditTracker.CargarTracks(true, RowIndex, true));
         }
     }
@@ -673,7 +673,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
     /// </summary>
     public void AlingObjectASpheraSetActive(bool valor)
     {
-        if (ModoSeleccionActiva != TipoModoSeleccion.Vertice || (ModoSeleccionActiva == TipoModoSeleccion.Vertice && AlingVertexByVertex))
+        if (ModoSeleccionActiva != TipoModoSeleccion.Verices || (ModoSeleccionActiva == TipoModoSeleccion.Verices && AlingVertexByVertex))
         {
             AlingObjectASphera.SetActive(valor);
         }
@@ -809,7 +809,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                 VerticeIndex = 0;
                 // SelectNearVertex also outputs the mesh, vertex index and submesh index that
                 // AddVerticeCotas needs to link the measurement to the geometry.
-                PosicionAlingObject = ObjetoController.Padre.SelectNearVertex(rayResult.point, false, !SeleccionadoAlingObjectA, ObjetoController, out MeshBuscada, out VerticeIndex, out indexmesh);
+                PosicionAlingObject = ObjetoController.Padre.SelectNearVertex(rayResult.point, false, !SeleccionadoAlingObjectA, ObjetoController, out MeshBuscada, out VerticeIndex, out indexmesh, false);
                 if (!SeleccionadoAlingObjectA)
                 {
                     if (EjecutarAling)

@@ -116,7 +116,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                     // SelectNearVertex also returns, through out parameters, the mesh, the vertex
                     // index and the submesh index. These values are copied into the
                     // CotaverticeData for whichever step is being committed.
-                    Vector3 SelectedVector = drawController.Padre.SelectNearVertex(Hit.point, EjecutarAling == false, SeleccionadoAlingObjectA == false, drawController, out MeshBuscada, out VerticeIndex, out indexmesh);
+                    Vector3 SelectedVector = drawController.Padre.SelectNearVertex(Hit.point, EjecutarAling == false, SeleccionadoAlingObjectA == false, drawController, out MeshBuscada, out VerticeIndex, out indexmesh, false);
                     if (SeleccionadoAlingObjectA == false)
                     {
                         if (EjecutarAling)
@@ -274,15 +274,15 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         }
         if (AlingObjectA)
         {
-            AlingObjectA.DrawOver(new Color(0, 1, 0));
+            AlingObjectA.DrawOver(new Color(0, 1, 0), false);
         }
         if (AlingObjectB)
         {
-            AlingObjectB.DrawOver(new Color(0, 1, 0));
+            AlingObjectB.DrawOver(new Color(0, 1, 0), false);
         }
         if (AlingObjectC)
         {
-            AlingObjectC.DrawOver(new Color(0, 1, 1));
+            AlingObjectC.DrawOver(new Color(0, 1, 1), false);
         }
     }
 
@@ -509,15 +509,15 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         }
         if (AlingObjectA)
         {
-            AlingObjectA.DrawOver(new Color(0, 1, 0));
+            AlingObjectA.DrawOver(new Color(0, 1, 0), false);
         }
         if (AlingObjectB)
         {
-            AlingObjectB.DrawOver(new Color(0, 1, 0));
+            AlingObjectB.DrawOver(new Color(0, 1, 0), false);
         }
         if (AlingObjectC)
         {
-            AlingObjectC.DrawOver(new Color(0, 1, 1));
+            AlingObjectC.DrawOver(new Color(0, 1, 1), false);
         }
     }
 
@@ -577,7 +577,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                             // The hint is only logged when a previous hover has already set A.
                             if (AlingObjectA != null)
                             {
-                                AddLog("Aling by Vertex 2/2", "Select the Vertex where you want move the object, if you hold Alt Key, you clone the object before.");
+                                AddLog("Aling by Vertex 2/2", "Select the Vertex where you want move the object, if you hold Alt Key, you clone the object before.", TipodeLog.info);
                             }
                         }
                         // Gizmo drawing is switched off on the previously hovered object before A
@@ -656,14 +656,14 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         }
         if (AlingObjectA && (AlingObjectBSphera.activeInHierarchy))
         {
-            AlingObjectA.DrawOver(new Color(1, 1, 0));
+            AlingObjectA.DrawOver(new Color(1, 1, 0), false);
             // While both points are placed, the protractor label shows the A–B distance with two
             // decimals, not an angle.
             PortaAngulos.GradosAngulo.text = Vector3.Distance(AlingObjectASphera.transform.position, AlingObjectBSphera.transform.position).ToString("0.00");
         }
         if (AlingObjectB)
         {
-            AlingObjectB.DrawOver(new Color(1, 0, 0));
+            AlingObjectB.DrawOver(new Color(1, 0, 0), false);
         }
     }
 

@@ -784,14 +784,14 @@ public partial class CintaMain_MeshEditor : UnityEngine.MonoBehaviour
 
         // The selection and edit modes saved before drawing are restored only when a saved mode
         // exists.
-        if (ModoSeleccionActiva0 != HelperCache.TipoModoSeleccion.Nada)
+        if (ModoSeleccionActiva0 != HelperCache.TipoModoSeleccion.nodefinida)
         {
             ModoSeleccionActiva = ModoSeleccionActiva0;
             TipoEdicionActiva = TipoEdicionActiva0;
         }
         DrawPoligonPTW_Activo.AsociarPosicionRotacionyEscala();
 
-        SetModo_Seleccion(HelperCache.TipoModoSeleccion.Objeto);
+        SetModo_Seleccion(HelperCache.TipoModoSeleccion.Object);
         RegistrarEventos(true);
 
         BezierManager.DeleteCurve(CurvaActiva);
@@ -830,13 +830,13 @@ public partial class CintaMain_MeshEditor : UnityEngine.MonoBehaviour
         VentanasVisibles(true);
         RuntimeEditor.gameObject.SetActive(true);
 
-        if (ModoSeleccionActiva0 != HelperCache.TipoModoSeleccion.Nada)
+        if (ModoSeleccionActiva0 != HelperCache.TipoModoSeleccion.nodefinida)
         {
             ModoSeleccionActiva = ModoSeleccionActiva0;
             TipoEdicionActiva = TipoEdicionActiva0;
         }
 
-        SetModo_Seleccion(HelperCache.TipoModoSeleccion.Objeto);
+        SetModo_Seleccion(HelperCache.TipoModoSeleccion.Object);
         RegistrarEventos(true);
 
         var Temp = DrawPoligonPTW_Activo;
@@ -865,13 +865,13 @@ public partial class CintaMain_MeshEditor : UnityEngine.MonoBehaviour
         VentanasVisibles(true);
         RuntimeEditor.gameObject.SetActive(true);
 
-        if (ModoSeleccionActiva0 != HelperCache.TipoModoSeleccion.Nada)
+        if (ModoSeleccionActiva0 != HelperCache.TipoModoSeleccion.nodefinida)
         {
             ModoSeleccionActiva = ModoSeleccionActiva0;
             TipoEdicionActiva = TipoEdicionActiva0;
         }
 
-        SetModo_Seleccion(HelperCache.TipoModoSeleccion.Objeto);
+        SetModo_Seleccion(HelperCache.TipoModoSeleccion.Object);
         RegistrarEventos(true);
 
         BezierManager.DeleteCurve(CurvaActiva);

@@ -236,6 +236,15 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         return RecomponerObjetos_ConAssetsAdjuntados(FicheroMeshPTW, Progreso3);
     }
 
+    /// <summary>
+    /// Rebuilds the objects of a loaded file under the editor's root: meshes from their saved data,
+    /// assets from the bundle XML attached to them, paint layers on the mesh before them.
+    /// </summary>
+    private IEnumerator<float> RecomponerObjetos_ConAssetsAdjuntados(FicheroMeshesPTW FicheroMeshPTW, ProgresoPTW Progreso3)
+    {
+        return RecomponerObjetos_FromAssetStore(FicheroMeshPTW, Progreso3, RootObjecttransform.gameObject);
+    }
+
     public List<DrawCamara_Controller> DameCamaras()
     {
         return DameObjetosLayer(TipoTreeViewLayerMesh.Camara).OfType<DrawCamara_Controller>().ToList();
@@ -614,7 +623,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                     Asset.TipoMaya = TipodeMayaMeshMaker.Luz;
                     break;
                 case AssetMMLoad.TipoGameObjectSeparable.Sonido:
-                    Asset.Asset.TipoGameObject = TipoGameObject.Sonido;
+                    Asset.Asset.TipoGameObject = TipoGameObject.AudioSource;
                     Asset.TipoMaya = TipodeMayaMeshMaker.SingleObject_FromAsset;
                     break;
                 case AssetMMLoad.TipoGameObjectSeparable.SistemaParticulas:

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using UnityEngine;
+using ProBuilder2.Common;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
@@ -60,29 +61,29 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
             }
             GameObject GameObjectNew;
             MeshFilter filter;
-            if (mesh.TipodeMayaMeshMaker != TipodeMayaMeshMaker.none)
+            if (mesh.TipodeMayaMeshMaker != TipodeMayaMeshMaker.nulo)
             {
                 switch (mesh.TipodeMayaMeshMaker)
                 {
-                    case TipodeMayaMeshMaker.Video:
+                    case TipodeMayaMeshMaker.VideoPlayer:
                         DrawPoligonPTW_Activo.CrearVideoPlayer(true);
                         GameObjectNew = DrawPoligonPTW_Activo.Objeto;
                         AssetItemNuevo = DrawPoligonPTW_Activo.AssetMesh;
                         AssetItemNuevo.TipoLayer = TipoTreeViewLayerMesh._3D;
-                        AssetItemNuevo.TipoMaya = TipodeMayaMeshMaker.Video;
+                        AssetItemNuevo.TipoMaya = TipodeMayaMeshMaker.VideoPlayer;
                         AssetItemNuevo.Asset = new Asset();
                         AssetItemNuevo.Asset.TipoGameObject = TipoGameObject.VideoPlayer;
                         GameObjectNew.SetActive(true);
                         filter = GameObjectNew.GetComponent<MeshFilter>();
                         break;
-                    case TipodeMayaMeshMaker.Sound:
+                    case TipodeMayaMeshMaker.SoundElement:
                         DrawPoligonPTW_Activo.CrearSonidoPosicionalElement();
                         GameObjectNew = DrawPoligonPTW_Activo.Objeto;
                         AssetItemNuevo = DrawPoligonPTW_Activo.AssetMesh;
                         AssetItemNuevo.TipoLayer = TipoTreeViewLayerMesh._3D;
-                        AssetItemNuevo.TipoMaya = TipodeMayaMeshMaker.Sound;
+                        AssetItemNuevo.TipoMaya = TipodeMayaMeshMaker.SoundElement;
                         AssetItemNuevo.Asset = new Asset();
-                        AssetItemNuevo.Asset.TipoGameObject = TipoGameObject.Sound;
+                        AssetItemNuevo.Asset.TipoGameObject = TipoGameObject.AudioSource;
                         GameObjectNew.SetActive(true);
                         filter = null;
                         break;
@@ -132,7 +133,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                         break;
                     case TipodeMayaMeshMaker.MeshRenderer:
                     case TipodeMayaMeshMaker.Terrain:
-                    case TipodeMayaMeshMaker.Folder:
+                    case TipodeMayaMeshMaker.Carpeta:
                     case TipodeMayaMeshMaker.MeshRendererImportado:
                     case TipodeMayaMeshMaker.MeshBooleana:
                         AssetItemNuevo.TipoLayer = TipoTreeViewLayerMesh._3D;
@@ -143,7 +144,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                             // This branch cannot be reached, because the outer if has already
                             // ruled out none. Folder gets no TipoGameObject here unless the
                             // IsGameFolder branch below sets one.
-                            case TipodeMayaMeshMaker.none:
+                            case TipodeMayaMeshMaker.nulo:
                                 AssetItemNuevo.Asset.TipoGameObject = TipoGameObject.MeshRenderer;
                                 break;
                             case TipodeMayaMeshMaker.MeshRenderer:
@@ -173,7 +174,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                             AssetItemNuevo.Asset.TipoGameObject = TipoGameObject.MeshRenderer;
                             var temp = GameObjectNew.GetAddComponent<MeshFilter>();
                             temp.mesh = new Mesh();
-                            mesh.TipodeMayaMeshMaker = TipodeMayaMeshMaker.Folder;
+                            mesh.TipodeMayaMeshMaker = TipodeMayaMeshMaker.Carpeta;
                         }
                         break;
                     case TipodeMayaMeshMaker.Road:
@@ -188,12 +189,12 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                         DrawPoligonPTW_Activo.Road = Road;
                         filter = GameObjectNew.AddComponent<MeshFilter>();
                         break;
-                    case TipodeMayaMeshMaker.WaterHQ:
+                    case TipodeMayaMeshMaker.AguaHQ:
                         GameObjectNew = new GameObject();
                         AssetItemNuevo.TipoLayer = TipoTreeViewLayerMesh._3D;
-                        AssetItemNuevo.TipoMaya = TipodeMayaMeshMaker.WaterHQ;
+                        AssetItemNuevo.TipoMaya = TipodeMayaMeshMaker.AguaHQ;
                         AssetItemNuevo.Asset = new Asset();
-                        AssetItemNuevo.Asset.TipoGameObject = TipoGameObject.WaterHQ;
+                        AssetItemNuevo.Asset.TipoGameObject = TipoGameObject.AguaHQ;
                         GameObject waterGameObject = EnviromentPTW.CrearAguaFromXML(mesh.XMLEspecifico, AssetItemNuevo.Asset.IDAsset);
                         waterGameObject.SetLayerForEntireHierarchy(EnviromentPTW.WaterLayer);
                         waterGameObject.transform.SetParent(GameObjectNew.transform);
@@ -201,9 +202,9 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                         GameObjectNew.SetActive(true);
                         filter = GameObjectNew.GetComponent<MeshFilter>();
                         break;
-                    case TipodeMayaMeshMaker.Ciudad:
+                    case TipodeMayaMeshMaker.City:
                         AssetItemNuevo.TipoLayer = TipoTreeViewLayerMesh._3D;
-                        AssetItemNuevo.TipoMaya = TipodeMayaMeshMaker.Ciudad;
+                        AssetItemNuevo.TipoMaya = TipodeMayaMeshMaker.City;
                         CrearCity(DrawPoligonPTW_Activo);
                         DrawPoligonPTW_Activo.CScape.XMLLoad = mesh.XMLEspecifico;
                         GameObjectNew = DrawPoligonPTW_Activo.Objeto;
@@ -217,11 +218,11 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                         GameObjectNew = DrawPoligonPTW_Activo.CrearAguaHQ(AssetItemNuevo);
                         filter = null;
                         break;
-                    case TipodeMayaMeshMaker.waves:
+                    case TipodeMayaMeshMaker.OlasHQ:
                         AssetItemNuevo.TipoLayer = TipoTreeViewLayerMesh._3D;
-                        AssetItemNuevo.TipoMaya = TipodeMayaMeshMaker.waves;
+                        AssetItemNuevo.TipoMaya = TipodeMayaMeshMaker.OlasHQ;
                         AssetItemNuevo.Asset = new Asset();
-                        AssetItemNuevo.Asset.TipoGameObject = TipoGameObject.wavesP;
+                        AssetItemNuevo.Asset.TipoGameObject = TipoGameObject.OlasHQ;
                         GameObjectNew = DrawPoligonPTW_Activo.CrearOlasHQ(AssetItemNuevo);
                         filter = null;
                         break;
@@ -244,7 +245,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
             {
                 GameObjectNew = new GameObject();
                 AssetItemNuevo.Asset = new Asset();
-                AssetItemNuevo.TipoMaya = TipodeMayaMeshMaker.none;
+                AssetItemNuevo.TipoMaya = TipodeMayaMeshMaker.nulo;
                 AssetItemNuevo.Asset.TipoGameObject = TipoGameObject.MeshRenderer;
                 filter = null;
             }
@@ -325,7 +326,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                 {
                     DrawPoligonPTW_Activo.Objeto.AddComponent<MeshCollider>();
                 }
-                DrawPoligonPTW_Activo.Objeto.AddComponent<DrawPoligonoPTWObjeto_Controller>().Init(DrawPoligonPTW_Activo);
+                DrawPoligonPTW_Activo.Objeto.AddComponent<DrawPoligonoPTWObjeto_Controller>().Init(DrawPoligonPTW_Activo, 0, false);
                 DrawPoligonPTW_Activo.ObjetosController.Add(DrawPoligonPTW_Activo.Objeto.GetComponent<DrawPoligonoPTWObjeto_Controller>());
             }
 
@@ -727,7 +728,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
     public void WeldVertex_Click()
     {
         // Welding runs only after the user confirms. WeldVertex_OK is the name of the callback.
-        HelperCache.MsgBox_Iniciar(false, "", gameObject, "Weld Vertex", "When you weld the vertex, you cant not extrude faces of the object. Do you want Weld Vertex?", MsgboxIcon.Exclamation, MsgboxButtons.OK_Cancel, "WeldVertex_OK", "WeldVertex_Cancel");
+        HelperCache.MsgBox_Iniciar(false, "", gameObject, "Weld Vertex", "When you weld the vertex, you cant not extrude faces of the object. Do you want Weld Vertex?", MsgboxIcon.Warning, MsgboxButtons.OK_Cancel, "WeldVertex_OK", "WeldVertex_Cancel");
     }
 
     public void WeldVertex_OK()

@@ -43,7 +43,7 @@ public partial class CintaMain_MeshEditor
                 // TipoModoSeleccion0 still holds the mode being left here, so vertex marks are
                 // cleared only when switching to a different mode that is not Objeto; re-entering
                 // the same mode or going to Objeto keeps them.
-                if (Tipo != TipoModoSeleccion0 && Tipo != HelperCache.TipoModoSeleccion.Objeto)
+                if (Tipo != TipoModoSeleccion0 && Tipo != HelperCache.TipoModoSeleccion.Object)
                 {
                     Objetos[i].ClearAllSelected();
                     Objetos[i].DesmarcarTodosLosVertices();
@@ -87,13 +87,13 @@ public partial class CintaMain_MeshEditor
 
             switch (Tipo)
             {
-                case HelperCache.TipoModoSeleccion.Ninguno:
+                case HelperCache.TipoModoSeleccion.nodefinida:
                     {
                         PanelTipoSelector.Hide();
                         PanelTipoSelector.DesmarcarBotonesSeleccion();
                         break;
                     }
-                case HelperCache.TipoModoSeleccion.Vertice:
+                case HelperCache.TipoModoSeleccion.Verices:
                     {
                         SetGizmoType(RTEditor_V12.GizmoType.Move);
                         ActiveGizmoHide();
@@ -147,7 +147,7 @@ public partial class CintaMain_MeshEditor
 
                         break;
                     }
-                case HelperCache.TipoModoSeleccion.Edge:
+                case HelperCache.TipoModoSeleccion.Edges:
                     {
                         SetGizmoType(RTEditor_V12.GizmoType.Move);
                         ActiveGizmoHide();
@@ -184,7 +184,7 @@ public partial class CintaMain_MeshEditor
 
                         break;
                     }
-                case HelperCache.TipoModoSeleccion.Polygon:
+                case HelperCache.TipoModoSeleccion.Faces:
                     {
 
                         SetGizmoType(RTEditor_V12.GizmoType.Move);
@@ -250,7 +250,7 @@ public partial class CintaMain_MeshEditor
                         break;
                     }
 
-                case HelperCache.TipoModoSeleccion.Objeto:
+                case HelperCache.TipoModoSeleccion.Object:
                     {
                         ActiveGizmoHide();
 
@@ -258,7 +258,7 @@ public partial class CintaMain_MeshEditor
                         TipoEdicionActiva = TipodeEdicion.SeleccionandoObjetos;
                         // The mode is set again here even though it was set at the start of the
                         // method.
-                        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.Objeto;
+                        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.Object;
                         PanelTipoSelector.Show();
                         // Index 3 is the object-mode toggle in the selector panel, so the UI
                         // matches the mode when it is entered from code.
@@ -363,7 +363,7 @@ public partial class CintaMain_MeshEditor
         ModoSeleccionActiva0 = ModoSeleccionActiva;
 
         TipoEdicionActiva = TipodeEdicion.DrawPrimitiva;
-        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.Ninguno;
+        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.nodefinida;
         // The controller is placed at the world origin with no rotation so the points drawn are in
         // world space.
         DrawPoligonoptw_controller.gameObject.transform.SetPositionAndRotation(Vector3.zero, Quaternion.identity);
@@ -407,7 +407,7 @@ public partial class CintaMain_MeshEditor
         ModoSeleccionActiva0 = ModoSeleccionActiva;
 
         TipoEdicionActiva = TipodeEdicion.DrawPrimitiva;
-        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.Ninguno;
+        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.nodefinida;
         DrawPoligonoptw_controller.gameObject.transform.SetPositionAndRotation(Vector3.zero, Quaternion.identity);
 
         if (FromRoadGenerator == false)
@@ -662,7 +662,7 @@ public partial class CintaMain_MeshEditor
             case 0:
                 {
                     MoveCamaraOrtografica.EnterPlayMode();
-                    Transform PlayerActivoplayerTransform = helperPTW.DamePlayerTransform(TipoControllerPlayer.ThirdPerson).GetComponentInChildren<UnrealTPS.TPCharacter>(true).transform;
+                    Transform PlayerActivoplayerTransform = helperPTW.DamePlayerTransform(TipoControllerPlayer.TerceraPersona).GetComponentInChildren<UnrealTPS.TPCharacter>(true).transform;
                     PlayersControllersCam.Init((TipoControllerPlayer)TipoControllerPlayerDropDonw.value, TransformtargetPlayer, PlayerActivoplayerTransform, LookAt, VR, VR == true ? this.DebugLogScreenPTW_VR : DebugLogScreenPTW, size);
                     if (VR == false)
                     {
@@ -680,7 +680,7 @@ public partial class CintaMain_MeshEditor
                         MoveCamaraOrtografica.EnterPlayMode();
                         // The third-person avatar is moved to the camera only when play starts
                         // from the camera position; otherwise it keeps its own placement.
-                        AvatarBaseController Avatar_ThirdPerson = helperPTW.DamePlayerTransform(TipoControllerPlayer.ThirdPerson).GetComponentInChildren<AvatarBaseController>(true);
+                        AvatarBaseController Avatar_ThirdPerson = helperPTW.DamePlayerTransform(TipoControllerPlayer.TerceraPersona).GetComponentInChildren<AvatarBaseController>(true);
                         if (Avatar_ThirdPerson != null)
                         {
                             Avatar_ThirdPerson.EnterPlayMode();
@@ -695,7 +695,7 @@ public partial class CintaMain_MeshEditor
                 }
             case 1:
                 {
-                    PlayersControllersCam.Init((TipoControllerPlayer)TipoControllerPlayerDropDonw.value, TransformtargetPlayer, helperPTW.DamePlayerTransform(TipoControllerPlayer.DriveCar), LookAt, VR, VR == true ? this.DebugLogScreenPTW_VR : DebugLogScreenPTW, size);
+                    PlayersControllersCam.Init((TipoControllerPlayer)TipoControllerPlayerDropDonw.value, TransformtargetPlayer, helperPTW.DamePlayerTransform(TipoControllerPlayer.Coche), LookAt, VR, VR == true ? this.DebugLogScreenPTW_VR : DebugLogScreenPTW, size);
                     PlaymodeMsg = "Press Esc. for Exit: Controls (Cursor Keys) :: Hand Break (Space Bar) :: Repair (R) :: Change Camera Mode (C) :: Lights (L). Rotation & Zoom (Mouse).";
                     AddLog("Car Play Mode", PlaymodeMsg, TipodeLog.Default, 10);
                     MoveCamaraOrtografica.EnterPlayMode();
@@ -703,7 +703,7 @@ public partial class CintaMain_MeshEditor
                 }
             case 2:
                 {
-                    PlayersControllersCam.Init((TipoControllerPlayer)TipoControllerPlayerDropDonw.value, TransformtargetPlayer, helperPTW.DamePlayerTransform(TipoControllerPlayer.FlyPlane), LookAt, VR, VR == true ? this.DebugLogScreenPTW_VR : DebugLogScreenPTW, size);
+                    PlayersControllersCam.Init((TipoControllerPlayer)TipoControllerPlayerDropDonw.value, TransformtargetPlayer, helperPTW.DamePlayerTransform(TipoControllerPlayer.Avion), LookAt, VR, VR == true ? this.DebugLogScreenPTW_VR : DebugLogScreenPTW, size);
                     PlaymodeMsg = "Press Esc. for Exit: Controls (Cursor Keys) :: + Gas (Shift) :: - Gas (Crtl) :: Fire (Z) :: Change Camera Mode (C) ::  Rotation & Zoom (Mouse).";
                     AddLog("Fly Play Mode", PlaymodeMsg, TipodeLog.Default, 10);
                     MoveCamaraOrtografica.EnterPlayMode();
@@ -711,7 +711,7 @@ public partial class CintaMain_MeshEditor
                 }
             case 3:
                 {
-                    PlayersControllersCam.Init((TipoControllerPlayer)TipoControllerPlayerDropDonw.value, TransformtargetPlayer, helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicotar), LookAt, VR, VR == true ? this.DebugLogScreenPTW_VR : DebugLogScreenPTW, size);
+                    PlayersControllersCam.Init((TipoControllerPlayer)TipoControllerPlayerDropDonw.value, TransformtargetPlayer, helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicoptero), LookAt, VR, VR == true ? this.DebugLogScreenPTW_VR : DebugLogScreenPTW, size);
                     PlaymodeMsg = "Press Esc. for Exit: Controls (Cursor Keys) :: + Gas (Shift) :: - Gas (Crtl) :: Fire (Z) :: Change Camera Mode (C) ::  Rotation & Zoom (Mouse).";
                     AddLog("Helicoptar Play Mode", PlaymodeMsg, TipodeLog.Default, 10);
                     MoveCamaraOrtografica.EnterPlayMode();
@@ -777,14 +777,14 @@ public partial class CintaMain_MeshEditor
         switch (TipoPlayermodo)
         {
             case TipoControllerPlayer.Ajedrez:
-            case TipoControllerPlayer.DriveCar:
-            case TipoControllerPlayer.FlyPlane:
-            case TipoControllerPlayer.Helicotar:
+            case TipoControllerPlayer.Coche:
+            case TipoControllerPlayer.Avion:
+            case TipoControllerPlayer.Helicoptero:
             case TipoControllerPlayer.Dron:
 
                 break;
 
-            case TipoControllerPlayer.ThirdPerson:
+            case TipoControllerPlayer.TerceraPersona:
 
                 // The parent is first moved to where the camera is, and then the camera is reset
                 // under it, so the view does not jump when it is parented.

@@ -124,7 +124,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
 
     public List<DrawPoligonPTW_Controller> ObjetosSeleccionados = new List<DrawPoligonPTW_Controller>();
     TipodeEdicion TipoEdicionActiva0 = TipodeEdicion.nodefinida;
-    private HelperCache.TipoModoSeleccion ModoSeleccionActiva0 = HelperCache.TipoModoSeleccion.None;
+    private HelperCache.TipoModoSeleccion ModoSeleccionActiva0 = HelperCache.TipoModoSeleccion.nodefinida;
 
     public int ultimoUndo = -1;
     List<GameObject> ObjetosSeleccionadosAling = new List<GameObject>();
@@ -156,7 +156,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         TipoEdicionActiva0 = TipoEdicionActiva;
         ModoSeleccionActiva0 = ModoSeleccionActiva;
         TipoEdicionActiva = TipodeEdicion.DrawPrimitiva;
-        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.None;
+        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.nodefinida;
 
         // One empty primitive is created up front and shared by every case. An action not listed
         // in the switch still gets this object, but with no panel init and no name.
@@ -301,7 +301,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         RuntimeEditor.gameObject.SetActive(true);
 
         BloquearparaSeleccion(false);
-        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.Objeto;
+        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.Object;
         PanelTipoSelector.ActivarModoSeleccion(ModoSeleccionActiva);
 
         // Only freehand polygons need extra finishing; every other action ends here.
@@ -379,9 +379,9 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         List<DrawPoligonPTW_Controller> Clones = new List<DrawPoligonPTW_Controller>();
         // Duplication only works in object selection mode. Any other mode returns an empty list
         // without touching the selection.
-        if (ModoSeleccionActiva != HelperCache.TipoModoSeleccion.Objeto)
+        if (ModoSeleccionActiva != HelperCache.TipoModoSeleccion.Object)
         {
-            AddLog("Only can duplicate objects in  'Object Select' Mode!", TipodeLog.Alerta);
+            AddLog("Only can duplicate objects in  'Object Select' Mode!", TipodeLog.Warning);
             return Clones;
         }
 
@@ -453,7 +453,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
             RefreshLayers();
 
 
-            if (SeleccionarObjetosCreados) SeleccionarObjetos(true);
+            if (SeleccionarObjetosCreados) SeleccionarObjetos(true, false);
         }
         else
         {
@@ -533,7 +533,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         TipoEdicionActiva0 = TipoEdicionActiva;
         ModoSeleccionActiva0 = ModoSeleccionActiva;
         TipoEdicionActiva = TipodeEdicion.DrawPrimitiva;
-        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.None;
+        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.nodefinida;
         pgGameObject.gameObject.transform.SetPositionAndRotation(Vector3.zero, Quaternion.identity);
         #endregion
 
@@ -578,7 +578,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         TipoEdicionActiva0 = TipoEdicionActiva;
         ModoSeleccionActiva0 = ModoSeleccionActiva;
         TipoEdicionActiva = TipodeEdicion.DrawPrimitiva;
-        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.None;
+        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.nodefinida;
         // Every new primitive starts at the world origin with no rotation.
         pgGameObject.gameObject.transform.SetPositionAndRotation(Vector3.zero, Quaternion.identity);
         #endregion

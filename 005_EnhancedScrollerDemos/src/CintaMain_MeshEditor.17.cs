@@ -55,7 +55,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
             int MAX = ObjetosCargados;
             Progreso3.gameObject.SetActive(true);
             Progreso3.value = 0f;
-            Progreso3.Init("Make Objects", MAX);
+            Progreso3.Init("Make Objects", MAX, TipoBarraProgreso.Mostrar);
             yield return MovementEffects.Timing.WaitForOneFrame;
 
 
@@ -135,7 +135,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                                 }
                                 else
                                 {
-                                    if (FicheroMeshPTW.Objetos[ObjetoIndex].MeshPTW[IndexMalla].TipodeMayaMeshMaker == TipodeMayaMeshMaker.GizmoPlayerPTW)
+                                    if (FicheroMeshPTW.Objetos[ObjetoIndex].MeshPTW[IndexMalla].TipodeMayaMeshMaker == TipodeMayaMeshMaker.Player)
                                     {
                                         NuevoObjeto = CrearObjeto(FicheroMeshPTW.Objetos[ObjetoIndex], GizmoPlayer);
                                         // The player gizmo is kept out of Objetos but still
@@ -152,13 +152,13 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                                     }
                                     switch (NuevoObjeto.AssetMesh.TipoMaya)
                                     {
-                                        case TipoMaya.PbObject:
+                                        case TipodeMayaMeshMaker.Pb_object:
                                             if (NuevoObjeto.Asset.TipoPbObject == TipoPbObject.Triger)
                                             {
                                                 NuevoObjeto.Asset.DameController<pb_ObjectController>().UpdateCollider();
                                             }
                                             break;
-                                        case TipoMaya.Road:
+                                        case TipodeMayaMeshMaker.Road:
                                             // Spline assets are loaded before the spline XML that
                                             // uses them, and FinCargaRoad runs last.
                                             NuevoObjeto.Road.CargarSplinesAssets_Sync(FicheroMeshPTW.Objetos[ObjetoIndex].MeshPTW[IndexMalla].XMLEspecifico);

@@ -876,7 +876,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         catch (System.Exception e)
         {
             HelperCache.MsgBox_Iniciar(null, "Update Checker", "Update Checker error: " + e.Message,
-                    HelperCache.MsgboxIcon.Warning, HelperCache.MsgboxButtons.Ok);
+                    MsgboxIcon.Warning, MsgboxButtons.OK);
         }
 
         // Reads install.xml back even when the write above failed; if the file was never written,
@@ -902,7 +902,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         }
         catch (System.Exception ex)
         {
-            HelperCache.MsgBox_Iniciar(null, "Update Checker", "Error GrantAccess: " + ex.Message, HelperCache.MsgboxIcon.Warning, HelperCache.MsgboxButtons.Ok);
+            HelperCache.MsgBox_Iniciar(null, "Update Checker", "Error GrantAccess: " + ex.Message, MsgboxIcon.Warning, MsgboxButtons.OK);
         }
         bool escribirArchivo = true;
         try
@@ -941,7 +941,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         catch (System.Exception e)
         {
             HelperCache.MsgBox_Iniciar(null, "Update Checker", "Update Checker error:" + e.Message,
-            HelperCache.MsgboxIcon.Warning, HelperCache.MsgboxButtons.Ok);
+            MsgboxIcon.Warning, MsgboxButtons.OK);
         }
     }
     #endregion

@@ -8,7 +8,6 @@ using ProBuilder2.Common;
 using Battlehub.UIControls;
 using System.Xml.Serialization;
 using System.Threading;
-using Triangulator = ProBuilder2.Common.Triangulator;
 using System.Diagnostics;
 using System.Security.AccessControl;
 using System.Security.Principal;
@@ -469,7 +468,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour {
 	public void DefaultCarProperties() {
 		// The default car properties are built only once and then cached in PropiedadDefautl_Car.
 		if(PropiedadDefautl_Car == null) {
-			VehicleController_PTW controller = helperPTW.DamePlayerTransform(TipoControllerPlayer.Car).GetComponentInChildren<VehicleController_PTW>();
+			VehicleController_PTW controller = helperPTW.DamePlayerTransform(TipoControllerPlayer.Coche).GetComponentInChildren<VehicleController_PTW>();
 			// Awake is called directly so the controller's values are set before they are copied.
 			controller.Awake();
 			PropiedadDefautl_Car = new Player_Propiedad(null);
@@ -552,12 +551,12 @@ public partial class CintaMain_MeshEditor : MonoBehaviour {
 
 
 	public DrawPoligonPTW_Controller CrearGizmoPlayer() {
-		DrawPoligonPTW_Controller dp = DrawPoligonPTW_Controller.CrearobjetoVacio(ObjetoVacio.transform.position, TipodeMayaMeshMaker.PlayerGizmo, TipoGameObject.PlayerGizmo, null, Vector3.one);
+		DrawPoligonPTW_Controller dp = DrawPoligonPTW_Controller.CrearobjetoVacio(ObjetoVacio.transform.position, TipodeMayaMeshMaker.Player, TipoGameObject.Player, null, Vector3.one, false);
 		dp.AssetMesh.Nombre = "Player Gizmo";
 		// The player gizmo cannot be deleted by the user.
 		dp.AssetMesh.Asset.SePuedeEliminar = false;
 		MeshPTW mesh = new MeshPTW();
-		mesh.TipodeMayaMeshMaker = TipodeMayaMeshMaker.PlayerGizmo;
+		mesh.TipodeMayaMeshMaker = TipodeMayaMeshMaker.Player;
 
 		dp.AssetMesh.ObjetoFicheroMeshPTW.AddMesh(mesh);
 		Escena.AddAsset(dp.AssetMesh);
@@ -583,9 +582,9 @@ public partial class CintaMain_MeshEditor : MonoBehaviour {
 
 		dp.Objeto = PlayerController.gameObject;
 		
-		dp.AssetMesh.TipoMaya = TipodeMayaMeshMaker.PlayerGizmo;
+		dp.AssetMesh.TipoMaya = TipodeMayaMeshMaker.Player;
 		// The asset ID is fixed to the PlayerGizmo enum value rather than a generated one.
-		dp.Asset.IDAsset = (long)TipodeMayaMeshMaker.PlayerGizmo;
+		dp.Asset.IDAsset = (long)TipodeMayaMeshMaker.Player;
 		
 		// Colliders are rebuilt only after the destroys above, so none of the removed components
 		// are picked up.

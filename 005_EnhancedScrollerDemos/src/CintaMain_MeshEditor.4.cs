@@ -18,7 +18,7 @@ public partial class CintaMain_MeshEditor
 {
     private void Application_lowMemory()
     {
-        HelperCache.MsgBox_Iniciar(null, "ATENCION!!!", "Consumo excesivo de memeoria guarda tu trabajo y reinicia SIX", MsgboxIcon.Interrogacion,MsgboxButtons.OK, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
+        HelperCache.MsgBox_Iniciar(null, "ATENCION!!!", "Consumo excesivo de memeoria guarda tu trabajo y reinicia SIX", MsgboxIcon.Question,MsgboxButtons.OK, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
     }
 
     public void PanelMaterialesController_MaterialSeleccionadoEvent(MaterialItemData Material)
@@ -51,7 +51,7 @@ public partial class CintaMain_MeshEditor
         helperPTW.escenaMM.NuevaEscena = true;
         CanvasLogin.SetActive(false);
         helperPTW.CintaMain_MeshEditor.PanelTipoSelector.Show();
-        helperPTW.CintaMain_MeshEditor.SetModo_Seleccion(HelperCache.TipoModoSeleccion.model);
+        helperPTW.CintaMain_MeshEditor.SetModo_Seleccion(HelperCache.TipoModoSeleccion.Object);
         CloseEscena();
         CrearCamaraPrincipal_Asset();
         MonitorPreview.Init(CinemaChineCorePTW);
@@ -64,7 +64,7 @@ public partial class CintaMain_MeshEditor
     private void AssetStoreController_AssetStoreControllerHideEvent()
     {
         GizmoRotacionController.Show();
-        Inventario.Show(TipoGameObject.Nada);
+        Inventario.Show(TipoGameObject.NoDefinido);
         PanelMonitorFPS.Show();
     }
 
@@ -76,12 +76,12 @@ public partial class CintaMain_MeshEditor
             case TipoEdicionSpline.Generar:
                 if (Curva == CurvaActiva) CrearExtrude(false);
                 break;
-            case TipoEdicionSpline.Road:
+            case TipoEdicionSpline.TipoRoad:
                 // Road curves are copied into the active polygon's road through XML, then the road
                 // options panel is refreshed to match.
                 if (DrawPoligonPTW_Activo.Road)
                 {
-                    DrawPoligonPTW_Activo.Road.FromXML(Curva.ToXML().ToString(), true);
+                    DrawPoligonPTW_Activo.Road.FromXML(Curva.ToXML().ToString(), true, true);
                     PanelTopActionController.PanelOpcionesRoad.UpdateFromCurva();
                 }
                 break;
@@ -94,7 +94,7 @@ public partial class CintaMain_MeshEditor
         {
             case TipoEdicionSpline.Generar:
                 break;
-            case TipoEdicionSpline.Road:
+            case TipoEdicionSpline.TipoRoad:
                 DebugPTW.Log("BezierManager_BeziersSeleccionadoEvent");
                 break;
         }
@@ -106,7 +106,7 @@ public partial class CintaMain_MeshEditor
         {
             case TipoEdicionSpline.Generar:
                 break;
-            case TipoEdicionSpline.Road:
+            case TipoEdicionSpline.TipoRoad:
                 if (DrawPoligonPTW_Activo.Road)
                 {
                     // The options panel follows only the first selected point. An empty or null
@@ -217,7 +217,7 @@ public partial class CintaMain_MeshEditor
     {
         if (helperPTW.SeleccionadasKeysNaranjas == false )
         {
-            if (ModoSeleccionActiva > HelperCache.TipoModoSeleccion.face )
+            if (ModoSeleccionActiva > HelperCache.TipoModoSeleccion.Faces )
             {
                 
                 if (DrawPoligonPTW_Activo != null && DrawPoligonPTW_Activo.EsEnviroment == false && ObjetosSeleccionados != null && ObjetosSeleccionados.Count == 1)
@@ -256,10 +256,10 @@ public partial class CintaMain_MeshEditor
         {
             case TipoEdicionSpline.Generar:
                 break;
-            case TipoEdicionSpline.Road:
+            case TipoEdicionSpline.TipoRoad:
                 if (DrawPoligonPTW_Activo.Road)
                 {
-                    DrawPoligonPTW_Activo.Road.FromXML(Curva.ToXML().ToString(), true);
+                    DrawPoligonPTW_Activo.Road.FromXML(Curva.ToXML().ToString(), true, true);
                     PanelTopActionController.PanelOpcionesRoad.UpdateFromCurva();
                 }
                 break;
@@ -332,18 +332,18 @@ public partial class CintaMain_MeshEditor
         {
             switch (gizmo)
             {
-                case GizmoRotacionTipo.nulo:
+                case GizmoRotacionTipo.Null:
                     break;
-                case GizmoRotacionTipo.Top:
+                case GizmoRotacionTipo.Up:
                     TopCam_Click();
                     break;
                 case GizmoRotacionTipo.Down:
                     DownCam_Click();
                     break;
-                case GizmoRotacionTipo.Frontal:
+                case GizmoRotacionTipo.Front:
                     FrontalCam_Click();
                     break;
-                case GizmoRotacionTipo.Rear:
+                case GizmoRotacionTipo.Back:
                     RearCam_Click();
                     break;
                 case GizmoRotacionTipo.Left:
@@ -361,18 +361,18 @@ public partial class CintaMain_MeshEditor
         {
             switch (gizmo)
             {
-                case GizmoRotacionTipo.nulo:
+                case GizmoRotacionTipo.Null:
                     break;
-                case GizmoRotacionTipo.Top:
+                case GizmoRotacionTipo.Up:
                     BezierManager.TopCam_Click();
                     break;
                 case GizmoRotacionTipo.Down:
                     BezierManager.DownCam_Click();
                     break;
-                case GizmoRotacionTipo.Frontal:
+                case GizmoRotacionTipo.Front:
                     BezierManager.FrontalCam_Click();
                     break;
-                case GizmoRotacionTipo.Rear:
+                case GizmoRotacionTipo.Back:
                     BezierManager.RearCam_Click();
                     break;
                 case GizmoRotacionTipo.Left:
@@ -460,7 +460,7 @@ public partial class CintaMain_MeshEditor
         ObjetosPBTransparentes.Clear();
         // The player controller is reset before the scene is torn down, while GizmoPlayer and its
         // children still exist.
-        if (GizmoPlayer != null) GizmoPlayer.GetComponentInChildren<PlayerController>().SetPlayerGizmo(TipoControllerPlayer.Nulo);
+        if (GizmoPlayer != null) GizmoPlayer.GetComponentInChildren<PlayerController>().SetPlayerGizmo(TipoControllerPlayer.Nulo, null);
         VersionFicheroXMLCargado = VersionFicheroXML_ToSave;
         GizmoVisible(false);
         helperPTW.CloseEscena();
@@ -481,7 +481,7 @@ public partial class CintaMain_MeshEditor
         int CT = Camaras.Count;
         for (int i=0;i< CT; i++)
         {
-            DrawCamara_Controller dc = Camaras[i];
+            DrawCamara_Controller dc = Camaras.Item<DrawCamara_Controller>(i);
             if (dc  !=null && dc.VCam!=null)
             {
                 dc.VCam.Dispose();
@@ -540,7 +540,7 @@ public partial class CintaMain_MeshEditor
     {
         Recientes.FinCargaFichero();
         PanelTipoSelector.Show();
-        SetModo_Seleccion(HelperCache.TipoModoSeleccion.model);
+        SetModo_Seleccion(HelperCache.TipoModoSeleccion.Object);
         UpdateElementosAmontonados();
         Camara.enabled = true;
         ColocarAssetsJerarquia();
@@ -795,8 +795,8 @@ public partial class CintaMain_MeshEditor
     {
         // Boolean mode is stored first. The model selection mode is then set for picking the
         // operand.
-        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.boolean;
-        SetModo_Seleccion(HelperCache.TipoModoSeleccion.model);
+        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.BoolOperation;
+        SetModo_Seleccion(HelperCache.TipoModoSeleccion.Object);
         PanelTopActionController.Init(TipodeAction.BoolOperation, "End Subtraction Boolean Operation", DrawPoligonPTW_Activo);
     }
 
@@ -807,7 +807,7 @@ public partial class CintaMain_MeshEditor
         TipoEdicionActiva = TipodeEdicion.Nada;
 
         VentanasVisibles(true);
-        SetModo_Seleccion(HelperCache.TipoModoSeleccion.model);
+        SetModo_Seleccion(HelperCache.TipoModoSeleccion.Object);
     }
 
     public void SeleccionarObjetos( List<GameObject> Objetos)
@@ -825,7 +825,7 @@ public partial class CintaMain_MeshEditor
     internal void Zbrush_Disbled()
     {
         _DrawPoligonPTW_Activo.UVsFromMesh();
-        PanelTipoSelector.ActivarModoSeleccion(HelperCache.TipoModoSeleccion.model);
+        PanelTipoSelector.ActivarModoSeleccion(HelperCache.TipoModoSeleccion.Object);
     }
 
     internal void VertexSelectLookAtMode(bool Activar)
@@ -866,7 +866,7 @@ public partial class CintaMain_MeshEditor
 
     public void VertexLookAtSelected(Vector3 Posicion)
     {
-        if (ModoSeleccionActiva == HelperCache.TipoModoSeleccion.face) PanelTipoSelector.FaceNormalAling.isOn = false;
+        if (ModoSeleccionActiva == HelperCache.TipoModoSeleccion.Faces) PanelTipoSelector.FaceNormalAling.isOn = false;
         PanelTopActionController.Hide();
         PanelTipoSelector.VerticeSeleccionadoPosicion = Posicion;
         UpdateRotacionGizmo();

@@ -146,6 +146,16 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         return;
     }
 
+    /// <summary>
+    /// What SelectFacesFromVertex does with the faces under the selected vertices: 0 selects them
+    /// (and drops the faces of other objects), 1 deselects them, 2 toggles them.
+    /// </summary>
+    internal int DesseleccionarCara = 0;
+    /// <summary>The objects whose face selection changed in the last SelectFacesFromVertex.</summary>
+    internal List<DrawPoligonPTW_Controller> ElmentosCambiados = new List<DrawPoligonPTW_Controller>();
+    /// <summary>The first selected vertex of each object whose face selection changed.</summary>
+    internal List<VerticeGizmoPTW> VerticesCambiados = new List<VerticeGizmoPTW>();
+
     public IEnumerator SelectFacesFromVertex(List<VerticeGizmoPTW> verticesSeleccionados, bool FromDragStart, bool SelectFacesBySurfaceVertex)
     {
         if (verticesSeleccionados == null)
@@ -232,10 +242,10 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                             bool EliminarlasdeOtrosObjetos = false;
                             switch (HelperCache.ModoSeleccionActiva)
                             {
-                                case TipoModoSeleccion.Vertice:
+                                case TipoModoSeleccion.Verices:
                                     EliminarlasdeOtrosObjetos = Objetos[i].AssetMesh.MultiplesObjetosVerticeFace;
                                     break;
-                                case TipoModoSeleccion.Face:
+                                case TipoModoSeleccion.Faces:
                                     EliminarlasdeOtrosObjetos = Objetos[i].AssetMesh.MultiplesObjetosFace;
                                     break;
                                 case TipoModoSeleccion.Apilar:
@@ -295,7 +305,8 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
             // The normal is computed from the face's distinct vertices in world space and then
             // passed through the parent's TransformVector, so the result depends on both
             // pbObject's and the parent's transforms.
-            UltimaFaceSeleccionada.Normal = UltimaFaceSeleccionada.Padre.Objeto.transform.TransformVector(pb_Math.Normal(UltimaFaceSeleccionada.Cara.distinctIndexes.Select(i => pbObject.transform.TransformPoint(pbObject.positions[i])).ToArray()));
+            pb_Object pbObject = UltimaFaceSeleccionada.Padre.m_Mesh;
+            UltimaFaceSeleccionada.Normal = UltimaFaceSeleccionada.Padre.Objeto.transform.TransformVector(pb_Math.Normal(UltimaFaceSeleccionada.Face.distinctIndices.Select(i => pbObject.transform.TransformPoint(pbObject.vertices[i])).ToArray()));
         }
 
         yield break;
@@ -358,7 +369,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         }
 
         // Vertex and face modes keep their selector options enabled after deselecting.
-        if (ModoSeleccionActiva != TipoModoSeleccion.Vertice && ModoSeleccionActiva != TipoModoSeleccion.Face)
+        if (ModoSeleccionActiva != TipoModoSeleccion.Verices && ModoSeleccionActiva != TipoModoSeleccion.Faces)
         {
             PanelTipoSelector.HabilitarOpciones(false);
         }
@@ -417,7 +428,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         try
         {
             // This only runs in object mode and outside a multi-selection drag.
-            if (ModoSeleccionActiva != TipoModoSeleccion.Objeto || MultiSelectionActive)
+            if (ModoSeleccionActiva != TipoModoSeleccion.Object || MultiSelectionActive)
             {
                 return;
             }
@@ -461,7 +472,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
 
                             break;
                         }
-                    case TipodeMayaMeshMaker.Escenario:
+                    case TipodeMayaMeshMaker.Enviroment:
                         // The environment replaces the whole selection, so its form is shown
                         // alone.
                         ObjetosSeleccionados.Clear();
@@ -475,7 +486,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                             }
                             break;
                         }
-                    case TipodeMayaMeshMaker.Agua:
+                    case TipodeMayaMeshMaker.Water:
                         {
                             Asset[] Assets3 = AssetsSeleccionados(out AssetsTodosIguales);
                             if (AssetsTodosIguales)
@@ -630,7 +641,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
             }
             switch (ModoSeleccionActiva)
             {
-                case TipoModoSeleccion.Vertice:
+                case TipoModoSeleccion.Verices:
                     break;
                 case TipoModoSeleccion.Agua:
                     PanelObjeto.Show();
@@ -641,7 +652,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                 case TipoModoSeleccion.Escenario:
                     PanelObjeto.Show();
                     break;
-                case TipoModoSeleccion.Objeto:
+                case TipoModoSeleccion.Object:
 
                     // With nothing selected and no active polygon, every object panel is hidden.
                     if (ObjetosSeleccionados.Count == 0 && DrawPoligonPTW_ControllerActivo == null)
@@ -665,7 +676,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                     {
                         PanelTipoSelector.MoveObjectPivotCenterSetActive(true);
 
-                        if (ModoSeleccionActiva == TipoModoSeleccion.Objeto)
+                        if (ModoSeleccionActiva == TipoModoSeleccion.Object)
                         {
                             PanelObjeto.BotonVisible(TipoBotonPanelObjeto.BooleanOperation, true);
                             PanelObjeto.BotonVisible(TipoBotonPanelObjeto.DividirProbuilder, DrawPoligonPTW_ControllerActivo != null && DrawPoligonPTW_ControllerActivo.esPBObject);
@@ -716,7 +727,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                     break;
                 case TipoModoSeleccion.Procedural:
                     break;
-                case TipoModoSeleccion.NULL:
+                case TipoModoSeleccion.nodefinida:
                     break;
                 default:
                     break;
@@ -812,7 +823,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
 
     public void AlingModeToWord_Click()
     {
-        if (ModoSeleccionActiva == TipoModoSeleccion.Face)
+        if (ModoSeleccionActiva == TipoModoSeleccion.Faces)
         {
             PanelTipoSelector.FaceNormalAling.isOn = false;
         }
@@ -938,10 +949,10 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
 
         switch (ModoSeleccionActiva)
         {
-            case TipoModoSeleccion.Vertice:
+            case TipoModoSeleccion.Verices:
                 GizmoLocalRotationVertices();
                 break;
-            case TipoModoSeleccion.Face:
+            case TipoModoSeleccion.Faces:
                 if (UltimaFaceSeleccionada.Isnull == false)
                 {
                     if (Normalbool)
@@ -965,7 +976,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                     GizmoMirarA.transform.SetParent(null);
                 }
                 break;
-            case TipoModoSeleccion.Objeto:
+            case TipoModoSeleccion.Object:
                 if (ObjetosSeleccionados.Count > 0)
                 {
                     if (ObjetosSeleccionados[0].EsCamara)
@@ -994,7 +1005,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                 break;
             case TipoModoSeleccion.Procedural:
                 break;
-            case TipoModoSeleccion.NULL:
+            case TipoModoSeleccion.nodefinida:
                 break;
             default:
                 break;
@@ -1113,7 +1124,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
 
         // Outside object mode, and when not drawing a primitive, only the modified meshes are
         // rebuilt; otherwise each selected object finishes its own rotation.
-        if (ModoSeleccionActiva != TipoModoSeleccion.Objeto && TipoEdicionActiva != TipodeEdicion.DrawPrimitiva)
+        if (ModoSeleccionActiva != TipoModoSeleccion.Object && TipoEdicionActiva != TipodeEdicion.DrawPrimitiva)
         {
             int Lenght = ObjetosModificados.Count;
             for (int i = 0; i < Lenght; i++)
@@ -1157,7 +1168,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
     {
         RuntimeEditor.MoviendoHandle = false;
 
-        if (ModoSeleccionActiva != TipoModoSeleccion.Objeto && TipoEdicionActiva != TipodeEdicion.DrawPrimitiva)
+        if (ModoSeleccionActiva != TipoModoSeleccion.Object && TipoEdicionActiva != TipodeEdicion.DrawPrimitiva)
         {
             int Lenght = ObjetosModificados.Count;
             for (int i = 0; i < Lenght; i++)

@@ -77,14 +77,14 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                 {
                     if (!gizmo.IsGameObjectMasked(Objetos[i].Objeto))
                         gizmo.MaskObject(Objetos[i].Objeto);
-                    AddLog("No se puede rotar este objeto", TipodeLog.Alerta);
+                    AddLog("No se puede rotar este objeto", TipodeLog.Warning);
                 }
             }
         }
 
         // In body mode or primitive drawing, each selected object gets a full undo entry before
         // its vertices are placed relative to the gizmo position.
-        if (ModoSeleccionActiva == HelperCache.TipoModoSeleccion.cuerpo || TipoEdicionActiva == TipodeEdicion.DrawPrimitiva)
+        if (ModoSeleccionActiva == HelperCache.TipoModoSeleccion.Object || TipoEdicionActiva == TipodeEdicion.DrawPrimitiva)
         {
             Count = Objetos.Count;
             for (int i = 0; i < Count; i++)
@@ -212,7 +212,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         {
             // Outside body mode every object gets DragTranslationStart, selected or not; in body
             // mode only selected objects get DragStart.
-            if (ModoSeleccionActiva == HelperCache.TipoModoSeleccion.cuerpo)
+            if (ModoSeleccionActiva == HelperCache.TipoModoSeleccion.Object)
             {
                 if (Objetos[i].Seleccionado)
                     Objetos[i].DragStart();
@@ -245,17 +245,17 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         {
             case HelperCache.TipoModoSeleccion.poligonos:
                 break;
-            case HelperCache.TipoModoSeleccion.vertices:
+            case HelperCache.TipoModoSeleccion.Verices:
                 for (int i = 0; i < count; i++)
                     if (Objetos[i].VerticesSeleccionados.Count != 0)
                         AddUndo(Objetos[i], false, TipoUndoMesh.Completo);
                 break;
-            case HelperCache.TipoModoSeleccion.aristas:
+            case HelperCache.TipoModoSeleccion.Edges:
                 for (int i = 0; i < count; i++)
                     if (Objetos[i].EdgesSeleccionados.Count != 0)
                         AddUndo(Objetos[i], false, TipoUndoMesh.Completo);
                 break;
-            case HelperCache.TipoModoSeleccion.caras:
+            case HelperCache.TipoModoSeleccion.Faces:
                 // When the handle flag is off, faces are reselected from the selected vertices
                 // instead of recording undo.
                 if (!RuntimeEditorMoviendoHandle)
@@ -267,7 +267,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                     if (Objetos[i].CarasSeleccionadas.Count != 0)
                         AddUndo(Objetos[i], false, TipoUndoMesh.Completo);
                 break;
-            case HelperCache.TipoModoSeleccion.cuerpo:
+            case HelperCache.TipoModoSeleccion.Object:
                 // With pivot moving switched on, no undo is recorded for body mode.
                 if (!PanelTipoSelector.MoveObjectPivot.isOn)
                 {
@@ -344,12 +344,12 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                     Objetos[i].DragScale_Start();
                     gizmo.IsGameObjectMasked(Objetos[i].Objeto);
 
-                    AddLog("No se puede Escalar este objeto", TipodeLog.Alerta);
+                    AddLog("No se puede Escalar este objeto", TipodeLog.Warning);
                 }
             }
         }
 
-        if (ModoSeleccionActiva == HelperCache.TipoModoSeleccion.cuerpo || TipoEdicionActiva == TipodeEdicion.DrawPrimitiva)
+        if (ModoSeleccionActiva == HelperCache.TipoModoSeleccion.Object || TipoEdicionActiva == TipodeEdicion.DrawPrimitiva)
         {
             Count = Objetos.Count;
             for (int i = 0; i < Count; i++)
@@ -628,7 +628,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
             float Len0 = Vector3.Distance(PV1, PV3);
 
             //Crear temporalmente el poligono a partir de vertices
-            PTWGizmosAlingbyVertex.Draw3DFilledDisc(PV1, PV2, PV3, new Color(1, 0, 0, .5f), new Color(0, 0, 0, 1), Len > Len0 ? Len : Len0, false, ref SentidoAngulos);
+            PTWGizmosAlingbyVertex.Draw3DFilledDisc(PV1, PV2, PV3, new Color(1, 0, 0, .5f), new Color(0, 0, 0, 1), Len > Len0 ? Len : Len0, false, out SentidoAngulos);
 
             float Len1 = Vector3.Distance(PV2, PV3);
 
@@ -666,7 +666,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
     public DrawPoligonPTW_Controller CrearSoundElement_ClickINT()
     {
         CreandoLuz = true;
-        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.cuerpo;
+        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.Object;
 
         return CrearSonidoPisicionalElement();
     }
@@ -715,14 +715,14 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
     public void CrearYoutube_Click()
     {
         CreandoLuz = true;
-        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.cuerpo;
+        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.Object;
         CrearYoutube(false);
     }
 
     public void CrearYoutube360_Click()
     {
         CreandoLuz = true;
-        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.cuerpo;
+        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.Object;
         CrearYoutube(true);
     }
 
@@ -763,7 +763,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
     public void CrearLuz_Click()
     {
         CreandoLuz = true;
-        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.cuerpo;
+        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.Object;
         DrawPoligonPTW_Controller L = CrearLuz(null);
 
         RefreshLayers();
@@ -773,7 +773,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
 
     public DrawPoligonPTW_Controller CrearLuz(DrawPoligonPTW_Controller Objeto)
     {
-        LuzActiva = DrawPoligonPTW_Controller.CrearobjetoVacio(ObjetoVacio.transform.position, TipodeMayaMeshMaker.lightB, TipoGameObject.lightB, Objeto, Vector3.one, false);
+        LuzActiva = DrawPoligonPTW_Controller.CrearobjetoVacio(ObjetoVacio.transform.position, TipodeMayaMeshMaker.Luz, TipoGameObject.Luz, Objeto, Vector3.one, false);
         // The name number is the light count padded to three digits, for example 7 lights gives
         // "Light 007".
         LuzActiva.AssetMesh.Nombre = "Light " + Luces.Count.ToString("000");
@@ -791,7 +791,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         //colocar delante de camara        
         ColocarEnfrenteCamaraConRayCast(LuzActiva, 10f);
 
-        LuzActiva.SetPivotToCenterofMass();
+        LuzActiva.SetPivotToCenterofMass(AlingType.button);
 
         return LuzActiva;
     }
@@ -799,7 +799,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
     public void CrearDisolver_Click()
     {
         CrearndoCotaLaser = true;
-        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.cuerpo;
+        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.Object;
         DrawPoligonPTW_Controller C = CrearDisolver();
 
         RefreshLayers();
@@ -811,7 +811,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
 
     public DrawPoligonPTW_Controller CrearDisolver()
     {
-        DrawPoligonPTW_Controller PT = DrawPoligonPTW_Controller.CrearobjetoVacio(ObjetoVacio.transform.position, TipodeMayaMeshMaker.Disolver, TipoGameObject.Disolver, null, Vector3.one, false);
+        DrawPoligonPTW_Controller PT = DrawPoligonPTW_Controller.CrearobjetoVacio(ObjetoVacio.transform.position, TipodeMayaMeshMaker.DisolverUnico, TipoGameObject.DisolverUnico, null, Vector3.one, false);
         PT.AssetMesh.Nombre = "Disolver " + LaserCotas.Count.ToString("000");
         PT.AssetMesh.EsDisolverUnico = true;
 
@@ -826,7 +826,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         MaterialesyShaders.DisolversController.UpdateDisolversUnicos();
 
 
-        PT.SetPivotToCenterofMass();
+        PT.SetPivotToCenterofMass(AlingType.button);
 
 
         {
@@ -839,7 +839,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         }
 
         // The pivot is recentred again after the object has been moved in front of the camera.
-        PT.SetPivotToCenterofMass();
+        PT.SetPivotToCenterofMass(AlingType.button);
 
         return PT;
     }
@@ -847,7 +847,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
     public void CrearCotaLaser_Click()
     {
         CrearndoCotaLaser = true;
-        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.cotaLaser;
+        ModoSeleccionActiva = HelperCache.TipoModoSeleccion.CreandoCotaLaser;
         CrearCotaLaser();
 
         RefreshLayers();
@@ -857,7 +857,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
     {
         CrearndoCotaLaser = false;
         // The name uses the count before this laser is added, so the first one is numbered 000.
-        CotaLaserActiva = DrawPoligonPTW_Controller.CrearobjetoVacio(ObjetoVacio.transform.position, TipodeMayaMeshMaker.LaserCota, TipoGameObject.LaserCota, null, Vector3.one, false);
+        CotaLaserActiva = DrawPoligonPTW_Controller.CrearobjetoVacio(ObjetoVacio.transform.position, TipodeMayaMeshMaker.CotaLaser, TipoGameObject.CotaLaser, null, Vector3.one, false);
         CotaLaserActiva.AssetMesh.Nombre = "LaserDimensions " + LaserCotas.Count.ToString("000");
         CotaLaserActiva.AssetMesh.EsCotaLaser = true;
 
@@ -868,7 +868,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         }
 
         CotaLaserActiva.Init(this, CotaLaserActiva.AssetMesh);
-        CotaLaserActiva.SetPivotToCenterofMass();
+        CotaLaserActiva.SetPivotToCenterofMass(AlingType.button);
 
             if (Face.Isnull == false)
                 CotaLaserActiva.Objeto.transform.LookAt(ObjetoVacio.transform.position + Face.Normal);
@@ -890,7 +890,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
 
     public void FinCotaLaser()
     {
-        SetModo_Seleccion(HelperCache.TipoModoSeleccion.cuerpo);
+        SetModo_Seleccion(HelperCache.TipoModoSeleccion.Object);
 
         // A sphere collider is added so the finished laser dimension can be picked, then the
         // active reference is cleared and the placement helper hidden.
@@ -912,7 +912,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         Puntos.AssetMesh.EsplanodeCorte = true;
 
         PlanodeCorteController plano = Puntos.Objeto.AddComponent<PlanodeCorteController>();
-        Puntos.SetPivotToCenterofMass();
+        Puntos.SetPivotToCenterofMass(AlingType.button);
         PlanosdeCorte.Add(plano);
     }
 }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using PorralCore;
 using ProBuilder2.Common;
-using QuickEngine.Extensions;
 using RTEditor_V12;
 using UIWidgets;
 using UnityEngine;
@@ -62,7 +61,7 @@ public partial class CintaMain_MeshEditor
 
         if (DrawPoligonPTW_Activo != null) DrawPoligonPTW_Activo.ClearVerticesSeleccionados();
 
-        if (ModoSeleccionActiva != HelperCache.TipoModoSeleccion.Objeto)
+        if (ModoSeleccionActiva != HelperCache.TipoModoSeleccion.Object)
         {
             for (int i = 0; i < countSelected; i++)
             {
@@ -83,7 +82,7 @@ public partial class CintaMain_MeshEditor
                             VerticeGizmo.EselUltimoSeleccionado = false;
 
 
-                        VerticeGizmo.Padre.VerticesSeleccionadosAdd(VerticeGizmo);
+                        VerticeGizmo.Padre.VerticesSeleccionadosAdd(VerticeGizmo, true);
 
                         _VerticesSeleccionados.Add(VerticeGizmo);
 
@@ -95,11 +94,11 @@ public partial class CintaMain_MeshEditor
             UpdateVerticesSeleccionados();
 
             //Si la seleccion cambia directamente eliminamos la seleccion anterior
-            if (ModoSeleccionActiva == HelperCache.TipoModoSeleccion.Objeto) EditorObjectSelection.CancelSelectionChangeUntilNextUpdate = true;
+            if (ModoSeleccionActiva == HelperCache.TipoModoSeleccion.Object) EditorObjectSelection.CancelSelectionChangeUntilNextUpdate = true;
             
             // The filtered list replaces the raw selection, so vertices rejected above as hidden
             // or whole-object gizmos are dropped from the editor selection.
-            EditorObjectSelection.SetSelectedObjects(GObjectSeleccionados, true, ModoSeleccionActiva == HelperCache.TipoModoSeleccion.Objeto);
+            EditorObjectSelection.SetSelectedObjects(GObjectSeleccionados, true, ModoSeleccionActiva == HelperCache.TipoModoSeleccion.Object);
         }
         else if (Selected.Count == 1)
         {
@@ -214,13 +213,13 @@ public partial class CintaMain_MeshEditor
 
         switch (ModoSeleccionActiva)
         {
-            case HelperCache.TipoModoSeleccion.Vertice:
+            case HelperCache.TipoModoSeleccion.Verices:
 
                 break;
             case HelperCache.TipoModoSeleccion.VerticesBorder:
 
                 break;
-            case HelperCache.TipoModoSeleccion.Edge:
+            case HelperCache.TipoModoSeleccion.Edges:
                 // In edge and face modes the vertex selection is expanded into edges or faces; the
                 // face expansion runs as a coroutine and completes after this method returns.
                 if (SelectEdgesByRectagleVertex || SelectEdgeBySurface)
@@ -230,13 +229,13 @@ public partial class CintaMain_MeshEditor
 
 
                 break;
-            case HelperCache.TipoModoSeleccion.Face:
+            case HelperCache.TipoModoSeleccion.Faces:
                 if (SelectFacesByRectagleVertex)
                     StartCoroutine(SelectFacesFromVertex(VerticesSeleccionados, false, SelectFacesBySurfaceVertex));
 
 
                 break;
-            case HelperCache.TipoModoSeleccion.Objeto:
+            case HelperCache.TipoModoSeleccion.Object:
 
                 break;
         }
@@ -264,7 +263,7 @@ public partial class CintaMain_MeshEditor
         // which is applied when each modified mesh is rebuilt.
         TranslationDragDelta = ActiveGizmoPosition - TranlationDragStartPosition;
 
-        if (ModoSeleccionActiva != HelperCache.TipoModoSeleccion.Objeto)
+        if (ModoSeleccionActiva != HelperCache.TipoModoSeleccion.Object)
         {
             for (int o = 0; o < ObjetosModificados.Count; o++)
             {
@@ -320,7 +319,7 @@ public partial class CintaMain_MeshEditor
     {
         if (!helperPTW.SeleccionadasKeysNaranjas)
         {
-            if (ModoSeleccionActiva == HelperCache.TipoModoSeleccion.Objeto)
+            if (ModoSeleccionActiva == HelperCache.TipoModoSeleccion.Object)
             {
                 for (int o = 0, total = Objetos.Count; o < total; o++)
                 {
@@ -330,7 +329,7 @@ public partial class CintaMain_MeshEditor
 
                         // With gravity on, a drag on any axis except X re-applies gravity and then
                         // updates the translation again so the object follows the adjusted pose.
-                        if (Gravity && ModoSeleccionActiva == HelperCache.TipoModoSeleccion.Objeto && gizmo._selectedAxis != GizmoAxis.X)
+                        if (Gravity && ModoSeleccionActiva == HelperCache.TipoModoSeleccion.Object && gizmo._selectedAxis != GizmoAxis.X)
                         {
                             Objetos[o].UpdateGravity(AdaptativeRotation, kSoftnessRotation);
                             Objetos[o].DragTranslationUpdate();
@@ -385,7 +384,7 @@ public partial class CintaMain_MeshEditor
         PanelTipoSelector.UpdateTransformada();
         // Each moved vertex gizmo writes its transform back to the vertex data first; each owning
         // mesh is then rebuilt once, however many of its vertices changed.
-        if (ModoSeleccionActiva != HelperCache.TipoModoSeleccion.Objeto)
+        if (ModoSeleccionActiva != HelperCache.TipoModoSeleccion.Object)
         {
             List<DrawPoligonPTW_Controller> ObjetosModificados2 = new List<DrawPoligonPTW_Controller>();
 
@@ -453,7 +452,7 @@ public partial class CintaMain_MeshEditor
 
         if (!helperPTW.SeleccionadasKeysNaranjas)
         {
-            if (ModoSeleccionActiva != HelperCache.TipoModoSeleccion.Objeto)
+            if (ModoSeleccionActiva != HelperCache.TipoModoSeleccion.Object)
             {
                 List<DrawPoligonPTW_Controller> ObjetosModificados2 = new List<DrawPoligonPTW_Controller>();
 
@@ -545,7 +544,7 @@ public partial class CintaMain_MeshEditor
             if (!helperPTW.SeleccionadasKeysNaranjas)
             {
                 PanelTipoSelector.UpdateTransformada();
-                if (ModoSeleccionActiva != HelperCache.TipoModoSeleccion.Objeto)
+                if (ModoSeleccionActiva != HelperCache.TipoModoSeleccion.Object)
                 {
                     ObjetosModificados.Clear();
                     int total = Traslaciones.Count;
@@ -724,7 +723,7 @@ public partial class CintaMain_MeshEditor
 
                 if (Definitivo) if (TipoEdicionActiva != TipodeEdicion.DrawPrimitiva) poligonoVerticesGameobject.RefreshMayaFromData();
                 RefreshLayers();
-                if (Definitivo) LayersAssetMeshNew.SeleccionarenTreeview(DrawPoligonPTW_Activo.AssetMesh);
+                if (Definitivo) LayersAssetMeshNew.SeleccionarenTreeview(DrawPoligonPTW_Activo.AssetMesh, false, true, true);
                 return true;
             }
             else
@@ -762,7 +761,7 @@ public partial class CintaMain_MeshEditor
             poligonoVerticesGameobject.ComprobarRotacionObject(false);
 
             RefreshLayers();
-            LayersAssetMeshNew.SeleccionarenTreeview(DrawPoligonPTW_Activo.AssetMesh);
+            LayersAssetMeshNew.SeleccionarenTreeview(DrawPoligonPTW_Activo.AssetMesh, false, true, true);
         }
     }
 

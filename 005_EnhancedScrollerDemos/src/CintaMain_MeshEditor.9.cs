@@ -75,7 +75,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                 Objetos[i].ExitPlayMode();
             }
 
-            PlayersControllersCam.ActivarCamara(TipoControllerPlayer.Ninguno, false);
+            PlayersControllersCam.ActivarCamara(TipoControllerPlayer.Nulo, false);
             EnviromentPTW.ExitPlayMode();
             RuntimeEditor.gameObject.SetActive(true);
             // RayfireMan is deactivated rather than destroyed here; EliminarRayFireMan is the
@@ -414,7 +414,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
 
         if (!DrawPoligonPTW_Activo.IsNull())
         {
-            DrawPoligonPTW_Activo.AssetMesh.UpdatePTW();
+            DrawPoligonPTW_Activo.AssetMesh.UpdatePTW(false);
         }
 
         // Input is updated after Escape handling, and everything below is skipped while an
@@ -469,7 +469,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
 
         if (InputPTW.GetKeyDown(KeyCode.P, name))
         {
-            ColocarObjetoconelRaton();
+            ColocarObjetoconelRaton(100f);
         }
 
 
@@ -503,7 +503,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                 UpdateNearestEdge();
                 break;
 
-            case HelperCache.TipoModoSeleccion.CotaLaser:
+            case HelperCache.TipoModoSeleccion.CreandoCotaLaser:
                 UpdateNearestFace(true);
                 UpdateCotaLaser();
                 if (InputPTW.GetMouseButtonDown(MouseButtonPTW.Left))
@@ -607,11 +607,11 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
 
         if (OcclusionCulling)
         {
-            AddLog("O.C.", "Occlusion Culling: ON", TipodeLog.normal, 5f);
+            AddLog("O.C.", "Occlusion Culling: ON", TipodeLog.Normal, 5f);
         }
         else
         {
-            AddLog("O.C.", "Occlusion Culling: OFF", TipodeLog.normal, 5f);
+            AddLog("O.C.", "Occlusion Culling: OFF", TipodeLog.Normal, 5f);
         }
     }
 
@@ -820,7 +820,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                     
                     if (InputPTW.GetMouseButtonDown(0) && !UnityEngine.Input.GetMouseButtonDown(2) && !UnityEngine.Input.GetMouseButtonDown(1))
                     {
-                        AddLog("Press Escape Key, for exit of select face option.", TipodeLog.normal);
+                        AddLog("Press Escape Key, for exit of select face option.", TipodeLog.Normal);
                     }
                 }
             }
@@ -863,7 +863,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
             int Count = Objetos.Count;
             for (int i = 0; i < Count; i++)
             {
-                Objetos[i].DuplicateandFlip();
+                Objetos[i].m_Mesh.DuplicateandFlip(Objetos[i].CarasSeleccionadas);
             }
         }
 

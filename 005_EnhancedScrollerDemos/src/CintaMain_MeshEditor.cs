@@ -10,6 +10,7 @@ using UIWidgets;
 using Inventario;
 using TMPro;
 using UnityEngine;
+using ProBuilder2.Common;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -17,7 +18,8 @@ using UnityEngine.UI;
 
     public partial class CintaMain_MeshEditor : MonoBehaviour
     {
-        public string ProgramVersion;
+        // Set in the editor scene; UpdateVersionInfo needs three dot-separated parts (it reads the third).
+        public string ProgramVersion = "1.0.0";
         PostProcessVolumePTW PPV;
         public GameObject MandosPadre;
 

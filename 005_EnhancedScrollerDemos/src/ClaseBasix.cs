@@ -430,7 +430,7 @@ public class ClaseBasix
         {
             // A finished or not yet started script is restarted from the beginning and fired
             // again, so one step command also begins a new run.
-            if (E.Script.VM.Estado == EstadoEjecucion.Finalizado || E.Script.VM.Estado == EstadoEjecucion.SinIniciar)
+            if (E.Script.VM.Estado == EstadoEjecucion.Finalizado || E.Script.VM.Estado == EstadoEjecucion.nulo)
             {
                 E.Script.ReinitStep(false);
                 EjecutarEvento(tipoevento, BasixObject, ObjetoColision);

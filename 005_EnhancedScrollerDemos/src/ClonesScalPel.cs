@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using UnityEngine;
+using ProBuilder2.Common;
 
 /// <summary>
 /// Snapshot of a ProBuilder object's UV channels and tangents, taken so they can be written back

@@ -148,6 +148,20 @@ public class ControllerAssets : MonoBehaviour
     {
     }
     /// <summary>
+    /// The path an asset gets by default: the base gives the asset's default path (made when
+    /// missing); a controller whose object moves by no path returns null.
+    /// </summary>
+    public virtual PathGameObject CreateDefaultPath(Asset Asset, bool DesdeAssetStore, bool AddtoPathObjetos, bool EsActionPath)
+    {
+        return Asset.DameDefaultPath(true);
+    }
+    public virtual void UpdateLocalScale(Vector3 value)
+    {
+    }
+    public virtual void UpdateFormulario(Propiedad_BasePTW InterpoladoValor)
+    {
+    }
+    /// <summary>
     /// The base deletion never cancels; it only removes the gizmo.
     /// </summary>
     public virtual void DELAsset(AssetBase Asset, out bool Cancel)
@@ -164,6 +178,15 @@ public class ControllerAssets : MonoBehaviour
     public bool SePuedeBorrar(GameObject gameObject)
     {
         return true;
+    }
+
+    /// <summary>
+    /// Antes de añadir un subkey a un path del asset: un controlador puede vetarlo con Cancel. El base
+    /// no veta nunca.
+    /// </summary>
+    public virtual void AntesdeAñadirSubkey(bool Asincrona, Propiedad_BasePTW Subkey, TipoPropiedadObjeto TipoPropiedadObjeto, Propiedad_BasePTW PropiedadAnterior, out bool Cancel)
+    {
+        Cancel = false;
     }
 
     public virtual void AssetSeleccionado() { }

@@ -178,7 +178,7 @@ public class ControllerDisolversPTW : MonoBehaviour
         Controller_Mask_Cylinder.enabled = false;
         Controller_Mask_Cone.enabled = false;
         switch (DisolveShaderType) {
-            case DisolveShaderType.Todos:
+            case DisolveShaderType.All:
                 Controller_Mask_XYZ_Axis.enabled = Value;
                 Controller_Mask_Plane.enabled = Value;
                 Controller_Mask_Sphere.enabled = Value;
@@ -201,7 +201,7 @@ public class ControllerDisolversPTW : MonoBehaviour
                 Controller_Mask_Box.UpdateMaskKeyword();
 
                 break;
-            case DisolveShaderType.Cylinder:
+            case DisolveShaderType.Cilinder:
                 Controller_Mask_Cylinder.enabled = Value;
                 Controller_Mask_Cylinder.UpdateMaskKeyword();
 

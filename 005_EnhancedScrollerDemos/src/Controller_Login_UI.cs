@@ -262,7 +262,7 @@ public class Controller_Login_UI : MonoBehaviour
                         Ologin.URLAvatar
                         );
 
-                    helperPTW.MetaversoController.CrearAvatarFromLogin();
+                    helperPTW.MetaversoController.CrearAvatarFromLogin(true);
 
                     wait.SetActive(false);
                     LoguinErrorLabel.SetActive(false);

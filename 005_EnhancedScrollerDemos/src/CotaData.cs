@@ -254,6 +254,17 @@ public class CotaData
     }
 
     public void AddVerticeCotas(MeshFilter Mesh, int Vertice_or_Face_Index, AssetMesh AssetMesh, int indexMesh,
+        GameObject AvisarA, TipoCotaPTW Tipocota)
+    {
+        // Duplicates are detected by index: the same vertex of the same mesh is added only once.
+        if (Vertices.FindIndex(e => e.IDAsset == AssetMesh.IDAsset && e.IndexMesh == indexMesh &&
+                                    e.Vertice_or_Face_Index == Vertice_or_Face_Index) == -1)
+        {
+            Vertices.Add(new CotaverticeData(Mesh, Vertice_or_Face_Index, AssetMesh, indexMesh, AvisarA, Tipocota));
+        }
+    }
+
+    public void AddVerticeCotas(MeshFilter Mesh, int Vertice_or_Face_Index, AssetMesh AssetMesh, int indexMesh,
         GameObject AvisarA, TipoCotaPTW Tipocota, Vector3 PosicionReal)
     {
         // Here duplicates are detected by world position instead of by index, so the same point

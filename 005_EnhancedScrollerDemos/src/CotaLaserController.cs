@@ -123,22 +123,22 @@ public class CotaLaserController : PropiedadesFormularioController {
 
                     if (CotaLaserOriginal.X != CotaLaser.X) {
 
-                        X.Value = TogglePTWValor.Indefinido;
+                        X.Value = TogglePTWValor.Nulo;
                     }
                     if (CotaLaserOriginal.Y != CotaLaser.Y) {
 
-                        Y.Value = TogglePTWValor.Indefinido;
+                        Y.Value = TogglePTWValor.Nulo;
                     }
                     if (CotaLaserOriginal.Z != CotaLaser.Z) {
 
-                        Z.Value = TogglePTWValor.Indefinido;
+                        Z.Value = TogglePTWValor.Nulo;
                     }
                     if (CotaLaserOriginal.LocalGizmo != CotaLaser.LocalGizmo) {
-                        LocalGizmo.Value = TogglePTWValor.Indefinido;
+                        LocalGizmo.Value = TogglePTWValor.Nulo;
                     }
                     if (CotaLaserOriginal.OneSize != CotaLaser.OneSize) {
 
-                        OneSize.Value = TogglePTWValor.Indefinido;
+                        OneSize.Value = TogglePTWValor.Nulo;
                     }
                     if (CotaLaserOriginal.Space != CotaLaser.Space) {
                         Space.SetNull();

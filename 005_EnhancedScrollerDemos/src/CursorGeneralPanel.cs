@@ -53,7 +53,7 @@ public class CursorGeneralPanel : MonoBehaviour
         {
             Cursor.value = value;
             // In director mode the scene panel cursor is not moved.
-            if (!helperPTW.ModoRealizador) PanelMontajeEscena.SetCursorValue(value);
+            if (!helperPTW.ModoRealizador) PanelMontajeEscena.SetCursorValue(value, false);
         }
     }
 

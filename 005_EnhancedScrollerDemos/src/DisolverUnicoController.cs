@@ -15,7 +15,7 @@ public class DisolverUnicoController : ControllerAssets
 
 
 
-    public DisolveShaderType _Tipo= DisolveShaderType.Ninguno;
+    public DisolveShaderType _Tipo= DisolveShaderType.nulo;
     public DisolveShaderType Tipo {
         get { return _Tipo; }
         set {
@@ -25,7 +25,7 @@ public class DisolverUnicoController : ControllerAssets
             if (!Inicializado)Awake();
             _Tipo = value;
             switch (value) {
-                case DisolveShaderType.Todos:
+                case DisolveShaderType.All:
                     break;
                 case DisolveShaderType.Sphere:
                     MF.sharedMesh = helperPTW.MaterialesyShaders.DisolversController.DameMesh(value);
@@ -39,7 +39,7 @@ public class DisolverUnicoController : ControllerAssets
                     MF.sharedMesh = helperPTW.MaterialesyShaders.DisolversController.DameMesh(value);
                     MR.enabled = false;
                     break;
-                case DisolveShaderType.Cylinder:
+                case DisolveShaderType.Cilinder:
                     MF.sharedMesh = helperPTW.MaterialesyShaders.DisolversController.DameMesh(value);
                     MR.enabled = false;
                     break;
@@ -65,10 +65,10 @@ public class DisolverUnicoController : ControllerAssets
         // This is marked as having a gizmo even when drawing is skipped, during a presentation or
         // with gizmos hidden.
         Asset.TieneGizmo3D = true;
-        if(this.HelperCache.IsPlayingPresentacion|| !Asset.VisibleGizmo3D)
+        if(HelperCache.IsPlayingPresentacion|| !Asset.VisibleGizmo3D)
             return;
         switch (_Tipo) {
-            case DisolveShaderType.Todos:
+            case DisolveShaderType.All:
                 break;
             case DisolveShaderType.Sphere:
                 // The diameter is scale.x, so the radius is half. For example, a scale of 2 gives
@@ -89,7 +89,7 @@ public class DisolverUnicoController : ControllerAssets
 
                 
                 break;
-            case DisolveShaderType.Cylinder:
+            case DisolveShaderType.Cilinder:
                 var Posi = T.position;
                 var direction = T.up;
                 float radio = T.localScale.x * 0.5f;
@@ -143,11 +143,11 @@ public class DisolverUnicoController : ControllerAssets
                 enabled = DisolverUnico.enabled;
                 if (!enabled)
                 {
-                    this.helperPTW.MaterialesyShadersController.ControllerDisolver.ActivarController(false, DisolveShaderType.Todos);
+                    helperPTW.MaterialesyShadersController.ControllerDisolver.ActivarController(false, DisolveShaderType.All);
                 }
                 else
                 {
-                    this.helperPTW.MaterialesyShadersController.ControllerDisolver.ActivarController(true);
+                    helperPTW.MaterialesyShadersController.ControllerDisolver.ActivarController(true);
                 }
             }
         }

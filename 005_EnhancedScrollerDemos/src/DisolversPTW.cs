@@ -236,6 +236,24 @@ public class DisolverFX : PropiedadObjetoPTW, System.Collections.IEqualityCompar
         return tmp1;
     }
     public bool invert = true;
+
+    /// <summary>Two dissolve keys are equal when Esigual says so (same invert and enabled).</summary>
+    bool System.Collections.IEqualityComparer.Equals(object x, object y)
+    {
+        DisolverFX a = x as DisolverFX;
+        DisolverFX b = y as DisolverFX;
+        if (a == null || b == null) return a == b;
+        return a.Esigual(b);
+    }
+
+    /// <summary>Built from the same fields Esigual compares, so equal keys hash alike.</summary>
+    int System.Collections.IEqualityComparer.GetHashCode(object obj)
+    {
+        DisolverFX d = obj as DisolverFX;
+        if (d == null) return 0;
+        return (d.invert ? 1 : 0) | (d.enabled ? 2 : 0);
+    }
+
     public DisolverFX(GameObject GameObject, bool CargandoFromXML, PathGameObject Path)
     {
         TipoPropiedadObjeto = TipoPropiedadObjeto.DisolverFX;

@@ -59,7 +59,7 @@ public class DrawCamara_Controller : DrawPoligonPTW_Controller
 		}
 		else
 		{
-			LookAtKeyNaranja.Visible(activo: false);
+			LookAtKeyNaranja.Visible(false);
 		}
 	}
 

@@ -112,7 +112,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
         {
             if (value)
             {
-                AssetMesh.PropiedadesAssetMesh.TipodeMayaMeshMaker = TipodeMayaMeshMaker.None;
+                AssetMesh.PropiedadesAssetMesh.TipodeMayaMeshMaker = TipodeMayaMeshMaker.nulo;
             }
             AssetMesh.IsGameFolder = value;
         }
@@ -805,7 +805,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
         {
             // MOBA players use the player's edit-mode colliders. All other types use every
             // collider found below this object.
-            Colliders = TipoPlayer != TipoPlayerPTW.PlayerMOBA
+            Colliders = TipoPlayer != TipoGameObject.Player
                 ? GetComponentsInChildren<Collider>()
                 : Objeto.GetComponentInChildren<PlayerTransformsUtiles>(true).CollidersEditMode;
         }

@@ -3,7 +3,6 @@ using UnityEngine;
 using PorralCore;
 using ProBuilder2.Common;
 using ProBuilder2.MeshOperations;
-using pb_IntArrayUtility = ProBuilder2.Common.pb_IntArrayUtility;
 
 
 public partial class DrawPoligonPTW_Controller : MonoBehaviour
@@ -674,7 +673,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
         RefreshAll(true, RefreshMask.Collisions, true, false);
     }
 
-    internal void ClearVerticesSeleccionados(bool ClearVerticesSeleccionadosGameObjects)
+    internal void ClearVerticesSeleccionados(bool ClearVerticesSeleccionadosGameObjects = true)
     {
         int verticesSeleccionadosCount = VerticesSeleccionados.Count;
         for (int i = 0; i < verticesSeleccionadosCount; i++)
@@ -800,7 +799,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
         return false;
     }
 
-    private void Update_DrawWireFrameAndVertex(bool ResetVertexColor)
+    private void Update_DrawWireFrameAndVertex(bool ResetVertexColor = true)
     {
             int numero= ObjetosController.Count;
         for (int i = 0; i < numero; i++)

@@ -62,7 +62,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
                 // The undo registered before the subdivide is dropped here, so a failed split
                 // leaves no empty step in the undo history.
                 QuitarUltimoUndo();
-                helperPTW.CintaMain_MeshEditor.AddLog("Can´t split selected face!!!", TipodeLog.Advertencia);
+                helperPTW.CintaMain_MeshEditor.AddLog("Can´t split selected face!!!", TipodeLog.Warning);
             }
         }
     }
@@ -317,7 +317,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
             for (int i = 0; i < c; i++)
             {
                 if (AssetMesh.Hijos[i].TipoGameObject == TipoGameObject.Malla &&
-                    AssetMesh.Hijos[i].TipoPbObject == Tipo_pbObject.PB_Object)
+                    AssetMesh.Hijos[i].TipoPbObject == TipoPbObject.Normal)
                     return true;
 
                 if (AssetMesh.Hijos[i].Controller.EsCarpetaGameObject)
@@ -559,7 +559,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
             {
                 // The vertex order follows the order of selection, and AddCaraFromVertices reports
                 // the winding order that results from it.
-                var index = VerticesSeleccionados[a].DameValordeIndexs();
+                var index = VerticesSeleccionados[a].DameValordeIndexs(0);
                 vertices.Add(index);
             }
             var accion = m_Mesh.AddCaraFromVertices(vertices, out WindingOrder orden);

@@ -803,7 +803,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour {
         // Global rotation rotates using the old and new gizmo rotations. Local rotation applies
         // only the new one around the pivot.
         if(!LocalRotation)PositionTransformada.RotateAroundPivotFromGlobalGizmo(positionGizmo, antiguaRotacion, nuevaRotacion);
-        else PositionTransformada.RotateAroundPivot(positionGizmo, nuevaRotacion);
+        else PositionTransformada.RotateAroundPivot(positionGizmo, nuevaRotacion, LocalRotation);
         // The properties form is refreshed only when property type 0 is selected.
         if ((int)helperPTW.CintaMain_MeshEditor.FormularioPropiedadesController.TipoPropiedadSeleccionada == 0) {
             helperPTW.CintaMain_MeshEditor.FormularioPropiedadesController.FormularioActivo.ToForm();

@@ -111,7 +111,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour{
     }
 
     public void BeforeUpdateGravity() {
-        float Gravity = helperPTW.CintaMain_MeshEditor.Gravity;
+        bool Gravity = helperPTW.CintaMain_MeshEditor.Gravity;
 
     }
 

@@ -487,7 +487,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
         }
     }
 
-    internal void Remove_DrawWireFrameAndVertex(bool HerederosTambien)
+    internal void Remove_DrawWireFrameAndVertex(bool HerederosTambien = true)
     {
         if (!AssetMesh.EsCarpeta_OLD)
         {
@@ -589,7 +589,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
 
     internal void SubMeshSeleccionadasMeshVisible(bool Value)
     {
-        if (DrawWireFrameAndVertex && MeshRendererSubmeshSeleccionado != null)
+        if (DibujarWireFrame && MeshRendererSubmeshSeleccionado != null)
         {
             MeshRendererSubmeshSeleccionado.gameObject.SetActive(Value);
             MeshRendererSubmeshSeleccionado.enabled = Value;
@@ -690,7 +690,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
         switch (tipodeMayaMeshMaker)
         {
             case TipodeMayaMeshMaker.Asset: AssetMesh.TipoMaya = TipodeMayaMeshMaker.Asset; break;
-            case TipodeMayaMeshMaker.None: AssetMesh.TipoMaya = TipodeMayaMeshMaker.None; break;
+            case TipodeMayaMeshMaker.nulo: AssetMesh.TipoMaya = TipodeMayaMeshMaker.nulo; break;
             case TipodeMayaMeshMaker.NurbsCube: AssetMesh.TipoMaya = TipodeMayaMeshMaker.NurbsCube; break;
             case TipodeMayaMeshMaker.NurbsSphere: AssetMesh.TipoMaya = TipodeMayaMeshMaker.NurbsSphere; break;
             case TipodeMayaMeshMaker.NurbsPyramid: AssetMesh.TipoMaya = TipodeMayaMeshMaker.NurbsPyramid; break;
@@ -765,7 +765,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
         Root.transform.localPosition = Vector3.zero;
         VerticesPivot.transform.localPosition = Vector3.zero;
         UpdateVerticePivot0();
-        Asset.TipoGameObject = TipoGameObject.Sound;
+        Asset.TipoGameObject = TipoGameObject.AudioSource;
         Asset.AsociarPosicionRotacionyEscala(this);
     }
     public void CrearVideoPlayer(bool is360)
@@ -787,9 +787,9 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
 
         Objeto = Root;
 
-        MeshPTW.TipodeMayaMeshMaker = is360 ? TipodeMayaMeshMaker.VideoPlayerVR : TipodeMayaMeshMaker.VideoPlayer;
+        MeshPTW.TipodeMayaMeshMaker = is360 ? TipodeMayaMeshMaker.VideoPlayer360 : TipodeMayaMeshMaker.VideoPlayer;
         AssetMesh.TipoLayer = TipoTreeViewLayerMesh._3D;
-        AssetMesh.TipoMaya = is360 ? TipodeMayaMeshMaker.VideoPlayerVR : TipodeMayaMeshMaker.VideoPlayer;
+        AssetMesh.TipoMaya = is360 ? TipodeMayaMeshMaker.VideoPlayer360 : TipodeMayaMeshMaker.VideoPlayer;
         ObjectOffset.localPosition = Vector3.zero;
         Root.transform.localPosition = Vector3.zero;
         VerticesPivot.transform.localPosition = Vector3.zero;

@@ -156,13 +156,13 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
         ObjectOffset.transform.SetParent(P);
         VerticesPivot.transform.localPosition = ObjectOffset.transform.localPosition;
         UpdateVerticePivot0();
-        MeshPTW.TipodeMayaMeshMaker = TipodeMayaMeshMaker.AGUA;
+        MeshPTW.TipodeMayaMeshMaker = TipodeMayaMeshMaker.Water;
         AssetMesh.TipoLayer = TipoTreeViewLayerMesh._3D;
-        AssetMesh.TipoMaya = TipodeMayaMeshMaker.AGUA;
+        AssetMesh.TipoMaya = TipodeMayaMeshMaker.Water;
         Vector3 sacado = ObjectOffset.localPosition;
         ObjectOffset.localPosition = Vector3.zero;
         Plano.transform.localPosition = sacado;
-        AssetMesh.Asset.TipoGameObject = TipoGameObject.Agua;
+        AssetMesh.Asset.TipoGameObject = TipoGameObject.Water;
         AssetMesh.Asset.AsociarPosicionRotacionyEscala(this);
     }
 

@@ -146,7 +146,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
 
     public GameObject VerticesPivot_Oculto;
     public GameObject VerticesOcultos;
-    public VerticeGizmoObjetoEntero VerticeGizmoObjetoEntero;
+    [HideInInspector] public VerticeGizmoObjetoEntero VerticeGizmoObjetoEntero;
     public GameObject ObjetoB;
     private bool inicioAnimacion;
     public Material MaterialBuleanos;
@@ -217,7 +217,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
         get
         {
             return (helperPTW.CintaMain_MeshEditor.DrawPoligonPTW_Activo == null ||
-                    helperPTW.CintaMain_MeshEditor.ModoSeleccionActiva == HelperCache.TipoModoSeleccion.ObjetoEnterO);
+                    helperPTW.CintaMain_MeshEditor.ModoSeleccionActiva == HelperCache.TipoModoSeleccion.Object);
         }
     }
 
@@ -679,7 +679,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
             Eliminando = true;
             RTEditor_V12.EditorObjectSelection_V12.SobreObjetoRemove(gameObject);
             if (AssetMesh.Asset != null) { AssetMesh.Asset.BeforeDelete(); }
-            if (AssetMesh.PadreAsset != null) { AssetMesh.PadreAsset.RemoveHjo(AssetMesh); }
+            if (AssetMesh.PadreAsset != null) { AssetMesh.PadreAsset.RemoveHjo(AssetMesh, true); }
 
             DeleteLuces();
             Remove_DrawWireFrameAndVertex();
@@ -790,7 +790,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
     {
         get
         {
-            return esPBObject && AssetMesh.TipoPbObject == TipodeMayaMeshMaker.Pb_object || CarpetaConPB_objects();
+            return esPBObject && AssetMesh.TipoPbObject == TipoPbObject.Normal || CarpetaConPB_objects();
         }
     }
     private bool AnimationMeshTesteado;
@@ -805,7 +805,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
         get { return _mallatransparente; }
         set
         {
-            if (esPBObject && Asset.TipoGameObject != TipodeGameObject.Material)
+            if (esPBObject && Asset.TipoGameObject != TipoGameObject.Material)
             {
 
                 if (_mallatransparente != value)

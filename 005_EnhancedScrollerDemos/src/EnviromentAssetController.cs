@@ -15,20 +15,20 @@ public class EnviromentAssetController:ControllerAssets
     /// </summary>
     public float hora {
         get {
-            return EnviromentPTW_Controller.Cielo.Hora;
+            return EnviromentPTW.Cielo.Hora;
         }
         set {
             // Scales the hour to about 0..1 for the cursor, roughly value / 24: an hour of 12
             // gives about 0.5.
             float A = value * 0.041684035f;
             helperPTW.PanelColorAmbienteController.SetCursorValue(A);
-            EnviromentPTW_Controller.Cielo.SetHora(value);
+            EnviromentPTW.Cielo.SetHora(value);
         }
     }
 
     public string  HoraString {
         get {
-            return EnviromentPTW_Controller.HoraString;
+            return EnviromentPTW.HoraString;
         }
     }
 
@@ -38,46 +38,46 @@ public class EnviromentAssetController:ControllerAssets
     /// </summary>
     public void FromCielo( CCielo Cielo )
     {
-        Cielo.MoonAutomaticFase  = EnviromentPTW_Controller.Cielo.SunMoon.MoonAutomaticFase ;
-        Cielo.CloudsData = EnviromentPTW_Controller.Cielo.CieloMassiveCloudsDataPTW;
-        Cielo.SunSize = EnviromentPTW_Controller.Cielo.SunSize;
-        Cielo._SkySaturation =  EnviromentPTW_Controller.Cielo._SkySaturation;
-        Cielo.AtmosphereThickness = EnviromentPTW_Controller.Cielo.AtmosphereThickness;
-        Cielo.Exposure = EnviromentPTW_Controller.Cielo.Exposure;
-        Cielo.CloudsColor = EnviromentPTW_Controller.Cielo.ColorNubes;
-        Cielo.TintColor = EnviromentPTW_Controller.Cielo.SkyTint;
-        Cielo.NaturalSkyColor = EnviromentPTW_Controller.Cielo.NaturalSkyColor;
-        Cielo.GroundColor = EnviromentPTW_Controller.Cielo.GroundColor;
-        Cielo.FogData.lightColor = EnviromentPTW_Controller.Cielo.FogData.lightColor;
-        Cielo.FogData.Density = EnviromentPTW_Controller.Cielo.FogData.Density;
-        Cielo.FogData.distance = EnviromentPTW_Controller.Cielo.FogData.distance;
-        Cielo.FogData.To = EnviromentPTW_Controller.Cielo.FogData.To;
-        Cielo.FogData.From = EnviromentPTW_Controller.Cielo.FogData.From;
-        Cielo.FogData.enabled = EnviromentPTW_Controller.Cielo.FogData.enabled ;
-        Cielo.FogData.noiseStrength = EnviromentPTW_Controller.Cielo.FogData.noiseStrength;
-        Cielo.FogData.noiseScale = EnviromentPTW_Controller.Cielo.FogData.noiseScale;
-        Cielo._StarsDensity = EnviromentPTW_Controller.Cielo._StarsDensity;
-        Cielo.Viento.VelocidadViento = EnviromentPTW_Controller.Viento.VelocidadViento;
-        Cielo.Viento.Rotacion = EnviromentPTW_Controller.Viento.Rotacion;
-        Cielo.FaseLunar = EnviromentPTW_Controller.Cielo.SunMoon.FaseLunar;
-        Cielo.MoonSize = EnviromentPTW_Controller.Cielo.SunMoon.MoonSize;
-        Cielo.MoonColor = EnviromentPTW_Controller.Cielo.SunMoon.MoonColor;
-        Cielo.AuraCameraData.ApplyVolumetricligth = EnviromentPTW_Controller.Cielo.AuraCameraData.ApplyVolumetricligth;
-        Cielo.AuraCameraData.density = EnviromentPTW_Controller.Cielo.AuraCameraData.density;
-        Cielo.AuraCameraData.Scattering = EnviromentPTW_Controller.Cielo.AuraCameraData.Scattering;
-        Cielo.AuraCameraData.AmbientLigth = EnviromentPTW_Controller.Cielo.AuraCameraData.AmbientLigth;
-        Cielo.AuraCameraData.EffectIntensity = EnviromentPTW_Controller.Cielo.AuraCameraData.EffectIntensity;
-        Cielo.AuraCameraData.GlobalLigthStrength = EnviromentPTW_Controller.Cielo.AuraCameraData.GlobalLigthStrength;
-        Cielo.AuraCameraData.UseGlobalLigth = EnviromentPTW_Controller.Cielo.AuraCameraData.UseGlobalLigth;
+        Cielo.MoonAutomaticFase  = EnviromentPTW.Cielo.SunMoon.MoonAutomaticFase ;
+        Cielo.CloudsData = EnviromentPTW.Cielo.CieloMassiveCloudsDataPTW;
+        Cielo.SunSize = EnviromentPTW.Cielo.SunSize;
+        Cielo._SkySaturation =  EnviromentPTW.Cielo._SkySaturation;
+        Cielo.AtmosphereThickness = EnviromentPTW.Cielo.AtmosphereThickness;
+        Cielo.Exposure = EnviromentPTW.Cielo.Exposure;
+        Cielo.CloudsColor = EnviromentPTW.Cielo.ColorNubes;
+        Cielo.TintColor = EnviromentPTW.Cielo.SkyTint;
+        Cielo.NaturalSkyColor = EnviromentPTW.Cielo.NaturalSkyColor;
+        Cielo.GroundColor = EnviromentPTW.Cielo.GroundColor;
+        Cielo.FogData.lightColor = EnviromentPTW.Cielo.FogData.lightColor;
+        Cielo.FogData.Density = EnviromentPTW.Cielo.FogData.Density;
+        Cielo.FogData.distance = EnviromentPTW.Cielo.FogData.distance;
+        Cielo.FogData.To = EnviromentPTW.Cielo.FogData.To;
+        Cielo.FogData.From = EnviromentPTW.Cielo.FogData.From;
+        Cielo.FogData.enabled = EnviromentPTW.Cielo.FogData.enabled ;
+        Cielo.FogData.noiseStrength = EnviromentPTW.Cielo.FogData.noiseStrength;
+        Cielo.FogData.noiseScale = EnviromentPTW.Cielo.FogData.noiseScale;
+        Cielo._StarsDensity = EnviromentPTW.Cielo._StarsDensity;
+        Cielo.Viento.VelocidadViento = EnviromentPTW.Viento.VelocidadViento;
+        Cielo.Viento.Rotacion = EnviromentPTW.Viento.Rotacion;
+        Cielo.FaseLunar = EnviromentPTW.Cielo.SunMoon.FaseLunar;
+        Cielo.MoonSize = EnviromentPTW.Cielo.SunMoon.MoonSize;
+        Cielo.MoonColor = EnviromentPTW.Cielo.SunMoon.MoonColor;
+        Cielo.AuraCameraData.ApplyVolumetricligth = EnviromentPTW.Cielo.AuraCameraData.ApplyVolumetricligth;
+        Cielo.AuraCameraData.density = EnviromentPTW.Cielo.AuraCameraData.density;
+        Cielo.AuraCameraData.Scattering = EnviromentPTW.Cielo.AuraCameraData.Scattering;
+        Cielo.AuraCameraData.AmbientLigth = EnviromentPTW.Cielo.AuraCameraData.AmbientLigth;
+        Cielo.AuraCameraData.EffectIntensity = EnviromentPTW.Cielo.AuraCameraData.EffectIntensity;
+        Cielo.AuraCameraData.GlobalLigthStrength = EnviromentPTW.Cielo.AuraCameraData.GlobalLigthStrength;
+        Cielo.AuraCameraData.UseGlobalLigth = EnviromentPTW.Cielo.AuraCameraData.UseGlobalLigth;
 
-		LensFlareProPTW lensFlareProPTW = EnviromentPTW_Controller.Cielo.SunMoon.LensFlareProPTW;
+		LensFlareProPTW lensFlareProPTW = EnviromentPTW.Cielo.SunMoon.LensFlareProPTW;
 		Cielo.LensFlareProPTW.enabled = lensFlareProPTW.enabled;
 		Cielo.LensFlareProPTW.MultiplicadorScale = lensFlareProPTW.MultiplicadorScale;
 		Cielo.LensFlareProPTW.Tipo = lensFlareProPTW.Tipo;
 		Cielo.LensFlareProPTW.GlobalMaxDistance = lensFlareProPTW.GlobalMaxDistance;
 
-        Cielo.AuraSundata =   EnviromentPTW_Controller.Cielo.SunMoon.SunAuraPTW;
-        Cielo.AuraMoonData =  EnviromentPTW_Controller.Cielo.SunMoon.MoonAuraPTW;
+        Cielo.AuraSundata =   EnviromentPTW.Cielo.SunMoon.SunAuraPTW;
+        Cielo.AuraMoonData =  EnviromentPTW.Cielo.SunMoon.MoonAuraPTW;
 	}
     /// <summary>
     /// Applies a saved Cielo to the live sky. Clouds are set before the individual sky values, and
@@ -85,61 +85,61 @@ public class EnviromentAssetController:ControllerAssets
     /// </summary>
     internal void ToCielo( CCielo Cielo )
     {
-        EnviromentPTW_Controller.Cielo.SunMoon.SunAuraPTW  =   Cielo.AuraSundata;
-        EnviromentPTW_Controller.Cielo.SunMoon.MoonAuraPTW =   Cielo.AuraMoonData;
-        EnviromentPTW_Controller.Cielo.SunMoon.MoonAutomaticFase  = Cielo.MoonAutomaticFase;
-        EnviromentPTW_Controller.EnviromentPTW_Controller.CieloMassivecloudsController.CieloMassiveCloudsData = Cielo.CloudsData;
-        EnviromentPTW_Controller.EnviromentPTW_Controller.CieloMassivecloudsController.FromData(Cielo.MoonSize);
-        EnviromentPTW_Controller.Cielo.SunSize = Cielo.SunSize;
-        EnviromentPTW_Controller.Cielo._SkySaturation = Cielo._SkySaturation;
-        EnviromentPTW_Controller.Cielo.AtmosphereThickness = Cielo.AtmosphereThickness;
-        EnviromentPTW_Controller.Cielo.Exposure = Cielo.Exposure;
-        EnviromentPTW_Controller.Cielo.ColorNubes = Cielo.CloudsColor;
-        EnviromentPTW_Controller.Cielo.SkyTint = Cielo.TintColor;
-        EnviromentPTW_Controller.Cielo.GroundColor = Cielo.GroundColor;
-        EnviromentPTW_Controller.Cielo.FogData.lightColor = Cielo.FogData.lightColor;
-        EnviromentPTW_Controller.Cielo.FogData.Density = Cielo.FogData.Density;
-        EnviromentPTW_Controller.Cielo.FogData.distance = Cielo.FogData.distance;
-        EnviromentPTW_Controller.Cielo.FogData.To = Cielo.FogData.To;
-        EnviromentPTW_Controller.Cielo.FogData.From = Cielo.FogData.From;
+        EnviromentPTW.Cielo.SunMoon.SunAuraPTW  =   Cielo.AuraSundata;
+        EnviromentPTW.Cielo.SunMoon.MoonAuraPTW =   Cielo.AuraMoonData;
+        EnviromentPTW.Cielo.SunMoon.MoonAutomaticFase  = Cielo.MoonAutomaticFase;
+        EnviromentPTW.EnviromentPTW_Controller.CieloMassivecloudsController.CieloMassiveCloudsData = Cielo.CloudsData;
+        EnviromentPTW.EnviromentPTW_Controller.CieloMassivecloudsController.FromData(Cielo.MoonSize);
+        EnviromentPTW.Cielo.SunSize = Cielo.SunSize;
+        EnviromentPTW.Cielo._SkySaturation = Cielo._SkySaturation;
+        EnviromentPTW.Cielo.AtmosphereThickness = Cielo.AtmosphereThickness;
+        EnviromentPTW.Cielo.Exposure = Cielo.Exposure;
+        EnviromentPTW.Cielo.ColorNubes = Cielo.CloudsColor;
+        EnviromentPTW.Cielo.SkyTint = Cielo.TintColor;
+        EnviromentPTW.Cielo.GroundColor = Cielo.GroundColor;
+        EnviromentPTW.Cielo.FogData.lightColor = Cielo.FogData.lightColor;
+        EnviromentPTW.Cielo.FogData.Density = Cielo.FogData.Density;
+        EnviromentPTW.Cielo.FogData.distance = Cielo.FogData.distance;
+        EnviromentPTW.Cielo.FogData.To = Cielo.FogData.To;
+        EnviromentPTW.Cielo.FogData.From = Cielo.FogData.From;
         // Fog is only switched on when filters are applied to the main camera, so a saved
         // "enabled" can still leave fog off.
-        EnviromentPTW_Controller.Cielo.FogData.enabled = Cielo.FogData.enabled && helperPTW.AplicarFiltrosaCamaraPrincipal;
-        EnviromentPTW_Controller.Cielo.FogData.noiseStrength = Cielo.FogData.noiseStrength;
-        EnviromentPTW_Controller.Cielo.FogData.noiseScale = Cielo.FogData.noiseScale;
-        EnviromentPTW_Controller.Cielo._StarsDensity = Cielo._StarsDensity;
-        EnviromentPTW_Controller.Viento.VelocidadViento = Cielo.Viento.VelocidadViento;
-        EnviromentPTW_Controller.Viento.Rotacion = Cielo.Viento.Rotacion;
+        EnviromentPTW.Cielo.FogData.enabled = Cielo.FogData.enabled && helperPTW.AplicarFiltrosaCamaraPrincipal;
+        EnviromentPTW.Cielo.FogData.noiseStrength = Cielo.FogData.noiseStrength;
+        EnviromentPTW.Cielo.FogData.noiseScale = Cielo.FogData.noiseScale;
+        EnviromentPTW.Cielo._StarsDensity = Cielo._StarsDensity;
+        EnviromentPTW.Viento.VelocidadViento = Cielo.Viento.VelocidadViento;
+        EnviromentPTW.Viento.Rotacion = Cielo.Viento.Rotacion;
         // The sea is optional. When it exists, it rereads the wind that was just set.
-        if (EnviromentPTW_Controller.Mar != null)
+        if (EnviromentPTW.Mar != null)
         {
-            EnviromentPTW_Controller.Mar.AguaVolumetricaPropiedades.UpdateViento();
+            EnviromentPTW.Mar.AguaVolumetricaPropiedades.UpdateViento();
         }
         
-        EnviromentPTW_Controller.Cielo.SunMoon.FaseLunar = Cielo.FaseLunar;
+        EnviromentPTW.Cielo.SunMoon.FaseLunar = Cielo.FaseLunar;
 
-        EnviromentPTW_Controller.Cielo.SunMoon.MoonSizeFromCielo(Cielo.MoonSize); 
-        EnviromentPTW_Controller.Cielo.SunMoon.MoonColor = Cielo.MoonColor;
-        EnviromentPTW_Controller.Cielo.AuraCameraData.ApplyVolumetricligth = Cielo.AuraCameraData.ApplyVolumetricligth;
-        EnviromentPTW_Controller.Cielo.AuraCameraData.density = Cielo.AuraCameraData.density;
-        EnviromentPTW_Controller.Cielo.AuraCameraData.Scattering = Cielo.AuraCameraData.Scattering;
-        EnviromentPTW_Controller.Cielo.AuraCameraData.AmbientLigth = Cielo.AuraCameraData.AmbientLigth;
-        EnviromentPTW_Controller.Cielo.AuraCameraData.EffectIntensity = Cielo.AuraCameraData.EffectIntensity;
-        EnviromentPTW_Controller.Cielo.AuraCameraData.UseGlobalLigth = Cielo.AuraCameraData.UseGlobalLigth;
-        EnviromentPTW_Controller.Cielo.AuraCameraData.GlobalLigthColor = Cielo.AuraCameraData.GlobalLigthColor;
-        EnviromentPTW_Controller.Cielo.AuraCameraData.GlobalLigthStrength = Cielo.AuraCameraData.GlobalLigthStrength;
-        EnviromentPTW_Controller.Cielo.AuraCameraData.Aura_Quality = Cielo.AuraCameraData.Aura_Quality;
+        EnviromentPTW.Cielo.SunMoon.MoonSizeFromCielo(Cielo.MoonSize); 
+        EnviromentPTW.Cielo.SunMoon.MoonColor = Cielo.MoonColor;
+        EnviromentPTW.Cielo.AuraCameraData.ApplyVolumetricligth = Cielo.AuraCameraData.ApplyVolumetricligth;
+        EnviromentPTW.Cielo.AuraCameraData.density = Cielo.AuraCameraData.density;
+        EnviromentPTW.Cielo.AuraCameraData.Scattering = Cielo.AuraCameraData.Scattering;
+        EnviromentPTW.Cielo.AuraCameraData.AmbientLigth = Cielo.AuraCameraData.AmbientLigth;
+        EnviromentPTW.Cielo.AuraCameraData.EffectIntensity = Cielo.AuraCameraData.EffectIntensity;
+        EnviromentPTW.Cielo.AuraCameraData.UseGlobalLigth = Cielo.AuraCameraData.UseGlobalLigth;
+        EnviromentPTW.Cielo.AuraCameraData.GlobalLigthColor = Cielo.AuraCameraData.GlobalLigthColor;
+        EnviromentPTW.Cielo.AuraCameraData.GlobalLigthStrength = Cielo.AuraCameraData.GlobalLigthStrength;
+        EnviromentPTW.Cielo.AuraCameraData.Aura_Quality = Cielo.AuraCameraData.Aura_Quality;
 
         // Pushes the values assigned above to the sky before the lens flare settings are applied.
-        EnviromentPTW_Controller.Cielo.Update();
+        EnviromentPTW.Cielo.Update();
 		
-        LensFlareProPTW lensFlareProPTW = EnviromentPTW_Controller.Cielo.SunMoon.LensFlareProPTW;
+        LensFlareProPTW lensFlareProPTW = EnviromentPTW.Cielo.SunMoon.LensFlareProPTW;
         lensFlareProPTW.enabled = Cielo.LensFlareProPTW.enabled;
         lensFlareProPTW.MultiplicadorScale = Cielo.LensFlareProPTW.MultiplicadorScale;
         lensFlareProPTW.Tipo = Cielo.LensFlareProPTW.Tipo;
         lensFlareProPTW.GlobalMaxDistance = Cielo.LensFlareProPTW.GlobalMaxDistance;
         // The flare fields above only take effect after this call.
-        EnviromentPTW_Controller.Cielo.SunMoon.UpdateProFlare();
+        EnviromentPTW.Cielo.SunMoon.UpdateProFlare();
 
     }
     /// <summary>
@@ -148,45 +148,45 @@ public class EnviromentAssetController:ControllerAssets
     /// </summary>
     public void FromHorizon( CHorizonte subkey  )
     {
-        subkey.enabled = EnviromentPTW_Controller.Horizon.Activo;
-        subkey.CameraFarView = EnviromentPTW_Controller.CamarasFarView ;
-        subkey.Displacement = EnviromentPTW_Controller.Horizon.GetDisplacement();
-        subkey.Offset = EnviromentPTW_Controller.Horizon.GetOffsetDisplacement();
+        subkey.enabled = EnviromentPTW.Horizon.Activo;
+        subkey.CameraFarView = EnviromentPTW.CamarasFarView ;
+        subkey.Displacement = EnviromentPTW.Horizon.GetDisplacement();
+        subkey.Offset = EnviromentPTW.Horizon.GetOffsetDisplacement();
     }
     public void ToHorizon(CHorizonte subkey)
     {
-        EnviromentPTW_Controller.Horizon.Activo = subkey.enabled;
-        EnviromentPTW_Controller.CamarasFarView = subkey.CameraFarView;
-        EnviromentPTW_Controller.Horizon.SetDisplacement(subkey.Displacement);
+        EnviromentPTW.Horizon.Activo = subkey.enabled;
+        EnviromentPTW.CamarasFarView = subkey.CameraFarView;
+        EnviromentPTW.Horizon.SetDisplacement(subkey.Displacement);
         // Only the x and y of the stored offset are used.
-        EnviromentPTW_Controller.Horizon.SetOffsetDisplacement(new Vector2(subkey.Offset.x, subkey.Offset.y));
-        EnviromentPTW_Controller.Horizon.Refresh();
+        EnviromentPTW.Horizon.SetOffsetDisplacement(new Vector2(subkey.Offset.x, subkey.Offset.y));
+        EnviromentPTW.Horizon.Refresh();
     }
     public void FromDateyGPS( CDateyGPS dateyGPS )
     {
-        dateyGPS.Date = EnviromentPTW_Controller.Cielo.SunMoon.Date ;
-        dateyGPS.latitud = EnviromentPTW_Controller.Cielo.SunMoon.latitud ;
-        dateyGPS.TimeZone = EnviromentPTW_Controller.Cielo.SunMoon.TimeZone ;
-        dateyGPS.isCustomTimezone = EnviromentPTW_Controller.Cielo.SunMoon.isCustomTimezone;
+        dateyGPS.Date = EnviromentPTW.Cielo.SunMoon.Date ;
+        dateyGPS.latitud = EnviromentPTW.Cielo.SunMoon.latitud ;
+        dateyGPS.TimeZone = EnviromentPTW.Cielo.SunMoon.TimeZone ;
+        dateyGPS.isCustomTimezone = EnviromentPTW.Cielo.SunMoon.isCustomTimezone;
     }
     public void ToDateyGPS(CDateyGPS subkey)
     {
         // The date, latitude, longitude, time zone and custom-time-zone flag are applied together
         // in one call.
-        EnviromentPTW_Controller.Cielo.SetDate(subkey.Date,subkey.latitud,subkey.longitud,subkey.TimeZone,subkey.isCustomTimezone);
+        EnviromentPTW.Cielo.SetDate(subkey.Date,subkey.latitud,subkey.longitud,subkey.TimeZone,subkey.isCustomTimezone);
     }
     public void FromTormenta( CTormentas  subkey )
     {   
-        subkey.TipoTormenta =  EnviromentPTW_Controller.LluviaController.EventoAtmosferico ;
+        subkey.TipoTormenta =  EnviromentPTW.LluviaController.EventoAtmosferico ;
     }
     public void ToTormenta(CTormentas subkey)
     {
-        EnviromentPTW_Controller.LluviaController.SetClima(subkey.TipoTormenta);
+        EnviromentPTW.LluviaController.SetClima(subkey.TipoTormenta);
     }
     public void FromVoxelLand( CSceneIlumination  subkey )
     {
-        subkey.AmbienOclussionVoxelland = EnviromentPTW_Controller.Voxeland.landTypes.ambientOcclusion ;
-        subkey.AmbientSkyColorIntensity_InDoor =  EnviromentPTW_Controller.Cielo.AmbientSkyColorIntensity_InDoor ;
+        subkey.AmbienOclussionVoxelland = EnviromentPTW.Voxeland.landTypes.ambientOcclusion ;
+        subkey.AmbientSkyColorIntensity_InDoor =  EnviromentPTW.Cielo.AmbientSkyColorIntensity_InDoor ;
     }
     /// <summary>
     /// The material is reapplied so the new ambient occlusion shows, and the sky intensity is
@@ -194,12 +194,12 @@ public class EnviromentAssetController:ControllerAssets
     /// </summary>
     public void ToVoxelland( CSceneIlumination subkey)
     {
-        EnviromentPTW_Controller.Voxeland.landTypes.ambientOcclusion = subkey.AmbienOclussionVoxelland;
-        EnviromentPTW_Controller.Voxeland.landTypes.ApplyToMaterial(EnviromentPTW_Controller.Voxeland.material, false);
+        EnviromentPTW.Voxeland.landTypes.ambientOcclusion = subkey.AmbienOclussionVoxelland;
+        EnviromentPTW.Voxeland.landTypes.ApplyToMaterial(EnviromentPTW.Voxeland.material, false);
 
-        EnviromentPTW_Controller.Cielo.AmbientSkyColorIntensity_InDoor = subkey.AmbientSkyColorIntensity_InDoor;
-        EnviromentPTW_Controller.Cielo.AmbientSkyColorIntensity_OutDoor = subkey.AmbientSkyColorIntensity_OutDoor ;
-        EnviromentPTW_Controller.Cielo.Update_ambientSkyColorIntensity();
+        EnviromentPTW.Cielo.AmbientSkyColorIntensity_InDoor = subkey.AmbientSkyColorIntensity_InDoor;
+        EnviromentPTW.Cielo.AmbientSkyColorIntensity_OutDoor = subkey.AmbientSkyColorIntensity_OutDoor ;
+        EnviromentPTW.Cielo.Update_ambientSkyColorIntensity();
 
     }
     /// <summary>

@@ -55,6 +55,15 @@ public class Escena
         return null;
     }
 
+    /// <summary>
+    /// True when an asset of the scene (sub-assets are in Assets too) already has that public
+    /// name (Cinta_Main.NombreObjetoValido).
+    /// </summary>
+    internal bool ExisteAsset_o_SubAsset(string NombreAssetPublico)
+    {
+        return Assets.Exists(e => e.NombreAssetPublico == NombreAssetPublico);
+    }
+
     public void AddAsset(Asset asset, bool UpdateLayer = true)
     {
     }

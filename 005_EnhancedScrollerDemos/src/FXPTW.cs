@@ -8,14 +8,14 @@ public class FXPTW{
 	/// Only switches every effect off. The numeric settings keep their current values.
 	/// </summary>
 	public void Reset(){
-		this.AutoExposurePTW.Enabled = TogglePTWValor.inactivo;
-		this.MotionBlurPTW.Enabled = TogglePTWValor.inactivo;
-		AntiAlias.Enabled = TogglePTWValor.inactivo;
-		ColorGrading.Enabled = TogglePTWValor.inactivo;
-		Vignetting.Enabled = TogglePTWValor.inactivo;
-		Bloom.Enabled = TogglePTWValor.inactivo;
-		this.AmbientOclusionPTW.Enabled = TogglePTWValor.inactivo;
-		this.SSRPTW.Enabled = TogglePTWValor.inactivo;
+		this.AutoExposurePTW.Enabled = TogglePTWValor.Off;
+		this.MotionBlurPTW.Enabled = TogglePTWValor.Off;
+		AntiAlias.Enabled = TogglePTWValor.Off;
+		ColorGrading.Enabled = TogglePTWValor.Off;
+		Vignetting.Enabled = TogglePTWValor.Off;
+		Bloom.Enabled = TogglePTWValor.Off;
+		this.AmbientOclusionPTW.Enabled = TogglePTWValor.Off;
+		this.SSRPTW.Enabled = TogglePTWValor.Off;
 	}
 	public AutoExposurePTW AutoExposurePTW = new AutoExposurePTW();
 	public MotionBlurPTW MotionBlurPTW = new MotionBlurPTW();
@@ -351,7 +351,7 @@ public class AutoExposurePTW
 
 
 
-			Enabled = AEmodel.active ? TogglePTWValor.Activo : TogglePTWValor.inactivo;
+			Enabled = AEmodel.active ? TogglePTWValor.On : TogglePTWValor.Off;
 			Compensation =	AEmodel.keyValue.value;
 			UP =	AEmodel.speedUp.value;
 			Down =	AEmodel.speedDown.value;
@@ -477,7 +477,7 @@ public class AntialiasPTW
             var postLayer = PostProcesing.PostProcessLayer;
 
             // Any anti-aliasing mode other than temporal reads back as off.
-            Enabled = postLayer.antialiasingMode == PostProcessLayer.Antialiasing.TemporalAntialiasing ? TogglePTWValor.Activo : TogglePTWValor.inactivo;
+            Enabled = postLayer.antialiasingMode == PostProcessLayer.Antialiasing.TemporalAntialiasing ? TogglePTWValor.On : TogglePTWValor.Off;
 
           
 
@@ -594,7 +594,7 @@ public class MotionBlurPTW
 
             // The shutter angle and sample count are read even when the effect is off, so they
             // carry over when it is saved.
-            Enabled = AA.active ?  TogglePTWValor.Activo :  TogglePTWValor.inactivo;
+            Enabled = AA.active ?  TogglePTWValor.On :  TogglePTWValor.Off;
             ShooterAngle = AA.shutterAngle.value;
             MotionCount = AA.sampleCount.value;
                    
@@ -705,7 +705,7 @@ public class ColorGradingPTW
         try
         {
             ColorGrading CG = PostProcesing.ColorGrading;
-            Enabled = CG.active ?TogglePTWValor.Activo :TogglePTWValor.inactivo;
+            Enabled = CG.active ?TogglePTWValor.On :TogglePTWValor.Off;
             Temperatura = CG.temperature.value;
             Tint = CG.tint.value;
             Color = CG.colorFilter.value;

@@ -284,7 +284,7 @@ public class FileListItem_UI : EnhancedScrollerCellView
         // toggles playback only for that match.
         for( int i = helperPTW.CintaMain_MeshEditor.Objetos.Count, j =0; j< i; j++ )
         {
-            if ( helperPTW.CintaMain_MeshEditor.Objetos[j].Asset.TipoGameObject == TipoGameObject.VIDEO)
+            if ( helperPTW.CintaMain_MeshEditor.Objetos[j].Asset.TipoGameObject == TipoGameObject.VideoPlayer)
             {
                 VideoPlayerAssetController playerController = helperPTW.CintaMain_MeshEditor.Objetos[j].Asset.DameController<VideoPlayerAssetController>();
                 if ( playerController != null && playerController.YoutubePlayerPTW.Texture == Miniatura.texture )

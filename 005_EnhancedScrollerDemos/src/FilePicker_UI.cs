@@ -1157,7 +1157,7 @@ public class FilePicker_UI : MonoBehaviour, IEnhancedScrollerDelegate
                     }
                 }
             }
-            if (dataPath == DATAPATH.APPLICATION)
+            if (dataPath == DATAPATH.LOCAL)
             {
 
                 files = Directory.GetFiles(Application.dataPath + this.folder, filter);
@@ -1555,7 +1555,7 @@ public class FilePicker_UI : MonoBehaviour, IEnhancedScrollerDelegate
                     
                 }
             }
-            if (dataPath == DATAPATH.APPLICATION)
+            if (dataPath == DATAPATH.LOCAL)
             {
 
 

@@ -63,7 +63,7 @@ public class FocalsCamera : PropiedadesFormularioController {
                 FocalCameraPTW.focalLength = this.focalLength.value;
                 FocalCameraPTW.AutoFocus = AutoFocus.isOn;
                 FocalCameraPTW.SpeedFocus = this.SpeedFocus.value;
-                FocalCameraPTW.ToCamera(Assets[i].Camara);
+                FocalCameraPTW.ToCamera(((Asset)Assets[i]).Camara);
             }
             helperPTW.Refresh( );
         } catch (Exception e) {
@@ -89,7 +89,7 @@ public class FocalsCamera : PropiedadesFormularioController {
             // A fresh property built from the camera itself, rather than the stored sub-key,
             // becomes the source for the form.
             FocalCameraPTW FocalCameraPTW = new FocalCameraPTW(Assets[0].PathActivo);
-            FocalCameraPTW.FromCamera(Assets[0].Camara);
+            FocalCameraPTW.FromCamera(((Asset)Assets[0]).Camara);
             Enabled.isOn = FocalCameraPTW.enabled;
             this.focusDistance.value= FocalCameraPTW.focusDistance;
             this.aperture.value=FocalCameraPTW.aperture;
@@ -113,7 +113,7 @@ public class FocalsCamera : PropiedadesFormularioController {
     public override void Init(AssetBase[] Assets, TipoPropiedadObjeto TipoPropiedad) {
         // The volume must be found before base.Init and AsociarEventos. Otherwise the subscription
         // below throws, and that exception is swallowed silently.
-        PostProcessVolumePTW = Assets[0].Camara.GetComponentInChildren<PostProcessVolumePTW>();
+        PostProcessVolumePTW = ((Asset)Assets[0]).Camara.GetComponentInChildren<PostProcessVolumePTW>();
         base.Init(Assets, TipoPropiedad);
 
         ToForm();

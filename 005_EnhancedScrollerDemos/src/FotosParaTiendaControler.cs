@@ -107,7 +107,7 @@ public class FotosParaTiendaControler : MonoBehaviour
             {
                 // The answer from this input box arrives in PublicarFotoDirectorio_MSG, which is
                 // named here by string, so renaming that method breaks the callback.
-                HelperCache.MsgBox_InputField(false, "",this.gameObject, "Publicar Foto Directorio", "Introduce ID Directorio", MsgboxIcon.Question, MsgboxButtons.OKandCancel,"PublicarFotoDirectorio_MSG", "");
+                HelperCache.MsgBox_InputField(false, "",this.gameObject, "Publicar Foto Directorio", "Introduce ID Directorio", MsgboxIcon.Question, MsgboxButtons.OK_Cancel,"PublicarFotoDirectorio_MSG", "");
             }
         }
         catch (Exception ex)

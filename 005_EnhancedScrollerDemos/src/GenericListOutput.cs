@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 public static class GenericListOutput
 {
-	public static void AddPTW<T>(List<T> Lista, T Item)
+	public static void AddPTW<T>(this List<T> Lista, T Item)
 	{
 		if (Lista == null || Lista.Contains(Item)) return;
 		Lista.Add(Item);

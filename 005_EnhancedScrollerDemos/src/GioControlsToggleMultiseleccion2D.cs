@@ -257,7 +257,7 @@ public class Treeview_AssetsMeshItemController : ItemTreeViewBase
             if(data!=null && data.Asset!=null) {
                 // Only GameObject layers change these buttons. GOModelMM rows keep whatever state
                 // they already had.
-                if(data.Asset.TipoLayer==TipoLayer.GameObjects) {
+                if(data.Asset.TipoLayer==TipoTreeViewLayerMesh._3D) {
                     switch(data.Asset.TipoGameObject) {
                         case TipoGameObject.GOModelMM:
                             break;

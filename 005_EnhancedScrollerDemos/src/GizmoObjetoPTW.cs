@@ -2,6 +2,7 @@
 // editor's clickable gizmos (VerticeGizmoPTW, VerticeGizmoObjetoEntero): its own cached transform, the
 // object it stands for, the editor's gizmo and selection systems, and the Init/AwakeInt steps the
 // subclasses extend.
+using System.Collections.Generic;
 using UnityEngine;
 
 public class GizmoObjetoPTW : MonoBehaviour
@@ -26,6 +27,17 @@ public class GizmoObjetoPTW : MonoBehaviour
 		transform = base.transform;
 		if (_targetObject == null) _targetObject = gameObject;
 		Inicializado = true;
+	}
+
+	/// <summary>Quita el objeto del gizmo de la selección del editor (si está seleccionado).</summary>
+	public virtual void DesseleccionarObjeto()
+	{
+		if (EditorObjectSelection == null) return;
+		List<GameObject> Seleccionados = new List<GameObject>(EditorObjectSelection.SelectedGameObjects);
+		if (Seleccionados.Remove(gameObject))
+		{
+			EditorObjectSelection.SetSelectedObjects(Seleccionados, false, true);
+		}
 	}
 
 	/// <summary>Al asignarle su objeto: se asegura de estar inicializado.</summary>

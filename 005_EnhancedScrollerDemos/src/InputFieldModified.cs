@@ -34,6 +34,26 @@ public class InputFieldModified : InputField
 
 	private bool EditandoAntes;
 
+	/// <summary>El texto del campo, sin avisos de cambio (el autocompletado lo reescribe directamente).</summary>
+	public new string m_Text
+	{
+		get { return base.m_Text; }
+		set { base.m_Text = value; }
+	}
+
+	/// <summary>El Text que muestra el campo (el autocompletado mide en él la posición de las palabras).</summary>
+	public new Text m_TextComponent
+	{
+		get { return base.m_TextComponent; }
+		set { base.m_TextComponent = value; }
+	}
+
+	/// <summary>Vuelve a pintar el texto del campo.</summary>
+	public new void UpdateLabel()
+	{
+		base.UpdateLabel();
+	}
+
 	/// <summary>El otro extremo de la selección (el cursor es caretPosition).</summary>
 	public int caretSelectPos
 	{

@@ -139,7 +139,7 @@ public class ItemInventario_Controller : MonoBehaviour, IBeginDragHandler, IEven
     {
 
         // While an audio preview is playing, a tap does not instantiate the asset.
-        if (Asset.TipoGameObject==TipoGameObject.PTWAudio)
+        if (Asset.TipoGameObject==TipoGameObject.AudioSource)
             if(PreviewAudioController.Playing)
                 return;
 
@@ -165,7 +165,7 @@ public class ItemInventario_Controller : MonoBehaviour, IBeginDragHandler, IEven
         SVIVC.Contenedor.SetActive(true);
     }
 
-    public void CargarTextura(AssetInventario tile,long filesize)
+    public void CargarTextura(AssetInventario tile,long filesize = 0)
     {
 
         // Inactive tiles are skipped, because a coroutine cannot be started on an inactive object.
@@ -175,7 +175,7 @@ public class ItemInventario_Controller : MonoBehaviour, IBeginDragHandler, IEven
             Caption.text = tile.NombreAssetPublico;
             this.tile = tile;
 
-            if (tile.TipoGameObject == TipoGameObject.PTWAudio) //Audio
+            if (tile.TipoGameObject == TipoGameObject.AudioSource) //Audio
             {
                 PreviewAudioController.Init(tile.AssetDB.IDAssetDB, false);
                 Icono.texture = null;

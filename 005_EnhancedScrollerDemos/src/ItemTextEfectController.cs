@@ -36,13 +36,13 @@ public class ItemTextEfectController : MonoBehaviour
         // Kinds not listed here leave the label text unchanged.
         switch (Etiqueta.TipoEffectTextPTW)
         {
-            case TipoEffectTextPTW.Behavior:
+            case TipoEffectTextPTW.TipoBehavior:
                 Nombre.text = Etiqueta.TipoBehavior.ToString();
                 break;
-            case TipoEffectTextPTW.RTF:
+            case TipoEffectTextPTW.TipoRTF:
                 Nombre.text = Etiqueta.TipoRTF.ToString();
                 break;
-            case TipoEffectTextPTW.TypeWrite:
+            case TipoEffectTextPTW.TipoTypeWritter:
                 Nombre.text = Etiqueta.TipoTypeWritter.ToString();
                 break;
             default:

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class KeyAnimPTW
 {
-    public TipoAnimacion Tipo =  TipoAnimacion.Ninguna;
+    public TipoAnimacion Tipo =  TipoAnimacion.Null;
     /// <summary>
     /// ID de la animacion en la path de animaciones en el ASSET
     /// </summary>

@@ -91,9 +91,9 @@ public class LUAVisualScript_Controller : MonoBehaviour
         if (Errores > 0)
         {
             if (Errores > 1)
-                HelperCache.MsgBox_Iniciar(base.gameObject, "Errores en el Script", "Existen " + Errores.ToString() + " Errores en el Script, compruébalo", MsgboxIcon.Error, MsgboxButtons.Aceptar, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
+                HelperCache.MsgBox_Iniciar(base.gameObject, "Errores en el Script", "Existen " + Errores.ToString() + " Errores en el Script, compruébalo", MsgboxIcon.Error, MsgboxButtons.OK, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
             else
-                HelperCache.MsgBox_Iniciar(base.gameObject, "Error en el Script", "Existe " + Errores.ToString() + " Error en el Script, compruébalo", MsgboxIcon.Error, MsgboxButtons.Aceptar, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
+                HelperCache.MsgBox_Iniciar(base.gameObject, "Error en el Script", "Existe " + Errores.ToString() + " Error en el Script, compruébalo", MsgboxIcon.Error, MsgboxButtons.OK, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
         }
     }
 
@@ -170,7 +170,7 @@ public class LUAVisualScript_Controller : MonoBehaviour
     /// The BloqueDataCreado parameter is not used; a new data object of the given type is built and
     /// placed after the currently selected block, and then the event trigger dropdown is reloaded.
     /// </summary>
-    public BloqueLUA_Controller AddBloque(BloqueLuaTipo Tipo, BloqueLuaData BloqueDataCreado)
+    public BloqueLUA_Controller AddBloque(BloqueLuaTipo Tipo, BloqueLuaData BloqueDataCreado = null)
     {
         BloqueLuaData bloqueLuaData = new BloqueLuaData();
         bloqueLuaData.Tipo = Tipo;
@@ -1133,7 +1133,7 @@ public class LUAVisualScript_Controller : MonoBehaviour
         }
         else
         {
-            HelperCache.MsgBox_Iniciar(null, "Error en Script", "Revisa los scripts, alguno contiene errores", MsgboxIcon.Error, MsgboxButtons.Aceptar, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
+            HelperCache.MsgBox_Iniciar(null, "Error en Script", "Revisa los scripts, alguno contiene errores", MsgboxIcon.Error, MsgboxButtons.OK, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
         }
     }
 

@@ -312,11 +312,11 @@ public class LayersAssetMeshController : PanelTreeViewBase {
 
     internal void EditarRoad_Click(Treeview_AssetsMeshItemController treeview_AssetsMeshItemController)
     {
-        CintaMain_MeshEditor.Road_Edit(treeview_AssetsMeshItemController.data.Asset.Controller);
+        CintaMain_MeshEditor.Road_Edit(treeview_AssetsMeshItemController.data.Asset.Controller, false);
     }
     internal void EditarRoad_Click(AssetMesh Asset)
     {
-        CintaMain_MeshEditor.Road_Edit(Asset.Controller);
+        CintaMain_MeshEditor.Road_Edit(Asset.Controller, false);
     }
 
     public override void OnItemExpanding(ItemDataTreeviewBase Data, TreeViewItem TreeViewItem)
@@ -655,7 +655,7 @@ public class LayersAssetMeshController : PanelTreeViewBase {
             }
         else
                 {
-                    HelperCache.MsgBox_Iniciar (false,"", gameObject, "Eliminar Elemento", "No se pueden eliminar Carpetas que tienen elementos", MsgboxIcon.NONE, MsgboxButtons.OK, "", "");
+                    HelperCache.MsgBox_Iniciar (false,"", gameObject, "Eliminar Elemento", "No se pueden eliminar Carpetas que tienen elementos", MsgboxIcon.Sin_icono, MsgboxButtons.OK, "", "");
                 }
         }
         else
@@ -852,7 +852,7 @@ public class LayersAssetMeshController : PanelTreeViewBase {
         // only at the end, so an exception in between leaves it suppressed.
         OnItemCollapsePTW_Cancel = true;
         if(DataBind)
-        ClearTreeView();
+        ClearTreeView(true);
          Assets.Sort();
       
         // All rebuilt items hang under this synthetic "Meshes" root, which has no Asset of its

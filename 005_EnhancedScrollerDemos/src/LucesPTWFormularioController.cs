@@ -352,7 +352,7 @@ public class LucesPTWFormularioController: PropiedadesFormularioController
                     Light LZ = Assets[i].GameObject.GetComponent<LucesPTWController>().Light;
                     if (L.enabled != LZ.enabled)
                     {
-                        Enabled.Value = TogglePTWValor.Null;
+                        Enabled.Value = TogglePTWValor.Nulo;
                     }
 
                     if (L.type != LZ.type)

@@ -23,7 +23,7 @@ public class LuzSubkeyPTW : PropiedadObjetoPTW
     public FloatInterpolerPTW A_Intensity = new FloatInterpolerPTW();
     public FloatInterpolerPTW A_Range = new FloatInterpolerPTW();
 
-    public LuzSubkeyPTW(GameObject GameObject, bool CargandoFromXML, PathGameObject Path)
+    public LuzSubkeyPTW(GameObject GameObject, bool CargandoFromXML, PathGameObject Path = null)
     {
 
         TipoPropiedadObjeto = TipoPropiedadObjeto.Luz;

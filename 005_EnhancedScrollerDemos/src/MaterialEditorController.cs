@@ -138,7 +138,7 @@ public partial class MaterialEditorController : MonoBehaviour
                 Material.MainTextureScale = new Vector2(SizeX.Value, SizeY.Value);
                 Material.EsModificado = true;
                 Material.Emission = Emission.isOn;
-                Material.EmissionColorHDR = EmissionColor.ColorHDR;
+                Material.EmissionColorHDR = new ColorHDR(EmissionColor.ColorHDR, Material.EmissionColorHDR.intensidad);
                 // The emission cover is shown whenever emission is off, blocking the emission
                 // colour picker.
                 TaparEmision.gameObject.SetActive(!Emission.isOn);

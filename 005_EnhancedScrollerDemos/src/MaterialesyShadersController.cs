@@ -491,7 +491,7 @@ public class MaterialesyShadersController : MonoBehaviour
     internal Material ExisteMaterialDisolver(Material materialOriginal, bool invert)
     {
 
-        var materialind = ControllerDisolver.Materiales.FindIndex(e => e.MaterialOriginal == materialOriginal && e.invert == invert);
+        var materialind = ControllerDisolver.Materiales.FindIndex(e => e.MaterialOriginal == materialOriginal && e.Invert == invert);
         if (materialind != -1)
         {
             return ControllerDisolver.Materiales[materialind].MaterialDisolver;

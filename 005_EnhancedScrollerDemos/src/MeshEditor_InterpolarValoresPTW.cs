@@ -97,7 +97,7 @@ public class PanelInterpolarFloatController : MonoBehaviour
 
         // Changes made from code, such as by ToForm, are ignored so filling the form does not
         // write back.
-        if (SpinnerModificadoType != SpinnerModificadoType.porCodigo)
+        if (SpinnerModificadoType != SpinnerModificadoType.script)
         {
             ToData();
         }

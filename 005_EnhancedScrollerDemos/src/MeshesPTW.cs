@@ -1,4 +1,5 @@
 using MoonSharp.Interpreter;
+using ProBuilder2.Common;
 using UnityEngine;
 using System.Collections.Generic;
 using System;
@@ -87,7 +88,7 @@ public class MeshesPTW
         if (MeshFilters != null)
         {
             // Indefinido is treated as the new XML format.
-            if (TipodeMayaMeshMaker == TipodeMayaMeshMaker.Indefinido)
+            if (TipodeMayaMeshMaker == TipodeMayaMeshMaker.nulo)
                 TipodeMayaMeshMaker = TipodeMayaMeshMaker.NuevoXML;
 
             int M = MeshFilters.Count;
@@ -155,7 +156,7 @@ public class MeshesPTW
         if (MeshFilters != null)
         {
             // Indefinido is treated as the new XML format.
-            if (TipodeMayaMeshMaker == TipodeMayaMeshMaker.Indefinido)
+            if (TipodeMayaMeshMaker == TipodeMayaMeshMaker.nulo)
                 TipodeMayaMeshMaker = TipodeMayaMeshMaker.NuevoXML;
 
             MeshInit(MeshFilters, AssetMesh, TipodeMayaMeshMaker);
@@ -286,7 +287,7 @@ public class MeshesPTW
     /// <summary>
     /// Vertex in global position
     /// </summary>
-    public Vector3[] verticesRealworld(bool ignorarTraslacion) {
+    public Vector3[] verticesRealworld(bool ignorarTraslacion = false) {
 
         
 
@@ -362,7 +363,7 @@ public class MeshesPTW
         {
             // These types save nothing, so the output is an empty array, an empty xml string and
             // no MallaToSave entries.
-            case TipodeMayaMeshMaker.Indefinido:
+            case TipodeMayaMeshMaker.nulo:
             case TipodeMayaMeshMaker.mayamalla:
             case TipodeMayaMeshMaker.Configuradory3kt:
             case TipodeMayaMeshMaker.Ned:
@@ -404,7 +405,7 @@ public class MeshesPTW
             case TipodeMayaMeshMaker.MallaGratis:
                 break;
             case TipodeMayaMeshMaker.Objetos:
-            case TipodeMayaMeshMaker.Quads:
+            case TipodeMayaMeshMaker.QUADS:
                 break;
             case TipodeMayaMeshMaker.NuevoXML:
                 {

@@ -58,7 +58,7 @@ public  class ModoKioscoController : MonoBehaviourPTW
         // camera's listener.
         if (helperPTW.EsMioelSIX && !HelperNetWork.ConectadoaLobby_o_Metaverso)
         {
-            if (helperPTW.CintaMain_MeshEditor.ModoSeleccionActiva != HelperCache.TipoModoSeleccion.Play)
+            if (helperPTW.CintaMain_MeshEditor.ModoSeleccionActiva != HelperCache.TipoModoSeleccion.PlayMode)
             {
                 PanelOpciones.SetActive(true);
                 helperPTW.CintaMain_MeshEditor.TPCamera.enabled = false;
@@ -76,7 +76,7 @@ public  class ModoKioscoController : MonoBehaviourPTW
         }
         else
         {
-            if (helperPTW.CintaMain_MeshEditor.ModoSeleccionActiva != HelperCache.TipoModoSeleccion.Play)
+            if (helperPTW.CintaMain_MeshEditor.ModoSeleccionActiva != HelperCache.TipoModoSeleccion.PlayMode)
             {
                 PanelOverAll.SetActive(true);
             }
@@ -98,7 +98,7 @@ public  class ModoKioscoController : MonoBehaviourPTW
                     LabelKioskoMode.text = helperPTW.Traducir("Wait for Ending Loading...");
                     return;
                 }
-                if (helperPTW.CintaMain_MeshEditor.ModoSeleccionActiva != HelperCache.TipoModoSeleccion.Play)
+                if (helperPTW.CintaMain_MeshEditor.ModoSeleccionActiva != HelperCache.TipoModoSeleccion.PlayMode)
                 {
                     // Play starts only after the avatar has loaded. Because this runs every frame,
                     // it is tried again until the mode becomes Play.
@@ -112,7 +112,7 @@ public  class ModoKioscoController : MonoBehaviourPTW
             else
             {
                 // Without AutoRun, the panels stay visible until the user enters Play, then hide.
-                if (helperPTW.CintaMain_MeshEditor.ModoSeleccionActiva != HelperCache.TipoModoSeleccion.Play)
+                if (helperPTW.CintaMain_MeshEditor.ModoSeleccionActiva != HelperCache.TipoModoSeleccion.PlayMode)
                 {
                     PanelOpciones.SetActive(true);
                     PanelOverAll.SetActive(true);

@@ -119,7 +119,7 @@ public class OpcionesFoto2DController : MonoBehaviour
     {
         CortinillaSelector.ClearOptions();
         List<OptionDataPTW> Opciones = new List<OptionDataPTW>();
-        for (int i = -1; i <= (int) PhotoshopRealTimeController.BlendShadersPTW_Type.Fire; i++)
+        for (int i = -1; i <= (int) PhotoshopRealTimeController.BlendShadersPTW_Type.DissolveFireShader; i++)
         {
             OptionDataPTW Item = new OptionDataPTW();
             Item.text = ((PhotoshopRealTimeController.BlendShadersPTW_Type) i).ToString();
@@ -276,7 +276,7 @@ public class OpcionesFoto2DController : MonoBehaviour
 
         // Same +1 offset as the combo: enum value -1 is index 0.
         CortinillaSelector.value = (int) Asset.TipoCortinilla + 1;
-        if (Asset.TipoCortinilla == PhotoshopRealTimeController.BlendShadersPTW_Type.Fire)
+        if (Asset.TipoCortinilla == PhotoshopRealTimeController.BlendShadersPTW_Type.DissolveFireShader)
         {
             FireShaderCortinillasPTW.gameObject.SetActive(true);
         }

@@ -13,7 +13,7 @@ public class AddBloqueInstruccion_Controller : MonoBehaviour
     }
     public void ADDBloqueInstruccion_Click()
     {
-        LuaPTW_EditorController.OpcionesLuaVisualScript.AddFunctions_Click(TipoSentencia);
+        LuaControllers.LuaPTW_EditorController.OpcionesLuaVisualScript.AddFunctions_Click(TipoSentencia);
     }
 
     // Update is called once per frame
@@ -56,7 +56,7 @@ public class OpcionesLuaVisualScript_Controller : MonoBehaviour
     public void EditarCodigoEnabled(bool valor)
     {
         Content.SetActive(valor);
-        LuaPTW_EditorController.PanelDebug.SetActive(!valor);
+        LuaControllers.LuaPTW_EditorController.PanelDebug.SetActive(!valor);
         if (!valor) {
             StartDebug.GetComponentInChildren<Text>().text = helperPTW.Traducir("Hide Debug Panel");
         }
@@ -172,8 +172,8 @@ public class OpcionesLuaVisualScript_Controller : MonoBehaviour
         LuaPTWEditor.WordList.SetOriginalParent();
         LUAVisualScript.DelBloqueData();
         LUAVisualScript.DelBloque();
-        LuaPTW_EditorController.CargarEventoDisparadorDropDown();
-        LuaPTW_EditorController.UpdateReferenciasVariables();
+        LuaControllers.LuaPTW_EditorController.CargarEventoDisparadorDropDown();
+        LuaControllers.LuaPTW_EditorController.UpdateReferenciasVariables();
     }
 
     // Update is called once per frame

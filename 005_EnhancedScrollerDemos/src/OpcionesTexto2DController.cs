@@ -307,7 +307,7 @@ public class OpcionesTexto2DController : MonoBehaviour
             EffectTextRTF_TypePTW TRTF = Etiquetas[i].TipoRTF;
             switch (TRTF)
             {
-                case EffectTextRTF_TypePTW.Aling:
+                case EffectTextRTF_TypePTW.Align_Text:
                     // The first attribute value keeps its surrounding double quotes, so the cases
                     // compare quoted strings. A value that matches no case leaves every alignment
                     // toggle off.
@@ -328,10 +328,10 @@ public class OpcionesTexto2DController : MonoBehaviour
                             break;
                     }
                     break;
-                case EffectTextRTF_TypePTW.Bold:
+                case EffectTextRTF_TypePTW.Negrita:
                     this.Negrita.isOn = true;
                     break;
-                case EffectTextRTF_TypePTW.Itatic:
+                case EffectTextRTF_TypePTW.Cursiva:
                     this.Cursiva.isOn = true;
                     break;
                 case EffectTextRTF_TypePTW.Underline:
@@ -341,8 +341,8 @@ public class OpcionesTexto2DController : MonoBehaviour
             }
         }
 
-        ScrollViewTextEffectsTipoTypeWritter_Controller.Init(Asset2d, TipoEffectTextPTW.Writter, NuevasEtiquetas);
-        ScrollViewTextEffectsTipoBehavior_Controller.Init(Asset2d, TipoEffectTextPTW.Behavior, NuevasEtiquetas);
+        ScrollViewTextEffectsTipoTypeWritter_Controller.Init(Asset2d, TipoEffectTextPTW.TipoTypeWritter, NuevasEtiquetas);
+        ScrollViewTextEffectsTipoBehavior_Controller.Init(Asset2d, TipoEffectTextPTW.TipoBehavior, NuevasEtiquetas);
 
         UpdateTapar();
         if (AssetCambiado != null) AssetCambiado(Asset2d);

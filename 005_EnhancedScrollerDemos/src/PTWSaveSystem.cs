@@ -185,6 +185,20 @@ public class Bundle : IComparable<Bundle>
         return 0;
     }
 
+    /// <summary>
+    /// Libera el bundle al cerrar la escena: descarga su AssetBundle (sin los objetos ya sacados de él)
+    /// y suelta los bytes del fichero MM.
+    /// </summary>
+    public void Dispose()
+    {
+        if (AssetBundle != null)
+        {
+            AssetBundle.Unload(false);
+            AssetBundle = null;
+        }
+        _FicheroMM = null;
+    }
+
     public void FromXLM(string XML1)
     {
         PTW_XML xml = new PTW_XML();
@@ -982,7 +996,7 @@ public class ObjetoFicheroMeshPTW
             // meshes added later.
             if (_isgamefolder && MeshPTW != null && MeshPTW.Count > 0)
             {
-                MeshPTW[0].TipodeMayaMeshMaker = TipodeMayaMeshMaker.Ninguna;
+                MeshPTW[0].TipodeMayaMeshMaker = TipodeMayaMeshMaker.nulo;
             }
         }
     }
@@ -1054,7 +1068,7 @@ public class ObjetoFicheroMeshPTW
         MeshPTW.Add(mesh);
         if (IsGameFolder)
         {
-            mesh.TipodeMayaMeshMaker = TipodeMayaMeshMaker.Ninguna;
+            mesh.TipodeMayaMeshMaker = TipodeMayaMeshMaker.nulo;
         }
     }
 }

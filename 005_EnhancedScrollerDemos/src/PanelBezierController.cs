@@ -94,7 +94,7 @@ public class PanelBezierController : MonoBehaviour
             while (i < count)
             {
                 PuntosSeleccionados[i].SEGMENT_COUNT = (int)Segmentpoints.value;
-                PuntosSeleccionados[i].TipoSplinePoint = BezierVertex.isOn ? TipoSplinePoint.Bezier : TipoSplinePoint.Linea;
+                PuntosSeleccionados[i].TipoSplinePoint = BezierVertex.isOn ? TipoSplinePoint.Bezier : TipoSplinePoint.Recto;
                 i++;
             }
 

@@ -85,9 +85,9 @@ public class PanelCarpetasDescargasController : PanelTreeViewBase
 		string Ruta = "";
 		// The path is built from the first selected folder only. With several selected, the store
 		// is not told about the change.
-		List<ItemDataTreeviewBase> Ruta1 = Treeview.DameRuta(NuevosSeleccionados[0], ref Ruta);
+		List<ItemDataTreeviewBase> Ruta1 = Treeview.DameRuta(NuevosSeleccionados[0]);
 
-		if (NuevosSeleccionados.Count == 1) AssetStore.SeleccionadaCarpeta(AntiguosSeleccionados, Ruta1);
+		if (NuevosSeleccionados.Count == 1) AssetStore.SeleccionadaCarpeta(AntiguosSeleccionados, Ruta1, false);
 	}
 	public override void OnRenameEnd(ItemDataTreeviewBase Data)
 	{
@@ -139,7 +139,7 @@ public class PanelCarpetasDescargasController : PanelTreeViewBase
 		}
 		else
 		{
-			HelperCache.MsgBox_Iniciar(false, "", gameObject, "Eliminar Elemento", "No se pueden eliminar Carpetas que tienen elementos", MsgboxIcon.Error, MsgboxButtons.OK);
+			HelperCache.MsgBox_Iniciar(false, "", gameObject, "Eliminar Elemento", "No se pueden eliminar Carpetas que tienen elementos", MsgboxIcon.Error, MsgboxButtons.OK, "MSGBox_Ok_Msg");
 
 		}
 

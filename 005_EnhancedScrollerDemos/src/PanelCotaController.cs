@@ -46,7 +46,7 @@ public class PanelCotaController : MonoBehaviour
     }
     public void DeleteCota_Click()
     {
-        HelperCache.MsgBox_Iniciar(this.gameObject, "Eliminar Cotas", "¿Quieres Eliminiar las Cotas selecconadas?", MsgboxIcon.pregunta, MsgboxButtons.Yes_No, "EliminarCotas");
+        HelperCache.MsgBox_Iniciar(this.gameObject, "Eliminar Cotas", "¿Quieres Eliminiar las Cotas selecconadas?", MsgboxIcon.Question, MsgboxButtons.Yes_No, "EliminarCotas");
     }
     public void EliminarCotas()
     {

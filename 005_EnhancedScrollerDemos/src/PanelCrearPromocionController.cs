@@ -48,7 +48,7 @@ public class PanelCrearPromocionController : MonoBehaviour
 
 
         // This wait box has no buttons. PromocionOK hides it when the panel is shown.
-        HelperCache.MsgBox_Iniciar(null, "Promotion", "Plase Wait...", MsgboxIcon.Sin_icono, MsgboxButtons.Sin_botones, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
+        HelperCache.MsgBox_Iniciar(null, "Promotion", "Plase Wait...", MsgboxIcon.Sin_icono, MsgboxButtons.NoButton, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
 
         HTTPPTW.Send(true, PromocionOK, this.PromocionErrorServer,null);
     }
@@ -67,13 +67,13 @@ public class PanelCrearPromocionController : MonoBehaviour
 
         HTTPPTW.Send(true, DespublicarPromocionOK, this.PromocionErrorServer, null);
 
-        HelperCache.MsgBox_Iniciar(null, "Promotion", "Disabling promotion, Plase Wait...", MsgboxIcon.Sin_icono, MsgboxButtons.Sin_botones, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
+        HelperCache.MsgBox_Iniciar(null, "Promotion", "Disabling promotion, Plase Wait...", MsgboxIcon.Sin_icono, MsgboxButtons.NoButton, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
 
     }
 
     private void DespublicarPromocionOK(string result, HTTPPTW HTTPPTW)
     {
-        HelperCache.MsgBox_Iniciar(this.gameObject, "Promotion", "Disabling promotion OK!!!.", MsgboxIcon.Sin_icono, MsgboxButtons.Solo_Ok, "DespublicarPromocionOK_MSG", "MSGBox_Cancel_Msg");
+        HelperCache.MsgBox_Iniciar(this.gameObject, "Promotion", "Disabling promotion OK!!!.", MsgboxIcon.Sin_icono, MsgboxButtons.OK, "DespublicarPromocionOK_MSG", "MSGBox_Cancel_Msg");
 
     }
 
@@ -84,7 +84,7 @@ public class PanelCrearPromocionController : MonoBehaviour
 
     private void PromocionErrorServer(string result, HTTPPTW HTTPPTW)
     {
-        HelperCache.MsgBox_Iniciar(null, "Promotion", "Server error... " + result, MsgboxIcon.Sin_hacer, MsgboxButtons.Solo_Ok, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
+        HelperCache.MsgBox_Iniciar(null, "Promotion", "Server error... " + result, MsgboxIcon.Sin_hacer, MsgboxButtons.OK, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
     }
 
     /// <summary>
@@ -141,7 +141,7 @@ public class PanelCrearPromocionController : MonoBehaviour
         else
         {
             sigo = false;
-            HelperCache.MsgBox_Iniciar(this.gameObject, "Promotion", "Esta experiencia la está promoviendo otro usuario!!!", MsgboxIcon.Sin_hacer, MsgboxButtons.Solo_Ok, "PromocionOtroUsuarioOK", "");
+            HelperCache.MsgBox_Iniciar(this.gameObject, "Promotion", "Esta experiencia la está promoviendo otro usuario!!!", MsgboxIcon.Sin_hacer, MsgboxButtons.OK, "PromocionOtroUsuarioOK", "");
         
         }
 
@@ -178,7 +178,7 @@ public class PanelCrearPromocionController : MonoBehaviour
 
         HTTPPTW.Send(true, PromocionPublicadaOK, this.PromocionErrorServer, null);
 
-        HelperCache.MsgBox_Iniciar(null, "Promotion", "Publishing Plase Wait...", MsgboxIcon.Sin_icono, MsgboxButtons.Sin_botones, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
+        HelperCache.MsgBox_Iniciar(null, "Promotion", "Publishing Plase Wait...", MsgboxIcon.Sin_icono, MsgboxButtons.NoButton, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
 
     }
 
@@ -189,7 +189,7 @@ public class PanelCrearPromocionController : MonoBehaviour
         if (sep[0] == "OK")
         {
             HelperCache.MsgBox_Iniciar(this.gameObject, "Promotion", "Promoción publicada Correctamente ",
-                MsgboxIcon.Sin_icono, MsgboxButtons.Solo_Ok, "PublicadoOK_MSG", "MSGBox_Cancel_Msg");
+                MsgboxIcon.Sin_icono, MsgboxButtons.OK, "PublicadoOK_MSG", "MSGBox_Cancel_Msg");
 
 
         }
@@ -198,7 +198,7 @@ public class PanelCrearPromocionController : MonoBehaviour
 
             // The second field of an error reply is base64 text.
             HelperCache.MsgBox_Iniciar(null, "Promotion", "Error al publicar promoción!!! " + sep[1].Decode64toString()
-                , MsgboxIcon.Sin_hacer, MsgboxButtons.Solo_Ok, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
+                , MsgboxIcon.Sin_hacer, MsgboxButtons.OK, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
         }
 
     }

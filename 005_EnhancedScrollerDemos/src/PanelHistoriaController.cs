@@ -72,7 +72,7 @@ public class PanelHistoriaController : MonoBehaviour
         this.Fecha.text = FilesItemHistory.Date.ToString("F");
         this.Descripcion.text = FilesItemHistory.Descripcion;
 
-        byte[] Bytes = FilesItemHistory.DameFichero(TipoFileItemHistory.Fit_Foto);
+        byte[] Bytes = FilesItemHistory.DameFichero(TipoFileItemHistory.Foto);
 
         // A 1x1 placeholder. LoadImage replaces its size and pixels with the decoded image.
         Texture2D t2 = new Texture2D(1, 1);

@@ -12,6 +12,23 @@ public class PanelOpcionesLayerController : MonoBehaviour
     private TMP_Dropdown.OptionData optionData;
     private CintaMain_MeshEditor CintaMain;
     public enum TablayerSeleccionada {_3D,_2D,_Cam };
+    /// <summary>Botones de una fila de capas 2D que abren el desplegable de opciones de la fila.</summary>
+    public Button BotonAbrirPanelOPciones;
+    public Transform BotonAbrirPanelOPcionesPulsar;
+    /// <summary>El estado de la fila cuyas opciones se abrieron (OpcionseleccionadaDropDow lo pone).</summary>
+    public bool OpcionVisible, OpcionEnabledToModify, OpcionVisibleGizmo, OpcionVisibleGizmo3D, OpcionLink, OpcionVisibleinSix, OpcionVisibleGizmo3DSoloSeleccionado;
+    public int OpcionSeleccionada;
+    public void OpcionseleccionadaDropDow(bool Visible, bool EnabledToModify, bool VisibleGizmo, bool VisibleGizmo3D, bool Link, bool VisibleinSix, bool VisibleGizmo3DSoloSeleccionado, int Opcion)
+    {
+        OpcionVisible = Visible;
+        OpcionEnabledToModify = EnabledToModify;
+        OpcionVisibleGizmo = VisibleGizmo;
+        OpcionVisibleGizmo3D = VisibleGizmo3D;
+        OpcionLink = Link;
+        OpcionVisibleinSix = VisibleinSix;
+        OpcionVisibleGizmo3DSoloSeleccionado = VisibleGizmo3DSoloSeleccionado;
+        OpcionSeleccionada = Opcion;
+    }
     private void Start()
     {
         CintaMain = helperPTW.CintaMain_MeshEditor;

@@ -95,7 +95,7 @@ public class PanelOpcionesModoAutoPlayController : MonoBehaviour
 
     public void ExitLobby_Click()
     {
-        HelperCache.MsgBox_Iniciar(gameObject, "Close Lobby", "Are you sure to close the Lobby?", MsgboxIcon.aviso, MsgboxButtons.Obtion2, "CloseLobbyOK_MSG", "CloseLobbyKO_MSG");
+        HelperCache.MsgBox_Iniciar(gameObject, "Close Lobby", "Are you sure to close the Lobby?", MsgboxIcon.Warning, MsgboxButtons.OK_Cancel, "CloseLobbyOK_MSG", "CloseLobbyKO_MSG");
     }
 
     public void CloseLobbyOK_MSG()
@@ -295,7 +295,7 @@ public class PanelOpcionesModoAutoPlayController : MonoBehaviour
 
     public void LoadExperience_Click()
     {
-        HelperCache.MsgBox_Iniciar(gameObject, "Load new Experience", "Do you want really exit this experience, and load another one?", MsgboxIcon.aviso, MsgboxButtons.Obtion2, "LoadExperience_MSG");
+        HelperCache.MsgBox_Iniciar(gameObject, "Load new Experience", "Do you want really exit this experience, and load another one?", MsgboxIcon.Warning, MsgboxButtons.OK_Cancel, "LoadExperience_MSG");
     }
 
     /// <summary>
@@ -334,7 +334,7 @@ public class PanelOpcionesModoAutoPlayController : MonoBehaviour
 
     public void Replay_Click()
     {
-        HelperCache.MsgBox_Iniciar(gameObject, "Reinit Experience", "Do you want really reinit experience", MsgboxIcon.aviso, MsgboxButtons.Obtion2, "ReinitOK_MSG");
+        HelperCache.MsgBox_Iniciar(gameObject, "Reinit Experience", "Do you want really reinit experience", MsgboxIcon.Warning, MsgboxButtons.OK_Cancel, "ReinitOK_MSG");
     }
 
     public void ReinitOK_MSG()
@@ -346,7 +346,7 @@ public class PanelOpcionesModoAutoPlayController : MonoBehaviour
 
     public void Exit_Click()
     {
-        HelperCache.MsgBox_Iniciar(gameObject, "Exit Program", "Do you want quit", MsgboxIcon.aviso, MsgboxButtons.Obtion2, "SalirOK");
+        HelperCache.MsgBox_Iniciar(gameObject, "Exit Program", "Do you want quit", MsgboxIcon.Warning, MsgboxButtons.OK_Cancel, "SalirOK");
     }
 
     /// <summary>

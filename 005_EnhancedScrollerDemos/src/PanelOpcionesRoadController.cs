@@ -242,7 +242,7 @@ public class PanelOpcionesRoadController: MonoBehaviour
                 QuitarPuntoSeleccionado();
             }
 
-            PropiedadesObjetoBoton.SetActive(Road.TipoRoad == global::TipoRoad.Road);
+            PropiedadesObjetoBoton.SetActive(Road.TipoRoad == global::TipoRoad.Carretera);
             UpdateInfo();
         }
         catch (Exception){}

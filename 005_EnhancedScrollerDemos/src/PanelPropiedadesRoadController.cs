@@ -52,11 +52,11 @@ public partial class PanelPropiedadesRoadController : MonoBehaviour
         PanelLava.SetActive(false);
         switch (Road.TipoRoad)
         {
-            case TipoRoad.Road:
+            case TipoRoad.Carretera:
                 CaptionText.text = helperPTW.Traducir("Road Properties");
                 ToFormRoad();
                 break;
-            case TipoRoad.River:
+            case TipoRoad.Rio:
                 CaptionText.text = helperPTW.Traducir("River Properties");
                 ToFormRiver();
                 break;
@@ -111,11 +111,11 @@ public partial class PanelPropiedadesRoadController : MonoBehaviour
     {
         switch (Road.TipoRoad)
         {
-            case TipoRoad.Road:
+            case TipoRoad.Carretera:
                 CaptionText.text = helperPTW.Traducir("Road Properties");
                 ToDataRoad();
                 break;
-            case TipoRoad.River:
+            case TipoRoad.Rio:
                 CaptionText.text = helperPTW.Traducir("River Properties");
                 ToDataRiver();
                 break;

@@ -49,7 +49,7 @@ public class PanelPublicarMetaversoController : MonoBehaviour
 
 
 
-        HelperCache.MsgBox_Iniciar(null, "Metaverse Creation", "Plase Wait...", MsgboxIcon.Exclamation, MsgboxButtons.OK_Cancel, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
+        HelperCache.MsgBox_Iniciar(null, "Metaverse Creation", "Plase Wait...", MsgboxIcon.Warning, MsgboxButtons.OK_Cancel, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
         http.Send(true, RecuperarPresupuestoOK, PromocionErrorServer);
 
 
@@ -70,12 +70,12 @@ public class PanelPublicarMetaversoController : MonoBehaviour
         // returns.
         http.Send(true, DespublicarPromocionOK, PromocionErrorServer);
 
-        HelperCache.MsgBox_Iniciar(null, "Promotion", "Disabling promotion, Plase Wait...", MsgboxIcon.Exclamation, MsgboxButtons.OK_Cancel, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
+        HelperCache.MsgBox_Iniciar(null, "Promotion", "Disabling promotion, Plase Wait...", MsgboxIcon.Warning, MsgboxButtons.OK_Cancel, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
 
     }
     void DespublicarPromocionOK(string result, HTTPPTW HTTPPTW)
     {
-        HelperCache.MsgBox_Iniciar(gameObject, "Promotion", "Disabling promotion OK!!!.", MsgboxIcon.Exclamation, MsgboxButtons.OK, "DespublicarPromocionOK_MSG", "MSGBox_Cancel_Msg");
+        HelperCache.MsgBox_Iniciar(gameObject, "Promotion", "Disabling promotion OK!!!.", MsgboxIcon.Warning, MsgboxButtons.OK, "DespublicarPromocionOK_MSG", "MSGBox_Cancel_Msg");
 
 
     }
@@ -148,12 +148,12 @@ public class PanelPublicarMetaversoController : MonoBehaviour
 
 
         HTTPPTW http = new HTTPPTW(helperPTW.ServidorURL + "/formularios/Metaversos/PublicarMetaverso.aspx");
-        http.AddField("MetaversoData", MetaversoData.ToXML());
+        http.AddField("MetaversoData", MetaversoData.ToXML().ToString());
 
 
         http.Send(true, PublicarMetaversoOK, PromocionErrorServer);
 
-        HelperCache.MsgBox_Iniciar(null, "Publish Metaverse", "Publishing Plase Wait...", MsgboxIcon.Exclamation, MsgboxButtons.OK_Cancel, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
+        HelperCache.MsgBox_Iniciar(null, "Publish Metaverse", "Publishing Plase Wait...", MsgboxIcon.Warning, MsgboxButtons.OK_Cancel, "MSGBox_Ok_Msg", "MSGBox_Cancel_Msg");
 
     }
     void PublicarMetaversoOK(string result, HTTPPTW HTTPPTW)
@@ -162,7 +162,7 @@ public class PanelPublicarMetaversoController : MonoBehaviour
         // Caso OK
         if (Datos[0] == "OK")
         {
-            HelperCache.MsgBox_Iniciar(gameObject, "Publishing Metaverse", "Metaverse Publishing OK", MsgboxIcon.Exclamation, MsgboxButtons.OK, "PublicadoOK_MSG", "MSGBox_Cancel_Msg");
+            HelperCache.MsgBox_Iniciar(gameObject, "Publishing Metaverse", "Metaverse Publishing OK", MsgboxIcon.Warning, MsgboxButtons.OK, "PublicadoOK_MSG", "MSGBox_Cancel_Msg");
             return;
 
 

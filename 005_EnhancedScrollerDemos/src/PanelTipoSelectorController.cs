@@ -91,7 +91,7 @@ public class PanelTipoSelectorController :MonoBehaviour
     public void AutoGuardado()
     {
         Ologin.AutoSave.Pause=true;
-        CintaMain_MeshEditor.Guardando_GuardarFichero(ProgresoAutoGuardado, LabelProgresoAutoGuardado);
+        CintaMain_MeshEditor.Guardando_GuardarFichero(ProgresoAutoGuardado, LabelProgresoAutoGuardado, false, true);
         AutoGuardadoActivo = false;
         // The slider is reused as save progress, so it is shown again after the setter above hid
         // it.
@@ -217,7 +217,7 @@ public class PanelTipoSelectorController :MonoBehaviour
         CintaMain_MeshEditor.VerLayeryPrimitivas(false);
         // Makes the environment the active element, so the ambient panel edits it.
         CintaMain_MeshEditor.DrawPoligonPTW_Activo = CintaMain_MeshEditor.DrawpoligonoEnviroment;
-        CintaMain_MeshEditor.ModoSeleccionActiva = HelperCache.TipoModoSeleccion.Enviroment;
+        CintaMain_MeshEditor.ModoSeleccionActiva = HelperCache.TipoModoSeleccion.OpcionesEnviroment;
     }
     void RegistrarEventos()
     {
@@ -232,7 +232,7 @@ public class PanelTipoSelectorController :MonoBehaviour
         // going back to normal mode.
         CintaMain_MeshEditor.DesseleccionarTodoslosObjetos();
         CintaMain_MeshEditor.VerLayeryPrimitivas(true);
-        CintaMain_MeshEditor.SetModo_Seleccion(HelperCache.TipoModoSeleccion.Normal);
+        CintaMain_MeshEditor.SetModo_Seleccion(HelperCache.TipoModoSeleccion.Object);
         UpdateEscenaModificadaBoton();
     }
 
@@ -284,11 +284,11 @@ public class PanelTipoSelectorController :MonoBehaviour
             OpcionesEdgeMode.gameObject.SetActive(false);
             switch (TipoModoSeleccion)
             {
-                case HelperCache.TipoModoSeleccion.None:
+                case HelperCache.TipoModoSeleccion.nodefinida:
                     UVsObjetoEntero.gameObject.SetActive(false);
                     PanelPropiedadesObjeto.SetActive(false);
                     break;
-                case HelperCache.TipoModoSeleccion.Vertices:
+                case HelperCache.TipoModoSeleccion.Verices:
                     UVsObjetoEntero.gameObject.SetActive(false);
                     OpcionesVerticesSeleccionados.gameObject.SetActive(true);
                     CintaMain_MeshEditor.ActiveGizmo.Hide();
@@ -315,7 +315,7 @@ public class PanelTipoSelectorController :MonoBehaviour
                         return;
                     }
                     break;
-                case HelperCache.TipoModoSeleccion.Normal:
+                case HelperCache.TipoModoSeleccion.Object:
                     
                     OpcionesObjetoSeleccionado.gameObject.SetActive(!EditSix.isOn);
                     PanelPropiedadesObjeto.SetActive(true);
@@ -414,7 +414,7 @@ public class PanelTipoSelectorController :MonoBehaviour
     }
     public void PutOn_Click()
     {
-        CintaMain_MeshEditor.ColocarObjetoconelRaton();
+        CintaMain_MeshEditor.ColocarObjetoconelRaton(100f);
     }
     public void ColocarPlayerEnCamara_click()
     {
@@ -534,8 +534,8 @@ public class PanelTipoSelectorController :MonoBehaviour
     public void ModoSeleccionObjetos()
     {
         // Ticks the Normal button by its enum index and then applies the mode.
-        BotonesModoSeleccion[(int)HelperCache.TipoModoSeleccion.Normal].isOn = true;
-        ModoSeleccion_click(HelperCache.TipoModoSeleccion.Normal);
+        BotonesModoSeleccion[(int)HelperCache.TipoModoSeleccion.Object].isOn = true;
+        ModoSeleccion_click(HelperCache.TipoModoSeleccion.Object);
     }
     public void GPUInstancing_click()
     {
@@ -563,10 +563,10 @@ public class PanelTipoSelectorController :MonoBehaviour
 
             // V switches only when vertex mode is not already on and its button is usable and
             // visible.
-            if (!BotonesModoSeleccion[(int)HelperCache.TipoModoSeleccion.Vertices].isOn && InputPTW.GetKeyDown(KeyCode.V) && BotonesModoSeleccion[(int)HelperCache.TipoModoSeleccion.Vertices].interactable && BotonesModoSeleccion[(int)HelperCache.TipoModoSeleccion.Vertices].IsActive())
+            if (!BotonesModoSeleccion[(int)HelperCache.TipoModoSeleccion.Verices].isOn && InputPTW.GetKeyDown(KeyCode.V) && BotonesModoSeleccion[(int)HelperCache.TipoModoSeleccion.Verices].interactable && BotonesModoSeleccion[(int)HelperCache.TipoModoSeleccion.Verices].IsActive())
             {
-                BotonesModoSeleccion[(int)HelperCache.TipoModoSeleccion.Vertices].isOn = true;
-                ModoSeleccion_click(HelperCache.TipoModoSeleccion.Vertices);
+                BotonesModoSeleccion[(int)HelperCache.TipoModoSeleccion.Verices].isOn = true;
+                ModoSeleccion_click(HelperCache.TipoModoSeleccion.Verices);
             }
             // Without Ctrl, F selects face mode. Ctrl+F is left for other uses.
             if (!InputPTW.Control && InputPTW.GetKeyDown(KeyCode.F) && BotonesModoSeleccion[(int)HelperCache.TipoModoSeleccion.Faces].interactable && BotonesModoSeleccion[(int)HelperCache.TipoModoSeleccion.Faces].IsActive())
@@ -625,11 +625,11 @@ public class PanelTipoSelectorController :MonoBehaviour
         // Vertex, edge and face modes are offered only while the mesh maker is being edited,
         // whatever the caller passes.
         EditableVerticesyCaras = EditableVerticesyCaras && helperPTW.EditandoMeshMaker;
-        BotonesModoSeleccion[(int)HelperCache.TipoModoSeleccion.Vertices].interactable= EditableVerticesyCaras;
+        BotonesModoSeleccion[(int)HelperCache.TipoModoSeleccion.Verices].interactable= EditableVerticesyCaras;
         BotonesModoSeleccion[(int)HelperCache.TipoModoSeleccion.Edges].interactable = EditableVerticesyCaras;
         BotonesModoSeleccion[(int)HelperCache.TipoModoSeleccion.Faces].interactable = EditableVerticesyCaras;
 
-        BotonesModoSeleccion[(int)HelperCache.TipoModoSeleccion.Vertices].gameObject.SetActive(EditableVerticesyCaras);
+        BotonesModoSeleccion[(int)HelperCache.TipoModoSeleccion.Verices].gameObject.SetActive(EditableVerticesyCaras);
         BotonesModoSeleccion[(int)HelperCache.TipoModoSeleccion.Edges].gameObject.SetActive(EditableVerticesyCaras);
         BotonesModoSeleccion[(int)HelperCache.TipoModoSeleccion.Faces].gameObject.SetActive(EditableVerticesyCaras);
         List<DrawPoligonPTW_Controller> vso= new List<DrawPoligonPTW_Controller>();

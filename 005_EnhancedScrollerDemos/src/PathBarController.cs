@@ -1036,7 +1036,7 @@ public class PathBarController : MonoBehaviour
 
                 PathGameObject Pathtemp = new PathGameObject(Asset);
                 // Each selected object with an asset gets its own clone of the copied path.
-                Pathtemp = PathCopiado.Clone(Asset);
+                Pathtemp = PathCopiado.Clone(Asset, true);
 
                 Asset.PathsAdd(Pathtemp);
 

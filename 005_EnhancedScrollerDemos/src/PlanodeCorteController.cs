@@ -1,4 +1,5 @@
 using UnityEngine;
+using ProBuilder2.Common;
 
 /// <summary>
 /// Cutting plane: a red transparent face with a large trigger box and a faint extended quad,

@@ -7,7 +7,7 @@ using Debug = DebugPTW;
 
 public class PlayerController : ControllerAssets
 {
-    public TipoControllerPlayer PlayerActivo = TipoControllerPlayer.Ninguno;
+    public TipoControllerPlayer PlayerActivo = TipoControllerPlayer.Nulo;
     public Color ColorGizmo = new Color(0, 1, 0, 0.1f);
     public Color ColorGizmoSolid = new Color(0, 1, 0, 0.05f);
 
@@ -33,7 +33,7 @@ public class PlayerController : ControllerAssets
     public Collider[] Collider { get {
             switch (PlayerActivo)
             {
-                case TipoControllerPlayer.Ninguno:                    
+                case TipoControllerPlayer.Nulo:                    
                     return null;
                 case TipoControllerPlayer.Aire:
                     return null;
@@ -42,12 +42,12 @@ public class PlayerController : ControllerAssets
                     // including inactive ones. The vehicles expect the component on the root
                     // transform itself.
                     return helperPTW.DamePlayerTransform(TipoControllerPlayer.TerceraPersona).GetComponentInChildren<PlayerTransformsUtiles>(true).CollidersEditMode;
-                case TipoControllerPlayer.Cars:
-                    return helperPTW.DamePlayerTransform(TipoControllerPlayer.Cars).GetComponent<PlayerTransformsUtiles>().CollidersEditMode;
-                case TipoControllerPlayer.AirCraft:
-                    return helperPTW.DamePlayerTransform(TipoControllerPlayer.AirCraft).GetComponent<PlayerTransformsUtiles>().CollidersEditMode;
-                case TipoControllerPlayer.Helicopter:
-                    return helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicopter).GetComponent<PlayerTransformsUtiles>().CollidersEditMode;
+                case TipoControllerPlayer.Coche:
+                    return helperPTW.DamePlayerTransform(TipoControllerPlayer.Coche).GetComponent<PlayerTransformsUtiles>().CollidersEditMode;
+                case TipoControllerPlayer.Avion:
+                    return helperPTW.DamePlayerTransform(TipoControllerPlayer.Avion).GetComponent<PlayerTransformsUtiles>().CollidersEditMode;
+                case TipoControllerPlayer.Helicoptero:
+                    return helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicoptero).GetComponent<PlayerTransformsUtiles>().CollidersEditMode;
                 default:
                     return null;
             }
@@ -62,12 +62,12 @@ public class PlayerController : ControllerAssets
     public override void EnterPlayMode()
     {
         base.EnterPlayMode();
-        SetPlayerGizmo(TipoControllerPlayer.Ninguno,null);
+        SetPlayerGizmo(TipoControllerPlayer.Nulo,null);
         // All four players are notified, whichever one is active.
         helperPTW.DamePlayerTransform(TipoControllerPlayer.TerceraPersona).GetComponentInChildren<PlayerTransformsUtiles>(true).EnterPlayMode();
-        helperPTW.DamePlayerTransform(TipoControllerPlayer.Cars).GetComponent<PlayerTransformsUtiles>().EnterPlayMode();
-        helperPTW.DamePlayerTransform(TipoControllerPlayer.AirCraft).GetComponent<PlayerTransformsUtiles>().EnterPlayMode();
-        helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicopter).GetComponent<PlayerTransformsUtiles>().EnterPlayMode();
+        helperPTW.DamePlayerTransform(TipoControllerPlayer.Coche).GetComponent<PlayerTransformsUtiles>().EnterPlayMode();
+        helperPTW.DamePlayerTransform(TipoControllerPlayer.Avion).GetComponent<PlayerTransformsUtiles>().EnterPlayMode();
+        helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicoptero).GetComponent<PlayerTransformsUtiles>().EnterPlayMode();
     }
     /// <summary>
     /// Only the car is reset, to its parent's origin. The other types are left where they are.
@@ -76,19 +76,19 @@ public class PlayerController : ControllerAssets
     {
         switch (PlayerActivo)
         {
-            case TipoControllerPlayer.Ninguno:
+            case TipoControllerPlayer.Nulo:
                 break;
             case TipoControllerPlayer.Aire:
                 break;
             case TipoControllerPlayer.TerceraPersona:
                 break;
-            case TipoControllerPlayer.Cars:
-                helperPTW.DamePlayerTransform(TipoControllerPlayer.Cars).localPosition = Vector3.zero;
-                helperPTW.DamePlayerTransform(TipoControllerPlayer.Cars).localRotation = Quaternion.identity;
+            case TipoControllerPlayer.Coche:
+                helperPTW.DamePlayerTransform(TipoControllerPlayer.Coche).localPosition = Vector3.zero;
+                helperPTW.DamePlayerTransform(TipoControllerPlayer.Coche).localRotation = Quaternion.identity;
                 break;
-            case TipoControllerPlayer.AirCraft:
+            case TipoControllerPlayer.Avion:
                 break;
-            case TipoControllerPlayer.Helicopter:
+            case TipoControllerPlayer.Helicoptero:
                 break;
             default:
                 break;
@@ -99,9 +99,9 @@ public class PlayerController : ControllerAssets
     {
         base.ExitPlayMode();
         helperPTW.DamePlayerTransform(TipoControllerPlayer.TerceraPersona).GetComponentInChildren<PlayerTransformsUtiles>(true).ExitPlayMode();
-        helperPTW.DamePlayerTransform(TipoControllerPlayer.Cars).GetComponent<PlayerTransformsUtiles>().ExitPlayMode();
-        helperPTW.DamePlayerTransform(TipoControllerPlayer.AirCraft).GetComponent<PlayerTransformsUtiles>().ExitPlayMode();
-        helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicopter).GetComponent<PlayerTransformsUtiles>().ExitPlayMode();
+        helperPTW.DamePlayerTransform(TipoControllerPlayer.Coche).GetComponent<PlayerTransformsUtiles>().ExitPlayMode();
+        helperPTW.DamePlayerTransform(TipoControllerPlayer.Avion).GetComponent<PlayerTransformsUtiles>().ExitPlayMode();
+        helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicoptero).GetComponent<PlayerTransformsUtiles>().ExitPlayMode();
     }
 
     public void SetPlayerGizmo(TipoControllerPlayer tipo, TPCamera TPCamera)
@@ -116,9 +116,9 @@ public class PlayerController : ControllerAssets
                 // Every player transform is detached first so that only the newly chosen one ends
                 // up under T; the others stay at the root until selected.
                 helperPTW.DamePlayerTransform(TipoControllerPlayer.TerceraPersona).SetParent(null);
-                helperPTW.DamePlayerTransform(TipoControllerPlayer.Cars).SetParent(null);
-                helperPTW.DamePlayerTransform(TipoControllerPlayer.AirCraft).SetParent(null);
-                helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicopter).SetParent(null);
+                helperPTW.DamePlayerTransform(TipoControllerPlayer.Coche).SetParent(null);
+                helperPTW.DamePlayerTransform(TipoControllerPlayer.Avion).SetParent(null);
+                helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicoptero).SetParent(null);
                 // In presentation playback T is null, so the SetParent(T) calls below leave the
                 // chosen player at the scene root instead of attaching it to the drawn object.
                 T = helperPTW.IsPlayingPresentacion ? null : Asset.DrawPoligonPTW_Controller.ObjetoEnteroTransform;
@@ -129,20 +129,20 @@ public class PlayerController : ControllerAssets
                 {
                     // Choosing no player makes every Rigidbody non-kinematic and hides all four
                     // player objects.
-                    case TipoControllerPlayer.Ninguno:
+                    case TipoControllerPlayer.Nulo:
                         helperPTW.DamePlayerTransform(TipoControllerPlayer.TerceraPersona).GetComponentInChildren<Rigidbody>(true).isKinematic = false;
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Cars).GetComponentInChildren<Rigidbody>(true).isKinematic = false;
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.AirCraft).GetComponentInChildren<Rigidbody>(true).isKinematic = false;
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicopter).GetComponentInChildren<Rigidbody>(true).isKinematic = false;
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Coche).GetComponentInChildren<Rigidbody>(true).isKinematic = false;
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Avion).GetComponentInChildren<Rigidbody>(true).isKinematic = false;
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicoptero).GetComponentInChildren<Rigidbody>(true).isKinematic = false;
 
 
                         // Only the car takes the object's rotation here; the other player types
                         // keep their current rotation.
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Cars).rotation = Asset.DrawPoligonPTW_Controller.Rotation;
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Coche).rotation = Asset.DrawPoligonPTW_Controller.Rotation;
                         helperPTW.DamePlayerTransform(TipoControllerPlayer.TerceraPersona).gameObject.SetActive(false);
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Cars).gameObject.SetActive(false);
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.AirCraft).gameObject.SetActive(false);
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicopter).gameObject.SetActive(false);
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Coche).gameObject.SetActive(false);
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Avion).gameObject.SetActive(false);
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicoptero).gameObject.SetActive(false);
 
                         break;
                     // Aire is accepted as a type but attaches and hides nothing. The other players
@@ -161,9 +161,9 @@ public class PlayerController : ControllerAssets
                         // player away from the local origin it was just placed at; in presentation
                         // playback it is left dynamic so the player can move.
                         helperPTW.DamePlayerTransform(TipoControllerPlayer.TerceraPersona).GetComponentInChildren<Rigidbody>(true).isKinematic = helperPTW.IsPlayingPresentacion?false:true;
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Cars).gameObject.SetActive(false);
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.AirCraft).gameObject.SetActive(false);
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicopter).gameObject.SetActive(false);
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Coche).gameObject.SetActive(false);
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Avion).gameObject.SetActive(false);
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicoptero).gameObject.SetActive(false);
 
                         // Colliders are rebuilt and the mesh bound is marked for recalculation
                         // because the attached player changes what hangs under the object.
@@ -173,49 +173,49 @@ public class PlayerController : ControllerAssets
                         // rebuild, so it sees the final hierarchy.
                         helperPTW.DamePlayerTransform(TipoControllerPlayer.TerceraPersona).GetComponentInChildren<PlayerTransformsUtiles>(true).Init(TPCamera);
                         break;
-                    case TipoControllerPlayer.Cars:
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Cars).SetParent(T);
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Cars).localPosition = Vector3.zero;
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Cars).localRotation = Quaternion.identity;
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Cars).localScale = Vector3.one;
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Cars).GetComponentInChildren<Rigidbody>(true).isKinematic = helperPTW.IsPlayingPresentacion ? false : true;
+                    case TipoControllerPlayer.Coche:
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Coche).SetParent(T);
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Coche).localPosition = Vector3.zero;
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Coche).localRotation = Quaternion.identity;
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Coche).localScale = Vector3.one;
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Coche).GetComponentInChildren<Rigidbody>(true).isKinematic = helperPTW.IsPlayingPresentacion ? false : true;
                         helperPTW.DamePlayerTransform(TipoControllerPlayer.TerceraPersona).gameObject.SetActive(false);
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.AirCraft).gameObject.SetActive(false);
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicopter).gameObject.SetActive(false);
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Avion).gameObject.SetActive(false);
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicoptero).gameObject.SetActive(false);
 
                         Asset.DrawPoligonPTW_Controller.InitColliders();
                         Asset.AssetMesh.BoundCalculado = false;
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Cars).GetComponent<PlayerTransformsUtiles>().Init(TPCamera);
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Coche).GetComponent<PlayerTransformsUtiles>().Init(TPCamera);
                         // The car's default properties are applied only on this path, after Init.
                         helperPTW.CintaMain_MeshEditor.DefaultCarProperties();
                         break;
-                    case TipoControllerPlayer.AirCraft:
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.AirCraft).SetParent(T);
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.AirCraft).localPosition = Vector3.zero;
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.AirCraft).localRotation = Quaternion.identity;
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.AirCraft).localScale = Vector3.one;
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.AirCraft).GetComponentInChildren<Rigidbody>(true).isKinematic = helperPTW.IsPlayingPresentacion ? false : true;
+                    case TipoControllerPlayer.Avion:
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Avion).SetParent(T);
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Avion).localPosition = Vector3.zero;
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Avion).localRotation = Quaternion.identity;
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Avion).localScale = Vector3.one;
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Avion).GetComponentInChildren<Rigidbody>(true).isKinematic = helperPTW.IsPlayingPresentacion ? false : true;
                         helperPTW.DamePlayerTransform(TipoControllerPlayer.TerceraPersona).gameObject.SetActive(false);
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Cars).gameObject.SetActive(false);
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicopter).gameObject.SetActive(false);
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Coche).gameObject.SetActive(false);
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicoptero).gameObject.SetActive(false);
 
                         Asset.DrawPoligonPTW_Controller.InitColliders();
                         Asset.AssetMesh.BoundCalculado = false;
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.AirCraft).GetComponent<PlayerTransformsUtiles>().Init(TPCamera);
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Avion).GetComponent<PlayerTransformsUtiles>().Init(TPCamera);
                         break;
-                    case TipoControllerPlayer.Helicopter:
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicopter).SetParent(T);
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicopter).localPosition = Vector3.zero;
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicopter).localRotation = Quaternion.identity;
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicopter).localScale = Vector3.one;
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicopter).GetComponentInChildren<Rigidbody>(true).isKinematic = helperPTW.IsPlayingPresentacion ? false : true;
+                    case TipoControllerPlayer.Helicoptero:
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicoptero).SetParent(T);
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicoptero).localPosition = Vector3.zero;
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicoptero).localRotation = Quaternion.identity;
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicoptero).localScale = Vector3.one;
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicoptero).GetComponentInChildren<Rigidbody>(true).isKinematic = helperPTW.IsPlayingPresentacion ? false : true;
                         helperPTW.DamePlayerTransform(TipoControllerPlayer.TerceraPersona).gameObject.SetActive(false);
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Cars).gameObject.SetActive(false);
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.AirCraft).gameObject.SetActive(false);
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Coche).gameObject.SetActive(false);
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Avion).gameObject.SetActive(false);
                         
                         Asset.DrawPoligonPTW_Controller.InitColliders();
                         Asset.AssetMesh.BoundCalculado = false;
-                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicopter).GetComponent<PlayerTransformsUtiles>().Init(TPCamera);
+                        helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicoptero).GetComponent<PlayerTransformsUtiles>().Init(TPCamera);
                         break;
                     default:
                         break;
@@ -309,7 +309,7 @@ public class PlayerController : ControllerAssets
                 helperPTW.CintaMain_MeshEditor.TipoControllerPlayerDropDonw.value = (int)Prop.TipoPlayer;
                 switch (Prop.TipoPlayer)
                 {
-                    case TipoControllerPlayer.Ninguno:
+                    case TipoControllerPlayer.Nulo:
                         break;
                     case TipoControllerPlayer.Aire:
                         break;
@@ -333,21 +333,21 @@ public class PlayerController : ControllerAssets
                         motor.strafeSprintSpeed = Prop.PropiedadesTerceraPersona.SprintSpeed_Extra;
                         motor.strafeWalkSpeed = Prop.PropiedadesTerceraPersona.WalkSpeed_Extra;
                         break;
-                    case TipoControllerPlayer.Cars:
-                        VehicleController_PTW vc = helperPTW.DamePlayerTransform(TipoControllerPlayer.Cars).GetComponent<VehicleController_PTW>();
+                    case TipoControllerPlayer.Coche:
+                        VehicleController_PTW vc = helperPTW.DamePlayerTransform(TipoControllerPlayer.Coche).GetComponent<VehicleController_PTW>();
                         // The car values are copied by ToCar, which writes the same fields that
                         // FromCar reads.
                         ToCar( vc, Prop);
                         break;
-                    case TipoControllerPlayer.AirCraft:
-                        var pc = helperPTW.DamePlayerTransform(TipoControllerPlayer.AirCraft).GetComponent<PlaneMovement>();
+                    case TipoControllerPlayer.Avion:
+                        var pc = helperPTW.DamePlayerTransform(TipoControllerPlayer.Avion).GetComponent<PlaneMovement>();
                         pc.AceleracionDelta = Prop.PropiedadesAirCraft.Aceleracion;
                         pc.SeepUpDelta = Prop.PropiedadesAirCraft.Ascenso;
                         pc.GiroDeta = Prop.PropiedadesAirCraft.VelocidadGiro;
                         pc.SpeedMax = Prop.PropiedadesAirCraft.VelocidadMaxima;
                         break;
-                    case TipoControllerPlayer.Helicopter:
-                        var HC = helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicopter).GetComponent<HelicopterController>();
+                    case TipoControllerPlayer.Helicoptero:
+                        var HC = helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicoptero).GetComponent<HelicopterController>();
                         HC.EngineForceMax = Prop.PropiedadesHelicopter.EngineMaxForce;
                         HC.ForwardForce = Prop.PropiedadesHelicopter.FowardForce;
                        HC.ForwardTiltForce = Prop.PropiedadesHelicopter.FowardTiltForce;
@@ -431,7 +431,7 @@ public class PlayerController : ControllerAssets
     {
         switch (PlayerActivo)
         {
-            case TipoControllerPlayer.Ninguno:
+            case TipoControllerPlayer.Nulo:
                 break;
             case TipoControllerPlayer.Aire:
                 break;
@@ -453,20 +453,20 @@ public class PlayerController : ControllerAssets
 
 
                 break;
-            case TipoControllerPlayer.Cars:
-                VehicleController_PTW vc = helperPTW.DamePlayerTransform(TipoControllerPlayer.Cars).GetComponent<VehicleController_PTW>();
+            case TipoControllerPlayer.Coche:
+                VehicleController_PTW vc = helperPTW.DamePlayerTransform(TipoControllerPlayer.Coche).GetComponent<VehicleController_PTW>();
                 FromCar(vc, ref Prop);
                 break;
-            case TipoControllerPlayer.AirCraft:
-                var pc = helperPTW.DamePlayerTransform(TipoControllerPlayer.AirCraft).GetComponent<PlaneMovement>();
+            case TipoControllerPlayer.Avion:
+                var pc = helperPTW.DamePlayerTransform(TipoControllerPlayer.Avion).GetComponent<PlaneMovement>();
                 Prop.PropiedadesAirCraft.Aceleracion = pc.AceleracionDelta;
                 Prop.PropiedadesAirCraft.Ascenso = pc.SeepUpDelta;
                 Prop.PropiedadesAirCraft.VelocidadGiro = pc.GiroDeta;
                 Prop.PropiedadesAirCraft.VelocidadMaxima = pc.SpeedMax;
                                 
                 break;
-            case TipoControllerPlayer.Helicopter:
-                var HC = helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicopter).GetComponent<HelicopterController>();
+            case TipoControllerPlayer.Helicoptero:
+                var HC = helperPTW.DamePlayerTransform(TipoControllerPlayer.Helicoptero).GetComponent<HelicopterController>();
                 Prop.PropiedadesHelicopter.EngineMaxForce = HC.EngineForceMax;
                 Prop.PropiedadesHelicopter.FowardForce = HC.ForwardForce;
                 Prop.PropiedadesHelicopter.FowardTiltForce = HC.ForwardTiltForce;

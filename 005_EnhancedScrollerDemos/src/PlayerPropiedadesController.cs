@@ -227,8 +227,8 @@ public class PlayerPropiedadesController : PropiedadesFormularioController
                     CentrodeMasas = null;
                     Rigidbody = null;
                     break;
-                case TipoControllerPlayer.CarController:
-                    VehicleController_PTW vehicleControllerPtw = helperPTW.DamePlayerTransform(TipoControllerPlayer.CarController).GetComponent<VehicleController_PTW>();
+                case TipoControllerPlayer.Coche:
+                    VehicleController_PTW vehicleControllerPtw = helperPTW.DamePlayerTransform(TipoControllerPlayer.Coche).GetComponent<VehicleController_PTW>();
                     if (!vehicleControllerPtw.IsNull())
                     {
                         CentrodeMasas = vehicleControllerPtw.CentrodeMasas;
@@ -239,11 +239,11 @@ public class PlayerPropiedadesController : PropiedadesFormularioController
                         DebugPTW.LogError("Objeto sin VehicleController_PTW!!!!");
                     }
                     break;
-                case TipoControllerPlayer.AirCraft:
+                case TipoControllerPlayer.Avion:
                     CentrodeMasas = null;
                     Rigidbody = null;
                     break;
-                case TipoControllerPlayer.Helicopter:
+                case TipoControllerPlayer.Helicoptero:
                     CentrodeMasas = null;
                     Rigidbody = null;
                     break;
@@ -356,8 +356,8 @@ public class PlayerPropiedadesController : PropiedadesFormularioController
                 case TipoControllerPlayer.Vr:
                 
                     break;
-                case TipoControllerPlayer.CarController:
-                    VehicleController_PTW vehicleControllerPtw = helperPTW.DamePlayerTransform(TipoControllerPlayer.CarController).GetComponent<VehicleController_PTW>();
+                case TipoControllerPlayer.Coche:
+                    VehicleController_PTW vehicleControllerPtw = helperPTW.DamePlayerTransform(TipoControllerPlayer.Coche).GetComponent<VehicleController_PTW>();
 
                     // The car defaults replace the live properties, ToForm shows them and ToPath
                     // saves them to the keyframe; other player types have no default action.
@@ -365,11 +365,11 @@ public class PlayerPropiedadesController : PropiedadesFormularioController
                     ToForm();
                     ToPath();
                     break;
-                case TipoControllerPlayer.AirCraft:
+                case TipoControllerPlayer.Avion:
              
 
                     break;
-                case TipoControllerPlayer.Helicopter:
+                case TipoControllerPlayer.Helicoptero:
 
 
 
@@ -400,21 +400,21 @@ public class PlayerPropiedadesController : PropiedadesFormularioController
                     CentrodeMasas = null;
                     Rigidbody = null;
                     break;
-                case TipoControllerPlayer.CarController:
+                case TipoControllerPlayer.Coche:
 
                     // The car is placed back at its parent's origin with no rotation or motion;
                     // this needs the Rigidbody found by ToForm, and if it is null the exception is
                     // swallowed.
-                    helperPTW.DamePlayerTransform(TipoControllerPlayer.CarController).localPosition = Vector3.zero;
+                    helperPTW.DamePlayerTransform(TipoControllerPlayer.Coche).localPosition = Vector3.zero;
                     Rigidbody.transform.localRotation = Quaternion.identity;
                     Rigidbody.velocity = Vector3.zero;
                     Rigidbody.angularVelocity = Vector3.zero;
                     break;
-                case TipoControllerPlayer.AirCraft:
+                case TipoControllerPlayer.Avion:
                     CentrodeMasas = null;
                     Rigidbody = null;
                     break;
-                case TipoControllerPlayer.Helicopter:
+                case TipoControllerPlayer.Helicoptero:
                     CentrodeMasas = null;
                     Rigidbody = null;
                     break;

@@ -29,7 +29,7 @@ public class Player_Propiedad : PropiedadObjetoPTW
     public PropiedadesCar PropiedadesCar = new PropiedadesCar();
     public PropiedadesAirCraft PropiedadesAirCraft = new PropiedadesAirCraft();
     public PropiedadesHelicopter PropiedadesHelicopter = new PropiedadesHelicopter();
-    public Player_Propiedad(PathGameObject Path)
+    public Player_Propiedad(PathGameObject Path = null)
     {
         this.TipoPropiedadObjeto = TipoPropiedadObjeto.Player;
         this.Path = Path;

@@ -654,7 +654,7 @@ public class PoligonGeneratorController : MonoBehaviour
             this.MuroSeleccionado = PoligonoData.DamePuntoDataFromMuro(MuroSeleccionado.gameObject);
             MuroSeleccionadoIndex = PoligonoData.DameIndexFromMuro(MuroSeleccionado.gameObject);
            
-            EditorObjectSelection.SetSelectedObjects(this.MuroSeleccionado.Punto, true, false);
+            EditorObjectSelection.SetSelectedObjects(new List<GameObject> { this.MuroSeleccionado.Punto }, true, false);
         }
         else
         {
@@ -1170,7 +1170,7 @@ public class PoligonGeneratorController : MonoBehaviour
             Vector3 PB = CotaData.Vertices[1].WorldPosition(PB2);
             Vector3 PC = CotaData.Vertices[2].WorldPosition(PC3);
 
-            PTWGizmosLineasCotas.Draw3DFilledDisc(PA, PB, PC, CotaData.color, new Color(0, 0, 0, 1), R, false, ref NormalPLane);
+            PTWGizmosLineasCotas.Draw3DFilledDisc(PA, PB, PC, CotaData.color, new Color(0, 0, 0, 1), R, false, out NormalPLane);
 
             Pos0 = CotaData.Vertices[0].WorldPosition(p0 + CotaData.OffsetCota);
 

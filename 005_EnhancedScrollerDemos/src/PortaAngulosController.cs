@@ -164,7 +164,7 @@ public class PortaAngulosController : MonoBehaviour
     /// </summary>
     internal void Show(bool HidePPA=false)
     {
-        if(helperPTW.CintaMain_MeshEditor.ModoSeleccionActiva!= HelperCache.TipoModoSeleccion.nada)
+        if(helperPTW.CintaMain_MeshEditor.ModoSeleccionActiva!= HelperCache.TipoModoSeleccion.nodefinida)
         {
             PPA.SetActive(HidePPA);
             AlingObjectASphera.gameObject.SetActive(true);

@@ -82,7 +82,7 @@ public class PositionController : PropiedadesFormularioController
         valor = floatExtensions.nullvalue;
         switch (AltoBajo)
         {
-            case SpinnerModificadoType.Maximo:
+            case SpinnerModificadoType.ValorMasAlto:
                 // Starts at float.MinValue so the first asset always replaces it; with no assets
                 // the result stays float.MinValue.
                 float alto = float.MinValue;
@@ -105,7 +105,7 @@ public class PositionController : PropiedadesFormularioController
                 }
                 valor = alto;
                 break;
-            case SpinnerModificadoType.Minimo:
+            case SpinnerModificadoType.ValorMasBajo:
                 // Starts at float.MaxValue; with no assets the result stays float.MaxValue.
                 float bajo = float.MaxValue;
                 for (int i = 0, j = Assets.Length; i < j; i++)
@@ -140,7 +140,7 @@ public class PositionController : PropiedadesFormularioController
     {
       
         // Pasted values are skipped here; they are applied through another path.
-        if (SpinnerModificadoType != SpinnerModificadoType.PastePanel)
+        if (SpinnerModificadoType != SpinnerModificadoType.paste)
         {
             // Saved so ToPath knows how the value was entered.
             this.SpinnerModificadoType = SpinnerModificadoType;
@@ -384,7 +384,7 @@ public class PositionController : PropiedadesFormularioController
             // Assets without an existing key are ignored, not counted as differing.
             if (Key != null && active != Key.RotatePath)
             {
-                RotatePath.Value = TogglePTWValor.Nocoinciden;
+                RotatePath.Value = TogglePTWValor.Nulo;
             }
         }
     }

@@ -14,7 +14,7 @@ using Input = UnityEngine.Input;
 public class GotoSIXkey : PropiedadObjetoPTW
 {
 
-    public GotoSIXkey(long PathIDToGoto)
+    public GotoSIXkey(long PathIDToGoto = -1)
     {
         TipoPropiedadObjeto = TipoPropiedadObjeto.GotoSIXSubkey;
         this.PathIDToGoto = PathIDToGoto;

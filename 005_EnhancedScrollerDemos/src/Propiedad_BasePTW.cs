@@ -55,7 +55,7 @@ public class Propiedad_BasePTW : IComparable<Propiedad_BasePTW>, IEquatable<Prop
         get
         {
             if (this.Path != null)
-                return this.Path.Asset;
+                return this.Path.Asset as Asset;
             else
                 return null;
         }

@@ -238,7 +238,7 @@ public class Pruebas : MonoBehaviour {
     XMLFrom = CanvasReflect.ToXML().ToString();
     // The From snapshot is taken right after serialising, so XMLFrom and From describe the same
     // state.
-    From = CanvasReflect.Reflect.Clone();
+    From = CanvasReflect.Reflect.Clone(false);
   }
   public void CargarReflect_click()
   {
@@ -252,7 +252,7 @@ public class Pruebas : MonoBehaviour {
     public void ToXML_TO_Click() {
         XMLTo = CanvasReflect.ToXML().ToString();
         // Same pairing as ToXML_Click, for the To snapshot.
-        To = CanvasReflect.Reflect.Clone();
+        To = CanvasReflect.Reflect.Clone(false);
     }
 
 
@@ -269,7 +269,7 @@ public class Pruebas : MonoBehaviour {
   }
 
   public void AddDropDown_Click() {
-    SIX2D_Editor.Canvas2D.AddAsset2D(TipoRect2DAsset.Combo, "ComboBox", true);
+    SIX2D_Editor.Canvas2D.AddAsset2D(TipoRect2DAsset.DropDown, "ComboBox", true);
   }
 
   public void AlingObjects_click() {

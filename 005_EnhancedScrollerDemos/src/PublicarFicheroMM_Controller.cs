@@ -89,7 +89,7 @@ public class PublicarFicheroMM_Controller : MonoBehaviour
 		wWWForm.AddField("nombrepublicador", helperPTW.Encode64(Ologin.NombreUsuario_Login));
 		wWWForm.AddBinaryData("foto", foto);
 		wWWForm.AddBinaryData("File1", BundleFile);
-		Progreso.Init("Publicando Asset");
+		Progreso.Init("Publicando Asset", 1f, TipoBarraProgreso.porcentaje);
 		WWW uWebRequest = new WWW(url, wWWForm);
 		// The bar shows upload progress only. The loop yields once per frame until the request
 		// finishes, whether it succeeded or failed.
@@ -153,7 +153,7 @@ public class PublicarFicheroMM_Controller : MonoBehaviour
 		// Info.mm holds the type from the last publish, and nothing is sent when it differs.
 		if (Info.publicado && Info.mm != helperPTW.escenaMM.mm)
 		{
-			HelperCache.MsgBox_Iniciar(mensaje: "Este Elemento ya está publicado en la tienda como '" + MMTypetoString(Info.mm) + "' y no se pude republicar como '" + MMTypetoString(helperPTW.escenaMM.mm) + "'", padre: base.gameObject, titulo: "Publicando en la Store", color: false, color1: "", icon: MsgboxIcon.Icon_OK_Cancel, buttons: MsgboxButtons.OKButton, onOK: "Eliminar_OK", onCancel: "Eliminar_Cancel");
+			HelperCache.MsgBox_Iniciar(Mensaje: "Este Elemento ya está publicado en la tienda como '" + MMTypetoString(Info.mm) + "' y no se pude republicar como '" + MMTypetoString(helperPTW.escenaMM.mm) + "'", AvisarA: base.gameObject, Caption: "Publicando en la Store", MostrarProgreso: false, TextoProgreso: "", Icono: MsgboxIcon.Icon_OK_Cancel, Botones: MsgboxButtons.OK, MensajeOK: "Eliminar_OK", MensajeCancel: "Eliminar_Cancel");
 			return;
 		}
 		// ToInfo must run before the upload so the form carries the user's edits.

@@ -287,7 +287,7 @@ public class RecienteItemController : MonoBehaviour
     {
         PanelHistoriaController.Cargar += PanelHistoriaController_Cargar;
         PanelHistoriaController.Exit += PanelHistoriaController_Exit;
-        PanelHistoriaController.Init(RecienteItem_Data.IDusuario, RecienteItem_Data.IDSix1,TipoFileHistory.Manual);
+        PanelHistoriaController.Init(RecienteItem_Data.IDusuario, RecienteItem_Data.IDSix1,TipoFileHistory.FileHistory);
     }
     public void AutoSave_Click()
     {
@@ -371,7 +371,7 @@ public class RecienteItemController : MonoBehaviour
         else
         {
             Publico.isOn = this.RecienteItem_Data.publico;
-            HelperCache.MsgBox_Iniciar(null, "Error", "Error: " + PublicoCampo[1].Decode64toString(), MsgboxIcon.icon_error, MsgboxButtons.Accept);
+            HelperCache.MsgBox_Iniciar(null, "Error", "Error: " + PublicoCampo[1].Decode64toString(), MsgboxIcon.Error, MsgboxButtons.OK);
         }
     }
     void PublicoKO(string result, HTTPPTW HTTPPTW)
@@ -416,7 +416,7 @@ public class RecienteItemController : MonoBehaviour
 
     public void Recuperar_Click()
     {
-        HelperCache.MsgBox_Iniciar(gameObject, "Recovery SIX", "Really do you want RECOVERY this SIX", MsgboxIcon.icon_question, MsgboxButtons.Yes_No, "RecuperarOK");
+        HelperCache.MsgBox_Iniciar(gameObject, "Recovery SIX", "Really do you want RECOVERY this SIX", MsgboxIcon.Question, MsgboxButtons.Yes_No, "RecuperarOK");
     }
     public void RecuperarOK()
     {
@@ -424,7 +424,7 @@ public class RecienteItemController : MonoBehaviour
     }
     public void Eliminar_click()
     {
-        HelperCache.MsgBox_Iniciar(gameObject, "Delete SIX", "Really do you want DELETE this SIX", MsgboxIcon.icon_question, MsgboxButtons.Yes_No, "EliminarOK");
+        HelperCache.MsgBox_Iniciar(gameObject, "Delete SIX", "Really do you want DELETE this SIX", MsgboxIcon.Question, MsgboxButtons.Yes_No, "EliminarOK");
     }
     public void EliminarOK()
     {
@@ -443,7 +443,7 @@ public class RecienteItemController : MonoBehaviour
         // rgbk is an encoded copy of the query string, sent alongside it.
         string rgbk = helperPTW.has.Encode64(parametros);
         url = url + "&rgbk=" + rgbk;
-        HelperCache.MsgBox_Iniciar(null, "Deleting Six", "Wait a moment please...", MsgboxIcon.icon_info, MsgboxButtons.No);
+        HelperCache.MsgBox_Iniciar(null, "Deleting Six", "Wait a moment please...", MsgboxIcon.Info, MsgboxButtons.NoButton);
         WWW www = new WWW(url);
         while (!www.isDone)
         {
@@ -470,7 +470,7 @@ public class RecienteItemController : MonoBehaviour
         }
         else
         {
-            HelperCache.MsgBox_Iniciar(null, "Error Deleted", parametros1[1], MsgboxIcon.icon_error, MsgboxButtons.Accept);
+            HelperCache.MsgBox_Iniciar(null, "Error Deleted", parametros1[1], MsgboxIcon.Error, MsgboxButtons.OK);
         }
 
     }

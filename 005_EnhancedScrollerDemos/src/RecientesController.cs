@@ -50,7 +50,7 @@ public class RecientesController : MonoBehaviour
     public GameObject PapeleraReciclajePanel;
     public Toggle Eliminados;
     public int IndexSeleccionado = 0;
-    public TipoOrdenBusquedaSix TipoOrdenBusquedaSix= TipoOrdenBusquedaSix.ordenvisualizaciones;
+    public TipoOrdenBusquedaSix TipoOrdenBusquedaSix= TipoOrdenBusquedaSix.Visualizaciones;
     public Toggle Fast;
     public ConectandoServidorController ConectandoServidor;
     public GameObject CanvasLogin, 
@@ -96,25 +96,25 @@ public class RecientesController : MonoBehaviour
 
     public void OrdenacionFecha_click()
     {
-        TipoOrdenBusquedaSix = TipoOrdenBusquedaSix.ordenfecha;
+        TipoOrdenBusquedaSix = TipoOrdenBusquedaSix.Fecha;
         Buscar_Click();
     }
 
     public void OrdenacionVisualizaciones_click()
     {
-        TipoOrdenBusquedaSix = TipoOrdenBusquedaSix.ordenvisualizaciones;
+        TipoOrdenBusquedaSix = TipoOrdenBusquedaSix.Visualizaciones;
         Buscar_Click();
     }
 
     public void OrdenacionLikes_click()
     {
-        TipoOrdenBusquedaSix = TipoOrdenBusquedaSix.ordenlikes;
+        TipoOrdenBusquedaSix = TipoOrdenBusquedaSix.Likes;
         Buscar_Click();
     }
 
     public void OrdenacionDisLikes_click()
     {
-        TipoOrdenBusquedaSix = TipoOrdenBusquedaSix.ordendislikes;
+        TipoOrdenBusquedaSix = TipoOrdenBusquedaSix.Dislikes;
         Buscar_Click();
     }
     /// <summary>
@@ -347,7 +347,7 @@ public class RecientesController : MonoBehaviour
             }
             // The content size is recomputed after all rows are filled, so the scroll view matches
             // the number of visible rows.
-            ScrollView.UpdateContentSize();
+            ScrollView.UpdateContentSize(true);
             CargarPromos( ptw_XML.Nodo("Promociones", "", "0", true));
            
         }
@@ -410,7 +410,7 @@ public class RecientesController : MonoBehaviour
                 Nodo1 = ptw_XML.Nodo("SIX", "", "0", true);
                 i++;
             }
-            ScrollView.UpdateContentSize();
+            ScrollView.UpdateContentSize(true);
         }
         else
             DebugPTW.LogError(www.text);

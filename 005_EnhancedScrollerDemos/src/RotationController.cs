@@ -38,7 +38,7 @@ public class RotationController : PropiedadesFormularioController {
 
     void LocalPosition_ValorModificadoEvent(Vector3 Valor, Vector3 Delta, SpinnerModificadoType SpinnerModificadoType)
     {
-        if (SpinnerModificadoType != SpinnerModificadoType.PastePanel)
+        if (SpinnerModificadoType != SpinnerModificadoType.paste)
         {
            
             int Count = Assets.Length;
@@ -151,13 +151,13 @@ public class RotationController : PropiedadesFormularioController {
                     {
                         if (active != rotPAth.LadoLittle)
                         {
-                            LadoLittle.Value = TogglePTWValor.Nocoinciden;
+                            LadoLittle.Value = TogglePTWValor.Nulo;
                             break;
                         }
                     }
                     else if (rotPAth == null)
                     {
-                        LadoLittle.Value = TogglePTWValor.Nocoinciden;
+                        LadoLittle.Value = TogglePTWValor.Nulo;
                         break;
                     }
                 }
@@ -165,7 +165,7 @@ public class RotationController : PropiedadesFormularioController {
             }
             else
             {
-                LadoLittle.Value = TogglePTWValor.Nocoinciden;
+                LadoLittle.Value = TogglePTWValor.Nulo;
                 LadoLittle.gameObject.SetActive(false);
             }
           

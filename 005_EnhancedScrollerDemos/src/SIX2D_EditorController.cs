@@ -116,11 +116,11 @@ public class SIX2D_EditorController : MonoBehaviour
     {
         switch (boundingBox2D.RectAsset.Rect2DAssetData.TipoRect2DAsset)
         {
-            case TipoRect2DAsset.Foto:
+            case TipoRect2DAsset.Image:
                 Asset2DFotoSeleccionado = (Asset2DFoto)boundingBox2D.RectAsset;
                 this.OpcionesAssets2D.OpcionesFoto.Init(Asset2DFotoSeleccionado, "MainText");
                 break;
-            case TipoRect2DAsset.TextBox:
+            case TipoRect2DAsset.Text:
                 this.OpcionesAssets2D.OpcionesTexto.Init((Asset2DText)boundingBox2D.RectAsset);
                 break;
             case TipoRect2DAsset.boton:
@@ -216,13 +216,13 @@ public class SIX2D_EditorController : MonoBehaviour
     /// </summary>
     public void AddFoto_Click()
     {
-        var Asset2D = Canvas2D.AddAsset2D(TipoRect2DAsset.Foto, "Image");
+        var Asset2D = Canvas2D.AddAsset2D(TipoRect2DAsset.Image, "Image");
         LayersAssetMeshNew.AddElemento(Asset2D);
     }
 
     public void AddTexto_Click()
     {
-        var Asset2D = Canvas2D.AddAsset2D(TipoRect2DAsset.TextBox, "TextBox");
+        var Asset2D = Canvas2D.AddAsset2D(TipoRect2DAsset.Text, "TextBox");
         LayersAssetMeshNew.AddElemento(Asset2D);
     }
 

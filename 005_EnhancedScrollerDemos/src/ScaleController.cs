@@ -49,7 +49,7 @@ public class ScaleController : PropiedadesFormularioController
         float valor1;
         switch (AltoBajo)
         {
-            case SpinnerModificadoType.ValorAlto:
+            case SpinnerModificadoType.ValorMasAlto:
                 // Starts at MinValue so the first asset always wins; with no assets the result
                 // stays MinValue.
                 valor1 = float.MinValue;
@@ -75,7 +75,7 @@ public class ScaleController : PropiedadesFormularioController
                 valor = valor1;
                 return;
 
-            case SpinnerModificadoType.ValorBajo:
+            case SpinnerModificadoType.ValorMasBajo:
                 // Starts at MaxValue so the first asset always wins; with no assets the result
                 // stays MaxValue.
                 valor1 = float.MaxValue;
@@ -197,7 +197,7 @@ public class ScaleController : PropiedadesFormularioController
             objCLocalScale = Assets[i].PathActivo.LocalScaleActiva;
             objCLocalScale.Value = Assets[i].GetLocalScale();
             // A mixed toggle leaves each asset's own child-scaling setting unchanged.
-            if(EscalarHijos.isOnPTW != TogglePTWValor.Varios)
+            if(EscalarHijos.isOnPTW != TogglePTWValor.Nulo)
             {
                 // In mesh maker mode the key keeps its setting; only the asset flag follows the
                 // toggle.
@@ -339,7 +339,7 @@ public class ScaleController : PropiedadesFormularioController
 
                 if(EscalarHijosAux != Assets[i].EscalarHijosEnabled)
                 {
-                    this.EscalarHijos.Value = TogglePTWValor.Varios;
+                    this.EscalarHijos.Value = TogglePTWValor.Nulo;
                 }
             }
 

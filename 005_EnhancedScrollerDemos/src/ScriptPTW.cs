@@ -308,7 +308,7 @@ public class ScriptPTW
     {
         BasixObjetCodigo = BasixObject;
 
-        TablaPares VariablesLocalesTablaEjecucion = BasixObject.VariablesLocalesTablaEjecucion;
+        List<VariableLUA> VariablesLocalesTablaEjecucion = BasixObject.VariablesLocalesTablaEjecucion;
         // Resets the debug line counter so debug lines number from the start of this script.
         LUAPTW_Interprete.LineaCodigo = 0;
         LUAPTW_Interprete.DebugCode = true;
@@ -317,8 +317,8 @@ public class ScriptPTW
         C.Append("while true do").Append(Environment.NewLine);
 
 
-        C.Append(LUAPTW_Interprete.AddDebugLine(new System.Text.StringBuilder("Start Script")));
-        C.Append(LUAPTW_Interprete.AddDebugLinePause());
+        C.Append(LUAPTW_Interprete.AddDebugLine(new System.Text.StringBuilder("Start Script"), -1));
+        C.Append(LUAPTW_Interprete.AddDebugLinePause(-1));
         int NBloques = BloquesData.Count;
         for (int i = 0; i < NBloques; i++)
         {

@@ -55,6 +55,6 @@ public class ShareLinkController : MonoBehaviour
     public void Copiar_Click()
     {
         ClipboardHelper.clipBoard = ShareLink.text;
-        HelperCache.MsgBox_Iniciar(null,"Share link", "Share link copy to clipboard", MsgboxIcon.Information, MsgboxButtons.OK, "", "");
+        HelperCache.MsgBox_Iniciar(null,"Share link", "Share link copy to clipboard", MsgboxIcon.Info, MsgboxButtons.OK, "", "");
     }
 }

@@ -39,7 +39,7 @@ public class SimpleSlider : MonoBehaviour
 		/// <summary>
 		/// Activates the object, fills the labels and range, then plays the entry tween.
 		/// </summary>
-		public void Show(string Filtro, string CaptionText, string sliderText, float ValorInicial, float valorMin, float ValorMax, bool wholeNumbers)
+		public void Show(string Filtro, string CaptionText, string sliderText, float ValorInicial, float valorMin, float ValorMax, bool wholeNumbers = false)
 		{
 			gameObject.SetActive(true);
 			this.Filtro = Filtro;

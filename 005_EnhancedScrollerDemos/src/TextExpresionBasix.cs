@@ -207,7 +207,7 @@ public static class TextExpresionBasix {
         for (int i = 0; i < LUAPTW_Interprete.FuncionesLuaPTW.Count; i++) {
         
             posinicial = posInicialOriginalparaProGlobalesnoLocales;
-            var f = LUAPTW_Interprete.FuncionesLuaPTW[i];
+            var f = LUAPTW_Interprete.FuncionesLuaPTW.Item(i);
             // Only the first occurrence of each function name is converted in each call; a second
             // call to the same function in the expression keeps its readable arguments.
             posinicial = TextExpresion.IndexOf(f.funcion, posinicial, StringComparison.OrdinalIgnoreCase);

@@ -11,7 +11,7 @@ using SolvotoCore;
 public class Texto2dWorldPropiedad : PropiedadObjetoPTW
 {
 
-    public Texto2dWorldPropiedad(PathGameObject Path)
+    public Texto2dWorldPropiedad(PathGameObject Path = null)
     {
         TipoPropiedadObjeto = TipoPropiedadObjeto.Texto2dWorldPropiedad;
         this.Path = Path;

@@ -304,7 +304,7 @@ public class Texture2dFiltersPTW
 		float greenFactor = (float)greenLevel;
 		float redFactor = (float)redLevel;
 
-		for (int i = 0; i + 4 < pixelBuffer.Length; i += 4)
+		for (int i = 0; i + 4 <= pixelBuffer.Length; i += 4)
 		{
 			// Hacemos operaciones en float para poder controlar mayores de 255
 			blue = (255f / blueFactor) * pixelBuffer[i];
@@ -359,7 +359,7 @@ public class Texture2dFiltersPTW
 		int sourceDataStride = sourceBitmap.Stride();
 
 
-		for (int i = 0; i + 4 < pixelBuffer.Length; i += 4)
+		for (int i = 0; i + 4 <= pixelBuffer.Length; i += 4)
 		{
 			// Si la suma de RGB es igual o inferior al threshold ponemos el color negro
 			if ((pixelBuffer[i] + pixelBuffer[i + 1] + pixelBuffer[i + 2]) <= threshold)
@@ -412,7 +412,7 @@ public class Texture2dFiltersPTW
 		byte resetValue = 255;
 
 
-		for (int i = 0; i + 4 < pixelBuffer.Length; i += 4)
+		for (int i = 0; i + 4 <= pixelBuffer.Length; i += 4)
 		{
 			if (pixelBuffer[i] < blueValue)
 			{
@@ -463,7 +463,7 @@ public class Texture2dFiltersPTW
 		double blue=0;
 		double green=0;
 		double red= 0;
-		for (int i = 0; i + 4 < pixelBuffer.Length; i += 4)
+		for (int i = 0; i + 4 <= pixelBuffer.Length; i += 4)
 		{
 			helperPTW.ProcesoAsincrono_Porcentaje = ((float)i / pixelBuffer.Length);
 

@@ -20,13 +20,13 @@ public class TipoGameObjectIcon : MonoBehaviour
         
         switch (Tipo)
         {
-            case TipoGameObject.Sonido:
+            case TipoGameObject.AudioSource:
                 Icono.sprite = Iconos[0];
                 gameObject.SetActive(true);
                 ToolTip.TextoToolTip = helperPTW.Traducir("AudioSource");
                 Icono.gameObject.SetActive(true);
                 break;        
-            case TipoGameObject.Disolver:
+            case TipoGameObject.DisolverUnico:
                 Icono.sprite = Iconos[5];
                 ToolTip.TextoToolTip = helperPTW.Traducir("Disolver");
                 Icono.gameObject.SetActive(true);
@@ -38,13 +38,13 @@ public class TipoGameObjectIcon : MonoBehaviour
                 Icono.gameObject.SetActive(true);
                 gameObject.SetActive(true);
                 break;
-            case TipoGameObject.DimensionLaser:
+            case TipoGameObject.CotaLaser:
                 Icono.sprite = Iconos[2];
                 ToolTip.TextoToolTip = helperPTW.Traducir("Laser Dimensions");
                 Icono.gameObject.SetActive(true);
                 gameObject.SetActive(true);
                 break;
-            case TipoGameObject.CutPlane:
+            case TipoGameObject.PlanoDeCorte:
                 Icono.sprite = Iconos[9];
                 ToolTip.TextoToolTip = helperPTW.Traducir("Cut Plane");
                 Icono.gameObject.SetActive(true);

@@ -23,7 +23,7 @@ public class TormentasPropiedadesController : PropiedadesFormularioController
         base.Init(pathObjeto, tipoPropiedad, scrollBarOpciones, porcentaje);
         // The dropdown index is assumed to match the enum value, so the dropdown options must
         // follow the enum order.
-        Tormentas.value = (int)LluviaController.EventoAtmosferico;
+        Tormentas.value = (int)EnviromentPTW.LluviaController.EventoAtmosferico;
 
     }
 

@@ -21,7 +21,8 @@ public enum AlingType
 public enum AssetSplineGenerationType
 {
     Separacion,
-    NumeroFijo
+    NumeroFijo,
+    Mano,
 }
 
 public enum AssetSplinePositionType
@@ -185,6 +186,7 @@ public enum GrupoMaterial
     Water = 19,
     Lava = 20,
     User = 21,
+    MillionsFreePack,
 }
 
 /// <summary>
@@ -208,7 +210,8 @@ public enum MMtype
     Atomico,
     MMMolecular,
     MMMultiMolecular,
-    MMEselAssetdelaEscena
+    MMEselAssetdelaEscena,
+    Unity3d, MM,
 }
 
 public enum ParametroMotionTipoVariable
@@ -358,6 +361,7 @@ public enum TipoBotonPanelObjeto
 	WeldVertex,
 	BooleanOperation,
 	AlingCenter,
+	DividirProbuilder,
 }
 
 public enum TipoCotaPTW

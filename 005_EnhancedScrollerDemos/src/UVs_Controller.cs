@@ -1,7 +1,9 @@
 using PorralCore;
 using System.Collections.Generic;
 using UIWidgets;
+using GPUInstancer;
 using UnityEngine;
+using ProBuilder2.Common;
 using UnityEngine.UI;
 
 /// <summary>

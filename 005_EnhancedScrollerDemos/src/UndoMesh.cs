@@ -296,12 +296,19 @@ public struct FaceSeleccionada
         // -1 marks an index that has not been set.
         FaceIndex = -1;
         this.Padre = padre;
+        _normal = Vector3.zero;
+        _normalAsignada = false;
     }
 
+    private Vector3 _normal;
+    private bool _normalAsignada;
     public Vector3 Normal
     {
         get
         {
+            // A normal set by the editor (CintaMain_MeshEditor.SelectFacesFromVertex) is kept;
+            // otherwise it is computed from the face.
+            if (_normalAsignada) return _normal;
             // Any failure, such as a missing parent, gives a zero vector instead of an exception.
             try
             {
@@ -311,6 +318,11 @@ public struct FaceSeleccionada
             {
                 return new Vector3();
             }
+        }
+        set
+        {
+            _normal = value;
+            _normalAsignada = true;
         }
     }
 }
@@ -345,7 +357,7 @@ public struct EdgeSeleccionado
             Correcto = true;
             Vector3 normals;
             float dots;
-            Padre.NormalTangenteBitangenteCara(c, out normals, out Tangente, out Bitangente, out dots);
+            c.NormalTangenteBitangenteCara(Padre.m_Mesh, out normals, out Tangente, out Bitangente, out dots);
             return normals;
         }
         else

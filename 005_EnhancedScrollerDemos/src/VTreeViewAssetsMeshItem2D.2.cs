@@ -14,6 +14,8 @@ public partial class VTreeViewAssetsMeshItem2D : VirtualizingTreeViewItemPTW
     public PanelOpcionesLayerController PanelOpcionesLayer;
     public Transform PanelCarpetaOptions;
     public Image PanelCarpetaSeleccionado;
+    /// <summary>El desplegable de opciones de la fila (lo abre y cierra el botón del panel de opciones).</summary>
+    public GameObject DropDown;
 
     public int Zorder = -2;
 

@@ -49,7 +49,7 @@ public partial class VTreeViewAssetsMeshItem2D : VirtualizingTreeViewItemPTW
                 Desatado.gameObject.SetActive(false);
                 Desatado.ColorNormal(Color.white);
 
-                Zbrush.isOn = data.Asset.TipoGameObject == PlayerEnumsData.TipoGameObject.ZBrush;
+                Zbrush.isOn = data.Asset.TipoGameObject == TipoGameObject.Model3dZbrush;
                 // The ZBrush toggle is shown only for ZBrush objects.
                 Zbrush.gameObject.SetActive(Zbrush.isOn);                
                 CamIcon.gameObject.SetActive(false);
@@ -145,7 +145,7 @@ public partial class VTreeViewAssetsMeshItem2D : VirtualizingTreeViewItemPTW
 
     public override void AddCarpeta_click()
     {
-        TreeView.OnAddElemento(data);
+        TreeView.OnAddElemento(data, true);
     }
 
     public void EnabledToModify_Click()

@@ -714,7 +714,7 @@ public class VTreeView_LayersAssetMeshNew : VTreeViewPTWCore
 	{
 		base.OnItemDataBinding(sender, e);
 
-		e.ItemPresenter.GetComponent<VTreeViewAssetsMeshItem>().Init(e.Item, e);
+		e.ItemPresenter.GetComponent<VTreeViewAssetsMeshItem>().Init((DataItemBase)e.Item, e);
 	}
 
 	public override void OnItemsRemoved(object sender, ItemsRemovedArgs e)
@@ -878,7 +878,7 @@ public class VTreeView_LayersAssetMeshNew : VTreeViewPTWCore
 		VirtualizingTreeViewItemPTW[] Hijos = gameObject.GetComponentsInChildren<VirtualizingTreeViewItemPTW>();
 		int jj = Hijos.Length;
 		for (int i = 0; i < jj; i++)
-			Hijos[i].Init(Hijos[i].Item, null);
+			Hijos[i].Init((DataItemBase)Hijos[i].Item, null);
 
 	}
 	public override void UpdateZorder(List<DataItemBase> elementos)

@@ -14,6 +14,8 @@ public class VTreeView_LayersAssetMeshNew2D : VTreeViewPTWCore
     public VirtualizingTreeView VirtualizingTreeView;
     public SeleccionarTipoCarpeta SeleccionarTipoCarpeta;
     public PanelOpcionesLayerController PanelOpcionesLayer;
+    /// <summary>Solo se ve el gizmo 3D de los elementos seleccionados (se pasa al panel de opciones de la fila).</summary>
+    public bool VisibleGizmo3DSoloSeleccionado;
     List<Battlehub.UIControls.DataItemBase> SeleccionadosParaEliminar;
     public bool CancelPreguntarSiDestruir = false;
 
@@ -184,16 +186,16 @@ public class VTreeView_LayersAssetMeshNew2D : VTreeViewPTWCore
         AplicandoMulti_Click = false;
     }
 
-    internal void EditarRoad_Click(AssetMesh Asset)
+    internal void EditarRoad_Click(AssetBase Asset)
     {
         switch (Asset.TipoGameObject)
         {
 
             case TipoGameObject.City2D:
-                helperPTW.CintaMain_MeshEditor.Road_Edit(Asset.Controller, false);
+                helperPTW.CintaMain_MeshEditor.Road_Edit(Asset.DrawPoligonPTW_Controller, false);
                 break;
             case TipoGameObject.Building2D:
-                helperPTW.CintaMain_MeshEditor.City_Edit(Asset.Controller, false);
+                helperPTW.CintaMain_MeshEditor.City_Edit(Asset.DrawPoligonPTW_Controller, false);
                 break;
 
         }

@@ -195,7 +195,7 @@ using UnityEngine;
     {
         PTW_XML xML = new PTW_XML();
         xML.CrearNodo("G", this.Global, true);
-        xML.CrearNodo("T", this.Tipo.Typo2DropDown(), true);
+        xML.CrearNodo("T", LUAPTW_Interprete.Typo2DropDown(this.Tipo), true);
         xML.CrearNodo("N", this.Nombre, true);
         xML.CrearNodo("Vn", this.Valor_NumeroInicial, true);
         xML.CrearNodo("Vb", this.Valor_BoolInicial, true);
@@ -231,7 +231,7 @@ using UnityEngine;
                 variableLUA = new VariableLUA();
                 variableLUA.Global = esUnaVariableGlobal;
                 variableLUA.ClaseBasixPadre = ClaseBasixPadre;
-                variableLUA.Tipo = xml2.Nodo("T", "", "0", true, false, false).ToINT().DropDown2Typo();
+                variableLUA.Tipo = LUAPTW_Interprete.DropDown2Typo(xml2.Nodo("T", "", "0", true, false, false).ToINT());
                 string key = xml2.Nodo("N", "", "", true, false, false);
                 variableLUA.Nombre = key;
 

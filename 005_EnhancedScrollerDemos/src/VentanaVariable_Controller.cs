@@ -92,7 +92,7 @@ public class VentanaVariable_Controller : MonoBehaviour
 
     public void Close_Click()
     {
-        gameObject.Destroy();
+        Destroy(gameObject);
     }
 
 }

@@ -86,6 +86,9 @@ public class VerticeGizmoPTW : GizmoObjetoPTW
     bool _visible;
 
     internal bool SeleccionadoComoPartedeUnaCara;
+    /// <summary>Las caras seleccionadas de las que el vértice forma parte, y el objeto de cada una (mismo índice).</summary>
+    internal List<ProBuilder2.Common.pb_Face> CasaSeleccionada = new List<ProBuilder2.Common.pb_Face>();
+    internal List<DrawPoligonPTW_Controller> CasaSeleccionadaPadreController = new List<DrawPoligonPTW_Controller>();
     internal bool ActualizadoColor;
     internal bool ParalizadoporPlanodeCorte;
     internal Vector3 PosicionAnterior;
@@ -350,7 +353,7 @@ public class VerticeGizmoPTW : GizmoObjetoPTW
 
       
 
-        transform = this.transform; // Actualizamos transformada, por si viene de clonar un objeto
+        transform = base.transform; // Actualizamos transformada, por si viene de clonar un objeto
         this.Scalainicial0 = this.gameObject.transform.localScale;
 
         _targetObject = this.gameObject;
@@ -488,7 +491,7 @@ public class VerticeGizmoPTW : GizmoObjetoPTW
     #endregion
 
 
-    internal void UpdateVerticeFromTransformada(bool LocalPosition)
+    internal void UpdateVerticeFromTransformada(bool LocalPosition = false)
     {
         if (Padre != null)
             Padre.UpdateVerticeFromTransformada(this, LocalPosition);

@@ -40,7 +40,7 @@ public class VideoPlayerPropiedad : PropiedadObjetoPTW
     public bool EnabledControls = true;//Para dada acción nuestra, le indicamos si se ha de mostrar o no el player
     internal bool MiniaturadelVideo= true;
     List<VideoCut> VideoCuts = null;
-    public VideoPlayerPropiedad(PathGameObject Path)
+    public VideoPlayerPropiedad(PathGameObject Path = null)
     {
         TipoPropiedadObjeto = TipoPropiedadObjeto.VideoPlayer;
         VideoCuts = new List<VideoCut>();

@@ -47,7 +47,7 @@ public class VideoPlayerPropiedadesController : PropiedadesFormularioController
     /// <summary>
     /// Only Assets[0] is checked, so Assets must be set before this is read.
     /// </summary>
-    public bool Is360 { get { return Assets[0].TipoGameObject == TipoGameObject.Panorama360; } }
+    public bool Is360 { get { return Assets[0].TipoGameObject == TipoGameObject.VideoPlayer360; } }
     public override void OnDisable()
     {
         base.OnDisable();

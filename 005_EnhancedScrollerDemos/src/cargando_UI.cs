@@ -135,8 +135,8 @@ public class cargando_UI : MonoBehaviour
         // runs.
         yield return new WaitForEndOfFrame();
 
-        byte[] FicheroEscenario = FilesItemHistory.DameFichero(TipoFileItemHistory.Escenario);
-        byte[] FicheroEnviroment = FilesItemHistory.DameFichero(TipoFileItemHistory.Enviroment);
+        byte[] FicheroEscenario = FilesItemHistory.DameFichero(TipoFileItemHistory.XML);
+        byte[] FicheroEnviroment = FilesItemHistory.DameFichero(TipoFileItemHistory.Land);
         // Cleared before the new land is handed on so the load itself is not seen as an unsaved
         // edit.
         EnviromentPTW.Voxeland.Modificado = false;
@@ -198,7 +198,7 @@ public class cargando_UI : MonoBehaviour
         byte[] FicheroEscenario = null, FicheroEnviroment = null;
 
         // On a cache hit both bars are set to full and the download path is skipped entirely.
-        if (HelperCache.DameFicheroSixMM(RecienteItemData, ref FicheroEscenario, ref FicheroEnviroment))
+        if (HelperCache.DameFicheroSixMM(RecienteItemData, out FicheroEscenario, out FicheroEnviroment))
         {
             Progreso2.value = 1f;
             Progreso1.value = 1f;
@@ -250,7 +250,7 @@ public class cargando_UI : MonoBehaviour
 
         // An error shows a message but does not stop the land download or the final handler call.
         if (wwwSIXMM.error!=null && wwwSIXMM.error != "")
-            HelperCache.MsgBox_Iniciar(this.gameObject, "Loading SIX File Error", wwwSIXMM.error, MsgboxIcon.Err, MsgboxButtons.OK);
+            HelperCache.MsgBox_Iniciar(this.gameObject, "Loading SIX File Error", wwwSIXMM.error, MsgboxIcon.Error, MsgboxButtons.OK);
 
 
 
@@ -286,7 +286,7 @@ public class cargando_UI : MonoBehaviour
         }
 
         if (WWWenviroment.error != null && WWWenviroment.error != "")
-            HelperCache.MsgBox_Iniciar(this.gameObject, "Loading Land File Error", WWWenviroment.error, MsgboxIcon.Err, MsgboxButtons.OK);
+            HelperCache.MsgBox_Iniciar(this.gameObject, "Loading Land File Error", WWWenviroment.error, MsgboxIcon.Error, MsgboxButtons.OK);
 
         // Always invoked after both downloads, so handlers must accept null for either file.
         DescargadoFicheroMM?.Invoke(FicheroEscenario,

@@ -241,7 +241,7 @@ public class guardando_UI : MonoBehaviour {
         }
         else
             CintaMain_MeshEditor.CapturarPantalla(IconoPresentacion, CintaMain_MeshEditor.gameObject,
-                "FinCapturarPantallaAutoSave_MSG");
+                "FinCapturarPantallaAutoSave_MSG", null);
     }
 
     public void FinCapturarPantallaAutoSave() {
@@ -434,7 +434,7 @@ public class guardando_UI : MonoBehaviour {
         TipoFileHistory SaveType =
             Autoguardado ?
                 TipoFileHistory.AutoSave
-                : TipoFileHistory.Normal;
+                : TipoFileHistory.FileHistory;
 
         DateTime DateTimeNow = DateTime.Now;
         string Modificacion = DateTime.Now.Year.ToString("00") + "_" +
@@ -446,7 +446,7 @@ public class guardando_UI : MonoBehaviour {
             ;
         HelperCache.CrearHistorialFicheroCache(Ologin.RecienteItem_Data.DescripcionCaption,
             DateTimeNow,
-            TipoFileItemHistory.FileSixMM,
+            TipoFileItemHistory.XML,
             IDSix1 + "_BackUp.sixmm",
             IDSix1 + "_" + Modificacion + ".sixmm",
             RecienteItem_Data.IDusuario,
@@ -456,7 +456,7 @@ public class guardando_UI : MonoBehaviour {
         HelperCache.CrearHistorialFicheroCache(
             Ologin.RecienteItem_Data.DescripcionCaption,
             DateTimeNow,
-            TipoFileItemHistory.FileEnviroment,
+            TipoFileItemHistory.Land,
             IDSix1 + "_BackUp.SixLandZ",
             IDSix1 + "_" + Modificacion + ".SixLandZ",
             RecienteItem_Data.IDusuario,
@@ -467,7 +467,7 @@ public class guardando_UI : MonoBehaviour {
         HelperCache.CrearHistorialFicheroCache(
             Ologin.RecienteItem_Data.DescripcionCaption, 
             DateTimeNow,
-            TipoFileItemHistory.ImageJpg,
+            TipoFileItemHistory.Foto,
             IDSix1 + ".jpg",
             IDSix1 + "_" + Modificacion + ".jpg",
             RecienteItem_Data.IDusuario,

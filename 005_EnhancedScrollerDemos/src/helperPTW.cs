@@ -5,7 +5,6 @@ using System.Text;
 using I2.Loc;
 using MeshMakerPTW;
 using MovementEffects;
-using NetworkCorePTW;
 using PorralCore;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
@@ -467,6 +466,20 @@ public static PlayerTransformsUtiles PlayerActivo { get { return HelperCache.Pla
 	}
 
 	public static bool CreandoKey = false;
+
+	/// <summary>With debbug on, errors the editor otherwise swallows are logged (LogError).</summary>
+	public static bool debbug = false;
+
+	public static void LogError(string mensaje)
+	{
+		DebugPTW.LogError(mensaje);
+	}
+
+	/// <summary>The path bar cursor follows the general cursor (after the general cursor is dragged).</summary>
+	internal static void UpdateCursoresValue()
+	{
+		CintaMain_MeshEditor.PathBar.UpdateCursorFromCursorGeneral();
+	}
 
 	public static void SetPorcentajeGeneralInPlaySix(float value)
 	{
@@ -1584,7 +1597,7 @@ public static PlayerTransformsUtiles PlayerActivo { get { return HelperCache.Pla
 		{
 			if (_escenaMM != null && _escenaMM.RecienteItemData != null)
 			{
-				return _escenaMM.RecienteItemData.IDusuario == NetworkCorePTW.Ologin.IDUsuario;
+				return _escenaMM.RecienteItemData.IDusuario == Ologin.IDUsuario;
 			}
 			else
 			{
@@ -1696,6 +1709,24 @@ public static PlayerTransformsUtiles PlayerActivo { get { return HelperCache.Pla
 	public static Material ExisteMaterialDisolver(Material materialOriginal, bool invert)
 	{
 		return MaterialesyShadersController.ExisteMaterialDisolver(materialOriginal, invert);
+	}
+
+	/// <summary>
+	/// The dissolve copy of a material (one per original and direction, made the first time and
+	/// registered with the dissolve controller; freed when the scene closes).
+	/// </summary>
+	public static Material DameMaterialDisolve(Material MaterialOriginal, DisolveShaderType DisolveShaderType, bool invert)
+	{
+		if (MaterialOriginal == null) return null;
+		Material Existe = ExisteMaterialDisolver(MaterialOriginal, invert);
+		if (Existe != null) return Existe;
+		Material Nuevo = new Material(MaterialOriginal);
+		Nuevo.name = MaterialOriginal.name + "_Disolve";
+		Nuevo.SetFloat("_DissolveMaskType", (int)DisolveShaderType);
+		Nuevo.SetFloat("_DissolveInvert", invert ? 1f : 0f);
+		AddMaterialDisolve(new Material2MaterialDisolver { MaterialOriginal = MaterialOriginal, MaterialDisolver = Nuevo, Invert = invert });
+		MaterialesDisolve.Add(new Material2Disolve { MatOriginal = MaterialOriginal, MaterialDisolve = Nuevo });
+		return Nuevo;
 	}
 
 	public static void AddMaterialDisolve(Material2MaterialDisolver Mat)

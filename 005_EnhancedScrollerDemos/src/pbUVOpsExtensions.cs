@@ -12,7 +12,7 @@ public static class pbUVOpsExtensions
     /// It returns null when every face has elementGroup -1. Face UV transforms are reset while this
     /// runs and restored afterwards.
     /// </summary>
-    public static Vector2[] FitUVbyMaterial(pb_Object m_Mesh)
+    public static Vector2[] FitUVbyMaterial(this pb_Object m_Mesh)
     {
         //POnemos el objeto en una variable temporal por si acaso
         pb_Object ObjetoTemp1 = m_Mesh;

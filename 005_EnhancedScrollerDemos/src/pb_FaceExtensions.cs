@@ -8,6 +8,22 @@ using static helperPTW_SA;
 public static class pb_FaceExtensions
 {
     /// <summary>
+    /// Selecting this face takes the selection away from the faces of other objects when the
+    /// object's rule says so (DrawPoligonPTW_Controller.SeleccionarCaraEliminarLasDeOtrosObjetos) and
+    /// the face has triangles (CintaMain_MeshEditor.SelectFacesFromVertex).
+    /// </summary>
+    public static bool Selecciona(this pb_Face Cara, bool EliminarLasDeOtrosObjetos)
+    {
+        return EliminarLasDeOtrosObjetos && Cara.indices.Length > 0;
+    }
+
+    /// <summary>The editor has this face among its selected faces.</summary>
+    public static bool CaraSeleccionadaa(this pb_Face Cara, CintaMain_MeshEditor Editor)
+    {
+        return Editor.CarasSeleccionadas.Exists(e => e.Face == Cara);
+    }
+
+    /// <summary>
     /// Reads a face in the layout written by toBytes: id, material index, element group, rotation,
     /// offset, scale, then the index record. If reading fails, the error is logged and the partly
     /// filled face is still returned.

@@ -1,6 +1,7 @@
 #region Usings
 using Forge3D;
 using UnityEngine;
+using ProBuilder2.Common;
 using System.Linq;
 using System.Text;
 using System.Collections.Generic;
@@ -72,7 +73,7 @@ public class pb_ObjectController : ControllerAssets   {
             // Setting the same type again does nothing, so materials and collider are not rebuilt.
             if (_Tipo == value) return;
             _Tipo = value;
-            Asset.TipoPbObject = value;
+            ((Asset)Asset).TipoPbObject = value;
             ExcludeFromTeleperortVR(!Visible);
             Material Material;
             switch (_Tipo)

@@ -619,7 +619,7 @@ public static class pb_ObjectExtensions
     /// </summary>
     /// <param name="vertexindex"></param>
     /// <returns></returns>
-    public static int[] Indices(this pb_Object m_Mesh, int vertexindex)
+    public static int[] Indices(this pb_Object m_Mesh, int vertexindex = -1)
     {
         if (vertexindex == -1)
         {

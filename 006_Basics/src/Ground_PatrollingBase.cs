@@ -359,11 +359,11 @@ public class Ground_PatrollingBase : MonoBehaviour
                     break;
                 case TipoAnimacion.comer:
                     break;
-                case TipoAnimacion.Andar:
+                case TipoAnimacion.Walk:
                     break;
-                case TipoAnimacion.Correr:
+                case TipoAnimacion.Run:
                     break;
-                case TipoAnimacion.Ataque:
+                case TipoAnimacion.Attack:
                     PuntosAtaque = AnimationClass.ClipActivo.Puntos;
                     Ataque?.Invoke(this);
                     MostarLabelAtttack( AnimationClass.ClipActivo);
@@ -371,7 +371,7 @@ public class Ground_PatrollingBase : MonoBehaviour
                     break;
                 // At the end of the hit reaction, the previous animation is restored and behaviour
                 // updates can resume.
-                case TipoAnimacion.Byte:
+                case TipoAnimacion.Hit:
                     if (ComportamientoEnemyData.ShowLiveBarsWhenHit)
                     {
                         ReleaseWorldUIElement(TipoWorldUIElement.Vida);
@@ -379,7 +379,7 @@ public class Ground_PatrollingBase : MonoBehaviour
                     _animator.EjecutarAnimacionAnterior();
                     RecibiendoGolpe = false;
                     break;
-                case TipoAnimacion.Morir:
+                case TipoAnimacion.Dead:
                     // The death animation event decides which callback fires, depending on whether
                     // MandarMorir was called as a kill.
                     if (Asesinandome)
@@ -543,7 +543,7 @@ public class Ground_PatrollingBase : MonoBehaviour
         UpdateVariablesClips();
         // The reach for attacking is the distance variable of the active attack clip. A value of
         // zero falls back to 0.5 so that SuficientementeCercaparaAtacar can still succeed.
-        DistanciaMaxima = _animator.DameVariableDelTipoAnimacion(TipoVariableClip.Distancia, TipoBusquedaVariableClip.ClipActivo, TipoAnimacion.Ataque);
+        DistanciaMaxima = _animator.DameVariableDelTipoAnimacion(TipoVariableClip.Distancia, TipoBusquedaVariableClip.ClipActivo, TipoAnimacion.Attack);
         DistanciaMaxima = DistanciaMaxima == 0 ? 0.5f : DistanciaMaxima;
     }
 
@@ -621,7 +621,7 @@ public class Ground_PatrollingBase : MonoBehaviour
                 TiempodeVidaBar.Vida = TiempoVida;
             // Behaviour is frozen while a hit reaction, a kill or a death is in progress. The
             // lifetime keeps counting down even then.
-            if (!RecibiendoGolpe && !Asesinandome && !Muriendo && _animator.TipoAnimacionActiva != TipoAnimacion.Byte)
+            if (!RecibiendoGolpe && !Asesinandome && !Muriendo && _animator.TipoAnimacionActiva != TipoAnimacion.Hit)
             {
                 UpdateComportamiento();
             }
@@ -712,14 +712,14 @@ public class Ground_PatrollingBase : MonoBehaviour
                 {
                     if (SuficientementeCercaparaAtacar(Position))
                     {
-                        AnimationClipPTWNew ClipAtaqueMasPoderoso = _animator.DameClip(TipoAnimacion.Ataque, TipoBusquedaVariableClip.ClipActivo, TipoVariableClip.Distancia);
+                        AnimationClipPTWNew ClipAtaqueMasPoderoso = _animator.DameClip(TipoAnimacion.Attack, TipoBusquedaVariableClip.ClipActivo, TipoVariableClip.Distancia);
                         SeguirAvanzando = false;
                         if (!Muriendo && !RecibiendoGolpe)
                         {
 
                             if (ClipAtaqueMasPoderoso != null)
                             {
-                                _animator.CrossFadeInFixedTime(TipoAnimacion.Ataque, .25f, true, ClipAtaqueMasPoderoso);
+                                _animator.CrossFadeInFixedTime(TipoAnimacion.Attack, .25f, true, ClipAtaqueMasPoderoso);
                                 SetAgentEnabled(false);
                             }
                             else
@@ -731,7 +731,7 @@ public class Ground_PatrollingBase : MonoBehaviour
                         if (!HeLleadoADestino(Position))
                         {
                             SeguirAvanzando = true;
-                            if (_animator.TipoAnimacionActiva != TipoAnimacion.Andar)
+                            if (_animator.TipoAnimacionActiva != TipoAnimacion.Walk)
                                 UpdateWalkAnim();
                             SetDestinationAgent(_targetPointPegadoAlsuelo, true);
                         }
@@ -754,7 +754,7 @@ public class Ground_PatrollingBase : MonoBehaviour
                     else
                     {
                         SeguirAvanzando = true;
-                        if (_animator.TipoAnimacionActiva != TipoAnimacion.Andar)
+                        if (_animator.TipoAnimacionActiva != TipoAnimacion.Walk)
                             UpdateWalkAnim();
 
                         SetDestinationAgent(_targetPointPegadoAlsuelo, true);
@@ -779,7 +779,7 @@ public class Ground_PatrollingBase : MonoBehaviour
                     if (!HeLleadoADestino(Position))
                     {
                         SeguirAvanzando = true;
-                        if (_animator.TipoAnimacionActiva != TipoAnimacion.Andar)
+                        if (_animator.TipoAnimacionActiva != TipoAnimacion.Walk)
                             UpdateWalkAnim();
 
                         SetDestinationAgent(_targetPointPegadoAlsuelo, true);
@@ -888,7 +888,7 @@ public class Ground_PatrollingBase : MonoBehaviour
             if (Activo || EstoyFureadeScope || LlegadoalDestino)
             {
 
-                if (!RecibiendoGolpe && !Asesinandome && !Muriendo && _animator.TipoAnimacionActiva != TipoAnimacion.Byte)
+                if (!RecibiendoGolpe && !Asesinandome && !Muriendo && _animator.TipoAnimacionActiva != TipoAnimacion.Hit)
                 {
                     _animator.CrossFadeInFixedTime(TipoAnimacion.Idle, .25f);
                     // The flag is passed so that SetIdle is not called again from SetAgentEnabled,
@@ -959,7 +959,7 @@ public class Ground_PatrollingBase : MonoBehaviour
 
     private void UpdateWalkAnim()
     {
-        if (_animator.TipoAnimacionActiva != TipoAnimacion.Byte)
+        if (_animator.TipoAnimacionActiva != TipoAnimacion.Hit)
         {
             if (SpawnPadre.SiguiendoTransform)
             {
@@ -985,15 +985,15 @@ public class Ground_PatrollingBase : MonoBehaviour
 
             if (MultiplicadorAvance <= 2)
             {
-                _animator.CrossFadeInFixedTime(TipoAnimacion.Andar, .25f);
+                _animator.CrossFadeInFixedTime(TipoAnimacion.Walk, .25f);
             }
             else
             {
                 // The run clip may be missing. If the crossfade reports failure, the walk
                 // animation is used instead.
-                if (!_animator.CrossFadeInFixedTime(TipoAnimacion.Correr, .25f))
+                if (!_animator.CrossFadeInFixedTime(TipoAnimacion.Run, .25f))
                 {
-                    _animator.CrossFadeInFixedTime(TipoAnimacion.Andar, .25f);
+                    _animator.CrossFadeInFixedTime(TipoAnimacion.Walk, .25f);
                 }
             }
         }
@@ -1005,7 +1005,7 @@ public class Ground_PatrollingBase : MonoBehaviour
         _animator.CancelChangeAnimation = false;
         // If the death animation cannot play, its animation event will never fire, so the death
         // callbacks are invoked here directly.
-        bool BannalizarMuerte =  _animator.CrossFadeInFixedTime(TipoAnimacion.Morir, .2f);
+        bool BannalizarMuerte =  _animator.CrossFadeInFixedTime(TipoAnimacion.Dead, .2f);
         SetAgentEnabled(false, true);
         if (!BannalizarMuerte)
         {
@@ -1059,15 +1059,15 @@ public class Ground_PatrollingBase : MonoBehaviour
             {
                 // A hit-reaction clip is chosen by matching its points variable to the damage.
                 // With no match, the crossfade is called with a null clip.
-                AnimationClipPTWNew ClipAtaque = _animator.DameClip(TipoAnimacion.Byte, (float)Damage, TipoVariableClip.Puntos);
+                AnimationClipPTWNew ClipAtaque = _animator.DameClip(TipoAnimacion.Hit, (float)Damage, TipoVariableClip.Puntos);
                 if (ClipAtaque != null)
                 {
-                    RecibiendoGolpe = _animator.CrossFadeInFixedTime(TipoAnimacion.Byte, .2f, ClipAtaque);
+                    RecibiendoGolpe = _animator.CrossFadeInFixedTime(TipoAnimacion.Hit, .2f, ClipAtaque);
 
                 }
                 else
                 {
-                    RecibiendoGolpe = _animator.CrossFadeInFixedTime(TipoAnimacion.Byte, .2f, null);
+                    RecibiendoGolpe = _animator.CrossFadeInFixedTime(TipoAnimacion.Hit, .2f, null);
 
                 }
             }

@@ -153,7 +153,7 @@ public class AvatarSyncPTWController : MonoBehaviourNetPTW, IPortalTransient
         }
     }
 
-    public void ActivarAudioListener(bool enabled)
+    public void ActivarAudioListener(bool enabled = true)
     {
         AudioListener.enabled = enabled;
         // The global active listener is set only when enabling, never cleared when disabling.

@@ -49,7 +49,7 @@ public struct DatagramasPTW
     public int Bytes(CanalComunicacion Canal) { return (NumDatagramas * LongitudDatagrama(Canal)); }
     public int LongitudDatosDatagrama(CanalComunicacion indexcanal) { return HelperNetWork.NetworkSyncManagerPTW.CanalesConfig.LogitudDatosDatagrama[(int)indexcanal]; }
 
-    public DatagramasPTW(CanalComunicacion Canal, TipoDatagrama Tipo, bool DatagramasRecibidos)
+    public DatagramasPTW(CanalComunicacion Canal, TipoDatagrama Tipo, bool DatagramasRecibidos = false)
     {
         this.Tipo = Tipo;
         Datagramas = new List<DatagramaPTW>();

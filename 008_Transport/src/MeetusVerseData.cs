@@ -32,7 +32,7 @@ public class MeetusVerseData
     /// Rounded up, e.g. 120 total users with 50 per instance gives ceil(2.4) = 3 servers. A
     /// per-instance limit of 0 makes the division produce infinity or NaN before the conversion.
     /// </summary>
-    public int ServidoresNecesarios { get { return ToInt(Math.Ceiling((double)UsuariosMaximosTotales / (double)UsuariosMaximosporInstancia)); } }
+    public int ServidoresNecesarios { get { return objectExtensions.ToInt(Math.Ceiling((double)UsuariosMaximosTotales / (double)UsuariosMaximosporInstancia)); } }
     public float PrecioPorServidor = 100;
     public float CosteTotalPorRegion { get { return ServidoresNecesarios * PrecioPorServidor; } }
     public int TotalRegiones { get { return Regiones.Count; } }

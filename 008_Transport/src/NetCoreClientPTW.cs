@@ -36,7 +36,7 @@ public class NetCoreClientPTW : NetCoreBasePTW
 		{
 			base.Canales = new Canales();
 		}
-		base.Canales.CrearCanales(CrearAllCanales: true);
+		base.Canales.CrearCanales(SoyCliente: true);
 		if (!base.Canales.AsociadosEventos)
 		{
 			base.Canales.ConexionCerrada += Canales_ConexionCerrada;
@@ -75,7 +75,7 @@ public class NetCoreClientPTW : NetCoreBasePTW
 	public void InitClient(CanalComunicacion Canal, ushort ClientID, TipoNetCoreConexion ConectAs, string NombreUsuario, long IDUsuario)
 	{
 		DeltaTimeConection = 0f;
-		base.Canales.CrearCanales(CrearAllCanales: true);
+		base.Canales.CrearCanales(SoyCliente: true);
 		this.NombreUsuario = NombreUsuario;
 		this.IDUsuario = IDUsuario;
 		((CanalCliente)base.Canales[Canal]).InitCliente(ClientID, ConectAs, NombreUsuario, IDUsuario);
@@ -267,7 +267,7 @@ public class NetCoreClientPTW : NetCoreBasePTW
 				{
 					// AddDataToBuffer returns the updated connection, which is kept for the
 					// following events.
-					networkConnectionPTW = networkConnectionPTW.AddDataToBuffer(nativeArray, AcuseRecibo: true, canalCliente);
+					networkConnectionPTW = networkConnectionPTW.AddDataToBuffer(nativeArray, ClientSide: true, canalCliente);
 					flag = true;
 				}
 				else

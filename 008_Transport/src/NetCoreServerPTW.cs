@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Unity.Collections;
 using Unity.Networking.Transport;
+using Error = Unity.Networking.Transport.Error;
 using PorralCore;
 using UnityEngine;
 using Image = UnityEngine.UI.Image;

@@ -8,7 +8,9 @@ using UnityEngine.Events;
 /// The order of these values sets their integer values. Inserting a new member shifts every later
 /// value.
 /// </summary>
-public enum TipoDatagrama { Inicial, Normal, MandameAcusedeRecibo, AcusedeRecibo, Sync, HombreVivo, Sound, SyncForAll, SyncForAll_MandarAcuseRecibo }
+public enum TipoDatagrama { Inicial, Normal, MandameAcusedeRecibo, AcusedeRecibo, Sync, HombreVivo, Sound, SyncForAll, SyncForAll_MandarAcuseRecibo, 
+ Confiable, NoSecuencializado, UDP, UNICAST, NoSecuencializadoOrdenado, SecuencializadoOrdenado,
+ Secuencializado, MULTICAST, DIRECTSEND, DIRECT,}
 public enum TipoEventoMonoBehaviourNetPTW { MensajeSincronizacionRecibido = 0 }
 /// <summary>
 /// Explicit values keep the age ratings stable when stored as integers.
@@ -64,9 +66,11 @@ public enum TipoMensajeLog { OK, Error, Warning }
 
 public enum TipoMensajeColaLOG { Normal, Warning, Error }
 
-public enum MsgboxButtons { OK, OK_Cancel, Yes_No, NoButton, Cancel }
+public enum MsgboxButtons { OK, OK_Cancel, Yes_No, NoButton, Cancel, 
+ OKCancelCustom1, YesNoCancel,}
 public enum MsgboxButtonsPulsado { OK_Yes, Cancel_No }
-public enum MsgboxIcon { Info, Warning, Error, Question }
+public enum MsgboxIcon { Info, Warning, Error, Question, 
+ Opcion, Sin_icono, Sin_hacer, openinbrowser, Sucess, RedAlert, WarningOption, Icon_OK_Cancel,}
 
 
 
@@ -86,7 +90,8 @@ public enum EstadoAceptacionAmistad
     NoAmigo = 0, PendienteAmistad = 1, Amigo = 2, Rechazado = 3, Usuarios = 4
 }
 public enum TipoAvisoServidor { Nulo = 0, InviatacionRecibida = 1, MensajedelServidor = 2, FollowerAdicional = 3 }
-public enum CanalComunicacion  { CanalSincAvatar, CanalAudio, Canal200, Canal1300 }
+public enum CanalComunicacion  { CanalSincAvatar, CanalAudio, Canal200, Canal1300, 
+ Publico, UTP, CanalObjetos, Lobby, ConCoordenadas, NUEVAS_ZONAS, CanalServidorCliente, }
 public enum CanalComunicacionDebug { Todos = -1, CanalSincAvatar, CanalAudio, Canal200 }
 
 [Serializable]

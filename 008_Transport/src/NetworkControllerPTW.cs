@@ -810,7 +810,7 @@ public class NetworkControllerPTW : MonoBehaviour
     /// If the name changes, recording is stopped first and then started with the new name. An empty
     /// name leaves the microphone off. Passing true restarts it even with the same name.
     /// </summary>
-    public void InitMicrofono(string MicrofonoName, bool obligar)
+    public void InitMicrofono(string MicrofonoName, bool obligar = false)
     {
         if (this.MicrofonoName != MicrofonoName || obligar)
         {

@@ -170,6 +170,8 @@ public class NetStadisticsPTW
 
 public static class HelperNetWork
 {
+    /// <summary>ClientID de una conexión que aún no tiene uno (65535, el que ClienteIDCount nunca da).</summary>
+    public const ushort clientNonePTW = 65535;
     public static  NativeArrayOptions                  NativeArrayOptions = NativeArrayOptions.UninitializedMemory;
     public static UnityEngine.UI.Slider Vida;
     public static List<ProfileIconCache>              ProfilesIcon = new List<ProfileIconCache>();
@@ -180,6 +182,18 @@ public static class HelperNetWork
     public static PorralCore.HMACMD5_PTW has = new HMACMD5_PTW(Encoding.ASCII.GetBytes("HMAC_KEY_PLACEHOLDER"));
     internal static long NumFrame;
     public static bool SalirdelSIX;
+    /// <summary>
+    /// Clients connected to this server on the avatar channel; 0 on a client (no server running).
+    /// </summary>
+    public static int NumClientes
+    {
+        get
+        {
+            var servidor = _NetworkControllerMIMENIX != null ? _NetworkControllerMIMENIX.Servidor : null;
+            if (servidor == null || servidor.Canales == null) return 0;
+            return servidor.Canales[CanalComunicacion.CanalSincAvatar].Conexiones.Count;
+        }
+    }
     private static Crc32                              CRC32 = new Crc32();
     public static PanelChatController ChatController;
     public delegate void NetMensajeDelegate(NetMensajeBase Mensaje, bool RecibidoCliente);
@@ -339,7 +353,7 @@ public static class HelperNetWork
         return NetworkSyncManagerPTW.CanalesConfig.DameNumeroDatagrama(canal);
     }
 
-    public static AvatarSyncPTWController DameAvatar(long IDUsuario, bool LogErrorSinoEncontrado)
+    public static AvatarSyncPTWController DameAvatar(long IDUsuario, bool LogErrorSinoEncontrado = true)
     {
         // LogErrorSinoEncontrado is ignored: the lookup always passes true.
         return NetworkControllerPTW.DameAvatar(IDUsuario, true);

@@ -23,5 +23,6 @@ public enum TipoNetCoreConexion
     /// <summary>
     /// Values after Nodefinido are implicit (0 to 4), so reordering changes the stored numbers.
     /// </summary>
-    ServidorAlone
+    ServidorAlone,
+    ClienteTcp,
 }

@@ -10,5 +10,6 @@ public enum TipoNetSyncBase
     /// ServidorToClientes is 0 and so is the default.
     /// </summary>
     ServidorToClientes,
-    ClienteToServidor        
+    ClienteToServidor,        
+    Actualizable,
 }

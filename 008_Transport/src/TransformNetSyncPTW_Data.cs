@@ -278,6 +278,8 @@ public class TransformNetSyncPTW_Data : NetMensajeBase
         }
     }
 
+    /// <summary>En el origen y sin IDRed, hasta que llegue el HelloServer con la del jugador.</summary>
+    public TransformNetSyncPTW_Data() : this(Vector3.zero, 0) { }
     public TransformNetSyncPTW_Data(Vector3 Posicion,long IDRed)
     {
         Init(Posicion.x, Posicion.y, Posicion.z, 0, 0, 0, 1, 1, 1, IDRed,0);

@@ -47,7 +47,7 @@ public class GDocManager_PTW : MonoBehaviour
         GDOC_Occludee gdoc_occludee = occluders[0];
         GDOC.RemoveOccludee(gdoc_occludee);
         
-        gdoc_occludee.movementMode = GDOC_Internal.GDOC_UpdateMode.Dynamic;
+        gdoc_occludee.movementMode = Bearroll.GDOC_Internal.GDOC_UpdateMode.Dynamic;
         GDOC.AddOccludee(gdoc_occludee, null);
         
         dynamicOccludees = GDOC.dynamicOccludees;

@@ -8,6 +8,9 @@ namespace UnrealTPS
         RayCast,
         Physics,
         Throw,
-        PaintBall
+        PaintBall,
+        Explosion,
+        Impulse,
+        Kick
     }
 }

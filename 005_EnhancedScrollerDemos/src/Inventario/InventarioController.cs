@@ -181,7 +181,7 @@ namespace Inventario
             {
                 StringBuilder AssetXMLTMP = new StringBuilder(AssetsInventario.XMLAssetDB);
                 helperPTW.CintaMain.PreClonarRename(ref AssetXMLTMP, false);
-                helperPTW.CintaMain.InstanciarAsset_Sync(AssetXMLTMP, helperPTW.Progreso3, true);
+                helperPTW.CintaMain.InstanciarAsset_Sync(AssetXMLTMP, helperPTW.Progreso3, true, null);
                 AssetsInventario.AssetInstanciado = helperPTW.AssetInstanciado;
             }
 
@@ -217,7 +217,7 @@ namespace Inventario
             InstanciandoAsset = true;
             StringBuilder AssetXMLTMP = new StringBuilder(Asset.XMLAssetDB);
             helperPTW.CintaMain.PreClonarRename(ref AssetXMLTMP, true);
-            helperPTW.CintaMain.InstanciarAsset_Sync(AssetXMLTMP, Progreso, true);
+            helperPTW.CintaMain.InstanciarAsset_Sync(AssetXMLTMP, Progreso, true, null);
             helperPTW.Refresh();
             Asset.AssetInstanciado = helperPTW.AssetInstanciado;
             if (RaiseEvent && AssetInstanciadoEvent != null)
@@ -237,7 +237,7 @@ namespace Inventario
             InstanciandoAsset = true;
             StringBuilder AssetXMLTMP = new StringBuilder(Asset.XMLAssetDB);
             helperPTW.CintaMain.PreClonarRename(ref AssetXMLTMP, true);
-            helperPTW.CintaMain.InstanciarAsset_Sync(AssetXMLTMP, Progreso, true);
+            helperPTW.CintaMain.InstanciarAsset_Sync(AssetXMLTMP, Progreso, true, null);
             helperPTW.Refresh();
             Asset.AssetInstanciado = helperPTW.AssetInstanciado;
             if (RaiseEvent && AssetInstanciadoEvent != null)
@@ -257,7 +257,7 @@ namespace Inventario
             InstanciandoAsset = true;
             StringBuilder AssetXMLTMP = new StringBuilder(Asset.XMLAssetDB);
             helperPTW.CintaMain.PreClonarRename(ref AssetXMLTMP, true);
-            yield return Timing.WaitUntilDone(Timing.RunCoroutine(helperPTW.CintaMain.InstanciarAsset(AssetXMLTMP, Progreso, Progreso, Progreso, true)));
+            yield return Timing.WaitUntilDone(Timing.RunCoroutine(helperPTW.CintaMain.InstanciarAsset(AssetXMLTMP, Progreso, Progreso, Progreso, true, null)));
             while(helperPTW.escenaMM.InstanciandoAsset)
                 yield return 0;
             helperPTW.Refresh();

@@ -1022,9 +1022,9 @@ namespace MeshMakerPTW
             bool pingPong,
             float time,
             bool anularTraslacion,
-            bool ejecutaryMantener,
-            VM_PTW vM_PTW,
-            bool EjecutadoFromBasix)
+            bool ejecutaryMantener = false,
+            VM_PTW vM_PTW = null,
+            bool EjecutadoFromBasix = false)
         {
             // The start percentage follows the direction: 1 when inverted and 0 otherwise, so an
             // inverse run starts from the end.
@@ -1088,7 +1088,7 @@ namespace MeshMakerPTW
 
         
 
-        internal Asset DameAsset(long assetID, bool v)
+        internal Asset DameAsset(long assetID, bool v = false)
         {            
             return null;
         }

@@ -46,7 +46,8 @@ namespace Battlehub.UIControls
 
     public class ItemDropArgs : EventArgs
     {
-        public object[] DragItems { get; }
+        /// <summary>The author's fork lets a handler replace the dragged items (drop only some of them).</summary>
+        public object[] DragItems { get; set; }
         public object DropTarget { get; }
         public ItemDropAction Action { get; }
         public bool IsExternal { get; }

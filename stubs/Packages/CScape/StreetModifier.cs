@@ -31,7 +31,9 @@ namespace CScape
         public bool Seleccionado;
         public event Action<GameObject, CScape.CScapeTipoElemento, CScape.CSCapeLadoCalle> GeneradoElemento;
         public event Action<GameObject, CScape.CScapeTipoElemento> Destruir;
-        public event Action<CScape.CScapeTipoElemento, int> PrefabChoice;
+        /// <summary>Lets the listener change the index of the prefab chosen for an element (ref).</summary>
+        public delegate void PrefabChoiceDelegate(CScape.CScapeTipoElemento tipoElemento, ref int index);
+        public event PrefabChoiceDelegate PrefabChoice;
         public event Action<GameObject, CScape.StreetModifier, Vector2> SeleccionadoEvento;
         public event Action AfterGeneradosEdificios;
         public long CityID;

@@ -22,10 +22,10 @@ namespace Febucci.UI
         /// <summary>The text last shown, without effect tags.</summary>
         public string text { get; private set; } = "";
 
-        /// <summary>Shows texto (when it changed, or always when forzar) on the TMP text component.</summary>
+        /// <summary>Shows texto (when it changed, or always when forzar) on the TMP text component; a null texto keeps the last one.</summary>
         public void UpdatePTW(bool forzar, string texto)
         {
-            if (texto == null) texto = "";
+            if (texto == null) texto = lastText ?? "";
             if (!forzar && texto == lastText) return;
             lastText = texto;
             text = QuitarEtiquetasDeEfectos(texto);

@@ -1,5 +1,5 @@
 // Stand-in for Voxeland 5's plugin helpers (namespace Voxeland5): ArrayTools (grow, insert, remove and
-// swap array elements, for real) and TextureArrayTools (one layer of a texture array).
+// swap array elements, for real), TextureArrayTools (one layer of a texture array) and Texture2D.ResizedClone.
 // Written from the scripts' calls.
 using System;
 using UnityEngine;
@@ -49,6 +49,25 @@ namespace Voxeland5
         {
             if (textureArray == null || index < 0 || index >= textureArray.Length) return null;
             return textureArray[index];
+        }
+    }
+
+    public static class TextureExtensionsVoxeland
+    {
+        /// <summary>A copy of the texture at another size (nearest pixel).</summary>
+        public static Texture2D ResizedClone(this Texture2D texture, int width, int height)
+        {
+            width = Math.Max(1, width);
+            height = Math.Max(1, height);
+            var clone = new Texture2D(width, height);
+            clone.name = texture.name;
+            var pixels = new Color[width * height];
+            for (int y = 0; y < height; y++)
+                for (int x = 0; x < width; x++)
+                    pixels[y * width + x] = texture.GetPixel(x * texture.width / width, y * texture.height / height);
+            clone.SetPixels(pixels);
+            clone.Apply();
+            return clone;
         }
     }
 }

@@ -78,6 +78,10 @@ namespace UnityEngine
         public void BroadcastMessage(string methodName, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, options); }
         public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, parameter, options); }
 
+        // Called by a scene load on each engine (stand-in) component the scene makes, before any message, in place of the
+        // values Unity's scene file would hold (a Button's own Image as target graphic, a ScrollRect's content ...).
+        internal virtual void SceneDefaults() { }
+
         // Whether the engine sends this component its per-frame messages now.
         internal virtual bool IsActiveForMessages { get { return m_GameObject != null && m_GameObject.activeInHierarchy; } }
         internal virtual bool IsEnabledFlag { get { return true; } }

@@ -30,7 +30,27 @@ namespace UnityEngine
         {
             if (exception == null) return;
             string text = exception.GetType().FullName + ": " + exception.Message;
-            Application.RaiseLog(text, exception.StackTrace ?? string.Empty, LogType.Exception, exception.ToString());
+            string trace = ScriptFrames(exception.StackTrace);
+            string console = text + (trace.Length > 0 ? "\n" + trace : string.Empty);
+            if (exception.InnerException != null) console += "\n ---> " + exception.InnerException;
+            Application.RaiseLog(text, trace, LogType.Exception, console);
+        }
+
+        // the stack frames of the scripts, without the stand-in's reflection call frames below them
+        static string ScriptFrames(string stackTrace)
+        {
+            if (string.IsNullOrEmpty(stackTrace)) return string.Empty;
+            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            foreach (string line in stackTrace.Split('\n'))
+            {
+                string l = line.TrimEnd('\r');
+                string t = l.TrimStart();
+                if (t.StartsWith("at System.Reflection.") || t.StartsWith("at InvokeStub_") || t.StartsWith("at UnityEngine.Messages.")
+                    || t.StartsWith("at UnityEngine.Coroutines.") || t.StartsWith("at UnityEngine.EngineRuntime.")) continue;
+                if (sb.Length > 0) sb.Append('\n');
+                sb.Append(l);
+            }
+            return sb.ToString();
         }
 
 

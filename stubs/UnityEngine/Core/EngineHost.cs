@@ -29,8 +29,19 @@ namespace UnityEngine
 
         public static int ExitCode { get; set; }
 
+        // Scene loads fill the null serialized fields Unity's deserializer never leaves null: strings "", arrays and lists
+        // empty, [Serializable] classes new. Default true (as Unity); false leaves them as the script declared them.
+        public static bool SceneFillsSerializedDefaults { get; set; } = true;
+
         // Whether Debug.Log and friends print to the console (they always raise Application.logMessageReceived).
-        public static bool LogToConsole { get; set; } = Environment.GetEnvironmentVariable("PROGRAM_QUIET") != "1";
+        // Unless set, follows the environment variable PROGRAM_QUIET (=1: quiet) at each message.
+        public static bool LogToConsole
+        {
+            get { return s_LogToConsole ?? Environment.GetEnvironmentVariable("PROGRAM_QUIET") != "1"; }
+            set { s_LogToConsole = value; }
+        }
+
+        static bool? s_LogToConsole;
 
         internal static bool IsMainThread { get { return Thread.CurrentThread.ManagedThreadId == s_MainThreadId; } }
 

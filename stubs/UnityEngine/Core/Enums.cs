@@ -99,12 +99,6 @@ namespace UnityEngine
         Exception = 4
     }
 
-    public enum StackTraceLogType
-    {
-        None = 0,
-        ScriptOnly = 1,
-        Full = 2
-    }
 
     public enum NetworkReachability
     {

@@ -105,24 +105,36 @@ namespace UnityEngine
 
         public Component GetComponent(Type type)
         {
+            Component c = FindOwn(type);
+            if (c == null && type == typeof(RectTransform)) return UpgradeToRect();
+            return c;
+        }
+
+        public T GetComponent<T>()
+        {
+            T c = FindOwn<T>();
+            if (c == null && typeof(T) == typeof(RectTransform) && UpgradeToRect() is T rt) return rt;
+            return c;
+        }
+
+        Component FindOwn(Type type)
+        {
             if (type == null) return null;
             for (int i = 0; i < m_Components.Count; i++)
             {
                 Component c = m_Components[i];
                 if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
             }
-            if (type == typeof(RectTransform)) return UpgradeToRect();
             return null;
         }
 
-        public T GetComponent<T>()
+        T FindOwn<T>()
         {
             for (int i = 0; i < m_Components.Count; i++)
             {
                 Component c = m_Components[i];
                 if (!c.m_Destroyed && c is T t) return t;
             }
-            if (typeof(T) == typeof(RectTransform) && UpgradeToRect() is T rt) return rt;
             return default(T);
         }
 
@@ -239,7 +251,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in Descendants(includeInactive))
             {
-                Component c = g.GetComponent(type);
+                Component c = g.FindOwn(type);
                 if (c != null) return c;
             }
             return null;
@@ -251,7 +263,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in Descendants(includeInactive))
             {
-                T c = g.GetComponent<T>();
+                T c = g.FindOwn<T>();
                 if (c != null) return c;
             }
             return default(T);
@@ -289,7 +301,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in Ancestors(includeInactive))
             {
-                Component c = g.GetComponent(type);
+                Component c = g.FindOwn(type);
                 if (c != null) return c;
             }
             return null;
@@ -301,7 +313,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in Ancestors(includeInactive))
             {
-                T c = g.GetComponent<T>();
+                T c = g.FindOwn<T>();
                 if (c != null) return c;
             }
             return default(T);

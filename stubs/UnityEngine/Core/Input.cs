@@ -113,12 +113,6 @@ namespace UnityEngine
         Canceled = 4
     }
 
-    public enum TouchType
-    {
-        Direct = 0,
-        Indirect = 1,
-        Stylus = 2
-    }
 
     public struct Touch
     {
@@ -131,7 +125,6 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
         public float pressure { get; set; }
         public float maximumPossiblePressure { get; set; }
-        public TouchType type { get; set; }
         public float radius { get; set; }
     }
 }

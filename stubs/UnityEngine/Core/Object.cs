@@ -63,6 +63,8 @@ namespace UnityEngine
         // ---- Destroy ----
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { EngineRuntime.QueueDestroy(obj, t); }
+        /// <summary>Unity's old name for Destroy.</summary>
+        public static void DestroyObject(Object obj, float t = 0f) { Destroy(obj, t); }
         public static void DestroyImmediate(Object obj) { EngineRuntime.DestroyNow(obj); }
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { EngineRuntime.DestroyNow(obj); }
 

@@ -26,9 +26,9 @@ namespace UnityEngine
             set { s_Mode = value; s_FullScreen = value != FullScreenMode.Windowed; }
         }
 
-        public static Resolution currentResolution { get { return new Resolution { width = 1920, height = 1080, refreshRate = 60 }; } }
-        public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
+        // As in Unity: in full screen the monitor runs at the resolution set (SetResolution); windowed, at the desktop's 1920x1080.
+        public static Resolution currentResolution { get { return s_FullScreen ? new Resolution { width = s_Width, height = s_Height, refreshRate = 60 } : new Resolution { width = 1920, height = 1080, refreshRate = 60 }; } }
+        public static Resolution[] resolutions { get { return new[] { new Resolution { width = 1920, height = 1080, refreshRate = 60 } }; } }
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
@@ -71,15 +71,5 @@ namespace UnityEngine
         Windowed = 3
     }
 
-    public enum ScreenOrientation
-    {
-        Unknown = 0,
-        Portrait = 1,
-        PortraitUpsideDown = 2,
-        LandscapeLeft = 3,
-        Landscape = 3,
-        LandscapeRight = 4,
-        AutoRotation = 5
-    }
 
 }

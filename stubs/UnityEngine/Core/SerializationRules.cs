@@ -75,13 +75,21 @@ namespace UnityEngine
             }
         }
 
-        internal static bool IsPlainSerializable(Type t)
+        // A type Unity's serializer writes as a field: primitives, enums, strings, Object references, the engine's value
+        // types, [Serializable] classes/structs, and (not nested) one-dimensional arrays / List<T> of those.
+        internal static bool IsUnitySerializable(Type t, bool collectionAllowed)
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string)) return true;
-            if (t.IsAbstract || t.IsInterface) return false;
-            if (t.IsGenericTypeDefinition) return false;
+            if (typeof(Object).IsAssignableFrom(t)) return true;
+            if (typeof(Delegate).IsAssignableFrom(t) || t.IsPointer) return false;
+            if (t.IsArray) return collectionAllowed && t.GetArrayRank() == 1 && IsUnitySerializable(t.GetElementType(), false);
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+                return collectionAllowed && IsUnitySerializable(t.GetGenericArguments()[0], false);
+            if (t.IsAbstract || t.IsInterface || t.ContainsGenericParameters) return false;
+            if (IsEngineType(t) && t.IsValueType) return true;
             return t.IsDefined(typeof(SerializableAttribute), false);
         }
+
     }
 
     // The copy Object.Instantiate makes: new GameObjects, one new instance of each component, fields copied with

@@ -27,7 +27,6 @@ namespace UnityEngine
         public static string deviceName { get { return Environment.MachineName; } }
         public static string deviceModel { get { return "PC"; } }
         public static string deviceUniqueIdentifier { get { return "00000000000000000000000000000000"; } }
-        public static DeviceType deviceType { get { return DeviceType.Desktop; } }
         public static int processorCount { get { return Environment.ProcessorCount; } }
         public static string processorType { get { return "CPU"; } }
         public static int systemMemorySize { get { return 8192; } }
@@ -44,11 +43,4 @@ namespace UnityEngine
         Linux = 3
     }
 
-    public enum DeviceType
-    {
-        Unknown = 0,
-        Handheld = 1,
-        Console = 2,
-        Desktop = 3
-    }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity: UnityEngine.RenderTexture. Nothing is rendered; it keeps its size and format and a colour
 // buffer that Graphics.Blit copies textures into and Camera.Render clears to the camera's background colour, so
-// ReadPixels after a Blit gives back what was blitted. active, GetTemporary/ReleaseTemporary, Create/Release.
+// ReadPixels after a Blit gives back what was blitted. active, GetTemporary/ReleaseTemporary, Release.
 using System.Collections.Generic;
 using UnityEngine.Experimental.Rendering;
 
@@ -67,8 +67,6 @@ namespace UnityEngine
         internal GraphicsFormat graphicsFormat = GraphicsFormat.R8G8B8A8_UNorm;
         public override int mipmapCount => m_MipCount;
 
-        public bool Create() { m_Created = true; return true; }
-        public bool IsCreated() => m_Created;
         public void Release() { m_Created = false; m_Buffer = null; }
         public void DiscardContents() { }
 

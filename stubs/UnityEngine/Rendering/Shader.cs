@@ -114,7 +114,7 @@ namespace UnityEngine
         internal static Shader Default => Find("Standard");
 
         public bool isSupported => true;
-        public int renderQueue { get; private set; } = (int)RenderQueue.Geometry;
+        internal int renderQueue { get; private set; } = (int)RenderQueue.Geometry;
 
         public int GetPropertyCount() => m_Props.Count;
         public ShaderPropertyType GetPropertyType(int propertyIndex) => m_Props[propertyIndex].type;

@@ -98,6 +98,14 @@ namespace Cinemachine.Utility
         }
 
 		/// <summary>
+		/// The conjugate (x, y, z negated): for a unit quaternion, the inverse rotation.
+		/// </summary>
+		public static Quaternion Conjugate(this Quaternion q)
+		{
+			return new Quaternion(-q.x, -q.y, -q.z, q.w);
+		}
+
+		/// <summary>
 		/// Normalize the quaternion.  Uses Vector4 normalization
 		/// </summary>
 		public static Quaternion Normalized(this Quaternion q)

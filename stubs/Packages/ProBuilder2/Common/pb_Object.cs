@@ -83,6 +83,18 @@ namespace ProBuilder2.Common
             else if (channel == 3) _uv4 = copy;
         }
 
+        /// <summary>Fills the list with UV channel 0 (uv, z and w 0), 2 (uv3) or 3 (uv4); empty when the channel is unset.</summary>
+        public void GetUVs(int channel, List<Vector4> uvs)
+        {
+            uvs.Clear();
+            if (channel == 0)
+            {
+                if (_uv != null) foreach (var v in _uv) uvs.Add(new Vector4(v.x, v.y, 0f, 0f));
+            }
+            else if (channel == 2) { if (_uv3 != null) uvs.AddRange(_uv3); }
+            else if (channel == 3) { if (_uv4 != null) uvs.AddRange(_uv4); }
+        }
+
         public void SetTangents(Vector4[] tangents)
         {
             _tangents = tangents == null ? null : (Vector4[])tangents.Clone();

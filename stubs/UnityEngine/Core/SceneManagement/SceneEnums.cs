@@ -1,4 +1,4 @@
-// Stand-in for Unity: LoadSceneMode, LocalPhysicsMode, LoadSceneParameters, UnloadSceneOptions.
+// Stand-in for Unity: LoadSceneMode, LocalPhysicsMode, LoadSceneParameters.
 using System;
 
 namespace UnityEngine.SceneManagement
@@ -15,13 +15,6 @@ namespace UnityEngine.SceneManagement
         None = 0,
         Physics2D = 1,
         Physics3D = 2
-    }
-
-    [Flags]
-    public enum UnloadSceneOptions
-    {
-        None = 0,
-        UnloadAllEmbeddedSceneObjects = 1
     }
 
     [Serializable]

@@ -1,6 +1,7 @@
 using Unity.Collections.LowLevel.Unsafe;
 using Unity.Jobs;
 using Unity.Networking.Transport;
+using Unity.Networking.Transport.Error;
 using UnityEngine;
 namespace Unity.Networking.Transport
 {
@@ -154,7 +155,7 @@ namespace Unity.Networking.Transport
         /// </summary>
         public void SincronizarAvatar()
         {
-            if (TipoCanal == CanalComunicacion.Principal)
+            if (TipoCanal == CanalComunicacion.CanalSincAvatar)
             {
                 if (HelperNetWork.NetworkControllerPTW.MiAvatarSyncController == null || !HelperNetWork.NetworkControllerPTW.MiAvatarSyncController.CargadoAvatar)
                     return;

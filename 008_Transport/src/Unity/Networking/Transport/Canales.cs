@@ -51,6 +51,9 @@ namespace Unity.Networking.Transport
             return new List<T>((T[])System.Enum.GetValues(typeof(T)));
         }
 
+        /// <summary>El primer canal, el que maneja las conexiones (su cierre es el timeout con el servidor).</summary>
+        public const CanalComunicacion ConexionCanalHandShake = CanalComunicacion.CanalSincAvatar;
+
         [SerializeField] private List<CanalBase> CanalesActivos = new List<CanalBase>();
         /// <summary>
         /// Builds channels only when the count differs from the number of enum values. Calling it

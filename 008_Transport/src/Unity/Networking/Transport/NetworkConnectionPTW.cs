@@ -186,7 +186,7 @@ namespace Unity.Networking.Transport
             // Temp allocation lasts only for the current frame.
             Buffer = new NativeArray<byte>(0, Allocator.Temp);
             LongitudBuffer = 0;
-            DatagramasRecibidos = new DatagramasPTW(TipoCanal, TipoDatagrama.Inicial);
+            DatagramasRecibidos = new DatagramasPTW(TipoCanal, TipoDatagrama.Inicial, true);
             EndPoint = default;
             DatagramasConAcusedeReciboEjecutados = new List<ACKEjecutado>();
             NombreJugador = NombreUsuario;

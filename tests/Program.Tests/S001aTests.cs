@@ -1,0 +1,440 @@
+// Jobs of slice s001a (001_UnrealTPS/src AbrirSIXPPModoAlumno_MSG.cs … MPTW_Frames.cs, ../shared/jobs/001-a.md),
+// each from the start: the Player's scenes are loaded, the editor runs, and the job's code is used on the objects
+// of the running program (the scene's metaverse controller, environment, canvas, photo bank …).
+using System.Collections.Generic;
+using UnityEngine;
+using VolumetricFogAndMist;
+using Xunit;
+
+public class S001aTests
+{
+	// The editor scene is running (scene 0 loads scene 1).
+	static void Inicio()
+	{
+		Game.Start(30);
+	}
+
+	// The scene's environment controller (sky, water, rain, wind), as the editor's start registered it.
+	static EnviromentPTW_Controller Entorno()
+	{
+		Inicio();
+		var env = Game.Find<EnviromentPTW_Controller>();
+		Assert.NotNull(env);
+		Assert.Same(env, EnviromentPTW.EnviromentPTW_Controller);
+		return env;
+	}
+
+	// six-message-codecs: a SIXPP "load PDF" message built, sent as bytes and parsed back.
+	[Fact]
+	public void SixMessageCodecs()
+	{
+		Inicio();
+		var m = new CargarPDF_MSG(7, 99);
+		var b = new MensajeSIXBase();
+		b.CargarMensaje(m.Bytes);
+		Assert.Equal(TipoMensajeSIXBase.MensajeSIXPP, b.TipoMensajeSIXBase);
+		var r = new CargarPDF_MSG(b.BytesDatos, b.Cabecera);
+		Assert.Equal(7, r.IDUsuarioPropietarioPDF);
+		Assert.Equal(99, r.IDPDF);
+		Assert.Equal("CargarPDF", r.TipoSubMensaje);
+	}
+
+	// six-message-dispatch: the scene's metaverse controller routes received messages; a weapon choice
+	// echoed back from myself is not handled and goes to ProcesarMensajeEvent, one from another user
+	// (no avatar of that user in the scene) is handled and goes nowhere else.
+	[Fact]
+	public void SixMessageDispatch()
+	{
+		Inicio();
+		var metaverso = Game.Find<MetaversoController>();
+		Assert.NotNull(metaverso);
+		var gestor = metaverso.GestionarMensajesMetaverso;
+		var otros = new List<MensajeSIXBase>();
+		gestor.ProcesarMensajeEvent += m => otros.Add(m);
+		HelperCache.IDUsuario = 5;
+		gestor.NetworkController_MensajesSIXRecibidosEvent(new List<MensajeSIXRecibido>
+		{
+			new MensajeSIXRecibido(new SeleccionadaArma_MSG(3, 5), 5),
+			new MensajeSIXRecibido(new SeleccionadaArma_MSG(2, 8), 8),
+		});
+		Assert.Single(otros);
+		Assert.Equal(TipoMensajeSIXBase.SeleccionadaArma, otros[0].TipoMensajeSIXBase);
+		Assert.Equal(5, otros[0].IDusuario);
+		Assert.Equal(3, new SeleccionadaArma_MSG(otros[0].BytesDatos, otros[0].Cabecera).armaID);
+	}
+
+	// shared-enums: the numbers saved files and messages rely on.
+	[Fact]
+	public void SharedEnums()
+	{
+		Inicio();
+		Assert.Equal(100, (int)TipoRect2DAsset.Video);
+		Assert.Equal(7, (int)TipoMensajesSIXPP.SIXPPSync);
+		Assert.Equal(3, (int)TipoMensajesSIXPP.CargarPDF);
+		Assert.Equal(8, (int)TipoMensajeSIXBase.ScreenBytes);
+	}
+
+	// weather-rain: the scene's rain controller switches its effect sets by weather event; the state
+	// is one XML node, applied again after a scene load.
+	[Fact]
+	public void WeatherRain()
+	{
+		var env = Entorno();
+		var lluvia = EnviromentPTW.LluviaController;
+		lluvia.SetClima(TipoEventoAtmosferico.Tormenta);
+		Assert.True(lluvia.Heavy.activeSelf);
+		Assert.True(lluvia.Rayos.activeSelf);
+		Assert.False(lluvia.Suave.activeSelf);
+		Assert.False(lluvia.Polvo.activeSelf);
+		string xml = lluvia.ToXML().ToString();
+		lluvia.SetClima(TipoEventoAtmosferico.DiaNormal);
+		Assert.False(lluvia.Heavy.activeSelf);
+		lluvia.FromXML(xml);
+		lluvia.UpdateClima(true); // as EnviromentPTW_Controller.FromXML does after reading the sections
+		Assert.Equal(TipoEventoAtmosferico.Tormenta, EnviromentPTW.Clima.EventoAtmosferico);
+		Assert.True(lluvia.Rayos.activeSelf);
+	}
+
+	// fog-and-aura: the sky's fog band from its two edges, applied to a volumetric fog layer and kept
+	// through the sky's XML.
+	[Fact]
+	public void FogBand()
+	{
+		var env = Entorno();
+		var fog = env.Cielo.FogData;
+		fog.From = 5;
+		fog.To = 1;
+		Assert.Equal(4, fog.height);
+		Assert.Equal(-1, fog.baselineHeight);
+		var capa = new GameObject("niebla").AddComponent<VolumetricFog>();
+		env.Cielo.VolumetricFogs.Add(capa);
+		env.Cielo.UpdateVolumetricFog(env.Cielo.VolumetricFogs.Count - 1);
+		Assert.Equal(4, capa.height);
+		var copia = new FogData();
+		copia.FromXML(fog.ToXML().ToString());
+		Assert.Equal(4, copia.height);
+		Assert.Equal(-1, copia.baselineHeight);
+	}
+
+	// bytes-helpers: floats, ints and vectors to bytes and back, and a length-prefixed record.
+	[Fact]
+	public void BytesHelpers()
+	{
+		Inicio();
+		var v = new[] { new Vector3(1, 2, 3), new Vector3(-4, 5.5f, 6) };
+		Assert.Equal(v, BytesHelper.Bytes2Vectors3(BytesHelper.toBytes(v)));
+		Assert.Equal(new[] { 1, -2, 300 }, BytesHelper.Bytes2Ints(BytesHelper.toBytes(new[] { 1, -2, 300 })));
+		Assert.Equal(2.5f, BytesHelper.Bytes2Float(BytesHelper.GetBytes(2.5f)));
+		byte[] rec = BytesHelper.MakeRecord(new byte[12]);
+		Assert.Equal(16, rec.Length);
+		Assert.Equal(12, System.BitConverter.ToInt32(rec, 0));
+	}
+
+	// water-material-properties: a water body's LuxWater material read into its property set, changed,
+	// written back, and two sets blended halfway.
+	[Fact]
+	public void WaterMaterialProperties()
+	{
+		Entorno();
+		var agua = new GameObject("laguna");
+		var mr = agua.AddComponent<MeshRenderer>();
+		mr.sharedMaterial = new Material(Shader.Find("LuxWater/WaterSurface"));
+		var p = new AguaVolumetricaPropiedades();
+		p.FromMaterial(mr, false);
+		p._Density = 2;
+		p.ToMaterial();
+		Assert.Equal(2, mr.sharedMaterial.GetFloat("_Density"));
+		var desde = new AguaVolumetricaPropiedades { _Density = 1, FogColor = Color.black };
+		var hasta = new AguaVolumetricaPropiedades { _Density = 3, FogColor = Color.white };
+		p.Lerp(desde, hasta, 0.5f, EaseType.linear);
+		Assert.Equal(2, p._Density, 3);
+		Assert.Equal(0.5f, p.FogColor.r, 3);
+	}
+
+	// horizon-editor: the scene's horizon keeps its displacement and offset through its XML.
+	[Fact]
+	public void HorizonEditor()
+	{
+		var env = Entorno();
+		var h = env.Horizon;
+		h.SetDisplacement(3.5f);
+		h.SetOffsetDisplacement(new Vector2(0.25f, 0.75f));
+		string xml = h.ToXML().ToString();
+		h.SetDisplacement(0);
+		h.SetOffsetDisplacement(Vector2.zero);
+		h.FromXML(xml);
+		Assert.Equal(3.5f, h.GetDisplacement(), 3);
+		Assert.Equal(new Vector2(0.25f, 0.75f), h.GetOffsetDisplacement());
+	}
+
+	// colour-gradient: a gradient over sorted keys, evaluated between them, kept through XML.
+	[Fact]
+	public void ColourGradient()
+	{
+		Inicio();
+		var r = new ColorRangePTW();
+		r.AddColor(1, Color.white);
+		r.AddColor(0, Color.black);
+		Color g = r.Evaluate(0.5f);
+		Assert.Equal(0.5f, g.r, 2);
+		var copia = new ColorRangePTW();
+		copia.FromXML(r.ToXML().ToString());
+		Assert.Equal(2, copia.Count);
+		Assert.Equal(0.5f, copia.Evaluate(0.5f).g, 2);
+	}
+
+	// six-enums: a user enum with two items stored with the scene and found again by id.
+	[Fact]
+	public void SixEnums()
+	{
+		Inicio();
+		var e = EnumeradosSIX.CreateEnum();
+		var a = new EnumSixItem { itemName = "Rojo" };
+		var b = new EnumSixItem { itemName = "Verde" };
+		e.AddItem(a);
+		e.AddItem(b);
+		e.AddItem(b);
+		Assert.Equal(2, e.Items.Count);
+		string xml = EnumeradosSIX.ToXML("").ToString();
+		EnumeradosSIX.FromXML(xml);
+		var leido = EnumeradosSIX.DameEnum(e.ID);
+		Assert.NotNull(leido);
+		Assert.Equal("Verde", leido.DameItem(b.ID).itemName);
+	}
+
+	// object-pools: a pool hands out instances, releases and hides them, then hands the same ones out again.
+	[Fact]
+	public void ObjectPools()
+	{
+		Inicio();
+		var prefab = new GameObject("cubo");
+		var padre = new GameObject("padre").transform;
+		var pool = new List1_GameObjects_PollingPTW(prefab, padre);
+		var a = pool.DameObjetoLibre();
+		var b = pool.DameObjetoLibre();
+		Assert.NotSame(a, b);
+		Assert.True(a.activeSelf && b.activeSelf);
+		Assert.Same(padre, a.transform.parent);
+		pool.ReleaseObjects();
+		Assert.False(a.activeSelf || b.activeSelf);
+		Assert.Same(a, pool.DameObjetoLibre());
+		Assert.True(a.activeSelf);
+	}
+
+	// local-cache-files: a picture saved in the local cache is read back at its size; thumbnails keep
+	// the aspect ratio inside the box asked for.
+	[Fact]
+	public void LocalCacheFiles()
+	{
+		Inicio();
+		var tex = new Texture2D(20, 10);
+		HelperCache.GuardarTextureenCache(tex, "prueba.png", "tests");
+		var leida = HelperCache.SacarTexturadeCache("prueba.png", "tests");
+		Assert.NotNull(leida);
+		Assert.Equal(20, leida.width);
+		Assert.Equal(10, leida.height);
+		Assert.Equal(new Vector2(81, 40), HelperCache.DevolverTamanoTextura(new Texture2D(200, 100), 100, 40)); // height by integer division
+	}
+
+	// play-mode-and-scene-state: scene asset names carry their id as "_<n>id</n>".
+	[Fact]
+	public void AssetNameIds()
+	{
+		Inicio();
+		Assert.Equal("42", HelperCache.IDAssetFromNombre("Mesa_<n>42</n>"));
+		Assert.Equal("Mesa", HelperCache.NombreAssetEscenaSinID("Mesa_<n>42</n>"));
+	}
+
+	// value-extensions: time strings, hex colours, eased lerp and bounds checks.
+	[Fact]
+	public void ValueExtensions()
+	{
+		Inicio();
+		Assert.Equal("FF0000FF", Color.red.ToHexColor());
+		Assert.Equal(5f, 0f.Lerp(10f, 0.5f, EaseType.linear), 3);
+		Assert.True(5.Between(5, 9));
+		Assert.False(5.Between(5, 9, true));
+		Assert.True(2.5f.Between(2.5f, 3f, true, false));
+		Assert.False(3f.Between(2.5f, 3f, true, false));
+		Assert.Contains("02:05", 3725.5f.ToTimeString(floatExtensions.TipoTimeToString.Horas_Minutos_Segundos));
+	}
+
+	// wind: a wind speed reaches the scene's wind zone, the vegetation wind and every wind material.
+	[Fact]
+	public void Wind()
+	{
+		var env = Entorno();
+		var viento = EnviromentPTW.Viento;
+		var mat = new Material(Shader.Find("Nature/Tree"));
+		viento.AddWindMaterial(new WindMaterial { Material = mat, WindSpeedField = "_WindSpeed" });
+		viento.VelocidadViento = 10;
+		Assert.Equal(0.1f, env.VientoPrincipal.windMain, 3);
+		Assert.Equal(5.1f, env.VientoPrincipal.windTurbulence, 3);
+		Assert.Equal(0.4f, env.VientoPrincipal1.Turbulence, 3);
+		Assert.Equal(2.5f, mat.GetFloat("_WindSpeed"), 3);
+	}
+
+	// terrain-type-picker-button: the scene's land-type button raises its click with name, id and
+	// probability and shows the slider when chosen; the "main" choice is refused while regenerating.
+	[Fact]
+	public void TerrainTypePickerButton()
+	{
+		var env = Entorno();
+		var boton = Game.Find<BotonImagen>();
+		Assert.NotNull(boton);
+		var clicks = new List<string>();
+		boton.ClickEvent += (n, id, p) => clicks.Add(n + "/" + id + "/" + p);
+		boton.ClickPricipal += (n, id, p) => clicks.Add("principal " + n);
+		boton.Nombre.text = "Arena";
+		boton.ID = 3;
+		boton.Probabilidad.maxValue = 100; // the probability slider runs 0..100 in the scene
+		boton.Probabilidad.value = 40;
+		boton.Toggle.isOn = true;
+		boton.Click();
+		Assert.Equal(new[] { "Arena/3/40" }, clicks);
+		Assert.True(boton.Probabilidad.gameObject.activeSelf);
+		env.Regenerando = true;
+		boton.Principal.isOn = true;
+		boton.Pricipal_Click();
+		Assert.False(boton.Principal.isOn);
+		env.Regenerando = false;
+		boton.Pricipal_Click();
+		Assert.Equal("principal Arena", clicks[1]);
+	}
+
+	// clouds: the scene's cloud settings read from XML reach the clouds (the layered pass scrolls five
+	// times faster; the moon's intensity follows the moon-size slider).
+	[Fact]
+	public void Clouds()
+	{
+		Entorno();
+		var nubes = Game.Find<CieloMassiveCloudsController>();
+		Assert.NotNull(nubes);
+		var datos = new CieloMassiveCloudsDataPTW { Velocidad = new Vector3(1, 0, 0), Transparency = 0.3f, FromHeight = 800, ToHeight = 900 };
+		nubes.FromXML(datos.ToXML().ToString(), 5);
+		var c = nubes.MassiveClouds;
+		Assert.Equal(new Vector3(5, 0, 0), c.layeredCloudPass.Animation.ScrollVelocity);
+		Assert.Equal(0.3f, c.physicsCloudPass.parameter.Transparency, 3);
+		Assert.Equal(900, c.physicsCloudPass.Profile.HorizontalShape.ToHeight, 3);
+		Assert.Equal(0.18f, c.Moon.Intensity, 3);
+	}
+
+	// iris-colour: the iris picture tinted into the eye texture at both eyes; pure white leaves it alone.
+	[Fact]
+	public void IrisColour()
+	{
+		Inicio();
+		var iris = new Texture2D(4, 4);
+		var gris = new Color32[16];
+		for (int i = 0; i < 16; i++) gris[i] = new Color32(100, 100, 100, 255);
+		iris.SetPixels32(gris);
+		var cara = new GameObject("M3DMale_LOD0").AddComponent<SkinnedMeshRenderer>();
+		var piel = new Texture2D(700, 40);
+		cara.material = new Material(Shader.Find("Standard")) { mainTexture = piel };
+		var morph = new IrisMorphPTW(iris);
+		morph.SustituirIRIS(cara, Color.white);
+		Assert.Equal(0, ((Color32)piel.GetPixel(523, 14)).r);
+		morph.SustituirIRIS(cara, new Color32(255, 0, 0, 255));
+		Color32 ojo1 = piel.GetPixel(523, 14), ojo2 = piel.GetPixel(632, 17);
+		Assert.Equal(200, ojo1.r);
+		Assert.Equal(0, ojo1.g);
+		Assert.Equal(200, ojo2.r);
+	}
+
+	// tree-view: filtering a tree by name keeps the matching rows and the rows leading to them.
+	[Fact]
+	public void TreeViewFilter()
+	{
+		Inicio();
+		var raiz = new Battlehub.UIControls.DataItemBase("raiz");
+		var carpeta = new Battlehub.UIControls.DataItemBase("carpeta");
+		raiz.ChildrenAdd(new Battlehub.UIControls.DataItemBase("arbol"));
+		raiz.ChildrenAdd(carpeta);
+		raiz.ChildrenAdd(new Battlehub.UIControls.DataItemBase("casa"));
+		carpeta.ChildrenAdd(new Battlehub.UIControls.DataItemBase("Arbusto"));
+		var filtrado = (Battlehub.UIControls.DataItemBase)raiz.clone("ar", true);
+		Assert.Equal(2, filtrado.ChildrenCount);
+		Assert.Equal("arbol", filtrado.Hijos[0].Nombre);
+		Assert.Equal("Arbusto", filtrado.Hijos[1].Hijos[0].Nombre);
+		Assert.Null(raiz.clone("zzz", true));
+	}
+
+	// effect-pack-helpers: a layer picked for the lightning gives its mask; out-of-range layers are ignored.
+	[Fact]
+	public void EffectPackLayer()
+	{
+		Inicio();
+		var capa = new ArcReactorSingleLayer();
+		capa.Set(8);
+		Assert.Equal(256, capa.Mask);
+		capa.Set(40);
+		Assert.Equal(8, capa.LayerIndex);
+	}
+
+	// mptw-screen-stream: a key frame split into datagrams of at most the chunk size, each with its
+	// 15-byte header, and read back into the frame's bytes.
+	[Fact]
+	public void MptwScreenStream()
+	{
+		Inicio();
+		var datos = new byte[2500];
+		for (int i = 0; i < datos.Length; i++) datos[i] = (byte)(i * 7);
+		var datagramas = MPTWChuncks.CrearChuncks(3, 7, 42, true, 1024, datos);
+		Assert.Equal(3, datagramas.Count);
+		var junto = new List<byte>();
+		short orden = 0;
+		foreach (var d in datagramas)
+		{
+			var c = new MPTWChunk(d);
+			Assert.Equal(3, c._meta_label);
+			Assert.Equal(42, c._meta_FrameID);
+			Assert.Equal(7, c.BufferID);
+			Assert.True(c.SoyKeyFrame);
+			Assert.Equal(2500, c._meta_length);
+			Assert.Equal(orden, c._meta_order);
+			orden += 1024;
+			junto.AddRange(c.Datos);
+		}
+		Assert.Equal(new[] { 1024 + 15, 1024 + 15, 452 + 15 }, datagramas.ConvertAll(d => d.Length));
+		Assert.Equal(datos, junto.ToArray());
+		Assert.Empty(MPTWChuncks.CrearChuncks(3, 7, 43, false, 1024, new byte[0]));
+	}
+
+	// photo-bank: the scene's photo bank takes a texture for an object's property, gives it an id,
+	// finds it again by id and remembers who uses it; an unknown texture has id -1.
+	[Fact]
+	public void PhotoBank()
+	{
+		Inicio();
+		var banco = SIX2D.BancoFotos;
+		Assert.NotNull(banco);
+		var tex = new Texture2D(8, 8) { name = "foto" };
+		var objeto = new GameObject("cuadro");
+		var foto = banco.DameTexturaPTW(tex, objeto, 11, "MainTexture", true);
+		Assert.NotNull(foto);
+		long id = banco.DameIDFoto(tex);
+		Assert.Equal(foto.ID, id);
+		Assert.Same(tex, banco.DameTextura(id, objeto, 11, "MainTexture"));
+		Assert.Contains(foto.GameObjectsAsociados, a => a.Gameobject == (object)objeto);
+		Assert.Equal(-1, banco.DameIDFoto(new Texture2D(2, 2)));
+		Assert.Null(banco.DameTexturaPTW(new Texture2D(2, 2), false));
+	}
+
+	// text-effect-tags: two overlapping wave ranges of a text become one tag over both.
+	[Fact]
+	public void TextEffectTags()
+	{
+		Inicio();
+		var efectos = new EffectsTextPTW();
+		efectos.EtiquetasAdd(new EffectTextPTW { TipoBehavior = EffectTexteBehaviorTypePTW.Wave, inicio = 0, final = 4 });
+		efectos.EtiquetasAdd(new EffectTextPTW { TipoBehavior = EffectTexteBehaviorTypePTW.Wave, inicio = 2, final = 7 });
+		efectos.EtiquetasAdd(new EffectTextPTW { TipoRTF = EffectTextRTF_TypePTW.Negrita, inicio = 5, final = 9 });
+		Assert.Equal(2, efectos.Etiquetas.Count);
+		var ola = efectos.Etiquetas.Find(e => e.TipoBehavior == EffectTexteBehaviorTypePTW.Wave);
+		Assert.Equal(0, ola.inicio);
+		Assert.Equal(7, ola.final);
+		var copia = new EffectsTextPTW();
+		copia.FromXML(efectos.ToXML().ToString());
+		Assert.Equal(2, copia.Etiquetas.Count);
+	}
+}
