@@ -18,8 +18,7 @@ using UnityEngine.UI;
 
     public partial class CintaMain_MeshEditor : MonoBehaviour
     {
-        // Set in the editor scene; UpdateVersionInfo needs three dot-separated parts (it reads the third).
-        public string ProgramVersion = "1.0.0";
+        public string ProgramVersion;
         PostProcessVolumePTW PPV;
         public GameObject MandosPadre;
 

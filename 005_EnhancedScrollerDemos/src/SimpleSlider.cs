@@ -44,12 +44,12 @@ public class SimpleSlider : MonoBehaviour
 			gameObject.SetActive(true);
 			this.Filtro = Filtro;
 			this.SliderText.text = sliderText;
-			Valor = ValorInicial;
-			ValorLabel.text = Valor.ToString();
 			this.CaptionText.text = CaptionText != null ? CaptionText : "";
 			Slider.maxValue = ValorMax;
 			Slider.minValue = valorMin;
 			Slider.wholeNumbers = wholeNumbers;
+			Valor = ValorInicial;
+			ValorLabel.text = Valor.ToString();
 			PTWTweenGui_Rectransform.Saliendo = false;
 			PTWTweenGui_Rectransform.AvisaraGameObjectalTerminar = true;
 			PTWTweenGui_Rectransform.init();

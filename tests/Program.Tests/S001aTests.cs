@@ -437,4 +437,155 @@ public class S001aTests
 		copia.FromXML(efectos.ToXML().ToString());
 		Assert.Equal(2, copia.Etiquetas.Count);
 	}
+
+	// http-request: a form post with Base64 parameters to the program's server, answered; a page the
+	// server lacks gives the error text instead.
+	[Fact]
+	public void HttpRequest()
+	{
+		Inicio();
+		var libre = new HttpwebrequestPTW(HelperNetWork.ServidorURL + "/Formularios/Account/AddUser/usuariolibre.aspx", "user=nadie_s001");
+		Assert.True(EngineHost.RunUntil(() => libre.Finalizado(), 600));
+		Assert.StartsWith("OK#", libre.Respuesta);
+		Assert.Equal("nadie_s001", HttpwebrequestPTW.Decode64toString(libre.Respuesta.Split('#')[1]));
+		var falta = new HttpwebrequestPTW(HelperNetWork.ServidorURL + "/no/existe.aspx", "a=1");
+		Assert.True(EngineHost.RunUntil(() => falta.Finalizado(), 600));
+		Assert.Contains("404", falta.Respuesta);
+	}
+
+	// flight-instruments: the fuel tank spends by distance, never below empty, and refills up to its capacity.
+	[Fact]
+	public void FlightInstrumentsFuel()
+	{
+		Inicio();
+		var d = new DepositoFuelPTW();
+		d.SetFuel_inMeters(100, 200);
+		d.UpdateGasolina(30);
+		Assert.Equal(70, d.Gasolina);
+		d.UpdateGasolina(500);
+		Assert.Equal(0, d.Gasolina);
+		Assert.True(d.Empty);
+		d.AddFuel(1000);
+		Assert.Equal(200, d.Gasolina);
+	}
+
+	// The rules and error paths the jobs above rest on.
+	[Fact]
+	public void ReglasYErrores()
+	{
+		var env = Entorno();
+		// A message whose bytes can't be read is logged and the rest of the batch still goes through.
+		var gestor = Game.Find<MetaversoController>().GestionarMensajesMetaverso;
+		var otros = new List<MensajeSIXBase>();
+		gestor.ProcesarMensajeEvent += m => otros.Add(m);
+		HelperCache.IDUsuario = 5;
+		gestor.NetworkController_MensajesSIXRecibidosEvent(new List<MensajeSIXRecibido>
+		{
+			new MensajeSIXRecibido(new MensajeSIXBase(), 5),
+			new MensajeSIXRecibido(new SeleccionadaArma_MSG(1, 5), 5),
+		});
+		Assert.Single(otros);
+		// The same weather again changes nothing unless it is forced.
+		var lluvia = EnviromentPTW.LluviaController;
+		lluvia.SetClima(TipoEventoAtmosferico.LluviaIntensa);
+		lluvia.Heavy.SetActive(false);
+		lluvia.SetClima(TipoEventoAtmosferico.LluviaIntensa);
+		Assert.False(lluvia.Heavy.activeSelf);
+		lluvia.UpdateClima(true);
+		Assert.True(lluvia.Heavy.activeSelf);
+		// A picture the cache does not hold reads back as nothing.
+		Assert.Null(HelperCache.SacarTexturadeCache("no_esta.png", "tests"));
+		// The enum store: an unknown id gives null; -1 gives the first enum.
+		EnumeradosSIX.FromXML(EnumeradosSIX.ToXML("").ToString());
+		Assert.Null(EnumeradosSIX.DameEnum(123456L));
+		Assert.NotNull(EnumeradosSIX.DameEnum(-1L));
+		// A colour range asked past its last key gives the out-of-range colour.
+		Assert.Equal(Color.black, new ColorRangePTW().EvaluatetoParcial(2f));
+	}
+
+	// compass-and-markers: the scene's look-at marker turns its back to the camera each frame (or faces
+	// it when not inverted).
+	[Fact]
+	public void CompassLookAtCamera()
+	{
+		Inicio();
+		var marca = Game.Find<LookatCamera>();
+		Assert.NotNull(marca);
+		var cam = new GameObject("camara").transform;
+		marca.transform.position = Vector3.zero;
+		cam.position = new Vector3(0, 0, -5);
+		marca.Init(cam);
+		EngineHost.Run(1);
+		Assert.True(Vector3.Distance(Vector3.forward, marca.transform.forward) < 0.01f);
+		marca.Inverse = false;
+		EngineHost.Run(1);
+		Assert.True(Vector3.Distance(Vector3.back, marca.transform.forward) < 0.01f);
+	}
+
+	// unity-object-extensions: a message to a hidden object (under a hidden parent too) is delivered, and
+	// the object is left hidden where it was; the direct children only are listed.
+	[Fact]
+	public void SendMessageToHiddenObject()
+	{
+		Inicio();
+		var marca = Game.Find<LookatCamera>();
+		var padre = new GameObject("panel oculto");
+		marca.transform.SetParent(padre.transform);
+		padre.SetActive(false);
+		marca.gameObject.SetActive(false);
+		var cam = new GameObject("camara nueva").transform;
+		marca.gameObject.SendMessagePTW("Init", cam);
+		Assert.Same(cam, marca.TransformLookAt);
+		Assert.Same(padre.transform, marca.transform.parent);
+		Assert.False(marca.gameObject.activeSelf);
+		var hijo = new GameObject("hijo");
+		hijo.transform.SetParent(padre.transform);
+		new GameObject("nieto").transform.SetParent(hijo.transform);
+		Assert.Equal(2, padre.GetComponentsInChildrens_SinDescendencia<Transform>().Length);
+	}
+
+	// anim3d-clip-model: the clips picked for an object's path (group, item, clip and the clip's keys)
+	// with their volume, kept through XML and copied.
+	[Fact]
+	public void Anim3dSelectedClips()
+	{
+		Inicio();
+		var sel = new AnimationClipsSeleccionados(0.8f);
+		var clip = new AnimationClipPTW(true) { KeysAnim = new List<KeyAnim>(), TipoAnimacionAnim3D = TipoAnimacionAnim3D.Gun_on };
+		sel.AddClip("Armas", "Canon", "Disparo", clip);
+		sel.AddClip("Motores", "Turbina", "Encender", new AnimationClipPTW(true) { KeysAnim = new List<KeyAnim>() });
+		var leidos = new AnimationClipsSeleccionados(1);
+		leidos.FromXML(new GameObject("avion"), sel.ToXML());
+		Assert.Equal(0.8f, leidos.Volumen, 3);
+		Assert.Equal(2, leidos.Seleccionados.Count);
+		Assert.Equal("Turbina", leidos.Seleccionados[1].Anim3dItem);
+		Assert.Equal("Encender", leidos.Seleccionados[1].AnimClip);
+		Assert.Equal(TipoAnimacionAnim3D.Gun_on, leidos.Seleccionados[0].AnimationClipMIMENIX.TipoAnimacionAnim3D);
+		var copia = new AnimationClipsSeleccionados(0);
+		sel.CopyTo(ref copia);
+		Assert.Equal(0.8f, copia.Volumen, 3);
+		Assert.Equal("Disparo", copia.Seleccionados[0].AnimClip);
+		Assert.True(TipoAnimacionAnim3D.Gun_on.EsArma());
+		Assert.False(TipoAnimacionAnim3D.Gun_off.EsArma());
+	}
+
+	// msgbox-and-progress: the program's message-box service opens the scene's modal box with a progress
+	// bar, moves the bar, and hides it.
+	[Fact]
+	public void MsgboxAndProgress()
+	{
+		Inicio();
+		Assert.NotNull(HelperCache.ModalScreen);
+		HelperCache.MsgBox_Iniciar(true, "Subiendo", null, "Guardar", "Guardando la escena", MsgboxIcon.Info, MsgboxButtons.NoButton, "MSGBox_Ok_Msg");
+		var modal = HelperCache.ModalScreen;
+		Assert.True(modal.gameObject.activeSelf);
+		Assert.True(modal.ProgresoPanel.activeSelf);
+		Assert.Equal("Subiendo", modal.ProgresoText.text);
+		Assert.False(modal.BotonOKYes.gameObject.activeSelf);
+		HelperCache.MsgBox_UpdateProgreso(30, 0, 60);
+		Assert.Equal(30, modal.Progreso.value, 3);
+		Assert.Equal(60, modal.Progreso.maxValue, 3);
+		HelperCache.MsgBox_Hide();
+		Assert.False(modal.gameObject.activeSelf);
+	}
 }

@@ -1,6 +1,8 @@
 // Stand-in for Mono.Nat (UPnP / NAT-PMP port mapping): NatUtility, INatDevice, DeviceEventArgs,
 // Mapping, Protocol, NatProtocol. Plain: no router is searched here, so DeviceFound is never raised
-// and no port is opened. Written from the scripts' calls.
+// and no port is opened; with the setting PROGRAM_NAT=loopback (environment variable) this machine
+// answers as the one UPnP router, and every mapping asked of it is granted (a host on loopback needs
+// none). Written from the scripts' calls.
 using System;
 using System.Threading.Tasks;
 
@@ -56,9 +58,18 @@ namespace Mono.Nat
     {
         public static event EventHandler<DeviceEventArgs> DeviceFound;
 
-        /// <summary>Would search the network for routers; none is looked for here.</summary>
+        /// <summary>Would search the network for routers; none is looked for here, unless PROGRAM_NAT=loopback.</summary>
         public static void StartDiscovery()
         {
+            if (!string.Equals(Environment.GetEnvironmentVariable("PROGRAM_NAT"), "loopback", StringComparison.OrdinalIgnoreCase)) return;
+            Task.Run(() => DeviceFound?.Invoke(null, new DeviceEventArgs(new LoopbackDevice())));
+        }
+
+        // This machine as its own router: it grants every mapping.
+        sealed class LoopbackDevice : INatDevice
+        {
+            public NatProtocol NatProtocol => NatProtocol.Upnp;
+            public Task<Mapping> CreatePortMapAsync(Mapping mapping) => Task.FromResult(mapping);
         }
     }
 }

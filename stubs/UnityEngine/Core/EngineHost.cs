@@ -54,6 +54,27 @@ namespace UnityEngine
 
         public static int SceneCount { get { return s_Scenes.Count; } }
 
+        // What a scene file or prefab holds that the wiring can't invent (the Player's scene description):
+        internal static readonly Dictionary<string, string[]> s_Prefabs = new Dictionary<string, string[]>();
+        internal static readonly Dictionary<string, object> s_Fields = new Dictionary<string, object>();
+
+        // A prefab field "DeclaringType.Field" holds this prefab: paths of type names, "Root" (the root script), "Root/Child"
+        // (Child on a child object of Root's, and so on). Made once, out of any scene (an asset: its scripts get no messages,
+        // FindObjectOfType doesn't see it); its fields are wired inside it first. Instantiate gives an active copy.
+        public static void AddPrefab(string field, params string[] paths)
+        {
+            s_Prefabs[field] = paths ?? new string[0];
+            SceneLoader.ForgetPrefab(field);
+        }
+
+        // An inspector value of "DeclaringType.Field" on every scene-made (or prefab) object of that type: the value itself
+        // (converted to the field's type), a System.Type (a reference to the scene's object of that type: its component,
+        // GameObject or Transform), or, for a list/array of an asset type, a count of blank placeholders. null: stays null.
+        public static void SetField(string field, object value)
+        {
+            s_Fields[field] = value;
+        }
+
         // Runs an action on the engine's thread at the start of the next frame (for stand-ins finishing work on other threads).
         public static void Post(Action action)
         {
@@ -162,6 +183,6 @@ namespace UnityEngine
         public static void ScrollMouse(float delta) { Input.Scroll(new Vector2(0f, delta)); }
 
         // Forgets the registered scenes (for tests that build their own list).
-        public static void ClearScenes() { s_Scenes.Clear(); }
+        public static void ClearScenes() { s_Scenes.Clear(); s_Prefabs.Clear(); s_Fields.Clear(); SceneLoader.ForgetPrefab(null); }
     }
 }

@@ -641,19 +641,25 @@ namespace UnityEngine
         }
 
         // ---- find ----
+        // Prefab assets (EngineHost.AddPrefab) are not scene objects: FindObjectOfType(s) skips them, as Unity does.
+        internal static bool IsPrefabAsset(GameObject g)
+        {
+            return g.m_Scene != null && g.m_Scene.isPrefabAssets;
+        }
+
         internal static Object FindObjectOfType(Type type, bool includeInactive)
         {
             if (type == null) return null;
             if (typeof(GameObject).IsAssignableFrom(type))
             {
                 foreach (GameObject g in s_GameObjects)
-                    if (!g.m_Destroyed && (includeInactive || g.activeInHierarchy)) return g;
+                    if (!g.m_Destroyed && (includeInactive || g.activeInHierarchy) && !IsPrefabAsset(g)) return g;
                 return null;
             }
             if (typeof(Component).IsAssignableFrom(type) || type.IsInterface)
             {
                 foreach (Component c in s_Components)
-                    if (!c.m_Destroyed && type.IsInstanceOfType(c) && c.m_GameObject != null && (includeInactive || c.m_GameObject.activeInHierarchy)) return c;
+                    if (!c.m_Destroyed && type.IsInstanceOfType(c) && c.m_GameObject != null && (includeInactive || c.m_GameObject.activeInHierarchy) && !IsPrefabAsset(c.m_GameObject)) return c;
                 if (!type.IsInterface) return null;
             }
             lock (s_Assets)
@@ -669,13 +675,13 @@ namespace UnityEngine
             if (typeof(GameObject).IsAssignableFrom(type))
             {
                 foreach (GameObject g in s_GameObjects)
-                    if (!g.m_Destroyed && (includeInactive || g.activeInHierarchy)) r.Add(g);
+                    if (!g.m_Destroyed && (includeInactive || g.activeInHierarchy) && !IsPrefabAsset(g)) r.Add(g);
                 return r;
             }
             if (typeof(Component).IsAssignableFrom(type) || type.IsInterface || type == typeof(Object))
             {
                 foreach (Component c in s_Components)
-                    if (!c.m_Destroyed && type.IsInstanceOfType(c) && c.m_GameObject != null && (includeInactive || c.m_GameObject.activeInHierarchy)) r.Add(c);
+                    if (!c.m_Destroyed && type.IsInstanceOfType(c) && c.m_GameObject != null && (includeInactive || c.m_GameObject.activeInHierarchy) && !IsPrefabAsset(c.m_GameObject)) r.Add(c);
                 if (typeof(Component).IsAssignableFrom(type)) return r;
             }
             lock (s_Assets)

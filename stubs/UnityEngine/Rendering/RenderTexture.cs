@@ -9,7 +9,6 @@ namespace UnityEngine
     public class RenderTexture : Texture
     {
         Color[] m_Buffer;
-        bool m_Created;
 
         public static RenderTexture active { get; set; }
 
@@ -67,7 +66,7 @@ namespace UnityEngine
         internal GraphicsFormat graphicsFormat = GraphicsFormat.R8G8B8A8_UNorm;
         public override int mipmapCount => m_MipCount;
 
-        public void Release() { m_Created = false; m_Buffer = null; }
+        public void Release() { m_Buffer = null; }
         public void DiscardContents() { }
 
         // ---- the colour buffer ----
@@ -81,7 +80,6 @@ namespace UnityEngine
         {
             m_Buffer = new Color[m_Width * m_Height];
             for (int i = 0; i < m_Buffer.Length; i++) m_Buffer[i] = c;
-            m_Created = true;
         }
 
         /// <summary>Copies (nearest-sampled) a texture's colours into the buffer.</summary>
@@ -103,7 +101,6 @@ namespace UnityEngine
             }
             else return;
             m_Buffer = buf;
-            m_Created = true;
         }
 
         // ---- temporaries ----

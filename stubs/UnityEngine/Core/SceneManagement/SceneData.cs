@@ -11,6 +11,7 @@ namespace UnityEngine.SceneManagement
         static readonly Dictionary<int, SceneData> s_ByHandle = new Dictionary<int, SceneData>();
         static SceneData s_Active;
         static SceneData s_DontDestroy;
+        static SceneData s_Prefabs;
         internal static SceneData s_Loading;
 
         public readonly int handle;
@@ -18,6 +19,8 @@ namespace UnityEngine.SceneManagement
         public string path;
         public int buildIndex;
         public bool isLoaded;
+        // the holder of the prefabs the Player's scene description declares (EngineHost.AddPrefab): assets, not scene objects
+        internal bool isPrefabAssets;
 
         internal SceneData(string name, int buildIndex)
         {
@@ -66,12 +69,28 @@ namespace UnityEngine.SceneManagement
             }
         }
 
+        // Where prefab assets live: no loaded scene, never unloaded by a scene load, not found by FindObjectOfType.
+        internal static SceneData Prefabs
+        {
+            get
+            {
+                if (s_Prefabs == null)
+                {
+                    s_Prefabs = new SceneData("Prefabs", -1);
+                    s_Prefabs.path = string.Empty;
+                    s_Prefabs.isPrefabAssets = true;
+                }
+                return s_Prefabs;
+            }
+        }
+
         internal static void ResetAll()
         {
             s_Loaded.Clear();
             s_ByHandle.Clear();
             s_Active = null;
             s_DontDestroy = null;
+            s_Prefabs = null;
             s_Loading = null;
         }
     }

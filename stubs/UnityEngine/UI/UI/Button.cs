@@ -9,6 +9,13 @@ namespace UnityEngine.UI
     [AddComponentMenu("UI/Button", 30)]
     public class Button : Selectable, IPointerClickHandler, ISubmitHandler
     {
+        // scene-made: its Image (the target graphic) and a Text child, as Unity's "UI > Button" menu makes it
+        internal override void SceneDefaults()
+        {
+            if (targetGraphic == null && GetComponentInChildren<Text>(true) == null) SceneParts.Child<Text>(transform, "Text");
+            base.SceneDefaults();
+        }
+
         [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
 

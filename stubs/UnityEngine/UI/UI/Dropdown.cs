@@ -91,6 +91,24 @@ namespace UnityEngine.UI
 
         public bool IsExpanded => m_Dropdown != null;
 
+        // scene-made: its own Image, a Label (captionText) and the inactive Template/Viewport/Content/Item (a Toggle) with its
+        // Item Label (itemText), as Unity's menu makes it
+        internal override void SceneDefaults()
+        {
+            if (m_Template == null)
+            {
+                SceneParts.OwnGraphic(this);
+                if (m_CaptionText == null) m_CaptionText = SceneParts.Child<Text>(transform, "Label");
+                RectTransform template = SceneParts.Child<RectTransform>(transform, "Template");
+                template.gameObject.SetActive(false);
+                RectTransform content = SceneParts.Child<RectTransform>(SceneParts.Child<RectTransform>(template, "Viewport"), "Content");
+                Toggle item = SceneParts.Child<Toggle>(content, "Item");
+                if (m_ItemText == null) m_ItemText = SceneParts.Child<Text>(item.transform, "Item Label");
+                m_Template = template;
+            }
+            base.SceneDefaults();
+        }
+
         protected override void Awake()
         {
             if (m_CaptionImage != null) m_CaptionImage.enabled = m_CaptionImage.sprite != null;

@@ -334,6 +334,18 @@ namespace UnityEngine.UI
             UpdateLabel();
         }
 
+        // scene-made: its own Image, a Placeholder and a Text child (textComponent)
+        internal override void SceneDefaults()
+        {
+            if (m_TextComponent == null)
+            {
+                SceneParts.OwnGraphic(this);
+                if (m_Placeholder == null) m_Placeholder = SceneParts.Child<Text>(transform, "Placeholder");
+                m_TextComponent = SceneParts.Child<Text>(transform, "Text");
+            }
+            base.SceneDefaults();
+        }
+
         protected override void OnEnable()
         {
             base.OnEnable();

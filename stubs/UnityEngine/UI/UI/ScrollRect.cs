@@ -95,6 +95,16 @@ namespace UnityEngine.UI
 
         public Vector2 velocity { get => m_Velocity; set => m_Velocity = value; }
 
+        // scene-made: Viewport (Image) with its Content, the viewport and content of the scroll view
+        internal override void SceneDefaults()
+        {
+            if (m_Content == null)
+            {
+                if (m_Viewport == null) m_Viewport = SceneParts.Child<Image>(transform, "Viewport").rectTransform;
+                m_Content = SceneParts.Child<RectTransform>(m_Viewport, "Content");
+            }
+        }
+
         protected override void OnEnable()
         {
             base.OnEnable();

@@ -66,6 +66,19 @@ namespace UnityEngine.UI
 
         private float stepSize => m_NumberOfSteps > 1 ? 1f / (m_NumberOfSteps - 1) : 0.1f;
 
+        // scene-made: its own Image, Sliding Area/Handle (handleRect, the target graphic)
+        internal override void SceneDefaults()
+        {
+            if (m_HandleRect == null)
+            {
+                SceneParts.OwnGraphic(this);
+                Image handle = SceneParts.Child<Image>(SceneParts.Child<RectTransform>(transform, "Sliding Area"), "Handle");
+                m_HandleRect = handle.rectTransform;
+                if (targetGraphic == null) targetGraphic = handle;
+            }
+            base.SceneDefaults();
+        }
+
         protected override void OnEnable()
         {
             base.OnEnable();

@@ -94,6 +94,12 @@ namespace UnityEngine.UI
             set => m_TargetGraphic = value;
         }
 
+        // scene-made: its Image as target graphic (subclasses add their parts first)
+        internal override void SceneDefaults()
+        {
+            if (m_TargetGraphic == null) m_TargetGraphic = SceneParts.OwnGraphic(this);
+        }
+
         protected override void Awake()
         {
             if (m_TargetGraphic == null) m_TargetGraphic = GetComponent<Graphic>();

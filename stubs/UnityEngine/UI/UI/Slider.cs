@@ -89,6 +89,20 @@ namespace UnityEngine.UI
 
         protected virtual float stepSize => wholeNumbers ? 1 : (maxValue - minValue) * 0.1f;
 
+        // scene-made: Background, Fill Area/Fill (fillRect), Handle Slide Area/Handle (handleRect, the target graphic)
+        internal override void SceneDefaults()
+        {
+            if (m_FillRect == null && m_HandleRect == null)
+            {
+                SceneParts.Child<Image>(transform, "Background");
+                m_FillRect = SceneParts.Child<Image>(SceneParts.Child<RectTransform>(transform, "Fill Area"), "Fill").rectTransform;
+                Image handle = SceneParts.Child<Image>(SceneParts.Child<RectTransform>(transform, "Handle Slide Area"), "Handle");
+                m_HandleRect = handle.rectTransform;
+                if (targetGraphic == null) targetGraphic = handle;
+            }
+            base.SceneDefaults();
+        }
+
         protected override void OnEnable()
         {
             base.OnEnable();

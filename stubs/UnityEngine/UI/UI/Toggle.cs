@@ -40,6 +40,19 @@ namespace UnityEngine.UI
             base.OnDestroy();
         }
 
+        // scene-made: Background (the target graphic) with its Checkmark (graphic), and a Label unless it has a Text
+        internal override void SceneDefaults()
+        {
+            if (graphic == null && targetGraphic == null)
+            {
+                Image background = SceneParts.Child<Image>(transform, "Background");
+                graphic = SceneParts.Child<Image>(background.transform, "Checkmark");
+                targetGraphic = background;
+                if (GetComponentInChildren<Text>(true) == null) SceneParts.Child<Text>(transform, "Label");
+            }
+            base.SceneDefaults();
+        }
+
         protected override void OnEnable()
         {
             base.OnEnable();

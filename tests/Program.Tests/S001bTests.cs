@@ -1,0 +1,499 @@
+// Jobs of slice s001b (001_UnrealTPS/src MPTW_Manager.cs … the end, ../shared/jobs/001-b.md), each from the
+// start: the Player's scenes are loaded, the editor runs, and the job's code is used on the objects of the
+// running program (the metaverse controller, the environment's sun and moon, the editor's panels …).
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class S001bTests
+{
+	static void Inicio()
+	{
+		Game.Start(30);
+	}
+
+	// avatar-required-objects: the metaverse controller's avatar bundle lists every body bone to sync.
+	[Fact]
+	public void AvatarRequiredObjects()
+	{
+		Inicio();
+		var metaverso = Game.Find<MetaversoController>();
+		Assert.NotNull(metaverso);
+		var obligatorios = metaverso.ObjetosObligatorios;
+		obligatorios.HumanBodyAvatar.Clear();
+		obligatorios.CrearLista();
+		int huesos = System.Enum.GetValues(typeof(HumanBodyBones)).Length;
+		Assert.Equal(huesos, obligatorios.HumanBodyAvatar.Count);
+		Assert.All(obligatorios.HumanBodyAvatar, h => Assert.True(h.Sincronizar));
+	}
+
+	// six-message-types: a meeting point and a page shown, to bytes and back.
+	[Fact]
+	public void SixMessageTypes()
+	{
+		Inicio();
+		var m = new MeetingPoint_MSG(new Vector3(1, 2, 3), Quaternion.Euler(0, 90, 0));
+		var b = new MensajeSIXBase();
+		b.CargarMensaje(m.Bytes);
+		Assert.Equal(TipoMensajeSIXBase.MensajeSIXPP, b.TipoMensajeSIXBase);
+		Assert.Equal((byte)TipoMensajesSIXPP.MeetingPoint, b.TipoSubMensajeByte);
+		var r = new MeetingPoint_MSG(b.BytesDatos, b.Cabecera);
+		Assert.Equal(new Vector3(1, 2, 3), r.Posicion);
+		Assert.True(Quaternion.Angle(Quaternion.Euler(0, 90, 0), r.Rotacion) < 0.01f);
+		var p = new MensajeSIXBase();
+		p.CargarMensaje(new MostraPagina_MSG(12).Bytes);
+		Assert.Equal(12, new MostraPagina_MSG(p.BytesDatos, p.Cabecera).PaginaIndex);
+	}
+
+	// sun-moon-clock: the scene's sun and moon clock places the sun for a date, hour and place (above the
+	// horizon at midday in Madrid, below it at one in the morning) and keeps them through its XML.
+	[Fact]
+	public void SunMoonClock()
+	{
+		Inicio();
+		var env = Game.Find<EnviromentPTW_Controller>();
+		var reloj = env.SunMoon.RotacionSolLuna;
+		var sol = new GameObject("sol").transform;
+		reloj.latitude = 40.4; reloj.longitude = -3.7; reloj.Year = 2021; reloj.Month = 6; reloj.Day = 21;
+		reloj.hora = 14;
+		Assert.True(reloj.UpdatePTW(sol, null, null));
+		Assert.True(reloj.ElevacionSol > 50);
+		var copia = new SunScript();
+		copia.FromXML(reloj.ToXML().ToString());
+		reloj.hora = 1;
+		reloj.UpdatePTW(sol, null, null);
+		Assert.True(reloj.ElevacionSol < 0);
+		Assert.Equal(14, copia.hora, 2);
+		Assert.Equal(21, copia.Day);
+		reloj.Day = 31;
+		Assert.False(reloj.UpdatePTW(sol, null, null)); // 31 June is no date
+	}
+
+	// record-table-data: a table's field definitions, records with values, the cursor and its XML.
+	[Fact]
+	public void RecordTableData()
+	{
+		Inicio();
+		var ds = new DataSourcePTW(true) { Name = "Puntos" };
+		var nombre = ds.RecordDefinition.AddField("Nombre", TipoVariableSIX.String, true, "");
+		var puntos = ds.RecordDefinition.AddField("Puntos", TipoVariableSIX.Number, true, 0f);
+		Assert.Equal(0, nombre.IDField);
+		Assert.Equal(1, puntos.IDField);
+		var a = ds.CreateNewRecord();
+		a.SetValue(0, "Ana");
+		a.SetValue(1, 10f);
+		var b = ds.CreateNewRecord();
+		b.SetValue(0, "Bea");
+		b.SetValue(1, 7f);
+		var set = ds.RecordSetPTW;
+		Assert.Equal(2, set.Count);
+		set.MoveFirst();
+		Assert.False(set.BOF);
+		set.MoveNext();
+		set.MoveNext();
+		Assert.True(set.EOF);
+		var copia = new DataSourcePTW();
+		var carga = copia.FromXML(ds.ToXML().ToString());
+		while (carga.MoveNext()) { }
+		Assert.Equal("Puntos", copia.Name);
+		Assert.Equal(2, copia.RecordSetPTW.Count);
+		Assert.Equal("Bea", copia.RecordSetPTW.Records[1].GetValue(0).ToString());
+	}
+
+	// ptw-xml-format: nodes of several value types written and read back by name, compressed "--T" text too.
+	[Fact]
+	public void PtwXmlFormat()
+	{
+		Inicio();
+		var x = new PTW_XML();
+		x.CrearNodo("N", 42);
+		x.CrearNodo("F", 1.5f);
+		x.CrearNodo("T--T", "texto con <etiquetas> y acentos: áé");
+		string xml = x.CrearNodoFinal("Raiz", x.XML).ToString();
+		var r = new PTW_XML(new PTW_XML(xml).Nodo("Raiz"));
+		Assert.Equal(42, r.Nodo("N").ToINT());
+		Assert.Equal(1.5f, r.Nodo("F").ToFloat());
+		Assert.Equal("texto con <etiquetas> y acentos: áé", r.Nodo("T--T"));
+		Assert.Equal("def", r.Nodo("NoEsta", "", "def"));
+	}
+
+	// rotation-math: the SQUAD spline passes through its key rotations and stays unit length between them.
+	[Fact]
+	public void RotationMath()
+	{
+		Inicio();
+		var q0 = Quaternion.Euler(0, 0, 0);
+		var q1 = Quaternion.Euler(0, 30, 0);
+		var q2 = Quaternion.Euler(0, 60, 0);
+		var q3 = Quaternion.Euler(0, 90, 0);
+		var t = typeof(MeetingPoint_MSG).Assembly.GetType("SQUAD_QuartenionPTW");
+		var squad = t.GetMethod("SQUAD_PTW");
+		Quaternion Eval(float f) => (Quaternion)squad.Invoke(null, new object[] { q0, q1, q2, q3, f });
+		Assert.True(Quaternion.Angle(q1, Eval(0)) < 0.1f);
+		Assert.True(Quaternion.Angle(q2, Eval(1)) < 0.1f);
+		var mitad = Eval(0.5f);
+		Assert.Equal(45f, mitad.eulerAngles.y, 0);
+		Assert.Equal(1f, Mathf.Sqrt(mitad.x * mitad.x + mitad.y * mitad.y + mitad.z * mitad.z + mitad.w * mitad.w), 3);
+	}
+
+	// player-hud-panel: the scene's player panel moves into another parent stretched to it, and comes back.
+	[Fact]
+	public void PlayerHudPanel()
+	{
+		Inicio();
+		var panel = Game.Find<PanelPlayer>();
+		Assert.NotNull(panel);
+		var original = panel.transform.parent;
+		var ancla = new GameObject("AnclaVR").AddComponent<RectTransform>();
+		panel.SetPadre(ancla);
+		Assert.Same(ancla, panel.transform.parent);
+		Assert.Equal(Vector3.zero, panel.Rect.anchoredPosition3D);
+		Assert.Equal(Vector2.zero, panel.Rect.sizeDelta);
+		panel.SetPadreOriginal();
+		Assert.Same(original, panel.transform.parent);
+	}
+
+	// transform-serialisation: a transform snapshot through XML back onto another transform.
+	[Fact]
+	public void TransformSerialisation()
+	{
+		Inicio();
+		var a = new GameObject("a").transform;
+		a.localPosition = new Vector3(1, 2, 3);
+		a.localEulerAngles = new Vector3(0, 45, 0);
+		a.localScale = new Vector3(2, 2, 2);
+		var foto = new TransformPTW(a);
+		var leida = new TransformPTW(true);
+		leida.FromXML(foto.ToXML().ToString());
+		var b = new GameObject("b").transform;
+		leida.ToTransform(b, true);
+		Assert.Equal(new Vector3(1, 2, 3), b.localPosition);
+		Assert.Equal(45f, b.localEulerAngles.y, 2);
+		Assert.True(leida.EsIgual(b));
+		b.localPosition = Vector3.zero;
+		Assert.False(leida.EsIgual(b));
+	}
+
+	// six-variables-memory: the scene's variables (made by the 2D canvas's start) saved and loaded back.
+	[Fact]
+	public void SixVariablesMemory()
+	{
+		Inicio();
+		Assert.NotNull(VariablesSIXMemory.VariableMemoryState);
+		var vidas = VariablesSIXMemory.CrearVariable("vidas", TipoVariableSIX.Number, 3f);
+		var nombre = VariablesSIXMemory.CrearVariable("nombre", TipoVariableSIX.String, "Ana");
+		string xml = VariablesSIXMemory.ToXML().ToString();
+		MovementEffects.Timing.RunCoroutine(VariablesSIXMemory.FromXML(xml));
+		EngineHost.Run(5);
+		Assert.Equal(3f, System.Convert.ToSingle(VariablesSIXMemory.DameVariable(vidas.IDvar).value));
+		Assert.Equal("Ana", VariablesSIXMemory.DameVariable(nombre.IDvar).value);
+		Assert.Equal("vidas", VariablesSIXMemory.DameVariable(vidas.IDvar).Name);
+	}
+
+	// physics-query-helpers: the volume of a closed mesh, scaled by its transform (mirrored axes too).
+	[Fact]
+	public void MeshVolume()
+	{
+		Inicio();
+		var cubo = GameObject.CreatePrimitive(PrimitiveType.Cube);
+		var mesh = cubo.GetComponent<MeshFilter>().sharedMesh;
+		Assert.Equal(1f, mesh.ComputeVolume(cubo.transform), 3);
+		cubo.transform.localScale = new Vector3(2, -1, 3);
+		Assert.Equal(6f, mesh.ComputeVolume(cubo.transform), 3);
+	}
+
+	// value-format-helpers: byte sizes, thousands separators and the null check.
+	[Fact]
+	public void ValueFormatHelpers()
+	{
+		Inicio();
+		var inv = System.Globalization.CultureInfo.InvariantCulture;
+		Assert.Equal("1.50Kb", 1536L.ToStringSizeMemory(inv));
+		Assert.Equal("2.00Mb", (2L * 1048576).ToStringSizeMemory(inv));
+		Assert.Equal("1,234,567", 1234567.ToStringSeparacion(new System.Globalization.CultureInfo("en-US")));
+		Assert.False(MethodExtenders.IsNull(new GameObject("x")));
+		Assert.True(MethodExtenders.IsNull(null));
+	}
+
+	// text-tag-string-helpers: rich-text tags stripped from a text; values parsed from the saved text.
+	[Fact]
+	public void TextTagStringHelpers()
+	{
+		Inicio();
+		Assert.Equal("hola mundo", "<b>hola</b> <color=#FF0000>mundo</color>".TextRaw());
+		Assert.Equal(new Vector3(1, 2.5f, -3), "1,2.5,-3".toVector3());
+		Assert.True("1".ToBool());
+		Assert.Equal(EaseType.easeOutBounce, "easeOutBounce".ToEaseType());
+	}
+
+	// reflected-object-fields: a scene script's public fields read, written and restored from XML
+	// through reflection; a field set on a script found by its type name.
+	[Fact]
+	public void ReflectedObjectFields()
+	{
+		Inicio();
+		var env = Game.Find<EnviromentPTW_Controller>();
+		env.IluminacinoTiempo = 1.5f;
+		var r = new ReflectedObjectPTW(env, "entorno");
+		Assert.Equal(1.5f, r.Getvalue<float>("IluminacinoTiempo"));
+		string xml = r.ToXML().ToString();
+		r.SetValue("IluminacinoTiempo", 4f);
+		Assert.Equal(4f, env.IluminacinoTiempo);
+		r.FromXML(xml);
+		Assert.Equal(1.5f, env.IluminacinoTiempo);
+		Assert.True(ReflexionScriptsPTW.SetVariable(env.gameObject, "EnviromentPTW_Controller", "RadioAccionMultiplicador", 0.75f));
+		Assert.Equal(0.75f, env.RadioAccionMultiplicador);
+	}
+
+	// tps-data-types: a view-cast result keeps what it is given.
+	[Fact]
+	public void TpsDataTypes()
+	{
+		Inicio();
+		var v = new UnrealTPS.AI.ViewCastInfo(true, new Vector3(1, 0, 2), 2, 30);
+		Assert.True(v.hit);
+		Assert.Equal(new Vector3(1, 0, 2), v.point);
+		Assert.Equal(30, v.angle);
+		Assert.Equal(7, System.Enum.GetValues(typeof(UnrealTPS.AttackType)).Length);
+	}
+
+	// self-destruct-timer: an effect object with a life time is gone once that time has passed.
+	[Fact]
+	public void SelfDestructTimer()
+	{
+		Inicio();
+		var efecto = new GameObject("explosion");
+		new GameObject("chispa").transform.SetParent(efecto.transform);
+		var sd = efecto.AddComponent<SelfDestruct>();
+		sd.lifeTime = 0.5f;
+		EngineHost.Run(10);
+		Assert.True(efecto != null);
+		EngineHost.Run(40);
+		Assert.True(efecto == null);
+	}
+
+	// The rules and error paths the jobs above rest on.
+	[Fact]
+	public void ReglasYErrores()
+	{
+		Inicio();
+		// A record set stops at its ends: BOF before the first record, EOF after the last.
+		var ds = new DataSourcePTW(true);
+		ds.RecordDefinition.AddField("n", TipoVariableSIX.Number, true, 0f);
+		ds.CreateNewRecord();
+		var set = ds.RecordSetPTW;
+		set.MoveFirst();
+		set.MovePrevius();
+		set.MovePrevius();
+		Assert.True(set.BOF);
+		Assert.Equal(-1, set.Cursor);
+		// A field of an unknown type is not added.
+		Assert.Null(ds.RecordDefinition.AddField("x", TipoVariableSIX.Nil, true, null));
+		// A HiScore table's records live on the server: its saved text loads with none.
+		ds.DataSourceType = DataSourceType.HiScore;
+		Assert.True(ds.DataSourceServerSide);
+		var copia = new DataSourcePTW();
+		var carga = copia.FromXML(ds.ToXML().ToString());
+		while (carga.MoveNext()) { }
+		Assert.Equal(0, copia.RecordSetPTW.Count);
+		// A missing XML node reads as its default; a bad date leaves the sun where it was.
+		Assert.Equal("7", new PTW_XML("<a>1</a>").Nodo("b", "", "7"));
+		var reloj = new SunScript { Month = 13 };
+		Assert.False(reloj.UpdatePTW(null, null, null));
+		// A transform snapshot compares with tolerance only on what it holds.
+		var t = new GameObject("t").transform;
+		var foto = new TransformPTW(t);
+		t.localPosition = new Vector3(0.00001f, 0, 0);
+		Assert.True(foto.EsIgual(t));
+	}
+
+	// avatar-chat-bubble: the scene's chat bubble types a message out one character every 0.05 s, then
+	// hides 5 s after the last one; a second message continues after the first.
+	[Fact]
+	public void AvatarChatBubble()
+	{
+		Inicio();
+		var burbuja = Game.Find<PanelChatAvatarPTW>();
+		Assert.NotNull(burbuja);
+		burbuja.AddTexto("hola");
+		EngineHost.Run(4);
+		Assert.StartsWith("h", burbuja.Chat.text);
+		Assert.True(burbuja.Chat.text.Length < 5);
+		EngineHost.Run(30);
+		Assert.Equal("hola" + System.Environment.NewLine, burbuja.Chat.text);
+		burbuja.AddTexto("ok");
+		EngineHost.Run(30);
+		Assert.Equal("hola" + System.Environment.NewLine + "ok" + System.Environment.NewLine, burbuja.Chat.text);
+		Assert.True(burbuja.gameObject.activeSelf);
+		EngineHost.Run(60 * 6);
+		Assert.False(burbuja.gameObject.activeSelf);
+	}
+
+	// slider-spinner-toggle-widgets: the scene's three-state toggle shows "mixed" with its null button,
+	// gives the caller's default while mixed, and a click on the null button makes it On and says so.
+	[Fact]
+	public void ThreeStateToggle()
+	{
+		Inicio();
+		var t = Game.Find<TogglePTW>();
+		Assert.NotNull(t);
+		var cambios = new List<string>();
+		t.ValorCambiado += (v, on) => cambios.Add(v + "/" + on);
+		t.Value = TogglePTWValor.Nulo;
+		Assert.True(t.NullBoton.gameObject.activeSelf);
+		Assert.True(t.Esnulo);
+		Assert.True(t.DameValor(true));
+		Assert.False(t.DameValor(false));
+		t.NullBoton_Click();
+		Assert.False(t.NullBoton.gameObject.activeSelf);
+		Assert.True(t.isOn);
+		t.Toggle.isOn = false;
+		t.Toogle_Click();
+		Assert.Equal(new[] { "On/True", "Off/False" }, cambios);
+		t.SetValor(true);
+		Assert.Equal(2, cambios.Count);
+	}
+
+	// tmp-font-material: a text material's face, outline and glow settings kept through its XML; two
+	// wrappers are the same material when their ids are.
+	[Fact]
+	public void TmpFontMaterial()
+	{
+		Inicio();
+		var m = new MaterialFont(new Material(Shader.Find("TextMeshPro/Distance Field")));
+		m._FaceColor = Color.red;
+		m._FaceDilate = 0.25f;
+		m._OutlineWidth = 0.1f;
+		m.GLOW_ON = true;
+		string xml = m.ToXML();
+		var copia = new MaterialFont(new Material(Shader.Find("TextMeshPro/Distance Field")));
+		copia.FromXML(xml, null);
+		Assert.Equal(Color.red, copia._FaceColor);
+		Assert.Equal(0.25f, copia._FaceDilate, 3);
+		Assert.Equal(0.1f, copia._OutlineWidth, 3);
+		Assert.True(copia.GLOW_ON);
+		Assert.True(copia == m);
+		Assert.False(new MaterialFont(new Material(Shader.Find("TextMeshPro/Distance Field"))) == m);
+	}
+
+	// color-range-zones: keys inside a zone keep their place within it when the zone's end moves (a key
+	// halfway through 0.4..0.8 goes to 0.5 when the zone becomes 0.4..0.6); the zone keeps its XML.
+	[Fact]
+	public void ColorRangeZones()
+	{
+		Inicio();
+		var r = new ColorRangePTW();
+		r.AddZona("Agua", Color.blue, 0.4f, "mar");
+		r.AddZona("Tierra", Color.green, 0.8f, "suelo");
+		r.AddColor(0.6f, Color.red);
+		r.AddColor(0.2f, Color.white);
+		r.ModificarZona("Tierra", 0.6f);
+		Assert.Equal(0.5f, r[1].porcentaje, 3);
+		Assert.Equal(0.2f, r[0].porcentaje, 3);
+		r.ModificarZona("NoEsta", 0.9f);
+		Assert.Equal(0.6f, r.Zonas[1].hasta, 3);
+		var z = new RangeColorZona(r.Zonas[1].ToXML().ToString());
+		Assert.Equal("Tierra", z.Nombre);
+		Assert.Equal(0.4f, z.desde, 3);
+		Assert.Equal("suelo", z.ToolTipText);
+	}
+
+	// transform-tween-animation: a transform tweened from its From to its To position over the time
+	// given (linear ease), reaching To at the end and telling its listeners.
+	[Fact]
+	public void TransformTweenAnimation()
+	{
+		Inicio();
+		var puerta = new GameObject("puerta");
+		var tween = puerta.AddComponent<PTWTweenAnimation>();
+		tween.Position = true;
+		tween.From_Position = Vector3.zero;
+		tween.To_Position = new Vector3(10, 0, 0);
+		tween.TimeInSeconds = 1;
+		tween.Times = 0; // once (-1 repeats for ever)
+		bool fin = false;
+		tween.FinLeanTweenEvent += () => fin = true;
+		tween.Inicializar(0, 1);
+		EngineHost.Run(30);
+		Assert.InRange(puerta.transform.localPosition.x, 4f, 6f);
+		EngineHost.Run(40);
+		Assert.Equal(10f, puerta.transform.localPosition.x, 2);
+		Assert.True(fin);
+	}
+
+	// texture-and-misc-extensions: a mesh cloned keeps its vertices and triangles and is a new mesh.
+	[Fact]
+	public void MeshClone()
+	{
+		Inicio();
+		var m = new Mesh { name = "tri" };
+		m.vertices = new[] { Vector3.zero, Vector3.up, Vector3.right };
+		m.triangles = new[] { 0, 1, 2 };
+		var c = Voxeland5.MeshExtensions.Clone(m);
+		Assert.NotSame(m, c);
+		Assert.Equal(m.vertices, c.vertices);
+		Assert.Equal(new[] { 0, 1, 2 }, c.triangles);
+		Assert.Equal("tri_clone", c.name);
+	}
+
+	// water-manager: the scene's water manager names a scene's flow maps after its creator and id, in the
+	// FluidMaps folder it makes, and each water of a sector adds the sector's suffix.
+	[Fact]
+	public void WaterManagerFlowMapNames()
+	{
+		Inicio();
+		var agua = Game.Find<WaterSystemKriptoManager>();
+		Assert.NotNull(agua);
+		agua.SetIDSIX("7", "3");
+		string carpeta = System.IO.Path.Combine(Application.persistentDataPath, "FluidMaps");
+		Assert.True(System.IO.Directory.Exists(carpeta));
+		Assert.Equal(System.IO.Path.Combine(carpeta, "3_7"), WaterSystemKriptoManager.NombreCompletoFicheroFluidTexture_PathCompleto);
+		var datos = new WaterSystemKiptoFXData { Sector = new Vector2(2, -1) };
+		Assert.EndsWith("3_7_2_-1", datos.NombreCompletoFicheroFluidTexture_PathCompleto);
+	}
+
+	// audio-property-animation-key: an audio key's volume reaches its audio sources, is copied and kept
+	// through XML; a changed volume marks it dirty.
+	[Fact]
+	public void AudioPropertyAnimationKey()
+	{
+		Inicio();
+		var fuente = new GameObject("altavoz").AddComponent<AudioSource>();
+		var key = new Propiedad_KeyData(TipoKeyAnimationClipPTW.PropiedadAudio) { Audios = new[] { fuente }, TieneAudios = true };
+		key.Dirty = false;
+		key.Volumen = 0.3f;
+		Assert.True(key.Dirty);
+		Assert.Equal(0.3f, fuente.volume, 3);
+		AnimationMIMENIX_Key_Data copia = null;
+		key.CopyTo(ref copia);
+		Assert.Equal(0.3f, copia.Volumen, 3);
+		Assert.Null(copia.Audios);
+		var leida = new Propiedad_KeyData(TipoKeyAnimationClipPTW.PropiedadAudio);
+		leida.FromXML(key.ToXML());
+		Assert.Equal(0.3f, leida.Volumen, 3);
+		Assert.True(leida.TieneAudios);
+	}
+
+	// modal-dialog-progress: the scene's message box shows a question with Yes/No, and answers through
+	// the action of the button pressed once it has closed.
+	[Fact]
+	public void ModalDialog()
+	{
+		Inicio();
+		var modal = Game.Find<ModalScreenController>();
+		Assert.NotNull(modal);
+		string respuesta = null;
+		modal.MSGBox(false, "", null, "Borrar", "¿Borrar la escena?", MsgboxIcon.Question, MsgboxButtons.Yes_No,
+			() => respuesta = "si", () => respuesta = "no");
+		Assert.True(modal.gameObject.activeSelf);
+		Assert.Equal("Borrar", modal.CaptionText.text);
+		Assert.Equal("¿Borrar la escena?", modal.MensajeText.text);
+		Assert.True(modal.BotonOKYes.gameObject.activeSelf);
+		Assert.True(modal.Cancel_No.gameObject.activeSelf);
+		Assert.Same(modal.Iconos[(int)MsgboxIcon.Question], modal.Icon.sprite);
+		modal.Cancel_Click();
+		EngineHost.Run(90);
+		Assert.Equal("no", respuesta);
+		Assert.False(modal.gameObject.activeSelf);
+	}
+}

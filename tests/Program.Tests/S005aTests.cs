@@ -1,0 +1,568 @@
+// Jobs of slice s005a (005_EnhancedScrollerDemos/src ActionPath.cs … DisolversPTW.cs: the mesh editor
+// and the scene asset model, ../shared/jobs/005-a.md), each from the start: the Player's scenes are
+// loaded, the editor runs, and the job's code is used on objects of the running program.
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+public class S005aTests
+{
+	// The editor scene is running: CintaMain_MeshEditor is the editor found by the program.
+	static CintaMain_MeshEditor Editor()
+	{
+		Game.Start(30);
+		var editor = Game.Find<CintaMain_MeshEditor>();
+		Assert.NotNull(editor);
+		return editor;
+	}
+
+	// A scene object as the editor makes one: an Asset on a GameObject under the editor's root.
+	static Asset NuevoAsset(CintaMain_MeshEditor editor, string nombre)
+	{
+		var go = new GameObject(nombre);
+		go.transform.SetParent(editor.transform);
+		var asset = new Asset();
+		asset.GameObject = go;
+		return asset;
+	}
+
+	// editor-startup-and-updates: scene 1 holds the editor, its Awake registered it and its start ran.
+	[Fact]
+	public void EditorStarts()
+	{
+		var editor = Editor();
+		Assert.Same(editor, helperPTW.CintaMain_MeshEditor);
+		Assert.True(helperPTW.isPlayingPrograma);
+	}
+
+	// asset-base-model: an asset's default path is made on demand, once, and XML booleans read back.
+	[Fact]
+	public void AssetDefaultPath()
+	{
+		var asset = NuevoAsset(Editor(), "cubo");
+		PathGameObject path = asset.DameDefaultPath(true);
+		Assert.NotNull(path);
+		Assert.True(path.IsDefault);
+		Assert.Same(path, asset.DameDefaultPath(false));
+		Assert.True(asset.ExistePath(false));
+		Assert.True(Helper_CargaXML.buleano("true"));
+		Assert.False(Helper_CargaXML.buleano("0"));
+	}
+
+	// mesh-asset-tree: a child added to a parent row is its descendant; rows sort by Zorder.
+	[Fact]
+	public void MeshAssetTree()
+	{
+		var editor = Editor();
+		var padre = new AssetMesh(NuevoAsset(editor, "padre"));
+		var hijo = new AssetMesh(NuevoAsset(editor, "hijo"));
+		var nieto = new AssetMesh(NuevoAsset(editor, "nieto"));
+		padre.AddHijo(hijo);
+		padre.AddHijo(hijo);
+		hijo.AddHijo(nieto);
+		Assert.Single(padre.Hijos);
+		Assert.Same(padre, hijo.PadreAsset);
+		Assert.True(nieto.EsDescendiente(padre));
+		Assert.False(padre.EsDescendiente(nieto));
+		hijo.Zorder = 1;
+		nieto.Zorder = 2;
+		Assert.Equal(-1, hijo.CompareTo(nieto));
+	}
+
+	// clone-records: a clone record is kept once per new path; AddRange does not check.
+	[Fact]
+	public void CloneRecords()
+	{
+		var asset = NuevoAsset(Editor(), "clonado");
+		var path = asset.DameDefaultPath(true);
+		var clonados = new ClonadosPTW();
+		clonados.Add(new ClonadoDataPath(ClonadoDataBase.ClonadoDataType.Path) { New = path });
+		clonados.Add(new ClonadoDataPath(ClonadoDataBase.ClonadoDataType.Path) { New = path });
+		Assert.Equal(1, clonados.Count);
+		clonados.AddRange(new List<ClonadoDataBase> { new ClonadoDataPath(ClonadoDataBase.ClonadoDataType.Path) { New = path } });
+		Assert.Equal(2, clonados.Count);
+	}
+
+	// transform-keyframes: rotation keys on a path, looked up by percentage, survive the XML round trip.
+	[Fact]
+	public void RotationKeys()
+	{
+		var path = NuevoAsset(Editor(), "rotado").DameDefaultPath(true);
+		var rotaciones = new CLocalRotations(path);
+		rotaciones.ADDorModify(0.5f, Quaternion.Euler(0, 90, 0));
+		rotaciones.ADDorModify(0.2f, Quaternion.identity);
+		Assert.Equal(1, rotaciones.DameSubkeyIndex(0.6f));
+		Assert.Equal(-1, rotaciones.DameSubkeyIndex(0.1f));
+		var copia = new CLocalRotations(path);
+		copia.FromXML(rotaciones.ToXML(), path, 0);
+		Assert.Equal(2, copia.items.Count);
+	}
+
+	// misc-object-keyframes: a zone key between two keys is placed at its fraction of the segment.
+	[Fact]
+	public void ZoneKeyInterpolates()
+	{
+		Editor();
+		var a = new ZonaPTW { PorcentajeSegmento = 0.2f };
+		var b = new ZonaPTW { PorcentajeSegmento = 0.6f };
+		Assert.Equal(0.5f, a.Interpolar(b, 0.4f).PorcentajeSegmento, 4);
+	}
+
+	// asset-mover-links: a collider switched off for a while gets its own state back; a second
+	// switch-off does not overwrite the saved state.
+	[Fact]
+	public void ColliderStateRestored()
+	{
+		var asset = NuevoAsset(Editor(), "con collider");
+		var col = asset.GameObject.AddComponent<BoxCollider>();
+		col.enabled = false;
+		var activo = new ColliderActivo { Collider = col };
+		activo.DesactivarCollider();
+		col.enabled = true;
+		activo.DesactivarCollider();
+		activo.ReactivarCollideraEstadoAnterior();
+		Assert.False(col.enabled);
+	}
+
+	// postprocess-keyframes: ambient occlusion settings go to XML and back.
+	[Fact]
+	public void AmbientOcclusionXml()
+	{
+		Editor();
+		var a = new AmbientOclusionPTW { Intensity = 1f, radius = 0.7f, AmbientOnly = true };
+		var b = new AmbientOclusionPTW();
+		b.FromXML(a.ToXML());
+		Assert.Equal(1f, b.Intensity, 4);
+		Assert.Equal(0.7f, b.radius, 4);
+		Assert.True(b.AmbientOnly);
+	}
+
+	// vertex-angle-surface-dimensions: a distance measurement between two vertices of a mesh is
+	// saved with its vertices and read back.
+	[Fact]
+	public void MeasurementXml()
+	{
+		var editor = Editor();
+		var malla = new GameObject("malla").AddComponent<MeshFilter>();
+		malla.sharedMesh = new Mesh { vertices = new[] { Vector3.zero, new Vector3(3, 4, 0), Vector3.up } };
+		var fila = new AssetMesh(NuevoAsset(editor, "medido"));
+		var cota = new CotaData();
+		cota.TipoCota = TipoCotaPTW.Distancia;
+		cota.AddVerticeCotas(malla, 0, fila, 0, malla.gameObject, TipoCotaPTW.Distancia);
+		cota.AddVerticeCotas(malla, 1, fila, 0, malla.gameObject, TipoCotaPTW.Distancia);
+		var copia = new CotaData();
+		copia.FromXML(cota.ToXML().ToString());
+		Assert.Equal(TipoCotaPTW.Distancia, copia.TipoCota);
+		Assert.Equal(2, copia.Vertices.Count);
+		Assert.Equal(1, copia.Vertices[1].Vertice_or_Face_Index);
+	}
+
+	// cinemachine-vector-math: the camera library's vector helpers.
+	[Fact]
+	public void CinemachineVectorMath()
+	{
+		Editor();
+		Assert.Equal(new Vector3(1, 0, 3), Cinemachine.Utility.UnityVectorExtensions.ProjectOntoPlane(new Vector3(1, 2, 3), Vector3.up));
+		Assert.Equal(-90f, Cinemachine.Utility.UnityVectorExtensions.SignedAngle(Vector3.right, Vector3.forward, Vector3.up), 3);
+		Assert.Equal(new Rect(-1, -1, 4, 4), Cinemachine.Utility.UnityRectExtensions.Inflated(new Rect(0, 0, 2, 2), Vector2.one));
+	}
+
+	// particle-fx-helpers: an effect with no life left is destroyed on its first frame; the
+	// auto-rotation turns 40° a second about Y.
+	[Fact]
+	public void ParticleHelpers()
+	{
+		Editor();
+		var efecto = new GameObject("efecto");
+		efecto.AddComponent<AutoDestruir>().Vida = 0;
+		var giro = new GameObject("giro").AddComponent<CFX2_AutoRotate>();
+		EngineHost.Run(60);
+		Assert.True(efecto == null);
+		Assert.Equal(40f, giro.transform.eulerAngles.y, 1);
+	}
+
+	// lua-autocomplete: the caret inside a quoted literal gives the literal and its span.
+	[Fact]
+	public void CaretInsideQuotes()
+	{
+		Editor();
+		var auto = new GameObject("autocompletado").AddComponent<AutoCompletionBehaviour>();
+		Assert.True(auto.EstoyEntreComillas("print(\"ab\")", 8, out string palabra, out Vector2 span));
+		Assert.Equal("\"ab\"", palabra);
+		Assert.Equal(new Vector2(6, 10), span);
+		Assert.False(auto.EstoyEntreComillas("print(x)", 6, out _, out _));
+	}
+
+	// ui-small-helpers: the logo camera cycles its effects, the last wrapping to the first.
+	[Fact]
+	public void LogoEffectsCycle()
+	{
+		Editor();
+		var camara = new GameObject("logo").AddComponent<Camera>();
+		var e0 = camara.gameObject.AddComponent<EfectoLogo>();
+		var e1 = camara.gameObject.AddComponent<EfectoLogo>();
+		var e2 = camara.gameObject.AddComponent<EfectoLogo>();
+		e0.enabled = false; e1.enabled = false;
+		var holder = new GameObject("logo controller");
+		holder.SetActive(false);
+		var logo = holder.AddComponent<CameraLogoController>();
+		logo.CamaraLogo = camara;
+		holder.SetActive(true);
+		logo.ActivarEfecto();
+		Assert.False(e2.enabled);
+		Assert.True(e0.enabled);
+	}
+	// photo-filter-color-pickers: the editor's colour picker sends its colour with the filter name.
+	[Fact]
+	public void ColorPickerSendsFilter()
+	{
+		Editor();
+		var selector = Game.Find<ColorSelectorController>();
+		Assert.NotNull(selector);
+		var receptor = selector.AvisarA.AddComponent<ReceptorFiltro>();
+		// What Show("Sepia", …) does before its panel tween: the picker is shown with the filter.
+		selector.gameObject.SetActive(true);
+		selector.Filtro = "Sepia";
+		selector.Rojo.maxValue = 255;
+		selector.Rojo.value = 255;
+		selector.Aplicar_Click();
+		Assert.Equal(255, selector.ColorSeleccionado.r);
+		Assert.Equal("Sepia", receptor.Filtro);
+	}
+
+	// lua-console-debug-help: a warning in the script console counts as an error.
+	[Fact]
+	public void ConsoleWarningCounts()
+	{
+		Editor();
+		var consola = Game.Find<ConsolaLUA_Controller>();
+		Assert.NotNull(consola);
+		Assert.False(consola.HayErrores());
+		consola.AddMensaje(TipoMensajeConsola.info, "ok", 1);
+		Assert.False(consola.HayErrores());
+		consola.AddMensaje(TipoMensajeConsola.Warning, "w", 3);
+		Assert.True(consola.HayErrores());
+	}
+
+	// six-montage-timeline: the montage cursor shows minutes:seconds and the hundredths apart.
+	[Fact]
+	public void MontageCursorTime()
+	{
+		Editor();
+		var cursor = Game.Find<CursorGeneralController>();
+		Assert.NotNull(cursor);
+		// The scene gives the two labels one Text; the panel has one each.
+		cursor.Centesimas = new GameObject("Centesimas").AddComponent<UnityEngine.UI.Text>();
+		cursor.UpdateTiempo(65.37f);
+		Assert.Equal("01:05", cursor.Tiempo.text);
+		Assert.Equal(".37", cursor.Centesimas.text);
+	}
+	// app-shell-cinta-main: on a screen narrower than 1920 the canvases scale down in proportion.
+	[Fact]
+	public void CanvasScaleOnSmallScreen()
+	{
+		Editor();
+		Assert.NotNull(Game.Find<CanvasResicePTW>());
+		Assert.Equal(1f, CanvasResicePTW.ScaleFactor());
+		Screen.SetResolution(1280, 720, true);
+		Assert.Equal(0.667f, CanvasResicePTW.ScaleFactor(), 3);
+	}
+
+	// shopping-cart: the cart button's badge shows the item count, and hides at zero.
+	[Fact]
+	public void CartBadgeCount()
+	{
+		Editor();
+		var boton = Game.Find<BotonCarritoController>();
+		Assert.NotNull(boton);
+		boton.PonerElementos(3);
+		Assert.Equal(3, boton.ElementosCarrito.elementos);
+		boton.PonerElementos(0);
+		Assert.Equal(0, boton.ElementosCarrito.elementos);
+	}
+
+	// character-animation-queue: the queue's total time is each clip's length times its repeats.
+	[Fact]
+	public void AnimationQueueTotal()
+	{
+		Editor();
+		var cola = new AnimacionesSeleccionadas();
+		cola.Animaciones.Add(new AnimationClipPTWReferencia { Length = 2f, Veces = 3 });
+		cola.Animaciones.Add(new AnimationClipPTWReferencia { Length = 1.5f, Veces = 2 });
+		cola.UpdateTotalTime();
+		Assert.Equal(9f, cola.TotalTime, 3);
+	}
+
+	// selection-modes: an edge and its reverse are the same edge, but not exactly equal.
+	[Fact]
+	public void EdgeComparison()
+	{
+		Editor();
+		var a = new EdgePTW(Vector3.zero, Vector3.one);
+		var b = new EdgePTW(Vector3.one, Vector3.zero);
+		Assert.True(EdgePTW.SonIguales(a, b));
+		Assert.False(EdgePTW.EsExactamenteIgual(a, b, false));
+		Assert.True(EdgePTW.EsExactamenteIgual(a, b, true));
+	}
+
+	// place-asset-with-mouse: an asset is measured unrotated at the origin, so a turned cube is 1×1×1.
+	[Fact]
+	public void PlacedAssetSize()
+	{
+		var editor = Editor();
+		var cubo = GameObject.CreatePrimitive(PrimitiveType.Cube);
+		cubo.transform.position = new Vector3(5, 0, 0);
+		cubo.transform.rotation = Quaternion.Euler(0, 45, 0);
+		Vector3 size = editor.GetGameObjectSize(cubo);
+		Assert.Equal(1f, size.x, 3);
+		Assert.Equal(1f, size.z, 3);
+		Assert.Equal(new Vector3(5, 0, 0), cubo.transform.position);
+	}
+
+	// asset-store-browser: the store sends its texts Base64-encoded.
+	[Fact]
+	public void StoreEncodesTexts()
+	{
+		Editor();
+		var tienda = Game.Find<AssetStoreController>();
+		Assert.NotNull(tienda);
+		Assert.Equal("YWJj", tienda.Encode64("abc"));
+	}
+	// screen-capture-and-lights: a light's shadows go off out of the shadow distance and its own
+	// shadow mode comes back in range.
+	[Fact]
+	public void LightShadowsByDistance()
+	{
+		Editor();
+		var luz = new GameObject("luz").AddComponent<Light>();
+		luz.shadows = LightShadows.Soft;
+		luz.transform.position = new Vector3(0, 0, 5);
+		var luces = new LucesPTW(luz, null);
+		luces.ProcesarDistanciaSQR(Vector3.zero);
+		Assert.True(luces.UpdateShadow(100f, true, out _));
+		Assert.Equal(LightShadows.Soft, luz.shadows);
+		luces.ProcesarDistanciaSQR(new Vector3(0, 0, 50));
+		Assert.True(luces.UpdateShadow(100f, true, out _));
+		Assert.Equal(LightShadows.None, luz.shadows);
+	}
+
+	// audio-source-asset: a sound asset's clip reference is saved and read back.
+	[Fact]
+	public void AudioClipXml()
+	{
+		Editor();
+		var clip = new AudioClipPTW { IDAssetDB = "7" };
+		var copia = new AudioClipPTW();
+		copia.FromXML(clip.ToXML());
+		Assert.Equal("7", copia.IDAssetDB);
+	}
+
+	// dissolve-effects: the scene's dissolve controller keeps each material pair once and pushes
+	// the edge settings to every pair.
+	[Fact]
+	public void DissolveEdgeSettings()
+	{
+		Editor();
+		var disolver = Game.Find<ControllerDisolversPTW>();
+		Assert.NotNull(disolver);
+		var par = new Material2MaterialDisolver { MaterialOriginal = new Material(Shader.Find("Standard")), MaterialDisolver = new Material(Shader.Find("Standard")) };
+		disolver.AddMaterialDisolve(par);
+		disolver.AddMaterialDisolve(par);
+		Assert.Single(disolver.Materiales);
+		disolver.ColorEdge = Color.red;
+		disolver.DissolveEdgeWidth = 0.5f;
+		Assert.Equal(Color.red, par.ColorEdge);
+		Assert.Equal(0.5f, par.DissolveEdgeWidth);
+		Assert.Single(disolver.MaterialesDisolverToArray());
+	}
+	// login-and-display-settings: the login screen's vsync toggle and monitor choice change the
+	// quality settings and the screen, and the monitor is remembered.
+	[Fact]
+	public void LoginScreenDisplaySettings()
+	{
+		Editor();
+		var login = Game.Find<Controller_Login_UI>();
+		Assert.NotNull(login);
+		login.VSync.isOn = true;
+		login.Vsync_Change();
+		Assert.Equal(1, QualitySettings.vSyncCount);
+		login.VSync.isOn = false;
+		login.Vsync_Change();
+		Assert.Equal(0, QualitySettings.vSyncCount);
+		login.SetMonitorIndex(0);
+		Assert.Equal(0, PlayerPrefs.GetInt("UnitySelectMonitor", -1));
+		Assert.Equal(Display.displays[0].systemWidth, Screen.width);
+	}
+
+	// city-generator: a generated city's settings (seed, blocks) are saved and read back.
+	[Fact]
+	public void CitySettingsXml()
+	{
+		Editor();
+		var cscape = Game.Find<CScapePTW>();
+		Assert.NotNull(cscape);
+		var ciudad = new CityDataPTW(cscape.MaterialCalles, cscape.MaterialEdificios) { RandomSeed = 1234, BlocksX = 3, BlocksZ = 4 };
+		var copia = new CityDataPTW(cscape.MaterialCalles, cscape.MaterialEdificios);
+		copia.FromXML(ciudad.ToXML().ToString());
+		Assert.Equal(1234, copia.RandomSeed);
+		Assert.Equal(3, copia.BlocksX);
+		Assert.Equal(4, copia.BlocksZ);
+	}
+
+	// city-district-panel: a district's street settings are saved and read back.
+	[Fact]
+	public void DistrictSettingsXml()
+	{
+		Editor();
+		var barrio = new BarrioDataPTW { MaterialID1 = 2, MaterialSideWalk = 5, SideWalkSize = 3 };
+		var copia = new BarrioDataPTW();
+		copia.FromXML(barrio.ToXML().ToString());
+		Assert.Equal(2, copia.MaterialID1);
+		Assert.Equal(5, copia.MaterialSideWalk);
+		Assert.Equal(3, copia.SideWalkSize);
+	}
+	// virtual-camera-keyframes: framing between two camera keys is eased value by value.
+	[Fact]
+	public void ComposerFramingInterpolates()
+	{
+		Editor();
+		var a = new ComposerSettingsData { m_ScreenX = 0.2f, m_BiasX = 0f };
+		var b = new ComposerSettingsData { m_ScreenX = 0.6f, m_BiasX = 1f };
+		var mitad = a.Interpolar(a, b, 0.5f, EaseType.linear);
+		Assert.Equal(0.4f, mitad.m_ScreenX, 3);
+		Assert.Equal(0.5f, mitad.m_BiasX, 3);
+	}
+
+	// positional-sound-and-packs: a sound pack asset takes the clips of its sources and finds them
+	// by name.
+	[Fact]
+	public void SoundPackFindsClips()
+	{
+		Editor();
+		var pack = new GameObject("pack");
+		pack.SetActive(false);
+		foreach (var nombre in new[] { "a", "b" })
+		{
+			var fuente = new GameObject(nombre).AddComponent<AudioSource>();
+			fuente.clip = AudioClip.Create(nombre, 100, 1, 44100, false);
+			fuente.transform.SetParent(pack.transform);
+		}
+		var sonidos = pack.AddComponent<ControllerAsset_PackSonidos>();
+		pack.SetActive(true);
+		Assert.Equal("b", sonidos.DameSonido("b").name);
+		Assert.Null(sonidos.DameSonido("c"));
+	}
+	// basix-runtime: a script class declares its local variables as Lua; a second local of the same
+	// name is refused.
+	[Fact]
+	public void ScriptClassLocals()
+	{
+		Editor();
+		var clase = new ClaseBasix(true);
+		var x = new VariableLUA { Nombre = "x", Tipo = MoonSharp.Interpreter.DataType.Number, Valor_NumeroInicial = 5 };
+		Assert.True(clase.AddVariableLocal(x));
+		Assert.False(clase.AddVariableLocal(new VariableLUA { Nombre = "x", Tipo = MoonSharp.Interpreter.DataType.Number }));
+		Assert.Equal("local x=5" + System.Environment.NewLine, clase.DefinicionVariables());
+	}
+
+	// environment-keyframes: an environment key between two others is placed at its fraction of the
+	// segment.
+	[Fact]
+	public void EnvironmentKeyFraction()
+	{
+		var path = NuevoAsset(Editor(), "entorno").DameDefaultPath(true);
+		var a = new CSceneIlumination(path) { PorcentajeSegmento = 0.2f };
+		var b = new CSceneIlumination(path) { PorcentajeSegmento = 0.6f, AmbienOclussionVoxelland = 1f };
+		a.InterPolarSubkey = true;
+		a.TweenType = EaseType.linear;
+		var medio = (CSceneIlumination)a.Interpolar(a, b, 0.3f, path);
+		Assert.True(medio.EsSubkeyInterpolado);
+		Assert.Equal(0.25f, medio.AmbienOclussionVoxelland, 2);
+	}
+	// subkey-copy-paste: a copied subkey can be pasted only onto a subkey of the same property.
+	[Fact]
+	public void SubkeyCopyPaste()
+	{
+		var path = NuevoAsset(Editor(), "copiado").DameDefaultPath(true);
+		var panel = Game.Find<CopiarPegarSubkeysController>();
+		Assert.NotNull(panel);
+		var zona = new ZonaPTW { Path = path };
+		panel.Copiar += () => zona;
+		panel.TipoPropiedadObjeto = zona.TipoPropiedadObjeto;
+		panel.Copiar_Click();
+		Assert.Same(zona, panel.SubkeyCopiada);
+		Assert.True(panel.PegarBoton.interactable);
+		panel.TipoPropiedadObjeto = TipoPropiedadObjeto.LocalRotation;
+		panel.UpdateBotones();
+		Assert.False(panel.PegarBoton.interactable);
+	}
+	// laser-measure: a laser measure key's axes, gizmo space and spacing are saved and read back.
+	[Fact]
+	public void LaserMeasureXml()
+	{
+		var path = NuevoAsset(Editor(), "laser").DameDefaultPath(true);
+		var laser = new CotaLaser(null, false, path) { X = false, LocalGizmo = false, Space = 0.5f };
+		var copia = new CotaLaser(null, true, path);
+		copia.Especifico_FromXML(laser.Especifico_ToXML().ToString());
+		Assert.False(copia.X);
+		Assert.True(copia.Y);
+		Assert.False(copia.LocalGizmo);
+		Assert.Equal(0.5f, copia.Space, 3);
+	}
+
+	// city-building-panel: a building read from an empty document has every setting at zero.
+	[Fact]
+	public void BuildingFromEmptyXml()
+	{
+		Editor();
+		var edificio = new BuildingDataPTW { FloorLevelShape = 3, FacadeMat1 = 2 };
+		edificio.FromXML("");
+		Assert.Equal(0, edificio.FloorLevelShape);
+		Assert.Equal(0, edificio.FacadeMat1);
+	}
+	// duplicate-clone-detach: a live clone registered with the editor takes its source's mesh when
+	// the editor refreshes its clones; a second clone on the same mesh filter is not registered.
+	[Fact]
+	public void LiveCloneFollowsSource()
+	{
+		var editor = Editor();
+		var origen = new GameObject("origen");
+		var mallaOrigen = origen.AddComponent<MeshFilter>();
+		var rendererOrigen = origen.AddComponent<MeshRenderer>();
+		var copia = new GameObject("copia");
+		copia.AddComponent<MeshFilter>();
+		copia.AddComponent<MeshRenderer>();
+		var clon = copia.AddComponent<ClonadoFromMesh>();
+		clon.init(editor, mallaOrigen, rendererOrigen);
+		editor.AddClonadoMesh(clon);
+		editor.AddClonadoMesh(clon);
+		Assert.Single(editor.Clonados.FindAll(e => e == clon));
+		mallaOrigen.sharedMesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.up, Vector3.right } };
+		editor.UpdateClonados();
+		Assert.Same(mallaOrigen.sharedMesh, copia.GetComponent<MeshFilter>().sharedMesh);
+	}
+	// lua-block-data-codegen: an if block with empty branches is written out as Lua.
+	[Fact]
+	public void IfBlockToLua()
+	{
+		Editor();
+		var si = new BloqueLua_IF_DataFinal(new BloqueLuaData());
+		si.Condicion = "x>1";
+		string lua = si.ToLua(0).ToString();
+		// The condition is stored parsed (spaced): "x > 1".
+		Assert.StartsWith("if x > 1 then", lua);
+		Assert.Contains("else", lua);
+		Assert.Contains("end --if x > 1", lua);
+	}
+}
+
+// The object the colour picker tells (a photo filter panel in the program).
+public class ReceptorFiltro : MonoBehaviour
+{
+	public string Filtro;
+	public void ColorSelectorController_AplicarFiltro(string filtro) { Filtro = filtro; }
+}
+
+// A camera effect of the logo camera (an image effect in the program; here it only holds enabled).
+public class EfectoLogo : MonoBehaviour { }
