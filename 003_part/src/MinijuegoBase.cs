@@ -267,6 +267,11 @@ public class MinijuegoBase
                 return new FinisGameTimeorPoints();
             case FinishGameTipo.Meta:
                 return new FinishMeta();
+            // The PaintBall rules (MinijuegoPaintBall.Init) have no settings of their own: only their type, like FinishMeta.
+            case FinishGameTipo.NoFinishGame:
+            case FinishGameTipo.RemainsNumberofPoints:
+            case FinishGameTipo.RemainsLastMan:
+                return new FinishGameBase_data { Tipo = finishGameTipo };
             case FinishGameTipo.Nodefinido:
             default:
                 UnityEngine.Debug.LogError("FinisGameTipo no definido!!!");

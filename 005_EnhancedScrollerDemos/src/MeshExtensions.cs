@@ -377,7 +377,7 @@ public static partial class MeshExtensions
 
         // The shared indices and faces come from a pb_Object on meshRenderer, so this branch needs
         // a renderer that carries one.
-        if (GuardarCarasParaCargardeNuevoenSixMeshMaker && TipodeMayaMeshMaker == TipodeMayaMeshMaker.SIMPLEMESH)
+        if (GuardarCarasParaCargardeNuevoenSixMeshMaker && TipodeMayaMeshMaker == TipodeMayaMeshMaker.Pb_object)
         {
             string xml2 = "";
             bytes = SharedIndices2Bytes(Mesh, meshRenderer, out xml2);

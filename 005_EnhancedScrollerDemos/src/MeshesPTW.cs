@@ -61,7 +61,7 @@ public class MeshesPTW
 
     /// <summary>
     /// A null object is ignored. Otherwise the list is replaced by one entry that points at the
-    /// ProBuilder mesh and transform, and the type is forced to MeshCompletas.
+    /// ProBuilder mesh and transform, and the type is forced to Pb_object.
     /// </summary>
     public void MeshInit(pb_Object pb_Object1) {
         if (pb_Object1 != null)
@@ -72,7 +72,7 @@ public class MeshesPTW
             mf.Mesh = pb_object.msh;
             mf.Transform = pb_object.transform;
             Mallas.Add(mf);
-            TipodeMayaMeshMaker = TipodeMayaMeshMaker.MeshCompletas;
+            TipodeMayaMeshMaker = TipodeMayaMeshMaker.Pb_object;
             UpdateVertexCount();
         }
 
@@ -368,7 +368,7 @@ public class MeshesPTW
             case TipodeMayaMeshMaker.Configuradory3kt:
             case TipodeMayaMeshMaker.Ned:
                 return bytes.ToArray();
-            case TipodeMayaMeshMaker.MeshCompletas:
+            case TipodeMayaMeshMaker.Pb_object:
                 {
                     var MS = new MallaToSave();
                     MS.Tipo = AssetMesh.TipoMaya;

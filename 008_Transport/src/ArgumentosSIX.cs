@@ -29,11 +29,12 @@ public static class ArgumentosSIX
     }
 
     /// <summary>
-    /// These two fields live on the facade itself and are not forwarded to the shared instance, so
-    /// Clear does not reset them here.
+    /// ExistenArgumentos lives on the facade itself and is not forwarded to the shared instance, so
+    /// Clear does not reset it here. SharedLink is the link built from the shared instance's values
+    /// (ShareLinkController sets them, then shows it).
     /// </summary>
     public static bool ExistenArgumentos;
-    public static string SharedLink;
+    public static string SharedLink => ShareLink.Texto;
     public static string IDusuario
     {
         get

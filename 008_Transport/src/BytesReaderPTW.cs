@@ -103,10 +103,22 @@ public struct BytesReaderPTW
 		return new Color(r, g, b, a);
 	}
 
+	/// <summary>
+	/// Los n bytes siguientes. Al final de los datos da los que quedan seguidos de ceros (como la cola sin usar de un
+	/// datagrama de tamaño fijo), y la posición queda al final: así una cabecera leída en los últimos bytes de un
+	/// datagrama lleno es un FinDatagrama (tipo 0), que es lo que el lector del datagrama espera.
+	/// </summary>
 	public byte[] Bytes_Read(int n)
 	{
 		if (n <= 0) return new byte[0];
 		byte[] salida = new byte[n];
+		int quedan = Datos == null ? 0 : Math.Max(0, Datos.Length - Position);
+		if (quedan < n)
+		{
+			if (quedan > 0) Array.Copy(Datos, Position, salida, 0, quedan);
+			Position += quedan;
+			return salida;
+		}
 		Array.Copy(Datos, Tomar(n), salida, 0, n);
 		return salida;
 	}

@@ -682,6 +682,10 @@ public class NetworkControllerPTW : MonoBehaviour
                     break;
                 case TipoNetCoreConexion.Host:
                     Servidor.Canales.SetPort(Port, false);
+                    // The host's own client reaches this server on the same ports (loopback), as the
+                    // Cliente case sets them; without it its channels keep port 0 and never connect.
+                    if (Cliente == null) Cliente = new NetCoreClientPTW();
+                    Cliente.Canales.SetPortAndIP(Port, IP, true);
 
                     InitServer(CanalComunicacion.CanalSincAvatar);
                     InitServer(CanalComunicacion.CanalAudio);

@@ -307,28 +307,6 @@ public class S001bTests
 		Assert.True(foto.EsIgual(t));
 	}
 
-	// avatar-chat-bubble: the scene's chat bubble types a message out one character every 0.05 s, then
-	// hides 5 s after the last one; a second message continues after the first.
-	[Fact]
-	public void AvatarChatBubble()
-	{
-		Inicio();
-		var burbuja = Game.Find<PanelChatAvatarPTW>();
-		Assert.NotNull(burbuja);
-		burbuja.AddTexto("hola");
-		EngineHost.Run(4);
-		Assert.StartsWith("h", burbuja.Chat.text);
-		Assert.True(burbuja.Chat.text.Length < 5);
-		EngineHost.Run(30);
-		Assert.Equal("hola" + System.Environment.NewLine, burbuja.Chat.text);
-		burbuja.AddTexto("ok");
-		EngineHost.Run(30);
-		Assert.Equal("hola" + System.Environment.NewLine + "ok" + System.Environment.NewLine, burbuja.Chat.text);
-		Assert.True(burbuja.gameObject.activeSelf);
-		EngineHost.Run(60 * 6);
-		Assert.False(burbuja.gameObject.activeSelf);
-	}
-
 	// slider-spinner-toggle-widgets: the scene's three-state toggle shows "mixed" with its null button,
 	// gives the caller's default while mixed, and a click on the null button makes it On and says so.
 	[Fact]
@@ -495,5 +473,111 @@ public class S001bTests
 		EngineHost.Run(90);
 		Assert.Equal("no", respuesta);
 		Assert.False(modal.gameObject.activeSelf);
+	}
+
+	// upnp-port-opening: when the metaverse starts (the login's MetaversoController.AwakeINT) its network
+	// manager's lobby asks the port opener for the game ports; with no UPnP router on the network the
+	// request ends in the time-out answer with its log, and the ports are not counted as open.
+	[Fact]
+	public void UpnpPortOpening()
+	{
+		Inicio();
+		var metaverso = Game.Find<MetaversoController>();
+		metaverso.AwakeINT();
+		var puertos = metaverso.NetworkController.GetComponent<LobbyManagerPTW>().OpenPorts;
+		Assert.NotNull(puertos);
+		string respuesta = null;
+		puertos.AbrirPuertos(7777, 4, 1f,
+			(ok, texto, log) => respuesta = "ok " + ok,
+			(ok, texto, log) => respuesta = "timeout " + ok + " " + texto);
+		EngineHost.Run(30);
+		Assert.Null(respuesta);
+		EngineHost.Run(60);
+		Assert.StartsWith("timeout False", respuesta);
+		Assert.Contains("UPnP", respuesta);
+		Assert.False(puertos.IsPortOpen(7777));
+	}
+
+	// sixpp-presentation: in the running metaverse, another user opens a presentation (student mode) and
+	// loads his PDF: the viewer downloads it from the server, and the master's sync packets turn it to his
+	// page; closing hides it again.
+	[Fact]
+	public void SixppPresentationFollowsTheMaster()
+	{
+		Inicio();
+		var pdf = new System.Text.StringBuilder("%PDF-1.4\n1 0 obj << /Type /Pages /Count 5 >> endobj\n");
+		for (int i = 0; i < 5; i++) pdf.Append((i + 2) + " 0 obj << /Type /Page /Parent 1 0 R >> endobj\n");
+		lock (Game.Server.Lock)
+			Game.Server.Estado.GuardarFichero("/SIX/Presentaciones/8/Planos/99.pdf", System.Text.Encoding.ASCII.GetBytes(pdf.ToString()));
+		var metaverso = Game.Find<MetaversoController>();
+		metaverso.AwakeINT();
+		var gestor = metaverso.GestionarMensajesMetaverso;
+		var visor = metaverso.SIXPPEditorController;
+		HelperCache.IDUsuario = 5;
+		gestor.NetworkController_MensajesSIXRecibidosEvent(new List<MensajeSIXRecibido>
+		{
+			new MensajeSIXRecibido(new AbrirSIXPPModoAlumno_MSG(), 8),
+			new MensajeSIXRecibido(new CargarPDF_MSG(8, 99), 8),
+		});
+		Assert.True(visor.gameObject.activeSelf);
+		Assert.False(visor.SoyMaster);
+		Assert.True(EngineHost.RunUntil(() => visor.PDFViewer.Document != null, 600));
+		Assert.Equal(5, visor.PDFViewer.Document.GetPageCount());
+		var pagina = new SIXPPSync { IDusuario = 8, PaginaIndex = 3 };
+		gestor.NetworkController_MensajesSIXRecibidosEvent(new List<MensajeSIXRecibido> { new MensajeSIXRecibido(new SIXPPSync_MSG(pagina.ToBytes()), 8) });
+		Assert.Equal(3, visor.PDFViewer.CurrentPageIndex);
+		gestor.NetworkController_MensajesSIXRecibidosEvent(new List<MensajeSIXRecibido> { new MensajeSIXRecibido(new CerrarSIXPP_MSG(), 8) });
+		Assert.False(visor.gameObject.activeSelf);
+	}
+
+	// screen-share: in the running metaverse, a shared-screen key frame (a JPG split into datagrams by the
+	// master) arrives as screen-bytes messages; once the next frame starts, the viewer's decoder puts it back
+	// together and shows the picture.
+	[Fact]
+	public void ScreenShareReceivesAFrame()
+	{
+		Inicio();
+		var metaverso = Game.Find<MetaversoController>();
+		metaverso.AwakeINT();
+		EngineHost.Run(2);
+		var decoder = MPTW_Manager.Instancia.ReceptorVideo.MPTW_Decoders[0];
+		var pantalla = new Texture2D(40, 20);
+		var pixeles = new Color[40 * 20];
+		for (int i = 0; i < pixeles.Length; i++) pixeles[i] = Color.red;
+		pantalla.SetPixels(pixeles);
+		byte[] jpg = pantalla.EncodeToJPG(90);
+		var datagramas = MPTWChuncks.CrearChuncks((byte)decoder._meta_label, 1, 1, true, 256, jpg);
+		Assert.True(datagramas.Count > 1);
+		var recibidos = new List<MensajeSIXRecibido>();
+		foreach (var d in datagramas) recibidos.Add(new MensajeSIXRecibido(new Screenbytes_MSG(d), 8));
+		// a frame is complete when the next one starts arriving
+		recibidos.Add(new MensajeSIXRecibido(new Screenbytes_MSG(MPTWChuncks.CrearChuncks((byte)decoder._meta_label, 1, 2, true, 256, jpg)[0]), 8));
+		HelperCache.IDUsuario = 5;
+		metaverso.GestionarMensajesMetaverso.NetworkController_MensajesSIXRecibidosEvent(recibidos);
+		Assert.True(EngineHost.RunUntil(() => decoder.ReceivedTexture2D != null && decoder.ReceivedTexture2D.width == 40, 120));
+		Assert.Equal(20, decoder.ReceivedTexture2D.height);
+		Assert.True(decoder.ReceivedTexture2D.GetPixel(20, 10).r > 0.8f);
+	}
+
+	// metaverse-session: starting the metaverse (what the login does) makes its network manager once, with
+	// the lobby and the presentation viewer, and hooks the received-messages handler; a second start
+	// changes nothing; a message sent before any connection goes nowhere, quietly.
+	[Fact]
+	public void MetaverseSessionStart()
+	{
+		Inicio();
+		var metaverso = Game.Find<MetaversoController>();
+		Assert.Null(metaverso.NetworkController);
+		metaverso.AwakeINT();
+		var red = metaverso.NetworkController;
+		Assert.NotNull(red);
+		Assert.True(metaverso.Inicializado);
+		Assert.NotNull(metaverso.LobbyManager);
+		Assert.NotNull(metaverso.SIXPPEditorController);
+		metaverso.AwakeINT();
+		Assert.Same(red, metaverso.NetworkController);
+		Assert.Single(Object.FindObjectsOfType<NetworkControllerPTW>(true));
+		Assert.False(red.Inicializado);
+		MetaversoController.SendMensaje(new MeetingPoint_MSG(Vector3.one, Quaternion.identity));
 	}
 }

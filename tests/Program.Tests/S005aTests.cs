@@ -2,6 +2,7 @@
 // and the scene asset model, ../shared/jobs/005-a.md), each from the start: the Player's scenes are
 // loaded, the editor runs, and the job's code is used on objects of the running program.
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -554,6 +555,132 @@ public class S005aTests
 		Assert.StartsWith("if x > 1 then", lua);
 		Assert.Contains("else", lua);
 		Assert.Contains("end --if x > 1", lua);
+	}
+
+	// city-weather: the city panel's snow and puddle sliders go into the street and building materials.
+	[Fact]
+	public void CityWeatherToMaterials()
+	{
+		Editor();
+		var cscape = Game.Find<CScapePTW>();
+		var panel = Game.Find<PanelOpcionesCScape>();
+		panel.Init(cscape);
+		panel.ClimaOpciones.Nieve.value = 0.3f;
+		panel.ClimaOpciones.Water.value = 0.5f;
+		panel.ClimaOpciones.ToPath();
+		Assert.Equal(1.38f, cscape.MaterialEdificios.GetFloat("_Occlusion"), 3);
+		Assert.Equal(2.2f, cscape.MaterialCalles.GetFloat("_Puddles"), 3);
+		Assert.True(cscape.MaterialCalles.IsKeywordEnabled("_USE_SNOW_MOSS_DIRT_ON"));
+	}
+
+	// photo-texture-transitions: between an interpolated photo key and the next the frame blends
+	// from one image to the other; a key that is not interpolated holds its own image.
+	[Fact]
+	public void PhotoKeyTransition()
+	{
+		Editor();
+		var a = new TexturasPTW(null, false) { InterPolarSubkey = true };
+		a.AddTextura(new Texture2D(2, 2) { name = "a" });
+		var b = new TexturasPTW(null, false);
+		b.AddTextura(new Texture2D(2, 2) { name = "b" });
+		var t = new TexturasPTW(null, false);
+		t.Interpolar_Especifico(a, b, 0.5f, null, 0.5f, null);
+		Assert.Equal(0.5f, t.PorcentajeSUBsegmento, 3);
+		Assert.Equal("a", t.TexturaFrom.name);
+		Assert.Equal("b", t.TexturaTo.name);
+		a.InterPolarSubkey = false;
+		t.Interpolar_Especifico(a, b, 0.5f, null, 0.5f, null);
+		Assert.Equal(1f, t.PorcentajeSUBsegmento, 3);
+		Assert.Equal("a", t.TexturaTo.name);
+	}
+
+	// avatar-reyes-editor: an avatar key's look (type, hair, hat, beard) is saved and read back.
+	[Fact]
+	public void AvatarKeyXml()
+	{
+		var path = NuevoAsset(Editor(), "avatar").DameDefaultPath(true);
+		var a = new AvatarReyesPropiedad(path);
+		a.AvatarReyesData.Tipo = TipoAvatarReyes.Man;
+		a.AvatarReyesData.hair = 3;
+		a.AvatarReyesData.hatactive = true;
+		a.AvatarReyesData.beard = new Vector4(0.5f, 0, 1, 1);
+		var b = new AvatarReyesPropiedad(path);
+		b.Especifico_FromXML(a.Especifico_ToXML().ToString());
+		Assert.Equal(TipoAvatarReyes.Man, b.AvatarReyesData.Tipo);
+		Assert.Equal(3, b.AvatarReyesData.hair);
+		Assert.True(b.AvatarReyesData.hatactive);
+		Assert.Equal(0.5f, b.AvatarReyesData.beard.x, 3);
+	}
+
+	// water-hq: in Six mode a water key is not blended: the earlier key's settings hold until the
+	// cursor reaches the next key.
+	[Fact]
+	public void WaterKeysStep()
+	{
+		var editor = Editor();
+		var panel = Game.Find<PanelTipoSelectorController>();
+		panel.EditSix.isOn = true;
+		panel.EditSix_Click();
+		EngineHost.Run(2);
+		Assert.False(helperPTW.EditandoMeshMaker);
+		var path = NuevoAsset(editor, "agua").DameDefaultPath(true);
+		var a = new AguaHQ(path) { PorcentajeSegmento = 0.2f };
+		var b = new AguaHQ(path) { PorcentajeSegmento = 0.6f };
+		a.Data.Transparent = 1f;
+		b.Data.Transparent = 9f;
+		var t = new AguaHQ(path);
+		helperPTW.SetPorcentajeGeneralInPlaySix(0.4f);
+		t.Interpolar_Especifico(a, b, 0.5f, null, 0.4f, path);
+		Assert.Equal(1f, t.Data.Transparent);
+		helperPTW.SetPorcentajeGeneralInPlaySix(0.601f);
+		t.Interpolar_Especifico(a, b, 0.99f, null, 0.601f, path);
+		Assert.Equal(9f, t.Data.Transparent);
+	}
+
+	// road-spline-asset-placement: an asset repeated along a road sits at its offset, mirrored on
+	// the left side and centred in the middle.
+	[Fact]
+	public void SplineAssetOffset()
+	{
+		Editor();
+		var punto = new AssetSplinePoint { LocalPosition = new Vector3(0, 0, 5), Rotation = Quaternion.identity };
+		var datos = new AssetSplineData(null) { OffsetPosition = new Vector3(3, 1, 0) };
+		Assert.Equal(new Vector3(-3, 1, 5), punto.PosicionTrasOffsetPosition(datos, AssetSplinePositionType.Izquierda));
+		Assert.Equal(new Vector3(3, 1, 5), punto.PosicionTrasOffsetPosition(datos, AssetSplinePositionType.Derecha));
+		Assert.Equal(new Vector3(0, 1, 5), punto.PosicionTrasOffsetPosition(datos, AssetSplinePositionType.Centro));
+	}
+
+	// asset-instancing-from-xml: a bundle's object tree is read depth first, each entry naming its
+	// parent; a prefab entry's children are not read.
+	[Fact]
+	public void BundleTreeFlattened()
+	{
+		Editor();
+		string xml = "<Name>casa</Name><isPf>false</isPf><As><A><Name>puerta</Name><isPf>false</isPf><As><A><Name>pomo</Name><isPf>true</isPf>"
+			+ "<As><A><Name>no</Name></A></As></A></As></A><A><Name>tejado</Name><isPf>true</isPf></A></As>";
+		var lista = new AssetBundle_A().FromXML(xml);
+		Assert.Equal(new[] { "casa", "puerta", "pomo", "tejado" }, lista.Select(a => a.Name).ToArray());
+		Assert.Equal("puerta", lista[2].Padre);
+		Assert.Equal("casa", lista[3].Padre);
+	}
+
+	// audio-visualizers: a clip's waveform is plotted into a texture (amplitude 0.5 on row 75 of 100).
+	[Fact]
+	public void WaveformDrawn()
+	{
+		Editor();
+		var go = new GameObject("onda");
+		var v = go.AddComponent<AudioWaveFormVisualizerXXX>();
+		v.rawimage = go.AddComponent<UnityEngine.UI.RawImage>();
+		v.MusicPlayer = go.AddComponent<AudioSource>();
+		var clip = AudioClip.Create("onda", 1000, 1, 44100, false);
+		var muestras = new float[1000];
+		for (int i = 0; i < muestras.Length; i++) muestras[i] = 0.5f;
+		clip.SetData(muestras, 0);
+		v.MusicPlayer.clip = clip;
+		v.Dibujar();
+		Assert.Equal(v.waveformColor, v.texture.GetPixel(10, 75));
+		Assert.Equal(v.backgroundColor, v.texture.GetPixel(10, 10));
 	}
 }
 

@@ -7,6 +7,12 @@ namespace UnityEngine
         Mesh m_Mesh;
         Mesh m_Owned; // the mesh that is this filter's own (made by .mesh or assigned to .mesh)
 
+        // scene-made: its mesh is a blank placeholder (the scene's art is not here)
+        internal override void SceneDefaults()
+        {
+            if (m_Mesh == null) m_Mesh = new Mesh { name = gameObject.name };
+        }
+
         public Mesh sharedMesh
         {
             get { return m_Mesh; }

@@ -41,6 +41,12 @@ namespace UnityEngine
         public bool allowOcclusionWhenDynamic { get; set; } = true;
 
         // ---- materials ----
+        // scene-made: one blank material placeholder (the scene's art is not here)
+        internal override void SceneDefaults()
+        {
+            if (m_Materials.Length == 0) m_Materials = new[] { new Material() { name = gameObject.name } };
+        }
+
         public Material sharedMaterial
         {
             get { return m_Materials.Length > 0 ? m_Materials[0] : null; }

@@ -95,13 +95,19 @@ namespace UnityEngine.UI
 
         public Vector2 velocity { get => m_Velocity; set => m_Velocity = value; }
 
-        // scene-made: Viewport (Image) with its Content, the viewport and content of the scroll view
+        // scene-made: Viewport (Image) with its Content, and the two scrollbars, as Unity's "UI > Scroll View" menu makes it
         internal override void SceneDefaults()
         {
             if (m_Content == null)
             {
                 if (m_Viewport == null) m_Viewport = SceneParts.Child<Image>(transform, "Viewport").rectTransform;
                 m_Content = SceneParts.Child<RectTransform>(m_Viewport, "Content");
+                if (m_HorizontalScrollbar == null) m_HorizontalScrollbar = SceneParts.Child<Scrollbar>(transform, "Scrollbar Horizontal");
+                if (m_VerticalScrollbar == null)
+                {
+                    m_VerticalScrollbar = SceneParts.Child<Scrollbar>(transform, "Scrollbar Vertical");
+                    m_VerticalScrollbar.direction = Scrollbar.Direction.BottomToTop;
+                }
             }
         }
 

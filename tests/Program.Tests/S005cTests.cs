@@ -1,0 +1,788 @@
+// Jobs of 005 PanelTopActionController.cs → end (slot s005c), each from the Player's start (Game.Start).
+using System.Collections.Generic;
+using System.Linq;
+using ProBuilder2.Common;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class S005cTests
+{
+	// helper-conversions
+	[Fact]
+	public void Helper_ConvertsTextBase64AndColours()
+	{
+		Game.Start(3);
+		Assert.Equal("YWJj", helperPTW.Encode64("abc"));
+		Assert.Equal("abc", helperPTW.Decode64toString("YWJj"));
+		Assert.Equal("ef", helperPTW.Right("abcdef", 2));
+		Assert.Equal("ab", helperPTW.Left("abcdef", 2));
+		var c = new[] { new Color32(1, 2, 3, 4), new Color32(250, 0, 9, 255) };
+		Assert.Equal(c, helperPTW.BytesArrayToColor32(helperPTW.Color32ToBytesArray(c)));
+		Assert.Equal(1.5f, helperPTW.ToFloat("1.5"));
+	}
+
+	// helper-files-cache-screens
+	[Fact]
+	public void Helper_FitsATextureInABox()
+	{
+		Game.Start(3);
+		Assert.Equal(new Vector2(100, 50), helperPTW.DevolverTamanoTextura(new Texture2D(400, 200), 100, 100));
+		Assert.Equal(new Vector2(50, 100), helperPTW.DevolverTamanoTextura(new Texture2D(200, 400), 100, 100));
+	}
+
+	// helper-asset-instancing: a loaded mesh gets its colliders; a plain cube is no animated mesh, one with
+	// an animation controller and a skinned mesh is
+	[Fact]
+	public void Helper_CollidersAndAnimatedMeshes()
+	{
+		Game.Start(30);
+		var go = GameObject.CreatePrimitive(PrimitiveType.Cube);
+		Object.DestroyImmediate(go.GetComponent<Collider>());
+		helperPTW.CrearColliders(go);
+		Assert.NotNull(go.GetComponentInChildren<Collider>());
+		Assert.False(helperPTW.EsAnimationMesh(go));
+		var sk = new GameObject("skin");
+		sk.AddComponent<SkinnedMeshRenderer>();
+		sk.transform.SetParent(go.transform);
+		Assert.False(helperPTW.EsAnimationMesh(go));
+		go.AddComponent<AnimacionesPTWController>();
+		Assert.True(helperPTW.EsAnimationMesh(go));
+	}
+
+	// helper-editor-state: numeric keys are new each time; a subkey kind takes its colour and name from the
+	// editor's property registry (magenta / "unknown" for a kind it does not hold)
+	[Fact]
+	public void Helper_GivesNewKeysAndSubkeyColours()
+	{
+		Game.Start(30);
+		Assert.NotEqual(helperPTW.DameKeyNumerica(), helperPTW.DameKeyNumerica());
+		Assert.Same(Game.Find<FormularioPropiedadesController>().PropiedadesAssets, helperPTW.PropiedadesAssets);
+		helperPTW.PropiedadesAssets.Add(new PropiedadesAssets { TipoPropiedad = TipoPropiedadObjeto.LocalScale, Nombre = "Escala", ColorPropiedad = Color.cyan });
+		Assert.Equal(Color.cyan, helperPTW.PropiedadSubkey_Color(TipoPropiedadObjeto.LocalScale));
+		Assert.Equal("Escala", helperPTW.PropiedadSubkey_Nombre(TipoPropiedadObjeto.LocalScale));
+		Assert.Equal(Color.magenta, helperPTW.PropiedadSubkey_Color(TipoPropiedadObjeto.Zoom));
+	}
+
+	// path-save-load-copy
+	[Fact]
+	public void PathDefaultAndVector3Bool_RoundTripThroughXML()
+	{
+		Game.Start(3);
+		var d = new PathDefault();
+		d.Add(5); d.Add(7); d.Add(5);
+		var e = new PathDefault();
+		e.FromXML(d.ToXML().ToString());
+		Assert.True(e.isDefault(5));
+		Assert.True(e.isDefault(7));
+		Assert.False(e.isDefault(6));
+		var v = new Vector3Bool(true, false, true);
+		var w = new Vector3Bool();
+		w.FromXML(v.ToXML("").ToString());
+		Assert.Equal(v, w);
+	}
+
+	// path-subkeys: a subkey percentage is remapped when its segment is resized
+	[Fact]
+	public void PorcentajePTW_RemapsASubkeyIntoTheNewSegment()
+	{
+		Game.Start(3);
+		Assert.Equal(0.7f, new PorcentajePTW(new Vector2(.2f, .6f)).PorcentajeNuevo(new Vector2(.5f, .9f), .4f), 4);
+	}
+
+	// vehicle-settings-data
+	[Fact]
+	public void PropiedadesCar_BlendsAndRoundTrips()
+	{
+		Game.Start(3);
+		var a = new PropiedadesCar { MaxSpeedForward = 100 };
+		var b = new PropiedadesCar { MaxSpeedForward = 200 };
+		var m = new PropiedadesCar();
+		m.Interpolar(a, b, .5f, EaseType.Linear);
+		Assert.Equal(150f, m.MaxSpeedForward, 3);
+		var c = new PropiedadesCar();
+		c.FromXML(b.ToXML().ToString());
+		Assert.Equal(200f, c.MaxSpeedForward);
+	}
+
+	// base-units
+	[Fact]
+	public void Unidades_ConvertToMetres()
+	{
+		Game.Start(3);
+		Assert.Equal(2.5f, UnidadesPTW.SizeRatioFromUnidadBase(250, TipoUnidadBase.Centimetro), 4);
+		Assert.Equal(3000f, UnidadesPTW.SizeRatioFromUnidadBase(3, TipoUnidadBase.Kilometro), 2);
+	}
+
+	// ui-small-helpers: the undo/redo stack with a cursor
+	[Fact]
+	public void PilaConCursor_PopsBackAndPushOverwrites()
+	{
+		Game.Start(3);
+		var s = new PilaConCursorPTW<int>();
+		s.Push(1); s.Push(2); s.Push(3);
+		Assert.Equal(3, s.Pop());
+		Assert.Equal(2, s.Pop());
+		s.Push(9);
+		Assert.Equal(9, s.Pop());
+		int x = 5;
+		Assert.False(SetPropertyUtility.SetStruct(ref x, 5));
+		Assert.True(SetPropertyUtility.SetStruct(ref x, 6));
+		Assert.Equal(6, x);
+	}
+
+	// floorplan-polygon-walls: the scene's polygon generator
+	[Fact]
+	public void PoligonGenerator_WindingAndIntersection()
+	{
+		Game.Start(3);
+		var p = Game.Find<PoligonGeneratorController>();
+		Assert.True(p.IsClockwise(new List<Vector3> { new Vector3(0, 0, 0), new Vector3(0, 0, 1), new Vector3(1, 0, 1), new Vector3(1, 0, 0) }));
+		Assert.False(p.IsClockwise(new List<Vector3> { new Vector3(1, 0, 0), new Vector3(1, 0, 1), new Vector3(0, 0, 1), new Vector3(0, 0, 0) }));
+		var i = Vector2.zero;
+		Assert.True(PoligonGeneratorController.LineIntersection(new Vector2(0, 0), new Vector2(2, 0), new Vector2(1, -1), new Vector2(1, 1), ref i));
+		Assert.Equal(new Vector2(1, 0), i);
+	}
+
+	// angle-ring-grid: the scene's protractor
+	[Fact]
+	public void PortaAngulos_MakesARingOfMarkers()
+	{
+		Game.Start(3);
+		var p = Game.Find<PortaAngulosController>();
+		p.CrearPortaangulos(Vector3.zero, 2, PlanoRotacion.Y);
+		var activos = p.Angulos.Where(a => a.activeSelf).ToList();
+		Assert.Equal(36, activos.Count);
+		Vector3 c = p.CentroRotacion.transform.position;
+		Assert.All(activos, a => Assert.Equal(2f, Vector3.Distance(a.transform.position, c), 3));
+	}
+
+	// texture-filters
+	[Fact]
+	public void Bitonal_LeavesOnlyTheTwoColours()
+	{
+		Game.Start(3);
+		var t = new Texture2D(4, 4);
+		var px = new Color32[16];
+		for (int i = 0; i < 16; i++) px[i] = new Color32((byte)(i * 16), (byte)(i * 16), (byte)(i * 16), 255);
+		t.SetPixels32(px); t.Apply();
+		var f = new Texture2dFiltersPTW();
+		f.Bitonal(t, new Color32(0, 0, 0, 255), new Color32(255, 255, 255, 255), 384);
+		var r = f.TexturaResultado.GetPixels32();
+		Assert.All(r, c => Assert.True(c.r == 0 && c.g == 0 && c.b == 0 || c.r == 255 && c.g == 255 && c.b == 255));
+		Assert.Equal(0, r[0].r);
+		Assert.Equal(255, r[15].r);
+	}
+
+	// animator-motion-lookup
+	[Fact]
+	public void MotionLookup_FindsDurationsByName()
+	{
+		Game.Start(3);
+		var r = new RuntimeAnimatorControllerPTW();
+		r.MotionTypes.Add(new EstadosMotionPTW { nombre = "Walk", duracion = 1.2f });
+		Assert.Equal(1.2f, r.DameDuracionMotionType("Walk"));
+		Assert.Equal(0f, r.DameDuracionMotionType("X"));
+	}
+
+	// probuilder-mesh-ops and mesh-binary-format: a face's area; an object's faces to bytes and back
+	[Fact]
+	public void PbObject_FaceAreaAndFacesBytesRoundTrip()
+	{
+		Game.Start(3);
+		pb_Object cube = pb_ShapeGenerator.CubeGenerator(Vector3.one);
+		Assert.Equal(1f, cube.AreadeCara(cube.faces[0]), 3);
+		cube.faces[2].elementGroup = 4;
+		byte[] b = cube.Faces2Bytes(out string xml);
+		pb_Object otro = pb_ShapeGenerator.CubeGenerator(Vector3.one);
+		otro.FacesFromBytes(b);
+		Assert.Equal(cube.faces.Length, otro.faces.Length);
+		for (int i = 0; i < cube.faces.Length; i++)
+			Assert.Equal(cube.faces[i].indices, otro.faces[i].indices);
+		Assert.Equal(4, otro.faces[2].elementGroup);
+	}
+
+	// measurements-cotas
+	[Fact]
+	public void Cota_RoundTripsThroughXML()
+	{
+		Game.Start(3);
+		var c = new CotaPTW();
+		c.From.AssetID = 7; c.From.VertexIndex = 3;
+		c.To.AssetID = 8; c.To.VertexIndex = 5; c.To.MeshIndex = 1;
+		var d = new CotaPTW();
+		d.FromXML(c.ToXML().ToString());
+		Assert.Equal(7, d.From.AssetID); Assert.Equal(3, d.From.VertexIndex);
+		Assert.Equal(8, d.To.AssetID); Assert.Equal(5, d.To.VertexIndex); Assert.Equal(1, d.To.MeshIndex);
+	}
+
+	// path-property-model: a subkey through XML keeps its place, blend and flags
+	[Fact]
+	public void PropiedadNormal_RoundTripsThroughXML()
+	{
+		Game.Start(3);
+		var a = new PropiedadNormal(false, null) { PorcentajeSegmento = .25f, InterPolarSubkey = true, TweenType = EaseType.easeInOutQuad };
+		var b = new PropiedadNormal(true, null);
+		b.FromXML(a.ToXML());
+		Assert.Equal(.25f, b.PorcentajeSegmento, 4);
+		Assert.True(b.InterPolarSubkey);
+		Assert.Equal(EaseType.easeInOutQuad, b.TweenType);
+		Assert.Equal(0, a.CompareTo(b));
+		Assert.Equal(-1, new PropiedadNormal(false, null) { PorcentajeSegmento = .1f }.CompareTo(b));
+	}
+
+	// player-controller-asset: the player subkey keeps the player kind and the car settings
+	[Fact]
+	public void PlayerPropiedad_RoundTripsThroughXML()
+	{
+		Game.Start(3);
+		var a = new Player_Propiedad { TipoPlayer = TipoControllerPlayer.Coche, PorcentajeSegmento = .5f };
+		a.PropiedadesCar.MaxSpeedForward = 123;
+		var b = new Player_Propiedad();
+		b.FromXML(a.ToXML());
+		Assert.Equal(TipoControllerPlayer.Coche, b.TipoPlayer);
+		Assert.Equal(123f, b.PropiedadesCar.MaxSpeedForward);
+		Assert.Equal(.5f, b.PorcentajeSegmento, 4);
+	}
+
+	// mesh-object-types: the mesh-object subkey keeps its type (the portal target starts at -1)
+	[Fact]
+	public void PbObjectPropiedad_RoundTripsThroughXML()
+	{
+		Game.Start(3);
+		var a = new PbObject_Propiedad(null) { Tipo = TipoPbObject.PortalObject, PorcentajeSegmento = .3f };
+		var b = new PbObject_Propiedad(null);
+		Assert.Equal(-1, b.IDAssetGoto);
+		b.FromXML(a.ToXML());
+		Assert.Equal(TipoPbObject.PortalObject, b.Tipo);
+		Assert.Equal(.3f, b.PorcentajeSegmento, 4);
+	}
+
+	// folder-types
+	[Fact]
+	public void TipoCarpetas_RoundTripThroughXML()
+	{
+		Game.Start(3);
+		var t = new TipoCarpetas();
+		t.Tipos.Add(new TipoCarpeta { Nombre = "Casas", Color = Color.red });
+		t.Tipos.Add(new TipoCarpeta { Nombre = "Arboles", Color = Color.green });
+		var u = new TipoCarpetas();
+		u.FromXML(t.ToXML().ToString());
+		Assert.Equal(2, u.Tipos.Count);
+		Assert.Equal("Arboles", u.Tipos[1].Nombre);
+		Assert.Equal(Color.green, u.Tipos[1].Color);
+	}
+
+	// script-model-to-lua
+	[Fact]
+	public void Sentencias_WriteLua()
+	{
+		Game.Start(3);
+		Assert.Equal("return;", new Sentencia_Return_Data().ToLua(0).ToString().Trim());
+		Assert.Equal("break;", new Sentencia_Break_Data().ToLua(0).ToString().Trim());
+	}
+
+	// arithmetic-in-text
+	[Fact]
+	public void ExpresionAritmetica_Evaluates()
+	{
+		Game.Start(3);
+		var e = new VM_ExpresionAritmetica { Expresion = "2*3" };
+		Assert.True(e.Ejecutar());
+		Assert.Equal("6", e.Resultado);
+	}
+
+	// path-bar-timeline: the bar's time text
+	[Fact]
+	public void PathBar_TimeText()
+	{
+		Game.Start(3);
+		Assert.Equal("01:15:456", PathBarController.ToTime(75.4567f, out int h, out int m, out int s, out int ms));
+		Assert.Equal(0, h); Assert.Equal(1, m); Assert.Equal(15, s); Assert.Equal(456, ms);
+	}
+
+	// path-keyframe-engine: keys laid out over the path, lengths, lookup and pose between keys
+	[Fact]
+	public void Path_KeysDistanceLookupAndPose()
+	{
+		Game.Start(3);
+		var go = new GameObject("movido");
+		go.transform.SetParent(Game.Find<CintaMain_MeshEditor>().transform);
+		var p = new PathGameObject(new Asset { GameObject = go, VerticeAnimacion_Rojo = go.transform });
+		p.Addkey(0f, new Vector3(0, 0, 0));
+		p.Addkey(1f, new Vector3(10, 0, 0));
+		p.Addkey(.5f, new Vector3(5, 0, 0));
+		Assert.Equal(new[] { 0f, .5f, 1f }, p.Keys.Select(k => k.Porcentaje).ToArray());
+		// The first segment is a straight line; the others are summed along the spline up to 0.9 of the way.
+		float d = p.DistanciaTotal();
+		Assert.InRange(d, 9.5f, 10f);
+		Assert.Equal(1, p.PorcentajeToKey(.6f, false));
+		Vector3 pos = p.LocalPosition(.75f, out Key key, out int index, out float sub);
+		// Catmull-Rom between keys 1 and 2 (the end key doubles as the last control point).
+		Assert.Equal(7.8125f, pos.x, 3);
+		Assert.Equal(0f, pos.y, 3);
+		Assert.Equal(1, index);
+	}
+
+	static PathGameObject NuevoPath(string nombre)
+	{
+		var go = new GameObject(nombre);
+		go.transform.SetParent(Game.Find<CintaMain_MeshEditor>().transform);
+		return new PathGameObject(new Asset { GameObject = go, VerticeAnimacion_Rojo = go.transform });
+	}
+
+	// path-subkeys: timed subkeys of the object's properties, sorted, looked up forward and back, deleted
+	[Fact]
+	public void Path_SubkeysAddFindAndDelete()
+	{
+		Game.Start(3);
+		var p = NuevoPath("con subkeys");
+		p.CrearSubKey_PropObjeto(new PropiedadNormal(false, p) { PorcentajeSegmento = .7f }, out bool creada1);
+		p.CrearSubKey_PropObjeto(new PropiedadNormal(false, p) { PorcentajeSegmento = .3f }, out bool creada2);
+		Assert.True(creada1 && creada2);
+		var lista = p.SubKeys.PropsObj;
+		Assert.Equal(new[] { .3f, .7f }, lista.items.Select(e => e.PorcentajeSegmento).ToArray());
+		int i = lista.DameSubkeyIndex_Siguiente(.5f, false);
+		Assert.Equal(.7f, lista.items[i].PorcentajeSegmento, 4);
+		Assert.Equal(.3f, lista.DameSubKeyAnterior(.5f).PorcentajeSegmento, 4);
+		p.CrearSubKey_PropObjeto(new PropiedadNormal(false, p) { PorcentajeSegmento = .7f }, out bool creada3);
+		Assert.False(creada3);
+		Assert.Equal(2, lista.items.Count);
+	}
+
+	// path-save-load-copy: a path with keys and a subkey through XML onto another asset
+	[Fact]
+	public void Path_RoundTripsThroughXML()
+	{
+		Game.Start(3);
+		var p = NuevoPath("original");
+		p.Addkey(0f, new Vector3(0, 0, 0));
+		p.Addkey(1f, new Vector3(0, 4, 0));
+		p.Loop = true;
+		p.CrearSubKey_PropObjeto(new StopSubkey { Path = p, PorcentajeSegmento = .4f }, out bool creada);
+		var otro = NuevoPath("copia");
+		Assert.True(otro.FromXML(p.ToXML().ToString(), otro.Asset, false));
+		Assert.Equal(2, otro.Keys.Count);
+		Assert.Equal(new Vector3(0, 4, 0), otro.Keys[1].LocalPosition);
+		Assert.True(otro.Loop);
+		Assert.IsType<StopSubkey>(Assert.Single(otro.SubKeys.PropsObj.items));
+		Assert.Equal(.4f, otro.SubKeys.PropsObj.items[0].PorcentajeSegmento, 4);
+	}
+
+	// script-variables: a variable's type through the dropdown index and its start value survive XML
+	[Fact]
+	public void VariableLua_RoundTripsThroughXML()
+	{
+		Game.Start(3);
+		var v = new VariableLUA { Nombre = "vida", Tipo = MoonSharp.Interpreter.DataType.Number, Valor_NumeroInicial = 5 };
+		Assert.Equal("vida", v.ToLua().ToString());
+		var w = VariableLUA.FromXML(v.ToXML(), null);
+		Assert.Equal("vida", w.Nombre);
+		Assert.Equal(MoonSharp.Interpreter.DataType.Number, w.Tipo);
+		Assert.Equal(5.0, w.Valor_NumeroInicial);
+	}
+
+	// lua-vm: the lite VM runs a snippet (a chunk that returns the function to run as a coroutine)
+	[Fact]
+	public void LuaLite_RunsASnippet()
+	{
+		Game.Start(3);
+		var vm = new VM_PTWlite();
+		vm.Init("return function() x = 1 + 1 end");
+		vm.Ejecutar("return function() x = 1 + 1 end");
+		Assert.Equal(2.0, vm.script.Globals.Get("x").Number);
+	}
+
+	// ground-snap: a point drops onto the ground below it (ground layer); a box that is not ground is
+	// passed through, and a point just under the ground comes up onto it
+	[Fact]
+	public void PegadoAlSuelo_SnapsOntoTheGround()
+	{
+		Game.Start(3);
+		var suelo = new GameObject("suelo");
+		suelo.layer = helperPTW.LayerSuelo;
+		suelo.AddComponent<BoxCollider>().size = new Vector3(20, 1, 20);
+		suelo.transform.position = new Vector3(0, -0.5f, 0);
+		var tejado = new GameObject("tejado");
+		tejado.AddComponent<BoxCollider>().size = new Vector3(2, 0.2f, 2);
+		tejado.transform.position = new Vector3(0, 2, 0);
+		Assert.Equal(0f, PegadoAlSuelo.Calcular(new Vector3(0, 5, 0)).y, 3);
+		Assert.Equal(0f, PegadoAlSuelo.Calcular(new Vector3(3, -0.2f, 1)).y, 3);
+	}
+
+	// uv-editor: a face's UV settings copy; each texture group's UVs are fitted into the unit square
+	[Fact]
+	public void UVs_CloneAndFitByMaterial()
+	{
+		Game.Start(3);
+		var uv = new pb_UV { rotation = 30, offset = new Vector2(1, 2), scale = new Vector2(3, 3) };
+		var copia = uv.Clone();
+		Assert.NotSame(uv, copia);
+		Assert.Equal(30f, copia.rotation);
+		Assert.Equal(new Vector2(1, 2), copia.offset);
+		pb_Object cube = pb_ShapeGenerator.CubeGenerator(new Vector3(4, 2, 1));
+		foreach (var f in cube.faces) f.elementGroup = -1;
+		Assert.Null(cube.FitUVbyMaterial());
+		for (int i = 0; i < cube.faces.Length; i++) cube.faces[i].elementGroup = i % 2;
+		cube.gameObject.AddComponent<DrawPoligonoPTWObjeto_Controller>();
+		Vector2[] uvs = cube.FitUVbyMaterial();
+		Assert.NotNull(uvs);
+		Assert.All(uvs, u => Assert.True(u.x >= -0.001f && u.x <= 1.001f && u.y >= -0.001f && u.y <= 1.001f, u.ToString()));
+	}
+
+	// vertex-mesh-registry: vertex meshes are registered (not those without a mesh) and found by name
+	[Fact]
+	public void VertexMeshes_RegisterAndFindByName()
+	{
+		Game.Start(3);
+		helperPTW_SA.Dispose();
+		var a = new MeshVertext(new Mesh { name = "a" }, Color.red);
+		var b = new MeshVertext(new Mesh { name = "b" }, Color.blue);
+		var vacio = new MeshVertext(new Mesh { name = "c" }, Color.blue) { mesh = null };
+		helperPTW_SA.AddVertexMesh(a); helperPTW_SA.AddVertexMesh(b); helperPTW_SA.AddVertexMesh(vacio);
+		Assert.Equal(2, helperPTW_SA.Vertexmeshses.Count);
+		Assert.Same(b, helperPTW_SA.DameVertexMesh("b"));
+		helperPTW_SA.RemoveVertexMesh(a);
+		Assert.Null(helperPTW_SA.DameVertexMesh("a"));
+		helperPTW_SA.Dispose();
+		Assert.Empty(helperPTW_SA.Vertexmeshses);
+	}
+
+	// renderer-materials: a renderer wrapper knows its material and gives the renderer its own copies
+	[Fact]
+	public void RendererPTW_MaterialsAndClones()
+	{
+		Game.Start(3);
+		var cubo = GameObject.CreatePrimitive(PrimitiveType.Cube);
+		var mr = cubo.GetComponent<MeshRenderer>();
+		var mat = new Material(Shader.Find("Standard")) { name = "piedra" };
+		mr.sharedMaterials = new[] { mat };
+		var r = new RendererPTW();
+		Assert.True(r.Init(mr));
+		Assert.True(r.TieneMaterial(mat));
+		Assert.False(r.TieneLOD);
+		r.CloneMaterials();
+		Assert.NotSame(mat, mr.sharedMaterials[0]);
+		Assert.False(r.TieneMaterial(mat));
+		Assert.Same(mr.sharedMaterials[0], r.SharedMateriales[0]);
+	}
+
+	// picture-preview: the file picker's preview fits the picture into its frame keeping the aspect, and closes
+	[Fact]
+	public void Preview_FitsThePictureAndCloses()
+	{
+		Game.Start(3);
+		var p = Game.Find<PreviewController>();
+		p.MarcoPreview.sizeDelta = new Vector2(400, 400);
+		p.Show(new Texture2D(200, 100), "foto.png");
+		var image = (UnityEngine.UI.RawImage)typeof(PreviewController).GetField("image", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(p);
+		Assert.True(p.gameObject.activeSelf);
+		Assert.Equal("foto.png", p.Archivo);
+		Assert.Equal(new Vector2(400, 200), image.rectTransform.rect.size);
+		p.Close_Click();
+		Assert.False(p.gameObject.activeSelf);
+	}
+
+	// camera-keyframes: zoom keys blend their field of view across the segment and keep it through XML
+	[Fact]
+	public void CZoom_BlendsAndRoundTrips()
+	{
+		Game.Start(3);
+		var a = new CZoom { Value = 30, PorcentajeSegmento = .2f, TweenType = EaseType.linear };
+		var b = new CZoom { Value = 60, PorcentajeSegmento = .6f };
+		Assert.Equal(45f, a.Interpolar(b, .4f).Value, 3);
+		var c = new CZoom();
+		c.Especifico_FromXML(b.Especifico_ToXML().ToString());
+		Assert.Equal(60f, c.Value, 3);
+	}
+
+	// camera-fx-blocks: vignette keys blend while enabled and keep their values through XML
+	[Fact]
+	public void Vignetting_BlendsAndRoundTrips()
+	{
+		Game.Start(3);
+		var a = new VignettingPTW { Enabled = TogglePTWValor.On, Vignetting = 0, Aberracion = 0 };
+		var b = new VignettingPTW { Enabled = TogglePTWValor.On, Vignetting = 1, Aberracion = 2 };
+		var m = a.Interpolar(b, .5f, EaseType.linear);
+		Assert.Equal(.5f, m.Vignetting, 3);
+		Assert.Equal(1f, m.Aberracion, 3);
+		var c = new VignettingPTW();
+		c.FromXML(b.ToXML());
+		Assert.Equal(1f, c.Vignetting, 3);
+		Assert.Equal(2f, c.Aberracion, 3);
+	}
+
+	// simple-variable-table: names ignore case (a second add replaces), values compare as text, XML keeps them
+	[Fact]
+	public void VariablesPTW_TableAndXML()
+	{
+		Game.Start(3);
+		var t = new VariablesPTW();
+		t.AddVariable(new VariablePTW { nombre = "A", Tipo = TipodeVariablePTW.Entero, Valor = 5 });
+		t.AddVariable(new VariablePTW { nombre = "a", Tipo = TipodeVariablePTW.Entero, Valor = 6 });
+		t.AddVariable(new VariablePTW { nombre = "Nombre", Tipo = TipodeVariablePTW.Texto, Valor = "Ana" });
+		Assert.Equal(2, t.Variables.Count);
+		Assert.True(t.DameVariable("A").IgualA(6));
+		Assert.True(t.DameVariable("nombre").IgualA("ana"));
+		var u = new VariablesPTW();
+		u.FromXML(t.ToXML());
+		Assert.Equal(2, u.Variables.Count);
+		Assert.Equal(6, u.DameVariable("a").Valor);
+		Assert.Equal("Ana", u.DameVariable("Nombre").Valor);
+		u.DelVariable("NOMBRE");
+		Assert.Null(u.DameVariable("Nombre"));
+	}
+
+	// video-player-asset: the playlist of cuts moves on, wraps with loop, and keeps its cuts through XML
+	[Fact]
+	public void VideoPlayerPropiedad_PlaylistAndXML()
+	{
+		Game.Start(3);
+		var p = new VideoPlayerPropiedad();
+		p.VideoCutsInsert(0, new VideoCut { URL = "a" });
+		p.VideoCutsInsert(1, new VideoCut { URL = "b", inicio = 3, final = 9 });
+		Assert.Equal(0, p.IndexActivo);
+		p.SiguienteVideo("a");
+		Assert.Equal("b", p.VideoCutActivo.URL);
+		p.SiguienteVideo("b");
+		Assert.Equal(-1, p.IndexActivo);
+		p.loop = true;
+		p.IndexActivo = 1;
+		p.SiguienteVideo("b");
+		Assert.Equal(0, p.IndexActivo);
+		var q = new VideoPlayerPropiedad();
+		q.Especifico_FromXML(p.Especifico_ToXML().ToString());
+		Assert.Equal(2, q.VideoCutsCount);
+		Assert.True(q.loop);
+		q.IndexActivo = 1;
+		Assert.Equal(3, q.VideoCutActivo.inicio);
+		Assert.Equal(9, q.VideoCutActivo.final);
+	}
+
+	// store-tiles-and-folders: a store folder row through XML
+	[Fact]
+	public void DirTreeItem_RoundTripsThroughXML()
+	{
+		Game.Start(3);
+		var d = new DirTreeItem { nombre = "Casas", idasset = "12", idDirectorioPadre = "3" };
+		var e = new DirTreeItem();
+		e.FromXML(d.ToXML().ToString());
+		Assert.Equal("Casas", e.nombre);
+		Assert.Equal("12", e.idasset);
+		Assert.Equal("3", e.idDirectorioPadre);
+	}
+
+	// song-playlist-model: a clip on the soundtrack converts seconds and pixels through the song's rate;
+	// "to the end" (-1) takes the song length; a new crossfade takes 5% at each side
+	[Fact]
+	public void Track_SecondsPixelsAndEnd()
+	{
+		Game.Start(3);
+		var cancion = new CancionPTW { Clip = AudioClip.Create("tema", 44000 * 5, 2, 44000, false), frequency = 44000 };
+		var t = new TrackPTW(-1, -1, cancion);
+		Assert.Equal(0f, t.inicio);
+		Assert.Equal(5f, t.Final, 3);
+		int px = t.SegundosToPixeles(10, 440);
+		Assert.Equal(1000, px);
+		Assert.Equal(10f, t.PixelesToSegundos(px, 440), 3);
+		Assert.Equal(.05f, t.SoundTransition.PorcentajeOut, 4);
+		Assert.Equal(.05f, t.SoundTransition.PorcentajeIn, 4);
+	}
+
+	// text-world-panel: the in-world text keyframe has no data of its own: an empty "Especifico" node
+	[Fact]
+	public void Texto2dWorld_EmptySpecificNode()
+	{
+		Game.Start(3);
+		Assert.Equal("<Especifico></Especifico>", new Texto2dWorldPropiedad().Especifico_ToXML().ToString());
+	}
+
+	// expression-id-codec: a script parameter's object id, -1 when the statement has none for that slot
+	[Fact]
+	public void TextExpresion_ParameterIds()
+	{
+		Game.Start(3);
+		Assert.Equal("-1", TextExpresionBasix.DameAssetIDFromParametosconID(0, null));
+		var ps = new List<ParametoSentenciaConID> { new ParametoSentenciaConID { index = 1, ID = "77" } };
+		Assert.Equal("77", TextExpresionBasix.DameAssetIDFromParametosconID(1, ps));
+		Assert.Equal("-1", TextExpresionBasix.DameAssetIDFromParametosconID(0, ps));
+	}
+
+	// recent-scenes-browser: the Recientes window asks the server for the public metaverse scenes matching the name typed
+	// and fills a row with each one found
+	[Fact]
+	public void Recientes_ListsTheServersScenes()
+	{
+		Game.Start(3);
+		lock (Game.Server.Lock)
+		{
+			// a public scene published to the metaverse (the window's default filter: public metaverses)
+			Game.Server.Estado.Escenas["s005c-1"] = new ProgramServerStub.Escena { IDSix = "s005c-1", IDUsuario = 1, NombreCreador = "ana", Nombre = "Casa de prueba s005c", Publico = true };
+			Game.Server.Estado.Metaversos["s005c-1"] = "<ID>77</ID><IDP>1</IDP>";
+		}
+		var r = Game.Find<RecientesController>();
+		r.NombreSIX.text = "prueba s005c";
+		r.BuscarPresentacion(false, false, false);
+		Assert.True(EngineHost.RunUntil(() => r.Recientes.Any(x => x.gameObject.activeSelf && x.RecienteItem_Data?.NombreSixCaption == "Casa de prueba s005c"), 600));
+		Assert.Equal("1", r.Recientes.First(x => x.gameObject.activeSelf).RecienteItem_Data.IDusuario);
+	}
+
+	// store-purchase-currency: the currency dialog shows what the user lacks in each currency; choosing diamonds
+	// puts the asset in the cart, pending, paid in diamonds
+	[Fact]
+	public void CurrencyDialog_ShowsTheShortfallAndAddsToTheCart()
+	{
+		Game.Start(3);
+		var store = Game.Find<AssetStoreController>();
+		store.Pesetas.text = "30";
+		store.Diamantes.text = "100";
+		var sel = Game.Find<SeleccionarTipoMonedaController>();
+		var tile = new TileAssetStore { Name = "Casa", preciopesetas = 50, preciodiamantes = 20 };
+		sel.PonerTile(tile);
+		Assert.Equal("-20", sel.NecesitasPesetas.text);
+		Assert.True(sel.Obtenerpesetas.activeSelf);
+		Assert.False(sel.ObtenerDiamantes.activeSelf);
+		int antes = store.ElementosCarrito;
+		sel.Diamantes_Click();
+		Assert.Equal(TipoMoneda.Diamantes, tile.Moneda);
+		Assert.Equal(TileAssetStore.EstadoCompra.PendienteCompra, tile.comprado);
+		Assert.Equal(antes + 1, store.ElementosCarrito);
+	}
+
+	// scene-loading-screen: loading a scene from the Recientes window: the loading screen shows the scene's name,
+	// counts a view and fetches the scene's file and land file from the server into the cache
+	[Fact]
+	public void LoadingScreen_FetchesTheScenesFiles()
+	{
+		Game.Start(3);
+		var six = new byte[] { 1, 2, 3, 4 };
+		var land = new byte[] { 9, 8, 7 };
+		lock (Game.Server.Lock)
+		{
+			Game.Server.Estado.Escenas["s005cload"] = new ProgramServerStub.Escena { IDSix = "s005cload", IDUsuario = 5, NombreCreador = "ana", Nombre = "Casa", Publico = true };
+			string carpeta = ProgramServerStub.Estado.CarpetaEscena(5, "s005cload");
+			Game.Server.Estado.GuardarFichero(carpeta + "s005cload.sixmm", six);
+			Game.Server.Estado.GuardarFichero(carpeta + "s005cload.SixLandZ", land);
+		}
+		var datos = new RecienteItem_Data { IDusuario = "5", NombreSixCaption = "Casa", DescripcionCaption = "una casa", IDSix1 = "s005cload", LongitudBytes = 4, LongitudBytesEnviroment = 3 };
+		var cargando = Game.Find<cargando_UI>();
+		byte[] a = null, b = null;
+		Game.Find<RecientesController>().CargarSIX(datos);
+		Assert.True(cargando.gameObject.activeSelf);
+		Assert.True(EngineHost.RunUntil(() => HelperCache.DameFicheroSixMM(datos, out a, out b), 600));
+		Assert.Equal(six, a);
+		Assert.Equal(land, b);
+		Assert.Equal("Casa", cargando.NombreEscena.text);
+		lock (Game.Server.Lock) Assert.Equal(1, Game.Server.Estado.Escenas["s005cload"].Views);
+	}
+
+	// music-preview: the file picker's music preview plays the loaded song with the cursor over its length
+	[Fact]
+	public void MusicPreview_PlaysTheClip()
+	{
+		Game.Start(3);
+		var p = Game.Find<Preview_MusicController>();
+		var clip = AudioClip.Create("tema", 44100 * 3, 1, 44100, false);
+		p.Show(true);
+		p.StartCoroutine(p.ProcesarClip(clip, ""));
+		EngineHost.Run(3);
+		Assert.False(p.Button_Select.activeSelf);
+		Assert.Equal(3f, p.Cursor.maxValue, 2);
+		Assert.Same(clip, p.AudioSource.clip);
+		Assert.True(p.AudioSource.isPlaying);
+		Assert.StartsWith("tema :: ", p.Info.text);
+	}
+
+	// sponsored-promotions: a promotion published for a scene comes with the Recientes search and shows as a
+	// sponsored item with that scene's name
+	[Fact]
+	public void Recientes_ShowsTheSponsoredPromotion()
+	{
+		Game.Start(3);
+		var promo = new PromocionNormal { Nombre = "Oferta", idusuariopublicador = 1, RecienteItemDataXML = "<IDusuario>1</IDusuario><NombreSixCaption>Casa promocionada s005c</NombreSixCaption>" };
+		lock (Game.Server.Lock)
+		{
+			Game.Server.Estado.Escenas["s005c-p"] = new ProgramServerStub.Escena { IDSix = "s005c-p", IDUsuario = 1, NombreCreador = "ana", Nombre = "Casa promocionada s005c", Publico = true };
+			Game.Server.Estado.Metaversos["s005c-p"] = "<ID>78</ID><IDP>1</IDP>";
+			Game.Server.Estado.Promociones["s005c-p"] = PorralCore.objectExtensions.ToXML(promo);
+		}
+		var r = Game.Find<RecientesController>();
+		r.NombreSIX.text = "promocionada s005c";
+		r.BuscarPresentacion(false, false, false);
+		var pat = Game.Find<PatrocinadosController>();
+		Assert.True(EngineHost.RunUntil(() => pat.promociones != null && pat.promociones.Promos.Count == 1, 600));
+		Assert.Equal(TipoPromocion.Normal, pat.promociones.Promos[0].Tipo);
+		Assert.Equal("Oferta", pat.promociones.Promos[0].Nombre);
+		var item = pat.Items.Objetos.Select(o => o.GetComponent<RecienteItemControllerPatrocinado>()).Single(i => i.gameObject.activeSelf);
+		Assert.Equal("Casa promocionada s005c", item.RecienteItem_Data.NombreSixCaption);
+	}
+
+	// path-3d-drawing: the path's 3D drawing puts a marker on each key plus the blue start and end ones, and a
+	// spline segment between them, each coloured by its speed
+	[Fact]
+	public void PathDrawing_MarkersAndSegments()
+	{
+		Game.Start(3);
+		var go = new GameObject("movido");
+		go.transform.SetParent(Game.Find<CintaMain_MeshEditor>().transform);
+		var p = new PathGameObject(new Asset { GameObject = go, VerticeAnimacion_Rojo = go.transform, PositionTransformada = go.transform });
+		p.Addkey(0f, new Vector3(0, 0, 0));
+		p.Addkey(.5f, new Vector3(5, 0, 0));
+		p.Addkey(1f, new Vector3(10, 0, 5));
+		var dibujo = Game.Find<PathObjectController>();
+		dibujo.Init(p, true);
+		Assert.Equal(5, dibujo.KeysNaranjasActivas.Count);
+		Assert.Equal("KeyFrameAzul_Inicio", dibujo.KeysNaranjasActivas[0].name);
+		Assert.Equal("KeyFrameAzul_Final", dibujo.KeysNaranjasActivas[4].name);
+		Assert.Equal(new Vector3(5, 0, 0), dibujo.KeysNaranjasActivas[2].transform.localPosition);
+		Assert.Equal(3, dibujo.Materiales.Count);
+		Assert.Equal(4, dibujo.Segmentos.Objetos.Count(o => o.activeSelf));
+	}
+
+	// variables-windows: a script variable's row shows its start and live values, flashes while the live value
+	// has changed, and writes an edited start value back to the variable
+	[Fact]
+	public void VariableRow_ShowsFlashesAndWritesBack()
+	{
+		Game.Start(3);
+		var v = new VariableLUA { Nombre = "vida", Tipo = MoonSharp.Interpreter.DataType.Number, Valor_NumeroInicial = 5, Valor_NumeroEnEjecucion = 7 };
+		var valor = Game.Find<ValorVariableController>();
+		valor.Set(v, null);
+		Assert.Equal("5", valor.valor.text);
+		Assert.Equal("7", valor.valorActual.text);
+		EngineHost.Run(2);
+		Assert.False(valor.AnimacionFinalizada);
+		Assert.True(EngineHost.RunUntil(() => valor.AnimacionFinalizada, 200));
+		valor.valor.text = "9";
+		valor.ToVariable();
+		Assert.Equal(9.0, v.Valor_NumeroInicial);
+	}
+
+	// code-autocomplete-syntax-help: a library function read from the functions XML; the arguments written pick
+	// its overload, and the syntax tooltip shows "n of m" overloads, the current parameter in bold and its help,
+	// and cycles through them
+	[Fact]
+	public void SyntaxTooltip_OverloadsAndParameterHelp()
+	{
+		Game.Start(3);
+		string Parametro(string tipo, string nombre, string ayuda) => "<Parametro><TipoVariable>" + tipo + "</TipoVariable><TipoParametro>" + nombre + "</TipoParametro><ParametroText>" + tipo + " " + nombre + "</ParametroText><ParametroAyuda>" + ayuda + "</ParametroAyuda></Parametro>";
+		LUAPTW_Interprete.FuncionesFromXML("<Sentencias><func><t>0</t><f>MoverS5(</f><a>Mueve el objeto</a><Sobrecargas>"
+			+ "<SobreCarga><Sintaxis>MoverS5(number metros)</Sintaxis><Parametros>" + Parametro("number", "metros", "distancia") + "</Parametros></SobreCarga>"
+			+ "<SobreCarga><Sintaxis>MoverS5(string destino)</Sintaxis><Parametros>" + Parametro("string", "destino", "objeto al que ir") + "</Parametros></SobreCarga>"
+			+ "</Sobrecargas></func></Sentencias>");
+		FuncionLUAPTW f = LUAPTW_Interprete.FuncionesLuaPTW.Funciones.Single(e => e.funcion == "MoverS5(");
+		Assert.Equal(2, f.SobreCargasFuncion.Count);
+		Assert.Equal("MoverS5(string destino)", f.DameSintaxis(new[] { "\"casa\"" }));
+		Assert.Equal("MoverS5(number metros)", f.DameSintaxis(null));
+		var tip = Game.Find<ToolTipSintaxisController>();
+		tip.Show(Game.Find<WordListBehaviour>(), Game.Find<InputFieldModified>(), f, 0);
+		Assert.True(tip.gameObject.activeSelf);
+		Assert.Equal("1 de 2", tip.SobreCargasText.text);
+		Assert.Contains("<color=navy>number metros</color>", tip.Sintaxis);
+		Assert.Equal("Mueve el objeto", tip.AyudaText.text);
+		Assert.EndsWith(":: distancia", tip.AyudaParametroText.text);
+		tip.Siguiente_Click();
+		Assert.Equal("2 de 2", tip.SobreCargasText.text);
+		Assert.EndsWith(":: objeto al que ir", tip.AyudaParametroText.text);
+	}
+}
