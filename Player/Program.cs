@@ -75,7 +75,50 @@ public static class Scenes
 			// BezierEditorPTW.Awake (001:125-129) GameObjectDragAndDrop.Camera.GetComponent<MoveCamaraOrtografica>(): the spline
 			// editor's own camera
 			"BezierEditorPTW/Camera+MoveCamaraOrtografica",
-			"Canvas2DSIX", "CintaMain_MeshEditor", "Controller_Login_UI", "MetaversoController",
+			// Canvas2DController.Awake (001:401) Canvas2D = GetComponent<Canvas>() (SetEdit2D 001:646 uses it)
+			"Canvas2DSIX+Canvas",
+			"CintaMain_MeshEditor", "Controller_Login_UI", "MetaversoController",
+			// the play-mode rigs CintaMain_MeshEditor.Players[TipoControllerPlayer] (below), inactive until played: the third
+			// person (.3:384 GetComponentInChildren<CapsuleCollider>), the car (CrearGizmoPlayer -> DefaultCarProperties .3:471
+			// GetComponentInChildren<VehicleController_PTW>() -- of an active object -- then its Awake: EVP.VehicleController,
+			// Rigidbody; the controller itself disabled until driven), the plane and the helicopter (PlayerController:44-50
+			// GetComponent<PlayerTransformsUtiles>())
+			"CintaMain_MeshEditor/TerceraPersona=!UnrealTPS.TPCharacter+CapsuleCollider+Rigidbody+PlayerTransformsUtiles",
+			"CintaMain_MeshEditor/Coche=~VehicleController_PTW+EVP.VehicleController+Rigidbody+PlayerTransformsUtiles",
+			"CintaMain_MeshEditor/Avion=!PlayerTransformsUtiles+Rigidbody",
+			"CintaMain_MeshEditor/Helicoptero=!PlayerTransformsUtiles+Rigidbody",
+			// PanelTipoSelectorController.Show (005:531) transform.parent.gameObject.SetActive(true): the panel sits under the UI
+			"Canvas/PanelTipoSelectorController",
+			// the move gizmo carries the dimension labels: CintaMain .5:393, .6:1112/1116
+			// EditorGizmoSystem.ActiveGizmo.GetComponent<TranslationGizmoCotasPTW>()
+			"TranslationGizmo_V12+TranslationGizmoCotasPTW",
+			// the autoplay panel is shown on demand: its OnEnable (005:279) hides GizmoPlayer, made with the first scene
+			"!PanelOpcionesModoAutoPlayController",
+			// SimpleSlider.Awake (005:78) takes the tween of its own object, Show (:53-55) uses it
+			"SimpleSlider+PTWTweenGui_Rectransform",
+			// the photo filters' progress bar: its Update mirrors helperPTW.ProcesoAsincrono_Porcentaje (Texture2dFiltersPTW:58,
+			// :186; FilePicker_UI:823); only the scene holds it
+			"RecortarFotosCrontoller/ProcesoAsincronoProgresoController",
+			// the recents window's two filter tabs (PanelMetaversesToggleController.PublicMetaversos / UserMetaversos, below)
+			"PanelMetaversesToggleController/Publicos=ToggleMetaverseController",
+			"PanelMetaversesToggleController/Usuario=ToggleMetaverseController",
+			// the layer tree views: VTreeViewPTWCore.Awake (001:249) GetComponentInChildren<VirtualizingTreeView>(true); each its
+			// inactive row template, whose clones OnItemDataBinding asks for VirtualizingTreeViewItemPTW (001:353) and the 3D/2D
+			// layer item (VTreeView_LayersAssetMeshNew:717 VTreeViewAssetsMeshItem; the 2D one VTreeViewAssetsMeshItem2D)
+			"VTreeView_LayersAssetMeshNew/Battlehub.UIControls.VirtualizingTreeView/!VTreeViewAssetsMeshItem",
+			"VTreeView_LayersAssetMeshNew2D/Battlehub.UIControls.VirtualizingTreeView/!VTreeViewAssetsMeshItem2D",
+			// the layer rows' toggles carry their tooltips: VTreeViewAssetsMeshItem.UpdateToolTips (005:208-213, and the 2D one's
+			// 005:137-142) <Toggle>.GetComponentInChildren<ToolTipBlack>()
+			"VTreeViewAssetsMeshItem/EnabledToModify=Toggle+ToolTipBlack", "VTreeViewAssetsMeshItem/Visible=Toggle+ToolTipBlack",
+			"VTreeViewAssetsMeshItem/VisibleinSix=Toggle+ToolTipBlack", "VTreeViewAssetsMeshItem/Zbrush=Toggle+ToolTipBlack",
+			"VTreeViewAssetsMeshItem/VisibleGizmo=Toggle+ToolTipBlack", "VTreeViewAssetsMeshItem/VisibleGizmo3D=Toggle+ToolTipBlack",
+			"VTreeViewAssetsMeshItem2D/EnabledToModify=Toggle+ToolTipBlack", "VTreeViewAssetsMeshItem2D/Visible=Toggle+ToolTipBlack",
+			"VTreeViewAssetsMeshItem2D/VisibleinSix=Toggle+ToolTipBlack", "VTreeViewAssetsMeshItem2D/Zbrush=Toggle+ToolTipBlack",
+			"VTreeViewAssetsMeshItem2D/VisibleGizmo=Toggle+ToolTipBlack", "VTreeViewAssetsMeshItem2D/VisibleGizmo3D=Toggle+ToolTipBlack",
+			// the tween-type selector's item template and its ball (SetFields below)
+			"TweenTypeSelector_Controller/Item=ItemTweenType_Controller/Pelota=Image",
+			// PanelCoordenadasController.Rec_CheckPoint_Click (001:27) CheckPoint.GetComponentInChildren<ToolTipBlack>() (below)
+			"PanelCoordenadasController/CheckPoint=Toggle+ToolTipBlack",
 			// the sea: AguasPTW._Mar "se rellena al iniciar el script AguaVolumetricaPTW" (its Start, 001:72, with esMar);
 			// EnviromentPTW_Controller.FixedUpdate -> AguasPTW.FixedUpdate (001:92) _Mar.FixedUpdatePTW(). Its AwakeInt (001:45-52)
 			// GetComponentInChildren<AguaMeshCollider>, <MeshRenderer>; AguaMeshCollider (001:56-59) its parent's MeshRenderer,
@@ -84,8 +127,9 @@ public static class Scenes
 			// Start has set the sky up (CintaMain .5:26 CrearDrawPoligonoEnviroment)
 			"AguaVolumetricaPTW+MeshRenderer/AguaMeshCollider/MeshFilter+MeshCollider",
 			// CintaMain_MeshEditor.Main (.3:281) voxeland.GetComponentInChildren<VoxelGrassPTW>; EnviromentPTW_Controller.AwakeInt
-			// (001:469) GetComponentInChildren<Voxeland>
-			"EnviromentPTW_Controller/Voxeland/VoxelGrassPTW",
+			// (001:469) GetComponentInChildren<Voxeland>; EnviromentPTW.ClearLand (001:720, every CloseEscena)
+			// Voxeland.gameObject.GetComponent<VoxelGrassPTW>()
+			"EnviromentPTW_Controller/Voxeland+VoxelGrassPTW",
 			// the moon: EnviromentPTW_Controller.MoonLight (001:490 Cielo.Init), SunMoonController.Init (001:364)
 			// moon.GetComponentInChildren<AuraLight>()
 			"EnviromentPTW_Controller/Light+AuraLight",
@@ -100,11 +144,30 @@ public static class Scenes
 		Description();
 	}
 
+	// The members of an enum from 0 on (lists the code indexes by the enum), their count and names, and plain colours for them.
+	static int Miembros<T>() where T : Enum { return Nombres<T>().Length; }
+	static string[] Nombres<T>() where T : Enum
+	{
+		var r = new System.Collections.Generic.List<string>();
+		foreach (T v in Enum.GetValues(typeof(T)))
+			if (Convert.ToInt64(v) >= 0) r.Add(v.ToString());
+		return r.ToArray();
+	}
+	static Color[] Colores(int n)
+	{
+		var c = new Color[n];
+		for (int i = 0; i < n; i++) c[i] = Color.white;
+		return c;
+	}
+
 	// What the scene files and prefabs hold that the code reads and the stand-in's wiring can't invent: paths "A/B/C"
 	// (B's object a child of A's), prefabs (EngineHost.AddPrefab), inspector values (EngineHost.SetField). Each entry
 	// says which line of the code needs it. Art stays blank placeholders.
 	static void Description()
 	{
+		// the editor's camera is the scene's main camera (the "Camera" entry): CintaMain .3:344 helperPTW.Cameramain = Camara
+		// (HelperCache.MainCamera, which .3:371 asks for its GDOC and .3:381 for its AudioListener)
+		EngineHost.SetField("CintaMain_MeshEditor.Camara", typeof(Camera));
 		// CintaMain_MeshEditor.UpdateVersionInfo (.2:890) reads the third dot-separated part of the version.
 		EngineHost.SetField("CintaMain_MeshEditor.ProgramVersion", "1.0.0");
 		// the scene's lighting settings: CieloPTW.Init (001:358) Sol = RenderSettings.sun, SolIntensityMax = Sol.intensity;
@@ -114,18 +177,56 @@ public static class Scenes
 		// SunMoonController.UpdateFaseLunar (001:128) FasesLunares[FaseLunar].Imagen: the moon's phases (8), blank sprites
 		EngineHost.SetField("SunMoonController.FasesLunares", 8);
 		// ModalScreenController.MSGBox (001:269) Icon.sprite = Iconos[(int)Icono]: one icon per MsgboxIcon member
-		EngineHost.SetField("ModalScreenController.Iconos", Enum.GetValues(typeof(MsgboxIcon)).Length);
+		EngineHost.SetField("ModalScreenController.Iconos", Miembros<MsgboxIcon>());
 		// toggles indexed by an enum's members from 0: PanelTipoSelectorController.Update (005:566)
 		// BotonesModoSeleccion[(int)TipoModoSeleccion...]; PanelAddTimeController.TipoAddTime (005:40) OpcionSeleccionada[(int)value]
-		EngineHost.SetField("PanelTipoSelectorController.BotonesModoSeleccion", Enum.GetValues(typeof(HelperCache.TipoModoSeleccion)).Length - 1);
-		EngineHost.SetField("PanelAddTimeController.OpcionSeleccionada", Enum.GetValues(typeof(TipoAddTime)).Length - 1);
+		EngineHost.SetField("PanelTipoSelectorController.BotonesModoSeleccion", Miembros<HelperCache.TipoModoSeleccion>());
+		EngineHost.SetField("PanelAddTimeController.OpcionSeleccionada", Miembros<TipoAddTime>());
 		// MaterialesyShadersController.DameProflate (005:235) Instantiate(ProflarePrefab[tipo]).GetComponentInChildren<ProFlare>():
 		// the lens-flare prefabs, up to index 5 (CintaMain .3:652 DameProflate(5, ...)), blank
 		EngineHost.AddPrefab("MaterialesyShadersController.ProflarePrefab", "ProFlare");
 		EngineHost.SetField("MaterialesyShadersController.ProflarePrefab", 6);
-		// CintaMain .3:384 Players[0].GetComponentInChildren<CapsuleCollider>(true): the scene's player (the local avatar until one
-		// is made, .4:406)
-		EngineHost.SetField("CintaMain_MeshEditor.Players", new[] { typeof(CapsuleCollider) });
+		// CintaMain .3:384 Players[0].GetComponentInChildren<CapsuleCollider>(true) (the local avatar until one is made, .4:406),
+		// helperPTW.DamePlayerTransform (005:611) Players[(int)TipoControllerPlayer]: the four rigs placed above
+		EngineHost.SetField("CintaMain_MeshEditor.Players", new[] { typeof(UnrealTPS.TPCharacter), typeof(VehicleController_PTW), typeof(PlayerTransformsUtiles), typeof(PlayerTransformsUtiles) });
+		EngineHost.SetField("PanelMetaversesToggleController.PublicMetaversos", typeof(ToggleMetaverseController));
+		EngineHost.SetField("PanelMetaversesToggleController.UserMetaversos", typeof(ToggleMetaverseController));
+		// each tree view's row template (placed above): VirtualizingTreeView.Rebuild (001:332) clones ItemPrefab per row
+		EngineHost.SetField("VirtualizingTreeView.ItemPrefab", typeof(Battlehub.UIControls.VirtualizingTreeViewItem));
+		// the car's four wheels: VehicleController_PTW.FromWheelsData (001:208, DefaultCarProperties) VC.wheels[0..3]
+		EngineHost.SetField("VehicleController.wheels", 4);
+		// PanelOpcionesProfileController.ToForm (008:243) ColoresEstadoAmistad[(int)EstadoAmistad]: one colour per member
+		EngineHost.SetField("PanelOpcionesProfileController.ColoresEstadoAmistad", Colores(Miembros<EstadoAceptacionAmistad>()));
+		// DebugLogScreenPTW.AddLog (001:38) Colores[(int)TipodeLog]: one colour per member (every CintaMain.AddLog)
+		EngineHost.SetField("DebugLogScreenPTW.Colores", Colores(Miembros<TipodeLog>()));
+		// MaterialesyShadersController.DameMaterial (005) falls back to the system material "default_prototype"
+		// (MaterialesSystema); without one it recurses for ever
+		EngineHost.SetField("MaterialesyShadersController.MaterialesSystema", new System.Collections.Generic.List<MaterialesMeshPTW> {
+			new MaterialesMeshPTW { Material = new Material(Shader.Find("Standard")) { name = "default_prototype" }, MaterialData = new MaterialItemData() } });
+		// MaterialesyShadersController.SetCursor (005:109, every selection-mode change) CursoresIcon[(int)CursoresType]
+		EngineHost.SetField("MaterialesyShadersController.CursoresIcon", Miembros<CursoresType>());
+		// PanelObjetoController.BotonVisible (005:43, from SetModo_Seleccion .15:55) Botones[(int)TipoBotonPanelObjeto]: one button
+		// object per member
+		EngineHost.SetField("PanelObjetoController.Botones", Miembros<TipoBotonPanelObjeto>());
+		// LuaPTW_EditorController.CargarEventoDisparadorDropDown (005:735-747): the trigger dropdown lists the TipoEventoBasix
+		// events in order (option i is event i)
+		EngineHost.SetField("LuaPTW_EditorController.EventoDisparador", Nombres<TipoEventoBasix>());
+		// PanelLogController.CountDown (003:104, :173) AudiosCuentraAtras[0] (tick) and [1] (fanfare), blank clips
+		EngineHost.SetField("PanelLogController.AudiosCuentraAtras", 2);
+		// the editable-object template DrawPoligonPTW_Controller.CrearobjetoVacio (005 .4:399) Instantiates for every new object
+		// (InitColliders .2:882: a MeshRenderer beside each MeshFilter; CrearGizmoPlayer .3:578 GetComponentInChildren<
+		// PlayerController>(true) on the player gizmo made from it); the same for old files (.13:593, .14:35) and folders
+		// (AddCarpeta .2:531-549)
+		foreach (var f in new[] { "poligonoVerticesGameobjectITEM", "poligonoVerticesGameobjectITEM_Version0", "CarpetaItem" })
+			EngineHost.AddPrefab("CintaMain_MeshEditor." + f, "DrawPoligonPTW_Controller", "DrawPoligonPTW_Controller/MeshFilter+MeshRenderer", "DrawPoligonPTW_Controller/PlayerController");
+		// CrearobjetoVacio (.4:445, .4:468) Instantiate(ObjetoVacio) under each new empty object, ObjetoVacio.GetComponent<MeshFilter>()
+		EngineHost.AddPrefab("CintaMain_MeshEditor.ObjetoVacio", "MeshFilter+MeshRenderer");
+		// the road template DrawPoligonPTW_Controller.CreateRoad (.7:738) clones: its road and ground splines (RoadSplinePTW.Road,
+		// TierraItem, in that order); the road makes its direction arrows itself (RoadDirectionVisible 005:858 when null)
+		EngineHost.AddPrefab("CintaMain_MeshEditor.RoadITEM", "RoadSplinePTW", "RoadSplinePTW/Road=SplineStudio+MeshFilter+MeshRenderer+MeshCollider", "RoadSplinePTW/Tierra=!SplineStudio+MeshFilter+MeshRenderer");
+		EngineHost.SetField("RoadSplinePTW.Road", typeof(SplineStudio));
+		EngineHost.SetField("RoadSplinePTW.TierraItem", typeof(SplineStudio));
+		EngineHost.SetField("RoadSplinePTW.RoadDirection", null);
 		// ItemTweenType_Controller (001:99) Pelota.GetComponent<Image>(): the item's ball image
 		EngineHost.SetField("ItemTweenType_Controller.Pelota", typeof(UnityEngine.UI.Image));
 		// EVP.GroundMaterialManager.DameGroundMaterial (001:165) groundMaterials[index]: RoadSplinePTW.Awake (005:93) asks for
@@ -167,6 +268,11 @@ public static class Scenes
 		EngineHost.SetField("ScrollViewAssetTextController.Asset", null);
 		EngineHost.SetField("PanelBezierController.Curva", null);
 		EngineHost.SetField("MetaversoController.AvatarActual", null);
+		// None in the scene, set at run time: the player gizmo (CrearGizmoPlayer at CloseEscena .4:526 / avatar load .4:412;
+		// CloseEscena .4:463 reads it when set), the active light, the object being placed, the active folder, the align-by-vertex
+		// objects
+		foreach (var f in new[] { "GizmoPlayer", "LuzActiva", "AssetAColocar", "Carpeta_DrawPoligonPTW_Activo", "AlingObjectA", "AlingObjectB", "AlingObjectC" })
+			EngineHost.SetField("CintaMain_MeshEditor." + f, null);
 		// the sea (see the path above): AguaVolumetricaPTW.Start (001:72) if (esMar) EnviromentPTW.Mar = this
 		EngineHost.SetField("AguaVolumetricaPTW.esMar", true);
 		EngineHost.SetField("AguaMeshCollider.PlanoTransformada", typeof(MeshFilter));

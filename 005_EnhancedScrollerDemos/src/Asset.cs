@@ -121,7 +121,9 @@ public class Asset : AssetBase
 	{
 		if (Controller == null) return;
 		_DrawPoligonPTW_Controller = Controller;
-		_GameObject = Controller.gameObject;
+		// Only a fallback: the object's GameObject is the mesh object the controller's Objeto setter gives
+		// (fromPb_objet, CrearobjetoVacio); re-associating the transforms must not swap it for the controller's.
+		if (_GameObject == null) _GameObject = Controller.gameObject;
 		PositionTransformada = Controller.transform;
 		RotationTransformada = Controller.transform;
 		ScaleTransformada = Controller.transform;

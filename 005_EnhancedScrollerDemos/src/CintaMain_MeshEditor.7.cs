@@ -913,6 +913,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
 
         PlanodeCorteController plano = Puntos.Objeto.AddComponent<PlanodeCorteController>();
         Puntos.SetPivotToCenterofMass(AlingType.button);
-        PlanosdeCorte.Add(plano);
+        // The plane registers itself in its Awake (AddPlanodeCorte); added once only.
+        PlanosdeCorte.AddIfnoExist(plano);
     }
 }

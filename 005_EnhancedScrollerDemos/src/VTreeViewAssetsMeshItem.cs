@@ -205,12 +205,14 @@ public class VTreeViewAssetsMeshItem : VirtualizingTreeViewItemPTW
 
     private void UpdateToolTips()
     {
-        EnabledToModify.GetComponentInChildren<ToolTipBlack>().TextoToolTip = EnabledToModify.isOn ? helperPTW.Traducir("Enabled to modify") : helperPTW.Traducir("Disabled to modify");
-        VisibleinSix.GetComponentInChildren<ToolTipBlack>().TextoToolTip = VisibleinSix.isOn ? helperPTW.Traducir("with animation Path Six3D") : helperPTW.Traducir("whitout animation Path");
-        Visible.GetComponentInChildren<ToolTipBlack>().TextoToolTip = Visible.isOn ? helperPTW.Traducir("Visible in Scene") : helperPTW.Traducir("Hidden in Scene");
-        VisibleGizmo.GetComponentInChildren<ToolTipBlack>().TextoToolTip = VisibleGizmo.isOn? helperPTW.Traducir("Visible Gizmo in Scene") : helperPTW.Traducir("Hidden Gizmo in Scene");
-        VisibleGizmo3D.GetComponentInChildren<ToolTipBlack>().TextoToolTip = VisibleGizmo3D.isOn? helperPTW.Traducir("Visible Gizmo 3D in Scene") : helperPTW.Traducir("Hidden Gizmo 3D in Scene");
-        Zbrush.GetComponentInChildren<ToolTipBlack>().TextoToolTip = Zbrush.isOn ? helperPTW.Traducir("Editable Object") : helperPTW.Traducir("Not editable object");
+        // (true): a recycled row may come with its gizmo or ZBrush toggle hidden by the previous binding (Init hides them
+        // after this call); their tooltips are still set.
+        EnabledToModify.GetComponentInChildren<ToolTipBlack>(true).TextoToolTip = EnabledToModify.isOn ? helperPTW.Traducir("Enabled to modify") : helperPTW.Traducir("Disabled to modify");
+        VisibleinSix.GetComponentInChildren<ToolTipBlack>(true).TextoToolTip = VisibleinSix.isOn ? helperPTW.Traducir("with animation Path Six3D") : helperPTW.Traducir("whitout animation Path");
+        Visible.GetComponentInChildren<ToolTipBlack>(true).TextoToolTip = Visible.isOn ? helperPTW.Traducir("Visible in Scene") : helperPTW.Traducir("Hidden in Scene");
+        VisibleGizmo.GetComponentInChildren<ToolTipBlack>(true).TextoToolTip = VisibleGizmo.isOn? helperPTW.Traducir("Visible Gizmo in Scene") : helperPTW.Traducir("Hidden Gizmo in Scene");
+        VisibleGizmo3D.GetComponentInChildren<ToolTipBlack>(true).TextoToolTip = VisibleGizmo3D.isOn? helperPTW.Traducir("Visible Gizmo 3D in Scene") : helperPTW.Traducir("Hidden Gizmo 3D in Scene");
+        Zbrush.GetComponentInChildren<ToolTipBlack>(true).TextoToolTip = Zbrush.isOn ? helperPTW.Traducir("Editable Object") : helperPTW.Traducir("Not editable object");
 
     }
 

@@ -133,14 +133,15 @@ public partial class VTreeViewAssetsMeshItem2D : VirtualizingTreeViewItemPTW
 
     private void UpdateToolTips()
     {
-        // Each toggle needs a ToolTipBlack among its children, otherwise this throws.
-        EnabledToModify.GetComponentInChildren<ToolTipBlack>().TextoToolTip = EnabledToModify.isOn ? helperPTW.Traducir("Enabled to modify") : helperPTW.Traducir("Disabled to modify");
-        VisibleinSix.GetComponentInChildren<ToolTipBlack>().TextoToolTip = VisibleinSix.isOn ? helperPTW.Traducir("with animation Path Six3D") : helperPTW.Traducir("whitout animation Path");
-        Visible.GetComponentInChildren<ToolTipBlack>().TextoToolTip = Visible.isOn ? helperPTW.Traducir("Visible in Scene") : helperPTW.Traducir("Hidden in Scene");
+        // Each toggle needs a ToolTipBlack among its children, otherwise this throws. (true): a recycled row may come
+        // with its gizmo toggles hidden by the previous binding (Init hides them after this call).
+        EnabledToModify.GetComponentInChildren<ToolTipBlack>(true).TextoToolTip = EnabledToModify.isOn ? helperPTW.Traducir("Enabled to modify") : helperPTW.Traducir("Disabled to modify");
+        VisibleinSix.GetComponentInChildren<ToolTipBlack>(true).TextoToolTip = VisibleinSix.isOn ? helperPTW.Traducir("with animation Path Six3D") : helperPTW.Traducir("whitout animation Path");
+        Visible.GetComponentInChildren<ToolTipBlack>(true).TextoToolTip = Visible.isOn ? helperPTW.Traducir("Visible in Scene") : helperPTW.Traducir("Hidden in Scene");
 
-        VisibleGizmo.GetComponentInChildren<ToolTipBlack>().TextoToolTip = VisibleGizmo.isOn ? helperPTW.Traducir("Visible Gizmo in Scene") : helperPTW.Traducir("Hidden Gizmo in Scene");
-        VisibleGizmo3D.GetComponentInChildren<ToolTipBlack>().TextoToolTip = VisibleGizmo3D.isOn ? helperPTW.Traducir("Visible Gizmo 3D in Scene") : helperPTW.Traducir("Hidden Gizmo 3D in Scene");
-        Zbrush.GetComponentInChildren<ToolTipBlack>().TextoToolTip = Zbrush.isOn ? helperPTW.Traducir("Editable Object") : helperPTW.Traducir("Not editable object");
+        VisibleGizmo.GetComponentInChildren<ToolTipBlack>(true).TextoToolTip = VisibleGizmo.isOn ? helperPTW.Traducir("Visible Gizmo in Scene") : helperPTW.Traducir("Hidden Gizmo in Scene");
+        VisibleGizmo3D.GetComponentInChildren<ToolTipBlack>(true).TextoToolTip = VisibleGizmo3D.isOn ? helperPTW.Traducir("Visible Gizmo 3D in Scene") : helperPTW.Traducir("Hidden Gizmo 3D in Scene");
+        Zbrush.GetComponentInChildren<ToolTipBlack>(true).TextoToolTip = Zbrush.isOn ? helperPTW.Traducir("Editable Object") : helperPTW.Traducir("Not editable object");
     }
 
     public override void AddCarpeta_click()

@@ -588,4 +588,187 @@ public class S001aTests
 		HelperCache.MsgBox_Hide();
 		Assert.False(modal.gameObject.activeSelf);
 	}
+
+	// buoyancy-floating: a foam object (root and its 8 LOD children, as the prefab is) joins the scene's
+	// water manager, which each frame keeps the one LOD for the main camera's distance on; a distance in
+	// the gap between bands (range shorter than the base) falls to the last LOD.
+	[Fact]
+	public void FoamLodByDistance()
+	{
+		Inicio();
+		var espuma = new GameObject("Olas");
+		espuma.SetActive(false);
+		for (int i = 0; i < 8; i++) new GameObject("FoamParticles_Lod" + i).transform.SetParent(espuma.transform);
+		var foam = espuma.AddComponent<FoamParticlesControllerPTW>();
+		espuma.SetActive(true);
+		var cam = WaterSystemKriptoManager.MainCamera.transform;
+		cam.position = new Vector3(0, 0, 75);
+		EngineHost.Run(1);
+		Assert.True(foam.LODS[1].activeSelf);
+		Assert.Single(System.Array.FindAll(foam.LODS, l => l.activeSelf));
+		cam.position = new Vector3(0, 0, 20);
+		EngineHost.Run(1);
+		Assert.True(foam.LODS[0].activeSelf && !foam.LODS[1].activeSelf);
+		foam.RangoDistancia = 20;
+		cam.position = new Vector3(0, 0, 75);
+		EngineHost.Run(1);
+		Assert.True(foam.LODS[7].activeSelf);
+	}
+
+	// vehicle-support-evp: the scene's ground-material manager gives an object's density from its physics
+	// material's name (stone 2.55 times water); a floor, no material or an unknown name count as water.
+	[Fact]
+	public void GroundMaterialDensity()
+	{
+		Inicio();
+		var gm = Game.Find<EVP.GroundMaterialManager>();
+		Assert.NotNull(gm);
+		gm.MaterialesFisica.Add(new EVP.GroundMaterial { physicMaterial = new PhysicMaterial("Stone") });
+		gm.MaterialesFisica.Add(new EVP.GroundMaterial { physicMaterial = new PhysicMaterial("Madera rara") });
+		Assert.Equal(2.55f, gm.GetDensity(new PropiedadesAssetMesh { PhysicsMaterialIndex = 1 }), 3);
+		Assert.Equal(1f, gm.GetDensity(new PropiedadesAssetMesh { PhysicsMaterialIndex = 2 }), 3);
+		Assert.Equal(1f, gm.GetDensity(new PropiedadesAssetMesh { PhysicsMaterialIndex = 0 }), 3);
+		Assert.Equal(1f, gm.GetDensity(new PropiedadesAssetMesh { EsSuelo = true, PhysicsMaterialIndex = 1 }), 3);
+	}
+
+	// data-sources: a "User" table keeps its records on the online service: loading the scene's table
+	// posts its ids and fills the records the service holds; a table the service doesn't know loads empty.
+	[Fact]
+	public void DataSourceUserTable()
+	{
+		Inicio();
+		VariablesSIXMemory.IDSix = "77";
+		VariablesSIXMemory.IDPropietarioSIX = "5";
+		VariablesSIXMemory.IDjugador = "9";
+		var ds = new DataSourcePTW(true) { Name = "Records", DataSourceType = DataSourceType.User, IDDataSource = 4242 };
+		ds.RecordDefinition.AddField("Puntos", TipoVariableSIX.Number, true, 0f);
+		ds.CreateNewRecord().SetValue(0, 42f);
+		lock (Game.Server.Lock)
+			Game.Server.Estado.DataSources["77|5|4242|"] = ds.RecordSetPTW.ToXML_Records(false).ToString();
+		string xml = ds.ToXML().ToString();
+		var cargada = new DataSourcePTW();
+		bool fin = false;
+		MovementEffects.Timing.RunCoroutine(Cargar(cargada, xml, () => fin = true));
+		Assert.True(EngineHost.RunUntil(() => fin, 600));
+		Assert.Equal(1, cargada.RecordSetPTW.Count);
+		Assert.Equal(42f, System.Convert.ToSingle(cargada.RecordSetPTW.Records[0].GetValue(0)));
+		var otra = new DataSourcePTW();
+		fin = false;
+		MovementEffects.Timing.RunCoroutine(Cargar(otra, xml.Replace("4242", "4343"), () => fin = true));
+		Assert.True(EngineHost.RunUntil(() => fin, 600));
+		Assert.Equal(0, otra.RecordSetPTW.Count);
+	}
+
+	static IEnumerator<float> Cargar(DataSourcePTW ds, string xml, System.Action fin)
+	{
+		yield return MovementEffects.Timing.WaitUntilDone(MovementEffects.Timing.RunCoroutine(ds.FromXML(xml)));
+		fin();
+	}
+
+	// sky-day-cycle: the scene's sky moves the sun to the hour it is given (above the horizon at 13:00,
+	// below it at 01:00) and keeps the hour and the skybox values through its XML.
+	[Fact]
+	public void SkyDayCycle()
+	{
+		var env = Entorno();
+		var cielo = env.Cielo;
+		Assert.True(cielo.SetHora(13));
+		Assert.Equal(13f, cielo.SunMoon.Hora, 2);
+		Assert.Equal(13f / 24f, cielo.SunMoon.HoraenPorcentaje, 3);
+		Assert.True(cielo.SunMoon.RotacionSolLuna.ElevacionSol > 0);
+		cielo.SunSize = 0.07f;
+		cielo.Update(); // the sky's values go to the skybox, which the XML reads
+		string xml = cielo.ToXML().ToString();
+		Assert.True(cielo.SetHora(1));
+		Assert.True(cielo.SunMoon.RotacionSolLuna.ElevacionSol < 0);
+		cielo.SunSize = 0.5f;
+		cielo.Update();
+		cielo.FromXML(xml);
+		Assert.Equal(13f, cielo.SunMoon.Hora, 2);
+		Assert.Equal(0.07f, cielo.SunSize, 3);
+	}
+
+	// water-bodies: the scene's sea moves to the sea level it is given and keeps it through the water's XML.
+	[Fact]
+	public void WaterBodiesSeaLevel()
+	{
+		var env = Entorno();
+		var aguas = env.Aguas;
+		aguas.NivelMar = 12;
+		Assert.Equal(new Vector3(0, 12, 0), aguas._Mar.transform.position);
+		string xml = aguas.ToXML().ToString();
+		aguas.NivelMar = 0;
+		aguas.FromXML(xml);
+		Assert.Equal(12f, aguas.NivelMar, 3);
+		Assert.Equal(0, aguas.LagunasCount);
+	}
+
+	// environment-hub-save-load: the scene's environment saves sky, water, weather and horizon in one
+	// XML and a load puts each section back.
+	[Fact]
+	public void EnvironmentSaveLoad()
+	{
+		var env = Entorno();
+		env.Aguas.NivelMar = 7;
+		EnviromentPTW.LluviaController.SetClima(TipoEventoAtmosferico.GranTormenta);
+		env.Horizon.SetDisplacement(2.5f);
+		env.Cielo.SetHora(9);
+		string xml = env.ToXML().ToString();
+		env.Aguas.NivelMar = 0;
+		EnviromentPTW.LluviaController.SetClima(TipoEventoAtmosferico.DiaNormal);
+		env.Horizon.SetDisplacement(0);
+		env.Cielo.SetHora(20);
+		env.FromXML(xml);
+		Assert.Equal(7f, env.Aguas.NivelMar, 3);
+		Assert.Equal(TipoEventoAtmosferico.GranTormenta, EnviromentPTW.Clima.EventoAtmosferico);
+		Assert.True(EnviromentPTW.LluviaController.Polvo.activeSelf);
+		Assert.Equal(2.5f, env.Horizon.GetDisplacement(), 3);
+		Assert.Equal(9f, env.Cielo.SunMoon.Hora, 2);
+	}
+
+	// dropdowns-and-combos: the scene's filterable drop-down takes options with ids, shows the chosen one in
+	// its box, is chosen by text or id, and typing in its box narrows the list (case-insensitive).
+	[Fact]
+	public void FilterableDropdown()
+	{
+		Inicio();
+		var dd = Game.Find<DropdownPTW>();
+		Assert.NotNull(dd);
+		dd.options.Clear();
+		var andres = new OptionDataPTW("Andrés", 30);
+		dd.AddOptions(new List<OptionDataPTW> { new OptionDataPTW("Ana", 10), new OptionDataPTW("Bea", 20), andres });
+		Assert.Equal(0, dd.value);
+		Assert.Equal("Ana", dd.InputField.text);
+		dd.Selecccionado("Bea");
+		Assert.Equal(1, dd.value);
+		dd.Selecccionado(andres.ID);
+		Assert.Equal(2, dd.value);
+		dd.Selecccionado("Nadie");
+		Assert.Equal(2, dd.value);
+		dd.gameObject.SetActive(true);
+		dd.InputField.text = "AN";
+		dd.Inputfield_Change();
+		EngineHost.Run(3);
+		Assert.Equal(new[] { "Ana", "Andrés" }, dd.options.ConvertAll(o => o.text));
+	}
+
+	// screen-log: the editor's log line shows a message on the scene's log screen for its lifetime; the same
+	// message again only takes the new type's colour (one item), and when the time is up the item hides
+	// and goes back to the pool.
+	[Fact]
+	public void ScreenLog()
+	{
+		Inicio();
+		var log = Game.Find<DebugLogScreenPTW>();
+		helperPTW.CintaMain_MeshEditor.AddLog("Camera Log", "Sin objetivo", TipodeLog.Warning, 0.5f);
+		var item = Assert.Single(log.LogsActivos);
+		Assert.True(item.gameObject.activeSelf);
+		Assert.Equal("Sin objetivo", item.Texto.text);
+		Assert.Equal("Camera Log", item.Caption.text);
+		helperPTW.CintaMain_MeshEditor.AddLog("Camera Log", "Sin objetivo", TipodeLog.Error, 0.5f);
+		Assert.Single(log.LogsActivos);
+		EngineHost.Run(40);
+		Assert.Empty(log.LogsActivos);
+		Assert.False(item.gameObject.activeSelf);
+	}
 }

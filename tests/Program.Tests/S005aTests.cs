@@ -682,6 +682,210 @@ public class S005aTests
 		Assert.Equal(v.waveformColor, v.texture.GetPixel(10, 75));
 		Assert.Equal(v.backgroundColor, v.texture.GetPixel(10, 10));
 	}
+
+	// mesh-undo-redo: a snapshot taken before an edit brings the mesh back on Undo, and Redo
+	// re-applies the edit.
+	[Fact]
+	public void MeshUndoRedo()
+	{
+		var editor = Editor();
+		var caja = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
+		caja.AddorRemoveCaraSelection(caja.m_Mesh.faces[0], false, false, false);
+		editor.AddUndo(caja, false);
+		caja.DeleteFacesSeleccionadas(false);
+		Assert.Equal(5, caja.m_Mesh.faceCount);
+		editor.Undo_Click();
+		Assert.Equal(6, caja.m_Mesh.faceCount);
+		Assert.True(editor.Redo_Button.interactable);
+		Assert.False(editor.Undo_Button.interactable);
+		editor.Redo_Click();
+		Assert.Equal(5, caja.m_Mesh.faceCount);
+	}
+
+	// drawing-and-primitive-generators: the cube button starts a new cube in the scene, and its
+	// panel's spinners rebuild it.
+	[Fact]
+	public void CubeGeneratorBuildsTheCube()
+	{
+		var editor = Editor();
+		editor.CubeGenerator_Click();
+		var panel = Game.Find<CubeGeneratorController>();
+		var cubo = panel.DrawPoligonPTW_Controller;
+		Assert.Contains(cubo, editor.Objetos);
+		Assert.Equal(Vector3.one, cubo.m_Mesh.msh.bounds.size);
+		panel.width.Value = 2;
+		panel.ToPb_Object();
+		Assert.Equal(new Vector3(2, 1, 1), cubo.m_Mesh.msh.bounds.size);
+	}
+
+	// audio-settings-panel: a sound object's volume (a percentage) and 3D distances reach its
+	// AudioSource.
+	[Fact]
+	public void AudioSettingsToSource()
+	{
+		Editor();
+		var caja = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
+		var audio = caja.gameObject.AddComponent<AudioControllerPTW>();
+		audio.Audio = caja.gameObject.AddComponent<AudioSource>();
+		audio.Init(new AudioData { Volumen = 50, MinDistance = 2, MaxDistance = 20 }, caja.Asset);
+		Assert.Equal(0.5f, audio.Audio.volume, 3);
+		Assert.Equal(2f, audio.Audio.minDistance, 3);
+		Assert.Equal(20f, audio.Audio.maxDistance, 3);
+	}
+
+	// mesh-face-vertex-ops: the extrude button pushes the selected face out by the extrude amount
+	// (four new side faces); subdivide splits the selected faces.
+	[Fact]
+	public void ExtrudeSelectedFace()
+	{
+		var editor = Editor();
+		var caja = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
+		caja.AddorRemoveCaraSelection(caja.m_Mesh.faces[0], false, false, false);
+		editor.ExtrudeAmount.Value = 0.5f;
+		editor.ExtrudeFaces_Click();
+		Assert.Equal(10, caja.m_Mesh.faceCount);
+		Assert.Equal(1.5f, caja.m_Mesh.msh.bounds.size.x, 3);
+		editor.SubdividirCarasSeleccionadas_Click();
+		Assert.True(caja.m_Mesh.faceCount > 10);
+	}
+
+	// align-rotate-by-vertex: "align centres" moves every selected object's centre onto the last
+	// selected one's.
+	[Fact]
+	public void AlignCentres()
+	{
+		var editor = Editor();
+		var a = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
+		var b = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, new Vector3(5, 0, 0));
+		a.Seleccionado = true;
+		b.Seleccionado = true;
+		editor.SeleccionarObjetos(false, false);
+		editor.AlingCenterSelectedObjects_Click();
+		for (int i = 0; i < 60; i++) { EngineHost.Step(); System.Threading.Thread.Sleep(10); }
+		Vector3 ca = a.m_Mesh.transform.TransformPoint(a.m_Mesh.msh.bounds.center);
+		Vector3 cb = b.m_Mesh.transform.TransformPoint(b.m_Mesh.msh.bounds.center);
+		Assert.True((ca - cb).magnitude < 0.01f, ca + " " + cb);
+	}
+
+	// gizmo-control: the gizmo type buttons swap the editor's active gizmo.
+	[Fact]
+	public void GizmoTypeSwitch()
+	{
+		var editor = Editor();
+		var caja = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
+		caja.Seleccionado = true;
+		editor.SeleccionarObjetos(false, false);
+		editor.SetGizmoType(RTEditor_V12.GizmoType.Rotation);
+		Assert.IsType<RTEditor_V12.RotationGizmo_V12>(editor.EditorGizmoSystem.ActiveGizmo);
+		editor.SetGizmoType(RTEditor_V12.GizmoType.Translation);
+		Assert.IsType<RTEditor_V12.TranslationGizmo_V12>(editor.EditorGizmoSystem.ActiveGizmo);
+	}
+
+	// environment-edit-and-visibility: the "hide planes" and "hide environment" toggles hide the
+	// ground plane and the terrain, and showing the environment brings it back.
+	[Fact]
+	public void HidePlanesAndEnvironment()
+	{
+		var editor = Editor();
+		editor.HidePLanesXZ.isOn = true;
+		editor.ShowPlanes_Click();
+		Assert.False(editor.PlaneXZ.activeSelf);
+		editor.OcultarEnviroment.isOn = true;
+		editor.Showenviroment_click();
+		Assert.False(EnviromentPTW.EnviromentPTW_Controller.EnviromentCore.activeSelf);
+		editor.OcultarEnviroment.isOn = false;
+		editor.Showenviroment_click();
+		Assert.True(EnviromentPTW.EnviromentPTW_Controller.EnviromentCore.activeSelf);
+	}
+
+	// scene-element-creation: the cut-plane button adds a named 5×5 cut plane in front of the camera,
+	// registered once with the editor; a deleted plane leaves the editor's list.
+	[Fact]
+	public void CutPlaneCreated()
+	{
+		var editor = Editor();
+		editor.CrearPlanodeCorte_Click();
+		editor.CrearPlanodeCorte_Click();
+		Assert.Equal(2, editor.PlanosdeCorte.Count);
+		var segundo = editor.Objetos.Last();
+		Assert.Equal("CutPlane 001", segundo.AssetMesh.Nombre);
+		Assert.True(segundo.AssetMesh.EsplanodeCorte);
+		Object.DestroyImmediate(editor.PlanosdeCorte[0].gameObject);
+		Assert.Single(editor.PlanosdeCorte);
+	}
+
+	// soundtrack-timeline-handles: a track's caption shows its number, the song's title (its file
+	// name is Base64) and its length as mm:ss; the move arrows hide at the ends of the list.
+	[Fact]
+	public void SoundtrackCaption()
+	{
+		Editor();
+		var pista = Game.Find<WaveSoundTrackPTWController>();
+		string fichero = System.Convert.ToBase64String(Encoding.UTF8.GetBytes("Mi cancion")) + "----7.ogg";
+		var cancion = new CancionPTW(AudioClip.Create(fichero, 125000, 1, 1000, false));
+		var track = new TrackPTW(0, -1, cancion) { Index = 0 };
+		pista.CaptionTrack.UdateCaption(track);
+		Assert.Equal("#0: 'Mi cancion' :: 02:05", pista.CaptionTrack.Label.text);
+		Assert.False(pista.CaptionTrack.MoveLeft.activeSelf);
+		Assert.False(pista.CaptionTrack.MoveRight.activeSelf);
+		track.Index = 1;
+		track.SiguienteTrack = new TrackPTW(0, -1, cancion);
+		pista.CaptionTrack.UdateCaption(track);
+		Assert.True(pista.CaptionTrack.MoveLeft.activeSelf);
+		Assert.True(pista.CaptionTrack.MoveRight.activeSelf);
+	}
+
+	// biped-morph-lipsync: between two morph keys of a character the sweat blends, the skin stays
+	// the first key's until the segment ends; the key's morphs are saved and read back.
+	[Fact]
+	public void BipedMorphKeys()
+	{
+		Editor();
+		// A character's model (from its asset bundle in the program) with its morph component.
+		var personaje = new GameObject("bipedo");
+		personaje.AddComponent<Morph3DPTW>();
+		var a = new BipedoMorphBRANELOR(personaje) { TweenType = EaseType.linear };
+		var b = new BipedoMorphBRANELOR(personaje) { TweenType = EaseType.linear };
+		a.PropiedadMorph.Sudor = 0;
+		a.PropiedadMorph.IDPielSeleccionada = 1;
+		b.PropiedadMorph.Sudor = 1;
+		b.PropiedadMorph.IDPielSeleccionada = 2;
+		var t = new BipedoMorphBRANELOR(personaje) { TweenType = EaseType.linear };
+		t.Interpolar_Especifico(a, b, 0.5f, personaje, 0.5f, null);
+		Assert.Equal(0.5f, t.PropiedadMorph.Sudor, 3);
+		Assert.Equal(1, t.PropiedadMorph.IDPielSeleccionada);
+		t.Interpolar_Especifico(a, b, 1f, personaje, 0.5f, null);
+		Assert.Equal(2, t.PropiedadMorph.IDPielSeleccionada);
+		var c = new BipedoMorphBRANELOR(personaje);
+		c.Especifico_FromXML(b.Especifico_ToXML().ToString());
+		Assert.Equal(1f, c.PropiedadMorph.Sudor, 3);
+	}
+
+	// Frames, a few milliseconds apart, until the condition holds (the server answers in real time); at most 20 s.
+	static bool Hasta(System.Func<bool> condicion)
+	{
+		var reloj = System.Diagnostics.Stopwatch.StartNew();
+		while (!condicion())
+		{
+			if (reloj.Elapsed.TotalSeconds > 20) return false;
+			EngineHost.Step();
+			System.Threading.Thread.Sleep(2);
+		}
+		return true;
+	}
+
+	// asset-store-manage-items: "new folder" in the store, confirmed in the message box, creates the
+	// folder on the server at the root.
+	[Fact]
+	public void StoreFolderCreated()
+	{
+		Editor();
+		var tienda = Game.Find<AssetStoreController>();
+		tienda.NombreNuevoDirectorio.text = "Texturas";
+		tienda.CrearDirectorio_Click();
+		Game.Find<ModalScreenController>().OK_Click();
+		Assert.True(Hasta(() => { lock (Game.Server.Lock) return Game.Server.Estado.Tienda.Values.Any(i => i.EsDirectorio && i.Nombre == "Texturas" && i.IDDirectorioPadre == 0); }));
+	}
 }
 
 // The object the colour picker tells (a photo filter panel in the program).

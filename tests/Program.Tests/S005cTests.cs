@@ -8,6 +8,48 @@ using Xunit;
 
 public class S005cTests
 {
+	// A user logged in as the user does it: a new account made with the login screen's form, then Login (the
+	// editor's mesh tools read the session the login sets up, e.g. Ologin.AutoSave). A developer account (as the
+	// server marks it) may make new scenes.
+	internal static void Entrar(bool desarrollador = false)
+	{
+		string usuario = "p5c" + System.Guid.NewGuid().ToString("N").Substring(0, 8);
+		var login = Game.Find<Controller_Login_UI>();
+		login.MakeNewAccount_Click();
+		var form = Game.Find<CrearUsuarioController>();
+		form.Usuario.text = usuario;
+		form.Pass.text = form.Pass1.text = "secreto1";
+		form.UserName.text = usuario;
+		form.Email.text = form.Email1.text = usuario + "@example.com";
+		form.User_EndEdit();
+		form.Email_EndEdit();
+		Assert.True(Esperar(() => form.UserFree && form.EmailFree));
+		form.CrearUsuario_click();
+		Assert.True(Esperar(() => { lock (Game.Server.Lock) return Game.Server.Estado.CuentaPorUsuario(usuario) != null; }));
+		if (desarrollador)
+			lock (Game.Server.Lock) Game.Server.Estado.CuentaPorUsuario(usuario).TipoUsuario = (int)TipoUsuario.DeveloperUser;
+		Campo(login, "Usuario").text = usuario;
+		Campo(login, "PassWordLabel").text = "secreto1";
+		login.loguin();
+		Assert.True(Esperar(() => !login.isActiveAndEnabled));
+	}
+
+	static UnityEngine.UI.InputField Campo(Controller_Login_UI login, string nombre) =>
+		(UnityEngine.UI.InputField)typeof(Controller_Login_UI).GetField(nombre, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(login);
+
+	// Frames until the condition holds, a few milliseconds apart (the server answers in real time); at most 20 s.
+	internal static bool Esperar(System.Func<bool> condicion)
+	{
+		var reloj = System.Diagnostics.Stopwatch.StartNew();
+		while (!condicion())
+		{
+			if (reloj.Elapsed.TotalSeconds > 20) return false;
+			EngineHost.Step();
+			System.Threading.Thread.Sleep(2);
+		}
+		return true;
+	}
+
 	// helper-conversions
 	[Fact]
 	public void Helper_ConvertsTextBase64AndColours()
@@ -784,5 +826,66 @@ public class S005cTests
 		tip.Siguiente_Click();
 		Assert.Equal("2 de 2", tip.SobreCargasText.text);
 		Assert.EndsWith(":: objeto al que ir", tip.AyudaParametroText.text);
+	}
+
+	// vertex-handles: an editable box gets one handle per welded corner; a dragged handle snaps to 0.1 and moves
+	// every copy of that corner in the mesh data
+	[Fact]
+	public void VertexHandles_OnePerCornerAndSnapMovesTheWeldGroup()
+	{
+		Game.Start(30);
+		var caja = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
+		caja.Refresh_VerticesRealesGizmos();
+		Assert.Equal(8, caja.VerticesGizmo.Count);
+		var g = caja.VerticesGizmo[0];
+		int[] grupo = g.Indexs();
+		Assert.True(grupo.Length >= 3);
+		Vector3 destino = g.transform.localPosition + new Vector3(0.26f, 0, 0);
+		g.transform.localPosition = destino;
+		g.SnapVertex();
+		Vector3 esperado = new Vector3((float)System.Math.Round(destino.x, 1), (float)System.Math.Round(destino.y, 1), (float)System.Math.Round(destino.z, 1));
+		Assert.Equal(esperado, g.transform.localPosition);
+		Assert.All(grupo, i => Assert.Equal(esperado, caja.AssetMesh.MeshPTWData.VerticesMalla[i]));
+	}
+
+	// mesh-action-toolbar + parametric-primitives: "Pipe" in the mesh editor opens the top action bar on a new
+	// object with only the pipe generator's panel; the generator builds the pipe; the bar's button ends the
+	// action and the pipe stays as an object of the editor
+	[Fact]
+	public void TopBar_PipeGeneratorBuildsAndEnds()
+	{
+		Game.Start(30);
+		Entrar();
+		var cinta = Game.Find<CintaMain_MeshEditor>();
+		cinta.PipeGenerator_Click();
+		var bar = Game.Find<PanelTopActionController>();
+		Assert.True(bar.gameObject.activeSelf);
+		Assert.True(bar.PipeGeneratorController.gameObject.activeSelf);
+		Assert.False(bar.TorusGeneratorController.gameObject.activeSelf);
+		Assert.Equal(TipodeAction.PipeGenerator, cinta.TipodeAction);
+		var pipe = cinta.DrawPoligonPTW_Activo;
+		Assert.True(pipe.m_Mesh.faceCount > 6);
+		bar.Button_Click();
+		Assert.False(bar.gameObject.activeSelf);
+		Assert.Contains(pipe, cinta.Objetos);
+	}
+
+	// cutting-plane: a face of a mesh object becomes a section plane registered with the editor; it
+	// tells whether two points are on the same side and whether a point touches it
+	[Fact]
+	public void PlanodeCorte_SidesAndCollision()
+	{
+		Game.Start(3);
+		pb_Object cubo = pb_ShapeGenerator.CubeGenerator(Vector3.one);
+		var plano = cubo.gameObject.AddComponent<PlanodeCorteController>();
+		Assert.Contains(plano, helperPTW.CintaMain_MeshEditor.PlanosdeCorte);
+		Vector3[] v = cubo.VerticesCara(plano.cara);
+		Vector3 centro = (v[0] + v[1] + v[2]) / 3f;
+		Vector3 n = Vector3.Cross(v[1] - v[0], v[2] - v[0]).normalized;
+		Assert.True(plano.Mismacara(centro + n, centro + 2 * n));
+		Assert.False(plano.Mismacara(centro + n, centro - n));
+		Assert.True(plano.Colisioinado(centro + 0.01f * n, 0.1f, out Vector3 proyeccion));
+		Assert.Equal(0f, Vector3.Distance(proyeccion, centro), 3);
+		Assert.False(plano.Colisioinado(centro + n, 0.1f, out proyeccion));
 	}
 }

@@ -135,6 +135,8 @@ public class StartTests
 		Assert.False(login.isActiveAndEnabled);
 		Assert.Equal(usuario, Ologin.NombreUsuario_Login);
 		Assert.NotEqual("0", Ologin.IDUsuario);
+		// the editor's start page: the recent scenes of the user (cargando_UI.inicializar -> Recientes.Show)
+		Assert.True(Game.Find<RecientesController>().isActiveAndEnabled);
 	}
 
 	// A wrong password, or a user the server doesn't hold, shows the server's message in the login screen.
