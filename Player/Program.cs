@@ -28,11 +28,9 @@ public static class Scenes
 			// CinemachinePTW field, e.g. MonitorPreviewPanelController.VCam, gets it instead of the main camera): its own
 			// Camera (CinemachinePTW.Camara), CinemachinePTW.Awake (005:47-56) GetComponentInChildren of the Cinemachine
 			// parts and Instantiate(KeyNaranjaItem) (KeyFrameNaranjaController.Awake:102 GetComponent<MeshRenderer>),
-			// CinemachinePTW:543 CamaraTV.GetComponentInChildren<CameraGizmos>
 			"!CinemachinePTW/Camera",
 			"!CinemachinePTW/CinemachineVirtualCamera+CinemachineComposer+CinemachineTransposer+CinemachineBasicMultiChannelPerlin",
 			"!CinemachinePTW/KeyFrameNaranjaController+MeshRenderer",
-			"!CinemachinePTW/CameraGizmos",
 			// the third-person player, inactive outside play mode (PlayerControllerThirdPersonPTW.OnExitPlayMode 001:145):
 			// its Awake (001:129) GetComponentInChildren<TPCamera>(true)
 			"!PlayerControllerThirdPersonPTW/TPCamera",
@@ -193,6 +191,12 @@ public static class Scenes
 		EngineHost.SetField("PanelMetaversesToggleController.UserMetaversos", typeof(ToggleMetaverseController));
 		// each tree view's row template (placed above): VirtualizingTreeView.Rebuild (001:332) clones ItemPrefab per row
 		EngineHost.SetField("VirtualizingTreeView.ItemPrefab", typeof(Battlehub.UIControls.VirtualizingTreeViewItem));
+		// the layer row's type icon: TipoGameObjectIcon.Init (005:10-36, each RefreshLayers of a light, sound, laser measure ...)
+		// Iconos[0..10], blank sprites
+		EngineHost.SetField("TipoGameObjectIcon.Iconos", 11);
+		// ControllerDisolversPTW.DameMesh (005:134, every new dissolver: DisolverUnicoController.Tipo) MallasDisolvers[(int)
+		// DisolveShaderType]: one blank mesh per shape
+		EngineHost.SetField("ControllerDisolversPTW.MallasDisolvers", Miembros<DisolveShaderType>());
 		// the car's four wheels: VehicleController_PTW.FromWheelsData (001:208, DefaultCarProperties) VC.wheels[0..3]
 		EngineHost.SetField("VehicleController.wheels", 4);
 		// PanelOpcionesProfileController.ToForm (008:243) ColoresEstadoAmistad[(int)EstadoAmistad]: one colour per member
@@ -219,6 +223,19 @@ public static class Scenes
 		// (AddCarpeta .2:531-549)
 		foreach (var f in new[] { "poligonoVerticesGameobjectITEM", "poligonoVerticesGameobjectITEM_Version0", "CarpetaItem" })
 			EngineHost.AddPrefab("CintaMain_MeshEditor." + f, "DrawPoligonPTW_Controller", "DrawPoligonPTW_Controller/MeshFilter+MeshRenderer", "DrawPoligonPTW_Controller/PlayerController");
+		// the scene cameras' pool item (CintaMain .3:292 Camaras = new List1_GameObjects_PollingPTW(CamaraTV_Item)): CrearCamara
+		// (.13:494-496, the main camera of every new scene) DameObjetoLibre<DrawCamara_Controller>().CameraGizmos.ActivarTodo;
+		// DrawCamara_Controller.Awake GetComponentInChildren<CameraGizmos>(true), CinemachinePTW.Init (005:541) its Camera
+		// its selected-faces and selected-submesh overlays (DrawPoligonPTW_Controller.MeshfilterCarasSeleccionadas/
+		// MeshRendererCarasSeleccionadas, ...SubmeshSeleccionado), each a MeshFilter with its MeshRenderer (InitColliders .2:882)
+		EngineHost.AddPrefab("CintaMain_MeshEditor.CamaraTV_Item", "DrawCamara_Controller", "DrawCamara_Controller/CameraGizmos",
+			"DrawCamara_Controller/Caras=MeshFilter+MeshRenderer", "DrawCamara_Controller/Submesh=MeshFilter+MeshRenderer");
+		// None in the prefab: its virtual camera is one of the scene's (CinemaChineCorePTW.DameVCam clones ItemVCam; Init 005:538)
+		EngineHost.SetField("DrawCamara_Controller.VCam", null);
+		// set at run time: CinemachinePTW.Init (005:542) takes the camera item's gizmos (CamaraTV.GetComponentInChildren<CameraGizmos>)
+		EngineHost.SetField("CinemachinePTW.CameraGizmos", null);
+		// set in its Awake (005 DrawCamara_Controller:120 GetComponentInChildren<CameraGizmos>(true)): the gizmos of its own
+		EngineHost.SetField("DrawCamara_Controller.CameraGizmos", null);
 		// CrearobjetoVacio (.4:445, .4:468) Instantiate(ObjetoVacio) under each new empty object, ObjetoVacio.GetComponent<MeshFilter>()
 		EngineHost.AddPrefab("CintaMain_MeshEditor.ObjetoVacio", "MeshFilter+MeshRenderer");
 		// the road template DrawPoligonPTW_Controller.CreateRoad (.7:738) clones: its road and ground splines (RoadSplinePTW.Road,
@@ -246,7 +263,10 @@ public static class Scenes
 		// MetaversoController.AwakeINT (001:690, at login): Instantiate(NetworkManagerPrefab).GetComponent<NetworkControllerPTW>(),
 		// GetComponentInChildren<SIXPPEditorController>(true), GetComponent<LobbyManagerPTW>() (RequireComponent brings
 		// NetworkControllerPTW)
-		EngineHost.AddPrefab("ObjetosObligatoriosAvatarsSIX.NetworkManagerPrefab", "LobbyManagerPTW", "LobbyManagerPTW/SIXPPEditorController");
+		// and the host's connection rows: ActiveConnectionsController.Init (008:80) DameObjetoLibre<ActiveConnectionItemController>
+		// of its ActiveConnectionItem template
+		EngineHost.AddPrefab("ObjetosObligatoriosAvatarsSIX.NetworkManagerPrefab", "LobbyManagerPTW", "LobbyManagerPTW/SIXPPEditorController",
+			"LobbyManagerPTW/ActiveConnectionsController/ActiveConnectionItem=ActiveConnectionItemController");
 		// GestionarMensajesMetaverso.Init (001 GameAssembly:15, at login from MetaversoController.AwakeINT)
 		// PlayerControllerThirdPerson.MandarMensaje += ...: the editor's third-person player controller
 		EngineHost.SetField("GestionarMensajesMetaverso.PlayerControllerThirdPerson", typeof(PlayerControllerThirdPersonPTW));

@@ -15,6 +15,43 @@ public class S005bTests
 		return DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
 	}
 
+	// Frames until the condition holds, a few milliseconds apart (the web server's stand-in answers in real time); at most 20 s.
+	static bool Esperar(System.Func<bool> condicion)
+	{
+		var reloj = System.Diagnostics.Stopwatch.StartNew();
+		while (!condicion())
+		{
+			if (reloj.Elapsed.TotalSeconds > 20) return false;
+			EngineHost.Step();
+			System.Threading.Thread.Sleep(2);
+		}
+		return true;
+	}
+
+	// The editor with a user logged in, as its user gets there: an account on the server (one that may make experiences
+	// when asked), the login form filled and sent.
+	static void Entrar(bool desarrollador = false)
+	{
+		Game.Start(30);
+		string usuario = "p5b" + System.Guid.NewGuid().ToString("N").Substring(0, 6);
+		int tipo = Game.Server.TipoNuevasCuentas;
+		if (desarrollador) Game.Server.TipoNuevasCuentas = 4;
+		Game.Server.Responder(ProgramServerStub.Peticion.Crear("/formularios/account/adduser/crearcuenta.aspx", new System.Collections.Generic.Dictionary<string, string>
+			{ { "user", usuario }, { "pass", HelperNetWork.has.Encode64("secreto1") }, { "email", usuario + "@c.es" }, { "Nombrepublico", usuario } }));
+		Game.Server.TipoNuevasCuentas = tipo;
+		var login = Game.Find<Controller_Login_UI>();
+		Campo(login, "Usuario").text = usuario;
+		Campo(login, "PassWordLabel").text = "secreto1";
+		login.loguin();
+		Assert.True(Esperar(() => !login.isActiveAndEnabled));
+	}
+
+	static UnityEngine.UI.InputField Campo(Controller_Login_UI login, string nombre)
+	{
+		var f = typeof(Controller_Login_UI).GetField(nombre, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		return (UnityEngine.UI.InputField)f.GetValue(login);
+	}
+
 	[Fact]
 	public void EditableObjectSetup_BoxIsAnEditableMeshWithItsAssetAndName()
 	{
@@ -177,5 +214,474 @@ public class S005bTests
 		string id = leido.Nodo("ID");
 		Assert.NotEqual("5", id);
 		Assert.Equal(id, new PTW_XML(xml).Nodo("R"));
+	}
+
+	// path-keys-and-markers: a key of the box's path keeps its place, position and flags through its XML.
+	[Fact]
+	public void PathKeys_KeyKeepsItsPlaceAndPositionThroughXml()
+	{
+		var caja = EditorConCaja();
+		var camino = caja.Asset.PathActivo;
+		var k = new Key(camino) { Porcentaje = 0.25f, LocalPosition = new Vector3(1, 2, 3), Loop = true };
+		var leida = new Key(camino);
+		leida.FromXML(k.ToXML().ToString());
+		Assert.Equal(0.25f, leida.Porcentaje, 4);
+		Assert.Equal(new Vector3(1, 2, 3), leida.LocalPosition);
+		Assert.True(leida.Loop);
+	}
+
+	// buoyancy: the floating key of the box's path keeps its mass and offset through its XML.
+	[Fact]
+	public void Buoyancy_FloatingKeyKeepsMassAndOffset()
+	{
+		var caja = EditorConCaja();
+		var f = new Flotabiliad(caja.Objeto, false, caja.Asset.PathActivo) { Masa = 2.5f, Offset_Y = 0.3f };
+		var leida = new Flotabiliad(caja.Objeto, true, caja.Asset.PathActivo);
+		leida.Especifico_FromXML(f.Especifico_ToXML().ToString());
+		Assert.Equal(2.5f, leida.Masa, 3);
+		Assert.Equal(0.3f, leida.Offset_Y, 3);
+	}
+
+	// camera-postfx: colour grading survives the XML and is blended half-way between two keys (only when switched on).
+	[Fact]
+	public void CameraPostFx_ColourGradingThroughXmlAndBlended()
+	{
+		Game.Start(30);
+		var a = new FXPTW();
+		a.ColorGrading.Enabled = TogglePTWValor.On;
+		a.ColorGrading.Saturation = 0.5f;
+		var leido = new FXPTW();
+		leido.FromXML(a.ToXML().ToString());
+		Assert.Equal(0.5f, leido.ColorGrading.Saturation, 3);
+		var b = new FXPTW();
+		b.ColorGrading.Enabled = TogglePTWValor.On;
+		b.ColorGrading.Saturation = 1f;
+		Assert.Equal(0.75f, a.Interpolar(leido, b, 0.5f, EaseType.linear).ColorGrading.Saturation, 3);
+	}
+
+	// component-xml-serializers: rigid-body settings through their XML.
+	[Fact]
+	public void ComponentXmlSerializers_PhysicsSettingsThroughXml()
+	{
+		Game.Start(30);
+		var f = new Fisica { Mass = 3, Drag = 1, Enabled = true };
+		var leida = new Fisica();
+		leida.FromXLM(f.ToXML());
+		Assert.Equal(3f, leida.Mass);
+		Assert.Equal(1f, leida.Drag);
+		Assert.True(leida.Enabled);
+	}
+
+	// lua-expression-tools: operators to Lua, a variable renamed, quoted strings taken out.
+	[Fact]
+	public void LuaExpressionTools_ParseRenameAndStripStrings()
+	{
+		Game.Start(30);
+		Assert.Equal("a and b", LUAPTW_Interprete.ParsearExpresion("a&&b"));
+		Assert.Equal("c+b", LUAPTW_Interprete.Refactorizar("a+b", "a", "c"));
+		Assert.Equal("a  c", LUAPTW_Interprete.QuitarCadenasEntrecomilladas("a \"b\" c"));
+	}
+
+	// camera-mouse-navigation: dragging with the right mouse button to the right orbits the tracking camera: its follow offset
+	// moves sideways only.
+	[Fact]
+	public void CameraMouseNavigation_RightDragOrbitsTheCamera()
+	{
+		Game.Start(30);
+		var mover = Game.Find<MoveCameraCineMachine>();
+		mover.Activar(true);
+		var encuadre = mover.PanelCineMachineDebug_Controller;
+		Vector3 antes = encuadre.FollowOffset;
+		EngineHost.SetMousePosition(new Vector3(100, 300, 0));
+		EngineHost.Run(2);
+		EngineHost.PressMouseButton(1);
+		EngineHost.Run(3);
+		for (int i = 1; i <= 5; i++)
+		{
+			EngineHost.SetMousePosition(new Vector3(100 + i * 10, 300, 0));
+			EngineHost.Run(1);
+		}
+		EngineHost.ReleaseMouseButton(1);
+		EngineHost.Run(1);
+		Assert.True(encuadre.FollowOffset.x > antes.x);
+		Assert.Equal(antes.y, encuadre.FollowOffset.y, 3);
+	}
+
+	[Fact]
+	public void StoreItemDetails_CartBadgeShowsTheCount()
+	{
+		Game.Start(30);
+		var boton = Game.Find<BotonCarritoController>();
+		var badge = Game.Find<ElementosCarritoController>();
+		boton.PonerElementos(3);
+		Assert.True(badge.gameObject.activeSelf);
+		Assert.Equal("3", badge.numeroelementos.text);
+		boton.PonerElementos(0);
+		Assert.False(badge.gameObject.activeSelf);
+	}
+
+	// download-folders-tree: the user's download folders (as the login gives them) fill the tree and come back in its XML.
+	[Fact]
+	public void DownloadFoldersTree_FoldersFromTheLoginAndBack()
+	{
+		Game.Start(30);
+		var panel = Game.Find<PanelCarpetasDescargasController>();
+		Ologin.XML_dirdescargas = "<c><n>Casas</n><id>1</id><ie>False</ie><cs></cs></c><c><n>Coches</n><id>2</id><ie>False</ie><cs></cs></c>";
+		panel.Init(false);
+		EngineHost.Run(5);
+		Assert.Equal(2, panel.ItemsData.Count);
+		string xml = panel.ToXML();
+		Assert.Contains("<n>Casas</n>", xml);
+		Assert.Contains("<n>Coches</n>", xml);
+	}
+
+	// experience-promotion: an experience with no promotion on the server opens a new Normal one, with "withdraw" hidden.
+	[Fact]
+	public void ExperiencePromotion_NewPromotionWhenTheServerHasNone()
+	{
+		Game.Start(30);
+		var panel = Game.Find<PanelCrearPromocionController>();
+		panel.Promocion = null;
+		panel.Init(new RecienteItem_Data { IDusuario = "7", IDSix1 = "99" });
+		Assert.True(Esperar(() => panel.Promocion != null));
+		Assert.Equal(99L, Assert.IsType<PromocionNormal>(panel.Promocion).IDSix1);
+		Assert.False(panel.DespublicarButton.activeSelf);
+		Assert.True(panel.gameObject.activeSelf);
+	}
+
+	// publish-metaverse: the server's hosting quote fills the form.
+	[Fact]
+	public void PublishMetaverse_QuoteFillsTheForm()
+	{
+		Game.Start(30);
+		var panel = Game.Find<PanelPublicarMetaversoController>();
+		panel.gameObject.SetActive(false);
+		panel.Init(new RecienteItem_Data { IDusuario = "7", IDSix1 = "99" });
+		Assert.True(Esperar(() => panel.gameObject.activeSelf));
+		Assert.True(panel.MetaversoData.PrecioPorServidor > 0);
+		Assert.Equal(panel.MetaversoData.PrecioPorServidor.ToStringSeparacion(2), panel.PrecioPorServidor.text);
+	}
+
+	// mm-file-load: the scene file's header (length + compressed XML) gives the XML back; a bad length is refused.
+	[Fact]
+	public void MmFileLoad_HeaderGivesTheXmlAndBadLengthIsRefused()
+	{
+		Game.Start(30);
+		string xml = "<Escena><V>3</V></Escena>";
+		byte[] z = QuickLZ.compress(System.Text.Encoding.UTF8.GetBytes(xml), 1);
+		var carga = new LoadMeshMakerFile();
+		carga.LoadXML(System.BitConverter.GetBytes(z.Length).Concat(z).ToArray());
+		Assert.Equal(xml, carga.xml);
+		Assert.Throws<System.FormatException>(() => { carga.LoadXML(System.BitConverter.GetBytes(-5).Concat(z).ToArray()); });
+	}
+
+	// sound-banks: the open scene's store-sound bank keeps a clip once and finds it by its asset id.
+	[Fact]
+	public void SoundBanks_ClipKeptOnceAndFoundById()
+	{
+		Game.Start(30);
+		var banco = helperPTW.escenaMM.BanconSoundsTienda;
+		var clip = AudioClip.Create("paso", 100, 1, 44100, false);
+		var db = new AssetDB { IDAssetDB = "77" };
+		banco.AddSonido(db, clip);
+		banco.AddSonido(db, clip);
+		Assert.Equal(1, banco.Count);
+		Assert.Same(clip, banco.DameSonido("77"));
+		Assert.Null(banco.DameSonido("78"));
+	}
+
+	// lua-function-catalogue: a function catalogue read twice keeps each function once, with its overloads.
+	[Fact]
+	public void LuaFunctionCatalogue_ReadTwiceKeepsOneFunction()
+	{
+		Game.Start(30);
+		var f = new FuncionLUAPTW { funcion = "Saltar", Ayuda = "salta" };
+		f.SobreCargasFuncion.Add(new SobreCargasFuncionLuaPTW { Sintaxis = "Saltar(altura)" });
+		string xml = f.ToXML(TipoFuncionLuaPTW.thisptw).ToString();
+		int antes = LUAPTW_Interprete.FuncionesLuaPTW.Count;
+		LUAPTW_Interprete.FuncionesFromXML(xml);
+		LUAPTW_Interprete.FuncionesFromXML(xml);
+		Assert.Equal(antes + 1, LUAPTW_Interprete.FuncionesLuaPTW.Count);
+		var leida = LUAPTW_Interprete.FuncionesLuaPTW.Funciones.Find(e => e.funcion == "Saltar");
+		Assert.Equal("Saltar(altura)", Assert.Single(leida.SobreCargasFuncion).Sintaxis);
+	}
+
+	// path-bar-panels: the subkey popup's property types become toggles; "all" selects them, a plain click keeps one.
+	[Fact]
+	public void PathBarPanels_ActiveKeyTogglesSelectAllOrOne()
+	{
+		Game.Start(30);
+		var panel = Game.Find<PanelKeysActivasController>();
+		panel.Init(new System.Collections.Generic.List<TipoPropiedadObjeto> { TipoPropiedadObjeto.LocalPosition, TipoPropiedadObjeto.LocalRotation, TipoPropiedadObjeto.Material });
+		Assert.Equal(3, panel.Items.Count);
+		panel.AllSukeys_Click();
+		Assert.Equal(3, panel.Seleccionadas().Count);
+		panel.Item_Click(panel.Items[0]);
+		Assert.Single(panel.Seleccionadas());
+	}
+
+	// city-generator-panels: the city options panel opened on the scene's city puts the buildings in edit mode; closing it
+	// leaves edit mode.
+	[Fact]
+	public void CityGeneratorPanels_PanelEditsTheCityWhileOpen()
+	{
+		Game.Start(30);
+		var panel = Game.Find<PanelOpcionesCScape>();
+		panel.Init(Game.Find<CScapePTW>());
+		Assert.True(panel.gameObject.activeSelf);
+		Assert.True(CScape.BuildingModifier.ModoEdicion);
+		panel.gameObject.SetActive(false);
+		Assert.False(CScape.BuildingModifier.ModoEdicion);
+	}
+
+	[Fact]
+	public void MeshTopologyEdit_SplitAndDeleteFaces()
+	{
+		var caja = EditorConCaja();
+		caja.AddorRemoveCaraSelection(caja.m_Mesh.faces[0], false, false, false);
+		caja.SplitSelectedFaces();
+		Assert.Equal(9, caja.m_Mesh.faceCount);
+		caja.AddorRemoveCaraSelection(caja.m_Mesh.faces[1], false, false, false);
+		caja.DeleteFacesSeleccionadas(false);
+		Assert.Equal(8, caja.m_Mesh.faceCount);
+		Assert.Empty(caja.CarasSeleccionadas);
+	}
+
+	[Fact]
+	public void ObjectClone_CopyHasItsOwnAssetAndTheSameMesh()
+	{
+		var caja = EditorConCaja();
+		var copia = caja.Clone(false);
+		Assert.NotNull(copia);
+		Assert.NotSame(caja, copia);
+		Assert.NotEqual(caja.AssetMesh.IDAsset, copia.AssetMesh.IDAsset);
+		Assert.Equal(caja.m_Mesh.vertexCount, copia.m_Mesh.vertexCount);
+	}
+
+	[Fact]
+	public void ObjectTransformAndPivot_PivotGoesToTheCentreOrTheBottom()
+	{
+		var caja = EditorConCaja();
+		caja.SetPivotToCenterofMass(AlingType.Center);
+		Vector3 centro = caja.VerticesPivotposition;
+		caja.SetPivotToCenterofMass(AlingType.button);
+		Vector3 abajo = caja.VerticesPivotposition;
+		Assert.Equal(centro.x, abajo.x, 3);
+		Assert.Equal(0.5f, centro.y - abajo.y, 3);
+	}
+
+	[Fact]
+	public void EditorToolbarAndModes_SelectionModeButtonSetsTheEditorMode()
+	{
+		Game.Start(30);
+		var panel = Game.Find<PanelTipoSelectorController>();
+		panel.ModoSeleccion_click(HelperCache.TipoModoSeleccion.Edges);
+		Assert.Equal(HelperCache.TipoModoSeleccion.Edges, helperPTW.CintaMain_MeshEditor.ModoSeleccionActiva);
+		panel.ModoSeleccion_click((int)HelperCache.TipoModoSeleccion.Verices);
+		Assert.Equal(HelperCache.TipoModoSeleccion.Verices, helperPTW.CintaMain_MeshEditor.ModoSeleccionActiva);
+	}
+
+	[Fact]
+	public void AutoplayPauseMenu_ResumeClosesThePanel()
+	{
+		Game.Start(30);
+		var menu = Game.Find<PanelOpcionesModoAutoPlayController>();
+		menu.Show();
+		Assert.True(menu.gameObject.activeSelf);
+		menu.Resume_Click();
+		Assert.False(menu.gameObject.activeSelf);
+		Assert.False(helperPTW.Pause);
+	}
+
+	[Fact]
+	public void MaterialCatalogue_UnknownNameGetsACopyOfTheDefaultMaterial()
+	{
+		Game.Start(30);
+		var catalogo = Game.Find<MaterialesyShadersController>();
+		// Without the scene's system materials the lookup recurses for ever (its own note), so check them first.
+		Assert.NotEmpty(catalogo.MaterialesSystema);
+		Material defecto = catalogo.DameMaterial("default_prototype");
+		Assert.NotNull(defecto);
+		Material nuevo = catalogo.DameMaterial("nuevo");
+		Assert.Equal("nuevo", nuevo.name);
+		Assert.NotSame(defecto, nuevo);
+	}
+
+	[Fact]
+	public void ObjectXmlPersistence_ObjectNodeCarriesItsMeshIndex()
+	{
+		var caja = EditorConCaja();
+		string xml = caja.ToXML(3).ToString();
+		Assert.StartsWith("<Objeto>", xml);
+		Assert.Contains("<IndexMalla>3</IndexMalla>", xml);
+	}
+
+	[Fact]
+	public void ObjectPlayMode_CollidersSwitchOffAndOn()
+	{
+		var caja = EditorConCaja();
+		Assert.NotEmpty(caja.ColliderControllerPTW);
+		caja.EnabledColliders(false);
+		Assert.All(caja.ColliderControllerPTW, c => Assert.False(c.Collider.enabled));
+		caja.EnabledColliders(true);
+		Assert.All(caja.ColliderControllerPTW, c => Assert.True(c.Collider.enabled));
+	}
+
+	
+
+	// mesh-undo-snapshots: a split is undone and redone.
+	[Fact]
+	public void MeshUndoSnapshots_SplitIsUndoneAndRedone()
+	{
+		var caja = EditorConCaja();
+		var editor = helperPTW.CintaMain_MeshEditor;
+		caja.AddorRemoveCaraSelection(caja.m_Mesh.faces[0], false, false, false);
+		caja.SplitSelectedFaces();
+		Assert.Equal(9, caja.m_Mesh.faceCount);
+		EngineHost.Run(2);
+		editor.Undo_Click();
+		Assert.Equal(6, caja.m_Mesh.faceCount);
+		editor.Redo_Click();
+		Assert.Equal(9, caja.m_Mesh.faceCount);
+	}
+
+	// wireframe-vertex-overlay: the box's overlay holds its vertices, takes a
+	// colour, and is registered for drawing once.
+	[Fact]
+	public void WireframeVertexOverlay_OverlayColouredAndRegistered()
+	{
+		var caja = EditorConCaja();
+		var overlay = caja.ObjetosController[0];
+		overlay.Update_DrawWireFrameAndVertex(true, 0);
+		overlay.SetVertexMeshColors(Color.red);
+		Assert.Equal(caja.m_Mesh.msh.vertexCount, overlay.DrawWireFrameAndVertex.v_colors.Length);
+		Assert.All(overlay.DrawWireFrameAndVertex.v_colors, c => Assert.Equal(Color.red, c));
+		Assert.True(DrawWireFrameAndVertex_Activos.Remove(overlay.DrawWireFrameAndVertex, true));
+		Assert.False(DrawWireFrameAndVertex_Activos.Remove(overlay.DrawWireFrameAndVertex, true));
+	}
+
+	// primitive-generator-panels: the door
+	// button opens the door generator on a new object: a 2×2 door centred on its depth.
+	[Fact]
+	public void PrimitiveGeneratorPanels_DoorButtonMakesADoor()
+	{
+		Game.Start(30);
+		helperPTW.CintaMain_MeshEditor.DoorGenerator_Click();
+		var puerta = Game.Find<DoorGeneratorController>();
+		Assert.True(puerta.gameObject.activeSelf);
+		var b = puerta.DrawPoligonPTW_Controller.m_Mesh.msh.bounds;
+		Assert.Equal(2f, b.size.x, 2);
+		Assert.Equal(2f, b.size.y, 2);
+		Assert.Equal(0f, b.center.z, 2);
+	}
+
+	// material-data-model: a copy of the default material takes its own colour through its
+	// data; the shared default keeps its own.
+	[Fact]
+	public void MaterialDataModel_CopyTakesItsOwnColour()
+	{
+		Game.Start(30);
+		var copia = MaterialesyShadersController.DameDefaultMaterial_MaterialesMeshPTW();
+		copia.MaterialData.Color = Color.red;
+		copia.MaterialData.ToMaterial();
+		Assert.Equal(Color.red, copia.MaterialTMP.color);
+		Assert.NotEqual(Color.red, MaterialesyShadersController.DameDefaultMaterial().color);
+	}
+
+	// laser-dimensions: the editor's laser dimension object; its axes/size settings go into a key and back.
+	[Fact]
+	public void LaserDimensions_SettingsGoIntoAKeyAndBack()
+	{
+		Game.Start(30);
+		var editor = helperPTW.CintaMain_MeshEditor;
+		var cota = editor.CrearCotaLaser();
+		var laser = cota.Objeto.GetComponentInChildren<LaserCotasController>(true);
+		Assert.Contains(laser, editor.LaserCotas);
+		laser.EnabledGizmos(false, true, false, false, true, true, 0.4f);
+		var clave = new CotaLaser(cota.Objeto, false, null);
+		laser.FromAsset(clave);
+		laser.EnabledGizmos(true, true, true, true, true, false, 0.2f);
+		var leida = new CotaLaser(cota.Objeto, true, null);
+		leida.FromXML(clave.ToXML());
+		laser.AplicarTo(leida);
+		Assert.False(laser.X);
+		Assert.True(laser.Y);
+		Assert.False(laser.LocalGizmo);
+		Assert.True(laser.OneSize);
+		Assert.Equal(0.4f, laser.Space, 3);
+	}
+
+	// store-screenshot-upload: a screenshot published as the photo of a store folder (its id typed in the box) reaches the
+	// server.
+	[Fact]
+	public void StoreScreenshotUpload_FolderPhotoReachesTheServer()
+	{
+		Entrar();
+		string r = Game.Server.Responder(ProgramServerStub.Peticion.Crear("/formularios/assets/creardirectorio.aspx",
+			new System.Collections.Generic.Dictionary<string, string> { { "Nombre", HelperNetWork.has.Encode64("Casas") }, { "idpadre", "0" } })).ComoTexto;
+		string id = System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(r.Split('#')[1])).Split('#')[1];
+		Game.Find<FotosParaTiendaControler>().PublicarFotoDirectorio_MSG(id);
+		Assert.True(Esperar(() => { lock (Game.Server.Lock) return Game.Server.Estado.Tienda[long.Parse(id)].TexturaBytes > 0; }));
+	}
+
+	// asset-inventory: an instanced asset is placed in front of the camera, as deep as the object is long.
+	[Fact]
+	public void AssetInventory_InstancedAssetGoesInFrontOfTheCamera()
+	{
+		Game.Start(30);
+		var inventario = Game.Find<Inventario.InventarioController>();
+		var camara = Camera.main;
+		camara.transform.position = new Vector3(1, 2, 3);
+		camara.transform.rotation = Quaternion.identity;
+		var objeto = GameObject.CreatePrimitive(PrimitiveType.Cube);
+		objeto.transform.localScale = new Vector3(1, 1, 2);
+		inventario.ObjetoEnfrenteCamara(camara.transform, camara, objeto, false, 0, Quaternion.identity, false);
+		Assert.Equal(new Vector3(1, 2, 5), objeto.transform.position);
+	}
+
+	// layers-tree: the folder types of a loaded scene replace the layers panel's types (type 0 always white) and are saved
+	// again; a scene without types ("0") keeps them.
+	[Fact]
+	public void LayersTree_FolderTypesLoadedAndSaved()
+	{
+		Game.Start(30);
+		var panel = Game.Find<PanelOpcionesLayerController>();
+		var tipos = new TipoCarpetas();
+		tipos.Tipos.Add(new TipoCarpeta { Nombre = "General", Color = Color.gray });
+		tipos.Tipos.Add(new TipoCarpeta { Nombre = "Casas", Color = Color.red });
+		panel.FromXML(tipos.ToXML().ToString());
+		Assert.Equal(new[] { "General", "Casas" }, panel.TipoCarpetas.Tipos.Select(t => t.Nombre));
+		Assert.Equal(Color.white, panel.TipoCarpetas.Damecolor(0));
+		Assert.Equal(Color.red, panel.TipoCarpetas.Damecolor(1));
+		var leidas = new TipoCarpetas();
+		leidas.FromXML(panel.ToXML().ToString());
+		Assert.Equal("Casas", leidas.Tipos[1].Nombre);
+		panel.FromXML("0");
+		Assert.Equal(2, panel.TipoCarpetas.Tipos.Count);
+	}
+
+	// text-paging-effects (the volumetric letters key of a path; the TMP paging helpers have no caller): the key keeps its
+	// spacing, orientation, colour and radius through its XML and is blended half-way between two keys.
+	[Fact]
+	public void TextPagingEffects_VolumetricLettersKeyThroughXmlAndBlended()
+	{
+		var caja = EditorConCaja();
+		var camino = caja.Asset.PathActivo;
+		var a = (LetrasVolumeticasPTW)PropiedadObjetoPTW.CrearPropiedadObjetoStatic(TipoPropiedadObjeto.LetrasVolumetricas, caja.Objeto, false, camino);
+		a.Spacing = 2f;
+		a.Horizontal = false;
+		a.Color = Color.red;
+		a.StartRadius = 30;
+		var leida = (LetrasVolumeticasPTW)PropiedadObjetoPTW.CrearPropiedadObjetoStatic(TipoPropiedadObjeto.LetrasVolumetricas, caja.Objeto, true, camino);
+		leida.Especifico_FromXML(a.Especifico_ToXML().ToString());
+		Assert.Equal(2f, leida.Spacing, 2);
+		Assert.False(leida.Horizontal);
+		Assert.Equal(Color.red, leida.Color);
+		Assert.Equal(30f, leida.StartRadius);
+		var b = (LetrasVolumeticasPTW)PropiedadObjetoPTW.CrearPropiedadObjetoStatic(TipoPropiedadObjeto.LetrasVolumetricas, caja.Objeto, false, camino);
+		b.Spacing = 4f;
+		a.InterPolarSubkey = true;
+		a.TweenType = EaseType.linear;
+		Assert.Equal(3f, ((LetrasVolumeticasPTW)leida.Interpolar_Especifico(a, b, 0.5f, caja.Objeto, 0.5f, camino)).Spacing, 3);
 	}
 }

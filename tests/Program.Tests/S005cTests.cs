@@ -888,4 +888,89 @@ public class S005cTests
 		Assert.Equal(0f, Vector3.Distance(proyeccion, centro), 3);
 		Assert.False(plano.Colisioinado(centro + n, 0.1f, out proyeccion));
 	}
+
+	// layers-tree-3d: the editor's layers tree lists its objects, a row each with the object's name; the name filter
+	// (not "root only") leaves the matching ones
+	[Fact]
+	public void LayersTree_ListsAndFiltersTheObjects()
+	{
+		Game.Start(30);
+		var a = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
+		var b = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, new Vector3(3, 0, 0));
+		a.AssetMesh.Nombre = "Casa roja";
+		b.AssetMesh.Nombre = "Arbol";
+		var cinta = Game.Find<CintaMain_MeshEditor>();
+		cinta.RefreshLayers();
+		var tree = cinta.LayersAssetMeshNew;
+		Assert.Equal(new[] { "Arbol", "Casa roja" }, tree.ItemsData.Select(i => i.Nombre).Where(n => n == "Arbol" || n == "Casa roja").OrderBy(x => x));
+		var filas = tree.GetComponentsInChildren<VTreeViewAssetsMeshItem>().Select(f => f.Nombre.text).ToList();
+		Assert.Contains("Casa roja", filas);
+		tree.RootFilter.isOn = false;
+		tree.FiltroChange("casa");
+		Assert.Equal("Casa roja", Assert.Single(tree.ItemsData).Nombre);
+		Assert.Same(a.AssetMesh, tree.ItemsData[0].Asset);
+	}
+
+	// mesh-undo: a snapshot taken before a vertex is moved brings the box's vertex back on Undo
+	[Fact]
+	public void MeshUndo_BringsTheVertexBack()
+	{
+		Game.Start(30);
+		S005cTests.Entrar();
+		var cinta = Game.Find<CintaMain_MeshEditor>();
+		var caja = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
+		caja.Refresh_VerticesRealesGizmos();
+		var g = caja.VerticesGizmo[0];
+		int i0 = g.Indexs()[0];
+		Vector3 antes = caja.m_Mesh.msh.vertices[i0];
+		cinta.AddUndo(caja, false);
+		Assert.Single(cinta.Undo);
+		g.transform.localPosition = g.transform.localPosition + new Vector3(0.5f, 0, 0);
+		g.SnapVertex();
+		Assert.NotEqual(antes, caja.m_Mesh.msh.vertices[i0]);
+		cinta.Undo_Click();
+		Assert.Equal(antes, caja.m_Mesh.msh.vertices[i0]);
+	}
+
+	// photo-crop-and-filter-panel: a cropped photo gets the contrast filter chosen on the panel's slider
+	[Fact]
+	public void RecortarFotos_ContrastThroughTheSlider()
+	{
+		Game.Start(3);
+		var r = Game.Find<RecortarFotosCrontoller>();
+		var tex = new Texture2D(8, 8);
+		var px = new Color32[64];
+		for (int i = 0; i < 64; i++) px[i] = new Color32((byte)(100 + i), (byte)(100 + i), (byte)(100 + i), 255);
+		tex.SetPixels32(px); tex.Apply();
+		r.TexturaRecortada = tex; // the crop already taken (the screen read is a picture)
+		r.Filter_Click("Contrast");
+		Assert.True(r.SimpleSlider.gameObject.activeSelf);
+		Assert.Equal(5f, r.SimpleSlider.Valor);
+		r.SimpleSlider.AvisarA = r.gameObject;
+		r.SimpleSlider.Valor = 20;
+		r.SimpleSlider.Aplicar_Click();
+		EngineHost.RunUntil(() => r.FilterImage.gameObject.activeSelf, 300);
+		var res = (Texture2D)r.FilterImage.texture;
+		Assert.NotNull(res);
+		Assert.Equal(8, res.width);
+		Color32[] salida = res.GetPixels32();
+		Assert.NotEqual(px[0].r, salida[0].r);
+	}
+
+	// progress-indicators: while the photo panel's glow filter runs on its worker thread, the panel's progress bar
+	// mirrors the filter's progress
+	[Fact]
+	public void FilterProgressBar_FollowsTheFilter()
+	{
+		Game.Start(3);
+		var r = Game.Find<RecortarFotosCrontoller>();
+		var barra = r.GetComponentInChildren<ProcesoAsincronoProgresoController>(true);
+		var tex = new Texture2D(32, 32);
+		r.TexturaRecortada = tex;
+		r.Filter_Click("Glow");
+		Assert.True(EngineHost.RunUntil(() => r.FilterImage.gameObject.activeSelf, 600));
+		EngineHost.Run(1);
+		Assert.True(helperPTW.ProcesoAsincrono_Porcentaje > 0.5f);
+		Assert.Equal(helperPTW.ProcesoAsincrono_Porcentaje, barra.Progreso.value, 3);
+	}
 }

@@ -247,9 +247,17 @@ namespace UnityEngine
 
         public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 
+        // Unity's documented rule (GameObject.GetComponentInChildren): the object it is called on is always searched,
+        // whatever includeInactive says; its children only when active (or includeInactive).
+        IEnumerable<GameObject> SelfThenDescendants(bool includeInactive)
+        {
+            if (includeInactive || activeInHierarchy) return Descendants(includeInactive);
+            return new[] { this };
+        }
+
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
-            foreach (GameObject g in Descendants(includeInactive))
+            foreach (GameObject g in SelfThenDescendants(includeInactive))
             {
                 Component c = g.FindOwn(type);
                 if (c != null) return c;
@@ -261,7 +269,7 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive)
         {
-            foreach (GameObject g in Descendants(includeInactive))
+            foreach (GameObject g in SelfThenDescendants(includeInactive))
             {
                 T c = g.FindOwn<T>();
                 if (c != null) return c;
