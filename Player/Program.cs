@@ -23,7 +23,10 @@ public static class Scenes
 			// CintaMain .3:381 HelperCache.MainCameraAudioListener (MainCamera.GetComponentInChildren<AudioListener>) as a
 			// new scene's camera has; CamaraUnderWaterPTW (EnviromentPTW_Controller.CamaraInicial) is the main camera's:
 			// its FixedUpdate (001:219) reads Cam = GetComponentInChildren<Camera>
-			"Camera+GDOC+AudioListener+CamaraUnderWaterPTW",
+			// the view buttons tween the main camera (CintaMain .4:298-325 MoveCamaraOrtografica, PlayersControllersCam 001:314
+			// CamaraPrincipal.GetComponent<MoveCamaraOrtografica>()); CintaMain .3:395 PPV = MainCamera.GetComponentInChildren<PostProcessVolumePTW>() (play mode .15:747),
+			// whose Awake (005:55-70) reads the PostProcessVolume and PostProcessLayer on/below the camera
+			"Camera+GDOC+AudioListener+CamaraUnderWaterPTW+MoveCamaraOrtografica+PostProcessVolumePTW+UnityEngine.Rendering.PostProcessing.PostProcessVolume+UnityEngine.Rendering.PostProcessing.PostProcessLayer",
 			// the virtual camera template, inactive in the scene (CinemaChineCorePTW:94 clones ItemVCam beside it; every other
 			// CinemachinePTW field, e.g. MonitorPreviewPanelController.VCam, gets it instead of the main camera): its own
 			// Camera (CinemachinePTW.Camara), CinemachinePTW.Awake (005:47-56) GetComponentInChildren of the Cinemachine
@@ -44,6 +47,20 @@ public static class Scenes
 			"BloqueLUA_Repeat_Controller/InputFieldModified+AutoCompletionBehaviour",
 			// PathActivoItemController.Awake (005:32) GetComponent<Slider>().handleRect
 			"PathActivoItemController+Slider",
+			// the property buttons' template (TipoPropiedadesController.PropiedadItem, pooled at 005:90): PropiedadItemController.OnClick
+			// (005:34) Toggle.isOn, its own toggle
+			"PropiedadItemController+Toggle",
+			// the store's star rating: ValoracionController.PonerValoracion (005:30-41) Estrellas[0..4].GetComponent<Image>().sprite
+			// = Estrella / Estrella_mitad / Estrella_off .sprite: five star images (SetField below) beside its three star kinds
+			"ValoracionController/Estrella=Image", "ValoracionController/Estrella_off=Image", "ValoracionController/Estrella_mitad=Image",
+			"ValoracionController/Estrellas 0=Image", "ValoracionController/Estrellas 1=Image", "ValoracionController/Estrellas 2=Image",
+			"ValoracionController/Estrellas 3=Image", "ValoracionController/Estrellas 4=Image",
+			// the soundtrack editor's track row template (EditTrakerPTWController.WaveSoundTrackPTW, cloned per track, inactive):
+			// WaveSoundTrackPTWController.Init (005:192) Onda.GetComponentInChildren<RectTransform>(true), the waveform's rect;
+			// WidthTexturas (:114) RawImageITEM.GetComponentInChildren<LayoutElement>(), Dibujar (:498) Instantiate(RawImageITEM)
+			// .GetComponent<RawImage>(): the waveform tile template
+			"!WaveSoundTrackPTWController/Onda=RawImage",
+			"!WaveSoundTrackPTWController/RawImageITEM=RawImage+LayoutElement",
 			// CScapePTW.Awake (005:290) GetComponentInChildren<CScape.CityRandomizer>(true)
 			"CScapePTW/CScape.CityRandomizer",
 			// ScrollViewSmoothWhelMousePTWController.Awake (001:123) GetComponentInChildren<ScrollRect>(true)
@@ -62,6 +79,19 @@ public static class Scenes
 			// (001:229) GetComponent<BezierPointDrag>(), its PixelItem template (PixelController.Awake 001:21
 			// GetComponent<MeshRenderer>())
 			"BezierEditorPTW/!SplinePointPTWController+BezierPointDrag/PixelController+MeshRenderer",
+			// the point template's own parts: SplinePointPTWController.Awake (001:225-234) Punto.GetComponent<LineRenderer>(),
+			// GetComponent<MeshRenderer/BoxCollider>(), PuntoC1/PuntoC2.GetComponent<BezierPointDrag>() (its two handles);
+			// its dimension label CotaController (001:66 CotaController.Init when the editor is given)
+			"BezierEditorPTW/!SplinePointPTWController+MeshRenderer+BoxCollider+LineRenderer",
+			"BezierEditorPTW/!SplinePointPTWController/PuntoC1=BezierPointDrag+MeshRenderer",
+			"BezierEditorPTW/!SplinePointPTWController/PuntoC2=BezierPointDrag+MeshRenderer",
+			"BezierEditorPTW/!SplinePointPTWController/Cota=BezierCotaController",
+			// the curve's templates, inactive: BezierEditorPTW.CrearCurva (001:948-955) Instantiate(CurvaDragITEM)
+			// .GetComponent<BezierCurveDrag>() / <CurvaDragController>(), Instantiate(LabelAreaItem).GetComponent<TextMeshPro>();
+			// BezierCurveController:306 Instantiate(SegmentoSeleccionadoItem) (the selected segment's marker)
+			"BezierEditorPTW/ArrastreCurva=!BezierCurveDrag+CurvaDragController+MeshRenderer",
+			"BezierEditorPTW/EtiquetaArea=!TMPro.TextMeshPro",
+			"BezierEditorPTW/Segmento=!SegmentoSeleccionadoController",
 			// BezierEditorPTW.Awake (001:124) GetComponent<GameObjectDragAndDrop>().Camera
 			"BezierEditorPTW+GameObjectDragAndDrop",
 			// the video encoder/decoder templates, inactive (MPTW_Manager:32 and :40 clone and activate them; their OnEnable
@@ -73,20 +103,48 @@ public static class Scenes
 			// BezierEditorPTW.Awake (001:125-129) GameObjectDragAndDrop.Camera.GetComponent<MoveCamaraOrtografica>(): the spline
 			// editor's own camera
 			"BezierEditorPTW/Camera+MoveCamaraOrtografica",
+			// the editor before the 2D canvas: CintaMain_MeshEditor.Awake -> Main (005 .3:260-261) gives SIX2D a new BancoFotos,
+			// then Canvas2DController.Awake (001:410-414) sets the canvas's own (with its FotosFiltrosItem) and the filter camera,
+			// which every photo filter needs (BancoFotos.cs:69 SIX2D.BancoFotos.FiltroCameraHelperPTW)
+			// the properties panel before the editor: its Awake (005:46-49) hands the forms their scene references
+			// (HelperCache.ReferenciasExternas) and subscribes to its buttons, then CintaMain.Main (.3:302) hides it; the forms'
+			// shared toggle and sliders (FormularioPropiedadesReferenciasExternas, below): CamaraMagicaPropiedadesController.Awake
+			// (005:132), TerraionPropiedadesController.Awake (005:23-25)
+			"FormularioPropiedadesController/ShowMainScreen=Toggle",
+			"FormularioPropiedadesController/AmbientOcclusionVolexlandController=SliderPTW",
+			"FormularioPropiedadesController/AmbientSkyColorIntensity_InDoor_Voxelland=SliderPTW",
+			"FormularioPropiedadesController/AmbientSkyColorIntensity_OutDoor_Voxelland=SliderPTW",
+			"CintaMain_MeshEditor",
 			// Canvas2DController.Awake (001:401) Canvas2D = GetComponent<Canvas>() (SetEdit2D 001:646 uses it)
 			"Canvas2DSIX+Canvas",
-			"CintaMain_MeshEditor", "Controller_Login_UI", "MetaversoController",
+			// its OnEnable (005:66) makes its own tooltip panel the shared one (HelperCache.ToolTipBlack): a panel under a canvas
+			// with its text, as the editor's (ToolTipBlack.Show 001:172-178)
+			"SIX2D_EditorController/Canvas/ToolTipBack=UnityEngine.UI.Image/TMPro.TextMeshProUGUI",
+			// the photo filters' camera (Canvas2DController.FiltrosCamaraPTW, Camaras_Filtros_FotosController.FiltrosCamara, below):
+			// Camaras_Filtros_FotosController.Awake (001 FiltrosCamaraPTW1.cs:59) FiltrosCamara.GetComponentsInChildren<MonoBehaviour>()
+			// lists one filter per effect script it holds: one of each Camera Filter Pack effect, disabled until a photo uses it
+			FiltrosCamara(),
+			// the 2D page's element templates, inactive: Canvas2DController.AddAsset2D (001:74-105) Instantiate(items[0..4]) for an
+			// image, text, button, video and drop-down (items below)
+			"Canvas2DSIX/Foto=!Asset2DFoto", "Canvas2DSIX/Texto=!Asset2DText", "Canvas2DSIX/Boton=!Asset2dBoton",
+			"Canvas2DSIX/Video=!Asset2DVideo", "Canvas2DSIX/Lista=!Asset2dDropDown",
+			"Controller_Login_UI", "MetaversoController",
 			// the play-mode rigs CintaMain_MeshEditor.Players[TipoControllerPlayer] (below), inactive until played: the third
 			// person (.3:384 GetComponentInChildren<CapsuleCollider>), the car (CrearGizmoPlayer -> DefaultCarProperties .3:471
 			// GetComponentInChildren<VehicleController_PTW>() -- of an active object -- then its Awake: EVP.VehicleController,
 			// Rigidbody; the controller itself disabled until driven), the plane and the helicopter (PlayerController:44-50
-			// GetComponent<PlayerTransformsUtiles>())
+			// GetComponent<PlayerTransformsUtiles>()); the car's Awake (VehicleController_PTW 001:254-255) also takes its
+			// EVP.VehicleStandardInput and EVP.VehicleAudio (its Update drives them; UpdateFuel 001:525 the rev counter)
 			"CintaMain_MeshEditor/TerceraPersona=!UnrealTPS.TPCharacter+CapsuleCollider+Rigidbody+PlayerTransformsUtiles",
-			"CintaMain_MeshEditor/Coche=~VehicleController_PTW+EVP.VehicleController+Rigidbody+PlayerTransformsUtiles",
+			"CintaMain_MeshEditor/Coche=~VehicleController_PTW+EVP.VehicleController+Rigidbody+PlayerTransformsUtiles+EVP.VehicleStandardInput+EVP.VehicleAudio",
 			"CintaMain_MeshEditor/Avion=!PlayerTransformsUtiles+Rigidbody",
 			"CintaMain_MeshEditor/Helicoptero=!PlayerTransformsUtiles+Rigidbody",
 			// PanelTipoSelectorController.Show (005:531) transform.parent.gameObject.SetActive(true): the panel sits under the UI
 			"Canvas/PanelTipoSelectorController",
+			// the ambient-colour panel (PanelTipoSelectorController.ColorAmbiente), closed until the sun button shows it (005:216
+			// ColorAmbiente.Show); PathBarController.Hide (005:628, every Escape) closes it, and closing an open one resets the
+			// selection mode (ColorAmbiente_HideEvent 005:235)
+			"!PanelColorAmbienteController",
 			// the move gizmo carries the dimension labels: CintaMain .5:393, .6:1112/1116
 			// EditorGizmoSystem.ActiveGizmo.GetComponent<TranslationGizmoCotasPTW>()
 			"TranslationGizmo_V12+TranslationGizmoCotasPTW",
@@ -122,24 +180,87 @@ public static class Scenes
 			// GetComponentInChildren<AguaMeshCollider>, <MeshRenderer>; AguaMeshCollider (001:56-59) its parent's MeshRenderer,
 			// PlanoTransformada's MeshFilter and MeshCollider. After the editor and before the environment in the scene: its Awake refreshes
 			// the sky (AguaVolumetricaPropiedades:424) only once the environment is there, its Start after the editor's
-			// Start has set the sky up (CintaMain .5:26 CrearDrawPoligonoEnviroment)
-			"AguaVolumetricaPTW+MeshRenderer/AguaMeshCollider/MeshFilter+MeshCollider",
+			// Start has set the sky up (CintaMain .5:26 CrearDrawPoligonoEnviroment). The plane's MeshCollider is on the
+			// AguaMeshCollider's own object (PlanoTransformada below): CamaraUnderWaterPTW.FixedUpdate (001:234) takes the water
+			// from the hit collider's object, a[i].collider.gameObject.GetComponent<AguaMeshCollider>()
+			"AguaVolumetricaPTW+MeshRenderer/AguaMeshCollider+MeshFilter+MeshCollider",
 			// CintaMain_MeshEditor.Main (.3:281) voxeland.GetComponentInChildren<VoxelGrassPTW>; EnviromentPTW_Controller.AwakeInt
 			// (001:469) GetComponentInChildren<Voxeland>; EnviromentPTW.ClearLand (001:720, every CloseEscena)
 			// Voxeland.gameObject.GetComponent<VoxelGrassPTW>()
 			"EnviromentPTW_Controller/Voxeland+VoxelGrassPTW",
+			// the environment's controller asset: CintaMain .3:656 (CrearDrawPoligonoEnviroment, at the editor's start)
+			// Asset.ControllerAssets.Add(Objeto.GetComponentInChildren<EnviromentAssetController>(true)); the clock/sky forms cast
+			// Assets[0].ControllerAsset to it (CHoraPropiedadesController:21, CCielo:65)
+			"EnviromentPTW_Controller+EnviromentAssetController",
 			// the moon: EnviromentPTW_Controller.MoonLight (001:490 Cielo.Init), SunMoonController.Init (001:364)
 			// moon.GetComponentInChildren<AuraLight>()
 			"EnviromentPTW_Controller/Light+AuraLight",
 			// the environment's underwater rendering: EnviromentPTW_Controller.AwakeInt (001:489)
 			// GetComponentInChildren<LuxWater_UnderWaterRenderingPTW>(); AguasPTW.SetCamUnderWaterActiva (001:37) uses it
 			"EnviromentPTW_Controller/LuxWater_UnderWaterRenderingPTW",
+			// the environment asset's controller: CintaMain .3:656 Asset.ControllerAssets.Add(EnviromentPTW_Controller's
+			// GetComponentInChildren<EnviromentAssetController>(true)); the sky/horizon/date/storm keys go through it (CHorizonte.FromAsset
+			// 005:22, CHoraPropiedadesController:21)
+			"EnviromentPTW_Controller/EnviromentAssetController",
+			// the shared tooltip panel (CintaMain .3:301 HelperCache.ToolTipBlack = ToolTipBlack), under a canvas, with its text:
+			// ToolTipBlack.Show (001:172-178) ToolTip.GetComponentInParent<Canvas>(), GetComponentsInChildren<TextMeshProUGUI>
+			"CintaMain_MeshEditor/Canvas/Tooltip=UnityEngine.UI.Image/TMPro.TextMeshProUGUI",
+			// the easing item's button with its image (ItemTweenType_Controller.Resaltar 001:70 Boton.GetComponent<Image>())
+			"!ItemTweenType_Controller/Boton=UnityEngine.UI.Image",
+			// the path bar's key and subkey timelines (PathBarController:51/54; its Awake :346 links them)
+			"PathBarController/Claves=SliderMultikeyController",
+			"PathBarController/Subclaves=SliderMultikeyController",
 			// ShareScreenPTW.Awake (network prefab, at login) MPTW_Manager.CrearEncoder: the static Instancia its Awake sets
 			"MPTW_Manager",
 			// ProgresoPTW.Awake (001:31) GetComponentInChildren<Slider>(true); Init (at login, cargando_UI.inicializar) uses it
-			"ProgresoPTW/Slider");
+			"ProgresoPTW/Slider",
+			// the director's cut camera monitors: MonitoresCamara_Scrollview_Controller.Awake (005:28) GetComponent<ScrollRect>()
+			// (CrearArrayMonitores :115 parents each monitor to ScrollRect.content)
+			"MonitoresCamara_Scrollview_Controller+ScrollRect",
+			// the Lua block editor's statement-row templates, inactive (LUAVisualScript_Controller.SentenciasControllerITEMS, below;
+			// BloqueLUA_Sentencia_Controller.CrearSentenciaITEM clones them): Sentencia_PlaySound_Controller.Init (005:27) asks the
+			// scene's LuaPTW_EditorController (its LuaEditor) for the sound bank, so they are scene objects
+			"LUAVisualScript_Controller/!Sentencia_Escrita_Controller", "LUAVisualScript_Controller/!Sentencia_PlaySound_Controller",
+			"LUAVisualScript_Controller/!Sentencia_Break_Controller", "LUAVisualScript_Controller/!Sentencia_Return_Controller",
+			// the terrain editor's brush size panel (VoxelandController.SizesVoxeland, a [Serializable] GUIsSizeVoxeland; its
+			// fields below): VoxelandController.ToBrush (001:1503-1517) -> GUIsSizeVoxeland.PanelSizeActivar/toBrush (001:35-110),
+			// the cutting planes' events (001:160-200)
+			"VoxelandController/Size=SliderPTW", "VoxelandController/ExtentVectorPTW_X=SliderPTW",
+			"VoxelandController/ExtentVectorPTW_Y=SliderPTW", "VoxelandController/ExtentVectorPTW_Z=SliderPTW",
+			"VoxelandController/RegularSize=Toggle", "VoxelandController/Verplanos=Toggle",
+			"VoxelandController/AlturaMaxSlider=Slider", "VoxelandController/AlturaMinSlider=Slider",
+			"VoxelandController/AlturaMaxima=InputField", "VoxelandController/AlturaMinima=InputField",
+			"VoxelandController/PanelSize=UnityEngine.UI.Image", "VoxelandController/PanelVolumeSize=UnityEngine.UI.Image",
+			"VoxelandController/PlanosdeCorte=RectTransform", "VoxelandController/PlanosdeCorte=RectTransform/PlanodeCorteMaximo=MeshRenderer",
+			"VoxelandController/PlanosdeCorte=RectTransform/PlanodeCorteMinimo=MeshRenderer",
+			// the view cube's faces (GizmoRotacionController.CuboRotacion, Gizmos below), in GizmoRotacionTipo order: SeleccionarGizmo
+			// (001:168-190) Gizmo.GetComponent<MeshRenderer>() and the face by its object's name; FinAnimacion (001:127-146)
+			// Gizmos[(int)tipo]; UpdateTouch (001:79) hits their colliders
+			"GizmoRotacionController/CuboRotacion=RectTransform/Up=MeshRenderer+BoxCollider",
+			"GizmoRotacionController/CuboRotacion=RectTransform/Down=MeshRenderer+BoxCollider",
+			"GizmoRotacionController/CuboRotacion=RectTransform/Front=MeshRenderer+BoxCollider",
+			"GizmoRotacionController/CuboRotacion=RectTransform/Back=MeshRenderer+BoxCollider",
+			"GizmoRotacionController/CuboRotacion=RectTransform/Left=MeshRenderer+BoxCollider",
+			"GizmoRotacionController/CuboRotacion=RectTransform/Rigth=MeshRenderer+BoxCollider",
+			"GizmoRotacionController/CuboRotacion=RectTransform/Cubo=MeshRenderer+BoxCollider",
+			// the asset inventory's grid: InventarioControllerSA.AnchoContent (001:246-249) ScrollView.content's GridLayoutGroup and
+			// ScrollView.GetComponent<ScrollViewSmoothWhelMousePTWController>() (also RefreshBuscar 001:231)
+			"InventarioControllerSA/ScrollView=ScrollRect+ScrollViewSmoothWhelMousePTWController/Viewport=UnityEngine.UI.Image/Content=GridLayoutGroup",
+			// the minigame teams panel's row template, inactive (TeamsPanelController:58 pools TeamItem.gameObject), and its
+			// player row template (TeamItemController:23 pools PanelJugadorItem; :61 GetComponent<PanelJugadorItemController>())
+			"TeamsPanelController/!TeamItemController/PanelJugadorItem=!PanelJugadorItemController");
 		EngineHost.AddScene("ServerAloneNew", "PruebaServidor");
 		Description();
+	}
+
+	// "Canvas2DSIX/FiltrosCamara=~E1+~E2...": every Camera Filter Pack effect the filter type list names and the build holds
+	static string FiltrosCamara()
+	{
+		var r = new System.Collections.Generic.List<string>();
+		foreach (string n in Enum.GetNames(typeof(FiltrosCameraHelperPTW.FiltrosCamaraPTW_Type)))
+			if (n.StartsWith("CameraFilterPack_") && (typeof(CameraFilterPack_Color_GrayScale).Assembly.GetType(n) != null || typeof(FiltrosCameraHelperPTW).Assembly.GetType(n) != null))
+				r.Add("~" + n);
+		return "Canvas2DSIX/FiltrosCamara=" + string.Join("+", r);
 	}
 
 	// The members of an enum from 0 on (lists the code indexes by the enum), their count and names, and plain colours for them.
@@ -150,6 +271,19 @@ public static class Scenes
 		foreach (T v in Enum.GetValues(typeof(T)))
 			if (Convert.ToInt64(v) >= 0) r.Add(v.ToString());
 		return r.ToArray();
+	}
+	// An entry of the property-form registry (FormularioPropiedadesController.PropiedadesAssets, helperPTW.PropiedadesAssets):
+	// its kind, name and colour (helperPTW.PropiedadSubkey_Nombre/_Color 005:296-314), whether several selected objects share
+	// it (PropiedadMultiSeleccionable 005:226), and its form: a prefab whose root holds the form (PropiedadesAssets.
+	// InstanciarFormularioPrefab clones it under ContentFormularios the first time the kind is chosen; inactive, as the form's
+	// Init fills it before Show activates it: GetComponentInChildren<PropiedadesFormularioController>(true)) or, for a Type, the
+	// scene's form object (FormularioMain)
+	static object Propiedad(TipoPropiedadObjeto tipo, string nombre, object formulario, bool multi = false)
+	{
+		Color color = Color.HSVToRGB(((int)tipo * 0.137f) % 1f, 0.6f, 0.9f);
+		if (formulario is Type escena)
+			return new { TipoPropiedad = tipo, Nombre = nombre, ColorPropiedad = color, FormularioMain = escena, MultiSeleccionable = multi };
+		return new { TipoPropiedad = tipo, Nombre = nombre, ColorPropiedad = color, FormularioPrefab = EngineHost.Prefab("!" + formulario), MultiSeleccionable = multi };
 	}
 	static Color[] Colores(int n)
 	{
@@ -215,14 +349,49 @@ public static class Scenes
 		// LuaPTW_EditorController.CargarEventoDisparadorDropDown (005:735-747): the trigger dropdown lists the TipoEventoBasix
 		// events in order (option i is event i)
 		EngineHost.SetField("LuaPTW_EditorController.EventoDisparador", Nombres<TipoEventoBasix>());
+		// and shows the chosen event's on/off icon in its caption image (005:747 EventoDisparador.captionImage.sprite)
+		EngineHost.SetField("LuaPTW_EditorController.EventoDisparador.captionImage", typeof(UnityEngine.UI.Image));
+		// TormentasPropiedadesController (005:25, :53): the storm dropdown lists the TipoEventoAtmosferico kinds in order (option i
+		// is kind i)
+		EngineHost.SetField("TormentasPropiedadesController.Tormentas", Nombres<TipoEventoAtmosferico>());
+		// FXBotonController.Track (005:21, each track row EditTrakerPTWController.AddTrack 005:170 makes) and FXBoton_Click (:28)
+		// SpritesFXBoton[(int)SoundTransitionPTW_Type]: one blank sprite per transition kind
+		EngineHost.SetField("EditTrakerPTWController.SpritesFXBoton", Miembros<SoundTransitionPTW.SoundTransitionPTW_Type>());
+		// None in the scene, set at run time: the montage strip's active cut (PanelMontajeEscenaController.UpdateKeyActiva 005:254);
+		// AddKey (005:82-84) takes its fade colour when set
+		EngineHost.SetField("PanelMontajeEscenaController.KeyActiva", null);
 		// PanelLogController.CountDown (003:104, :173) AudiosCuentraAtras[0] (tick) and [1] (fanfare), blank clips
 		EngineHost.SetField("PanelLogController.AudiosCuentraAtras", 2);
+		// the minigame's winner screen: WinnerScreenController.Init (003:75) Instantiate(GraficoAnilloPrefab)
+		// .GetComponent<WMG_Ring_Graph>() (the ring chart); ShowGrafico/ShowWinner (003:203, :236) Audios[0] and [1], blank
+		// clips; ShowWinner (003:234) AnimacionesWin[Random.Range(0, Length)], one blank controller
+		EngineHost.AddPrefab("WinnerScreenController.GraficoAnilloPrefab", "WMG_Ring_Graph");
+		EngineHost.SetField("WinnerScreenController.Audios", 2);
+		EngineHost.SetField("WinnerScreenController.AnimacionesWin", 1);
+		// the champion's effects: CamaraFXCampeones.InitCampeones (003:68-78) EffectosPrefab[i % Count] (particles, blank
+		// objects), StarsPrefab[i % Count].GetComponent<starFxController>(), Coins[i % Count] (blank clips)
+		EngineHost.SetField("CamaraFXCampeones.EffectosPrefab", 3);
+		EngineHost.SetField("CamaraFXCampeones.StarsPrefab", new object[] { EngineHost.Prefab("starFxController") });
+		EngineHost.SetField("CamaraFXCampeones.Coins", 3);
+		// None in the scene: CamaraFXCampeones.Avatar is the champion's avatar, set by InitCampeones (003:49)
+		EngineHost.SetField("CamaraFXCampeones.Avatar", null);
+		// the user's account panel: MenuPrincipalController.Opciones_click (005:158) Instantiate(PreferenciasUsuarioItem,
+		// CanvasTop).GetComponentInChildren<PreferenciasUsuarioController>(true)
+		EngineHost.AddPrefab("MenuPrincipalController.PreferenciasUsuarioItem", "PreferenciasUsuarioController");
+		// the avatars' third-person camera, the editor's third-person player's (AvatarBaseController.Init 001:275, :293
+		// ObjetosObligatoriosSIX.TPCamara.Target / TPCharacter.characterCamera; EditandoPreferenciasUsuario 001:124 uses it)
+		EngineHost.SetField("ObjetosObligatoriosAvatarsSIX.TPCamara", typeof(UnrealTPS.TPCamera));
+		// the floor-plan generator's label template: PoligonoData.CrearGameObjects (005 DrawPoligonPTW_Controller.9:108-111, every
+		// point) clones ItemTexto, GetComponentInChildren<TextMeshPro>().GetComponent<LookatCamera>()
+		EngineHost.AddPrefab("PoligonGeneratorController.ItemTexto", "TMPro.TextMeshPro+LookatCamera");
 		// the editable-object template DrawPoligonPTW_Controller.CrearobjetoVacio (005 .4:399) Instantiates for every new object
 		// (InitColliders .2:882: a MeshRenderer beside each MeshFilter; CrearGizmoPlayer .3:578 GetComponentInChildren<
 		// PlayerController>(true) on the player gizmo made from it); the same for old files (.13:593, .14:35) and folders
-		// (AddCarpeta .2:531-549)
+		// (AddCarpeta .2:531-549); its selected-faces and selected-submesh overlays (MeshfilterCarasSeleccionadas/
+		// MeshRendererCarasSeleccionadas, ...SubmeshSeleccionado), each a MeshFilter with its MeshRenderer (as the camera item's below)
 		foreach (var f in new[] { "poligonoVerticesGameobjectITEM", "poligonoVerticesGameobjectITEM_Version0", "CarpetaItem" })
-			EngineHost.AddPrefab("CintaMain_MeshEditor." + f, "DrawPoligonPTW_Controller", "DrawPoligonPTW_Controller/MeshFilter+MeshRenderer", "DrawPoligonPTW_Controller/PlayerController");
+			EngineHost.AddPrefab("CintaMain_MeshEditor." + f, "DrawPoligonPTW_Controller", "DrawPoligonPTW_Controller/Caras=MeshFilter+MeshRenderer",
+				"DrawPoligonPTW_Controller/Submesh=MeshFilter+MeshRenderer", "DrawPoligonPTW_Controller/PlayerController");
 		// the scene cameras' pool item (CintaMain .3:292 Camaras = new List1_GameObjects_PollingPTW(CamaraTV_Item)): CrearCamara
 		// (.13:494-496, the main camera of every new scene) DameObjetoLibre<DrawCamara_Controller>().CameraGizmos.ActivarTodo;
 		// DrawCamara_Controller.Awake GetComponentInChildren<CameraGizmos>(true), CinemachinePTW.Init (005:541) its Camera
@@ -244,11 +413,70 @@ public static class Scenes
 		EngineHost.SetField("RoadSplinePTW.Road", typeof(SplineStudio));
 		EngineHost.SetField("RoadSplinePTW.TierraItem", typeof(SplineStudio));
 		EngineHost.SetField("RoadSplinePTW.RoadDirection", null);
+		// the curve editor's templates (paths above): BezierEditorPTW.CrearCurva (001:948-953), BezierCurveController:306
+		EngineHost.SetField("BezierEditorPTW.CurvaDragITEM", typeof(BezierCurveDrag));
+		EngineHost.SetField("BezierEditorPTW.LabelAreaItem", typeof(TMPro.TextMeshPro));
+		EngineHost.SetField("BezierEditorPTW.SegmentoSeleccionadoItem", typeof(SegmentoSeleccionadoController));
+		// the point's own transform and its two handles: SplinePointPTWController.Awake (001:225-231)
+		EngineHost.SetField("SplinePointPTWController.Punto", typeof(SplinePointPTWController));
+		EngineHost.SetField("SplinePointPTWController.PuntoC1", typeof(BezierPointDrag));
+		EngineHost.SetField("SplinePointPTWController.PuntoC2", typeof(BezierPointDrag));
+		// None in the scene, set at run time: SegmentoSeleccionadoController.Init (001:11), PanelCotaBezierController.Init (001:30)
+		EngineHost.SetField("SegmentoSeleccionadoController.Point", null);
+		EngineHost.SetField("PanelCotaBezierController.SplinePoint", null);
+		// None in the templates: their curve is given when a curve clones them (BezierCurveDrag.Init 001:17, BezierCurveController
+		// :751/:852 point.Curva = this); a made one would run BezierCurveController.Update (001:373) with no editor
+		EngineHost.SetField("BezierCurveDrag.Curva", null);
+		EngineHost.SetField("SplinePointPTWController.Curva", null);
+		// the explosion types: ExplosionesSystemController.CrearExplosion (001:229-231) Instantiate(ExplosionesPrefab[index]
+		// .ExplosionPrefab).GetComponentInChildren<ExplosionAutoDestruct>(), its Init (001:15) GetComponentInChildren<AudioSource>;
+		// indices up to 27 (VehicleController_PTW:78 the car's TipoExplosion = 27; the plane's 11, PlayerControllerAvionPTW:85),
+		// one blank effect prefab each
+		EngineHost.AddPrefab("ExplosionPTW.ExplosionPrefab", "ExplosionAutoDestruct+AudioSource");
+		EngineHost.SetField("ExplosionesSystemController.ExplosionesPrefab", 28);
+		// the photo filters' camera (the path above): Canvas2DController.Awake (001:414) SIX2D.FiltrosCamaraPTW = FiltrosCamaraPTW;
+		// Camaras_Filtros_FotosController.Awake (FiltrosCamaraPTW1.cs:59) FiltrosCamara.GetComponentsInChildren<MonoBehaviour>()
+		EngineHost.SetField("Canvas2DController.FiltrosCamaraPTW", typeof(CameraFilterPack_Color_GrayScale));
+		EngineHost.SetField("Camaras_Filtros_FotosController.FiltrosCamara", typeof(CameraFilterPack_Color_GrayScale));
+		// the brush size panel's controls (the paths above), inside VoxelandController.SizesVoxeland: GUIsSizeVoxeland (001:11-27)
+		foreach (var f in new[] { "Size", "ExtentVectorPTW_X", "ExtentVectorPTW_Y", "ExtentVectorPTW_Z" })
+			EngineHost.SetField("GUIsSizeVoxeland." + f, typeof(SliderPTW));
+		foreach (var f in new[] { "RegularSize", "Verplanos" })
+			EngineHost.SetField("GUIsSizeVoxeland." + f, typeof(UnityEngine.UI.Toggle));
+		foreach (var f in new[] { "AlturaMaxSlider", "AlturaMinSlider" })
+			EngineHost.SetField("GUIsSizeVoxeland." + f, typeof(UnityEngine.UI.Slider));
+		foreach (var f in new[] { "AlturaMaxima", "AlturaMinima" })
+			EngineHost.SetField("GUIsSizeVoxeland." + f, typeof(UnityEngine.UI.InputField));
+		EngineHost.SetField("GUIsSizeVoxeland.PanelSize", typeof(UnityEngine.UI.Image));
+		EngineHost.SetField("GUIsSizeVoxeland.PanelVolumeSize", typeof(UnityEngine.UI.Image));
+		EngineHost.SetField("GUIsSizeVoxeland.PlanosdeCorte", typeof(RectTransform));
+		EngineHost.SetField("GUIsSizeVoxeland.PlanodeCorteMaximo", typeof(MeshRenderer));
+		EngineHost.SetField("GUIsSizeVoxeland.PlanodeCorteMinimo", typeof(MeshRenderer));
+		// the view cube and its seven faces (the paths above): GizmoRotacionController.UpdateTouch (001:69) CuboRotacion.transform,
+		// Gizmos[(int)GizmoRotacionTipo] (001:93, :127-146)
+		EngineHost.SetField("GizmoRotacionController.CuboRotacion", typeof(RectTransform));
+		EngineHost.SetField("GizmoRotacionController.Gizmos", new[] { typeof(MeshRenderer), typeof(MeshRenderer), typeof(MeshRenderer),
+			typeof(MeshRenderer), typeof(MeshRenderer), typeof(MeshRenderer), typeof(MeshRenderer) });
+		// the 2D elements' templates (the paths above), in TipoRect2DAsset's order of AddAsset2D (001:74-105)
+		EngineHost.SetField("Canvas2DController.items", new[] { typeof(Asset2DFoto), typeof(Asset2DText), typeof(Asset2dBoton), typeof(Asset2DVideo), typeof(Asset2dDropDown) });
+		// the selection box's anchor locks: BoundingBox2D.RefreshAnchors (001:400-451, each selection) Candados[0..8], one per anchor
+		EngineHost.SetField("BoundingBox2D.Candados", 9);
+		// None in the template, set at run time: a text's linked box (Asset2DText:608), its page bar and scroll view
+		// (Asset2DText:216, :226, made when its overflow mode asks for them)
+		EngineHost.SetField("Asset2DText._LinkedAsset2DText", null);
+		EngineHost.SetField("Asset2DText.PanelPaginas", null);
+		EngineHost.SetField("Asset2DText.Scrollview", null);
 		// ItemTweenType_Controller (001:99) Pelota.GetComponent<Image>(): the item's ball image
 		EngineHost.SetField("ItemTweenType_Controller.Pelota", typeof(UnityEngine.UI.Image));
 		// EVP.GroundMaterialManager.DameGroundMaterial (001:165) groundMaterials[index]: RoadSplinePTW.Awake (005:93) asks for
 		// its PhysicMaterialIndex, 5 by default (005:42): six blank ground materials
 		EngineHost.SetField("GroundMaterialManager.groundMaterials", 6);
+		// the weapons: PropiedadesObjetoController.CargarArmas (005:725-731, every AssetsPropiedades_Click) lists
+		// ExplosionesSystemController.TiposdeArmas by name and shows the first; DisparosController (001:20) arms the first.
+		// Bullet and avatar weapon stay None here (a picked-up weapon's, 001 ExplosionesSystemController:67)
+		EngineHost.SetField("ExplosionesSystemController.TiposdeArmas", new object[] { new { Nombre = "Pistola" } });
+		EngineHost.SetField("TipoArmaPTW.BalaPrefab", null);
+		EngineHost.SetField("TipoArmaPTW.WeaponID", null);
 		// CintaMain .5:57-70 VerticePrefabReales.GetComponent<List1_GameObjects_PollingPTWArray>() (InitPrecarga, then
 		// .Item.GetComponent<VerticeGizmoPTW>()): the pool of the real vertices' gizmos, its item the inactive gizmo below it
 		EngineHost.SetField("CintaMain_MeshEditor.VerticePrefabReales", typeof(List1_GameObjects_PollingPTWArray));
@@ -256,17 +484,50 @@ public static class Scenes
 		// MetaversoController (001:64) Instantiate(PanelCentroNotificacionesPrefab): a prefab; its Awake (008:30)
 		// GetComponentInChildren<Image>()
 		EngineHost.AddPrefab("MetaversoController.PanelCentroNotificacionesPrefab", "PanelCentroNotificaciones", "PanelCentroNotificaciones/Image");
+		// CinemaChineCorePTW.DameNoise (005:148, CinemachinePTW.efectoNoise 005:470: every camera key applied, CloseEscena included)
+		// NoiseSettings[index], -1 = 0; CamaraMagicaPropiedadesController.LoadNoiseSetting lists them: the shake profiles, blank assets
+		EngineHost.SetField("CinemaChineCorePTW.NoiseSettings", 6);
+		// None in the block templates: BloqueControllerPadre is the block a block is dropped into (null at the script's top level,
+		// BloqueLUA_Controller:239, :362); a template wired to itself makes every new block its own parent (UpdateSize, IF 005:100,
+		// recurses for ever)
+		EngineHost.SetField("BloqueLUA_Controller.BloqueControllerPadre", null);
+		// None in the scene: the environment controller's object and label are its asset's (ControllerAssets fields set by the code)
+		foreach (var f in new[] { "DrawPoligonPTW_Controller", "CanvasGizmos2DController", "Pivot", "Objeto" })
+			EngineHost.SetField("EnviromentAssetController." + f, null);
+		// LUAVisualScript_Controller.PonerIconoIntellySense (005:120-135) IconosintellySense[0..6] (number, string, boolean, unknown,
+		// error, warning, table; DameIconoWarning :165 for every assignment block rendered): seven blank sprites
+		EngineHost.SetField("LUAVisualScript_Controller.IconosintellySense", 7);
+		// PestanaTiendaController.Pestana_Click (005:58, AssetStoreController.Show) IconoPestana.sprite = Iconos[(int)Pestana].sprite:
+		// one tab icon per PestanasTiendaType member
+		EngineHost.SetField("PestanaTiendaController.Iconos", Miembros<PestanaTiendaController.PestanasTiendaType>());
 		// CrearUsuarioController.UpdateCaptions (008:54) Iconos[0] / Iconos[1]: the name/email free and taken icons
 		EngineHost.SetField("CrearUsuarioController.Iconos", 2);
 		// Controller_Login_UI.Update (after a login) Cargando.GetComponent<cargando_UI>().inicializar: the loading screen
 		EngineHost.SetField("Controller_Login_UI.Cargando", typeof(cargando_UI));
+		// the store's "connecting" overlay (the one RecientesController.ConectandoServidor has): ValorarController (005:96-133, the
+		// rating panel) and SeleccionarTipoMonedaController (005:77-114, the cart) ConectandoServidor.GetComponent<
+		// ConectandoServidorController>().Texto / .Boton
+		EngineHost.SetField("ValorarController.ConectandoServidor", typeof(ConectandoServidorController));
+		EngineHost.SetField("SeleccionarTipoMonedaController.ConectandoServidor", typeof(ConectandoServidorController));
+		// the five star images placed below the rating (paths above): ValoracionController.PonerValoracion (005:30-41)
+		EngineHost.SetField("ValoracionController.Estrellas", new[] { typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Image),
+			typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Image) });
 		// MetaversoController.AwakeINT (001:690, at login): Instantiate(NetworkManagerPrefab).GetComponent<NetworkControllerPTW>(),
 		// GetComponentInChildren<SIXPPEditorController>(true), GetComponent<LobbyManagerPTW>() (RequireComponent brings
 		// NetworkControllerPTW)
 		// and the host's connection rows: ActiveConnectionsController.Init (008:80) DameObjetoLibre<ActiveConnectionItemController>
-		// of its ActiveConnectionItem template
+		// of its ActiveConnectionItem template, in the server part of the lobby's connection options, both hidden until the
+		// options button shows them (LobbyOptionsConnectionController.Init 008:23 PanelOpcionesServidor.SetActive, then
+		// ActiveConections.Init): shown, ActiveConnectionsController.LateUpdateServer (008:51) would Init(Servidor) with none yet
+		// and throw in the host's every NetworkControllerPTW.LateUpdate (008:515), before the server's and client's LateUpdatePTW;
+		// the lobby's "my voice" panel, hidden until its button shows it (no script refers to it): PanelSoundAvatarController.AwakeINT
+		// (008:24) GetComponentInChildren<AudioListener>(true), its own listener while the panel is open
 		EngineHost.AddPrefab("ObjetosObligatoriosAvatarsSIX.NetworkManagerPrefab", "LobbyManagerPTW", "LobbyManagerPTW/SIXPPEditorController",
-			"LobbyManagerPTW/ActiveConnectionsController/ActiveConnectionItem=ActiveConnectionItemController");
+			"LobbyManagerPTW/!LobbyOptionsConnectionController/PanelOpcionesServidor=!UnityEngine.UI.Image/ActiveConnectionsController/ActiveConnectionItem=ActiveConnectionItemController",
+			"LobbyManagerPTW/!PanelSoundAvatarController/AudioListener");
+		// the voice mixers: PanelMicroController.SetAudioMixer (008:94-95, its Start; AudioMicroController.Audiomixer_Change)
+		// NetworkControllerPTW.AudioMixers[index].FindMatchingGroups("")[0], the group the microphone's effects go to; one, blank
+		EngineHost.SetField("NetworkControllerPTW.AudioMixers", 1);
 		// GestionarMensajesMetaverso.Init (001 GameAssembly:15, at login from MetaversoController.AwakeINT)
 		// PlayerControllerThirdPerson.MandarMensaje += ...: the editor's third-person player controller
 		EngineHost.SetField("GestionarMensajesMetaverso.PlayerControllerThirdPerson", typeof(PlayerControllerThirdPersonPTW));
@@ -278,6 +539,28 @@ public static class Scenes
 		EngineHost.SetField("MainCameraXR.PlayerTransformsUtiles", null);
 		// TweenTypeSelector_Controller.Start (001:101) Item.GetComponent<ItemTweenType_Controller>(): the grid's item template
 		EngineHost.SetField("TweenTypeSelector_Controller.Item", typeof(ItemTweenType_Controller));
+		// the easing item's button (path above; ItemTweenType_Controller.Resaltar 001:70, also from Init 001:170); a chosen item
+		// tells the picker (SeleccionarItem 001:61 AvisarA.SendMessage(Mensaje, texto) -> TweenTypeSelector_Controller.Seleccionado)
+		EngineHost.SetField("ItemTweenType_Controller.Boton", typeof(UnityEngine.UI.Image));
+		EngineHost.SetField("ItemTweenType_Controller.AvisarA", typeof(TweenTypeSelector_Controller));
+		EngineHost.SetField("ItemTweenType_Controller.Mensaje", "Seleccionado");
+		// PanelResolucionController (001:21-62) Resoluciones[ResolucionDrop.value]: the presets and the dropdown listing them, same order
+		EngineHost.SetField("PanelResolucionController.Resoluciones", new[] { new Vector2(1280, 720), new Vector2(1366, 768), new Vector2(1600, 900), new Vector2(1920, 1080), new Vector2(2560, 1440), new Vector2(3840, 2160) });
+		EngineHost.SetField("PanelResolucionController.ResolucionDrop", new[] { "1280 x 720", "1366 x 768", "1600 x 900", "1920 x 1080", "2560 x 1440", "3840 x 2160" });
+		// the shared tooltip panel (path above): CintaMain .3:301 HelperCache.ToolTipBlack = ToolTipBlack
+		EngineHost.SetField("CintaMain_MeshEditor.ToolTipBlack", typeof(UnityEngine.UI.Image));
+		// the 2D editor's tooltip panel (path above; SIX2D_EditorController.OnEnable 005:66 HelperCache.ToolTipBlack = ToolTipBack)
+		EngineHost.SetField("SIX2D_EditorController.ToolTipBack", typeof(UnityEngine.UI.Image));
+		// ToolTipBlack.ToolTip: none of its own in the scene; it takes the shared one (Awake 001:65, Show :168)
+		EngineHost.SetField("ToolTipBlack.ToolTip", null);
+		// the path bar's two timelines (paths above); SliderMultikeyController.Hijo is set at run time (PathBarController.Awake
+		// 005:346): wired to itself, SetFranjasControlColor (001:295-307) recurses for ever
+		EngineHost.SetField("PathBarController.KeysController", typeof(SliderMultikeyController));
+		EngineHost.SetField("PathBarController.SubkeysController", typeof(SliderMultikeyController));
+		EngineHost.SetField("SliderMultikeyController.Hijo", null);
+		// SliderMultikeyController.Init (001:104) Icons[data.icon]: interpolated / not interpolated key icons (SliderDataPath.icon
+		// 005:96-101), blank
+		EngineHost.SetField("SliderMultikeyController.Icons", 2);
 		// None in the scene (set at run time): PanelOpcionesRoadController.Curva (005:139 Init), LUAVisualScript_Controller.
 		// BasixObject (005:1049), MetaversoController.MiAvatarSyncController / AvatarActual (the user's avatar, 001:1106),
 		// ScrollViewAssetTextController.Asset (001:60), PanelBezierController.Curva (005:40); made ones run their
@@ -295,10 +578,109 @@ public static class Scenes
 			EngineHost.SetField("CintaMain_MeshEditor." + f, null);
 		// the sea (see the path above): AguaVolumetricaPTW.Start (001:72) if (esMar) EnviromentPTW.Mar = this
 		EngineHost.SetField("AguaVolumetricaPTW.esMar", true);
-		EngineHost.SetField("AguaMeshCollider.PlanoTransformada", typeof(MeshFilter));
+		EngineHost.SetField("AguaMeshCollider.PlanoTransformada", typeof(AguaMeshCollider));
+		// the lakes' templates (EnviromentPTW.CrearAgua/CrearAguaRedonda 001:417-444 BoxWater/AguaRedondaItem.Duplicar: Instantiate,
+		// AddLaguna): a water body as the sea is made, not the sea (esMar false: its Start 001:72 would take the sea's place)
+		foreach (var f in new[] { "AguasPTW.BoxWater", "AguasPTW.AguaRedondaItem" })
+			EngineHost.SetField(f, EngineHost.Prefab("AguaVolumetricaPTW+MeshRenderer", "AguaVolumetricaPTW/AguaMeshCollider+MeshFilter+MeshCollider").With("esMar", false));
 		// None in the scene: the third-person player's character is the avatar's (PlayerControllerThirdPersonPTW 001:237-239)
 		EngineHost.SetField("PlayerControllerThirdPersonPTW.TPCharacter", null);
 		EngineHost.SetField("PlayerControllerPTW.PlayerTransformsUtiles", null);
+		// the property-form registry: FormularioPropiedadesController.TipoPropiedadesController_Seleccionada (005:82-110) finds the
+		// chosen kind's entry, clones its form prefab (InstanciarFormularioPrefab) and Inits it; OnEnablePTW (005:204) offers a kind
+		// for a multiple selection when its entry is MultiSeleccionable. One entry per form of the code, the kind each form's code
+		// reads (DameSubKeyActiva(TipoPropiedadObjeto.X) / its Init); the camera form is the scene's one (CinemaChineCorePTW.
+		// camaraMagicaPropiedadesController, CinemachinePTW.FormularioPropieades refer to it)
+		EngineHost.SetField("FormularioPropiedadesController.PropiedadesAssets", new object[] {
+			Propiedad(TipoPropiedadObjeto.LocalPosition, "Position", "PositionController", true),
+			Propiedad(TipoPropiedadObjeto.LocalRotation, "Rotation", "RotationController", true),
+			Propiedad(TipoPropiedadObjeto.LocalScale, "Scale", "ScaleController", true),
+			Propiedad(TipoPropiedadObjeto.FocalsCamera, "Focus", "FocalsCamera"),
+			Propiedad(TipoPropiedadObjeto.FXyLuces, "FX and lights", "FiltrosyLucesPropiedadesController"),
+			Propiedad(TipoPropiedadObjeto.BipedoMorphBRANELOR, "Morph", "PanelMorph3DPTW_PropiedadesFormularioObjeto3D_Controller"),
+			Propiedad(TipoPropiedadObjeto.PackSonidosPTW, "Sound pack", "PackSonidosPTW_PropiedadesFormularioObjeto3D_Controller"),
+			Propiedad(TipoPropiedadObjeto.SonidoPosicionalPTW, "Positional sound", "SonidoPosicionalPTW_PropiedadesFormularioObjeto3d_Controller"),
+			Propiedad(TipoPropiedadObjeto.BasixScript, "Script", "BasixScriptPTW_Controller"),
+			Propiedad(TipoPropiedadObjeto.CineMachine, "Camera", typeof(CamaraMagicaPropiedadesController)),
+			Propiedad(TipoPropiedadObjeto.SincronizarLabiosMorph3DPTW, "Lip sync", "PropiedadSincronizacionLabios_PropiedadesFormularioObjeto3D_Controller"),
+			Propiedad(TipoPropiedadObjeto.Asset3DAnimationPTW, "3D animation", "Asset3DAnimationPTW_PropiedadesFormularioObjeto3D_Controller"),
+			Propiedad(TipoPropiedadObjeto.Water, "Water", "AguaPTWController"),
+			Propiedad(TipoPropiedadObjeto.pb_Oject, "Object", "Pb_ObjectPropiedadesController"),
+			Propiedad(TipoPropiedadObjeto.CotaLaser, "Laser measure", "CotaLaserController"),
+			Propiedad(TipoPropiedadObjeto.Luz, "Light", "LucesPTWFormularioController"),
+			Propiedad(TipoPropiedadObjeto.EnviromentLight, "Environment", "EnviromentFormularioController"),
+			Propiedad(TipoPropiedadObjeto.CDateyGPS, "Date and GPS", "DateyGPSPropiedadesController"),
+			Propiedad(TipoPropiedadObjeto.Cielo, "Sky", "SkyPropiedadesController"),
+			Propiedad(TipoPropiedadObjeto.Horizonte, "Horizon", "HorizonteropiedadesController"),
+			Propiedad(TipoPropiedadObjeto.Hora, "Time", "CHoraPropiedadesController"),
+			Propiedad(TipoPropiedadObjeto.Tormentas, "Storms", "TormentasPropiedadesController"),
+			Propiedad(TipoPropiedadObjeto.SceneIlumination, "Scene lighting", "TerraionPropiedadesController"),
+			Propiedad(TipoPropiedadObjeto.Disolvers, "Dissolvers", "PropiedadesDisolverController"),
+			Propiedad(TipoPropiedadObjeto.DisolverUnico, "Dissolver", "PropiedadesDisolverUnicoController"),
+			Propiedad(TipoPropiedadObjeto.DisolverFX, "Dissolver FX", "PropiedadesDisolverFXController"),
+			Propiedad(TipoPropiedadObjeto.Player, "Player", "PlayerPropiedadesController"),
+			Propiedad(TipoPropiedadObjeto.VideoPlayer, "Video", "VideoPlayerPropiedadesController"),
+			Propiedad(TipoPropiedadObjeto.AnimacionesPTWController, "Animations", "AnimacionesPTWController_PropiedadesFormulario"),
+			Propiedad(TipoPropiedadObjeto.MaterialAsset, "Material", "MaterialPropiedad_ControllerAsset_PropiedadesFormulario"),
+			Propiedad(TipoPropiedadObjeto.AvatarReyesPropiedad, "Avatar", "AvatarReyesPropiedad_ControllerAsset_PropiedadesFormulario"),
+			Propiedad(TipoPropiedadObjeto.AudioSource, "Audio source", "AudioSource_ControllerAsset_PropiedadesFormulario"),
+			Propiedad(TipoPropiedadObjeto.AguaHQ, "Water HQ", "AguaHQ_ControllerAsset_PropiedadesFormulario"),
+			Propiedad(TipoPropiedadObjeto.Texto2dWorldPropiedad, "2D text", "Texto2dWorldPropiedad_ControllerAsset_PropiedadesFormulario") });
+		// the 2D labels of lights, sounds and folders: Gizmos2DController.DameGizmo (005:36-64, from ControllerAssets.
+		// CrearCanvasGizmoController 005:132) clones the type's label prefab; Init (:24-36) takes the ColliderControllerPTW below it
+		// (ControllerAssets:137 GetComponentInChildren<ColliderControllerPTW>(true)) and its MeshFilter/MeshRenderer
+		// (each label prefab's own CanvasGizmos2DController.Tipo is its type: DameGizmo :38 reuses an asset's label of that type)
+		object Etiqueta2D(Gizmos2DType tipo) => new { Tipo = tipo, Controller = EngineHost.Prefab("!CanvasGizmos2DController",
+			"CanvasGizmos2DController/ColliderControllerPTW+MeshFilter+MeshRenderer+BoxCollider").With("Tipo", tipo) };
+		EngineHost.SetField("Gizmos2DController.TipoGizmos", new object[] { Etiqueta2D(Gizmos2DType.Luz), Etiqueta2D(Gizmos2DType.Carpeta),
+			Etiqueta2D(Gizmos2DType.Sonido), Etiqueta2D(Gizmos2DType.ParticleSystem), Etiqueta2D(Gizmos2DType.DisolverUnico), Etiqueta2D(Gizmos2DType.Player) });
+		// the Lua block editor's statement-row templates (placed above): LUAPTW_Interprete.DameSentenciaController (005:1157) finds
+		// the one whose SentenciaDataBase.TipoSentencia is asked; each holds its own kind of data (the data's constructor sets the kind)
+		EngineHost.SetField("LUAVisualScript_Controller.SentenciasControllerITEMS", new[] { typeof(Sentencia_Escrita_Controller),
+			typeof(Sentencia_PlaySound_Controller), typeof(Sentencia_Break_Controller), typeof(Sentencia_Return_Controller) });
+		EngineHost.SetField("Sentencia_Escrita_Controller.SentenciaDataBase", new Sentencia_Escrita_Data());
+		EngineHost.SetField("Sentencia_PlaySound_Controller.SentenciaDataBase", new Sentencia_PlaySound_Data());
+		EngineHost.SetField("Sentencia_Break_Controller.SentenciaDataBase", new Sentencia_Break_Data());
+		EngineHost.SetField("Sentencia_Return_Controller.SentenciaDataBase", new Sentencia_Return_Data());
+		// None in the scene (set at run time): the 2D text being edited (OpcionesTexto2DController.Init, from SIX2D_EditorController
+		// 005:124; the effects list and its items likewise), the avatar the emotions panel drives (PanelEmocionesAvatarController.Init
+		// 003:13, from PreferenciasUsuarioController.Init 003:56). Made, an Asset2DText's Awake (001:434) finds no font and an
+		// AvatarSyncPTWController's initializer (008:63) no network controller
+		foreach (var f in new[] { "OpcionesTexto2DController.Asset2d", "ScrollViewTextEffectsController.Asset", "ItemTextEfectController.Asset", "PanelEmocionesAvatarController.Avatar" })
+			EngineHost.SetField(f, null);
+		// None in the label prefab: set by its Init (CanvasGizmos2DController 005:26-32)
+		foreach (var f in new[] { "CanvasGizmos2DController.CC", "CanvasGizmos2DController.ObjetoTransform", "CanvasGizmos2DController.Transformada" })
+			EngineHost.SetField(f, null);
+		// None in the form prefabs, set from the selected object by each form's Init: ControllerAsset (AguaHQ 005:37, AudioSource
+		// :65, AvatarReyes :64, MaterialPropiedad :32, Texto2dWorld :22, AnimacionesPTW :341-343), Pb_Object :44, Player :62, CHora :21,
+		// VideoPlayer :105, AguaPTWController.Agua :34, FocalsCamera :116, BasixScript :30, the morph forms' Morph3DPTW (:29, :14);
+		// MaterialEditorController.Init (005:85-86) takes the editor and file picker; from HelperCache.ReferenciasExternas in their
+		// Awake: LucesPTWFormularioController :46, Pb_ObjectPropiedadesController :38, BasixScriptPTW_Controller :167. (Wired, each
+		// would be a copy of the scene's object inside the prefab: its clone's Awake then takes over the editor's statics.)
+		foreach (var f in new[] { "AguaHQ_ControllerAsset_PropiedadesFormulario.ControllerAsset", "AudioSource_ControllerAsset_PropiedadesFormulario.ControllerAsset",
+			"AvatarReyesPropiedad_ControllerAsset_PropiedadesFormulario.ControllerAsset", "MaterialPropiedad_ControllerAsset_PropiedadesFormulario.ControllerAsset",
+			"Texto2dWorldPropiedad_ControllerAsset_PropiedadesFormulario.ControllerAsset", "AnimacionesPTWController_PropiedadesFormulario.ControllerAsset",
+			"AnimacionesPTWController_PropiedadesFormulario.Animaciones", "Pb_ObjectPropiedadesController.Controller", "PlayerPropiedadesController.Controller",
+			"CHoraPropiedadesController.EnviromentAssetController", "VideoPlayerPropiedadesController.VideoPlayerAsset", "AguaPTWController.Agua",
+			"FocalsCamera.PostProcessVolumePTW", "BasixScriptPTW_Controller.ObjetoSeleccionado", "PanelMorph3DPTW_PropiedadesFormularioObjeto3D_Controller.Morph3DPTW",
+			"PropiedadSincronizacionLabios_PropiedadesFormularioObjeto3D_Controller.Morph3DPTW", "MaterialEditorController.CintaMain_MeshEditor",
+			"MaterialEditorController.FilePicker_UI", "LucesPTWFormularioController.PanelIterpolarController", "Pb_ObjectPropiedadesController.UVsObjetoEntero",
+			"BasixScriptPTW_Controller.Basix" })
+			EngineHost.SetField(f, null);
+		// the scene's objects the form prefabs reach through HelperCache.ReferenciasExternas (FormularioPropiedadesController.Awake
+		// 005:48): TiempoYClimaController (001:49-50), ScrollView_Sky (001:433-435), CamaraMagicaPropiedadesController (005:131-132),
+		// Pb_ObjectPropiedadesController (005:38), TerraionPropiedadesController (005:23-25), LucesPTWFormularioController (005:46),
+		// BasixScriptPTW_Controller (005:167, Basix.SetActive(true) shows the visual script editor :83); the toggle and the three
+		// sliders are the FormularioPropiedadesController's children placed above
+		EngineHost.SetField("FormularioPropiedadesReferenciasExternas.ColorAmbiente", typeof(ColorRangePicker));
+		EngineHost.SetField("FormularioPropiedadesReferenciasExternas.PanelPadreExpandido", typeof(PadreContenedorController));
+		EngineHost.SetField("FormularioPropiedadesReferenciasExternas.PanelInterPolarFlotProperty", typeof(PanelInterpolarFloatController));
+		EngineHost.SetField("FormularioPropiedadesReferenciasExternas.MonitorPreviewPanel", typeof(MonitorPreviewPanelController));
+		EngineHost.SetField("FormularioPropiedadesReferenciasExternas.UVsObjetoEntero", typeof(UVSObjetoEnteroController));
+		EngineHost.SetField("FormularioPropiedadesReferenciasExternas.Basix", typeof(LUAVisualScript_Controller));
+		EngineHost.SetField("FormularioPropiedadesReferenciasExternas.ShowMainScreen", typeof(UnityEngine.UI.Toggle));
+		foreach (var f in new[] { "AmbientOcclusionVolexlandController", "AmbientSkyColorIntensity_InDoor_Voxelland", "AmbientSkyColorIntensity_OutDoor_Voxelland" })
+			EngineHost.SetField("FormularioPropiedadesReferenciasExternas." + f, typeof(SliderPTW));
 		// None in the scene/prefab: NetworkControllerPTW.MiAvatarSyncController (008:69) is set when the user's avatar is made;
 		// a made one would run AvatarSyncPTWController's initializer HelperNetWork.Sincronizaciones (008:63) before any
 		// network controller exists

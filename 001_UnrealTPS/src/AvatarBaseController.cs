@@ -341,7 +341,7 @@ public class AvatarBaseController : MonoBehaviourNetPTW
     {
         // Motor messages are always sent on the UTP channel as reliable datagrams, with 0 as the
         // destination user.
-        MandarMensaje?.Invoke(this, Mensaje, CanalComunicacion.UTP, TipoDatagrama.Confiable, 0);
+        MandarMensaje?.Invoke(this, Mensaje, CanalComunicacion.Canal1300, TipoDatagrama.SyncForAll_MandarAcuseRecibo, 0);
     }
 
     /// <summary>

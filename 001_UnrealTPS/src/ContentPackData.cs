@@ -54,7 +54,7 @@ public class ContentPackData
         {
             AnchorPointPropsSeleccionado = new AnchorPointProps_PTW();
         }
-         AnchorPointPropsSeleccionado.FromXML(PTW.NodotoStringBuilder("AP"));
+         AnchorPointPropsSeleccionado.FromXML(PTW.NodotoStringBuilder("Ap"));
 
     }
 

@@ -471,7 +471,7 @@ public class GestionarMensajesMetaverso
 
 	public void PlayerControllerThirdPerson_MandarMensaje(MensajeSIXBase Mensaje)
 	{
-		this.SendMensaje(Mensaje, CanalComunicacion.CanalObjetos, TipoDatagrama.NoSecuencializado, 0L);
+		this.SendMensaje(Mensaje, CanalComunicacion.Canal1300, TipoDatagrama.SyncForAll, 0L);
 	}
 
 	public void SendMensaje(MensajeSIXBase Mensaje, CanalComunicacion Canal, TipoDatagrama Tipo, long IDclienteDestino = 0L)

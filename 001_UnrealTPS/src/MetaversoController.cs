@@ -675,7 +675,7 @@ public class MetaversoController : MonoBehaviour
     public static void SendMensaje(MensajeSIXBase Mensaje)
     {
         HelperCache.MetaversoController.GestionarMensajesMetaverso.
-            SendMensaje(Mensaje, CanalComunicacion.Lobby, TipoDatagrama.Confiable, 0);
+            SendMensaje(Mensaje, CanalComunicacion.Canal1300, TipoDatagrama.SyncForAll_MandarAcuseRecibo, 0);
     }
 
 
@@ -740,12 +740,12 @@ public class MetaversoController : MonoBehaviour
     }
     private void LobbyManager_MeetingPointClick()
     {
-        SendMensaje(new MeetingPoint_MSG(MiAvatarSyncController.Position, MiAvatarSyncController.Rotation), CanalComunicacion.Publico, TipoDatagrama.Confiable);
+        SendMensaje(new MeetingPoint_MSG(MiAvatarSyncController.Position, MiAvatarSyncController.Rotation), CanalComunicacion.Canal1300, TipoDatagrama.SyncForAll_MandarAcuseRecibo);
     }
 
     private void SIXPPEditorController_SIXPTWsyncBytes(byte[] data)
     {
-        SendMensaje(new SIXPPSync_MSG(data), CanalComunicacion.Publico, TipoDatagrama.UDP);
+        SendMensaje(new SIXPPSync_MSG(data), CanalComunicacion.Canal1300, TipoDatagrama.SyncForAll);
     }
 
     private void SIXPPEditorController_CargarFichero(string cadena)
@@ -755,7 +755,7 @@ public class MetaversoController : MonoBehaviour
 
     private void SIXPPEditorController_ScreenShareBytesProcesadosParaMandar(byte[] data)
     {
-        SendMensaje(new Screenbytes_MSG(data), CanalComunicacion.ConCoordenadas, TipoDatagrama.UDP);
+        SendMensaje(new Screenbytes_MSG(data), CanalComunicacion.Canal1300, TipoDatagrama.SyncForAll);
     }
 
     public void ScreenBytesRecibidos(byte[] data)

@@ -26,6 +26,20 @@ public class Asset : AssetBase
 		set { _DrawPoligonPTW_Controller = value; }
 	}
 
+	/// <summary>
+	/// Su ID: el de su fila AssetMesh (que toma uno nuevo al crearse y el del fichero al cargarse), como
+	/// Asset2D el de su Rect2DAsset; sin fila todavía, el propio.
+	/// </summary>
+	public override long IDAsset
+	{
+		get { return AssetMesh != null ? AssetMesh.IDAsset : base.IDAsset; }
+		set
+		{
+			if (AssetMesh != null) AssetMesh.IDAsset = value;
+			else base.IDAsset = value;
+		}
+	}
+
 	/// <summary>La cámara del objeto cuando es una cámara (EsCamara).</summary>
 	public Camera Camara;
 	/// <summary>La segunda cámara (la de efectos) de un objeto cámara.</summary>

@@ -555,6 +555,7 @@ public class CinemachinePTW : MonoBehaviour {
         // This cast assumes the asset's controller is a DrawCamara_Controller.
         DrawCamara_Controller = (DrawCamara_Controller)Asset.DrawPoligonPTW_Controller;
         DrawCamara_Controller.LookAtKeyNaranja = LookAtKeyNaranja;
+        DrawCamara_Controller.VCam = this;
 
     }
     public void UpdateGuides() {

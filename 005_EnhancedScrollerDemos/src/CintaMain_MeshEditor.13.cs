@@ -242,7 +242,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
     /// </summary>
     private IEnumerator<float> RecomponerObjetos_ConAssetsAdjuntados(FicheroMeshesPTW FicheroMeshPTW, ProgresoPTW Progreso3)
     {
-        return RecomponerObjetos_FromAssetStore(FicheroMeshPTW, Progreso3, RootObjecttransform.gameObject);
+        return CargarObjetosFichero(FicheroMeshPTW, Progreso3);
     }
 
     public List<DrawCamara_Controller> DameCamaras()

@@ -670,8 +670,8 @@ public class EditTrakerPTWController : MonoBehaviour
         TrackCancionSeleccionada.Cancion = Cancion;
         TrackCancionSeleccionada.inicio = 0;
         if (TrackCancionSeleccionada.Final > Cancion.length) TrackCancionSeleccionada.Final = Cancion.length;
-        AddTrack(TrackCancionSeleccionada, TrackCancionSeleccionada.Index + 1);
-        Timing.RunCoroutine(CargarTracks(true, TrackCancionSeleccionada.Index + 1));
+        var indexNewTrack = AddTrack(TrackCancionSeleccionada, TrackCancionSeleccionada.Index + 1);
+        Timing.RunCoroutine(CargarTracks(true, indexNewTrack));
     }
 
     public void StopAll()

@@ -12,10 +12,12 @@ public class PanelColorAmbienteController : ColorRangePicker
 		gameObject.SetActive(true);
 	}
 
+	/// <summary>Cierra el panel; HideEvent solo si estaba abierto (PathBarController.Hide lo cierra en cada Escape).</summary>
 	public void Hide()
 	{
+		bool abierto = gameObject.activeSelf;
 		gameObject.SetActive(false);
-		if (HideEvent != null) HideEvent();
+		if (abierto && HideEvent != null) HideEvent();
 	}
 
 	/// <summary>Pone el cursor de la hora (0 a 1).</summary>

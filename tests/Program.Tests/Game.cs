@@ -27,6 +27,20 @@ public static class Game
 		Environment.SetEnvironmentVariable("PROGRAM_DATA", data);
 		Environment.SetEnvironmentVariable("PROGRAM_QUIET", "1");
 		if (Server == null) throw new InvalidOperationException("no server");
+		// The program's statics outlive EngineHost.Reset (one process runs every test), and a test stopped half-way leaves some
+		// of them up; they are put back to a fresh program's values first, each stopping jobs while up:
+		// - helperPTW.CargandoFichero ("a file is loading"): CrearCamaraPrincipal_Asset (CintaMain .13:444) raises it around
+		//   CrearCamara and a throw there never lowers it, nor does a load cut short; while up, UpdateAnimaciones (.9:372) steps no
+		//   interpolator and Asset.BasixObject makes no script object;
+		// - helperPTW.IsPlayingPresentacion (play mode, HelperCache.EnterPlayMode 001:557): the editor's camera moves no more;
+		// - helperPTW.EntradoSaliendodeSIX (a Six-mode switch, PanelTipoSelectorController 005:108, a MEC coroutine): the transform
+		//   forms' Init (PositionController:284) does nothing;
+		// - LUAPTW_Interprete.BloqueSeleccionado (the script editor's selected block, none in a fresh program): a block of an
+		//   earlier test's editor, destroyed with it, is where LUAVisualScript_Controller.AddBloque (005:178) would put a new one.
+		helperPTW.CargandoFichero = false;
+		helperPTW.IsPlayingPresentacion = false;
+		helperPTW.EntradoSaliendodeSIX = false;
+		if ((object)LUAPTW_Interprete.LuaControllers.LuaPTW_EditorController != null) LUAPTW_Interprete.BloqueSeleccionado = null;
 		EngineHost.Reset();
 		Scenes.Register();
 		SceneManager.LoadScene(0);

@@ -771,4 +771,351 @@ public class S001aTests
 		Assert.Empty(log.LogsActivos);
 		Assert.False(item.gameObject.activeSelf);
 	}
+
+	// bezier-editor: the editor's curve editor makes a preset curve (three points, drawn); a point moved after an undo
+	// snapshot comes back with undo, and the curve's XML makes an equal copy.
+	[Fact]
+	public void BezierEditor()
+	{
+		Inicio();
+		var bez = helperPTW.CintaMain_MeshEditor.BezierManager;
+		bez.Show();
+		var curva = bez.CrearCurva(true, TipoCurvaBezier.AbiertayRectangular, TipoSpline.Spline);
+		Assert.Equal(3, curva.Puntos.Count);
+		Assert.True(curva.lineRenderer.positionCount > 3);
+		var antes = curva.Puntos[1].transform.localPosition;
+		bez.AddUndo(curva);
+		curva.Puntos[1].SetPosition(curva.Puntos[1].Position + Vector3.right);
+		curva.DrawCurve(true);
+		Assert.NotEqual(antes, curva.Puntos[1].transform.localPosition);
+		bez.MakeUndo();
+		Assert.Equal(3, curva.Puntos.Count);
+		Assert.True(Vector3.Distance(antes, curva.Puntos[1].transform.localPosition) < 1e-4f);
+		bez.CurvaSeleccionada_ToXML();
+		var copia = bez.CrearCurva(true, bez.CurvaXML, (Transform)null);
+		Assert.Equal(2, bez.Curvas.Count);
+		Assert.Equal(curva.Puntos.ConvertAll(p => p.transform.localPosition), copia.Puntos.ConvertAll(p => p.transform.localPosition));
+	}
+
+	// explosion-system: the scene's explosion hub puts the effect of a type at the hit point of a plain (not deformable)
+	// object, as the plane's gun does (type 11); past the cap of active effects no more are made; an effect removes
+	// itself when its lifetime is over.
+	[Fact]
+	public void ExplosionSystem()
+	{
+		Inicio();
+		var ex = Game.Find<ExplosionesSystemController>();
+		var muro = GameObject.CreatePrimitive(PrimitiveType.Cube);
+		ex.CrearExplosion(11, new Vector3(1, 2, 3), muro, Quaternion.identity, Vector3.one, null);
+		var efecto = Assert.Single(ex.ExplosionesActivas);
+		Assert.Equal(new Vector3(1, 2, 3), efecto.transform.position);
+		ex.NumeroMaximoExplosiones = 1;
+		ex.CrearExplosion(11, Vector3.zero, muro, Quaternion.identity, Vector3.one, null);
+		Assert.Single(ex.ExplosionesActivas);
+		efecto.TiempoVida = 0.25f;
+		EngineHost.Run(20);
+		Assert.Empty(ex.ExplosionesActivas);
+		Assert.True(efecto == null);
+	}
+
+	// underwater-camera: the main camera's underwater rig counts the eye as under water when the sea's surface is above
+	// it (blur on), and out again when it rises above the surface.
+	[Fact]
+	public void UnderwaterCamera()
+	{
+		Inicio();
+		var cam = Game.Find<CamaraUnderWaterPTW>();
+		var agua = EnviromentPTW.Aguas._Mar.GetComponentInChildren<AguaMeshCollider>();
+		// the sea's plane (scene art: the scene's mesh is a blank placeholder)
+		var plano = GameObject.CreatePrimitive(PrimitiveType.Plane);
+		var malla = agua.PlanoTransformada.GetComponent<MeshFilter>().sharedMesh;
+		malla.vertices = plano.GetComponent<MeshFilter>().sharedMesh.vertices;
+		malla.triangles = plano.GetComponent<MeshFilter>().sharedMesh.triangles;
+		Object.DestroyImmediate(plano);
+		agua.CrearMeshColliderPlano();
+		cam.transform.position = new Vector3(0, -1, 0);
+		EngineHost.Run(3);
+		Assert.True(cam.DebajodelAgua);
+		Assert.True(cam.GetComponent<LuxWater.LuxWater_UnderWaterBlur>().enabled);
+		cam.transform.position = new Vector3(0, 2, 0);
+		EngineHost.Run(3);
+		Assert.False(cam.DebajodelAgua);
+		Assert.False(cam.GetComponent<LuxWater.LuxWater_UnderWaterBlur>().enabled);
+	}
+
+	// camera-filter-stack: a photo's filter list takes filters of the types the canvas's filter camera offers (each with
+	// its settings object), moves them up and down, and its XML gives the same list back (types, order, visibility).
+	[Fact]
+	public void CameraFilterStack()
+	{
+		Inicio();
+		var camaras = SIX2D.Canvas2D.Camaras_Filtros_Fotos;
+		Assert.True(camaras.Filtros.Count > 100);
+		var filtros = new FiltrosMagicos();
+		var gris = filtros.Add(camaras.DameTipo(camaras.toName("CameraFilterPack_Color_GrayScale")));
+		var ondas = filtros.Add(FiltrosCameraHelperPTW.FiltrosCamaraPTW_Type.CameraFilterPack_Distortion_Wave_Horizontal);
+		Assert.IsType<CameraFilterPack_Color_GrayScale>(gris.ReflectFiltro.RootObject);
+		filtros.Up(gris);
+		Assert.Equal(new[] { ondas, gris }, filtros.Filtros_CameraFilterPack);
+		filtros.Down(ondas);
+		Assert.Equal(new[] { ondas, gris }, filtros.Filtros_CameraFilterPack);
+		gris.Visible = false;
+		var copia = new FiltrosMagicos();
+		copia.FromXML(filtros.ToXML().ToString());
+		Assert.Equal(new[] { ondas.Tipo, gris.Tipo }, copia.Filtros_CameraFilterPack.ConvertAll(f => f.Tipo));
+		Assert.False(copia.Filtros_CameraFilterPack[1].Visible);
+		ondas.Visible = false;
+		Assert.False(filtros.FiltrosActivos());
+	}
+
+	// file-history: two saves of a scene move their cache files (scene and photo, one save time each) into the user's
+	// history of that scene; the scene's history panel opens on the last save and steps back to the first. A file not in
+	// the cache is not recorded.
+	[Fact]
+	public void FileHistoryPanel()
+	{
+		Inicio();
+		string usuario = "h" + System.Guid.NewGuid().ToString("N").Substring(0, 8), escena = "77";
+		string mm = HelperCache.CacheFolderPath("mm");
+		System.IO.Directory.CreateDirectory(mm);
+		var png = new Texture2D(4, 4).EncodeToPNG();
+		var t1 = new System.DateTime(2026, 3, 1, 10, 0, 0);
+		foreach (var (t, n, d) in new[] { (t1, "a", "primera"), (t1.AddHours(1), "b", "segunda") })
+		{
+			System.IO.File.WriteAllText(System.IO.Path.Combine(mm, n + ".sixmm"), "<x/>");
+			System.IO.File.WriteAllBytes(System.IO.Path.Combine(mm, n + ".png"), png);
+			Assert.True(HelperCache.CrearHistorialFicheroCache(d, t, TipoFileItemHistory.XML, n + ".sixmm", n + "_h.sixmm", usuario, escena));
+			Assert.True(HelperCache.CrearHistorialFicheroCache(d, t, TipoFileItemHistory.Foto, n + ".png", n + "_h.png", usuario, escena));
+		}
+		Assert.False(HelperCache.CrearHistorialFicheroCache("x", t1, TipoFileItemHistory.XML, "no.sixmm", "no_h.sixmm", usuario, escena));
+		Assert.True(FileHistory.Existe("FileHistory", usuario, escena));
+		var panel = Game.Find<PanelHistoriaController>();
+		panel.Init(usuario, escena, TipoFileHistory.FileHistory);
+		Assert.Equal("2/2", panel.Count.text);
+		Assert.Equal("segunda", panel.Descripcion.text);
+		Assert.Equal(4, panel.Foto.texture.width);
+		panel.Anterior_Click();
+		Assert.Equal("1/2", panel.Count.text);
+		Assert.Equal("primera", panel.Descripcion.text);
+		Assert.False(panel.Anterior.interactable);
+	}
+
+	// song-bank: the open scene's song bank keeps one song per clip name (a new take of the same name replaces it), and its
+	// XML keeps the songs something refers to (name, format, id) while listing the unused ones' files for removal.
+	[Fact]
+	public void SongBank()
+	{
+		Inicio();
+		var banco = helperPTW.escena.BancoCanciones;
+		string nombre = "voz" + System.Guid.NewGuid().ToString("N");
+		banco.AddCancion(AudioClip.Create(nombre, 22050, 1, 22050, false), new byte[] { 1, 2, 3 }, "Mi voz");
+		int n = banco.Count;
+		banco.AddCancion(AudioClip.Create(nombre, 44100, 2, 44100, false), new byte[] { 4 }, "Mi voz");
+		Assert.Equal(n, banco.Count);
+		var cancion = banco.DameCancion(nombre);
+		cancion.AddReferenciado("Altavoz");
+		banco.AddCancion(AudioClip.Create(nombre + "b", 100, 1, 8000, false), null, "Sin usar");
+		var borrar = new List<string>();
+		string xml = banco.ToXML(borrar).ToString();
+		Assert.Contains(nombre + "b", borrar);
+		var copia = new BancoCancionesPTW();
+		copia.FromXML(xml);
+		var leida = copia.DameCancion(cancion.ID);
+		Assert.Equal(nombre, leida.NombreInterno);
+		Assert.Equal("Mi voz", leida.NombrePublico);
+		Assert.Equal(44100, leida.frequency);
+		Assert.Equal(2, leida.channels);
+		Assert.Null(copia.DameCancion(nombre + "b"));
+		// removed again from the open scene's bank (it outlives the test)
+		banco.DelCancion(cancion.ID);
+		banco.DelCancion(banco.DameCancion(nombre + "b").ID);
+		Assert.Equal(n - 1, banco.Count);
+		Assert.Null(banco.DameCancion(nombre));
+	}
+
+	// terrain-brush-size-panel: in the terrain editor's brush panel a maximum height typed below the minimum is raised to it
+	// (both reach the brush's cutting planes); with "regular size" on, the volume brush takes the X extent on all three
+	// axes and Y/Z are locked.
+	[Fact]
+	public void TerrainBrushSizePanel()
+	{
+		Inicio();
+		var editor = Game.Find<VoxelandController>();
+		var panel = editor.SizesVoxeland;
+		panel.AlturaMinima.text = "10";
+		panel.AlturaMaxima.text = "5";
+		editor.PlanosdeCorteNumerosModificados_Event();
+		Assert.Equal("10", panel.AlturaMaxima.text);
+		Assert.Equal(new Vector2(10, 10), editor.voxeland.brush.PlanosAlturas);
+		// the sliders' range (scene values)
+		foreach (var s in new[] { panel.Size, panel.ExtentVectorPTW_X, panel.ExtentVectorPTW_Y, panel.ExtentVectorPTW_Z }) s.maxValue = 100;
+		panel.RegularSize.isOn = true;
+		panel.ExtentVectorPTW_X.value = 7;
+		editor.ToBrush();
+		Assert.Equal(new Vector3(7, 7, 7), editor.voxeland.brush.ExtentVectorPTW);
+		Assert.False(panel.ExtentVectorPTW_Y.interactable);
+		Assert.False(panel.ExtentVectorPTW_Z.interactable);
+	}
+
+	// rotation-gizmo-cube: the view cube's top face under the pointer (as UpdateTouch finds it) is named "Top"; a click on
+	// the cube's picture turns the editor's camera to the top view, and the cube keeps the clicked face as selected.
+	[Fact]
+	public void RotationGizmoCube()
+	{
+		Inicio();
+		var cubo = Game.Find<GizmoRotacionController>();
+		var arriba = cubo.Gizmos[(int)GizmoRotacionTipo.Up];
+		cubo.SeleccionarGizmo(arriba);
+		Assert.Equal("Top", cubo.LabelGizmoRotation.text);
+		var camara = helperPTW.CintaMain_MeshEditor.MoveCamaraOrtografica;
+		GizmoRotacionTipo? llegada = null;
+		camara.FinAnimacionCamaraMoveCamera_Event += g => llegada = g;
+		cubo.GizmoScreen.OnPointerClick();
+		Assert.True(EngineHost.RunUntil(() => llegada != null, 600));
+		Assert.Equal(GizmoRotacionTipo.Up, llegada);
+		Assert.True(Vector3.Distance(Vector3.down, camara.transform.forward) < 0.01f);
+		Assert.Equal(GizmoRotacionTipo.Up, cubo.GizmoSeleccionadoClick);
+		Assert.Equal("Top", cubo.LabelGizmoRotationSeleccionado.text);
+	}
+
+	// content-packs-wardrobe: the scene's content-pack registry takes each loaded pack once (a second one with the same id
+	// is not added), lists them by sex for the wardrobe, forgets a removed one, and merges the skins of another registry
+	// by name; a worn pack's record (owner pack, content, anchor point) comes back through its XML.
+	[Fact]
+	public void ContentPacksWardrobe()
+	{
+		Inicio();
+		var registro = Game.Find<ContentPackManager_Controller>();
+		ContentsPackPTW_Controller Pack(long id, ContentPackSex sexo)
+		{
+			var p = new GameObject("Pack" + id).AddComponent<ContentsPackPTW_Controller>();
+			p.ContentsPackPTW = new ContentsPackPTW { IDContent = id, ContentPackSex = sexo };
+			return p;
+		}
+		long id = System.DateTime.UtcNow.Ticks;
+		var ropa = Pack(id, ContentPackSex.Male);
+		var vestidos = Pack(id + 1, ContentPackSex.female);
+		registro.AddContentPack(ropa);
+		registro.AddContentPack(vestidos);
+		registro.AddContentPack(Pack(id, ContentPackSex.Male));
+		Assert.Single(registro.ContentsPack, p => p.ContentsPackPTW.IDContent == id);
+		Assert.Same(registro.transform, ropa.transform.parent);
+		Assert.Contains(ropa, registro.DameContentsPacksSexo(ContentPackSex.Male));
+		Assert.DoesNotContain(vestidos, registro.DameContentsPacksSexo(ContentPackSex.Male));
+		registro.DelContentPack(vestidos);
+		Assert.DoesNotContain(vestidos, registro.ContentsPack);
+		var otro = new GameObject("Pieles").AddComponent<ContentPackManager_Controller>();
+		otro.MaterialesMorph.Add(new MaterialesMorph { Nombre = "Morena" + id, IDPielSelecionada = 7 });
+		registro.AddSkins(otro);
+		Assert.Equal(7, registro.DameIDSkin("Morena" + id));
+		Assert.False(otro.enabled);
+		var puesto = new ContentPackData(id, "Gorra", new AnchorPointProps_PTW { Name = "Cabeza", enabled = true });
+		var leido = new ContentPackData();
+		leido.FromXML(puesto.toXML(), registro);
+		Assert.Equal(id, leido.IDContentPadre);
+		Assert.Equal("Gorra", leido.IDContent);
+		Assert.Equal("Cabeza", leido.AnchorPointPropsSeleccionado.Name);
+		Assert.True(leido.AnchorPointPropsSeleccionado.enabled);
+	}
+
+	// asset-inventory: the terrain editor's asset inventory, emptied as a scene close does, shows a list of downloadable
+	// assets as items with their names; a search hides the items whose name doesn't hold the text (any case) and a click
+	// on an item tells the listener which asset was picked.
+	[Fact]
+	public void AssetInventory()
+	{
+		Inicio();
+		var inventario = Game.Find<InventarioControllerSA>();
+		var lista = new List<AssetInventarioSA>();
+		foreach (var (id, nombre) in new[] { ("b1", "Pino"), ("b2", "Roca"), ("b3", "Pino alto") })
+		{
+			var a = new AssetInventarioSA();
+			a.FromXML(new System.Text.StringBuilder("<IDBundle>" + id + "</IDBundle><AssetName>" + nombre + "</AssetName><IDAssetDB>" + id + "</IDAssetDB>"));
+			lista.Add(a);
+		}
+		inventario.Dispose();
+		inventario.Hide();
+		inventario.Show(lista);
+		Assert.True(EngineHost.RunUntil(() => inventario.Items.Count == 3 && inventario.Items[2].Caption.text == "Pino alto", 300));
+		inventario.BuscarInput.text = "PINO";
+		inventario.Buscar();
+		Assert.True(inventario.Items[0].gameObject.activeSelf);
+		Assert.False(inventario.Items[1].gameObject.activeSelf);
+		Assert.True(inventario.Items[2].gameObject.activeSelf);
+		AssetInventarioSA elegido = null;
+		inventario.AssetInventarioSeleccionadoEvent += (a, t) => elegido = a;
+		inventario.Items[2].AssetSeleccionado_Click();
+		Assert.Equal("b3", elegido.AssetDB_Bundle_IDBundle);
+		// closed again: it gives the keyboard back (InputPTW's active module is static)
+		inventario.Hide();
+		Assert.False(inventario.gameObject.activeSelf);
+	}
+
+	// canvas2d-editor: the 2D page takes two picture elements (numbered names, the newer one above); a move is undone, a
+	// deleted element comes back with undo, and closing the page empties its element list.
+	[Fact]
+	public void Canvas2DEditor()
+	{
+		Inicio();
+		var pagina = Game.Find<Canvas2DSIX>();
+		// the page's element list is static (it outlives a scene): emptied first, with the photo bank, as closing a scene does
+		pagina.Dispose();
+		SIX2D.BancoFotos.Dispose();
+		int n = Canvas2DController.Assets2D.Count;
+		// the page's own add (the 2D editor's Add buttons go through it and then select the element)
+		var a = ((Canvas2DController)pagina).AddAsset2D(TipoRect2DAsset.Image, "Image");
+		var b = ((Canvas2DController)pagina).AddAsset2D(TipoRect2DAsset.Image, "Image");
+		Assert.IsType<Asset2DFoto>(a);
+		// their pictures, from the scene's photo bank
+		foreach (var e in new[] { a, b })
+		{
+			var foto = SIX2D.BancoFotos.DameTexturaPTW(new Texture2D(8, 8), e.gameObject, e.IDAsset, "", true);
+			foto.Name = "foto" + e.IDAsset + ".png";
+			((Asset2DFoto)e).Foto = foto;
+		}
+		Assert.Equal(new[] { a, b }, Canvas2DController.Assets2D.GetRange(n, 2));
+		Assert.Equal(new[] { "Image" + (n + 1), "Image" + (n + 2) }, new[] { a.Rect2DAssetData.Nombre, b.Rect2DAssetData.Nombre });
+		Assert.True(b.Rect2DAssetData.ZOrder > a.Rect2DAssetData.ZOrder);
+		pagina.AddUndo(b);
+		b.Rect2DAssetData.PositionRelative = new Vector2(0.25f, 0.75f);
+		pagina.Undo_Click(null, null);
+		Assert.Equal(new Vector2(0.5f, 0.5f), b.Rect2DAssetData.PositionRelative);
+		pagina.Delete(a);
+		Assert.DoesNotContain(a, Canvas2DController.Assets2D);
+		Assert.Contains(b, Canvas2DController.Assets2D);
+		Assert.True(a.Delete);
+		pagina.Undo_Click(null, null);
+		Assert.False(a.Delete);
+		pagina.Dispose();
+		Assert.Empty(Canvas2DController.Assets2D);
+	}
+
+	// canvas2d-image-asset: a picture element with a shadow, a zoom and a grey filter is duplicated
+	// through its data's XML: the copy shows the same picture with the same settings under a new id.
+	[Fact]
+	public void Canvas2DImageAsset()
+	{
+		Inicio();
+		var pagina = Game.Find<Canvas2DSIX>();
+		pagina.Dispose();
+		SIX2D.BancoFotos.Dispose();
+		var foto = (Asset2DFoto)((Canvas2DController)pagina).AddAsset2D(TipoRect2DAsset.Image, "Image");
+		var imagen = SIX2D.BancoFotos.DameTexturaPTW(new Texture2D(8, 8), foto.gameObject, foto.IDAsset, "", true);
+		imagen.Name = "cuadro" + foto.IDAsset + ".png";
+		foto.Foto = imagen;
+		var datos = (Asset2DFotoData)foto.Rect2DAssetData;
+		datos.Shadowenabled = true;
+		datos.ShadoweffectDistance = new Vector2(3, 4);
+		datos.Zoom = 0.5f;
+		datos.FiltrosMagicos.Add(FiltrosCameraHelperPTW.FiltrosCamaraPTW_Type.CameraFilterPack_Color_GrayScale);
+		var copia = (Asset2DFoto)pagina.Clone(foto);
+		var leidos = (Asset2DFotoData)copia.Rect2DAssetData;
+		Assert.NotEqual(foto.IDAsset, copia.IDAsset);
+		Assert.Same(imagen, copia.Foto);
+		Assert.True(leidos.Shadowenabled);
+		Assert.Equal(new Vector2(3, 4), leidos.ShadoweffectDistance);
+		Assert.Equal(0.5f, leidos.Zoom, 3);
+		Assert.Equal(FiltrosCameraHelperPTW.FiltrosCamaraPTW_Type.CameraFilterPack_Color_GrayScale, Assert.Single(leidos.FiltrosMagicos.Filtros_CameraFilterPack).Tipo);
+		pagina.Dispose();
+	}
 }

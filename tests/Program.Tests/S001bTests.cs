@@ -2,6 +2,7 @@
 // start: the Player's scenes are loaded, the editor runs, and the job's code is used on the objects of the
 // running program (the metaverse controller, the environment's sun and moon, the editor's panels …).
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -10,6 +11,39 @@ public class S001bTests
 	static void Inicio()
 	{
 		Game.Start(30);
+	}
+
+	// The editor with a user logged in (an account made on the server stand-in, the login form filled and sent).
+	static void Entrar()
+	{
+		Game.Start(30);
+		string usuario = "p1" + System.Guid.NewGuid().ToString("N").Substring(0, 6);
+		Game.Server.Responder(ProgramServerStub.Peticion.Crear("/formularios/account/adduser/crearcuenta.aspx", new Dictionary<string, string>
+			{ { "user", usuario }, { "pass", HelperNetWork.has.Encode64("secreto1") }, { "email", usuario + "@c.es" }, { "Nombrepublico", usuario } }));
+		var login = Game.Find<Controller_Login_UI>();
+		Campo(login, "Usuario").text = usuario;
+		Campo(login, "PassWordLabel").text = "secreto1";
+		login.loguin();
+		Assert.True(Esperar(() => !login.isActiveAndEnabled));
+	}
+
+	// Frames until the condition holds, a few milliseconds apart (the server stand-in answers in real time); at most 20 s.
+	static bool Esperar(System.Func<bool> condicion)
+	{
+		var fin = System.DateTime.UtcNow.AddSeconds(20);
+		while (!condicion())
+		{
+			if (System.DateTime.UtcNow > fin) return false;
+			EngineHost.Step();
+			System.Threading.Thread.Sleep(2);
+		}
+		return true;
+	}
+
+	static UnityEngine.UI.InputField Campo(Controller_Login_UI login, string nombre)
+	{
+		var f = typeof(Controller_Login_UI).GetField(nombre, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		return (UnityEngine.UI.InputField)f.GetValue(login);
 	}
 
 	// avatar-required-objects: the metaverse controller's avatar bundle lists every body bone to sync.
@@ -579,5 +613,531 @@ public class S001bTests
 		Assert.Single(Object.FindObjectsOfType<NetworkControllerPTW>(true));
 		Assert.False(red.Inicializado);
 		MetaversoController.SendMensaje(new MeetingPoint_MSG(Vector3.one, Quaternion.identity));
+	}
+
+	// ortho-view-camera: the editor's view camera flies to the top view of a point along its curve (ending
+	// straight above it at the same distance, looking down) and says which view it reached.
+	[Fact]
+	public void OrthoViewCameraTopView()
+	{
+		Inicio();
+		var cam = Game.Find<MoveCamaraOrtografica>();
+		Assert.NotNull(cam);
+		cam.transform.position = new Vector3(0, 0, -10);
+		GizmoRotacionTipo? llegada = null;
+		cam.FinAnimacionCamaraMoveCamera_Event += g => llegada = g;
+		cam.TopCam(Vector3.zero);
+		Assert.True(EngineHost.RunUntil(() => llegada != null, 600));
+		Assert.Equal(GizmoRotacionTipo.Up, llegada);
+		Assert.True(Vector3.Distance(new Vector3(0, 10, 0), cam.transform.position) < 0.01f);
+		Assert.True(Vector3.Distance(Vector3.down, cam.transform.forward) < 0.01f);
+	}
+
+	// record-grid-ui: the scene's record navigation bar shows "current/total", moves with next, adds after
+	// the current record and deletes it, telling its listeners each time; an empty table reads "--/--".
+	[Fact]
+	public void RecordNavigationBar()
+	{
+		Inicio();
+		var barra = Game.Find<RecordSetControlPTW>();
+		Assert.NotNull(barra);
+		var avisos = new List<string>();
+		barra.OnMoveNext.AddListener(i => avisos.Add("next " + i));
+		barra.OnAdd.AddListener(i => avisos.Add("add " + i));
+		barra.OnDelete.AddListener(i => avisos.Add("del " + i));
+		barra.Init(2, 5, true, true);
+		Assert.Equal("3/5", barra.Caption.text);
+		barra.Siguiente_Click();
+		Assert.Equal("4/5", barra.Caption.text);
+		barra.Add_Click();
+		Assert.Equal("5/6", barra.Caption.text);
+		barra.Delete_Click();
+		Assert.Equal("5/5", barra.Caption.text);
+		Assert.Equal(new[] { "next 2", "add 4", "del 4" }, avisos);
+		barra.ResetPTW();
+		Assert.Equal("--/--", barra.Caption.text);
+	}
+
+	// text-paging-and-scroll: the scene's page bar turns the pages of a text that doesn't fit its box,
+	// stopping at the first and last page, and jumps to a page by percentage (100% = the last).
+	[Fact]
+	public void TextPaging()
+	{
+		Inicio();
+		var barra = Game.Find<PanelPaginasController>();
+		Assert.NotNull(barra);
+		var texto = new GameObject("texto").AddComponent<TMPro.TextMeshProUGUI>();
+		texto.rectTransform.sizeDelta = new Vector2(200, 40);
+		texto.fontSize = 10;
+		var lineas = new List<string>();
+		for (int i = 1; i <= 30; i++) lineas.Add("linea " + i);
+		texto.text = string.Join("\n", lineas);
+		texto.overflowMode = TMPro.TextOverflowModes.Page;
+		barra.Init(texto);
+		int paginas = texto.textInfo.pageCount;
+		Assert.True(paginas > 2);
+		barra.Pagina_Anterior();
+		Assert.Equal(1, texto.pageToDisplay);
+		barra.Pagina_Siguiente();
+		Assert.Equal(2, texto.pageToDisplay);
+		barra.Porcentaje = 1;
+		Assert.Equal(paginas, texto.pageToDisplay);
+		barra.Pagina_Siguiente();
+		Assert.Equal(paginas, texto.pageToDisplay);
+	}
+
+	// coordinates-checkpoint-panel: in the terrain editor (entered from the editor) the coordinates panel shows
+	// the camera's position each frame; "record" keeps it as a checkpoint (its tooltip says where) and the
+	// checkpoint button flies the camera back there.
+	[Fact]
+	public void CoordinatesCheckpoint()
+	{
+		Entrar();
+		helperPTW.CintaMain_MeshEditor.MakeEnviroment_Click();
+		var panel = helperPTW.CintaMain_MeshEditor.CanvasEnviromentPTW.PanelCoordenadasController;
+		var cam = EnviromentPTW.CamaraUnderWaterActiva.transform;
+		cam.position = new Vector3(10, 20, 30);
+		EngineHost.Run(2);
+		Assert.Equal(new Vector3(10, 20, 30).ToString("0"), panel.PosicionCamara.text);
+		Assert.False(panel.CheckPoint.interactable);
+		panel.Rec_CheckPoint_Click();
+		Assert.True(panel.CheckPoint.interactable);
+		Assert.StartsWith("Go to: ", panel.CheckPoint.GetComponentInChildren<ToolTipBlack>().Mensaje);
+		cam.position = new Vector3(-5, 3, 7);
+		EngineHost.Run(2);
+		panel.CheckPoint_click();
+		Assert.Equal(new Vector3(10, 20, 30), cam.position);
+	}
+
+	// resolution-picker: the 2D canvas's resolution panel starts on the screen's size; next/previous pick the neighbouring
+	// preset (wrapping round at the ends) and apply it to the canvas (and its edit texture, at a quarter of the size).
+	[Fact]
+	public void ResolutionPicker()
+	{
+		Inicio();
+		var panel = Game.Find<PanelResolucionController>();
+		Assert.Equal("1920", panel.Ancho.text);
+		panel.Siguiente_Click();
+		Assert.Equal("2560", panel.Ancho.text);
+		Assert.Equal(2560, Canvas2DController.Screenwidth);
+		Assert.Equal(1440, Canvas2DController.Screenheight);
+		Assert.Equal(640, Game.Find<CanvasTransfomrsControllerPTW>().RT.width);
+		panel.Anterior_click();
+		panel.Anterior_click();
+		Assert.Equal(1600, Canvas2DController.Screenwidth);
+		panel.Init(3840, 2160, true);
+		panel.Siguiente_Click();
+		Assert.Equal(1280, Canvas2DController.Screenwidth);
+		// back to the screen's size (the canvas size is a static of the program: later tests start from it)
+		panel.Init(1920, 1080, true);
+		Assert.Equal(1920, Canvas2DController.Screenwidth);
+	}
+
+	// tooltip: hovering the coordinates panel's checkpoint shows the shared tooltip with its message, which follows the
+	// pointer; leaving hides it.
+	[Fact]
+	public void Tooltip()
+	{
+		Inicio();
+		var panel = Game.Find<PanelCoordenadasController>();
+		var tip = panel.CheckPoint.GetComponentInChildren<ToolTipBlack>();
+		panel.UpdatePTW(Vector3.zero, new Vector3(1, 2, 3));
+		panel.Rec_CheckPoint_Click();
+		tip.OnPointerEnter(null);
+		var comun = HelperCache.ToolTipBlack;
+		Assert.True(comun.activeSelf);
+		Assert.Equal(tip.Mensaje, comun.GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
+		EngineHost.SetMousePosition(new Vector3(300, 400, 0));
+		EngineHost.Run(2);
+		Assert.Equal(380, comun.transform.position.y, 3);
+		tip.OnPointerExit(null);
+		Assert.False(comun.activeSelf);
+	}
+
+	// easing-picker: the editor's easing list holds the 34 easings; opened, a click on one tells its listener the chosen
+	// easing and closes the list.
+	[Fact]
+	public void EasingPicker()
+	{
+		Inicio();
+		var selector = helperPTW.CintaMain_MeshEditor.TweenTypeSelector;
+		Assert.Equal(34, selector.Items.Count);
+		EaseType? elegido = null;
+		selector.ValorCambiado += v => elegido = v;
+		selector.Init(EaseType.easeOutBounce);
+		Assert.True(selector.gameObject.activeSelf);
+		selector.Items.Find(i => i.Texto == "easeInQuad").ItemController.SeleccionarItem();
+		Assert.Equal(EaseType.easeInQuad, elegido);
+		Assert.False(selector.gameObject.activeSelf);
+	}
+
+	// keyframe-timeline-slider: the path bar's key timeline makes one key per distinct percentage (a shared one shows the
+	// count); with Ctrl held a dragged key moves all keys, unless one would leave the bar; a plain drag moves its key and
+	// the timeline is rebuilt in order.
+	[Fact]
+	public void KeyframeTimeline()
+	{
+		Inicio();
+		var claves = Game.Find<PathBarController>().KeysController;
+		Assert.NotSame(claves, claves.Hijo);
+		claves.Init(new[] { 0.5f, 0.2f, 0.5f }.Select(p => new SliderData { porcentaje = p }));
+		Assert.Equal(2, claves.Sliders.Count);
+		Assert.Equal(0.2f, claves.Sliders[0].value, 3);
+		Assert.Equal("2", claves.Sliders[1].Label.text);
+		EngineHost.PressKey(KeyCode.LeftControl);
+		EngineHost.Run(1);
+		claves.Sliders[0].OnValueChange(0.3f);
+		Assert.Equal(new[] { 0.3f, 0.6f, 0.6f }, claves.porcentajes.Select(d => (float)System.Math.Round(d.porcentaje, 3)));
+		claves.Sliders[0].OnValueChange(0.8f);
+		Assert.Equal(0.3f, claves.Sliders[0].value, 3);
+		Assert.Equal(0.6f, claves.porcentajes[2].porcentaje, 3);
+		EngineHost.ReleaseKey(KeyCode.LeftControl);
+		EngineHost.Run(1);
+		claves.Sliders[1].OnValueChange(0.1f);
+		claves.Sliders[1].DragEnd();
+		Assert.Equal(new[] { 0.1f, 0.1f, 0.3f }, claves.porcentajes.Select(d => (float)System.Math.Round(d.porcentaje, 3)));
+		Assert.Equal(2, claves.Sliders.Count);
+	}
+
+	// vehicle-gauges: the car's speedometer (the scene's car rig) puts its needle between its stop and top angles by the
+	// speed over the top speed, shows the speed in km/h and adds up the distance and the trip time frame by frame.
+	[Fact]
+	public void VehicleGauges()
+	{
+		Inicio();
+		var coche = Game.Find<VehicleController_PTW>();
+		var motor = coche.GetComponent<EVP.VehicleController>();
+		var velocimetro = coche.Velicimetro;
+		velocimetro.stopangle = 200;
+		velocimetro.topAngle = 20;
+		motor.maxSpeedForward = 36;
+		motor.speed = 5; // 18 km/h
+		for (int i = 0; i < 60; i++)
+		{
+			EngineHost.Step();
+			coche.UpdateVelicimetro();
+		}
+		Assert.Equal(110, velocimetro.objectoToRotate.localEulerAngles.z, 3);
+		Assert.Equal("18.00", velocimetro.VelocimetroDigital.text);
+		Assert.Equal("5.0 m.", velocimetro.Distancia.text);
+		Assert.Equal(1, velocimetro.tiempo, 2);
+		Assert.Matches("^00:0[01]:[0-9]{3}$", velocimetro.Cronometro.text);
+	}
+
+	// sky-weather-panels: the time and climate form shows the sky's place and date; a new latitude asks for "calculate",
+	// which moves the sky there (a midsummer day at 60 degrees north lasts almost 19 hours).
+	[Fact]
+	public void SkyWeatherForm()
+	{
+		Inicio();
+		// the editor's properties form, shown, hands its scene references to the forms inside it (its Awake,
+		// HelperCache.ReferenciasExternas): the climate form's colour picker and expand container
+		Game.Find<FormularioPropiedadesController>().gameObject.SetActive(true);
+		var form = Game.Find<TiempoYClimaController>();
+		form.Show();
+		Assert.Equal(EnviromentPTW.Cielo.SunMoon.latitud.ToString(), form.Latitud.text);
+		form.Latitud.text = "60";
+		form.Longitud.text = "10";
+		form.ModificadaLatitud_Longitud();
+		Assert.True(form.PanelCalcular.activeSelf);
+		form.Calendario.Date = new System.DateTime(2026, 6, 21);
+		form.Calcular_Click();
+		Assert.False(form.PanelCalcular.activeSelf);
+		Assert.Equal(60, EnviromentPTW.Cielo.SunMoon.latitud);
+		Assert.Equal("18:52", form.LengthDayTime.text);
+	}
+
+	// material-editor-panel: the materials list opens a material in the editor panel (name without its id); a new name
+	// goes back to the material with its id and is announced; closing hides the panel and lets the material go.
+	[Fact]
+	public void MaterialEditor()
+	{
+		Inicio();
+		var lista = Game.Find<PanelMaterialesController>();
+		var panel = lista.MaterialProperties;
+		var mat = new MaterialesMeshPTW { MaterialData = new MaterialItemData { IDMaterial = 42 } };
+		mat.MaterialTMP = new Material(Shader.Find("Standard")) { name = "Madera#42" };
+		long id = 0;
+		bool descargado = false;
+		panel.MaterialModificado += (m, i, e) => id = i;
+		panel.Descargado += () => descargado = true;
+		lista.EditarMaterial(mat);
+		Assert.True(panel.gameObject.activeInHierarchy);
+		Assert.Equal("Madera", panel.Name.text);
+		panel.Name.text = "Roble";
+		panel.ToMaterial();
+		Assert.Equal("Roble#42", mat.MaterialTMP.name);
+		Assert.Equal(42, id);
+		panel.Close_click();
+		Assert.False(panel.gameObject.activeSelf);
+		Assert.True(descargado);
+		Assert.Null(panel.Material);
+	}
+
+	// smooth-scroll-pager: two wheel notches over the scene's smooth scroll view move its content down step by step over
+	// the next frames; cancelling (the pointer leaves) stops it where it is.
+	[Fact]
+	public void SmoothScroll()
+	{
+		Inicio();
+		var vista = Game.Find<ScrollViewSmoothWhelMousePTWController>();
+		var contenido = vista.GetComponentInChildren<UnityEngine.UI.ScrollRect>(true).content;
+		for (int i = 0; i < 10; i++)
+		{
+			var fila = new GameObject("fila" + i, typeof(RectTransform)).GetComponent<RectTransform>();
+			fila.SetParent(contenido, false);
+			fila.sizeDelta = new Vector2(100, 50);
+		}
+		vista.UpdateContentSize(true);
+		Assert.Equal(500, contenido.sizeDelta.y);
+		var rueda = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { scrollDelta = new Vector2(0, -1) };
+		vista.OnScroll(rueda);
+		vista.OnScroll(rueda);
+		EngineHost.Run(5);
+		float y = contenido.anchoredPosition.y;
+		Assert.InRange(y, 1, 49);
+		EngineHost.Run(20);
+		Assert.True(contenido.anchoredPosition.y >= 50);
+		vista.OnScroll(rueda);
+		EngineHost.Run(3);
+		y = contenido.anchoredPosition.y;
+		vista.OnPointerExit(null);
+		EngineHost.Run(5);
+		Assert.Equal(y, contenido.anchoredPosition.y);
+	}
+
+	// orbit-pan-zoom-camera: the scene's free camera pans against a middle-button drag and turns (yaw about the world's up)
+	// with a right-button drag, by the drag's share of the screen.
+	[Fact]
+	public void OrbitPanCamera()
+	{
+		Inicio();
+		var camara = Game.Find<MoveCamera>();
+		var t = camara.TransformadaParaMover;
+		EngineHost.SetMousePosition(new Vector3(500, 500, 0));
+		EngineHost.Run(2);
+		var antes = t.position;
+		EngineHost.PressMouseButton(2);
+		EngineHost.Run(1);
+		EngineHost.SetMousePosition(new Vector3(596, 500, 0)); // 5% of the screen's width
+		EngineHost.Run(1);
+		EngineHost.ReleaseMouseButton(2);
+		EngineHost.Run(1);
+		Assert.Equal(antes.x - 0.25f, t.position.x, 3);
+		EngineHost.PressMouseButton(1);
+		EngineHost.Run(1);
+		EngineHost.SetMousePosition(new Vector3(692, 500, 0));
+		EngineHost.Run(1);
+		EngineHost.ReleaseMouseButton(1);
+		EngineHost.Run(1);
+		Assert.Equal(1.25f, t.eulerAngles.y, 3);
+		Assert.False(camara.isRotating || camara.isPanning);
+	}
+
+	// voxeland-cameras: the terrain's follow camera keeps itself on its hero, at the hero's position plus its elevation.
+	[Fact]
+	public void VoxelandFollowCamera()
+	{
+		Inicio();
+		var camara = Game.Find<Voxeland5.CameraController>();
+		camara.hero.position = new Vector3(10, 0, 5);
+		camara.elevation = 2;
+		EngineHost.Run(1);
+		Assert.Equal(new Vector3(10, 2, 5), camara.cam.transform.position);
+		camara.hero.position = new Vector3(-3, 4, 0);
+		EngineHost.Run(1);
+		Assert.Equal(new Vector3(-3, 6, 0), camara.cam.transform.position);
+	}
+
+	// profiling-and-localisation: a code section timed between Start and End (here spanning one frame of the engine's
+	// clock) reports its time in ms; a text with no translation shows its key, with its parameters put in.
+	[Fact]
+	public void ProfilingAndTranslation()
+	{
+		Inicio();
+		var medidor = new TimeProfilePTW(1);
+		medidor.Start();
+		EngineHost.Step();
+		medidor.End();
+		Assert.Equal(1000f / 60, medidor.TiempoPromedio_MS, 2);
+		Assert.Equal("16.67 ms", medidor.TiempoPromedioSTR);
+		Assert.Equal("Sin traducir 3", Traductor.Traducir("Sin traducir {0}", "3"));
+	}
+
+	// youtube-video-player: a video's cut (name, URL, start/end, loop to the end, 360) and its audio settings go through
+	// their XML, and the audio settings reach an audio source (3D = full spatial blend).
+	[Fact]
+	public void YoutubeVideoCutAndAudio()
+	{
+		Inicio();
+		var corte = new VideoCut { Name = "Clase 1", URL = "https://youtu.be/abc", CutVideo = true, inicio = 12, final = 95, ToEnd = false, Force360 = true };
+		var copia = new VideoCut();
+		copia.FromXML(corte.ToXML().ToString());
+		Assert.Equal(("Clase 1", "https://youtu.be/abc", true, 12, 95, false, true),
+			(copia.Name, copia.URL, copia.CutVideo, copia.inicio, copia.final, copia.ToEnd, copia.Force360));
+		var audio = new AudioData { Is3D = false, MinDistance = 2, MaxDistance = 40, Volumen = 0.7f };
+		var audio2 = new AudioData();
+		audio2.FromXML(audio.ToXML().ToString());
+		var fuente = new GameObject("video").AddComponent<AudioSource>();
+		audio2.ToController(fuente);
+		Assert.Equal((0f, 2f, 40f, 0.7f), (fuente.spatialBlend, fuente.minDistance, fuente.maxDistance, fuente.volume));
+	}
+
+	// paintball-minigame: the paint-ball options split a life over the hits that eliminate, a kill is worth every hit,
+	// and the options travel as bytes to the other players.
+	[Fact]
+	public void PaintballOptions()
+	{
+		Inicio();
+		var opciones = new OpcionesPaintBall { ShotsToEliminate = 4, Balls = 30, Tinta = OpcionesPaintBall.TipoTinta.Metallic, BallsPerSecond = 5, StolenLifeToVictim = false };
+		Assert.Equal(0.25f, opciones.VidaQuitadaCadaDisparo);
+		Assert.Equal(40, opciones.PuntosPorMatar);
+		var otra = new OpcionesPaintBall();
+		otra.FromBytes(opciones.ToBytes(), 0);
+		Assert.Equal((OpcionesPaintBall.TipoTinta.Metallic, 30, (byte)5, (byte)4, false),
+			(otra.Tinta, otra.Balls, otra.BallsPerSecond, otra.ShotsToEliminate, otra.StolenLifeToVictim));
+	}
+
+	// recttransform-helpers: a panel's layout (position, size, anchors, pivot) written to XML and read back.
+	[Fact]
+	public void RectTransformXml()
+	{
+		Inicio();
+		var rt = Game.Find<PanelPlayer>().GetComponent<RectTransform>();
+		rt.anchorMin = new Vector2(0.1f, 0.2f);
+		rt.anchorMax = new Vector2(0.9f, 0.8f);
+		rt.pivot = new Vector2(0, 1);
+		rt.sizeDelta = new Vector2(-20, 30);
+		rt.anchoredPosition3D = new Vector3(5, -6, 0);
+		var leido = rt.FromXML(rt.ToXML());
+		Assert.Equal((rt.anchorMin, rt.anchorMax, rt.pivot, rt.sizeDelta, rt.anchoredPosition3D),
+			(leido.anchorMin, leido.anchorMax, leido.pivot, leido.sizeDelta, leido.anchoredPosition3D));
+	}
+
+	// renderer-copy-helpers: a renderer's settings and materials copied onto another object (reusing its renderer).
+	[Fact]
+	public void RendererCopy()
+	{
+		Inicio();
+		var origen = GameObject.CreatePrimitive(PrimitiveType.Cube).GetComponent<MeshRenderer>();
+		origen.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.TwoSided;
+		origen.receiveShadows = false;
+		origen.sharedMaterials = new[] { new Material(Shader.Find("Standard")) { name = "a" }, new Material(Shader.Find("Standard")) { name = "b" } };
+		var destino = new GameObject("copia");
+		var copia = origen.CopyTo(destino);
+		Assert.Same(copia, destino.GetComponent<MeshRenderer>());
+		Assert.Equal(UnityEngine.Rendering.ShadowCastingMode.TwoSided, copia.shadowCastingMode);
+		Assert.False(copia.receiveShadows);
+		Assert.Equal(new[] { "a", "b" }, System.Array.ConvertAll(copia.sharedMaterials, m => m.name));
+		Assert.Same(copia, origen.CopyTo(destino));
+	}
+
+	// tree-view-panels: the 3D layers tree finds an item by id anywhere in the hierarchy, depth first.
+	[Fact]
+	public void TreeViewFindById()
+	{
+		Inicio();
+		var arbol = Game.Find<VTreeView_LayersAssetMeshNew>();
+		var raiz = new Battlehub.UIControls.DataItemBase("raiz") { ID = 1 };
+		var carpeta = new Battlehub.UIControls.DataItemBase("carpeta") { ID = 2 };
+		var hoja = new Battlehub.UIControls.DataItemBase("hoja") { ID = 5 };
+		raiz.ChildrenAdd(carpeta);
+		carpeta.ChildrenAdd(hoja);
+		var lista = new List<Battlehub.UIControls.DataItemBase> { raiz, new Battlehub.UIControls.DataItemBase("otra") { ID = 3 } };
+		Assert.Same(hoja, arbol.DameItemdatabyID(5, lista));
+		Assert.Same(raiz, arbol.DameItemdatabyID(1, lista));
+		Assert.Null(arbol.DameItemdatabyID(9, lista));
+		Assert.True(raiz.ContineneAlgunhijoconNombre("hoj"));
+	}
+
+	// runtime-csg: the editor's boolean tool subtracts a brush cube from a target cube (half of it overlapping): the
+	// result's mesh keeps the target's other half, and the target is hidden.
+	[Fact]
+	public void RuntimeCsgSubtract()
+	{
+		Inicio();
+		var csg = Game.Find<RuntimeCSG>();
+		var objetivo = GameObject.CreatePrimitive(PrimitiveType.Cube);
+		var pincel = GameObject.CreatePrimitive(PrimitiveType.Cube);
+		pincel.transform.position = new Vector3(0.5f, 0, 0);
+		csg.Target = objetivo;
+		csg.Brush = pincel;
+		csg.BoolOperation_Click(MeshMakerNamespace1.CSG.Operation.Subtract, out bool ok);
+		Assert.True(ok);
+		Assert.False(objetivo.activeSelf);
+		var malla = csg.Resultado.GetComponentInChildren<MeshFilter>().sharedMesh;
+		malla.RecalculateBounds();
+		Assert.Equal(-0.5f, malla.bounds.min.x, 3);
+		Assert.Equal(0f, malla.bounds.max.x, 3);
+		Assert.Equal(1f, malla.bounds.size.y, 3);
+	}
+
+	// vehicle-driving: the car's driving calls reach its EVP vehicle (steer, brake, hand brake), and while it drives (its
+	// AI update) the tank burns one unit of fuel per metre the speedometer measured.
+	[Fact]
+	public void VehicleDriving()
+	{
+		Inicio();
+		var coche = Game.Find<VehicleController_PTW>();
+		var motor = coche.GetComponent<EVP.VehicleController>();
+		coche.SetSteer(0.3f);
+		coche.SetBrake(0.5f);
+		coche.SetEbrake(1);
+		Assert.Equal((0.3f, 0.5f, 1f), (motor.steerInput, motor.brakeInput, motor.handbrakeInput));
+		float gasolina = coche.Deposito.Gasolina;
+		motor.speed = 10;
+		// 61 updates: the fuel burns the distance the speedometer measured in the update before
+		for (int i = 0; i < 61; i++)
+		{
+			EngineHost.Step();
+			coche.UpdateIA();
+		}
+		Assert.Equal(gasolina - 10, coche.Deposito.Gasolina, 1);
+	}
+
+	// reflected-field-controls: the scene's reflected-properties form, opened on a script, makes one captioned slider per
+	// number field (showing its value) and one toggle per bool; its saved XML brings the values back onto the script
+	// and its sliders.
+	[Fact]
+	public void ReflectedFieldControls()
+	{
+		Inicio();
+		var form = Game.Find<CanvasReflectPropertiesController>();
+		var script = Game.Find<Voxeland5.CameraController>();
+		script.follow = 0.1f;
+		form.Init(script, "Camara");
+		Assert.Equal("Camara", form.LabelCaption.text);
+		Assert.Equal(new[] { "rotateMouseButton", "sensitivity", "rotationX", "rotationY", "elevation", "follow" }, form.Sliders.Select(s => s.Caption.text));
+		Assert.Single(form.Bools);
+		var guardado = form.ToXML().ToString();
+		script.follow = 0.7f;
+		script.lockCursor = true;
+		form.FromXML(guardado);
+		Assert.Equal(0.1f, script.follow);
+		Assert.False(script.lockCursor);
+		Assert.Equal(0.1f, form.Sliders.Single(s => s.field.Name == "follow").value);
+	}
+
+	// ui-small-helpers: the scene's expanded-panel container holds one child at a time: the sky's colour picker expanded
+	// into it and taken out again gets its "Minimizar" message (back to its own panel), and the empty container hides.
+	[Fact]
+	public void ExpandedPanelContainer()
+	{
+		Inicio();
+		var contenedor = Game.Find<PadreContenedorController>();
+		var picker = Game.Find<ColorRangePicker>();
+		var panel = new GameObject("PanelCielo", typeof(RectTransform)).transform;
+		picker.transform.SetParent(panel);
+		picker.gameObject.SetActive(true); // shown on its panel
+		contenedor.SetHijo(picker.gameObject, "Minimizar");
+		picker.ExpandirA(contenedor.transform);
+		picker.Maximizado = true;
+		Assert.True(contenedor.gameObject.activeSelf);
+		Assert.Same(contenedor.transform, picker.transform.parent);
+		contenedor.DelHijo(picker.gameObject);
+		Assert.Same(panel, picker.transform.parent);
+		Assert.False(picker.Maximizado);
+		Assert.Null(contenedor.HijoActivo);
+		Assert.False(contenedor.gameObject.activeSelf);
 	}
 }

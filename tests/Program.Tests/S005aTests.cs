@@ -861,6 +861,163 @@ public class S005aTests
 		Assert.Equal(1f, c.PropiedadMorph.Sudor, 3);
 	}
 
+	// editor-camera-views: the top-view button swings the editor camera round to look straight down;
+	// its pose goes into the scene file's camera node and back.
+	[Fact]
+	public void TopViewAndCameraXml()
+	{
+		var editor = Editor();
+		var camara = editor.Camara;
+		camara.transform.position = new Vector3(0, 2, -10);
+		camara.transform.rotation = Quaternion.identity;
+		editor.TopCam_Click();
+		Assert.True(Hasta(() => Vector3.Dot(camara.transform.forward, Vector3.down) > 0.99f));
+		Vector3 arriba = camara.transform.position;
+		var xml = editor.CamaraEdicionToXML(camara);
+		camara.transform.position = Vector3.zero;
+		editor.CamaraEdicionFromXML(camara, xml.ToString());
+		Assert.True((arriba - camara.transform.position).magnitude < 0.01f);
+	}
+
+	// editor-store-and-basix-hooks: the editor's store button opens the store on its Home tab and
+	// turns the editor camera off.
+	[Fact]
+	public void StoreButtonOpensTheStore()
+	{
+		var editor = Editor();
+		var tienda = Game.Find<AssetStoreController>();
+		editor.AssetStore_Click();
+		EngineHost.Run(2);
+		Assert.True(tienda.AssetStorePanel.gameObject.activeInHierarchy);
+		Assert.Equal(PestanaTiendaController.PestanasTiendaType.Home, tienda.PestanaActiva);
+		Assert.False(tienda.CamaraPrincipal.gameObject.activeSelf);
+	}
+
+	// scene-file-save-load: File > Save uploads the scene file (the server stand-in keeps it), and loading it back from
+	// the recents rebuilds the saved box where it was, named as it was.
+	[Fact]
+	public void SceneSavedAndLoaded()
+	{
+		var editor = EscenaNueva();
+		string nombre = "caja" + System.Guid.NewGuid().ToString("N").Substring(0, 6);
+		var caja = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, new Vector3(1, 2, 3));
+		caja.AssetMesh.Nombre = nombre;
+		Vector3 donde = caja.Objeto.transform.position;
+		editor.SaveAll_Click(false);
+		// the cover picture: the camera's capture (HacerFoto_Click renders the screen, which the stand-in can't)
+		editor.Guardando.IconoPresentacion.texture = new Texture2D(64, 64);
+		editor.Guardando.CapturaFinalizada_MSG();
+		editor.Guardando.Save_Click();
+		var datos = Ologin.RecienteItem_Data;
+		string id = datos.NombreFicheroSIXGuardar;
+		Assert.True(Hasta(() => { lock (Game.Server.Lock) return Game.Server.Estado.Escenas.ContainsKey(id); }));
+		editor.Guardando.OK_Click();
+		editor.LoadAll_Click();
+		Game.Find<RecientesController>().CargarSIX(datos);
+		// the load ends (FinCargaFichero: helperPTW.CargandoFichero back to false)
+		Assert.True(Hasta(() => !helperPTW.CargandoFichero && editor.Objetos.Any(o => o.AssetMesh.Nombre == nombre && o != caja)));
+		var cargada = editor.Objetos.Single(o => o.AssetMesh.Nombre == nombre);
+		Assert.True((cargada.Objeto.transform.position - donde).magnitude < 0.01f, cargada.Objeto.transform.position + " " + donde);
+		Assert.Contains(editor.Objetos, o => o.AssetMesh.Nombre == "Camera 1");
+	}
+
+	// layers-and-delete: "delete" in the layers panel takes the selected object out of the scene's list, keeps it aside
+	// under the deleted objects' root and leaves an undo entry.
+	[Fact]
+	public void DeleteFromLayers()
+	{
+		var editor = EscenaNueva();
+		var caja = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
+		caja.Seleccionado = true;
+		editor.SeleccionarObjetos(false, false);
+		editor.EliminarSeleccionados_FromLayerAssets();
+		Assert.DoesNotContain(caja, editor.Objetos);
+		Assert.Same(editor.RootObjectEliminados.transform, caja.transform.parent);
+		Assert.True(editor.Undo_Button.interactable);
+	}
+
+	// camera-properties-panel: the properties panel of the new experience's camera opens on the virtual-camera form;
+	// its damping and shake controls go into the camera's key.
+	[Fact]
+	public void CameraPanelWritesTheKey()
+	{
+		EscenaNueva();
+		var camara = helperPTW.Camara1.Asset;
+		var panel = Game.Find<FormularioPropiedadesController>();
+		panel.gameObject.SetActive(true);
+		panel.Assets = new Asset[] { camara };
+		panel.TipoPropiedadesController_Seleccionada(TipoPropiedadObjeto.CineMachine);
+		var form = Assert.IsType<CamaraMagicaPropiedadesController>(panel.FormularioActivo);
+		Assert.True(form.gameObject.activeInHierarchy);
+		form.X_Damping.value = 0.5f;
+		form.Amplitude.value = 0.25f;
+		form.ToPath();
+		var key = (CineMachinePropiedadPTW)camara.PathActivo.DameSubKeyActiva(TipoPropiedadObjeto.CineMachine, true);
+		Assert.Equal(0.5f, key.Damping.x, 3);
+		Assert.Equal(0.25f, key.AmplitudeGain, 3);
+	}
+
+	// basix-script-panel-and-harness: the script panel of a selected box opens the visual script editor on the box's own
+	// script object.
+	[Fact]
+	public void ScriptPanelOpensTheEditor()
+	{
+		EscenaNueva();
+		var caja = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
+		var panel = Game.Find<FormularioPropiedadesController>();
+		panel.gameObject.SetActive(true);
+		panel.Assets = new Asset[] { caja.Asset };
+		panel.TipoPropiedadesController_Seleccionada(TipoPropiedadObjeto.BasixScript);
+		var form = Assert.IsType<BasixScriptPTW_Controller>(panel.FormularioActivo);
+		form.AbrirBasixEditor_Click();
+		var editor = Game.Find<LUAVisualScript_Controller>();
+		Assert.NotNull(caja.Asset.BasixObject);
+		Assert.True(editor.gameObject.activeInHierarchy);
+		Assert.Same(caja.Asset.BasixObject, editor.BasixObject);
+	}
+
+	// controller-assets-base: the environment's controller asset (registered at the editor's start) follows the environment
+	// row's visibility, telling its listeners once per real change.
+	[Fact]
+	public void EnvironmentControllerVisibility()
+	{
+		var editor = Editor();
+		var entorno = editor.DrawpoligonoEnviroment;
+		var controller = Assert.IsType<EnviromentAssetController>(entorno.Asset.ControllerAsset);
+		int cambios = 0;
+		controller.VisibleChange += v => cambios++;
+		entorno.Visible = false;
+		entorno.Visible = false;
+		Assert.False(controller.Visible);
+		entorno.Visible = true;
+		Assert.True(controller.Visible);
+		Assert.Equal(2, cambios);
+	}
+
+	// water-volumetric-panel: the water form of a new round lake puts the level and the water's settings into the lake's
+	// "Water" key and marks the environment modified.
+	[Fact]
+	public void WaterFormWritesTheKey()
+	{
+		var editor = EscenaNueva();
+		editor.CrearAguaRedonda_click();
+		var lago = editor.DrawPoligonPTW_Activo.Asset;
+		Assert.NotNull(EnviromentPTW.DameAgua(lago.IDAsset));
+		EnviromentPTW.ModificadasPropiedadesEnviroment = false;
+		var panel = Game.Find<FormularioPropiedadesController>();
+		panel.gameObject.SetActive(true);
+		panel.Assets = new Asset[] { lago };
+		panel.TipoPropiedadesController_Seleccionada(TipoPropiedadObjeto.Water);
+		var form = Assert.IsType<AguaPTWController>(panel.FormularioActivo);
+		form.AguaPropiedadesController.WaterLevel.value = 0.5f;
+		form.AguaPropiedadesController._Density.value = 0.25f;
+		form.AguaPropiedadesController.ToWater();
+		var key = form.DameSubkeyActiva(lago);
+		Assert.Equal(0.5f, key.NivelMar, 3);
+		Assert.Equal(0.25f, key.Propiedades._Density, 3);
+		Assert.True(EnviromentPTW.ModificadasPropiedadesEnviroment);
+	}
+
 	// Frames, a few milliseconds apart, until the condition holds (the server answers in real time); at most 20 s.
 	static bool Hasta(System.Func<bool> condicion)
 	{
@@ -872,6 +1029,34 @@ public class S005aTests
 			System.Threading.Thread.Sleep(2);
 		}
 		return true;
+	}
+
+	// The editor with a user logged in, as its user gets there: an account on the server stand-in (a developer one:
+	// TipoUsuario 4 may make experiences), the login form filled and sent.
+	static void Entrar()
+	{
+		Game.Start(30);
+		string usuario = "p5a" + System.Guid.NewGuid().ToString("N").Substring(0, 6);
+		int tipo = Game.Server.TipoNuevasCuentas;
+		Game.Server.TipoNuevasCuentas = 4;
+		Game.Server.Responder(ProgramServerStub.Peticion.Crear("/formularios/account/adduser/crearcuenta.aspx", new Dictionary<string, string>
+			{ { "user", usuario }, { "pass", HelperNetWork.has.Encode64("secreto1") }, { "email", usuario + "@c.es" }, { "Nombrepublico", usuario } }));
+		Game.Server.TipoNuevasCuentas = tipo;
+		var login = Game.Find<Controller_Login_UI>();
+		foreach (var campo in new[] { "Usuario", "PassWordLabel" })
+			((UnityEngine.UI.InputField)typeof(Controller_Login_UI).GetField(campo, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.GetValue(login)).text = campo == "Usuario" ? usuario : "secreto1";
+		login.loguin();
+		Assert.True(Hasta(() => !login.isActiveAndEnabled));
+	}
+
+	// File > New after the login: "new" in the recents panel opens a new experience (its main camera made).
+	static CintaMain_MeshEditor EscenaNueva()
+	{
+		Entrar();
+		Game.Find<RecientesController>().CrearNuevo_Click();
+		Assert.True(Hasta(() => Camera.main != null && helperPTW.Camara1 != null));
+		return helperPTW.CintaMain_MeshEditor;
 	}
 
 	// asset-store-manage-items: "new folder" in the store, confirmed in the message box, creates the

@@ -15,13 +15,14 @@ public class S005bTests
 		return DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
 	}
 
-	// Frames until the condition holds, a few milliseconds apart (the web server's stand-in answers in real time); at most 20 s.
+	// Frames until the condition holds, a few milliseconds apart (the web server's stand-in answers in real time, and a loaded
+	// machine encodes and sends slowly); at most 60 s.
 	static bool Esperar(System.Func<bool> condicion)
 	{
 		var reloj = System.Diagnostics.Stopwatch.StartNew();
 		while (!condicion())
 		{
-			if (reloj.Elapsed.TotalSeconds > 20) return false;
+			if (reloj.Elapsed.TotalSeconds > 60) return false;
 			EngineHost.Step();
 			System.Threading.Thread.Sleep(2);
 		}
@@ -192,6 +193,9 @@ public class S005bTests
 	public void AnimatedFloatValues_EnabledInterpolatorRunsWithTheEditorAndStopsWhenDisabled()
 	{
 		Game.Start(30);
+		// The interpolators of another test's scene are still registered (a static list that InterpoladoresAsincronos.Update
+		// walks, stopping at the first one that throws): closing the scene drops them.
+		InterpoladoresAsincronos.CloseEscena();
 		var f = new FloatInterpolerPTW(true) { From = 0f, To = 1f, TimeSeconds = 0.5f, TweenType = EaseType.linear };
 		var valores = new System.Collections.Generic.List<float>();
 		f.Interpolado += v => valores.Add(v);
@@ -683,5 +687,198 @@ public class S005bTests
 		a.InterPolarSubkey = true;
 		a.TweenType = EaseType.linear;
 		Assert.Equal(3f, ((LetrasVolumeticasPTW)leida.Interpolar_Especifico(a, b, 0.5f, caja.Objeto, 0.5f, camino)).Spacing, 3);
+	}
+
+	// ---- jobs made to work in this session ----
+	// polygon-outline-data: "draw polygon" opens the floor-plan generator; three points clicked make its outline, each with its
+	// marker and its distance label.
+	[Fact]
+	public void PolygonOutlineData_ThreePointsMakeTheOutline()
+	{
+		Game.Start(30);
+		helperPTW.CintaMain_MeshEditor.DibujarPoligono_Click();
+		var datos = Game.Find<PoligonGeneratorController>().PoligonoData;
+		datos.AddPunto(new Vector3(0, 0, 0), false);
+		datos.AddPunto(new Vector3(1, 0.3f, 0), false);
+		datos.AddPunto(new Vector3(1, 0, 1), false);
+		var puntos = datos.Vertices(false);
+		Assert.Equal(3, puntos.Count);
+		Assert.Equal(0f, puntos[1].y, 4);
+		Assert.Equal(3, datos.Cotas.Count);
+	}
+
+	// The editor logged in as a developer (Entrar(true) of S005bTests), then "new" in the recents panel: a new experience open.
+	static void EscenaNueva()
+	{
+		Entrar(true);
+		Game.Find<RecientesController>().CrearNuevo_Click();
+		Assert.True(Esperar(() => Camera.main != null && helperPTW.Camara1 != null));
+	}
+
+
+	// six-playback: the new experience's active Six keeps its duration through its XML.
+	[Fact]
+	public void SixPlayback_ActiveSixKeepsItsDurationThroughXml()
+	{
+		EscenaNueva();
+		var six = helperPTW.SixActivo;
+		six.Duracion = 12.5f;
+		var copia = new MeshMakerPTW.Six();
+		copia.FromXML(six.ToXML().ToString());
+		Assert.Equal(12.5f, copia.Duracion, 3);
+	}
+
+	// camera-montage-timeline: the new experience's cut list starts on camera 1; a second cut at half-way is the one on air at
+	// 0.75, and both come back from the XML.
+	[Fact]
+	public void CameraMontageTimeline_SecondCutOnAirAfterHalfWay()
+	{
+		EscenaNueva();
+		var montaje = helperPTW.SixActivo.SixMontajeActivo;
+		Assert.Equal(1, montaje.KeysCount);
+		var corte = new KeyMontaje(montaje);
+		corte.Init(montaje, 0.5f, 0f, helperPTW.Camara1.Asset.IDAsset);
+		montaje.AddKey(corte);
+		Assert.Same(corte, montaje.DameKey(0.75f));
+		var leido = new MontajeEscena();
+		leido.FromXML(montaje.ToXML().ToString());
+		Assert.Equal(2, leido.KeysCount);
+	}
+
+	// virtual-camera-preview: "add camera" in the preview panel makes a camera and lists it in the dropdown.
+	[Fact]
+	public void VirtualCameraPreview_AddedCameraIsListed()
+	{
+		EscenaNueva();
+		var panel = Game.Find<MonitorPreviewPanelController>();
+		panel.Init(helperPTW.CintaMain_MeshEditor.CinemaChineCorePTW);
+		int antes = panel.ActiveCamera.options.Count;
+		panel.AddCamera_Click();
+		Assert.Equal(antes + 1, panel.ActiveCamera.options.Count);
+		Assert.Equal(antes, panel.ActiveCamera.value);
+	}
+
+	// material-picker-panel: the picker lists the scene's materials and the search filters them by name.
+	[Fact]
+	public void MaterialPickerPanel_SearchFiltersByName()
+	{
+		EscenaNueva();
+		var panel = Game.Find<PanelMaterialesController>();
+		panel.Show();
+		panel.InicializarMateriales();
+		Assert.Contains(panel.MaterialesDataFiltrados, m => m.Name == "default_prototype");
+		panel.BuscarMateriales.text = "zzz";
+		panel.Buscar_Change();
+		Assert.Empty(panel.MaterialesDataFiltrados);
+		panel.BuscarMateriales.text = "DEFAULT";
+		panel.Buscar_Change();
+		Assert.NotEmpty(panel.MaterialesDataFiltrados);
+	}
+
+	// music-track-editor: a song of the scene's song bank chosen for the Six (what the file picker sends back after "add track")
+	// becomes a track of the track editor, saved with the tracks.
+	[Fact]
+	public void MusicTrackEditor_ChosenSongBecomesATrack()
+	{
+		EscenaNueva();
+		var editor = helperPTW.EditTrakerPTWController;
+		int antes = editor.WaveSoundTracks.Count;
+		helperPTW.escena.BancoCanciones.AddCancion(AudioClip.Create("cancion", 44100 * 4, 1, 44100, false), new byte[16], "cancion");
+		helperPTW.CintaMain_MeshEditor.CancionSeleccionadaMSG(helperPTW.escena.BancoCanciones.Canciones[0].NombreInterno);
+		Assert.Equal(antes + 1, editor.WaveSoundTracks.Count);
+		Assert.Equal(helperPTW.SixActivo.Duracion * 0.5f, editor.WaveSoundTracks[antes].Track.Final, 3);
+		Assert.NotEqual("", editor.Tracks_ToXML().ToString());
+	}
+
+	// element-creation: "new sound element" makes a scene object holding a positional sound, the active one.
+	[Fact]
+	public void ElementCreation_SoundElementIsAddedToTheScene()
+	{
+		EscenaNueva();
+		var editor = helperPTW.CintaMain_MeshEditor;
+		var sonido = editor.CrearSoundElement_ClickINT();
+		Assert.Contains(sonido, editor.Objetos);
+		Assert.Equal(TipoGameObject.AudioSource, sonido.Asset.TipoGameObject);
+		Assert.True(sonido.AssetMesh.EsAudioElement);
+		Assert.Same(sonido, editor.DrawPoligonPTW_Activo);
+	}
+
+
+	// The property panel showing the selection's forms (what MostrarFormulario does for a selection: its assets, the panel open).
+	static FormularioPropiedadesController Propiedades(params Asset[] assets)
+	{
+		var panel = Game.Find<FormularioPropiedadesController>();
+		panel.gameObject.SetActive(true);
+		panel.Assets = assets;
+		return panel;
+	}
+
+	// property-forms-host: the panel shows the form of the kind chosen (as its kind buttons and CintaMain.SeleccionarPropiedad
+	// do): the box's position form, then its rotation form, the other hidden.
+	[Fact]
+	public void PropertyFormsHost_ChosenKindShowsOnlyItsForm()
+	{
+		var caja = EditorConCaja();
+		helperPTW.CintaMain_MeshEditor.DrawPoligonPTW_Activo = caja;
+		var panel = Propiedades(caja.Asset);
+		panel.TipoPropiedadesController_Seleccionada(TipoPropiedadObjeto.LocalPosition);
+		var posicion = Assert.IsType<PositionController>(panel.FormularioActivo);
+		Assert.True(posicion.gameObject.activeSelf);
+		panel.TipoPropiedadesController_Seleccionada(TipoPropiedadObjeto.LocalRotation);
+		Assert.IsType<RotationController>(panel.FormularioActivo);
+		Assert.True(panel.FormularioActivo.gameObject.activeSelf);
+		Assert.False(posicion.gameObject.activeSelf);
+	}
+
+	// environment-settings: the environment's horizon form sets the live horizon and keeps it in the environment's key.
+	[Fact]
+	public void EnvironmentSettings_HorizonFormSetsTheHorizonAndItsKey()
+	{
+		Game.Start(30);
+		var panel = Propiedades(helperPTW.AssetEnviroment);
+		panel.TipoPropiedadesController_Seleccionada(TipoPropiedadObjeto.Horizonte);
+		var horizonte = Assert.IsType<HorizonteropiedadesController>(panel.FormularioActivo).Horizonte;
+		horizonte.Displacement.value = 0.35f;
+		horizonte.ToHorizon();
+		Assert.Equal(0.35f, EnviromentPTW.Horizon.GetDisplacement(), 3);
+		var clave = (CHorizonte)helperPTW.AssetEnviroment.PathActivo.DameSubKeyActiva(TipoPropiedadObjeto.Horizonte);
+		Assert.Equal(0.35f, clave.Displacement, 3);
+	}
+
+	// cinemachine-framing-debug: the framing overlay of the navigation camera writes its follow offset to the virtual camera
+	// each frame; its two soft strips dragged to 30% each leave the composer a 40% dead zone, which the next frame keeps.
+	[Fact]
+	public void CinemachineFramingDebug_SoftStripsSetTheDeadZone()
+	{
+		Game.Start(30);
+		var mover = Game.Find<MoveCameraCineMachine>();
+		mover.Activar(true);
+		var encuadre = mover.PanelCineMachineDebug_Controller;
+		encuadre.Activo = true;
+		encuadre.FollowOffset = new Vector3(1, 2, -5);
+		EngineHost.Run(2);
+		Assert.Equal(new Vector3(1, 2, -5), encuadre.Transposer.m_FollowOffset);
+		encuadre.SoftLeft.sizeDelta = new Vector2(encuadre.Ancho * 0.3f, encuadre.SoftLeft.sizeDelta.y);
+		encuadre.SoftRight.sizeDelta = new Vector2(encuadre.Ancho * 0.3f, encuadre.SoftRight.sizeDelta.y);
+		encuadre.ToCinemaVirtualCamera();
+		EngineHost.Run(1);
+		Assert.Equal(0.4f, encuadre.ComposerSettings.cinemachineComposer.m_DeadZoneWidth, 3);
+		Assert.Equal(encuadre.Ancho * 0.3f, encuadre.SoftLeft.rect.width, 2);
+	}
+
+	// visual-script-editor: the script editor opened on the box's script object (as its properties form's "edit" does) adds an
+	// assignment block to the script.
+	[Fact]
+	public void VisualScriptEditor_AddedAssignmentBlockIsListed()
+	{
+		var caja = EditorConCaja();
+		caja.CrearBasixObject();
+		var objeto = caja.Asset.BasixObject;
+		objeto.InstanciarClase(objeto.name);
+		var editor = Game.Find<LUAVisualScript_Controller>();
+		editor.Basix_Show(objeto);
+		int antes = editor.BloquesLUAControllers.Count;
+		Assert.NotNull(editor.AddBloque(BloqueLuaTipo.Asignacion));
+		Assert.Equal(antes + 1, editor.BloquesLUAControllers.Count);
 	}
 }

@@ -100,9 +100,10 @@ public class S005cTests
 		Game.Start(30);
 		Assert.NotEqual(helperPTW.DameKeyNumerica(), helperPTW.DameKeyNumerica());
 		Assert.Same(Game.Find<FormularioPropiedadesController>().PropiedadesAssets, helperPTW.PropiedadesAssets);
-		helperPTW.PropiedadesAssets.Add(new PropiedadesAssets { TipoPropiedad = TipoPropiedadObjeto.LocalScale, Nombre = "Escala", ColorPropiedad = Color.cyan });
-		Assert.Equal(Color.cyan, helperPTW.PropiedadSubkey_Color(TipoPropiedadObjeto.LocalScale));
-		Assert.Equal("Escala", helperPTW.PropiedadSubkey_Nombre(TipoPropiedadObjeto.LocalScale));
+		var escala = helperPTW.PropiedadesAssets.First(p => p.TipoPropiedad == TipoPropiedadObjeto.LocalScale);
+		Assert.Equal(escala.ColorPropiedad, helperPTW.PropiedadSubkey_Color(TipoPropiedadObjeto.LocalScale));
+		Assert.Equal(escala.Nombre, helperPTW.PropiedadSubkey_Nombre(TipoPropiedadObjeto.LocalScale));
+		Assert.DoesNotContain(helperPTW.PropiedadesAssets, p => p.TipoPropiedad == TipoPropiedadObjeto.Zoom);
 		Assert.Equal(Color.magenta, helperPTW.PropiedadSubkey_Color(TipoPropiedadObjeto.Zoom));
 	}
 
@@ -444,12 +445,12 @@ public class S005cTests
 		var suelo = new GameObject("suelo");
 		suelo.layer = helperPTW.LayerSuelo;
 		suelo.AddComponent<BoxCollider>().size = new Vector3(20, 1, 20);
-		suelo.transform.position = new Vector3(0, -0.5f, 0);
+		suelo.transform.position = new Vector3(100, -0.5f, 0); // away from the scene's own objects at the origin
 		var tejado = new GameObject("tejado");
 		tejado.AddComponent<BoxCollider>().size = new Vector3(2, 0.2f, 2);
-		tejado.transform.position = new Vector3(0, 2, 0);
-		Assert.Equal(0f, PegadoAlSuelo.Calcular(new Vector3(0, 5, 0)).y, 3);
-		Assert.Equal(0f, PegadoAlSuelo.Calcular(new Vector3(3, -0.2f, 1)).y, 3);
+		tejado.transform.position = new Vector3(100, 2, 0);
+		Assert.Equal(0f, PegadoAlSuelo.Calcular(new Vector3(100, 5, 0)).y, 3);
+		Assert.Equal(0f, PegadoAlSuelo.Calcular(new Vector3(103, -0.2f, 1)).y, 3);
 	}
 
 	// uv-editor: a face's UV settings copy; each texture group's UVs are fitted into the unit square
@@ -972,5 +973,309 @@ public class S005cTests
 		EngineHost.Run(1);
 		Assert.True(helperPTW.ProcesoAsincrono_Porcentaje > 0.5f);
 		Assert.Equal(helperPTW.ProcesoAsincrono_Porcentaje, barra.Progreso.value, 3);
+	}
+
+	// property-panel-base: showing the properties panel for an editable object lists one button per
+	// property of the object and opens the first one's form (the position form, its caption with the vertex count); a
+	// click on another button opens that property's form (nothing in the program fills Asset.Propiedades: the test does)
+	[Fact]
+	public void PropertiesPanel_ButtonsPerPropertyAndSelection()
+	{
+		Game.Start(30);
+		var obj = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
+		obj.Asset.Propiedades.AddRange(new[] { TipoPropiedadObjeto.LocalPosition, TipoPropiedadObjeto.LocalRotation, TipoPropiedadObjeto.LocalScale });
+		var cinta = Game.Find<CintaMain_MeshEditor>();
+		cinta.ObjetosSeleccionados.Clear();
+		cinta.ObjetosSeleccionados.Add(obj);
+		var panel = Game.Find<FormularioPropiedadesController>();
+		panel.MostrarFormulario(obj.Asset, false);
+		Assert.True(panel.gameObject.activeSelf);
+		var botones = panel.TipoPropiedadesController.Items.Objetos.Where(o => o.activeSelf).Select(o => o.GetComponent<PropiedadItemController>()).ToList();
+		Assert.Equal(new[] { TipoPropiedadObjeto.LocalPosition, TipoPropiedadObjeto.LocalRotation, TipoPropiedadObjeto.LocalScale }, botones.Select(b => b.tipoPropiedadObjeto));
+		Assert.Equal(TipoPropiedadObjeto.LocalPosition, panel.TipoPropiedadSeleccionada);
+		Assert.IsType<PositionController>(panel.FormularioActivo);
+		Assert.True(panel.FormularioActivo.gameObject.activeSelf);
+		Assert.EndsWith(" vtx.", panel.FormularioActivo.CaptionLabel.text);
+		botones[2].Toggle.isOn = true;
+		botones[2].OnClick();
+		Assert.Equal(TipoPropiedadObjeto.LocalScale, panel.TipoPropiedadSeleccionada);
+		Assert.IsType<ScaleController>(panel.FormularioActivo);
+	}
+
+	// mesh-object-physics-panel: the properties of two selected objects that differ in "ground" show the toggle
+	// as mixed (tag "M", off); when they agree, turning it on writes "ground" to both
+	[Fact]
+	public void PhysicsPanel_MixedGroundFlagAndWriteBack()
+	{
+		Game.Start(30);
+		var a = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
+		var b = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, new Vector3(3, 0, 0));
+		a.AssetMesh.PropiedadesAssetMesh.EsSuelo = true;
+		b.AssetMesh.PropiedadesAssetMesh.EsSuelo = false;
+		var cinta = Game.Find<CintaMain_MeshEditor>();
+		cinta.ObjetosSeleccionados.Clear();
+		cinta.ObjetosSeleccionados.Add(a);
+		cinta.ObjetosSeleccionados.Add(b);
+		cinta.AssetsPropiedades_Click();
+		var panel = cinta.PropiedadesObjeto;
+		Assert.True(panel.gameObject.activeSelf);
+		Assert.Equal("Properties of Multiple Objects", panel.CaptionLabel.text);
+		Assert.Equal("M", panel.EsSuelo.tag);
+		Assert.False(panel.EsSuelo.isOn);
+		a.AssetMesh.PropiedadesAssetMesh.EsSuelo = false;
+		cinta.AssetsPropiedades_Click();
+		Assert.Equal("Untagged", panel.EsSuelo.tag);
+		panel.EsSuelo.isOn = true;
+		panel.EsSuelo_Click();
+		Assert.True(a.AssetMesh.PropiedadesAssetMesh.EsSuelo);
+		Assert.True(b.AssetMesh.PropiedadesAssetMesh.EsSuelo);
+	}
+
+	// postprocess-volume: a focal-camera key on the editor's camera turns its volume's depth of field on with the key's
+	// values (speed 4 → a 0.5 s autofocus); the volume's XML keeps them and loads them back
+	[Fact]
+	public void PostProcess_DepthOfFieldFromTheFocalKeyAndXML()
+	{
+		Game.Start(30);
+		var cam = Game.Find<CintaMain_MeshEditor>().Camara;
+		var ppv = cam.GetComponent<PostProcessVolumePTW>();
+		new FocalCameraPTW(null) { enabled = true, focusDistance = 7, aperture = 2.8f, focalLength = 50, SpeedFocus = 4 }.ToCamera(cam);
+		Assert.True(ppv.DepthOfField.active);
+		Assert.Equal(7f, ppv.DepthOfField.focusDistance.value);
+		Assert.Equal(2.8f, ppv.DepthOfField.aperture.value);
+		Assert.Equal(0.5f, ppv.VelocidadAutofocos);
+		string xml = ppv.ToXML().ToString();
+		ppv.DepthOfField.focusDistance.value = 1;
+		ppv.FromXML(xml);
+		Assert.Equal(7f, ppv.DepthOfField.focusDistance.value);
+	}
+
+	// store-reviews-ratings: on an asset's "more info" page the user rates it: with no star chosen the store says so and
+	// sends nothing; 4 stars with a title and text go to the server, and the page's review list shows the new review
+	[Fact]
+	public void StoreRating_SendsTheStarsAndListsTheReview()
+	{
+		Game.Start(3);
+		Entrar();
+		string fichero = "p5c" + System.Guid.NewGuid().ToString("N").Substring(0, 8);
+		var item = new ProgramServerStub.ItemTienda { Id = System.DateTime.Now.Ticks, BundleFile = fichero, Nombre = "Sofa" };
+		lock (Game.Server.Lock) Game.Server.Estado.Tienda[item.Id] = item;
+		Game.Find<AssetStoreController>().Masinfo_click(new TileAssetStore { Name = "Sofa", NombreFichero = fichero });
+		var info = Game.Find<MasInformacionAssetController>();
+		info.Valorar_Click();
+		var valorar = Game.Find<ValorarController>();
+		Assert.True(valorar.gameObject.activeSelf);
+		Assert.True(Esperar(() => !valorar.ConectandoServidor.activeSelf));
+		valorar.EnviarValoraion_click();
+		Assert.True(valorar.Msgbox.gameObject.activeSelf);
+		valorar.Valoracion_click(4);
+		valorar.Titulo.text = "Comodo";
+		valorar.ValoracionTEXT.text = "Muy bonito";
+		valorar.EnviarValoraion_click();
+		Assert.True(Esperar(() => !valorar.gameObject.activeSelf));
+		lock (Game.Server.Lock)
+		{
+			var v = item.Valoraciones.Values.Single();
+			Assert.Equal(4, v.Estrellas);
+			Assert.Equal("Comodo", v.Titulo);
+		}
+		Assert.True(Esperar(() => !info.RecuperandoValoraciones.activeSelf));
+		var filas = info.ReviewScrollView.Reviews.Objetos.Where(o => o.activeSelf).Select(o => o.GetComponent<ItemReviewController>()).ToList();
+		Assert.Equal("Muy bonito", filas.Single().TextoValoracion.text);
+	}
+
+	// store-publish-bundle: the publish panel (as the editor opens it with the built file and its picture) takes the
+	// store name, price and keywords; Publish uploads the bundle and the picture, and the store holds the asset under the user
+	[Fact]
+	public void PublishPanel_UploadsTheBundleToTheStore()
+	{
+		Game.Start(3);
+		Entrar();
+		var cinta = Game.Find<CintaMain_MeshEditor>();
+		cinta.BytesFichero = new byte[] { 1, 2, 3, 4, 5 };
+		var panel = cinta.PublicarMM;
+		panel.Show(new AssetBundleStorePTW_Info { StoreName = "Mesa", IDbundle = "", Secret_IDPublisher = Ologin.IDUsuario }, new Texture2D(4, 4).EncodeToJPG(75), 4, 4);
+		Assert.Equal("Mesa", panel.StoreName.text);
+		string nombre = "Mesa p5c " + System.Guid.NewGuid().ToString("N").Substring(0, 6);
+		panel.StoreName.text = nombre;
+		panel.Pesetas.text = "12";
+		panel.Keywords.text = "mueble";
+		panel.Publicar_Click();
+		Assert.True(Esperar(() => { lock (Game.Server.Lock) return Game.Server.Estado.Tienda.Values.Any(i => i.Nombre == nombre); }));
+		lock (Game.Server.Lock)
+		{
+			var item = Game.Server.Estado.Tienda.Values.Single(i => i.Nombre == nombre);
+			Assert.Equal(12f, item.PrecioPesetas);
+			Assert.Equal("mueble", item.Keywords);
+			Assert.Equal(Ologin.NombreUsuario_Login, item.NombrePublicador);
+		}
+	}
+
+	// transform-panels: the position form of a selected object shows where it is; an X typed into the form moves the
+	// object there and records an undo step
+	[Fact]
+	public void PositionForm_TypedXMovesTheObject()
+	{
+		Game.Start(30);
+		Entrar();
+		var obj = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
+		obj.Asset.Propiedades.Add(TipoPropiedadObjeto.LocalPosition);
+		var cinta = Game.Find<CintaMain_MeshEditor>();
+		cinta.ObjetosSeleccionados.Clear();
+		cinta.ObjetosSeleccionados.Add(obj);
+		var panel = Game.Find<FormularioPropiedadesController>();
+		panel.MostrarFormulario(obj.Asset, false);
+		var form = Assert.IsType<PositionController>(panel.FormularioActivo);
+		Assert.Equal(obj.Asset.GameObject.transform.position.x, form.Position.X.Value, 3);
+		int undos = cinta.Undo.Count;
+		form.Position.X.Spinner.Value = 3;
+		form.Position.X.ToData(SpinnerModificadoType.SpinnerValue);
+		Assert.Equal(3f, obj.Asset.GameObject.transform.position.x, 3);
+		Assert.Equal(undos + 1, cinta.Undo.Count);
+	}
+
+	// environment-panels: the environment's storm form lists the storm kinds; the kind picked in its dropdown goes into the
+	// environment path's active storm subkey
+	[Fact]
+	public void StormForm_WritesTheChosenStormKind()
+	{
+		Game.Start(30);
+		var env = (Asset)helperPTW.AssetEnviroment;
+		env.Propiedades.Add(TipoPropiedadObjeto.Tormentas);
+		var panel = Game.Find<FormularioPropiedadesController>();
+		panel.MostrarFormulario(env, false);
+		var form = Assert.IsType<TormentasPropiedadesController>(panel.FormularioActivo);
+		Assert.Equal("LluviaIntensa", form.Tormentas.options[(int)TipoEventoAtmosferico.LluviaIntensa].text);
+		form.Tormentas.value = (int)TipoEventoAtmosferico.LluviaIntensa;
+		form.ToPath();
+		Assert.Equal(TipoEventoAtmosferico.LluviaIntensa, ((CTormentas)env.PathActivo.DameSubKeyActiva(TipoPropiedadObjeto.Tormentas)).TipoTormenta);
+	}
+
+	// dissolve-panels: the environment's dissolve form shows the active dissolve subkey; its intensity button opens the
+	// interpolation panel, and an intensity set on the slider goes into the subkey (value and curve end)
+	[Fact]
+	public void DissolveForm_IntensityIntoTheSubkey()
+	{
+		Game.Start(30);
+		var env = (Asset)helperPTW.AssetEnviroment;
+		env.Propiedades.Add(TipoPropiedadObjeto.Disolvers);
+		var panel = Game.Find<FormularioPropiedadesController>();
+		panel.MostrarFormulario(env, false);
+		var form = Assert.IsType<PropiedadesDisolverController>(panel.FormularioActivo);
+		var sub = form.DameSubkeyActiva(env);
+		Assert.Equal(sub.intensity, form.intensity.value);
+		form.A_IntensityBoton_Click();
+		Assert.True(form.PanelIterpolarController.gameObject.activeInHierarchy);
+		form.intensity.value = 0.7f;
+		form.ToPath();
+		sub = form.DameSubkeyActiva(env);
+		Assert.Equal(0.7f, sub.intensity, 3);
+		Assert.Equal(0.7f, sub.A_Intensity.To, 3);
+	}
+
+	// share-link: the recents window's share panel builds the scene's link from the item's ids and the option toggles;
+	// Copy puts it on the clipboard, and the program opening that link reads the same scene and options back
+	[Fact]
+	public void ShareLink_CopiedAndReadBack()
+	{
+		Game.Start(3);
+		try
+		{
+			Game.Find<RecientesController>().ShowSharedLink(new RecienteItem_Data { IDSix1 = "4321", IDusuario = "77" });
+			var share = Game.Find<ShareLinkController>();
+			Assert.True(share.gameObject.activeSelf);
+			share.AutoRun.isOn = true;
+			share.UsarArmas.isOn = false;
+			share.ToForm();
+			string link = share.ShareLink.text;
+			Assert.StartsWith("C=", link);
+			share.Copiar_Click();
+			Assert.Equal(link, ClipboardHelper.clipBoard);
+			share.Cerrar_Click();
+			Assert.Equal("", ArgumentosSIX.IDSix1);
+			Assert.True(ArgumentosSIX.CargarArgumentos(link.Substring(2)));
+			Assert.Equal("4321", ArgumentosSIX.IDSix1);
+			Assert.Equal("77", ArgumentosSIX.IDusuario);
+			Assert.True(ArgumentosSIX.OpcionesJuego.AutoRun);
+			Assert.False(ArgumentosSIX.OpcionesJuego.UsarArmas);
+		}
+		finally { ArgumentosSIX.Dispose(); }
+	}
+
+	// waveform-track-editor: in a new scene the soundtrack editor adds a track for a chosen song: a track row with its
+	// waveform drawn into tiles, the track capped at the song's length and kept in the scene's montage
+	[Fact]
+	public void Soundtrack_AddsATrackWithItsWaveform()
+	{
+		Game.Start(30);
+		Entrar(desarrollador: true);
+		Game.Find<RecientesController>().CrearNuevo_Click();
+		EngineHost.Run(5);
+		var ed = Game.Find<EditTrakerPTWController>();
+		ed.Show();
+		ed.AddTrack_ClicK();
+		var cancion = new CancionPTW { Clip = AudioClip.Create("tema", 44100 * 3, 1, 44100, false), frequency = 44100 };
+		ed.AddTrackFromCancionSeleccionada(cancion);
+		Assert.True(Esperar(() => ed.WaveSoundTracks.Count == 1 && !ed.WaveSoundTracks[0].CargandoCancion));
+		var fila = ed.WaveSoundTracks[0];
+		Assert.Equal(3f, fila.Track.Final, 2);
+		Assert.Contains(fila.Track, helperPTW.SixActivo.SixMontajeActivo.Tracks);
+		Assert.True(Esperar(() => fila.rawimage != null && fila.rawimage.Length > 0 && fila.rawimage.All(r => r != null && r.texture != null)));
+	}
+
+	// scene-save-dialog: after File > New, File > Save opens the save dialog filled from the scene's item; with a name and
+	// description typed and the cover taken, Save uploads the scene to the server under the logged-in user
+	[Fact]
+	public void SaveDialog_UploadsTheScene()
+	{
+		Game.Start(30);
+		Entrar(desarrollador: true);
+		Game.Find<RecientesController>().CrearNuevo_Click();
+		EngineHost.Run(10);
+		var cinta = Game.Find<CintaMain_MeshEditor>();
+		cinta.SaveAll_Click(false);
+		var g = cinta.Guardando;
+		Assert.True(g.gameObject.activeSelf);
+		var nombre = (UnityEngine.UI.InputField)typeof(guardando_UI).GetField("LabelNombre", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(g);
+		Assert.Equal(helperPTW.escenaMM.RecienteItemData.NombreSixCaption, nombre.text);
+		string n = "Casa p5c " + System.Guid.NewGuid().ToString("N").Substring(0, 6);
+		nombre.text = n;
+		g.Descripcion.text = "Con jardin";
+		// the cover picture: the camera's capture (HacerFoto_Click renders the screen, which the stand-in can't)
+		g.IconoPresentacion.texture = new Texture2D(64, 64);
+		g.CapturaFinalizada_MSG();
+		Assert.Equal(1351, g.IconoPresentacion.texture.width);
+		g.Save_Click();
+		Assert.True(Esperar(() => { lock (Game.Server.Lock) return Game.Server.Estado.Escenas.Values.Any(e => e.Nombre == n); }));
+		lock (Game.Server.Lock)
+		{
+			var escena = Game.Server.Estado.Escenas.Values.Single(e => e.Nombre == n);
+			Assert.Equal("Con jardin", escena.Descripcion);
+			Assert.Equal(Ologin.NombreUsuario_Login, escena.NombreCreador);
+		}
+	}
+
+	// statement-editor-rows: in a new scene's script editor for a box, a "written statement" block gets its row; code typed
+	// in the row goes into the statement's data spaced out (shown back in the row), and an error mark colours the row
+	[Fact]
+	public void StatementRow_WritesItsCodeAndMarksErrors()
+	{
+		Game.Start(30);
+		Entrar(desarrollador: true);
+		Game.Find<RecientesController>().CrearNuevo_Click();
+		Assert.True(Esperar(() => Camera.main != null && helperPTW.Camara1 != null));
+		var caja = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
+		caja.CrearBasixObject();
+		var editor = Game.Find<LUAVisualScript_Controller>();
+		editor.Basix_Show(caja.Asset.BasixObject);
+		var bloque = (BloqueLUA_Sentencia_Controller)editor.AddBloque(BloqueLuaTipo.Sentencia);
+		bloque.TipoSentencia = TipoSentencia.SentenciaEscrita;
+		var fila = Assert.IsType<Sentencia_Escrita_Controller>(bloque.SentenciaController);
+		fila.Sentencia.text = "x=1";
+		fila.ToData();
+		Assert.Equal("x = 1", fila.Sentencia.text);
+		Assert.Equal("x = 1", fila.SentenciaDataBase.DameSentenciaData(LUAPTW_Interprete.BasixObjectActivo).sentencia);
+		fila.MarcarError(true);
+		Assert.Equal(fila.ColorError, fila.Sentencia.GetComponent<UnityEngine.UI.Image>().color);
 	}
 }

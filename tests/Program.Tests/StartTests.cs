@@ -152,5 +152,10 @@ public class StartTests
 		login.MensajeError.text = "";
 		Login("nadie" + usuario, "x");
 		Assert.Equal("The user 'nadie" + usuario + "' does not exist", login.MensajeError.text);
+		// an empty user is no mistake to the code: it is the guest login (Controller_Login_UI.Loguin_Guest sends "", ""),
+		// which takes the user in
+		login.MensajeError.text = "";
+		Login("", "x");
+		Assert.False(login.isActiveAndEnabled);
 	}
 }

@@ -48,8 +48,6 @@ namespace EnhancedUI.EnhancedScroller
             set { if (_loop == value) return; _loop = value; ReloadData(NormalizedPosition); }
         }
 
-        public int NumberOfCells => _sizes.Count;
-
         /// <summary>How many cells fit in the viewport (cell size from the delegate's first cell).</summary>
         public int NumeroCeldasVisibles
         {

@@ -67,17 +67,6 @@ namespace GPUInstancer
             gameObject.SetActive(true);
         }
 
-        public void OK_Click()
-        {
-            OKColor?.Invoke(_colorInicial, _color);
-        }
-
-        public void Cancel_Click()
-        {
-            _color = _colorInicial;
-            CancelColor?.Invoke(_colorInicial);
-        }
-
         public void AddColorSeleccionadoParaPintar(Color color)
         {
             ColoresSeleccionadosParaPintar.Remove(color);

@@ -58,17 +58,6 @@ namespace Michsky.UI.ModernUIPack
             UpdateSelectedText();
         }
 
-        /// <summary>What an item's button does: selects it, closes the list and raises SelectedItemChange.</summary>
-        public void ChangeDropdownInfo(int itemIndex)
-        {
-            if (itemIndex < 0 || itemIndex >= dropdownItems.Count) return;
-            selectedItemIndex = itemIndex;
-            UpdateSelectedText();
-            isOn = false;
-            float porcentaje = dropdownItems.Count > 1 ? (float)itemIndex / (dropdownItems.Count - 1) : 0f;
-            SelectedItemChange?.Invoke(porcentaje, dropdownItems[itemIndex]);
-        }
-
         void UpdateSelectedText()
         {
             if (selectedText == null) return;

@@ -18,14 +18,6 @@ namespace RTEditor_V12
         }
 
         Mesh m_Cone;
-        public Mesh ConeMesh
-        {
-            get
-            {
-                if (m_Cone == null) m_Cone = CrearCono(0.5f, 1f, 16);
-                return m_Cone;
-            }
-        }
 
         static Mesh CrearCono(float radio, float alto, int lados)
         {

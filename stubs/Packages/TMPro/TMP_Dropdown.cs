@@ -53,11 +53,6 @@ namespace TMPro
             set { Set(value, true); }
         }
 
-        public void SetValueWithoutNotify(int input)
-        {
-            Set(input, false);
-        }
-
         void Set(int v, bool sendCallback)
         {
             if (v == m_Value || options.Count == 0) return;

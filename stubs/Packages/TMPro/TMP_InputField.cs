@@ -58,10 +58,8 @@ namespace TMPro
         public Scrollbar verticalScrollbar { get { return m_VerticalScrollbar; } set { m_VerticalScrollbar = value; } }
 
         public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
         public SubmitEvent onSubmit { get { return m_OnSubmit; } set { m_OnSubmit = value; } }
         public SelectionEvent onSelect { get { return m_OnSelect; } set { m_OnSelect = value; } }
-        public SelectionEvent onDeselect { get { return m_OnDeselect; } set { m_OnDeselect = value; } }
         public TextSelectionEvent onTextSelection { get { return m_OnTextSelection; } set { m_OnTextSelection = value; } }
         public TextSelectionEvent onEndTextSelection { get { return m_OnEndTextSelection; } set { m_OnEndTextSelection = value; } }
 
@@ -109,12 +107,6 @@ namespace TMPro
         {
             get { return m_CaretPosition; }
             set { m_CaretPosition = Mathf.Clamp(value, 0, CaretCount); }
-        }
-
-        protected int caretSelectPositionInternal
-        {
-            get { return m_CaretSelectPosition; }
-            set { m_CaretSelectPosition = Mathf.Clamp(value, 0, CaretCount); }
         }
 
         /// <summary>Caret position in laid-out characters; setting it collapses the selection there.</summary>

@@ -10,7 +10,6 @@ namespace UIWidgets
     [Serializable]
     public class AccordionItem
     {
-        public GameObject ToggleObject;
         public GameObject ContentObject;
         public bool Open;
         /// <summary>The author's addition: the item's position, set by the scripts.</summary>

@@ -14,18 +14,6 @@ namespace UIWidgets
         [SerializeField] float valueMax = 100f;
         public RangeSliderFloatEvent OnValuesChange = new RangeSliderFloatEvent();
 
-        public float ValueMin
-        {
-            get { return valueMin; }
-            set
-            {
-                float v = value;
-                if (v == valueMin) return;
-                valueMin = v;
-                OnValuesChange.Invoke(valueMin, valueMax);
-            }
-        }
-
         public float ValueMax
         {
             get { return valueMax; }

@@ -14,7 +14,6 @@ namespace Unity.VideoHelper.Animation
 
     public interface IDeactivate
     {
-        void Deactivate();
     }
 
     public abstract class AnimationCurveAnimator : MonoBehaviour

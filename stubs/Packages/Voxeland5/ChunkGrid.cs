@@ -14,14 +14,6 @@ namespace Voxeland5
             set { cells[coord] = value; }
         }
 
-        public T this[int x, int z]
-        {
-            get { return this[new Coord(x, z)]; }
-            set { this[new Coord(x, z)] = value; }
-        }
-
-        public bool Contains(Coord coord) { return cells.ContainsKey(coord); }
-
         public void Clear() { cells.Clear(); }
 
         /// <summary>Every item (onlyPinned is kept for the callers; every item counts here).</summary>

@@ -79,8 +79,6 @@ namespace Voxeland5
             size = new Coord(sizeX, sizeZ);
         }
 
-        public Coord Max { get { return new Coord(offset.x + size.x, offset.z + size.z); } }
-
         /// <summary>The rect grown by margin cells on every side.</summary>
         public CoordRect Expanded(int margin)
         {

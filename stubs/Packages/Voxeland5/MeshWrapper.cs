@@ -7,7 +7,5 @@ namespace Voxeland5
     [System.Serializable]
     public class MeshWrapper
     {
-        public Vector3[] verts = new Vector3[0];
-        public int[] tris = new int[0];
     }
 }

@@ -20,13 +20,8 @@ namespace UnityEngine
 
         public static bool isPlaying { get { return true; } }
         public static bool isEditor { get { return false; } }
-        public static bool runInBackground { get; set; } = true;
         public static int targetFrameRate { get; set; } = -1;
-        public static RuntimePlatform platform { get { return Environment.OSVersion.Platform == PlatformID.Win32NT ? RuntimePlatform.WindowsPlayer : RuntimePlatform.LinuxPlayer; } }
         public static string version { get; internal set; } = "1.0";
-        public static string productName { get; internal set; } = "Program";
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.Spanish;
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static string persistentDataPath
         {
@@ -77,16 +72,6 @@ namespace UnityEngine
             }
         }
 
-        public static string temporaryCachePath
-        {
-            get
-            {
-                string p = Path.Combine(Path.GetTempPath(), "Program", "cache");
-                try { Directory.CreateDirectory(p); } catch (Exception) { }
-                return p.Replace('\\', '/');
-            }
-        }
-
         public static void Quit() { Quit(0); }
 
         public static void Quit(int exitCode)
@@ -99,10 +84,6 @@ namespace UnityEngine
         {
             try { quitting?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
         }
-
-        internal static void RaiseLowMemory() { lowMemory?.Invoke(); }
-
-        public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 
 
 

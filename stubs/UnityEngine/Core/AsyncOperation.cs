@@ -15,7 +15,6 @@ namespace UnityEngine
 
         public bool isDone { get { return IsDoneInternal(); } }
         public float progress { get { return IsDoneInternal() ? 1f : ProgressInternal(); } }
-        public int priority { get; set; }
 
         internal virtual bool IsDoneInternal() { return m_IsDone; }
         internal virtual float ProgressInternal() { return m_Progress; }
@@ -24,16 +23,6 @@ namespace UnityEngine
         {
             get { return m_AllowSceneActivation; }
             set { m_AllowSceneActivation = value; }
-        }
-
-        public event Action<AsyncOperation> completed
-        {
-            add
-            {
-                if (m_IsDone) { value?.Invoke(this); return; }
-                m_Completed += value;
-            }
-            remove { m_Completed -= value; }
         }
 
         // Marks it done and raises completed (once).
@@ -62,6 +51,5 @@ namespace UnityEngine
     public class ResourceRequest : AsyncOperation
     {
         internal Object m_Asset;
-        public Object asset { get { return m_Asset; } }
     }
 }

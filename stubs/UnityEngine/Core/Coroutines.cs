@@ -14,8 +14,6 @@ namespace UnityEngine
 
         static readonly List<Coroutine> s_All = new List<Coroutine>();
 
-        internal static int Count { get { return s_All.Count; } }
-
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
             if (owner == null) return null;

@@ -5,7 +5,6 @@ namespace UnityEngine
     public class Display
     {
         public static Display[] displays = new Display[] { new Display() };
-        public static Display main { get { return displays[0]; } }
 
         public int systemWidth { get { return Screen.width; } }
         public int systemHeight { get { return Screen.height; } }
@@ -23,6 +22,5 @@ namespace UnityEngine
     public static class ScreenCapture
     {
         public static void CaptureScreenshot(string filename) { }
-        public static void CaptureScreenshot(string filename, int superSize) { }
     }
 }

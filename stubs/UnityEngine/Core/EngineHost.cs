@@ -70,9 +70,41 @@ namespace UnityEngine
         // An inspector value of "DeclaringType.Field" on every scene-made (or prefab) object of that type: the value itself
         // (converted to the field's type), a System.Type (a reference to the scene's object of that type: its component,
         // GameObject or Transform), or, for a list/array of an asset type, a count of blank placeholders. null: stays null.
+        // A list/array given as object[]: each element a value as above (a Prefab(...) too); for a list of [Serializable]
+        // entries, an element that isn't an entry (e.g. new { Nombre = "x", Form = Prefab("T") }) is a new entry with those
+        // fields set by name, each value as above.
         public static void SetField(string field, object value)
         {
             s_Fields[field] = value;
+        }
+
+        // A prefab as a SetField value (one prefab per list entry, where AddPrefab's one prefab per field can't say it): paths
+        // as AddPrefab's. Made once, when the scene first wires it; the field gets its root (GameObject/Transform/component).
+        public static PrefabPaths Prefab(params string[] paths)
+        {
+            return new PrefabPaths(paths ?? new string[0]);
+        }
+
+        public sealed class PrefabPaths
+        {
+            static int s_Count;
+            internal readonly string[] paths;
+            internal readonly string key;
+
+            internal readonly List<KeyValuePair<string, object>> values = new List<KeyValuePair<string, object>>();
+
+            internal PrefabPaths(string[] paths)
+            {
+                this.paths = paths;
+                key = "#" + System.Threading.Interlocked.Increment(ref s_Count) + " " + (paths.Length > 0 ? paths[0] : "");
+            }
+
+            // An inspector value of this prefab's root script only (its field named so): a value as SetField takes it.
+            public PrefabPaths With(string field, object value)
+            {
+                values.Add(new KeyValuePair<string, object>(field, value));
+                return this;
+            }
         }
 
         // Runs an action on the engine's thread at the start of the next frame (for stand-ins finishing work on other threads).

@@ -114,7 +114,9 @@ namespace UnityEngine
                 {
                     if (t == null || t.Name != name) continue;
                     if (an == "Assembly-CSharp") return t;
-                    if (byShort == null) byShort = t;
+                    // a scene names scripts and components: an engine/package object type before a same-named other type
+                    // (under the test host, Mono.Cecil.PE.Image is loaded before UnityEngine.UI.Image)
+                    if (byShort == null || !typeof(UnityEngine.Object).IsAssignableFrom(byShort) && typeof(UnityEngine.Object).IsAssignableFrom(t)) byShort = t;
                 }
             }
             return byShort;

@@ -54,8 +54,6 @@ namespace UnityEngine
 
         public bool isStatic { get; set; }
 
-        public Scene scene { get { return m_Scene != null ? new Scene(m_Scene.handle) : default(Scene); } }
-
 
         // ---- activation ----
         public bool activeSelf { get { return m_ActiveSelf; } }
@@ -76,13 +74,6 @@ namespace UnityEngine
             }
         }
 
-        [Obsolete("use activeSelf / SetActive")]
-        public bool active
-        {
-            get { return activeInHierarchy; }
-            set { SetActive(value); }
-        }
-
         public void SetActive(bool value)
         {
             if (m_Destroyed) return;
@@ -96,12 +87,6 @@ namespace UnityEngine
         // ---- components ----
         public Component AddComponent(Type componentType) { return EngineRuntime.AddComponent(this, componentType, true); }
         public T AddComponent<T>() where T : Component { return (T)EngineRuntime.AddComponent(this, typeof(T), true); }
-
-        public Component AddComponent(string className)
-        {
-            Type t = EngineRuntime.FindType(className);
-            return t != null ? AddComponent(t) : null;
-        }
 
         public Component GetComponent(Type type)
         {
@@ -350,11 +335,6 @@ namespace UnityEngine
             results.Clear();
             foreach (GameObject g in Ancestors(includeInactive)) g.CollectOwn(results);
         }
-
-        // ---- find ----
-        public static GameObject Find(string name) { return EngineRuntime.FindGameObject(name); }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 
         public static GameObject FindGameObjectWithTag(string tag)
         {

@@ -69,15 +69,8 @@ namespace UnityEngine
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { EngineRuntime.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target) { EngineRuntime.DontDestroyOnLoad(target); }
-
-        // ---- Find ----
-        public static Object FindObjectOfType(Type type) { return EngineRuntime.FindObjectOfType(type, false); }
-        public static Object FindObjectOfType(Type type, bool includeInactive) { return EngineRuntime.FindObjectOfType(type, includeInactive); }
         public static T FindObjectOfType<T>() where T : Object { return (T)EngineRuntime.FindObjectOfType(typeof(T), false); }
         public static T FindObjectOfType<T>(bool includeInactive) where T : Object { return (T)EngineRuntime.FindObjectOfType(typeof(T), includeInactive); }
-
-        public static Object[] FindObjectsOfType(Type type) { return EngineRuntime.FindObjectsOfType(type, false).ToArray(); }
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive) { return EngineRuntime.FindObjectsOfType(type, includeInactive).ToArray(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return Cast<T>(EngineRuntime.FindObjectsOfType(typeof(T), false)); }
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object { return Cast<T>(EngineRuntime.FindObjectsOfType(typeof(T), includeInactive)); }
 

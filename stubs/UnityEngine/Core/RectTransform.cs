@@ -157,8 +157,6 @@ namespace UnityEngine
             }
         }
 
-        public Object drivenByObject { get { return null; } }
-
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
             int i = (int)axis;
@@ -234,7 +232,5 @@ namespace UnityEngine
         {
             if (m_AnchorMin != m_AnchorMax) DimensionsChanged();
         }
-
-        internal static void RaiseReapply(RectTransform rt) { reapplyDrivenProperties?.Invoke(rt); }
     }
 }

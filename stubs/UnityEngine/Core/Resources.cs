@@ -50,8 +50,6 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object { return LoadFile(path, typeof(T)) as T; }
 
         public static Object[] LoadAll(string path) { return new Object[0]; }
-        public static Object[] LoadAll(string path, Type systemTypeInstance) { return new Object[0]; }
-        public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
 
 
 

@@ -37,13 +37,6 @@ namespace UnityEngine
             fullScreen = fullscreen;
         }
 
-        public static void SetResolution(int width, int height, FullScreenMode fullscreenMode)
-        {
-            s_Width = width;
-            s_Height = height;
-            fullScreenMode = fullscreenMode;
-        }
-
         public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate) { SetResolution(width, height, fullscreen); }
 
         internal static void ResetState()

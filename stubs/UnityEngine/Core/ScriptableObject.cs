@@ -7,12 +7,6 @@ namespace UnityEngine
     {
         public ScriptableObject() { }
 
-        public static ScriptableObject CreateInstance(string className)
-        {
-            Type t = EngineRuntime.FindType(className);
-            return t != null ? CreateInstance(t) : null;
-        }
-
         public static ScriptableObject CreateInstance(Type type)
         {
             ScriptableObject so = (ScriptableObject)EngineRuntime.CreateInstanceRaw(type);
@@ -23,7 +17,5 @@ namespace UnityEngine
         }
 
         public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-
-        public void SetDirty() { }
     }
 }

@@ -181,6 +181,32 @@ namespace UnityEngine
                 try { f.SetValue(dst, c); }
                 catch (ArgumentException) { }
             }
+            // a script derived from an engine component (a Slider subclass ...): the engine part is copied too, as Unity
+            // serializes it (the slider's handle, fill, range and value)
+            Type b = engine ? null : EngineBase(t);
+            if (b != null) CopyObjectFieldsOf(src, dst, b);
+        }
+
+        // the first engine class a script derives from, other than MonoBehaviour/Behaviour/Component/Object; or null
+        static Type EngineBase(Type t)
+        {
+            for (Type x = t.BaseType; x != null; x = x.BaseType)
+                if (SerializationRules.IsEngineType(x))
+                    return x == typeof(MonoBehaviour) || x == typeof(Behaviour) || x == typeof(Component) || x == typeof(Object)
+                        || x == typeof(ScriptableObject) ? null : x;
+            return null;
+        }
+
+        void CopyObjectFieldsOf(object src, object dst, Type engineType)
+        {
+            foreach (FieldInfo f in SerializationRules.AllFields(engineType))
+            {
+                if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                object c = CopyValue(f.GetValue(src), true);
+                if (c == Skip) continue;
+                try { f.SetValue(dst, c); }
+                catch (ArgumentException) { }
+            }
         }
 
         // Copies a (non-component) asset: Instantiate(material), Instantiate(scriptableObject) ...

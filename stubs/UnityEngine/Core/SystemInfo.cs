@@ -5,13 +5,8 @@ namespace UnityEngine
 {
     public class SystemInfo
     {
-        public const string unsupportedIdentifier = "n/a";
 
         public static bool supportsImageEffects { get { return true; } }
-        public static bool supportsComputeShaders { get { return false; } }
-        public static bool supportsInstancing { get { return true; } }
-        public static bool supportsRenderTextures { get { return true; } }
-        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
 
         public static OperatingSystemFamily operatingSystemFamily
         {
@@ -23,16 +18,6 @@ namespace UnityEngine
                 return OperatingSystemFamily.Other;
             }
         }
-
-        public static string deviceName { get { return Environment.MachineName; } }
-        public static string deviceModel { get { return "PC"; } }
-        public static string deviceUniqueIdentifier { get { return "00000000000000000000000000000000"; } }
-        public static int processorCount { get { return Environment.ProcessorCount; } }
-        public static string processorType { get { return "CPU"; } }
-        public static int systemMemorySize { get { return 8192; } }
-        public static int graphicsMemorySize { get { return 1024; } }
-        public static string graphicsDeviceName { get { return "Null Device"; } }
-        public static int maxTextureSize { get { return 16384; } }
     }
 
     public enum OperatingSystemFamily

@@ -12,18 +12,15 @@ namespace UnityEngine
         internal static bool s_InFixedStep;
         static float s_TimeScale = 1f;
         static float s_FixedDeltaTime = 0.02f;
-        static float s_MaximumDeltaTime = 0.3333333f;
 
         internal static float FrameDuration { get { return EngineHost.FrameDuration; } }
 
         public static float time { get { return s_InFixedStep ? (float)s_FixedTime : (float)s_Time; } }
         public static float unscaledTime { get { return (float)s_Unscaled; } }
         public static float realtimeSinceStartup { get { return (float)s_Unscaled; } }
-        public static float fixedTime { get { return (float)s_FixedTime; } }
 
         public static float deltaTime { get { return s_InFixedStep ? s_FixedDeltaTime : FrameDuration * s_TimeScale; } }
         public static float unscaledDeltaTime { get { return FrameDuration; } }
-        public static float smoothDeltaTime { get { return FrameDuration * s_TimeScale; } }
 
         public static float fixedDeltaTime
         {

@@ -83,36 +83,6 @@ namespace UnityEngine
             return m_Keys.Count - 1;
         }
 
-        public int AddKey(float time, float value)
-        {
-            int index = InsertSorted(new Keyframe(time, value));
-            if (index >= 0) SmoothTangents(index, 0f);
-            return index;
-        }
-        public int AddKey(Keyframe key) => InsertSorted(key);
-
-        public int MoveKey(int index, Keyframe key)
-        {
-            if (index < 0 || index >= m_Keys.Count) throw new ArgumentException("Index out of bounds.");
-            float oldTime = m_Keys[index].time;
-            m_Keys.RemoveAt(index);
-            int newIndex = InsertSorted(key);
-            if (newIndex < 0)
-            {
-                // A key already sits at that time: the moved key keeps its old time, as in Unity.
-                key.time = oldTime;
-                m_Keys.Insert(index, key);
-                return index;
-            }
-            return newIndex;
-        }
-
-        public void RemoveKey(int index)
-        {
-            if (index < 0 || index >= m_Keys.Count) throw new ArgumentException("Index out of bounds.");
-            m_Keys.RemoveAt(index);
-        }
-
         public void SmoothTangents(int index, float weight)
         {
             if (index < 0 || index >= m_Keys.Count) return;
@@ -196,9 +166,6 @@ namespace UnityEngine
             float h11 = t3 - t2;
             return h00 * k0.value + h10 * m0 + h01 * k1.value + h11 * m1;
         }
-
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-            => Linear(timeStart, value, timeEnd, value);
 
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {

@@ -39,7 +39,6 @@ namespace UnityEngine
             amount *= .5f;
             extents += new Vector3(amount, amount, amount);
         }
-        public void Expand(Vector3 amount) { extents += amount * .5f; }
 
         public bool Intersects(Bounds bounds)
         {
@@ -54,19 +53,11 @@ namespace UnityEngine
             return point.x >= mn.x && point.x <= mx.x && point.y >= mn.y && point.y <= mx.y && point.z >= mn.z && point.z <= mx.z;
         }
 
-        public float SqrDistance(Vector3 point)
-        {
-            Vector3 c = ClosestPoint(point);
-            return (c - point).sqrMagnitude;
-        }
-
         public Vector3 ClosestPoint(Vector3 point)
         {
             Vector3 mn = min, mx = max;
             return new Vector3(Mathf.Clamp(point.x, mn.x, mx.x), Mathf.Clamp(point.y, mn.y, mx.y), Mathf.Clamp(point.z, mn.z, mx.z));
         }
-
-        public bool IntersectRay(Ray ray) => IntersectRay(ray, out _);
         public bool IntersectRay(Ray ray, out float distance)
         {
             // Slab method; a ray that starts inside the box reports distance 0.
@@ -101,7 +92,6 @@ namespace UnityEngine
         public override int GetHashCode() => center.GetHashCode() ^ (extents.GetHashCode() << 2);
 
         public override string ToString() => ToString(null, null);
-        public string ToString(string format) => ToString(format, null);
         public string ToString(string format, IFormatProvider formatProvider)
         {
             if (string.IsNullOrEmpty(format)) format = "F1";

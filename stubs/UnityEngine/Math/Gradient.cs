@@ -38,17 +38,6 @@ namespace UnityEngine
 
         public GradientMode mode { get; set; } = GradientMode.Blend;
 
-        public GradientColorKey[] colorKeys
-        {
-            get => (GradientColorKey[])m_ColorKeys.Clone();
-            set => m_ColorKeys = Sorted(value);
-        }
-        public GradientAlphaKey[] alphaKeys
-        {
-            get => (GradientAlphaKey[])m_AlphaKeys.Clone();
-            set => m_AlphaKeys = Sorted(value);
-        }
-
         static GradientColorKey[] Sorted(GradientColorKey[] keys)
         {
             var copy = keys == null ? new GradientColorKey[0] : (GradientColorKey[])keys.Clone();
@@ -60,20 +49,6 @@ namespace UnityEngine
             var copy = keys == null ? new GradientAlphaKey[0] : (GradientAlphaKey[])keys.Clone();
             Array.Sort(copy, (a, b) => a.time.CompareTo(b.time));
             return copy;
-        }
-
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-        {
-            m_ColorKeys = Sorted(colorKeys);
-            m_AlphaKeys = Sorted(alphaKeys);
-        }
-
-        public Color Evaluate(float time)
-        {
-            time = Mathf.Clamp01(time);
-            Color c = EvaluateColor(time);
-            c.a = EvaluateAlpha(time);
-            return c;
         }
 
         Color EvaluateColor(float time)

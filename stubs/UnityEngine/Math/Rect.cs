@@ -25,15 +25,6 @@ namespace UnityEngine
             m_XMin = source.m_XMin; m_YMin = source.m_YMin; m_Width = source.m_Width; m_Height = source.m_Height;
         }
 
-        public static Rect zero => new Rect(0.0f, 0.0f, 0.0f, 0.0f);
-
-        public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) => new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
-
-        public void Set(float x, float y, float width, float height)
-        {
-            m_XMin = x; m_YMin = y; m_Width = width; m_Height = height;
-        }
-
         public float x { get => m_XMin; set => m_XMin = value; }
         public float y { get => m_YMin; set => m_YMin = value; }
         public Vector2 position
@@ -88,13 +79,6 @@ namespace UnityEngine
             => (point.x >= xMin) && (point.x < xMax) && (point.y >= yMin) && (point.y < yMax);
         public bool Contains(Vector3 point)
             => (point.x >= xMin) && (point.x < xMax) && (point.y >= yMin) && (point.y < yMax);
-        public bool Contains(Vector3 point, bool allowInverse)
-        {
-            if (!allowInverse) return Contains(point);
-            bool xAxis = width < 0f && (point.x <= xMin) && (point.x > xMax) || width >= 0f && (point.x >= xMin) && (point.x < xMax);
-            bool yAxis = height < 0f && (point.y <= yMin) && (point.y > yMax) || height >= 0f && (point.y >= yMin) && (point.y < yMax);
-            return xAxis && yAxis;
-        }
 
         static Rect OrderMinMax(Rect rect)
         {
@@ -105,12 +89,6 @@ namespace UnityEngine
 
         public bool Overlaps(Rect other)
             => other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
-        public bool Overlaps(Rect other, bool allowInverse)
-        {
-            Rect self = this;
-            if (allowInverse) { self = OrderMinMax(self); other = OrderMinMax(other); }
-            return self.Overlaps(other);
-        }
 
         public static bool operator !=(Rect lhs, Rect rhs) => !(lhs == rhs);
         public static bool operator ==(Rect lhs, Rect rhs) => lhs.x == rhs.x && lhs.y == rhs.y && lhs.width == rhs.width && lhs.height == rhs.height;
@@ -120,7 +98,6 @@ namespace UnityEngine
         public bool Equals(Rect other) => x.Equals(other.x) && y.Equals(other.y) && width.Equals(other.width) && height.Equals(other.height);
 
         public override string ToString() => ToString(null, null);
-        public string ToString(string format) => ToString(format, null);
         public string ToString(string format, IFormatProvider formatProvider)
         {
             if (string.IsNullOrEmpty(format)) format = "F2";

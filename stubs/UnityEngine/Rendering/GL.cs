@@ -3,9 +3,6 @@ namespace UnityEngine
 {
     public static class GL
     {
-        public const int TRIANGLES = 4;
-        public const int QUADS = 7;
-        public const int LINES = 1;
 
         public static void PushMatrix() { }
         public static void PopMatrix() { }

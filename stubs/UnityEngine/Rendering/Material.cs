@@ -118,11 +118,6 @@ namespace UnityEngine
         public float GetFloat(string name) => GetFloat(Shader.PropertyToID(name));
         public float GetFloat(int nameID) => m_Floats.TryGetValue(nameID, out float f) ? f : 0f;
 
-        public void SetInt(string name, int value) => SetFloat(Shader.PropertyToID(name), value);
-        public void SetInt(int nameID, int value) => SetFloat(nameID, value);
-        public int GetInt(string name) => (int)GetFloat(name);
-        public int GetInt(int nameID) => (int)GetFloat(nameID);
-
         public void SetColor(string name, Color value) => SetColor(Shader.PropertyToID(name), value);
         public void SetColor(int nameID, Color value) { m_Vectors[nameID] = (Vector4)value; }
         public Color GetColor(string name) => GetColor(Shader.PropertyToID(name));
@@ -132,8 +127,6 @@ namespace UnityEngine
         public void SetVector(int nameID, Vector4 value) { m_Vectors[nameID] = value; }
         public Vector4 GetVector(string name) => GetVector(Shader.PropertyToID(name));
         public Vector4 GetVector(int nameID) => m_Vectors.TryGetValue(nameID, out Vector4 v) ? v : Vector4.zero;
-
-        public void SetMatrix(string name, Matrix4x4 value) => SetMatrix(Shader.PropertyToID(name), value);
         public void SetMatrix(int nameID, Matrix4x4 value) { m_Matrices[nameID] = value; }
 
         public void SetTexture(string name, Texture value) => SetTexture(Shader.PropertyToID(name), value);
@@ -157,18 +150,6 @@ namespace UnityEngine
         {
             if ((object)mat == null) return;
             CopyFrom(mat);
-        }
-
-        // ---- keywords ----
-        public string[] shaderKeywords
-        {
-            get { return m_Keywords.ToArray(); }
-            set
-            {
-                m_Keywords.Clear();
-                if (value == null) return;
-                foreach (string k in value) if (!string.IsNullOrEmpty(k) && !m_Keywords.Contains(k)) m_Keywords.Add(k);
-            }
         }
 
         public void EnableKeyword(string keyword) { if (!m_Keywords.Contains(keyword)) m_Keywords.Add(keyword); }

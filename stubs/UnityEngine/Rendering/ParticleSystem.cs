@@ -72,10 +72,6 @@ namespace UnityEngine
 
         public MainModule main => new MainModule(this);
 
-        public bool isPlaying => m_Playing && IsAlive(false);
-
-        public void Play() => Play(true);
-
         public void Play(bool withChildren)
         {
             foreach (ParticleSystem ps in Systems(withChildren))
@@ -87,8 +83,6 @@ namespace UnityEngine
             }
         }
 
-        public void Stop() => Stop(true);
-
         public void Stop(bool withChildren)
         {
             foreach (ParticleSystem ps in Systems(withChildren))
@@ -98,8 +92,6 @@ namespace UnityEngine
                 ps.m_StopTime = Time.time;
             }
         }
-
-        public void Clear() => Clear(true);
 
         public void Clear(bool withChildren)
         {

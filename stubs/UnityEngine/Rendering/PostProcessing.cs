@@ -17,8 +17,6 @@ namespace UnityEngine.Rendering.PostProcessing
 
         public ParameterOverride() { }
         public ParameterOverride(T value) { this.value = value; }
-
-        public static implicit operator T(ParameterOverride<T> prop) => prop.value;
     }
 
     [Serializable] public sealed class FloatParameter : ParameterOverride<float> { }

@@ -22,9 +22,6 @@ namespace UnityEngine
 
         internal override bool IsEnabledFlag { get { return m_Enabled; } }
 
-        /// <summary>Unity: visible by some camera. Here: enabled and in an active object.</summary>
-        public bool isVisible => m_Enabled && gameObject != null && gameObject.activeInHierarchy;
-
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
         public bool receiveShadows { get; set; } = true;
         public bool castShadows

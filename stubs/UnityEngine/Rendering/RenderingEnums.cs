@@ -41,19 +41,6 @@ namespace UnityEngine.Rendering
         OneMinusSrcAlpha = 10,
     }
 
-    public enum CompareFunction
-    {
-        Disabled = 0,
-        Never = 1,
-        Less = 2,
-        Equal = 3,
-        LessEqual = 4,
-        Greater = 5,
-        NotEqual = 6,
-        GreaterEqual = 7,
-        Always = 8,
-    }
-
     public enum CameraEvent
     {
         BeforeDepthTexture = 0,

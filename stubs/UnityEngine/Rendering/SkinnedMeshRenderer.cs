@@ -14,11 +14,6 @@ namespace UnityEngine
             set { m_Bones = value == null ? new Transform[0] : (Transform[])value.Clone(); }
         }
 
-        public Bounds localBounds
-        {
-            get { return sharedMesh != null ? sharedMesh.bounds : default(Bounds); }
-        }
-
         internal override Bounds? LocalBounds() => sharedMesh != null ? sharedMesh.bounds : (Bounds?)null;
     }
 }

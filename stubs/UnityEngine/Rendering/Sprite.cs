@@ -35,7 +35,6 @@ namespace UnityEngine
         public Rect rect => m_Rect;
         public Rect textureRect => m_Rect;
         public Vector2 pivot => m_Pivot;
-        public float pixelsPerUnit => m_PixelsPerUnit;
 
         /// <summary>The sprite's box in local units (pivot at the origin).</summary>
         public Bounds bounds

@@ -37,7 +37,6 @@ namespace UnityEngine
 
         /// <summary>New size; the pixels are cleared (as Unity leaves them undefined).</summary>
         public bool Reinitialize(int width, int height) { Allocate(Math.Max(0, width), Math.Max(0, height)); return true; }
-        public bool Resize(int width, int height) => Reinitialize(width, height);
 
         public override int width { get { return m_Width; } set { throw new Exception("Texture2D.width can't be set; use Reinitialize"); } }
         public override int height { get { return m_Height; } set { throw new Exception("Texture2D.height can't be set; use Reinitialize"); } }

@@ -53,8 +53,5 @@ namespace ProBuilder2.Common
             this.status = status;
             this.notification = notification;
         }
-
-        internal static pb_ActionResult Success { get { return new pb_ActionResult(Status.Success, ""); } }
-        internal static pb_ActionResult Fail(string why) { return new pb_ActionResult(Status.Failure, why); }
     }
 }

@@ -13,8 +13,6 @@ namespace UnityEngine.SceneManagement
 
         public int handle { get { return m_Handle; } }
 
-        public bool IsValid() { return Data != null; }
-
         public string name
         {
             get { SceneData d = Data; return d != null ? d.name : null; }
@@ -23,21 +21,6 @@ namespace UnityEngine.SceneManagement
 
         public string path { get { SceneData d = Data; return d != null ? d.path : null; } }
         public int buildIndex { get { SceneData d = Data; return d != null ? d.buildIndex : -1; } }
-        public bool isLoaded { get { SceneData d = Data; return d != null && d.isLoaded; } }
-        public bool isDirty { get { return false; } }
-
-        public GameObject[] GetRootGameObjects()
-        {
-            SceneData d = Data;
-            return d != null ? EngineRuntime.Roots(d).ToArray() : new GameObject[0];
-        }
-
-        public void GetRootGameObjects(List<GameObject> rootGameObjects)
-        {
-            rootGameObjects.Clear();
-            SceneData d = Data;
-            if (d != null) rootGameObjects.AddRange(EngineRuntime.Roots(d));
-        }
 
         public static bool operator ==(Scene lhs, Scene rhs) { return lhs.m_Handle == rhs.m_Handle; }
         public static bool operator !=(Scene lhs, Scene rhs) { return lhs.m_Handle != rhs.m_Handle; }

@@ -11,8 +11,6 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene> sceneUnloaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCount { get { return SceneData.s_Loaded.Count; } }
-
         public static Scene GetActiveScene() { return new Scene(SceneData.Active.handle); }
 
         internal static void SetActive(SceneData d)
@@ -37,22 +35,14 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { SceneLoader.Queue(sceneBuildIndex, mode, false); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { SceneLoader.Queue(ResolveName(sceneName), mode, false); }
 
-        public static Scene LoadScene(int sceneBuildIndex, LoadSceneParameters parameters)
-        {
-            return SceneLoader.QueueWithScene(sceneBuildIndex, parameters.loadSceneMode);
-        }
-
         public static Scene LoadScene(string sceneName, LoadSceneParameters parameters)
         {
             return SceneLoader.QueueWithScene(ResolveName(sceneName), parameters.loadSceneMode);
         }
 
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return SceneLoader.Queue(sceneBuildIndex, mode, true); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return SceneLoader.Queue(ResolveName(sceneName), mode, true); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneParameters parameters) { return SceneLoader.Queue(sceneBuildIndex, parameters.loadSceneMode, true); }
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneParameters parameters) { return SceneLoader.Queue(ResolveName(sceneName), parameters.loadSceneMode, true); }
 
 
 

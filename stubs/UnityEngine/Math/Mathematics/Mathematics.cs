@@ -13,7 +13,6 @@ namespace Unity.Mathematics
         public float3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 
         public static implicit operator float3(UnityEngine.Vector3 v) => new float3(v.x, v.y, v.z);
-        public static implicit operator UnityEngine.Vector3(float3 v) => new UnityEngine.Vector3(v.x, v.y, v.z);
 
         public static float3 operator +(float3 a, float3 b) => new float3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static float3 operator -(float3 a, float3 b) => new float3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -34,9 +33,6 @@ namespace Unity.Mathematics
         public float w;
 
         public float4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-
-        public static implicit operator float4(UnityEngine.Vector4 v) => new float4(v.x, v.y, v.z, v.w);
-        public static implicit operator UnityEngine.Vector4(float4 v) => new UnityEngine.Vector4(v.x, v.y, v.z, v.w);
 
         public bool Equals(float4 rhs) => x == rhs.x && y == rhs.y && z == rhs.z && w == rhs.w;
         public override bool Equals(object o) => o is float4 v && Equals(v);
@@ -73,13 +69,6 @@ namespace Unity.Mathematics
         {
             state = seed;
             if (seed == 0) throw new ArgumentException("Seed must be non-zero");
-            NextState();
-        }
-
-        public void InitState(uint seed = 0x6E624EB7u)
-        {
-            if (seed == 0) throw new ArgumentException("Seed must be non-zero");
-            state = seed;
             NextState();
         }
 

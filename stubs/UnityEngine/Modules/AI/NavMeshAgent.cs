@@ -22,12 +22,6 @@ namespace UnityEngine.AI
         public bool updatePosition { get; set; } = true;
         public bool updateRotation { get; set; } = true;
 
-        public bool isStopped
-        {
-            get { return m_IsStopped; }
-            set { m_IsStopped = value; if (value) velocity = Vector3.zero; }
-        }
-
         public Vector3 velocity { get; set; }
 
         public bool isOnNavMesh => isActiveAndEnabled;
@@ -63,21 +57,6 @@ namespace UnityEngine.AI
             m_Destination = target;
             m_DestinationSet = true;
             m_HasPath = Vector3.Distance(transform.position, target) > 0f;
-            return true;
-        }
-
-        public void ResetPath()
-        {
-            m_HasPath = false;
-            velocity = Vector3.zero;
-        }
-
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            m_HasPath = false;
-            m_DestinationSet = false;
-            velocity = Vector3.zero;
             return true;
         }
 

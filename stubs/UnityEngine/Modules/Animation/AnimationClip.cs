@@ -15,11 +15,7 @@ namespace UnityEngine
 
         /// <summary>Length in seconds (1 s for a blank placeholder; SetCurve widens it to the curve's last key).</summary>
         public float length => m_Length;
-
-        public float frameRate { get; set; } = 60f;
-        public bool legacy { get; set; }
         public WrapMode wrapMode { get; set; }
-        public Bounds localBounds { get; set; }
 
         /// <summary>Whether the clip loops (from its wrap mode; Unity reads it from the import settings).</summary>
         public override bool isLooping => wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong;
@@ -50,14 +46,6 @@ namespace UnityEngine
         }
 
         internal List<AnimationEvent> EventList => m_Events;
-
-        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
-        {
-            if (curve == null || curve.length == 0) return;
-            float last = curve[curve.length - 1].time;
-            m_Length = m_HasCurves ? Mathf.Max(m_Length, last) : last;
-            m_HasCurves = true;
-        }
     }
 
     /// <summary>Stand-in for Unity: UnityEngine.Motion (base of AnimationClip).</summary>

@@ -88,9 +88,6 @@ namespace UnityEngine
         }
 
         public Quaternion rootRotation { get { return transform.rotation; } set { transform.rotation = value; } }
-        public Vector3 deltaPosition => Vector3.zero;
-        public Vector3 velocity => Vector3.zero;
-        public Vector3 angularVelocity => Vector3.zero;
 
         // ---- parameters ----
 
@@ -103,10 +100,7 @@ namespace UnityEngine
             }
             return p;
         }
-
-        public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
         public void SetFloat(int id, float value) { Param p = GetParam(id, ParamType.Float); p.f = value; p.i = (int)value; }
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(StringToHash(name), value, dampTime, deltaTime); }
 
         public void SetFloat(int id, float value, float dampTime, float deltaTime)
         {
@@ -117,26 +111,13 @@ namespace UnityEngine
 
         public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
         public float GetFloat(int id) { return m_Params.TryGetValue(id, out Param p) ? (p.type == ParamType.Float ? p.f : p.i) : 0f; }
-
-        public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
         public void SetInteger(int id, int value) { Param p = GetParam(id, ParamType.Int); p.i = value; p.f = value; }
-        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
         public int GetInteger(int id) { return m_Params.TryGetValue(id, out Param p) ? (p.type == ParamType.Float ? (int)p.f : p.i) : 0; }
-
-        public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
         public void SetBool(int id, bool value) { GetParam(id, ParamType.Bool).b = value; }
         public bool GetBool(string name) { return GetBool(StringToHash(name)); }
         public bool GetBool(int id) { return m_Params.TryGetValue(id, out Param p) && p.b; }
-
-        /// <summary>A trigger stays set until ResetTrigger (no transitions consume it here).</summary>
-        public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
         public void SetTrigger(int id) { GetParam(id, ParamType.Trigger).b = true; }
-        public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
         public void ResetTrigger(int id) { if (m_Params.TryGetValue(id, out Param p)) p.b = false; }
-
-        // ---- layers ----
-
-        public int layerCount => Math.Max(1, m_Layers.Count);
 
         LayerState Layer(int layer)
         {
@@ -146,16 +127,6 @@ namespace UnityEngine
         }
 
         public string GetLayerName(int layerIndex) { return layerIndex == 0 ? BaseLayerName : "Layer " + layerIndex; }
-
-        public int GetLayerIndex(string layerName)
-        {
-            if (layerName == BaseLayerName) return 0;
-            for (int i = 1; i < m_Layers.Count; i++) if (GetLayerName(i) == layerName) return i;
-            return -1;
-        }
-
-        public float GetLayerWeight(int layerIndex) { return Layer(layerIndex).weight; }
-        public void SetLayerWeight(int layerIndex, float weight) { Layer(layerIndex).weight = weight; }
 
         // ---- states ----
 
@@ -180,16 +151,6 @@ namespace UnityEngine
 
         float StateLength(LayerState ls) { return ls.clip != null && ls.clip.length > 0f ? ls.clip.length : 1f; }
 
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            PlayState(stateName, StringToHash(ShortName(stateName)), layer, normalizedTime);
-        }
-
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            PlayState(null, stateNameHash, layer, normalizedTime);
-        }
-
         void PlayState(string stateName, int hash, int layer, float normalizedTime)
         {
             LayerState ls = Layer(layer);
@@ -200,17 +161,6 @@ namespace UnityEngine
             }
             EnterState(stateName, hash, layer, 0f);
             ls.time = normalizedTime * StateLength(ls);
-        }
-
-        /// <summary>The transition is instant here; the state starts at the normalized offset (0 when not given).</summary>
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity, float normalizedTransitionTime = 0f)
-        {
-            CrossFadeNormalized(stateName, StringToHash(ShortName(stateName)), layer, normalizedTimeOffset);
-        }
-
-        public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity, float normalizedTransitionTime = 0f)
-        {
-            CrossFadeNormalized(null, stateHashName, layer, normalizedTimeOffset);
         }
 
         void CrossFadeNormalized(string stateName, int hash, int layer, float normalizedTimeOffset)
@@ -224,11 +174,6 @@ namespace UnityEngine
         public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f, float normalizedTransitionTime = 0f)
         {
             EnterState(stateName, StringToHash(ShortName(stateName)), layer, fixedTimeOffset);
-        }
-
-        public void CrossFadeInFixedTime(int stateHashName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f, float normalizedTransitionTime = 0f)
-        {
-            EnterState(null, stateHashName, layer, fixedTimeOffset);
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

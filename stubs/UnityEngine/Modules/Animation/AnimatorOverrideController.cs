@@ -12,23 +12,11 @@ namespace UnityEngine
         public AnimatorOverrideController() { }
         public AnimatorOverrideController(RuntimeAnimatorController controller) { m_Base = controller; }
 
-        public RuntimeAnimatorController runtimeAnimatorController
-        {
-            get { return m_Base; }
-            set { m_Base = value; m_Overrides.Clear(); }
-        }
-
         AnimationClip Original(string name)
         {
             if (m_Base == null) return null;
             foreach (AnimationClip c in m_Base.animationClips) if (c != null && c.name == name) return c;
             return null;
-        }
-
-        public AnimationClip this[string name]
-        {
-            get { AnimationClip o = Original(name); return o == null ? null : this[o]; }
-            set { AnimationClip o = Original(name); if (o != null) this[o] = value; }
         }
 
         public AnimationClip this[AnimationClip clip]

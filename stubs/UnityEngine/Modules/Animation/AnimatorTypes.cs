@@ -11,19 +11,8 @@ namespace UnityEngine
         internal float m_Length;
         internal float m_Speed;
         internal bool m_Loop;
-
-        public bool IsName(string name)
-        {
-            int h = Animator.StringToHash(name);
-            return h == m_FullPath || h == m_Name || h == m_Path;
-        }
-
-        public int fullPathHash => m_FullPath;
-        public int shortNameHash => m_Name;
         public float normalizedTime => m_NormalizedTime;
         public float length => m_Length;
-        public float speed => m_Speed;
-        public bool loop => m_Loop;
     }
 
     public struct AnimatorClipInfo
@@ -32,7 +21,6 @@ namespace UnityEngine
         internal float m_Weight;
 
         public AnimationClip clip => m_Clip;
-        public float weight => m_Weight;
     }
 
     public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }

@@ -15,14 +15,6 @@ namespace UnityEngine
 
         public virtual AnimationClip[] animationClips => m_Clips.ToArray();
 
-        /// <summary>Stand-in only (not Unity API): the state of that name (layer 0) plays the clip.</summary>
-        public void SetStateClip(string stateName, AnimationClip clip)
-        {
-            if (stateName == null) throw new ArgumentNullException(nameof(stateName));
-            m_StateClips[stateName] = clip;
-            if (clip != null && !m_Clips.Contains(clip)) m_Clips.Add(clip);
-        }
-
         /// <summary>The clip a state plays, or null.</summary>
         internal virtual AnimationClip ClipOfState(string stateName, int shortNameHash)
         {

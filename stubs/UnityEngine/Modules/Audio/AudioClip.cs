@@ -39,8 +39,6 @@ namespace UnityEngine
         public int samples => m_Samples;
         public int channels => m_Channels;
         public int frequency => m_Frequency;
-        public AudioClipLoadType loadType => AudioClipLoadType.DecompressOnLoad;
-        public AudioDataLoadState loadState => m_LoadState;
 
         public bool LoadAudioData() { m_LoadState = AudioDataLoadState.Loaded; return true; }
         public bool UnloadAudioData() { m_LoadState = AudioDataLoadState.Unloaded; return true; }

@@ -12,8 +12,6 @@ namespace UnityEngine.Audio
 
         internal AudioMixer() { }
 
-        public AudioMixerGroup outputAudioMixerGroup { get; set; }
-
         public bool SetFloat(string name, float value)
         {
             if (name == null) return false;
@@ -35,17 +33,6 @@ namespace UnityEngine.Audio
             if (string.IsNullOrEmpty(subPath)) return m_Groups.ToArray();
             return m_Groups.FindAll(g => g.name.IndexOf(subPath, System.StringComparison.OrdinalIgnoreCase) >= 0).ToArray();
         }
-
-        public AudioMixerSnapshot FindSnapshot(string name)
-        {
-            AudioMixerSnapshot s = m_Snapshots.Find(x => x.name == name);
-            if (s == null)
-            {
-                s = new AudioMixerSnapshot { name = name, audioMixer = this };
-                m_Snapshots.Add(s);
-            }
-            return s;
-        }
     }
 
     public class AudioMixerGroup : Object
@@ -58,6 +45,5 @@ namespace UnityEngine.Audio
     {
         internal AudioMixerSnapshot() { }
         public AudioMixer audioMixer { get; internal set; }
-        public void TransitionTo(float timeToReach) { }
     }
 }

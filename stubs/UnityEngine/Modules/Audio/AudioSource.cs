@@ -53,7 +53,6 @@ namespace UnityEngine
         public float maxDistance { get; set; } = 500f;
         public AudioRolloffMode rolloffMode { get; set; }
         public float dopplerLevel { get; set; } = 1f;
-        public int priority { get; set; } = 128;
         public AudioMixerGroup outputAudioMixerGroup { get; set; }
 
         static double Now => Time.time;
@@ -136,8 +135,6 @@ namespace UnityEngine
             m_StartTime = Now;
             m_State = State.Playing;
         }
-
-        public void Play(ulong delay) { Play(); }
         public void PlayDelayed(float delay) { Play(); if (m_State == State.Playing) m_StartTime = Now + Math.Max(0f, delay); }
 
         public void Stop()
@@ -147,24 +144,6 @@ namespace UnityEngine
             m_OneShotClip = null;
             m_OneShotEnd = -1;
         }
-
-        public void Pause()
-        {
-            Settle();
-            if (m_State != State.Playing) return;
-            m_PausedPos = RawPosition();
-            m_State = State.Paused;
-        }
-
-        public void UnPause()
-        {
-            if (m_State != State.Paused) return;
-            m_StartPos = m_PausedPos;
-            m_StartTime = Now;
-            m_State = State.Playing;
-        }
-
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {

@@ -49,7 +49,6 @@ namespace Unity.Collections
         }
 
         public int Length => m_Length;
-        public bool IsCreated => m_Array != null;
 
         public T this[int index]
         {
@@ -72,13 +71,6 @@ namespace Unity.Collections
             m_Array = null;
             m_Length = 0;
             m_Start = 0;
-        }
-
-        public JobHandle Dispose(JobHandle inputDeps)
-        {
-            inputDeps.Complete();
-            Dispose();
-            return default;
         }
 
         public T[] ToArray() { return AsSpan().ToArray(); }
@@ -114,18 +106,6 @@ namespace Unity.Collections
             if (start < 0 || length < 0 || start + length > m_Length) throw new ArgumentOutOfRangeException(nameof(start));
             return new NativeArray<T>(m_Array, m_Start + start, length);
         }
-
-        public NativeArray<U> Reinterpret<U>() where U : struct
-        {
-            return new NativeArray<U>(System.Runtime.InteropServices.MemoryMarshal.Cast<T, U>(AsSpan()).ToArray(), Allocator.Temp);
-        }
-
-        public static void Copy(NativeArray<T> src, NativeArray<T> dst) { Copy(src, 0, dst, 0, src.Length); }
-        public static void Copy(NativeArray<T> src, NativeArray<T> dst, int length) { Copy(src, 0, dst, 0, length); }
-        public static void Copy(T[] src, NativeArray<T> dst) { Copy(src, 0, dst, 0, src.Length); }
-        public static void Copy(T[] src, NativeArray<T> dst, int length) { Copy(src, 0, dst, 0, length); }
-        public static void Copy(NativeArray<T> src, T[] dst) { Copy(src, 0, dst, 0, src.Length); }
-        public static void Copy(NativeArray<T> src, T[] dst, int length) { Copy(src, 0, dst, 0, length); }
 
         public static void Copy(NativeArray<T> src, int srcIndex, NativeArray<T> dst, int dstIndex, int length)
         {

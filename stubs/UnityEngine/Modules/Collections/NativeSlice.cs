@@ -16,17 +16,6 @@ namespace Unity.Collections
         public NativeSlice(NativeSlice<T> slice, int start, int length) : this(slice.m_View, start, length) { }
 
         public int Length => m_View.Length;
-        public int Stride => System.Runtime.CompilerServices.Unsafe.SizeOf<T>();
-
-        public T this[int index]
-        {
-            get { return m_View[index]; }
-            set
-            {
-                NativeArray<T> v = m_View;
-                v[index] = value;
-            }
-        }
 
         public NativeSlice<U> SliceConvert<U>() where U : struct
         {
@@ -40,11 +29,5 @@ namespace Unity.Collections
 
         public void CopyTo(T[] array) { m_View.CopyTo(array); }
         public void CopyTo(NativeArray<T> array) { m_View.CopyTo(array); }
-        public void CopyFrom(T[] array) { NativeArray<T> v = m_View; v.CopyFrom(array); }
-        public void CopyFrom(NativeArray<T> array) { NativeArray<T> v = m_View; v.CopyFrom(array); }
-        public void CopyFrom(NativeSlice<T> slice) { NativeArray<T> v = m_View; v.CopyFrom(slice.m_View); }
-        public T[] ToArray() { return m_View.ToArray(); }
-
-        public static implicit operator NativeSlice<T>(NativeArray<T> array) { return new NativeSlice<T>(array); }
     }
 }

@@ -59,13 +59,6 @@ namespace Unity.Entities
             c[typeof(T)] = componentData;
         }
 
-        public T GetComponentData<T>(Entity entity) where T : struct, IComponentData
-        {
-            var c = Comps(entity);
-            if (!c.TryGetValue(typeof(T), out object v)) throw new ArgumentException("A component with type:" + typeof(T).Name + " has not been added to the entity.");
-            return (T)v;
-        }
-
         public void AddSharedComponentData<T>(EntityQuery entityQuery, T componentData) where T : struct, ISharedComponentData
         {
             foreach (Entity e in m_World.Matching(entityQuery)) m_World.m_Entities[e][typeof(T)] = componentData;

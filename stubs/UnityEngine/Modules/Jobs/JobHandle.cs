@@ -40,8 +40,6 @@ namespace Unity.Jobs
             if (dependsOn.m_Work != null) m_Work.deps = new List<Work> { dependsOn.m_Work };
         }
 
-        public bool IsCompleted => m_Work == null || m_Work.done;
-
         public void Complete() { m_Work?.Complete(); }
 
         public bool Equals(JobHandle other) { return ReferenceEquals(m_Work, other.m_Work); }
@@ -51,29 +49,9 @@ namespace Unity.Jobs
 
     public static class IJobExtensions
     {
-        public static JobHandle Schedule<T>(this T jobData, JobHandle dependsOn = default) where T : struct, IJob
-        {
-            T copy = jobData;
-            return new JobHandle(() => copy.Execute(), dependsOn);
-        }
-
-        public static void Run<T>(this T jobData) where T : struct, IJob
-        {
-            jobData.Execute();
-        }
     }
 
     public static class IJobParallelForExtensions
     {
-        public static JobHandle Schedule<T>(this T jobData, int arrayLength, int innerloopBatchCount, JobHandle dependsOn = default) where T : struct, IJobParallelFor
-        {
-            T copy = jobData;
-            return new JobHandle(() => { for (int i = 0; i < arrayLength; i++) copy.Execute(i); }, dependsOn);
-        }
-
-        public static void Run<T>(this T jobData, int arrayLength) where T : struct, IJobParallelFor
-        {
-            for (int i = 0; i < arrayLength; i++) jobData.Execute(i);
-        }
     }
 }

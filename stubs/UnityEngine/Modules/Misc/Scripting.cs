@@ -9,9 +9,4 @@ namespace UnityEngine.Scripting
 
         public static Mode GCMode { get; set; } = Mode.Enabled;
     }
-
-    [AttributeUsage(AttributeTargets.Assembly | AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Enum | AttributeTargets.Constructor | AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Event | AttributeTargets.Interface | AttributeTargets.Delegate, Inherited = false)]
-    public class PreserveAttribute : Attribute
-    {
-    }
 }

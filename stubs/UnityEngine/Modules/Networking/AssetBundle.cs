@@ -29,24 +29,14 @@ namespace UnityEngine
             return FromBytes(new byte[] { 0 }, Path.GetFileName(path));
         }
 
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return new AssetBundleCreateRequest(LoadFromFile(path)); }
-
         public static AssetBundle LoadFromMemory(byte[] binary) { return FromBytes(binary, ""); }
-        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { return new AssetBundleCreateRequest(LoadFromMemory(binary)); }
-
-        public bool Contains(string name) { return false; }
 
         public Object LoadAsset(string name) { return null; }
         public Object LoadAsset(string name, Type type) { return null; }
         public T LoadAsset<T>(string name) where T : Object { return null; }
 
         public AssetBundleRequest LoadAssetAsync(string name) { return new AssetBundleRequest(); }
-        public AssetBundleRequest LoadAssetAsync(string name, Type type) { return new AssetBundleRequest(); }
-        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return new AssetBundleRequest(); }
-
-        public Object[] LoadAllAssets() { return new Object[0]; }
         public Object[] LoadAllAssets(Type type) { return new Object[0]; }
-        public T[] LoadAllAssets<T>() where T : Object { return new T[0]; }
 
         public string[] GetAllAssetNames() { return new string[0]; }
 
@@ -65,7 +55,5 @@ namespace UnityEngine
         readonly AssetBundle m_Bundle;
 
         internal AssetBundleCreateRequest(AssetBundle bundle) { m_Bundle = bundle; SetDone(); }
-
-        public AssetBundle assetBundle => m_Bundle;
     }
 }

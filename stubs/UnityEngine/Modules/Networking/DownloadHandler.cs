@@ -13,11 +13,8 @@ namespace UnityEngine.Networking
         internal string m_ProcessingError;
 
         public DownloadHandler() { }
-
-        public bool isDone => m_Received;
         public byte[] data => GetData();
         public string text => GetText();
-        public string error => m_ProcessingError;
 
         protected virtual byte[] GetData() { return m_Data; }
 
@@ -59,10 +56,5 @@ namespace UnityEngine.Networking
     public sealed class DownloadHandlerBuffer : DownloadHandler
     {
         public DownloadHandlerBuffer() { }
-
-        public static string GetContent(UnityWebRequest www)
-        {
-            return www?.downloadHandler?.text;
-        }
     }
 }

@@ -21,10 +21,5 @@ namespace UnityEngine.Networking
                 return m_Bundle;
             }
         }
-
-        public static AssetBundle GetContent(UnityWebRequest www)
-        {
-            return (www?.downloadHandler as DownloadHandlerAssetBundle)?.assetBundle;
-        }
     }
 }

@@ -20,10 +20,5 @@ namespace UnityEngine.Networking
                 return m_Clip;
             }
         }
-
-        public static AudioClip GetContent(UnityWebRequest www)
-        {
-            return (www?.downloadHandler as DownloadHandlerAudioClip)?.audioClip;
-        }
     }
 }

@@ -31,10 +31,5 @@ namespace UnityEngine.Networking
             if (t.LoadImage(m_Data)) m_Texture = t;
             else m_ProcessingError = "Failed to decode texture data";
         }
-
-        public static Texture2D GetContent(UnityWebRequest www)
-        {
-            return (www?.downloadHandler as DownloadHandlerTexture)?.texture;
-        }
     }
 }

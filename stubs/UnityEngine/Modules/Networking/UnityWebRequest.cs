@@ -127,16 +127,10 @@ namespace UnityEngine.Networking
 
         public string error => Finish() ? m_Call.Error : null;
 
-        [Obsolete("Use result == Result.ConnectionError.")]
-        public bool isNetworkError => result == Result.ConnectionError;
-
         [Obsolete("Use result == Result.ProtocolError.")]
         public bool isHttpError => result == Result.ProtocolError;
 
-        public long responseCode => m_Call == null ? -1 : m_Call.ResponseCode;
-
         public float downloadProgress => m_Call == null ? -1f : m_Call.DownloadProgress;
-        public float uploadProgress => m_Call == null ? -1f : m_Call.UploadProgress;
         public ulong downloadedBytes => m_Call == null ? 0UL : (ulong)System.Threading.Interlocked.Read(ref m_Call.BytesDownloaded);
 
         // ---- headers ----
@@ -178,20 +172,6 @@ namespace UnityEngine.Networking
             return new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
         }
 
-        public static UnityWebRequest Put(string uri, string bodyData)
-        {
-            return Put(uri, Encoding.UTF8.GetBytes(bodyData ?? ""));
-        }
-
-        /// <summary>The string is URL-escaped and sent as application/x-www-form-urlencoded, as Unity does.</summary>
-        public static UnityWebRequest Post(string uri, string postData)
-        {
-            var r = new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), null);
-            byte[] data = string.IsNullOrEmpty(postData) ? null : Encoding.UTF8.GetBytes(WWWTranscoder.DataEncode(postData, Encoding.UTF8));
-            r.uploadHandler = new UploadHandlerRaw(data) { contentType = "application/x-www-form-urlencoded" };
-            return r;
-        }
-
         public static UnityWebRequest Post(string uri, WWWForm formData)
         {
             var r = new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), null);
@@ -200,18 +180,6 @@ namespace UnityEngine.Networking
             r.uploadHandler = new UploadHandlerRaw(data);
             if (formData != null)
                 foreach (var kv in formData.headers) r.SetRequestHeader(kv.Key, kv.Value);
-            return r;
-        }
-
-        public static UnityWebRequest Post(string uri, List<IMultipartFormSection> multipartFormSections)
-        {
-            byte[] boundary = GenerateBoundary();
-            var r = new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), null);
-            byte[] data = SerializeFormSections(multipartFormSections, boundary);
-            r.uploadHandler = new UploadHandlerRaw(data)
-            {
-                contentType = "multipart/form-data; boundary=" + Encoding.UTF8.GetString(boundary, 0, boundary.Length)
-            };
             return r;
         }
 
@@ -249,14 +217,8 @@ namespace UnityEngine.Networking
             W("--" + b + "--\r\n");
             return ms.ToArray();
         }
-
-        public static string EscapeURL(string s) { return EscapeURL(s, Encoding.UTF8); }
         public static string EscapeURL(string s, Encoding e) { return WWWTranscoder.URLEncode(s, e); }
-        public static string UnEscapeURL(string s) { return UnEscapeURL(s, Encoding.UTF8); }
         public static string UnEscapeURL(string s, Encoding e) { return WWWTranscoder.URLDecode(s, e); }
-
-        /// <summary>Blocks until the call ends (stand-in helper for tests and busy-wait callers).</summary>
-        internal void WaitForCompletion(int milliseconds = -1) { m_Call?.Wait(milliseconds); }
     }
 
     /// <summary>Unity's URL escaping: space as '+', other bytes outside [A-Za-z0-9-_.!*'()] as %xx.</summary>

@@ -104,8 +104,6 @@ namespace UnityEngine
         }
 
         public AudioClip GetAudioClip() { return GetAudioClip(true, false, AudioType.UNKNOWN); }
-        public AudioClip GetAudioClip(bool threeD) { return GetAudioClip(threeD, false, AudioType.UNKNOWN); }
-        public AudioClip GetAudioClip(bool threeD, bool stream) { return GetAudioClip(threeD, stream, AudioType.UNKNOWN); }
 
         public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType)
         {
@@ -132,8 +130,6 @@ namespace UnityEngine
         {
             if (!m_Call.Done) m_Call.Abort();
         }
-
-        public static string EscapeURL(string s) { return EscapeURL(s, Encoding.UTF8); }
         public static string EscapeURL(string s, Encoding e) { return WWWTranscoder.URLEncode(s, e); }
     }
 }

@@ -38,7 +38,6 @@ namespace UnityEngine.Networking
         volatile bool m_Done;
         volatile bool m_Started;
         public bool Done => m_Done;
-        public bool Started => m_Started;
 
         public long ResponseCode;
         public byte[] Data;

@@ -23,14 +23,9 @@ namespace UnityEngine
         internal Collider m_Collider;
         internal Vector3 m_Point;
         internal Vector3 m_Normal;
-
-        public CharacterController controller => m_Controller;
         public Collider collider => m_Collider;
-        public Rigidbody rigidbody => m_Collider == null ? null : m_Collider.attachedRigidbody;
-        public GameObject gameObject => m_Collider == null ? null : m_Collider.gameObject;
         public Transform transform => m_Collider == null ? null : m_Collider.transform;
         public Vector3 point => m_Point;
-        public Vector3 normal => m_Normal;
     }
 
     public class CharacterController : Collider
@@ -38,9 +33,7 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public float height { get; set; } = 2f;
         public float radius { get; set; } = 0.5f;
-        public float stepOffset { get; set; } = 0.3f;
         public float skinWidth { get; set; } = 0.08f;
-        public bool detectCollisions { get; set; } = true;
         public bool isGrounded { get; private set; }
         public CollisionFlags collisionFlags { get; private set; }
         public Vector3 velocity { get; private set; }
@@ -88,13 +81,6 @@ namespace UnityEngine
             isGrounded = (flags & CollisionFlags.Below) != 0;
             if (ground != null) gameObject.SendMessage("OnControllerColliderHit", ground, SendMessageOptions.DontRequireReceiver);
             return flags;
-        }
-
-        public bool SimpleMove(Vector3 speed)
-        {
-            Vector3 v = new Vector3(speed.x, 0f, speed.z) + Physics.gravity * Time.deltaTime;
-            Move(v * Time.deltaTime);
-            return isGrounded;
         }
     }
 }

@@ -95,17 +95,6 @@ namespace UnityEngine
             get { return !m_Destroyed && m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; }
         }
 
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            hitInfo = default;
-            if (!IsQueryable) return false;
-            Vector3 d = ray.direction;
-            if (d.sqrMagnitude < 1e-12f) return false;
-            if (!RaycastShape(ray.origin, d.normalized, maxDistance, out hitInfo)) return false;
-            hitInfo.m_Collider = this;
-            return true;
-        }
-
         /// <summary>The point of the shape nearest to position (position itself when inside).</summary>
         public virtual Vector3 ClosestPoint(Vector3 position)
         {

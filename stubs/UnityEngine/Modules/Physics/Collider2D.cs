@@ -15,7 +15,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public Vector2 offset { get; set; }
-        public bool isTrigger { get; set; }
         public PhysicsMaterial2D sharedMaterial { get; set; }
         public virtual Bounds bounds => new Bounds(transform.TransformPoint(offset), Vector3.zero);
     }
@@ -45,12 +44,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector2[] points
-        {
-            get { return m_Paths.Count > 0 ? (Vector2[])m_Paths[0].Clone() : new Vector2[0]; }
-            set { if (m_Paths.Count == 0) m_Paths.Add(null); m_Paths[0] = value == null ? new Vector2[0] : (Vector2[])value.Clone(); }
-        }
-
         public Vector2[] GetPath(int index) { return (Vector2[])m_Paths[index].Clone(); }
 
         public void SetPath(int index, Vector2[] points)
@@ -58,8 +51,6 @@ namespace UnityEngine
             if (index >= m_Paths.Count) pathCount = index + 1;
             m_Paths[index] = points == null ? new Vector2[0] : (Vector2[])points.Clone();
         }
-
-        public void SetPath(int index, List<Vector2> points) { SetPath(index, points == null ? null : points.ToArray()); }
     }
 
     public struct RaycastHit2D
@@ -71,12 +62,7 @@ namespace UnityEngine
         internal Collider2D m_Collider;
 
         public Vector2 point { get { return m_Point; } set { m_Point = value; } }
-        public Vector2 normal { get { return m_Normal; } set { m_Normal = value; } }
         public float distance { get { return m_Distance; } set { m_Distance = value; } }
-        public float fraction { get { return m_Fraction; } set { m_Fraction = value; } }
-        public Collider2D collider => m_Collider;
         public Transform transform => m_Collider == null ? null : m_Collider.transform;
-
-        public static implicit operator bool(RaycastHit2D hit) { return hit.m_Collider != null; }
     }
 }

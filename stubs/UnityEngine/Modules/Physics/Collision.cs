@@ -8,7 +8,6 @@ namespace UnityEngine
         internal Vector3 m_Normal;
 
         public Vector3 point => m_Point;
-        public Vector3 normal => m_Normal;
     }
 
     public class Collision
@@ -22,7 +21,6 @@ namespace UnityEngine
         public Collider collider => m_Collider;
         public GameObject gameObject => m_Collider == null ? null : m_Collider.gameObject;
         public Transform transform => m_Collider == null ? null : m_Collider.transform;
-        public Rigidbody rigidbody => m_Collider == null ? null : m_Collider.attachedRigidbody;
         public Vector3 relativeVelocity => m_RelativeVelocity;
         public ContactPoint[] contacts => m_Contacts;
     }

@@ -15,12 +15,9 @@ namespace UnityEngine
         public Vector3 point { get { return m_Point; } set { m_Point = value; } }
         public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
         public float distance { get { return m_Distance; } set { m_Distance = value; } }
-        public Vector3 barycentricCoordinate { get { return m_Barycentric; } set { m_Barycentric = value; } }
 
         public Collider collider => m_Collider;
         public Transform transform => m_Collider == null ? null : m_Collider.transform;
-        public Rigidbody rigidbody => m_Collider == null ? null : m_Collider.attachedRigidbody;
         public int triangleIndex => m_FaceIndexPlusOne - 1;
-        public Vector2 textureCoord => m_UV;
     }
 }

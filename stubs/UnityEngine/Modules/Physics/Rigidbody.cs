@@ -35,7 +35,6 @@ namespace UnityEngine
 
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
-        public float drag { get; set; }
         public float mass { get { return m_Mass; } set { m_Mass = Mathf.Max(1e-7f, value); } }
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
@@ -54,23 +53,12 @@ namespace UnityEngine
         public bool detectCollisions { get; set; } = true;
         public Vector3 centerOfMass { get; set; }
 
-        public Vector3 position
-        {
-            get { return transform.position; }
-            set { transform.position = value; }
-        }
-
         public Quaternion rotation
         {
             get { return transform.rotation; }
             set { transform.rotation = value; }
         }
-
-        public void MovePosition(Vector3 position) { transform.position = position; }
         public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
-
-        public void Sleep() { m_Sleeping = true; }
-        public void WakeUp() { m_Sleeping = false; }
         public bool IsSleeping() { return m_Sleeping; }
 
         public void ResetCenterOfMass() { centerOfMass = Vector3.zero; }
@@ -94,10 +82,7 @@ namespace UnityEngine
             velocity += DeltaV(force, mode);
         }
 
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
-
         public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(force), mode); }
-        public void AddRelativeForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddRelativeForce(new Vector3(x, y, z), mode); }
 
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
         {
@@ -105,8 +90,6 @@ namespace UnityEngine
             m_Sleeping = false;
             angularVelocity += DeltaV(torque, mode);
         }
-
-        public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddTorque(new Vector3(x, y, z), mode); }
 
         public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { AddTorque(transform.TransformDirection(torque), mode); }
         public void AddRelativeTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddRelativeTorque(new Vector3(x, y, z), mode); }

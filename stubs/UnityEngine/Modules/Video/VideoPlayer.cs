@@ -46,36 +46,21 @@ namespace UnityEngine.Video
             get { return m_Clip; }
             set { if (m_Clip != value) { m_Clip = value; Unprepare(); } }
         }
-
-        public VideoRenderMode renderMode { get; set; } = VideoRenderMode.MaterialOverride;
-        public Camera targetCamera { get; set; }
         public RenderTexture targetTexture { get; set; }
-        public VideoAspectRatio aspectRatio { get; set; } = VideoAspectRatio.FitVertically;
-        public VideoAudioOutputMode audioOutputMode { get; set; } = VideoAudioOutputMode.AudioSource;
         public bool playOnAwake { get; set; } = true;
         public bool isLooping { get; set; }
         public float playbackSpeed { get; set; } = 1f;
         public bool isPrepared => m_Prepared;
         public bool isPlaying => m_Playing && !m_Paused;
-        public bool isPaused => m_Paused;
-        public Texture texture => targetTexture;
         public uint width => m_Clip != null ? m_Clip.width : 0u;
         public uint height => m_Clip != null ? m_Clip.height : 0u;
-        public ushort controlledAudioTrackCount { get; set; } = 1;
 
         public double length => source == VideoSource.VideoClip && m_Clip != null ? m_Clip.length : 0;
-        public ulong frameCount => m_Clip != null ? m_Clip.frameCount : 0;
 
         public double time
         {
             get { return m_Time; }
             set { m_Time = System.Math.Max(0, value); m_SeekPending = true; }
-        }
-
-        public long frame
-        {
-            get { return (long)(m_Time * (m_Clip != null ? m_Clip.frameRate : 30)); }
-            set { time = value / (m_Clip != null && m_Clip.frameRate > 0 ? m_Clip.frameRate : 30); }
         }
 
         bool HasSource => source == VideoSource.Url ? !string.IsNullOrEmpty(m_Url) : m_Clip != null;
@@ -115,13 +100,6 @@ namespace UnityEngine.Video
             m_Time = 0;
             Unprepare();
         }
-
-        public AudioSource GetTargetAudioSource(ushort trackIndex) { return trackIndex < m_Targets.Length ? m_Targets[trackIndex] : null; }
-        public void SetTargetAudioSource(ushort trackIndex, AudioSource source) { if (trackIndex < m_Targets.Length) m_Targets[trackIndex] = source; }
-        public float GetDirectAudioVolume(ushort trackIndex) { return trackIndex < m_Volumes.Length ? m_Volumes[trackIndex] : 1f; }
-        public void SetDirectAudioVolume(ushort trackIndex, float volume) { if (trackIndex < m_Volumes.Length) m_Volumes[trackIndex] = Mathf.Clamp01(volume); }
-        public bool IsAudioTrackEnabled(ushort trackIndex) { return trackIndex < m_TrackEnabled.Length && m_TrackEnabled[trackIndex]; }
-        public void EnableAudioTrack(ushort trackIndex, bool enabled) { if (trackIndex < m_TrackEnabled.Length) m_TrackEnabled[trackIndex] = enabled; }
 
         // Unity starts a player with playOnAwake when it is enabled.
         void OnEnable()

@@ -50,14 +50,9 @@ namespace UnityEngine
 
         public float referencePixelsPerUnit { get; set; } = 100f;
         public float planeDistance { get; set; } = 100f;
-        public bool pixelPerfect { get; set; }
         public bool overrideSorting { get; set; }
-        public bool overridePixelPerfect { get; set; }
         public int sortingOrder { get; set; }
         public int sortingLayerID { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public int targetDisplay { get; set; }
-        public AdditionalCanvasShaderChannels additionalShaderChannels { get; set; }
 
         public bool isRootCanvas
         {
@@ -87,16 +82,6 @@ namespace UnityEngine
         }
 
         public int renderOrder => 0;
-
-        /// <summary>The canvas in pixels: the screen for screen-space canvases.</summary>
-        public Rect pixelRect
-        {
-            get
-            {
-                if (m_RenderMode == RenderMode.ScreenSpaceCamera && m_WorldCamera != null) return m_WorldCamera.pixelRect;
-                return new Rect(0, 0, Screen.width, Screen.height);
-            }
-        }
 
         /// <summary>Stand-in: a root screen-space canvas covers the screen (its RectTransform is driven, as in Unity).</summary>
         internal void DriveRootRect()

@@ -38,8 +38,6 @@ namespace UnityEngine.EventSystems
         [System.NonSerialized] private BaseEventData m_DummyData;
 
         protected EventSystem() { }
-
-        public bool sendNavigationEvents { get => m_sendNavigationEvents; set => m_sendNavigationEvents = value; }
         public int pixelDragThreshold { get => m_DragThreshold; set => m_DragThreshold = value; }
         public BaseInputModule currentInputModule => m_CurrentInputModule;
         public GameObject firstSelectedGameObject { get => m_FirstSelected; set => m_FirstSelected = value; }

@@ -30,11 +30,6 @@ namespace UnityEngine.Events
 
         public void RemoveAllListeners() => m_Calls?.Clear();
 
-        public int GetPersistentEventCount() => 0;
-
-        /// <summary>Stand-in only: number of runtime listeners (what the scripts added with AddListener).</summary>
-        public int ListenerCount => m_Calls?.Count ?? 0;
-
         public override string ToString() => base.ToString() + " " + GetType().FullName;
     }
 
@@ -90,11 +85,5 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
     {
         public UnityEvent() { }
-        public void AddListener(UnityAction<T0, T1, T2, T3> call) => AddCall(call);
-        public void RemoveListener(UnityAction<T0, T1, T2, T3> call) => RemoveCall(call);
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3)
-        {
-            foreach (var d in PrepareInvoke()) ((UnityAction<T0, T1, T2, T3>)d)(arg0, arg1, arg2, arg3);
-        }
     }
 }

@@ -40,19 +40,7 @@ namespace UnityEngine
         public KeyCode keyCode { get; set; }
         public string commandName { get; set; } = "";
         public int displayIndex { get; set; }
-
-        public bool shift => (modifiers & EventModifiers.Shift) != 0;
-        public bool control => (modifiers & EventModifiers.Control) != 0;
-        public bool alt => (modifiers & EventModifiers.Alt) != 0;
-        public bool command => (modifiers & EventModifiers.Command) != 0;
-        public bool capsLock => (modifiers & EventModifiers.CapsLock) != 0;
-        public bool numeric => (modifiers & EventModifiers.Numeric) != 0;
-        public bool functionKey => (modifiers & EventModifiers.FunctionKey) != 0;
         public bool isKey => type == EventType.KeyDown || type == EventType.KeyUp;
-        public bool isMouse => type == EventType.MouseMove || type == EventType.MouseDown || type == EventType.MouseUp || type == EventType.MouseDrag;
-        public bool isScrollWheel => type == EventType.ScrollWheel;
-
-        public void Use() { type = EventType.Used; }
 
         /// <summary>No GUI events are queued in the stand-in.</summary>
         public static bool PopEvent(Event outEvent) => false;

@@ -9,10 +9,7 @@ namespace UnityEngine
         private static readonly Stack<Rect> s_Groups = new Stack<Rect>();
 
         public static Color color { get; set; } = Color.white;
-        public static Color backgroundColor { get; set; } = Color.white;
-        public static Color contentColor { get; set; } = Color.white;
         public static bool enabled { get; set; } = true;
-        public static int depth { get; set; }
         public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 
         public static void Label(Rect position, string text) { }
@@ -21,7 +18,6 @@ namespace UnityEngine
         public static void Label(Rect position, GUIContent content, GUIStyle style) { }
 
         public static void DrawTexture(Rect position, Texture image) { }
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
 
         public static void BeginGroup(Rect position) => s_Groups.Push(position);
 
@@ -80,8 +76,6 @@ namespace UnityEngine
 
         public string name { get; set; } = "";
         public GUIStyleState normal { get; set; } = new GUIStyleState();
-        public GUIStyleState hover { get; set; } = new GUIStyleState();
-        public GUIStyleState active { get; set; } = new GUIStyleState();
         public Font font { get; set; }
         public int fontSize { get; set; }
         public FontStyle fontStyle { get; set; }

@@ -32,12 +32,7 @@ namespace UnityEngine
 
         public IList<UICharInfo> characters => m_Characters;
         public IList<UILineInfo> lines => m_Lines;
-        public int characterCount => m_Characters.Count;
-        public int characterCountVisible => m_LastText == null ? 0 : m_LastText.Length;
-        public int lineCount => m_Lines.Count;
         public Rect rectExtents { get; private set; }
-
-        public void Invalidate() { m_LastText = null; }
 
         internal static float CharAdvance(int fontSize) => fontSize * 0.5f;
         internal static float LineHeight(int fontSize, float lineSpacing) => fontSize * (lineSpacing <= 0 ? 1f : lineSpacing);

@@ -53,12 +53,9 @@ namespace UnityEngine.UI
         private readonly List<Toggle> m_Items = new List<Toggle>();
 
         protected Dropdown() { }
-
-        public RectTransform template { get => m_Template; set { m_Template = value; RefreshShownValue(); } }
         public Text captionText { get => m_CaptionText; set { m_CaptionText = value; RefreshShownValue(); } }
         public Image captionImage { get => m_CaptionImage; set { m_CaptionImage = value; RefreshShownValue(); } }
         public Text itemText { get => m_ItemText; set { m_ItemText = value; RefreshShownValue(); } }
-        public Image itemImage { get => m_ItemImage; set { m_ItemImage = value; RefreshShownValue(); } }
 
         private OptionDataList OptionList => m_Options ??= new OptionDataList();
 
@@ -69,8 +66,6 @@ namespace UnityEngine.UI
         }
 
         public DropdownEvent onValueChanged { get => m_OnValueChanged ??= new DropdownEvent(); set => m_OnValueChanged = value; }
-
-        public float alphaFadeSpeed { get => m_AlphaFadeSpeed; set => m_AlphaFadeSpeed = value; }
 
         public int value
         {
@@ -88,8 +83,6 @@ namespace UnityEngine.UI
             RefreshShownValue();
             if (sendCallback) onValueChanged.Invoke(m_Value);
         }
-
-        public bool IsExpanded => m_Dropdown != null;
 
         // scene-made: its own Image, a Label (captionText) and the inactive Template/Viewport/Content/Item (a Toggle) with its
         // Item Label (itemText), as Unity's menu makes it
@@ -154,12 +147,6 @@ namespace UnityEngine.UI
             RefreshShownValue();
         }
 
-        public void AddOptions(List<Sprite> options)
-        {
-            foreach (var o in options) this.options.Add(new OptionData(o));
-            RefreshShownValue();
-        }
-
         public void ClearOptions()
         {
             options.Clear();
@@ -217,9 +204,6 @@ namespace UnityEngine.UI
             Hide();
         }
 
-        protected virtual GameObject CreateBlocker(Canvas rootCanvas) => null;
-        protected virtual void DestroyBlocker(GameObject blocker) { if (blocker != null) Destroy(blocker); }
-
         protected virtual GameObject CreateDropdownList(GameObject template) => Instantiate(template);
 
         protected virtual void DestroyDropdownList(GameObject dropdownList)
@@ -228,8 +212,6 @@ namespace UnityEngine.UI
         }
 
         protected virtual Toggle CreateItem(Toggle itemTemplate) => Instantiate(itemTemplate);
-
-        protected virtual void DestroyItem(Toggle item) { }
 
         public void Hide()
         {

@@ -10,7 +10,6 @@ namespace UnityEngine.UI
     {
         [System.NonSerialized] private Graphic m_Graphic;
         protected BaseMeshEffect() { }
-        protected Graphic graphic => m_Graphic != null ? m_Graphic : (m_Graphic = GetComponent<Graphic>());
     }
 
     [AddComponentMenu("UI/Effects/Shadow", 80)]
@@ -30,14 +29,6 @@ namespace UnityEngine.UI
             get => m_EffectDistance;
             set => m_EffectDistance = new Vector2(Mathf.Clamp(value.x, -600f, 600f), Mathf.Clamp(value.y, -600f, 600f));
         }
-
-        public bool useGraphicAlpha { get => m_UseGraphicAlpha; set => m_UseGraphicAlpha = value; }
-    }
-
-    [AddComponentMenu("UI/Effects/Outline", 81)]
-    public class Outline : Shadow
-    {
-        protected Outline() { }
     }
 
     [AddComponentMenu("UI/Mask", 13)]
@@ -52,10 +43,7 @@ namespace UnityEngine.UI
         protected Mask() { }
 
         public RectTransform rectTransform => transform as RectTransform;
-        public bool showMaskGraphic { get => m_ShowMaskGraphic; set => m_ShowMaskGraphic = value; }
         public Graphic graphic => m_Graphic != null ? m_Graphic : (m_Graphic = GetComponent<Graphic>());
-
-        public virtual bool MaskEnabled() => IsActive() && graphic != null;
 
         /// <summary>Points outside the mask's rect do not reach the graphics under it.</summary>
         public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
@@ -74,8 +62,6 @@ namespace UnityEngine.UI
         protected RectMask2D() { }
 
         public RectTransform rectTransform => transform as RectTransform;
-
-        public Rect canvasRect => rectTransform != null ? rectTransform.rect : default(Rect);
 
         public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
         {

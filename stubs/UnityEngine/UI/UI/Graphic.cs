@@ -213,8 +213,6 @@ namespace UnityEngine.UI
 
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) =>
             CrossFadeColor(new Color(1f, 1f, 1f, alpha), duration, ignoreTimeScale, true, false);
-
-        public Rect GetPixelAdjustedRect() => rectTransform != null ? rectTransform.rect : default(Rect);
     }
 
     /// <summary>Stand-in for Unity's GraphicRegistry: the enabled graphics, for GraphicRaycaster.</summary>
@@ -251,10 +249,6 @@ namespace UnityEngine.UI
 
     public interface ICanvasElement
     {
-        void Rebuild(CanvasUpdate executing);
         Transform transform { get; }
-        void LayoutComplete();
-        void GraphicUpdateComplete();
-        bool IsDestroyed();
     }
 }

@@ -21,7 +21,6 @@ namespace UnityEngine.UI
         public delegate char OnValidateInput(string text, int charIndex, char addedChar);
 
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
-        [Serializable] public class EndEditEvent : UnityEvent<string> { }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
 
         [SerializeField] protected Text m_TextComponent;
@@ -58,8 +57,6 @@ namespace UnityEngine.UI
             get => m_Text;
             set => SetText(value);
         }
-
-        public void SetTextWithoutNotify(string input) => SetText(input, false);
 
         private void SetText(string value, bool sendCallback = true)
         {
@@ -100,9 +97,6 @@ namespace UnityEngine.UI
 
         public bool isFocused => m_AllowInput;
 
-        public float caretBlinkRate { get => m_CaretBlinkRate; set => m_CaretBlinkRate = value; }
-        public int caretWidth { get => m_CaretWidth; set => m_CaretWidth = value; }
-
         public Text textComponent
         {
             get => m_TextComponent;
@@ -112,11 +106,7 @@ namespace UnityEngine.UI
                 UpdateLabel();
             }
         }
-
-        public Graphic placeholder { get => m_Placeholder; set { m_Placeholder = value; UpdateLabel(); } }
-        public Color caretColor { get => customCaretColor ? m_CaretColor : (textComponent != null ? textComponent.color : m_CaretColor); set => m_CaretColor = value; }
         public bool customCaretColor { get => m_CustomCaretColor; set => m_CustomCaretColor = value; }
-        public Color selectionColor { get => m_SelectionColor; set => m_SelectionColor = value; }
 
         public SubmitEvent onEndEdit { get => m_OnEndEdit ??= new SubmitEvent(); set => m_OnEndEdit = value; }
 
@@ -156,15 +146,10 @@ namespace UnityEngine.UI
                 SetToCustomIfContentTypeIsNot(ContentType.Standard, ContentType.Autocorrected);
             }
         }
-
-        public InputType inputType { get => m_InputType; set { m_InputType = value; SetToCustom(); } }
         public CharacterValidation characterValidation { get => m_CharacterValidation; set { m_CharacterValidation = value; SetToCustom(); } }
         public bool readOnly { get => m_ReadOnly; set => m_ReadOnly = value; }
-        public bool shouldHideMobileInput { get => m_HideMobileInput; set => m_HideMobileInput = value; }
         public bool shouldActivateOnSelect { get => m_ShouldActivateOnSelect; set => m_ShouldActivateOnSelect = value; }
-        public bool multiLine => m_LineType == LineType.MultiLineNewline || m_LineType == LineType.MultiLineSubmit;
         public char asteriskChar { get => m_AsteriskChar; set => m_AsteriskChar = value; }
-        public bool wasCanceled => m_WasCanceled;
 
         public int caretPosition
         {
@@ -294,8 +279,6 @@ namespace UnityEngine.UI
             }
             if (m_Placeholder != null) m_Placeholder.enabled = string.IsNullOrEmpty(m_Text);
         }
-
-        public void ForceLabelUpdate() => UpdateLabel();
 
         public void MoveTextEnd(bool shift)
         {

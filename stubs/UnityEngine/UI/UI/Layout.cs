@@ -9,8 +9,6 @@ namespace UnityEngine.UI
 {
     public interface ILayoutElement
     {
-        void CalculateLayoutInputHorizontal();
-        void CalculateLayoutInputVertical();
         float minWidth { get; }
         float preferredWidth { get; }
         float flexibleWidth { get; }
@@ -22,8 +20,6 @@ namespace UnityEngine.UI
 
     public interface ILayoutController
     {
-        void SetLayoutHorizontal();
-        void SetLayoutVertical();
     }
 
     public interface ILayoutGroup : ILayoutController { }
@@ -68,7 +64,6 @@ namespace UnityEngine.UI
         protected LayoutGroup() { }
 
         public RectOffset padding { get => m_Padding; set => m_Padding = value; }
-        public TextAnchor childAlignment { get => m_ChildAlignment; set => m_ChildAlignment = value; }
 
         protected RectTransform rectTransform => transform as RectTransform;
 
@@ -107,8 +102,6 @@ namespace UnityEngine.UI
 
         protected int PaddingH => m_Padding == null ? 0 : m_Padding.horizontal;
         protected int PaddingV => m_Padding == null ? 0 : m_Padding.vertical;
-
-        protected void SetDirty() { }
     }
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
@@ -123,13 +116,9 @@ namespace UnityEngine.UI
         [SerializeField] protected bool m_ReverseArrangement;
 
         public float spacing { get => m_Spacing; set => m_Spacing = value; }
-        public bool childForceExpandWidth { get => m_ChildForceExpandWidth; set => m_ChildForceExpandWidth = value; }
-        public bool childForceExpandHeight { get => m_ChildForceExpandHeight; set => m_ChildForceExpandHeight = value; }
         public bool childControlWidth { get => m_ChildControlWidth; set => m_ChildControlWidth = value; }
         public bool childControlHeight { get => m_ChildControlHeight; set => m_ChildControlHeight = value; }
-        public bool childScaleWidth { get => m_ChildScaleWidth; set => m_ChildScaleWidth = value; }
         public bool childScaleHeight { get => m_ChildScaleHeight; set => m_ChildScaleHeight = value; }
-        public bool reverseArrangement { get => m_ReverseArrangement; set => m_ReverseArrangement = value; }
 
         /// <summary>Sum of the children's sizes along the axis (plus spacing and padding), or their largest across it.</summary>
         protected float CalcAlongAxis(int axis, bool isVertical)
@@ -184,13 +173,8 @@ namespace UnityEngine.UI
         [SerializeField] protected int m_ConstraintCount = 2;
 
         protected GridLayoutGroup() { }
-
-        public Corner startCorner { get => m_StartCorner; set => m_StartCorner = value; }
-        public Axis startAxis { get => m_StartAxis; set => m_StartAxis = value; }
         public Vector2 cellSize { get => m_CellSize; set => m_CellSize = value; }
         public Vector2 spacing { get => m_Spacing; set => m_Spacing = value; }
-        public Constraint constraint { get => m_Constraint; set => m_Constraint = value; }
-        public int constraintCount { get => m_ConstraintCount; set => m_ConstraintCount = Mathf.Max(1, value); }
 
         private void GetGrid(out int columns, out int rows)
         {
@@ -251,9 +235,6 @@ namespace UnityEngine.UI
 
         protected ContentSizeFitter() { }
 
-        public FitMode horizontalFit { get => m_HorizontalFit; set => m_HorizontalFit = value; }
-        public FitMode verticalFit { get => m_VerticalFit; set => m_VerticalFit = value; }
-
         private void HandleSelfFittingAlongAxis(int axis)
         {
             var fit = axis == 0 ? m_HorizontalFit : m_VerticalFit;
@@ -271,7 +252,6 @@ namespace UnityEngine.UI
     {
         public static float GetMinSize(RectTransform rect, int axis) => axis == 0 ? GetMinWidth(rect) : GetMinHeight(rect);
         public static float GetPreferredSize(RectTransform rect, int axis) => axis == 0 ? GetPreferredWidth(rect) : GetPreferredHeight(rect);
-        public static float GetFlexibleSize(RectTransform rect, int axis) => axis == 0 ? GetFlexibleWidth(rect) : GetFlexibleHeight(rect);
 
         public static float GetMinWidth(RectTransform rect) => GetLayoutProperty(rect, e => e.minWidth, 0);
         public static float GetPreferredWidth(RectTransform rect) => Mathf.Max(GetLayoutProperty(rect, e => e.minWidth, 0), GetLayoutProperty(rect, e => e.preferredWidth, 0));
@@ -316,20 +296,5 @@ namespace UnityEngine.UI
 
     public class LayoutRebuilder
     {
-        /// <summary>Applies the ContentSizeFitters under the rect (children first); groups do not move children here.</summary>
-        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot)
-        {
-            if (layoutRoot == null) return;
-            var fitters = layoutRoot.GetComponentsInChildren<ContentSizeFitter>();
-            for (int i = fitters.Length - 1; i >= 0; i--)
-            {
-                var fitter = fitters[i];
-                if (!fitter.isActiveAndEnabled) continue;
-                fitter.SetLayoutHorizontal();
-                fitter.SetLayoutVertical();
-            }
-        }
-
-        public static void MarkLayoutForRebuild(RectTransform rect) { }
     }
 }

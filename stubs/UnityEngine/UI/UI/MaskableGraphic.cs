@@ -14,19 +14,6 @@ namespace UnityEngine.UI
 
         protected MaskableGraphic() { }
 
-        public CullStateChangedEvent onCullStateChanged { get => m_OnCullStateChanged; set => m_OnCullStateChanged = value; }
-
-        public bool maskable
-        {
-            get => m_Maskable;
-            set
-            {
-                if (value == m_Maskable) return;
-                m_Maskable = value;
-                SetMaterialDirty();
-            }
-        }
-
         public virtual Material GetModifiedMaterial(Material baseMaterial) => baseMaterial;
         public virtual void Cull(Rect clipRect, bool validRect) { }
         public virtual void SetClipRect(Rect value, bool validRect) { }
@@ -34,16 +21,11 @@ namespace UnityEngine.UI
         public virtual void RecalculateMasking() { }
     }
 
-    public interface IMaskable { void RecalculateMasking(); }
+    public interface IMaskable { }
 
     public interface IClippable
     {
-        GameObject gameObject { get; }
-        void RecalculateClipping();
-        RectTransform rectTransform { get; }
-        void Cull(Rect clipRect, bool validRect);
-        void SetClipRect(Rect value, bool validRect);
     }
 
-    public interface IMaterialModifier { Material GetModifiedMaterial(Material baseMaterial); }
+    public interface IMaterialModifier { }
 }

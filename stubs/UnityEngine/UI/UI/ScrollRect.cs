@@ -55,10 +55,6 @@ namespace UnityEngine.UI
         public RectTransform content { get => m_Content; set => m_Content = value; }
         public bool horizontal { get => m_Horizontal; set => m_Horizontal = value; }
         public bool vertical { get => m_Vertical; set => m_Vertical = value; }
-        public MovementType movementType { get => m_MovementType; set => m_MovementType = value; }
-        public float elasticity { get => m_Elasticity; set => m_Elasticity = value; }
-        public bool inertia { get => m_Inertia; set => m_Inertia = value; }
-        public float decelerationRate { get => m_DecelerationRate; set => m_DecelerationRate = value; }
         public float scrollSensitivity { get => m_ScrollSensitivity; set => m_ScrollSensitivity = value; }
         public RectTransform viewport { get => m_Viewport; set => m_Viewport = value; }
 
@@ -86,22 +82,19 @@ namespace UnityEngine.UI
 
         public ScrollbarVisibility horizontalScrollbarVisibility { get => m_HorizontalScrollbarVisibility; set => m_HorizontalScrollbarVisibility = value; }
         public ScrollbarVisibility verticalScrollbarVisibility { get => m_VerticalScrollbarVisibility; set => m_VerticalScrollbarVisibility = value; }
-        public float horizontalScrollbarSpacing { get => m_HorizontalScrollbarSpacing; set => m_HorizontalScrollbarSpacing = value; }
-        public float verticalScrollbarSpacing { get => m_VerticalScrollbarSpacing; set => m_VerticalScrollbarSpacing = value; }
 
         public ScrollRectEvent onValueChanged { get => m_OnValueChanged ??= new ScrollRectEvent(); set => m_OnValueChanged = value; }
 
         protected RectTransform viewRect => m_Viewport != null ? m_Viewport : transform as RectTransform;
-
-        public Vector2 velocity { get => m_Velocity; set => m_Velocity = value; }
 
         // scene-made: Viewport (Image) with its Content, and the two scrollbars, as Unity's "UI > Scroll View" menu makes it
         internal override void SceneDefaults()
         {
             if (m_Content == null)
             {
-                if (m_Viewport == null) m_Viewport = SceneParts.Child<Image>(transform, "Viewport").rectTransform;
-                m_Content = SceneParts.Child<RectTransform>(m_Viewport, "Content");
+                // a Viewport/Content the scene description already placed below it is the one (a scene's scroll view holds its own)
+                if (m_Viewport == null) m_Viewport = transform.Find("Viewport") as RectTransform ?? SceneParts.Child<Image>(transform, "Viewport").rectTransform;
+                m_Content = m_Viewport.Find("Content") as RectTransform ?? SceneParts.Child<RectTransform>(m_Viewport, "Content");
                 if (m_HorizontalScrollbar == null) m_HorizontalScrollbar = SceneParts.Child<Scrollbar>(transform, "Scrollbar Horizontal");
                 if (m_VerticalScrollbar == null)
                 {
@@ -130,8 +123,6 @@ namespace UnityEngine.UI
         }
 
         public override bool IsActive() => base.IsActive() && m_Content != null;
-
-        public virtual void StopMovement() => m_Velocity = Vector2.zero;
 
         public virtual void OnScroll(PointerEventData data)
         {

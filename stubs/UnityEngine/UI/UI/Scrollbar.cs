@@ -24,8 +24,6 @@ namespace UnityEngine.UI
         [SerializeField] private ScrollEvent m_OnValueChanged = new ScrollEvent();
 
         protected Scrollbar() { }
-
-        public RectTransform handleRect { get => m_HandleRect; set { m_HandleRect = value; UpdateVisuals(); } }
         public Direction direction { get => m_Direction; set { m_Direction = value; UpdateVisuals(); } }
 
         public float value
@@ -160,7 +158,5 @@ namespace UnityEngine.UI
         }
 
         public virtual void OnInitializePotentialDrag(PointerEventData eventData) => eventData.useDragThreshold = false;
-
-        public void SetDirection(Direction direction, bool includeRectLayouts) => this.direction = direction;
     }
 }

@@ -45,29 +45,11 @@ namespace UnityEngine.UI
             }
         }
 
-        public static int allSelectableCount => allSelectablesArray.Length;
-
-        public Navigation navigation { get => m_Navigation; set => m_Navigation = value; }
-
-        public Transition transition
-        {
-            get => m_Transition;
-            set { m_Transition = value; OnSetProperty(); }
-        }
-
         public ColorBlock colors
         {
             get => m_Colors;
             set { m_Colors = value; OnSetProperty(); }
         }
-
-        public SpriteState spriteState
-        {
-            get => m_SpriteState;
-            set { m_SpriteState = value; OnSetProperty(); }
-        }
-
-        public AnimationTriggers animationTriggers { get => m_AnimationTriggers; set => m_AnimationTriggers = value; }
 
         public Graphic targetGraphic
         {
@@ -207,18 +189,6 @@ namespace UnityEngine.UI
         {
             if (image == null) return;
             image.overrideSprite = newSprite;
-        }
-
-        protected bool IsHighlighted()
-        {
-            if (!IsActive() || !IsInteractable()) return false;
-            return isPointerInside && !isPointerDown && !hasSelection;
-        }
-
-        protected bool IsPressed()
-        {
-            if (!IsActive() || !IsInteractable()) return false;
-            return isPointerDown;
         }
 
         private void EvaluateAndTransitionToSelectionState()

@@ -73,8 +73,6 @@ namespace UnityEngine.UI
             set => Set(value);
         }
 
-        public virtual void SetValueWithoutNotify(float input) => Set(input, false);
-
         public float normalizedValue
         {
             get
@@ -203,7 +201,5 @@ namespace UnityEngine.UI
         }
 
         public virtual void OnInitializePotentialDrag(PointerEventData eventData) => eventData.useDragThreshold = false;
-
-        public void SetDirection(Direction direction, bool includeRectLayouts) => this.direction = direction;
     }
 }

@@ -48,16 +48,6 @@ namespace UnityEngine.UI
 
         public Font font { get => m_Font; set => m_Font = value; }
         public int fontSize { get => m_FontSize; set => m_FontSize = value; }
-        public FontStyle fontStyle { get => m_FontStyle; set => m_FontStyle = value; }
-        public bool resizeTextForBestFit { get => m_BestFit; set => m_BestFit = value; }
-        public int resizeTextMinSize { get => m_MinSize; set => m_MinSize = value; }
-        public int resizeTextMaxSize { get => m_MaxSize; set => m_MaxSize = value; }
-        public TextAnchor alignment { get => m_Alignment; set => m_Alignment = value; }
-        public bool alignByGeometry { get => m_AlignByGeometry; set => m_AlignByGeometry = value; }
-        public bool supportRichText { get => m_RichText; set => m_RichText = value; }
-        public HorizontalWrapMode horizontalOverflow { get => m_HorizontalOverflow; set => m_HorizontalOverflow = value; }
-        public VerticalWrapMode verticalOverflow { get => m_VerticalOverflow; set => m_VerticalOverflow = value; }
-        public float lineSpacing { get => m_LineSpacing; set => m_LineSpacing = value; }
 
         public float pixelsPerUnit
         {
@@ -76,16 +66,6 @@ namespace UnityEngine.UI
                 m_TextCache ??= new TextGenerator();
                 m_TextCache.Populate(m_Text, m_FontSize, m_LineSpacing);
                 return m_TextCache;
-            }
-        }
-
-        public TextGenerator cachedTextGeneratorForLayout
-        {
-            get
-            {
-                m_TextCacheForLayout ??= new TextGenerator();
-                m_TextCacheForLayout.Populate(m_Text, m_FontSize, m_LineSpacing);
-                return m_TextCacheForLayout;
             }
         }
 

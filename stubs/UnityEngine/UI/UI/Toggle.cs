@@ -24,16 +24,6 @@ namespace UnityEngine.UI
 
         protected Toggle() { }
 
-        public ToggleGroup group
-        {
-            get => m_Group;
-            set
-            {
-                SetToggleGroup(value, true);
-                PlayEffect(true);
-            }
-        }
-
         protected override void OnDestroy()
         {
             if (m_Group != null) m_Group.EnsureValidState();
