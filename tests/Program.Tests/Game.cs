@@ -47,6 +47,46 @@ public static class Game
 		EngineHost.Run(frames);
 	}
 
+	// Frames until the condition holds, a few milliseconds apart (the web server's stand-in and the sockets answer in real
+	// time, on their own threads); false after the given seconds.
+	public static bool Until(Func<bool> condicion, double segundos = 60)
+	{
+		var reloj = System.Diagnostics.Stopwatch.StartNew();
+		while (!condicion())
+		{
+			if (reloj.Elapsed.TotalSeconds > segundos) return false;
+			EngineHost.Step();
+			System.Threading.Thread.Sleep(2);
+		}
+		return true;
+	}
+
+	// The editor with a user logged in, as its user gets there: a new account on the server's stand-in (a developer one,
+	// TipoUsuario 4, may make new experiences), the login form filled and sent. The user's name.
+	public static string LogIn(bool desarrollador = true)
+	{
+		Start(30);
+		string usuario = "u" + Guid.NewGuid().ToString("N").Substring(0, 8);
+		int tipo = Server.TipoNuevasCuentas;
+		if (desarrollador) Server.TipoNuevasCuentas = 4;
+		Server.Responder(ProgramServerStub.Peticion.Crear("/formularios/account/adduser/crearcuenta.aspx", new System.Collections.Generic.Dictionary<string, string>
+			{ { "user", usuario }, { "pass", HelperNetWork.has.Encode64("secreto1") }, { "email", usuario + "@c.es" }, { "Nombrepublico", usuario } }));
+		Server.TipoNuevasCuentas = tipo;
+		var login = Find<Controller_Login_UI>();
+		LoginField(login, "Usuario").text = usuario;
+		LoginField(login, "PassWordLabel").text = "secreto1";
+		login.loguin();
+		Assert.True(Until(() => !login.isActiveAndEnabled));
+		return usuario;
+	}
+
+	// The login screen's own input fields (private, set in its scene).
+	public static UnityEngine.UI.InputField LoginField(Controller_Login_UI login, string nombre)
+	{
+		var f = typeof(Controller_Login_UI).GetField(nombre, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		return (UnityEngine.UI.InputField)f.GetValue(login);
+	}
+
 	// The scene's one object of type T, as the program finds it.
 	public static T Find<T>() where T : UnityEngine.Object
 	{

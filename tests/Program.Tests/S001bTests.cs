@@ -16,34 +16,7 @@ public class S001bTests
 	// The editor with a user logged in (an account made on the server stand-in, the login form filled and sent).
 	static void Entrar()
 	{
-		Game.Start(30);
-		string usuario = "p1" + System.Guid.NewGuid().ToString("N").Substring(0, 6);
-		Game.Server.Responder(ProgramServerStub.Peticion.Crear("/formularios/account/adduser/crearcuenta.aspx", new Dictionary<string, string>
-			{ { "user", usuario }, { "pass", HelperNetWork.has.Encode64("secreto1") }, { "email", usuario + "@c.es" }, { "Nombrepublico", usuario } }));
-		var login = Game.Find<Controller_Login_UI>();
-		Campo(login, "Usuario").text = usuario;
-		Campo(login, "PassWordLabel").text = "secreto1";
-		login.loguin();
-		Assert.True(Esperar(() => !login.isActiveAndEnabled));
-	}
-
-	// Frames until the condition holds, a few milliseconds apart (the server stand-in answers in real time); at most 20 s.
-	static bool Esperar(System.Func<bool> condicion)
-	{
-		var fin = System.DateTime.UtcNow.AddSeconds(20);
-		while (!condicion())
-		{
-			if (System.DateTime.UtcNow > fin) return false;
-			EngineHost.Step();
-			System.Threading.Thread.Sleep(2);
-		}
-		return true;
-	}
-
-	static UnityEngine.UI.InputField Campo(Controller_Login_UI login, string nombre)
-	{
-		var f = typeof(Controller_Login_UI).GetField(nombre, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		return (UnityEngine.UI.InputField)f.GetValue(login);
+		Game.LogIn(false);
 	}
 
 	// avatar-required-objects: the metaverse controller's avatar bundle lists every body bone to sync.

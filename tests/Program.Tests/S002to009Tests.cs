@@ -54,27 +54,10 @@ public class S002to009Tests
 	// camera back when it is open): a match is played in an experience.
 	static MetaversoController Entrar()
 	{
-		Game.Start(30);
-		string usuario = "mj" + Guid.NewGuid().ToString("N").Substring(0, 8);
-		int tipo = Game.Server.TipoNuevasCuentas;
-		Game.Server.TipoNuevasCuentas = 4;
-		Game.Server.Responder(ProgramServerStub.Peticion.Crear("/formularios/account/adduser/crearcuenta.aspx", new Dictionary<string, string>
-			{ { "user", usuario }, { "pass", HelperNetWork.has.Encode64("secreto1") }, { "email", usuario + "@c.es" }, { "Nombrepublico", usuario } }));
-		Game.Server.TipoNuevasCuentas = tipo;
-		var login = Game.Find<Controller_Login_UI>();
-		Campo(login, "Usuario").text = usuario;
-		Campo(login, "PassWordLabel").text = "secreto1";
-		login.loguin();
-		Assert.True(Esperar(() => !login.isActiveAndEnabled));
+		Game.LogIn();
 		Game.Find<RecientesController>().CrearNuevo_Click();
 		Assert.True(Esperar(() => Camera.main != null));
 		return Game.Find<MetaversoController>();
-	}
-
-	static UnityEngine.UI.InputField Campo(Controller_Login_UI login, string nombre)
-	{
-		var f = typeof(Controller_Login_UI).GetField(nombre, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		return (UnityEngine.UI.InputField)f.GetValue(login);
 	}
 
 	// The metaverse's minigame window opened by the player who runs the minigame (MetaversoController

@@ -871,7 +871,7 @@ public class S005aTests
 		camara.transform.position = new Vector3(0, 2, -10);
 		camara.transform.rotation = Quaternion.identity;
 		editor.TopCam_Click();
-		Assert.True(Hasta(() => Vector3.Dot(camara.transform.forward, Vector3.down) > 0.99f));
+		Assert.True(Game.Until(() => Vector3.Dot(camara.transform.forward, Vector3.down) > 0.99f));
 		Vector3 arriba = camara.transform.position;
 		var xml = editor.CamaraEdicionToXML(camara);
 		camara.transform.position = Vector3.zero;
@@ -910,12 +910,12 @@ public class S005aTests
 		editor.Guardando.Save_Click();
 		var datos = Ologin.RecienteItem_Data;
 		string id = datos.NombreFicheroSIXGuardar;
-		Assert.True(Hasta(() => { lock (Game.Server.Lock) return Game.Server.Estado.Escenas.ContainsKey(id); }));
+		Assert.True(Game.Until(() => { lock (Game.Server.Lock) return Game.Server.Estado.Escenas.ContainsKey(id); }));
 		editor.Guardando.OK_Click();
 		editor.LoadAll_Click();
 		Game.Find<RecientesController>().CargarSIX(datos);
 		// the load ends (FinCargaFichero: helperPTW.CargandoFichero back to false)
-		Assert.True(Hasta(() => !helperPTW.CargandoFichero && editor.Objetos.Any(o => o.AssetMesh.Nombre == nombre && o != caja)));
+		Assert.True(Game.Until(() => !helperPTW.CargandoFichero && editor.Objetos.Any(o => o.AssetMesh.Nombre == nombre && o != caja)));
 		var cargada = editor.Objetos.Single(o => o.AssetMesh.Nombre == nombre);
 		Assert.True((cargada.Objeto.transform.position - donde).magnitude < 0.01f, cargada.Objeto.transform.position + " " + donde);
 		Assert.Contains(editor.Objetos, o => o.AssetMesh.Nombre == "Camera 1");
@@ -1018,36 +1018,10 @@ public class S005aTests
 		Assert.True(EnviromentPTW.ModificadasPropiedadesEnviroment);
 	}
 
-	// Frames, a few milliseconds apart, until the condition holds (the server answers in real time); at most 20 s.
-	static bool Hasta(System.Func<bool> condicion)
-	{
-		var reloj = System.Diagnostics.Stopwatch.StartNew();
-		while (!condicion())
-		{
-			if (reloj.Elapsed.TotalSeconds > 20) return false;
-			EngineHost.Step();
-			System.Threading.Thread.Sleep(2);
-		}
-		return true;
-	}
-
-	// The editor with a user logged in, as its user gets there: an account on the server stand-in (a developer one:
-	// TipoUsuario 4 may make experiences), the login form filled and sent.
+	// The editor with a user logged in, as its user gets there (a developer account: TipoUsuario 4 may make experiences).
 	static void Entrar()
 	{
-		Game.Start(30);
-		string usuario = "p5a" + System.Guid.NewGuid().ToString("N").Substring(0, 6);
-		int tipo = Game.Server.TipoNuevasCuentas;
-		Game.Server.TipoNuevasCuentas = 4;
-		Game.Server.Responder(ProgramServerStub.Peticion.Crear("/formularios/account/adduser/crearcuenta.aspx", new Dictionary<string, string>
-			{ { "user", usuario }, { "pass", HelperNetWork.has.Encode64("secreto1") }, { "email", usuario + "@c.es" }, { "Nombrepublico", usuario } }));
-		Game.Server.TipoNuevasCuentas = tipo;
-		var login = Game.Find<Controller_Login_UI>();
-		foreach (var campo in new[] { "Usuario", "PassWordLabel" })
-			((UnityEngine.UI.InputField)typeof(Controller_Login_UI).GetField(campo, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-				.GetValue(login)).text = campo == "Usuario" ? usuario : "secreto1";
-		login.loguin();
-		Assert.True(Hasta(() => !login.isActiveAndEnabled));
+		Game.LogIn();
 	}
 
 	// File > New after the login: "new" in the recents panel opens a new experience (its main camera made).
@@ -1055,7 +1029,7 @@ public class S005aTests
 	{
 		Entrar();
 		Game.Find<RecientesController>().CrearNuevo_Click();
-		Assert.True(Hasta(() => Camera.main != null && helperPTW.Camara1 != null));
+		Assert.True(Game.Until(() => Camera.main != null && helperPTW.Camara1 != null));
 		return helperPTW.CintaMain_MeshEditor;
 	}
 
@@ -1069,7 +1043,7 @@ public class S005aTests
 		tienda.NombreNuevoDirectorio.text = "Texturas";
 		tienda.CrearDirectorio_Click();
 		Game.Find<ModalScreenController>().OK_Click();
-		Assert.True(Hasta(() => { lock (Game.Server.Lock) return Game.Server.Estado.Tienda.Values.Any(i => i.EsDirectorio && i.Nombre == "Texturas" && i.IDDirectorioPadre == 0); }));
+		Assert.True(Game.Until(() => { lock (Game.Server.Lock) return Game.Server.Estado.Tienda.Values.Any(i => i.EsDirectorio && i.Nombre == "Texturas" && i.IDDirectorioPadre == 0); }));
 	}
 }
 

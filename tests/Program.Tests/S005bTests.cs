@@ -15,42 +15,10 @@ public class S005bTests
 		return DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
 	}
 
-	// Frames until the condition holds, a few milliseconds apart (the web server's stand-in answers in real time, and a loaded
-	// machine encodes and sends slowly); at most 60 s.
-	static bool Esperar(System.Func<bool> condicion)
-	{
-		var reloj = System.Diagnostics.Stopwatch.StartNew();
-		while (!condicion())
-		{
-			if (reloj.Elapsed.TotalSeconds > 60) return false;
-			EngineHost.Step();
-			System.Threading.Thread.Sleep(2);
-		}
-		return true;
-	}
-
-	// The editor with a user logged in, as its user gets there: an account on the server (one that may make experiences
-	// when asked), the login form filled and sent.
+	// The editor with a user logged in, as its user gets there (a developer account may make experiences when asked).
 	static void Entrar(bool desarrollador = false)
 	{
-		Game.Start(30);
-		string usuario = "p5b" + System.Guid.NewGuid().ToString("N").Substring(0, 6);
-		int tipo = Game.Server.TipoNuevasCuentas;
-		if (desarrollador) Game.Server.TipoNuevasCuentas = 4;
-		Game.Server.Responder(ProgramServerStub.Peticion.Crear("/formularios/account/adduser/crearcuenta.aspx", new System.Collections.Generic.Dictionary<string, string>
-			{ { "user", usuario }, { "pass", HelperNetWork.has.Encode64("secreto1") }, { "email", usuario + "@c.es" }, { "Nombrepublico", usuario } }));
-		Game.Server.TipoNuevasCuentas = tipo;
-		var login = Game.Find<Controller_Login_UI>();
-		Campo(login, "Usuario").text = usuario;
-		Campo(login, "PassWordLabel").text = "secreto1";
-		login.loguin();
-		Assert.True(Esperar(() => !login.isActiveAndEnabled));
-	}
-
-	static UnityEngine.UI.InputField Campo(Controller_Login_UI login, string nombre)
-	{
-		var f = typeof(Controller_Login_UI).GetField(nombre, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		return (UnityEngine.UI.InputField)f.GetValue(login);
+		Game.LogIn(desarrollador);
 	}
 
 	[Fact]
@@ -347,7 +315,7 @@ public class S005bTests
 		var panel = Game.Find<PanelCrearPromocionController>();
 		panel.Promocion = null;
 		panel.Init(new RecienteItem_Data { IDusuario = "7", IDSix1 = "99" });
-		Assert.True(Esperar(() => panel.Promocion != null));
+		Assert.True(Game.Until(() => panel.Promocion != null));
 		Assert.Equal(99L, Assert.IsType<PromocionNormal>(panel.Promocion).IDSix1);
 		Assert.False(panel.DespublicarButton.activeSelf);
 		Assert.True(panel.gameObject.activeSelf);
@@ -361,7 +329,7 @@ public class S005bTests
 		var panel = Game.Find<PanelPublicarMetaversoController>();
 		panel.gameObject.SetActive(false);
 		panel.Init(new RecienteItem_Data { IDusuario = "7", IDSix1 = "99" });
-		Assert.True(Esperar(() => panel.gameObject.activeSelf));
+		Assert.True(Game.Until(() => panel.gameObject.activeSelf));
 		Assert.True(panel.MetaversoData.PrecioPorServidor > 0);
 		Assert.Equal(panel.MetaversoData.PrecioPorServidor.ToStringSeparacion(2), panel.PrecioPorServidor.text);
 	}
@@ -625,7 +593,7 @@ public class S005bTests
 			new System.Collections.Generic.Dictionary<string, string> { { "Nombre", HelperNetWork.has.Encode64("Casas") }, { "idpadre", "0" } })).ComoTexto;
 		string id = System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(r.Split('#')[1])).Split('#')[1];
 		Game.Find<FotosParaTiendaControler>().PublicarFotoDirectorio_MSG(id);
-		Assert.True(Esperar(() => { lock (Game.Server.Lock) return Game.Server.Estado.Tienda[long.Parse(id)].TexturaBytes > 0; }));
+		Assert.True(Game.Until(() => { lock (Game.Server.Lock) return Game.Server.Estado.Tienda[long.Parse(id)].TexturaBytes > 0; }));
 	}
 
 	// asset-inventory: an instanced asset is placed in front of the camera, as deep as the object is long.
@@ -712,7 +680,7 @@ public class S005bTests
 	{
 		Entrar(true);
 		Game.Find<RecientesController>().CrearNuevo_Click();
-		Assert.True(Esperar(() => Camera.main != null && helperPTW.Camara1 != null));
+		Assert.True(Game.Until(() => Camera.main != null && helperPTW.Camara1 != null));
 	}
 
 

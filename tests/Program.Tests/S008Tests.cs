@@ -602,28 +602,10 @@ public class S008Tests
 	// starts the metaverse's network manager (MetaversoController.AwakeINT).
 	static MetaversoController Entrar(bool desarrollador = false)
 	{
-		Game.Start(30);
-		string usuario = "lob" + Guid.NewGuid().ToString("N").Substring(0, 6);
-		int tipo = Game.Server.TipoNuevasCuentas;
-		// a developer account (TipoUsuario 4) may make new experiences
-		if (desarrollador) Game.Server.TipoNuevasCuentas = 4;
-		Game.Server.Responder(ProgramServerStub.Peticion.Crear("/formularios/account/adduser/crearcuenta.aspx", new Dictionary<string, string>
-			{ { "user", usuario }, { "pass", HelperNetWork.has.Encode64("secreto1") }, { "email", usuario + "@c.es" }, { "Nombrepublico", usuario } }));
-		Game.Server.TipoNuevasCuentas = tipo;
-		var login = Game.Find<Controller_Login_UI>();
-		CampoLogin(login, "Usuario").text = usuario;
-		CampoLogin(login, "PassWordLabel").text = "secreto1";
-		login.loguin();
-		Assert.True(Esperar(() => !login.isActiveAndEnabled));
+		Game.LogIn(desarrollador);
 		var metaverso = Game.Find<MetaversoController>();
 		Assert.NotNull(metaverso.NetworkController);
 		return metaverso;
-	}
-
-	static UnityEngine.UI.InputField CampoLogin(Controller_Login_UI login, string nombre)
-	{
-		var f = typeof(Controller_Login_UI).GetField(nombre, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		return (UnityEngine.UI.InputField)f.GetValue(login);
 	}
 
 	// The lobby window ("Make lobby"), opened from inside an experience: a new one (a developer account may make it); the

@@ -12,19 +12,6 @@ using Xunit;
 
 public class StartTests
 {
-	// Frames until the condition holds, a few milliseconds apart (the server answers in real time); at most 20 s.
-	static bool Until(Func<bool> condicion)
-	{
-		var reloj = Stopwatch.StartNew();
-		while (!condicion())
-		{
-			if (reloj.Elapsed.TotalSeconds > 20) return false;
-			EngineHost.Step();
-			System.Threading.Thread.Sleep(2);
-		}
-		return true;
-	}
-
 	[Fact]
 	public void PlayerRunsTheFramesAndEnds()
 	{
@@ -94,18 +81,11 @@ public class StartTests
 	{
 		var login = Game.Find<Controller_Login_UI>();
 		Assert.True(login.isActiveAndEnabled);
-		Campo(login, "Usuario").text = usuario;
-		Campo(login, "PassWordLabel").text = pass;
+		Game.LoginField(login, "Usuario").text = usuario;
+		Game.LoginField(login, "PassWordLabel").text = pass;
 		login.loguin();
-		Until(() => !login.isActiveAndEnabled || login.MensajeError.text != "");
+		Game.Until(() => !login.isActiveAndEnabled || login.MensajeError.text != "");
 		return login;
-	}
-
-	// The login screen's own input fields (private, set in its scene).
-	static UnityEngine.UI.InputField Campo(Controller_Login_UI login, string nombre)
-	{
-		var f = typeof(Controller_Login_UI).GetField(nombre, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		return (UnityEngine.UI.InputField)f.GetValue(login);
 	}
 
 	// A new account made with the program's own form (Login screen > Make new account), as a user makes it.
@@ -119,9 +99,9 @@ public class StartTests
 		form.Email.text = form.Email1.text = usuario + "@example.com";
 		form.User_EndEdit();
 		form.Email_EndEdit();
-		Assert.True(Until(() => form.UserFree && form.EmailFree));
+		Assert.True(Game.Until(() => form.UserFree && form.EmailFree));
 		form.CrearUsuario_click();
-		Assert.True(Until(() => { lock (Game.Server.Lock) return Game.Server.Estado.CuentaPorUsuario(usuario) != null; }));
+		Assert.True(Game.Until(() => { lock (Game.Server.Lock) return Game.Server.Estado.CuentaPorUsuario(usuario) != null; }));
 	}
 
 	// Login with an account made on the server stand-in takes the user into the editor.
