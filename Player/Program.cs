@@ -26,7 +26,13 @@ public static class Scenes
 			// the view buttons tween the main camera (CintaMain .4:298-325 MoveCamaraOrtografica, PlayersControllersCam 001:314
 			// CamaraPrincipal.GetComponent<MoveCamaraOrtografica>()); CintaMain .3:395 PPV = MainCamera.GetComponentInChildren<PostProcessVolumePTW>() (play mode .15:747),
 			// whose Awake (005:55-70) reads the PostProcessVolume and PostProcessLayer on/below the camera
-			"Camera+GDOC+AudioListener+CamaraUnderWaterPTW+MoveCamaraOrtografica+PostProcessVolumePTW+UnityEngine.Rendering.PostProcessing.PostProcessVolume+UnityEngine.Rendering.PostProcessing.PostProcessLayer",
+			// the player rig is the main camera's own (PlayersControllersCam.ActivarCamara 001:315-380 CamaraPrincipal.gameObject
+			// .GetComponent<CameraFadeOnStart / TPCamera / PlayerControllerThirdPersonPTW / VehicleCameraController /
+			// PlayerControllerAvionPTW / PlayerControllerHelicopteroPTW>(), all off in edit mode (its CamaraEdicion case); the
+			// controllers' OnExitPlayMode (001 PlayerControllerThirdPersonPTW:145, Car:55, Avion:97, Helicoptero:105) deactivate
+			// their object and MoveCamaraOrtografica.ExitPlayMode (001:948, CintaMain .9:64) activates it again); Play_Click (.15:656)
+			// and ExitPlayMode (.9:63) MoveCamaraOrtografica.gameObject.GetComponent<AuraCamera>()
+			"Camera+GDOC+AudioListener+CamaraUnderWaterPTW+MoveCamaraOrtografica+PostProcessVolumePTW+UnityEngine.Rendering.PostProcessing.PostProcessVolume+UnityEngine.Rendering.PostProcessing.PostProcessLayer+AuraCamera+~CameraFadeOnStart+~UnrealTPS.TPCamera+~PlayerControllerThirdPersonPTW+~EVP.VehicleCameraController+~PlayerControllerAvionPTW+~PlayerControllerHelicopteroPTW",
 			// the virtual camera template, inactive in the scene (CinemaChineCorePTW:94 clones ItemVCam beside it; every other
 			// CinemachinePTW field, e.g. MonitorPreviewPanelController.VCam, gets it instead of the main camera): its own
 			// Camera (CinemachinePTW.Camara), CinemachinePTW.Awake (005:47-56) GetComponentInChildren of the Cinemachine
@@ -34,12 +40,6 @@ public static class Scenes
 			"!CinemachinePTW/Camera",
 			"!CinemachinePTW/CinemachineVirtualCamera+CinemachineComposer+CinemachineTransposer+CinemachineBasicMultiChannelPerlin",
 			"!CinemachinePTW/KeyFrameNaranjaController+MeshRenderer",
-			// the third-person player, inactive outside play mode (PlayerControllerThirdPersonPTW.OnExitPlayMode 001:145):
-			// its Awake (001:129) GetComponentInChildren<TPCamera>(true)
-			"!PlayerControllerThirdPersonPTW/TPCamera",
-			// the flight panels, inactive until a plane/helicopter is driven (their Update reads PlaneMovement, given by Init)
-			"!PanelAvionController",
-			"!PanelHelicopteroController",
 			// the Lua blocks' templates: BloqueLUA_*_Controller.OnDisable (when LUAVisualScript_Controller.Awake hides them)
 			// Condicion.GetComponent<AutoCompletionBehaviour>()
 			"BloqueLUA_IF_Controller/InputFieldModified+AutoCompletionBehaviour",
@@ -128,7 +128,15 @@ public static class Scenes
 			// image, text, button, video and drop-down (items below)
 			"Canvas2DSIX/Foto=!Asset2DFoto", "Canvas2DSIX/Texto=!Asset2DText", "Canvas2DSIX/Boton=!Asset2dBoton",
 			"Canvas2DSIX/Video=!Asset2DVideo", "Canvas2DSIX/Lista=!Asset2dDropDown",
+			// the button template's own button (Asset2dBoton.Boton below: Awake 001:34 copies its image's sprite); the drop-down
+			// template's typing field with its ModernUI field (Asset2dDropDown.Awake 001:97 SelectedText.GetComponentInChildren
+			// <CustomInputField>(true); DropDown_SelectedItem :124 SelectedText1.UpdateState())
+			"Canvas2DSIX/Boton=!Asset2dBoton/Boton=UnityEngine.UI.Button",
+			"Canvas2DSIX/Lista=!Asset2dDropDown/SelectedText=TMPro.TMP_InputField/Michsky.UI.ModernUIPack.CustomInputField",
 			"Controller_Login_UI", "MetaversoController",
+			// the point every avatar's head looks at (ObjetosObligatoriosAvatarsSIX.Head_IK_Target, below): AvatarBaseController.Init
+			// (001:300) IK.LookTarget, InverseKinematics.HeadIKSync (001 UnrealTPS:57) moves it, TPCMotorExtension.ToBytes (001:69) sends it
+			"MetaversoController/Head_IK_Target=Transform",
 			// the play-mode rigs CintaMain_MeshEditor.Players[TipoControllerPlayer] (below), inactive until played: the third
 			// person (.3:384 GetComponentInChildren<CapsuleCollider>), the car (CrearGizmoPlayer -> DefaultCarProperties .3:471
 			// GetComponentInChildren<VehicleController_PTW>() -- of an active object -- then its Awake: EVP.VehicleController,
@@ -136,11 +144,52 @@ public static class Scenes
 			// GetComponent<PlayerTransformsUtiles>()); the car's Awake (VehicleController_PTW 001:254-255) also takes its
 			// EVP.VehicleStandardInput and EVP.VehicleAudio (its Update drives them; UpdateFuel 001:525 the rev counter)
 			"CintaMain_MeshEditor/TerceraPersona=!UnrealTPS.TPCharacter+CapsuleCollider+Rigidbody+PlayerTransformsUtiles",
+			// the third person's play parts (PlayersControllersCam.Init 001:146-148 Target.GetComponentInChildren<
+			// DisparosControllerThirdPerson>(true).Init, <AnchorVR_PTW>(true).Panel; PlayerControllerThirdPersonPTW.Start 001:160-161
+			// and Init :98 PlayerTPS.Target.GetComponentInChildren<CharacterInventory / CharacterHealth>): the character's health,
+			// weapon inventory and shooter on it, its VR anchor below it
+			"CintaMain_MeshEditor/TerceraPersona=!UnrealTPS.TPCharacter+UnrealTPS.CharacterHealth+UnrealTPS.CharacterInventory+DisparosControllerThirdPerson",
+			"CintaMain_MeshEditor/TerceraPersona=!UnrealTPS.TPCharacter/AnchorVR=AnchorVR_PTW",
 			"CintaMain_MeshEditor/Coche=~VehicleController_PTW+EVP.VehicleController+Rigidbody+PlayerTransformsUtiles+EVP.VehicleStandardInput+EVP.VehicleAudio",
 			"CintaMain_MeshEditor/Avion=!PlayerTransformsUtiles+Rigidbody",
 			"CintaMain_MeshEditor/Helicoptero=!PlayerTransformsUtiles+Rigidbody",
+			// the plane and the helicopter themselves (PlayerControllerAvionPTW.Init 001:151 Target.GetComponent<PlaneMovement>();
+			// PlayerControllerHelicopteroPTW.Init 001:152 Target.GetComponent<HelicopterController>()), and each vehicle's VR anchor
+			// (PlayersControllersCam.Init 001:176, :190, :206 Target.GetComponentInChildren<AnchorVR_PTW>(true).Panel; the helicopter's
+			// also HelicopterController.AnchorVR_PTW, the attached camera's pivot, PlayerControllerHelicopteroPTW:89)
+			"CintaMain_MeshEditor/Avion=!PlayerTransformsUtiles+PlaneMovement",
+			"CintaMain_MeshEditor/Helicoptero=!PlayerTransformsUtiles+HelicopterController",
+			// their animations (engines, guns): PlaneMovement.Start (001:116) / HelicopterController.Start
+			// PlaneMovementAnimacionesController.init(GetComponentInChildren<AnimacionesAnim3d_Controller>(), ...)
+			"CintaMain_MeshEditor/Avion=!PlayerTransformsUtiles/Animaciones=AnimacionesAnim3d_Controller",
+			"CintaMain_MeshEditor/Helicoptero=!PlayerTransformsUtiles/Animaciones=AnimacionesAnim3d_Controller",
+			// the car's player (PlayersControllersCam.PlayerCar), its own rig, inactive until driven (Init 001:164
+			// PlayerCar.gameObject.SetActive(true), OnExitPlayMode 001:55 off again; the camera edit case, 001:310-318, doesn't
+			// touch it): its camera (001:175 PlayerCar.GetComponentInChildren<Camera>(true)) with the vehicle camera
+			// (PlayerControllerCarPTW.Init 001:105 GetComponentInChildren<EVP.VehicleCameraController>())
+			"!PlayerControllerCarPTW/Camera+EVP.VehicleCameraController",
+			// the third person's health and ammo bars (PlayerControllerThirdPersonPTW.Update 001:246-265 Vida.value =
+			// CharacterHealth.Health, Balas.value = bullets / max; SetField below)
+			"Camera/Vida=UnityEngine.UI.Slider", "Camera/Balas=UnityEngine.UI.Slider",
+			// the play-mode resolution slider, a percentage (CintaMain .15:611 PlaymodeResolucion_slider, Play_Click .15:653
+			// PlayModeResolucion.value * 0.01f; SetField below)
+			"CintaMain_MeshEditor/PlayModeResolucion=UnityEngine.UI.Slider",
+			"CintaMain_MeshEditor/Coche=~VehicleController_PTW/AnchorVR=AnchorVR_PTW",
+			"CintaMain_MeshEditor/Avion=!PlayerTransformsUtiles/AnchorVR=AnchorVR_PTW",
+			"CintaMain_MeshEditor/Helicoptero=!PlayerTransformsUtiles/AnchorVR=AnchorVR_PTW",
 			// PanelTipoSelectorController.Show (005:531) transform.parent.gameObject.SetActive(true): the panel sits under the UI
 			"Canvas/PanelTipoSelectorController",
+			// the players' HUD panels (PlayerControllerPTW.Panel, below) under the UI canvas, hidden until played (PlayerControllerPTW
+			// .OnEnterPlayMode 001:77 Panel.Show, OnExitPlayMode :88-91): the third person's; the car's with its speedometer, fuel
+			// and rev gauges (VehicleController_PTW.Init 001:283-286 pc.Velocimentro/Fuel/Revoluciones.GetComponentInChildren<
+			// VelocimetroPTW / FuelPTW / RPM_PTW>(), whose Awake reads their RectTransform); the plane's and the helicopter's,
+			// each holding its flight instruments (PanelAvion.Awake 001:27, PanelHelicoptero.Awake 001:27 GetComponentInChildren<
+			// PanelAvionController / PanelHelicopteroController>(true); their Update reads PlaneMovement, given by Init)
+			"Canvas/!PanelTPS",
+			"Canvas/!PanelCar/Velocimentro=RectTransform+VelocimetroPTW", "Canvas/!PanelCar/Fuel=RectTransform+FuelPTW",
+			"Canvas/!PanelCar/Revoluciones=RectTransform+RPM_PTW",
+			"Canvas/!PanelAvion/PanelAvionController",
+			"Canvas/!PanelHelicoptero/PanelHelicopteroController",
 			// the ambient-colour panel (PanelTipoSelectorController.ColorAmbiente), closed until the sun button shows it (005:216
 			// ColorAmbiente.Show); PathBarController.Hide (005:628, every Escape) closes it, and closing an open one resets the
 			// selection mode (ColorAmbiente_HideEvent 005:235)
@@ -175,6 +224,12 @@ public static class Scenes
 			"TweenTypeSelector_Controller/Item=ItemTweenType_Controller/Pelota=Image",
 			// PanelCoordenadasController.Rec_CheckPoint_Click (001:27) CheckPoint.GetComponentInChildren<ToolTipBlack>() (below)
 			"PanelCoordenadasController/CheckPoint=Toggle+ToolTipBlack",
+			// the terrain palettes' button template (ScrollViewTerrains/Grass/Prefabs.BotonItem, cloned per type) and its
+			// probability slider (SetField below)
+			"BotonImagen/Probabilidad=Slider",
+			// the land palette's two swap slots, each showing its land's picture: ScrollViewTerrains.SeleccionarTierra (001:154,
+			// :159) Material1/Material2.GetComponentInChildren<RawImage>()
+			"ScrollViewTerrains/Material1=Toggle/RawImage", "ScrollViewTerrains/Material2=Toggle/RawImage",
 			// the sea: AguasPTW._Mar "se rellena al iniciar el script AguaVolumetricaPTW" (its Start, 001:72, with esMar);
 			// EnviromentPTW_Controller.FixedUpdate -> AguasPTW.FixedUpdate (001:92) _Mar.FixedUpdatePTW(). Its AwakeInt (001:45-52)
 			// GetComponentInChildren<AguaMeshCollider>, <MeshRenderer>; AguaMeshCollider (001:56-59) its parent's MeshRenderer,
@@ -198,10 +253,6 @@ public static class Scenes
 			// the environment's underwater rendering: EnviromentPTW_Controller.AwakeInt (001:489)
 			// GetComponentInChildren<LuxWater_UnderWaterRenderingPTW>(); AguasPTW.SetCamUnderWaterActiva (001:37) uses it
 			"EnviromentPTW_Controller/LuxWater_UnderWaterRenderingPTW",
-			// the environment asset's controller: CintaMain .3:656 Asset.ControllerAssets.Add(EnviromentPTW_Controller's
-			// GetComponentInChildren<EnviromentAssetController>(true)); the sky/horizon/date/storm keys go through it (CHorizonte.FromAsset
-			// 005:22, CHoraPropiedadesController:21)
-			"EnviromentPTW_Controller/EnviromentAssetController",
 			// the shared tooltip panel (CintaMain .3:301 HelperCache.ToolTipBlack = ToolTipBlack), under a canvas, with its text:
 			// ToolTipBlack.Show (001:172-178) ToolTip.GetComponentInParent<Canvas>(), GetComponentsInChildren<TextMeshProUGUI>
 			"CintaMain_MeshEditor/Canvas/Tooltip=UnityEngine.UI.Image/TMPro.TextMeshProUGUI",
@@ -210,6 +261,12 @@ public static class Scenes
 			// the path bar's key and subkey timelines (PathBarController:51/54; its Awake :346 links them)
 			"PathBarController/Claves=SliderMultikeyController",
 			"PathBarController/Subclaves=SliderMultikeyController",
+			// the montage strip's panel of cuts, a UI panel: PanelMontajeEscenaController.Init (005:184 the cuts' pool parent,
+			// :222 KeysPanel.GetComponent<RectTransform>() for each cut's bar)
+			"PanelMontajeEscenaController/KeysPanel=RectTransform",
+			// the cut bar template (PanelMontajeEscenaController.SliderDobleMontajeEscenaITEM, cloned per cut): its bar is an image
+			// (SliderDobleMontajeEscenaController.UpdateColorActiva 005:137 Segmento.GetComponent<Image>().color)
+			"!SliderDobleMontajeEscenaController/Segmento=UnityEngine.UI.Image",
 			// ShareScreenPTW.Awake (network prefab, at login) MPTW_Manager.CrearEncoder: the static Instancia its Awake sets
 			"MPTW_Manager",
 			// ProgresoPTW.Awake (001:31) GetComponentInChildren<Slider>(true); Init (at login, cargando_UI.inicializar) uses it
@@ -283,7 +340,9 @@ public static class Scenes
 		Color color = Color.HSVToRGB(((int)tipo * 0.137f) % 1f, 0.6f, 0.9f);
 		if (formulario is Type escena)
 			return new { TipoPropiedad = tipo, Nombre = nombre, ColorPropiedad = color, FormularioMain = escena, MultiSeleccionable = multi };
-		return new { TipoPropiedad = tipo, Nombre = nombre, ColorPropiedad = color, FormularioPrefab = EngineHost.Prefab("!" + formulario), MultiSeleccionable = multi };
+		// a form given as its prefab's paths (EngineHost.Prefab, the first one "!Form") or as its root script's name
+		var prefab = formulario as EngineHost.PrefabPaths ?? EngineHost.Prefab("!" + formulario);
+		return new { TipoPropiedad = tipo, Nombre = nombre, ColorPropiedad = color, FormularioPrefab = prefab, MultiSeleccionable = multi };
 	}
 	static Color[] Colores(int n)
 	{
@@ -320,7 +379,9 @@ public static class Scenes
 		EngineHost.SetField("MaterialesyShadersController.ProflarePrefab", 6);
 		// CintaMain .3:384 Players[0].GetComponentInChildren<CapsuleCollider>(true) (the local avatar until one is made, .4:406),
 		// helperPTW.DamePlayerTransform (005:611) Players[(int)TipoControllerPlayer]: the four rigs placed above
-		EngineHost.SetField("CintaMain_MeshEditor.Players", new[] { typeof(UnrealTPS.TPCharacter), typeof(VehicleController_PTW), typeof(PlayerTransformsUtiles), typeof(PlayerTransformsUtiles) });
+		// (the plane's and the helicopter's by their own scripts, PlayerControllerAvionPTW.Init 001:151 / HelicopterController 001:152
+		// Target.GetComponent<...>(): each rig holds a PlayerTransformsUtiles, the first below would be the third person's)
+		EngineHost.SetField("CintaMain_MeshEditor.Players", new[] { typeof(UnrealTPS.TPCharacter), typeof(VehicleController_PTW), typeof(PlaneMovement), typeof(HelicopterController) });
 		EngineHost.SetField("PanelMetaversesToggleController.PublicMetaversos", typeof(ToggleMetaverseController));
 		EngineHost.SetField("PanelMetaversesToggleController.UserMetaversos", typeof(ToggleMetaverseController));
 		// each tree view's row template (placed above): VirtualizingTreeView.Rebuild (001:332) clones ItemPrefab per row
@@ -360,6 +421,8 @@ public static class Scenes
 		// None in the scene, set at run time: the montage strip's active cut (PanelMontajeEscenaController.UpdateKeyActiva 005:254);
 		// AddKey (005:82-84) takes its fade colour when set
 		EngineHost.SetField("PanelMontajeEscenaController.KeyActiva", null);
+		// the cut bar template's bar: its image placed above (SliderDobleMontajeEscenaController.UpdateColorActiva 005:137)
+		EngineHost.SetField("SliderDobleMontajeEscenaController.Segmento", typeof(UnityEngine.UI.Image));
 		// PanelLogController.CountDown (003:104, :173) AudiosCuentraAtras[0] (tick) and [1] (fanfare), blank clips
 		EngineHost.SetField("PanelLogController.AudiosCuentraAtras", 2);
 		// the minigame's winner screen: WinnerScreenController.Init (003:75) Instantiate(GraficoAnilloPrefab)
@@ -377,10 +440,51 @@ public static class Scenes
 		EngineHost.SetField("CamaraFXCampeones.Avatar", null);
 		// the user's account panel: MenuPrincipalController.Opciones_click (005:158) Instantiate(PreferenciasUsuarioItem,
 		// CanvasTop).GetComponentInChildren<PreferenciasUsuarioController>(true)
-		EngineHost.AddPrefab("MenuPrincipalController.PreferenciasUsuarioItem", "PreferenciasUsuarioController");
+		// its emotions panel's Happy slider: PanelEmocionesAvatarController.ToData (003:52) (byte)Happy.value, the avatar's
+		// HappyRange 0..255 (AvatarSyncPTWController.SetHappy 008:514): whole numbers up to 255
+		EngineHost.AddPrefab("MenuPrincipalController.PreferenciasUsuarioItem", "PreferenciasUsuarioController",
+			"PreferenciasUsuarioController/PanelEmocionesAvatar=PanelEmocionesAvatarController/Happy=UnityEngine.UI.Slider");
+		EngineHost.SetField("PanelEmocionesAvatarController.Happy", typeof(UnityEngine.UI.Slider));
+		EngineHost.SetField("PanelEmocionesAvatarController.Happy.maxValue", 255f);
+		EngineHost.SetField("PanelEmocionesAvatarController.Happy.wholeNumbers", true);
 		// the avatars' third-person camera, the editor's third-person player's (AvatarBaseController.Init 001:275, :293
 		// ObjetosObligatoriosSIX.TPCamara.Target / TPCharacter.characterCamera; EditandoPreferenciasUsuario 001:124 uses it)
 		EngineHost.SetField("ObjetosObligatoriosAvatarsSIX.TPCamara", typeof(UnrealTPS.TPCamera));
+		// each player controller's HUD panel (placed above): PlayerControllerPTW.OnEnterPlayMode (001:77) Panel.Show; the car's
+		// VehicleController_PTW.Init (001:282) PanelCar as PanelCar; PanelAvion/PanelHelicoptero place their instruments
+		EngineHost.SetField("PlayerControllerThirdPersonPTW.Panel", typeof(PanelTPS));
+		EngineHost.SetField("PlayerControllerCarPTW.Panel", typeof(PanelCar));
+		EngineHost.SetField("PlayerControllerAvionPTW.Panel", typeof(PanelAvion));
+		EngineHost.SetField("PlayerControllerHelicopteroPTW.Panel", typeof(PanelHelicoptero));
+		// the panels' own instrument slots, where leaving play mode puts the instruments back (PanelPlayer.OnExitPlayMode 001:101
+		// InitPanalesInidividuales(panelesInidividualesOriginales): PanelCar 001:19-35 slots 0-2, PanelAvion 001:40-75 slots 0-5)
+		EngineHost.SetField("PanelCar.panelesInidividualesOriginales", 3);
+		EngineHost.SetField("PanelAvion.panelesInidividualesOriginales", 6);
+		EngineHost.SetField("PanelHelicoptero.panelesInidividualesOriginales", 6);
+		// the health bar over the character's health (CharacterHealth.Health, 0-100; startHealth 100), the ammo bar a fraction
+		EngineHost.SetField("PlayerControllerThirdPersonPTW.Vida", typeof(UnityEngine.UI.Slider));
+		EngineHost.SetField("PlayerControllerThirdPersonPTW.Vida.maxValue", 100f);
+		EngineHost.SetField("PlayerControllerThirdPersonPTW.Balas", typeof(UnityEngine.UI.Slider));
+		// the play-mode resolution, 10 to 100 percent of the screen, full by default (PanelPlayer.Show 001:66-79 renders to a
+		// smaller texture below 100)
+		EngineHost.SetField("CintaMain_MeshEditor.PlayModeResolucion", typeof(UnityEngine.UI.Slider));
+		EngineHost.SetField("CintaMain_MeshEditor.PlayModeResolucion.minValue", 10f);
+		EngineHost.SetField("CintaMain_MeshEditor.PlayModeResolucion.maxValue", 100f);
+		EngineHost.SetField("CintaMain_MeshEditor.PlayModeResolucion.value", 100f);
+		// the player kind: Play_Click (CintaMain .15:657-716) casts TipoControllerPlayerDropDonw.value to TipoControllerPlayer (0 third
+		// person, 1 car, 2 plane, 3 helicopter), as the dropdown lists them
+		EngineHost.SetField("CintaMain_MeshEditor.TipoControllerPlayerDropDonw", new[] { "Third Person", "Car", "Plane", "Helicopter" });
+		// the main camera and the VR rig above it in play: ColocarPlayerAfterPlayMode (CintaMain .15:791-797) puts MainCameraTransform
+		// under MainCameraPadre, MainCameraXR_VRPosicionadoVisor (.15:813) MainCameraPadre.GetComponent<MainCameraXR>(); the exit
+		// (.9:64 MoveCamaraOrtografica.ExitPlayMode, 001:949) takes the main camera out again
+		EngineHost.SetField("CintaMain_MeshEditor.MainCameraTransform", typeof(CamaraUnderWaterPTW));
+		EngineHost.SetField("CintaMain_MeshEditor.MainCameraPadre", typeof(MainCameraXR));
+		// set at run time: AnchorVR_PTW.Awake (001:41-83) makes its child Hijo and, when none is given, its world-space Canvas and
+		// takes Padre from the Rigidbody above it; SetCamaraVR (001:157) gives camaraVR
+		EngineHost.SetField("AnchorVR_PTW.Canvas", null);
+		EngineHost.SetField("AnchorVR_PTW.Padre", null);
+		EngineHost.SetField("AnchorVR_PTW.Hijo", null);
+		EngineHost.SetField("AnchorVR_PTW.camaraVR", null);
 		// the floor-plan generator's label template: PoligonoData.CrearGameObjects (005 DrawPoligonPTW_Controller.9:108-111, every
 		// point) clones ItemTexto, GetComponentInChildren<TextMeshPro>().GetComponent<LookatCamera>()
 		EngineHost.AddPrefab("PoligonGeneratorController.ItemTexto", "TMPro.TextMeshPro+LookatCamera");
@@ -411,6 +515,11 @@ public static class Scenes
 		// TierraItem, in that order); the road makes its direction arrows itself (RoadDirectionVisible 005:858 when null)
 		EngineHost.AddPrefab("CintaMain_MeshEditor.RoadITEM", "RoadSplinePTW", "RoadSplinePTW/Road=SplineStudio+MeshFilter+MeshRenderer+MeshCollider", "RoadSplinePTW/Tierra=!SplineStudio+MeshFilter+MeshRenderer");
 		EngineHost.SetField("RoadSplinePTW.Road", typeof(SplineStudio));
+		// the road template's own spline points (serialized in the author's prefab): a new road's curve is built from them
+		// (RoadGenerator_Click → Road_Edit .15:394 BezierEditorPTW.CrearCurva(Road.ToXML()); BezierCurveController.DrawCurve
+		// 001:728 reads its last point); three, as the curve editor's own new curve (BezierEditorPTW.CrearCurva 001:960-982), 10 m apart
+		EngineHost.SetField("RoadSplinePTW.Road.ControlPoints", new object[] { new { Position = new Vector3(0, 0, 0) },
+			new { Position = new Vector3(0, 0, 10) }, new { Position = new Vector3(0, 0, 20) } });
 		EngineHost.SetField("RoadSplinePTW.TierraItem", typeof(SplineStudio));
 		EngineHost.SetField("RoadSplinePTW.RoadDirection", null);
 		// the curve editor's templates (paths above): BezierEditorPTW.CrearCurva (001:948-953), BezierCurveController:306
@@ -452,6 +561,41 @@ public static class Scenes
 		EngineHost.SetField("GUIsSizeVoxeland.PlanosdeCorte", typeof(RectTransform));
 		EngineHost.SetField("GUIsSizeVoxeland.PlanodeCorteMaximo", typeof(MeshRenderer));
 		EngineHost.SetField("GUIsSizeVoxeland.PlanodeCorteMinimo", typeof(MeshRenderer));
+		// the terrain's land types, one texture layer each (art: blank): ScrollViewTerrains.Init (001:30-52) one button per
+		// voxeland.landTypes.array entry and Botones[0]; EnviromentPTW.CrearTexturasEnviromentIcons (001:213-216)
+		// landTypes.mainTexArray[i] per land type
+		EngineHost.SetField("BlockTypeList.array", new object[] { new { name = "Grass" }, new { name = "Rock" }, new { name = "Sand" }, new { name = "Snow" } });
+		EngineHost.SetField("BlockTypeList.mainTexArray", 4);
+		EngineHost.SetField("BlockTypeList.bumpMapArray", 4);
+		// the terrain's grass and object types (models: blank prefabs): VoxelLandThumbnailsController.CrearThumbNails (001:52-60,
+		// :92-98) a thumbnail per type with an ItemPrincipal, ScrollViewGrass.Init (001:66) GrassBlocks[i] per grassTypes entry,
+		// ScrollViewPrefabs.Init (001:85) ObjectBlocks[i]; VoxelGrassPTW.Awake (001:50-63) numbers them
+		EngineHost.SetField("VoxelGrassPTW.grassTypes", new object[] {
+			new { AssetName = "Grass", TipoObjetoVoxel = TipoObjetoVoxel.hierva, onlyTopLevel = true, NumeroVariantes = 1, ItemPrincipal = EngineHost.Prefab("MeshFilter+MeshRenderer") },
+			new { AssetName = "Flowers", TipoObjetoVoxel = TipoObjetoVoxel.hierva, onlyTopLevel = true, NumeroVariantes = 1, ItemPrincipal = EngineHost.Prefab("MeshFilter+MeshRenderer") } });
+		EngineHost.SetField("VoxelGrassPTW.Objetos", new object[] {
+			new { AssetName = "Tree", TipoObjetoVoxel = TipoObjetoVoxel.Objeto, onlyTopLevel = true, NumeroVariantes = 1, ItemPrincipal = EngineHost.Prefab("MeshFilter+MeshRenderer") },
+			new { AssetName = "Bush", TipoObjetoVoxel = TipoObjetoVoxel.Objeto, onlyTopLevel = true, NumeroVariantes = 1, ItemPrincipal = EngineHost.Prefab("MeshFilter+MeshRenderer") } });
+		// the terrain editor's tool toggles, in the order of the enums they index: VoxelandController.EditModeSeleccionada
+		// (001:1413-1436) ActionTypes_Terrain/_Grass[i] -> Voxeland.EditMode (none, dig, add, replace, smooth);
+		// BrushTypeSeleccionada (001:1364-1400) BrushTypes[i] -> BrushPTW.Form (single, blob, volume, stamp);
+		// ActionTypes_Prefabs_Enabled (001:1211) ActionTypes_Prefabs[1]
+		EngineHost.SetField("VoxelandController.ActionTypes_Terrain", 5);
+		EngineHost.SetField("VoxelandController.ActionTypes_Grass", 5);
+		EngineHost.SetField("VoxelandController.ActionTypes_Prefabs", 5);
+		EngineHost.SetField("VoxelandController.BrushTypes", 4);
+		// the brush highlight's material (art: blank): VoxelandController.Update (001:840) voxeland.highlight.material.color
+		EngineHost.SetField("Highlight.material", typeof(Material));
+		// a palette button's probability, a weight from 1 to 100, starting at 1 (the path above): BotonImagen.Click (001:26)
+		// passes (int)Probabilidad.value, and VoxelandController.SeleccionarTierra/Hierva/Prefab (001:474, :571, :594) add
+		// the type that many times (at 0 a chosen type would never be painted)
+		EngineHost.SetField("BotonImagen.Probabilidad", typeof(UnityEngine.UI.Slider));
+		EngineHost.SetField("BotonImagen.Probabilidad.maxValue", 100f);
+		EngineHost.SetField("BotonImagen.Probabilidad.value", 1f);
+		// the brush's cutting heights, the whole height range of the land (-255 .. 255 blocks): GUIsSizeVoxeland.ComprobarAlturas
+		// (001:123) Convert.ToInt32(AlturaMinima/AlturaMaxima.text) (empty text: no heights, planes left at 0, 0)
+		EngineHost.SetField("GUIsSizeVoxeland.AlturaMinima.text", "-255");
+		EngineHost.SetField("GUIsSizeVoxeland.AlturaMaxima.text", "255");
 		// the view cube and its seven faces (the paths above): GizmoRotacionController.UpdateTouch (001:69) CuboRotacion.transform,
 		// Gizmos[(int)GizmoRotacionTipo] (001:93, :127-146)
 		EngineHost.SetField("GizmoRotacionController.CuboRotacion", typeof(RectTransform));
@@ -466,6 +610,20 @@ public static class Scenes
 		EngineHost.SetField("Asset2DText._LinkedAsset2DText", null);
 		EngineHost.SetField("Asset2DText.PanelPaginas", null);
 		EngineHost.SetField("Asset2DText.Scrollview", null);
+		// the font every TMP text has unless set (TMP's default font asset, blank art), and the 2D canvas's font list
+		// (Canvas2DController.Fonts, SIX2D.Fonts 001:413) holding it: Asset2DText.Awake (001:434) SIX2D.Fonts.DameCloneFontPTW(
+		// Text.textComponent.font) clones the list's entry of its text's font (FontsPTW:76), and its material (:435-437);
+		// TMPInputFieldPTWExtensions (001:207) the font's atlas
+		var fuente = ScriptableObject.CreateInstance<TMPro.TMP_FontAsset>();
+		fuente.name = "LiberationSans SDF";
+		fuente.material = new Material(Shader.Find("TextMeshPro/Distance Field")) { name = "LiberationSans SDF Material" };
+		fuente.atlasTexture = new Texture2D(4, 4);
+		EngineHost.SetField("TMP_Text.font", fuente);
+		EngineHost.SetField("FontsPTW.Items", new object[] { new { Font = fuente } });
+		// the button template's button and its picture: Asset2dBoton.Awake (001:34) Sprite.Create(Boton.image.sprite.texture ...)
+		EngineHost.SetField("Asset2dBoton.Boton", typeof(UnityEngine.UI.Button));
+		EngineHost.SetField("Asset2dBoton.Boton.image", typeof(UnityEngine.UI.Image));
+		EngineHost.SetField("Asset2dBoton.Boton.image.sprite", Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f)));
 		// ItemTweenType_Controller (001:99) Pelota.GetComponent<Image>(): the item's ball image
 		EngineHost.SetField("ItemTweenType_Controller.Pelota", typeof(UnityEngine.UI.Image));
 		// EVP.GroundMaterialManager.DameGroundMaterial (001:165) groundMaterials[index]: RoadSplinePTW.Awake (005:93) asks for
@@ -494,6 +652,13 @@ public static class Scenes
 		// None in the scene: the environment controller's object and label are its asset's (ControllerAssets fields set by the code)
 		foreach (var f in new[] { "DrawPoligonPTW_Controller", "CanvasGizmos2DController", "Pivot", "Objeto" })
 			EngineHost.SetField("EnviromentAssetController." + f, null);
+		// the sound element template (CintaMain .7:676 CrearSoundElement1 Instantiate(AudioElement), under the new object's root):
+		// its sound and its controller asset (InventarioController:132 DameController<AudioSource_ControllerAsset>() on a new sound
+		// element; AudioSource_ControllerAsset.AudioSource; its label on cloning, PostClonado 005:58 Gizmos2DType.Sonido); the
+		// controller's object, pivot and label are its asset's (None, as the environment controller's above)
+		EngineHost.AddPrefab("CintaMain_MeshEditor.AudioElement", "AudioSource_ControllerAsset+AudioSource");
+		foreach (var f in new[] { "DrawPoligonPTW_Controller", "CanvasGizmos2DController", "Pivot", "Objeto" })
+			EngineHost.SetField("AudioSource_ControllerAsset." + f, null);
 		// LUAVisualScript_Controller.PonerIconoIntellySense (005:120-135) IconosintellySense[0..6] (number, string, boolean, unknown,
 		// error, warning, table; DameIconoWarning :165 for every assignment block rendered): seven blank sprites
 		EngineHost.SetField("LUAVisualScript_Controller.IconosintellySense", 7);
@@ -525,6 +690,24 @@ public static class Scenes
 		EngineHost.AddPrefab("ObjetosObligatoriosAvatarsSIX.NetworkManagerPrefab", "LobbyManagerPTW", "LobbyManagerPTW/SIXPPEditorController",
 			"LobbyManagerPTW/!LobbyOptionsConnectionController/PanelOpcionesServidor=!UnityEngine.UI.Image/ActiveConnectionsController/ActiveConnectionItem=ActiveConnectionItemController",
 			"LobbyManagerPTW/!PanelSoundAvatarController/AudioListener");
+		// the avatar prefab, what the code reads from it: MetaversoController.NetworkController_CrearMiAvatar (001:1111) and
+		// _CrearAvatarOrdenadoPorServidor (001:960) Instantiate it, AddComponentSiNoExiste<AvatarReadyPlayerMeController>, and Ready
+		// Player Me's avatar is put below it (AvatarReadyPlayerMeController:90). Its root's FlyCharacterPTW: AvatarBaseController.Init
+		// (001:319) GetComponent<FlyCharacterPTW>() for the motor (TPCMotorExtension.ToBytes 001:59 reads its fly);
+		// the name plate: Preinit (001:207-208) GetComponentInChildren<CanvasAvatarItemController>(true).Nombre, Init (001:323)
+		// CanvasAvatar.Init (its chat bubble PanelChatAvatarPTW.Hide, CanvasAvatarItemController:47), TMP_MiAvatarCargado (001:1258)
+		// its SliderVida; the avatar's ears: Preinit (001:211) GetComponentInChildren<AudioListener>(true) (RegistrarAvatar 001:1144
+		// ActivarAudioListener); the weapon holder: SetTranformWeapons (001:545-552) GetComponentInChildren<WeaponconIKPTW>(), its
+		// Me and WeaponIK
+		EngineHost.AddPrefab("ObjetosObligatoriosAvatarsSIX.AvatarItemPrefab", "FlyCharacterPTW", "FlyCharacterPTW/CanvasAvatarItemController",
+			"FlyCharacterPTW/CanvasAvatarItemController/PanelChatAvatarPTW", "FlyCharacterPTW/AudioListener", "FlyCharacterPTW/WeaponconIKPTW");
+		// None in the prefab, set at run time: the flight gear picked up in play (FlyCharacterPTW.SetElementoVuelo 001:108; a made one
+		// is Init'ed by its Start 001:127 with no character parts); the player camera (its Start 001:122 takes HelperCache's)
+		EngineHost.SetField("FlyCharacterPTW.ElementoVuelo", null);
+		EngineHost.SetField("FlyCharacterPTW.playerCameraTransform", null);
+		EngineHost.SetField("ObjetosObligatoriosAvatarsSIX.Head_IK_Target", typeof(Transform));
+		// the avatars' animator controller (AvatarBaseController.Init 001:276 Animator.runtimeAnimatorController), a blank asset
+		EngineHost.SetField("ObjetosObligatoriosAvatarsSIX.UnrealTPRuntimeAnimatorController", typeof(RuntimeAnimatorController));
 		// the voice mixers: PanelMicroController.SetAudioMixer (008:94-95, its Start; AudioMicroController.Audiomixer_Change)
 		// NetworkControllerPTW.AudioMixers[index].FindMatchingGroups("")[0], the group the microphone's effects go to; one, blank
 		EngineHost.SetField("NetworkControllerPTW.AudioMixers", 1);
@@ -599,7 +782,13 @@ public static class Scenes
 			Propiedad(TipoPropiedadObjeto.FXyLuces, "FX and lights", "FiltrosyLucesPropiedadesController"),
 			Propiedad(TipoPropiedadObjeto.BipedoMorphBRANELOR, "Morph", "PanelMorph3DPTW_PropiedadesFormularioObjeto3D_Controller"),
 			Propiedad(TipoPropiedadObjeto.PackSonidosPTW, "Sound pack", "PackSonidosPTW_PropiedadesFormularioObjeto3D_Controller"),
-			Propiedad(TipoPropiedadObjeto.SonidoPosicionalPTW, "Positional sound", "SonidoPosicionalPTW_PropiedadesFormularioObjeto3d_Controller"),
+			// the positional-sound form with its sound picker (SelectClipAudio_Click 005:58 SoundPicker.Show) and the picker's row
+			// templates, inactive below it: LayerController_SelectSound.Reload (005:167, 176) hCellViewPrefab/vCellViewPrefab.
+			// gameObject.Alto(), GetCellView (:338, :345) scroller.GetCellView(prefab) (the header row, a clip row; their Layers:
+			// the picker)
+			Propiedad(TipoPropiedadObjeto.SonidoPosicionalPTW, "Positional sound", EngineHost.Prefab("!SonidoPosicionalPTW_PropiedadesFormularioObjeto3d_Controller",
+				"SonidoPosicionalPTW_PropiedadesFormularioObjeto3d_Controller/SoundPicker=LayerController_SelectSound/hCellViewPrefab=!SeparadorDataPTWCellView_SelectSound",
+				"SonidoPosicionalPTW_PropiedadesFormularioObjeto3d_Controller/SoundPicker=LayerController_SelectSound/vCellViewPrefab=!LayerDataPTWCellView_SelectSound")),
 			Propiedad(TipoPropiedadObjeto.BasixScript, "Script", "BasixScriptPTW_Controller"),
 			Propiedad(TipoPropiedadObjeto.CineMachine, "Camera", typeof(CamaraMagicaPropiedadesController)),
 			Propiedad(TipoPropiedadObjeto.SincronizarLabiosMorph3DPTW, "Lip sync", "PropiedadSincronizacionLabios_PropiedadesFormularioObjeto3D_Controller"),

@@ -23,6 +23,9 @@ public class Asset2dBotonData : Rect2DAssetData
     {
         if (tmp1 != null)
         {
+            // bound to its control as Asset2DTextData(rect)/Asset2DFotoData(rect) are, and the control's data while it is read
+            // from it: Rect2DAssetData.FromControl (401) reads tmp1.Rect2DAssetData, which the control's Awake sets only after
+            Objeto = tmp1; MyRect = tmp1.MyRect; tmp1.Rect2DAssetData = this;
             FromControl(tmp1);
         }
     }
@@ -33,7 +36,7 @@ public class Asset2dBotonData : Rect2DAssetData
         PTW_XML XML = new PTW_XML();
         XML.CrearNodo("T--T", Texto);
         XML.CrearNodo("TC", TextColor);
-        XML.XML.Append(Colors.ToXML());
+        XML.CrearNodo("BCs", Colors.ToXML());
         //No incluye la conversion del asset Base de ThisRecptController
         return XML.CrearNodoFinal("Esp", XML.XML);
     }

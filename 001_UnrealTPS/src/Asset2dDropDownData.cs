@@ -34,6 +34,9 @@ public class Asset2dDropDownData : Rect2DAssetData
     {
         if (tmp1 != null)
         {
+            // bound to its control as Asset2DTextData(rect)/Asset2DFotoData(rect) are, and the control's data while it is read
+            // from it: Rect2DAssetData.FromControl (401) reads tmp1.Rect2DAssetData, which the control's Awake sets only after
+            Objeto = tmp1; MyRect = tmp1.MyRect; tmp1.Rect2DAssetData = this;
             FromControl(tmp1);
         }
     }

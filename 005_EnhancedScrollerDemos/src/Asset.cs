@@ -148,6 +148,24 @@ public class Asset : AssetBase
 		}
 	}
 
+	/// <summary>
+	/// Al recibir su GameObject (DrawPoligonPTW_Controller.Objeto), el objeto toma como suyos los
+	/// ControllerAssets que lleva él o sus hijos (la luz, el material, la carpeta, el player, el sonido
+	/// ...), en el orden de la jerarquía: su controlador los enlaza (ControllerAssetADD) y quedan en
+	/// ControllerAssets, donde los buscan los formularios (DameController) y el clonado (los del original
+	/// y los de la copia, uno a uno).
+	/// </summary>
+	public override void AsociarScriptsalGameObject()
+	{
+		DrawPoligonPTW_Controller Controller = DrawPoligonPTW_Controller;
+		if (_GameObject == null || Controller == null) return;
+		ControllerAssets[] Controllers = _GameObject.GetComponentsInChildren<ControllerAssets>(true);
+		for (int i = 0; i < Controllers.Length; i++)
+		{
+			Controller.ControllerAssetADD(Controllers[i]);
+		}
+	}
+
 	/// <summary>Pone posición, giro y escala locales de una transformada guardada.</summary>
 	internal void SetTransformada(TransformPTW T)
 	{

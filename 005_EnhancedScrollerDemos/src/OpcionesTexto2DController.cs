@@ -673,14 +673,14 @@ public class OpcionesTexto2DController : MonoBehaviour
         SelectLinked.gameObject.SetActive(OverFlow_Dropdown.value == OverflowToDropDown(TextOverflowModes.Linked));
         if (Asset2d.LinkedAsset2DText != null)
         {
-            SelectLinked.GetComponentInChildren<Text>().text = Asset2d.LinkedAsset2DText.Rect2DAssetData.Nombre;
-            SelectLinked.GetComponentInChildren<Text>().color = Color.black;
+            SelectLinked.GetComponentInChildren<Text>(true).text = Asset2d.LinkedAsset2DText.Rect2DAssetData.Nombre;
+            SelectLinked.GetComponentInChildren<Text>(true).color = Color.black;
             SelectLinked.image.color = Color.white;
         }
         else
         {
-            SelectLinked.GetComponentInChildren<Text>().text = "Click for select Linked Object";
-            SelectLinked.GetComponentInChildren<Text>().color = Color.white;
+            SelectLinked.GetComponentInChildren<Text>(true).text = "Click for select Linked Object";
+            SelectLinked.GetComponentInChildren<Text>(true).color = Color.white;
             SelectLinked.image.color = Color.red;
         }
     }

@@ -670,6 +670,7 @@ public class BancodeSonidosPTW
 {
     internal void AddPackSonido(ControllerAsset_PackSonidos PackSonidos)
     {
+        controllerAsset_PackSonidos.AddIfnoExist(PackSonidos);
     }
 
     internal AudioClip DameSonido(string IDAssetDB, string NombreSonido)

@@ -1607,6 +1607,7 @@ public class PathGameObject : IEquatable<PathGameObject>
 			SubKeys.PropsObj = new PropiedadesObjetoPTW();
 
 		SubKeys.DameSubkey(Propiedad.PorcentajeSegmento, Propiedad.Asincrona, true, Propiedad.TipoPropiedadObjeto);
+		Propiedad.Path = this;
 		SubKeys.PropsObj.ADDorModify(Propiedad, out SubkeyCreada);
 	}
 

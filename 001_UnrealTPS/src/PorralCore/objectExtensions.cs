@@ -225,6 +225,18 @@ namespace PorralCore
 			LeerObjeto(Objeto, XML ?? "", 0);
 		}
 
+		/// <summary>
+		/// Un ColorBlock (struct) se lee en su sitio: Asset2dBotonData.FromXML_Especifico (001:70) y
+		/// OpcionesBoton2dController.PasteBlockColor_Click (005:103) leen así el campo Colors; por la sobrecarga de object se
+		/// leería una copia.
+		/// </summary>
+		public static void FromXML(ref this UnityEngine.UI.ColorBlock Objeto, string XML)
+		{
+			object copia = Objeto;
+			LeerObjeto(copia, XML ?? "", 0);
+			Objeto = (UnityEngine.UI.ColorBlock)copia;
+		}
+
 		private static void LeerObjeto(object Objeto, string XML, int Profundidad)
 		{
 			IPTW_XML avisos = Objeto as IPTW_XML;

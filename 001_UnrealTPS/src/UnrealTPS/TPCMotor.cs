@@ -145,25 +145,6 @@ namespace UnrealTPS
             StrafeCrouchSprintSpeed = strafeSprintSpeed;
         }
 
-        /// <summary>The state the author sends to the other players: input, locomotion type and flags.</summary>
-        public byte[] ToBytes()
-        {
-            var bytes = new byte[10];
-            BitConverter.GetBytes(_horizontal).CopyTo(bytes, 0);
-            BitConverter.GetBytes(_vertical).CopyTo(bytes, 4);
-            bytes[8] = (byte)locomotionType;
-            byte flags = 0;
-            if (isGrounded) flags |= 1;
-            if (isJumping) flags |= 2;
-            if (isSprinting) flags |= 4;
-            if (isCrouching) flags |= 8;
-            if (isSliding) flags |= 16;
-            if (isWeapon) flags |= 32;
-            if (isFlying) flags |= 64;
-            bytes[9] = flags;
-            return bytes;
-        }
-
         protected void RaiseMandarMensaje(MensajeSIXBase mensaje)
         {
             MandarMensaje?.Invoke(mensaje);

@@ -41,7 +41,7 @@ namespace Voxeland5
         public event Action<Generator, Data.Area> OnAreaGeneratedEvent;
         public event Action OnGenerateEvent;
         public event Action OnRebuildEvent;
-        /// <summary>Author: the blocks an edit is about to change (matrix, undo kind, brush rect, min, max).</summary>
+        /// <summary>Author: the blocks an edit is about to change (matrix, undo kind: 0 blocks, 1 an object, 2 grass; brush rect, min, max).</summary>
         public event Action<Matrix3<byte>, int, CoordRect, CoordDir, CoordDir> RecordUndoPTW;
 
         /// <summary>Author: the grass/objects component on the terrain.</summary>
@@ -91,7 +91,8 @@ namespace Voxeland5
             var matrix = new Matrix3<byte>(min.x, min.y, min.z, max.x - min.x, max.y - min.y, max.z - min.z);
             data.FillMatrix(matrix);
             var brushRect = new CoordRect(min.x, min.z, max.x - min.x, max.z - min.z);
-            RecordUndoPTW?.Invoke(matrix.Copy(), (int)mode, brushRect, min, max);
+            // the undo kind as VoxelandController.PerformUndo_Redo (001:1055) reads it: 0 blocks (1 an object, else grass)
+            RecordUndoPTW?.Invoke(matrix.Copy(), 0, brushRect, min, max);
             if (recordOnly) return;
 
             byte landType = landTypeIndices != null && landTypeIndices.Length > 0 ? (byte)landTypeIndices[0] : (byte)0;

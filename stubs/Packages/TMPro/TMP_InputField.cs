@@ -269,6 +269,13 @@ namespace TMPro
         }
 
         /// <summary>Handles the key events queued for this frame (Event.PopEvent) while the field has focus.</summary>
+        /// <summary>One key event handled as a typed key (TMP's public ProcessEvent: KeyPressed, then the label).</summary>
+        public void ProcessEvent(Event e)
+        {
+            KeyPressed(e);
+            UpdateLabel();
+        }
+
         public virtual void OnUpdateSelected(BaseEventData eventData)
         {
             if (!m_HasFocus) return;

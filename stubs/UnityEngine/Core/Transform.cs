@@ -8,6 +8,8 @@ namespace UnityEngine
     public partial class Transform : Component, IEnumerable
     {
         internal Transform m_Parent;
+        // the stand-in's holder of a prefab's root (SceneLoader.Prefab): not a parent in Unity's terms
+        internal bool m_PrefabHolder;
         internal readonly List<Transform> m_Children = new List<Transform>();
         internal Vector3 m_LocalPosition = Vector3.zero;
         internal Quaternion m_LocalRotation = Quaternion.identity;
@@ -203,7 +205,9 @@ namespace UnityEngine
         // ---- hierarchy ----
         public Transform parent
         {
-            get { return m_Parent; }
+            // a prefab asset's root has no parent in Unity (Instantiate(item, item.transform.parent) puts a prefab's clone at the
+            // scene's root), whatever holds it here
+            get { return m_Parent != null && m_Parent.m_PrefabHolder ? null : m_Parent; }
             set { SetParent(value, true); }
         }
 

@@ -1,19 +1,63 @@
-// Stand-in for Unity: UnityEngine.AssetBundle, AssetBundleRequest and AssetBundleCreateRequest. No bundle
-// format exists here: a bundle made from a file or bytes is plain and loads nothing; a missing file or
-// empty bytes give null, as Unity gives for a bundle it cannot load.
+// Stand-in for Unity: UnityEngine.AssetBundle, AssetBundleRequest and AssetBundleCreateRequest. Unity's bundle format is
+// the engine's own, so this stand-in reads its own plain one, UTF-8 text:
+//   first line "AssetBundle stand-in"; then "[Name]" starts the asset Name, the lines up to the next "[...]" its content:
+//   - Name with ".wav": an AudioClip, its one line the Base64 of a WAV file;
+//   - Name with another extension (".xml", ".txt", ".json", ".bytes" ...): a TextAsset, the lines its text;
+//   - any other Name: a prefab (a GameObject named Name), each line a path as the Player's scene description gives a
+//     prefab (EngineHost.AddPrefab / Prefab: "MeshFilter+MeshRenderer", "MeshFilter/Pata=MeshFilter" ...; its scripts'
+//     references not given stay None, as in a saved prefab); a line
+//     "@Type.member=Other" sets that field or property of the prefab's Type component to the bundle's asset Other
+//     ("@Name/Type.member=Other": of the Type component on the prefab's object named Name).
+// Names are found without regard to case; GetAllAssetNames lists them lower-cased, in file order, as Unity lists them.
+// Each asset is made once, when first loaded. Other bytes (not this format) give a bundle with no assets; a missing file
+// or empty bytes give null, as Unity gives for a bundle it cannot load.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Text;
+using UnityEngine.Networking;
+using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
     public class AssetBundle : Object
     {
+        internal const string Header = "AssetBundle stand-in";
+
+        sealed class Entry
+        {
+            public string name;
+            public readonly List<string> lines = new List<string>();
+            public Object made;
+        }
+
+        readonly List<Entry> m_Entries = new List<Entry>();
+
         internal AssetBundle() { }
 
         internal static AssetBundle FromBytes(byte[] bytes, string name)
         {
             if (bytes == null || bytes.Length == 0) return null;
-            return new AssetBundle { name = name ?? "" };
+            var b = new AssetBundle { name = name ?? "" };
+            string text;
+            try { text = new UTF8Encoding(false, true).GetString(bytes); }
+            catch (Exception) { return b; }
+            string[] lines = text.Replace("\r\n", "\n").Split('\n');
+            if (lines.Length == 0 || lines[0].Trim().TrimStart('\uFEFF') != Header) return b;
+            Entry e = null;
+            for (int i = 1; i < lines.Length; i++)
+            {
+                string l = lines[i];
+                string t = l.Trim();
+                if (t.StartsWith("[") && t.EndsWith("]") && t.Length > 2)
+                {
+                    e = new Entry { name = t.Substring(1, t.Length - 2).Trim() };
+                    b.m_Entries.Add(e);
+                }
+                else if (e != null) e.lines.Add(l);
+            }
+            return b;
         }
 
         [Obsolete("mainAsset has been made obsolete. Please use the new AssetBundle build system introduced in 5.0 and check BuildAssetBundles documentation for details.")]
@@ -26,28 +70,145 @@ namespace UnityEngine
                 Debug.LogError("Unable to open archive file: " + path);
                 return null;
             }
-            return FromBytes(new byte[] { 0 }, Path.GetFileName(path));
+            return FromBytes(File.ReadAllBytes(path), Path.GetFileName(path));
         }
 
         public static AssetBundle LoadFromMemory(byte[] binary) { return FromBytes(binary, ""); }
 
-        public Object LoadAsset(string name) { return null; }
-        public Object LoadAsset(string name, Type type) { return null; }
-        public T LoadAsset<T>(string name) where T : Object { return null; }
+        public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
 
-        public AssetBundleRequest LoadAssetAsync(string name) { return new AssetBundleRequest(); }
-        public Object[] LoadAllAssets(Type type) { return new Object[0]; }
+        public Object LoadAsset(string name, Type type)
+        {
+            Entry e = Find(name);
+            if (e == null) return null;
+            return OfType(Make(e), type ?? typeof(Object));
+        }
 
-        public string[] GetAllAssetNames() { return new string[0]; }
+        public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
 
-        public void Unload(bool unloadAllLoadedObjects) { }
+        public AssetBundleRequest LoadAssetAsync(string name) { return new AssetBundleRequest(LoadAsset(name)); }
+
+        public Object[] LoadAllAssets(Type type)
+        {
+            var all = new List<Object>();
+            foreach (Entry e in m_Entries)
+            {
+                Object o = OfType(Make(e), type ?? typeof(Object));
+                if (o != null) all.Add(o);
+            }
+            return all.ToArray();
+        }
+
+        public string[] GetAllAssetNames()
+        {
+            var n = new string[m_Entries.Count];
+            for (int i = 0; i < n.Length; i++) n[i] = m_Entries[i].name.ToLowerInvariant();
+            return n;
+        }
+
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            foreach (Entry e in m_Entries)
+            {
+                if (unloadAllLoadedObjects && e.made != null) DestroyImmediate(e.made is Component c ? c.gameObject : e.made);
+                e.made = null;
+            }
+            m_Entries.Clear();
+        }
+
+        Entry Find(string name)
+        {
+            if (name == null) return null;
+            foreach (Entry e in m_Entries)
+                if (string.Equals(e.name, name.Trim(), StringComparison.OrdinalIgnoreCase)) return e;
+            return null;
+        }
+
+        // a component type asked of a prefab gives the prefab root's component, as Unity does
+        static Object OfType(Object o, Type type)
+        {
+            if (o == null) return null;
+            if (type.IsInstanceOfType(o)) return o;
+            if (o is GameObject g && typeof(Component).IsAssignableFrom(type)) return g.GetComponent(type);
+            return null;
+        }
+
+        Object Make(Entry e)
+        {
+            if (e.made != null) return e.made;
+            string ext = Path.GetExtension(e.name).ToLowerInvariant();
+            if (ext == ".wav")
+            {
+                byte[] wav;
+                try { wav = Convert.FromBase64String(string.Concat(e.lines).Trim()); }
+                catch (FormatException) { wav = new byte[0]; }
+                e.made = WavCodec.ToClip(wav, Path.GetFileNameWithoutExtension(e.name));
+            }
+            else if (ext != "")
+            {
+                e.made = new TextAsset(string.Join("\n", e.lines).Trim('\n')) { name = Path.GetFileNameWithoutExtension(e.name) };
+            }
+            else
+            {
+                var paths = new List<string>();
+                var refs = new List<string>();
+                foreach (string l in e.lines)
+                {
+                    string t = l.Trim();
+                    if (t == "") continue;
+                    if (t.StartsWith("@")) refs.Add(t.Substring(1));
+                    else paths.Add(t);
+                }
+                GameObject root = SceneLoader.BundlePrefab(e.name, paths.ToArray());
+                if (root == null) return null;
+                e.made = root;
+                foreach (string r in refs) SetReference(root, r, e.name);
+            }
+            return e.made;
+        }
+
+        // "@Type.member=Other" (or "@Object/Type.member=Other", the Type of the prefab's object so named): the prefab's reference
+        // to another asset of the bundle
+        void SetReference(GameObject root, string r, string where)
+        {
+            GameObject holder = root;
+            int eq = r.IndexOf('='), slash = eq > 0 ? r.LastIndexOf('/', eq) : -1;
+            if (slash > 0)
+            {
+                string objName = r.Substring(0, slash).Trim();
+                holder = null;
+                foreach (Transform x in root.GetComponentsInChildren<Transform>(true))
+                    if (x.gameObject.name == objName) { holder = x.gameObject; break; }
+                r = r.Substring(slash + 1);
+                eq = r.IndexOf('=');
+            }
+            int dot = r.IndexOf('.');
+            if (holder == null || eq < 0 || dot < 0 || dot > eq) { Debug.LogError("AssetBundle '" + name + "', " + where + ": bad line @" + r); return; }
+            Type t = EngineRuntime.FindType(r.Substring(0, dot).Trim());
+            Component c = t != null ? holder.GetComponentInChildren(t, true) : null;
+            string member = r.Substring(dot + 1, eq - dot - 1).Trim();
+            Entry other = Find(r.Substring(eq + 1));
+            if (c == null || other == null) { Debug.LogError("AssetBundle '" + name + "', " + where + ": nothing for @" + r); return; }
+            Object value = Make(other);
+            const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            for (Type k = c.GetType(); k != null; k = k.BaseType)
+            {
+                PropertyInfo p = k.GetProperty(member, all | BindingFlags.DeclaredOnly);
+                if (p != null && p.CanWrite) { p.SetValue(c, OfType(value, p.PropertyType)); return; }
+                FieldInfo f = k.GetField(member, all | BindingFlags.DeclaredOnly);
+                if (f != null) { f.SetValue(c, OfType(value, f.FieldType)); return; }
+            }
+            Debug.LogError("AssetBundle '" + name + "', " + where + ": no member " + member + " on " + c.GetType().Name);
+        }
     }
 
     public class AssetBundleRequest : AsyncOperation
     {
-        internal AssetBundleRequest() { SetDone(); }
+        readonly Object m_Asset;
 
-        public Object asset => null;
+        internal AssetBundleRequest(Object asset) { m_Asset = asset; SetDone(); }
+
+        public Object asset => m_Asset;
     }
 
     public class AssetBundleCreateRequest : AsyncOperation

@@ -1,5 +1,5 @@
-// Stand-in for Unity: UnityEngine.Networking.DownloadHandlerAssetBundle (no bundle format exists here:
-// a downloaded body gives a plain AssetBundle that loads nothing).
+// Stand-in for Unity: UnityEngine.Networking.DownloadHandlerAssetBundle (a downloaded body gives an AssetBundle in the
+// stand-in's own plain format, see AssetBundle.cs).
 using System;
 
 namespace UnityEngine.Networking

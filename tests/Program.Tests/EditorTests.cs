@@ -1,0 +1,189 @@
+// Editor jobs of part 005 (wave 4): each from the start (Game.LogIn, File > New) through the scene's own objects.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class EditorTests
+{
+	// player-properties-panel: the player gizmo of a new experience carries its PlayerController among its asset's controllers
+	// (Asset.AsociarScriptsalGameObject); its form shows that controller and writes a percent slider as a fraction (the
+	// sliders keep their default 0..1 range here: the author's ranges are inspector values).
+	[Fact]
+	public void PlayerForm_WritesTheCarBalanceAsAFraction()
+	{
+		var editor = EscenaNueva();
+		var player = editor.GizmoPlayer.Asset;
+		var controller = editor.GizmoPlayer.GetComponentInChildren<PlayerController>(true);
+		Assert.Same(controller, player.DameController<PlayerController>());
+		var form = Assert.IsType<PlayerPropiedadesController>(Formulario(TipoPropiedadObjeto.Player, player));
+		Assert.Same(controller, form.Controller);
+		form.DriveBalance.value = 0.5f;
+		form.ToPath();
+		var key = (Player_Propiedad)player.PathActivo.DameSubKeyActiva(TipoPropiedadObjeto.Player);
+		Assert.Equal(0.005f, key.PropiedadesCar.DriveBalance, 5);
+	}
+
+	// live-switching-panel: in Six mode, with a second camera added, the director's cut opens with one monitor per scene camera,
+	// each showing its camera's own picture; clicking the second camera's monitor with the cursor at half-way cuts to it there.
+	[Fact]
+	public void DirectorsCut_MonitorClickCutsToItsCamera()
+	{
+		var editor = CorteDeDirector();
+		var monitores = Game.Find<MonitoresCamara_Scrollview_Controller>();
+		var camaras = editor.DameCamaras();
+		Assert.Equal(2, camaras.Count);
+		Assert.Equal(2, monitores.MonitoresEntrada_Controller.Count);
+		Assert.NotSame(monitores.MonitoresEntrada_Controller[0].Screen.texture, monitores.MonitoresEntrada_Controller[1].Screen.texture);
+		Assert.Same(camaras[1].VCam.Camara.targetTexture, monitores.MonitoresEntrada_Controller[1].Screen.texture);
+		var montaje = helperPTW.SixActivo.SixMontajeActivo;
+		Assert.Equal(1, montaje.KeysCount);
+		Game.Find<GUI_Realizacion_Controller>().Cursor.value = 0.5f;
+		monitores.MonitoresEntrada_Controller[1].SeleccionarCamara_Click();
+		Assert.Equal(2, montaje.KeysCount);
+		Assert.Equal(camaras[1].Asset.IDAsset, montaje.DameKey(1).AssetID);
+		Assert.Equal(0.5f, montaje.DameKey(1).inicio, 3);
+	}
+
+	// scene-montage-sliders: after a cut at half-way the montage strip shows one double-handle bar per cut (0-0.5, 0.5-1; the
+	// first cut's start and the last cut's end fixed); dragging the first bar's end moves the second cut's start.
+	[Fact]
+	public void MontageStrip_DraggingABarsEndMovesTheNextCut()
+	{
+		CorteDeDirector();
+		Game.Find<GUI_Realizacion_Controller>().Cursor.value = 0.5f;
+		Game.Find<MonitoresCamara_Scrollview_Controller>().MonitoresEntrada_Controller[1].SeleccionarCamara_Click();
+		var barras = helperPTW.PanelMontajeEscena.SlidersDobleMontajeEscena;
+		Assert.Equal(2, barras.Count);
+		Assert.Equal(0f, barras[0].Inicio.value);
+		Assert.False(barras[0].Inicio.interactable);
+		Assert.Equal(0.5f, barras[0].Final.value, 3);
+		Assert.Equal(0.5f, barras[1].Inicio.value, 3);
+		Assert.False(barras[1].Final.interactable);
+		barras[0].Final.value = 0.6f;
+		barras[0].Final_Drag();
+		Assert.Equal(0.6f, helperPTW.SixActivo.SixMontajeActivo.DameKey(1).inicio, 3);
+		Assert.Equal(0.6f, helperPTW.PanelMontajeEscena.SlidersDobleMontajeEscena[1].Inicio.value, 3);
+	}
+
+	// A new experience with a second camera (the camera preview's "add camera"), in Six mode, its director's cut open and ready
+	// (the soundtrack editor loads the montage's tracks over frames, EditTrakerPTWController.CargarTracks).
+	static CintaMain_MeshEditor CorteDeDirector()
+	{
+		var editor = EscenaNueva();
+		var preview = Game.Find<MonitorPreviewPanelController>();
+		preview.Init(editor.CinemaChineCorePTW);
+		preview.AddCamera_Click();
+		var modo = Game.Find<PanelTipoSelectorController>();
+		modo.EditSix.isOn = true;
+		modo.EditSix_Click();
+		Assert.True(Game.Until(() => !helperPTW.EntradoSaliendodeSIX, 10));
+		editor.DirectorCut_Click();
+		Assert.True(Game.Until(() => !helperPTW.EditTrakerPTWController.CargandoTracks, 10));
+		EngineHost.Run(1);
+		return editor;
+	}
+
+	// road-editor-panels: "Road" in the mesh editor makes a road from the road template and opens its options panel on the
+	// road's curve, first point selected; "add section" inserts a point after it, and the road is rebuilt with it.
+	[Fact]
+	public void RoadPanel_AddSectionAddsAPointToTheRoad()
+	{
+		var editor = EscenaNueva();
+		editor.RoadGenerator_Click();
+		var road = editor.DrawPoligonPTW_Activo.Road;
+		var panel = Game.Find<PanelTopActionController>().PanelOpcionesRoad;
+		var curva = road.CurvaActiva;
+		Assert.Equal(3, curva.Puntos.Count);
+		Assert.Same(curva.Puntos[0], panel.PuntoSeleccionado);
+		panel.AddTrack_Click();
+		Assert.Equal(4, curva.Puntos.Count);
+		Assert.Same(curva.Puntos[1], panel.PuntoSeleccionado);
+		Assert.Equal(4, road.Road.ControlPoints.Count);
+	}
+
+	// road-spline: the new road's editing shows its direction arrows, whose texture scrolls along the road as frames run.
+	[Fact]
+	public void Road_DirectionArrowsScroll()
+	{
+		var editor = EscenaNueva();
+		editor.RoadGenerator_Click();
+		var road = editor.DrawPoligonPTW_Activo.Road;
+		Assert.True(road.RoadDirection.activeInHierarchy);
+		var mat = road.RoadDirection.GetComponent<MeshRenderer>().sharedMaterial;
+		Vector2 antes = mat.mainTextureOffset;
+		EngineHost.Run(60);
+		Assert.NotEqual(antes, mat.mainTextureOffset);
+	}
+
+	// lua-block-editor-ui: the box's script panel opens the visual script editor; an IF block added there takes its typed
+	// condition (spaced out, back in its field) and its breakpoint into the block's data, and folds and unfolds.
+	// The interpreter's program is static and keeps one class per asset kind (LUAPTW_Interprete.BasixProgram, a new one only
+	// when a file loads): the test starts from and leaves a fresh program's, so no other test's blocks meet this one.
+	[Fact]
+	public void ScriptEditor_IfBlockTakesConditionAndBreakpoint()
+	{
+		EscenaNueva();
+		LUAPTW_Interprete.BasixProgram = new BasixProgram();
+		try
+		{
+			var caja = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
+			var form = Assert.IsType<BasixScriptPTW_Controller>(Formulario(TipoPropiedadObjeto.BasixScript, caja.Asset));
+			form.AbrirBasixEditor_Click();
+			var editor = Game.Find<LUAVisualScript_Controller>();
+			var bloque = Assert.IsType<BloqueLUA_IF_Controller>(editor.AddBloque(BloqueLuaTipo.If));
+			bloque.Condicion.text = "x>1";
+			bloque.BreakPoint.isOn = true;
+			bloque.BreakPoint_Click();
+			Assert.Equal("x > 1", bloque.BloqueAsignacion.Condicion);
+			Assert.True(bloque.BloqueAsignacion.hasBreakPoint);
+			bloque.FromBloqueData();
+			Assert.Equal("x > 1", bloque.Condicion.text);
+			bool abierto = bloque.Maximizado;
+			bloque.Maximizado_Toggle();
+			Assert.Equal(!abierto, bloque.Maximizado);
+		}
+		finally
+		{
+			LUAPTW_Interprete.BasixProgram = new BasixProgram();
+		}
+	}
+
+	// gizmo-2d-labels: a new sound element carries its sound controller among its asset's controllers; cloning it gives the
+	// copy its own on-screen label of the sound type (Gizmos2DController.DameGizmo: one per asset and type, the same on asking again).
+	[Fact]
+	public void SoundElementClone_GetsItsOwnSoundLabel()
+	{
+		var editor = EscenaNueva();
+		var sonido = editor.CrearSoundElement_ClickINT();
+		Assert.NotNull(sonido.Asset.DameController<AudioSource_ControllerAsset>());
+		var copia = sonido.Clone(false);
+		var controller = copia.Asset.DameController<AudioSource_ControllerAsset>();
+		Assert.NotNull(controller);
+		Assert.NotSame(sonido.Asset.DameController<AudioSource_ControllerAsset>(), controller);
+		var etiqueta = controller.CanvasGizmos2DController;
+		Assert.NotNull(etiqueta);
+		Assert.Equal(Gizmos2DType.Sonido, etiqueta.Tipo);
+		Assert.Same(etiqueta, copia.AssetMesh.CanvasGizmos2DController);
+		Assert.Same(etiqueta, editor.Gizmos2DController.DameGizmo(Gizmos2DType.Sonido, copia.Asset));
+	}
+
+	// File > New after the login: "new" in the recents panel opens a new experience (its main camera made).
+	static CintaMain_MeshEditor EscenaNueva()
+	{
+		Game.LogIn();
+		Game.Find<RecientesController>().CrearNuevo_Click();
+		Assert.True(Game.Until(() => Camera.main != null && helperPTW.Camara1 != null));
+		return helperPTW.CintaMain_MeshEditor;
+	}
+
+	// The properties panel on the given objects, showing the form of the given kind (as the property buttons do).
+	static PropiedadesFormularioController Formulario(TipoPropiedadObjeto tipo, params Asset[] assets)
+	{
+		var panel = Game.Find<FormularioPropiedadesController>();
+		panel.gameObject.SetActive(true);
+		panel.Assets = assets;
+		panel.TipoPropiedadesController_Seleccionada(tipo);
+		return panel.FormularioActivo;
+	}
+}

@@ -1,0 +1,186 @@
+// Play mode (005-a play-mode, 001-b player controllers, 001-a bullets, 002-009 the match), each from the start: the Player's
+// scenes are loaded, a user logs in and opens a new experience, and the editor's Play button is used as its user reaches it.
+using System;
+using UnityEngine;
+using Xunit;
+
+public class PlayModeTests
+{
+	// A developer account logged in with the editor's login form, then a new experience opened from the recents window (the
+	// loading screen gives the main camera back when it is open): play mode plays the opened scene (its player gizmo).
+	static CintaMain_MeshEditor Editor()
+	{
+		// statics of the program that an earlier test's scene leaves up (down in a fresh program; Game.Start doesn't put them back):
+		// the keyboard focus of a module (InputPTW.ModuloActivo: Escape reaches the editor only without one, CintaMain .9:320);
+		// the account panel open (HelperCache.EditandoPreferenciasUsuario, MenuPrincipalController.Opciones_click 005:166: Escape
+		// does nothing, .9:155); the visual script editor open (HelperCache.BasixEditorActivo: PanelPlayer.Show 001:66 renders no
+		// camera image); a game running (helperPTW.IsplayingJuego, EscenaMM.EnterPlayMode: a new avatar restarts play, .4:423)
+		InputPTW.SetModuloActivo();
+		HelperCache.EditandoPreferenciasUsuario = false;
+		HelperCache.BasixEditorActivo = false;
+		helperPTW.IsplayingJuego = false;
+		Game.LogIn();
+		Game.Find<RecientesController>().CrearNuevo_Click();
+		Assert.True(Game.Until(() => Camera.main != null));
+		return Game.Find<CintaMain_MeshEditor>();
+	}
+
+	// The Escape key, pressed for one frame (CintaMain .9 EscapeUpdate -> EscapeKey_Click), then the frames of the exit. The open
+	// network panels take an Escape first (.9:290 HelperNetWork.OcultarTodoslosPanelesActivos, a static list): panels of an
+	// earlier test's scene, destroyed with it, are not open in this program.
+	static void Escape()
+	{
+		HelperNetWork.PanelesNetworkActivos.RemoveAll(p => p == null);
+		EngineHost.PressKey(KeyCode.Escape);
+		EngineHost.Step();
+		EngineHost.ReleaseKey(KeyCode.Escape);
+		EngineHost.Run(10);
+	}
+
+	// play-mode (005-a) + play-mode-and-scene-state (001-a): the Play button (Play_Click(false), the dropdown on "Third Person")
+	// hides the editor and starts the third-person player on the main camera, which follows the editor's character; Escape
+	// gives the editor back: the player stops, the character is hidden, the camera leaves the player's rig.
+	[Fact]
+	public void PlayButton_ThirdPerson_AndEscapeBackToTheEditor()
+	{
+		var editor = Editor();
+		var players = Game.Find<PlayersControllersCam>();
+		var camara = Camera.main;
+		editor.Play_Click(false);
+		EngineHost.Run(10);
+		Assert.Equal(HelperCache.TipoModoSeleccion.PlayMode, editor.ModoSeleccionActiva);
+		Assert.True(HelperCache.IsPlayingPresentacion);
+		Assert.False(editor.RuntimeEditor.gameObject.activeSelf);
+		Assert.True(players.Activo);
+		Assert.Equal(TipoControllerPlayer.TerceraPersona, players.TipoControllerActivo);
+		var tps = players.PlayerTPS;
+		Assert.Same(camara.gameObject, tps.gameObject);
+		Assert.True(tps.isActiveAndEnabled);
+		Assert.Same(editor.Players[0], tps.Target);
+		Assert.True(tps.Target.gameObject.activeInHierarchy);
+		Assert.Same(editor.MainCameraPadre, camara.transform.parent);
+
+		Escape();
+		Assert.Equal(HelperCache.TipoModoSeleccion.moverobjetos, editor.ModoSeleccionActiva);
+		Assert.False(HelperCache.IsPlayingPresentacion);
+		Assert.False(players.Activo);
+		Assert.True(editor.RuntimeEditor.gameObject.activeSelf);
+		Assert.False(tps.Target.gameObject.activeSelf);
+		Assert.Null(camara.transform.parent);
+		Assert.Same(camara, Camera.main);
+	}
+	// The player kind chosen in the editor's dropdown (its change handler moves the player gizmo, CintaMain .3:598), then Play.
+	static PlayersControllersCam Jugar(CintaMain_MeshEditor editor, TipoControllerPlayer tipo)
+	{
+		editor.TipoControllerPlayerDropDonw.value = (int)tipo;
+		editor.TipoControllerPlayerDropDonw_Change();
+		editor.Play_Click(false);
+		EngineHost.Run(10);
+		return Game.Find<PlayersControllersCam>();
+	}
+
+	// play-mode-controller-switch + car-player-controller (001-b): "Car" in the dropdown, Play: the car's player rig drives the
+	// scene's car (its vehicle camera follows it, the car's HUD panel is up) and the mouse wheel zooms its camera in; Escape
+	// puts the car's rig away.
+	[Fact]
+	public void Car_PlayFollowsTheCarAndTheWheelZooms()
+	{
+		var editor = Editor();
+		var players = Jugar(editor, TipoControllerPlayer.Coche);
+		var coche = players.PlayerCar;
+		Assert.True(players.Activo);
+		Assert.Same(coche.transform, players.Transformada);
+		Assert.True(coche.isActiveAndEnabled);
+		Assert.Same(editor.Players[1], coche.CamaraController.target);
+		Assert.True(coche.Panel.gameObject.activeInHierarchy);
+		Assert.IsType<PanelCar>(coche.Panel);
+		float distancia = coche.CamaraController.smoothFollow.distance;
+		EngineHost.ScrollMouse(1);
+		EngineHost.Step();
+		EngineHost.ScrollMouse(0);
+		Assert.Equal(distancia - 0.25f, coche.CamaraController.smoothFollow.distance, 3);
+
+		Escape();
+		Assert.False(players.Activo);
+		Assert.False(coche.gameObject.activeSelf);
+		Assert.False(coche.Panel.gameObject.activeSelf);
+	}
+
+	// plane-player-controller (001-b): "Plane" in the dropdown, Play: the plane's player (on the main camera) flies the scene's
+	// plane with its instrument panel; the crosshair shows only in the camera attached to the plane (camera mode changes).
+	[Fact]
+	public void Plane_PlayFliesThePlaneAndTheCrosshairFollowsTheCameraMode()
+	{
+		var editor = Editor();
+		var players = Jugar(editor, TipoControllerPlayer.Avion);
+		var avion = players.PlayerAvion;
+		Assert.True(players.Activo);
+		Assert.Equal(TipoControllerPlayer.Avion, players.TipoControllerActivo);
+		Assert.True(avion.isActiveAndEnabled);
+		var avionEscena = editor.Players[2].GetComponent<PlaneMovement>();
+		Assert.True(avionEscena.gameObject.activeInHierarchy);
+		Assert.Same(avionEscena.AttachPivot, avion.CamaraController.attachTo.attachTarget);
+		Assert.True(avion.Panel.gameObject.activeInHierarchy);
+		Assert.IsType<PanelAvion>(avion.Panel);
+		avion.CamaraController.mode = EVP.VehicleCameraController.Mode.AttachTo;
+		Assert.True(avion.Mirilla.activeSelf);
+		avion.CamaraController.mode = EVP.VehicleCameraController.Mode.SmoothFollow;
+		Assert.False(avion.Mirilla.activeSelf);
+	}
+
+	// plane-player-controller, the helicopter (001-b): "Helicopter" in the dropdown, Play: the helicopter's player (on the main
+	// camera) flies the scene's helicopter, its attached camera rides on the helicopter's VR anchor, its instrument panel is up;
+	// Escape: the helicopter is put away and the main camera is the editor's again.
+	[Fact]
+	public void Helicopter_PlayFliesTheHelicopterAndEscapeReturns()
+	{
+		var editor = Editor();
+		var players = Jugar(editor, TipoControllerPlayer.Helicoptero);
+		var helicoptero = players.PlayerHelicoptero;
+		var escena = editor.Players[3].GetComponent<HelicopterController>();
+		Assert.True(players.Activo);
+		Assert.True(helicoptero.isActiveAndEnabled);
+		Assert.True(escena.gameObject.activeInHierarchy);
+		Assert.Same(escena.AnchorVR_PTW.transform, helicoptero.VCC.attachTo.attachTarget);
+		Assert.Same(escena.transform, helicoptero.VCC.target);
+		Assert.IsType<PanelHelicoptero>(helicoptero.Panel);
+		Assert.True(helicoptero.Panel.gameObject.activeInHierarchy);
+
+		Escape();
+		Assert.False(players.Activo);
+		Assert.False(escena.gameObject.activeSelf);
+		Assert.False(helicoptero.Panel.gameObject.activeSelf);
+		Assert.Same(helicoptero.GetComponent<Camera>(), Camera.main);
+		Assert.True(editor.MoveCamaraOrtografica.isActiveAndEnabled);
+	}
+
+	// player-hud-panel + player-controller-base + third-person-avatar-control (the health bar), 001-b: the play-mode resolution
+	// slider at 50 %, Play: the third person's HUD panel shows its camera rendered at half the screen; a hit to the character
+	// (its health at 40) shows on the health bar; Escape hides the panel and the character's health is full again.
+	[Fact]
+	public void ThirdPerson_HudShowsTheCameraAtTheChosenResolutionAndTheHealth()
+	{
+		var editor = Editor();
+		editor.PlayModeResolucion.value = 50;
+		editor.PlaymodeResolucion_slider();
+		Assert.Equal("Play Mode Resolucion: (" + Screen.width / 2 + " x " + Screen.height / 2 + ")", editor.PlayModeResolucionCaption.text);
+		var players = Jugar(editor, TipoControllerPlayer.TerceraPersona);
+		var tps = players.PlayerTPS;
+		var panel = tps.Panel;
+		Assert.IsType<PanelTPS>(panel);
+		Assert.True(panel.gameObject.activeInHierarchy);
+		Assert.NotNull(tps.Camara.targetTexture);
+		Assert.Equal(Screen.width / 2, tps.Camara.targetTexture.width);
+		Assert.Same(tps.Camara.targetTexture, panel.ScreenImagen.texture);
+		Assert.True(panel.ScreenImagen.gameObject.activeSelf);
+		var salud = editor.Players[0].GetComponent<UnrealTPS.CharacterHealth>();
+		salud.Health = 40;
+		EngineHost.Step();
+		Assert.True(tps.Vida.gameObject.activeSelf);
+		Assert.Equal(40f, tps.Vida.value);
+
+		Escape();
+		Assert.False(panel.gameObject.activeSelf);
+		Assert.Equal(100f, salud.Health);
+	}
+}
