@@ -29,7 +29,7 @@ public static class Scenes
 			// the player rig is the main camera's own (PlayersControllersCam.ActivarCamara 001:315-380 CamaraPrincipal.gameObject
 			// .GetComponent<CameraFadeOnStart / TPCamera / PlayerControllerThirdPersonPTW / VehicleCameraController /
 			// PlayerControllerAvionPTW / PlayerControllerHelicopteroPTW>(), all off in edit mode (its CamaraEdicion case); the
-			// controllers' OnExitPlayMode (001 PlayerControllerThirdPersonPTW:145, Car:55, Avion:97, Helicoptero:105) deactivate
+			// controllers' OnExitPlayMode (001 PlayerControllerThirdPersonPTW:145, Avion:97, Helicoptero:105) deactivate
 			// their object and MoveCamaraOrtografica.ExitPlayMode (001:948, CintaMain .9:64) activates it again); Play_Click (.15:656)
 			// and ExitPlayMode (.9:63) MoveCamaraOrtografica.gameObject.GetComponent<AuraCamera>()
 			"Camera+GDOC+AudioListener+CamaraUnderWaterPTW+MoveCamaraOrtografica+PostProcessVolumePTW+UnityEngine.Rendering.PostProcessing.PostProcessVolume+UnityEngine.Rendering.PostProcessing.PostProcessLayer+AuraCamera+~CameraFadeOnStart+~UnrealTPS.TPCamera+~PlayerControllerThirdPersonPTW+~EVP.VehicleCameraController+~PlayerControllerAvionPTW+~PlayerControllerHelicopteroPTW",
@@ -159,6 +159,9 @@ public static class Scenes
 			// also HelicopterController.AnchorVR_PTW, the attached camera's pivot, PlayerControllerHelicopteroPTW:89)
 			"CintaMain_MeshEditor/Avion=!PlayerTransformsUtiles+PlaneMovement",
 			"CintaMain_MeshEditor/Helicoptero=!PlayerTransformsUtiles+HelicopterController",
+			"CintaMain_MeshEditor/Coche=~VehicleController_PTW/AnchorVR=AnchorVR_PTW",
+			"CintaMain_MeshEditor/Avion=!PlayerTransformsUtiles/AnchorVR=AnchorVR_PTW",
+			"CintaMain_MeshEditor/Helicoptero=!PlayerTransformsUtiles/AnchorVR=AnchorVR_PTW",
 			// their animations (engines, guns): PlaneMovement.Start (001:116) / HelicopterController.Start
 			// PlaneMovementAnimacionesController.init(GetComponentInChildren<AnimacionesAnim3d_Controller>(), ...)
 			"CintaMain_MeshEditor/Avion=!PlayerTransformsUtiles/Animaciones=AnimacionesAnim3d_Controller",
@@ -174,9 +177,6 @@ public static class Scenes
 			// the play-mode resolution slider, a percentage (CintaMain .15:611 PlaymodeResolucion_slider, Play_Click .15:653
 			// PlayModeResolucion.value * 0.01f; SetField below)
 			"CintaMain_MeshEditor/PlayModeResolucion=UnityEngine.UI.Slider",
-			"CintaMain_MeshEditor/Coche=~VehicleController_PTW/AnchorVR=AnchorVR_PTW",
-			"CintaMain_MeshEditor/Avion=!PlayerTransformsUtiles/AnchorVR=AnchorVR_PTW",
-			"CintaMain_MeshEditor/Helicoptero=!PlayerTransformsUtiles/AnchorVR=AnchorVR_PTW",
 			// PanelTipoSelectorController.Show (005:531) transform.parent.gameObject.SetActive(true): the panel sits under the UI
 			"Canvas/PanelTipoSelectorController",
 			// the players' HUD panels (PlayerControllerPTW.Panel, below) under the UI canvas, hidden until played (PlayerControllerPTW
@@ -310,6 +310,15 @@ public static class Scenes
 		Description();
 	}
 
+	// A minigame's in-game canvas of the given script, inactive: its timer's four flip digits (TemporizadorMinijuego.
+	// ChangeToCountText 003) and its score list's row template, inactive (ListaPuntuacionesMinijuegoBase pools ListaPuntosItem)
+	static EngineHost.PrefabPaths CanvasMinijuego(string script, TipoMinijuego tipo)
+	{
+		string t = "!" + script + "/TemporizadorMinijuego=TemporizadorMinijuego/", l = "!" + script + "/ListaPuntuaciones=ListaPuntuacionesMinijuegoBase/ListaPuntosItem=!ListaPuntosItemBase/";
+		return EngineHost.Prefab(t + "minuteHigh=FlipBase", t + "minuteLow=FlipBase", t + "secondHigh=FlipBase", t + "secondLow=FlipBase",
+			l + "Nombre=TMPro.TextMeshProUGUI", l + "Posicion=TMPro.TextMeshProUGUI", l + "Puntos=TMPro.TextMeshProUGUI").With("Tipo", tipo);
+	}
+
 	// "Canvas2DSIX/FiltrosCamara=~E1+~E2...": every Camera Filter Pack effect the filter type list names and the build holds
 	static string FiltrosCamara()
 	{
@@ -436,6 +445,18 @@ public static class Scenes
 		EngineHost.SetField("CamaraFXCampeones.EffectosPrefab", 3);
 		EngineHost.SetField("CamaraFXCampeones.StarsPrefab", new object[] { EngineHost.Prefab("starFxController") });
 		EngineHost.SetField("CamaraFXCampeones.Coins", 3);
+		// the minigames' property forms, one per kind, inactive: MiniGameOptionsController.CargarFormularioPropiedades (003:116-120)
+		// finds the active minigame's Tipo among them and clones it; the end rule's panels in the order FinishGameController.ToForm
+		// (003:41-56) clones them (Time, Points, Time_or_Points); the in-game canvases, one per kind (MiniJuegosController.InitJuego
+		// 003:131)
+		EngineHost.SetField("MiniGameOptionsController.FormulariosPropiedades", new object[] { EngineHost.Prefab("!PropiedadesMiniJuegoBaseController"),
+			EngineHost.Prefab("!FormularioPropiedadesPaintBallController").With("Tipo", TipoMinijuego.PaintBall) });
+		EngineHost.SetField("FinishGameController.FinishGamePrefabs", new object[] { EngineHost.Prefab("FinishGameTimeController"),
+			EngineHost.Prefab("FinishGamePuntosController"), EngineHost.Prefab("FinishGameTimeOrPuntosController") });
+		EngineHost.SetField("MiniGameOptionsController.MinijuegosCanvas", new object[] { CanvasMinijuego("MinijuegoCanvasinGameBase", TipoMinijuego.Nodefinido),
+			CanvasMinijuego("CanvasPaintBall", TipoMinijuego.PaintBall) });
+		// the canvas's score list (MinijuegoCanvasinGameBase:9 initializes it with new; the scene gives the one below the canvas)
+		EngineHost.SetField("MinijuegoCanvasinGameBase.ListaPuntuaciones", typeof(ListaPuntuacionesMinijuegoBase));
 		// None in the scene: CamaraFXCampeones.Avatar is the champion's avatar, set by InitCampeones (003:49)
 		EngineHost.SetField("CamaraFXCampeones.Avatar", null);
 		// the user's account panel: MenuPrincipalController.Opciones_click (005:158) Instantiate(PreferenciasUsuarioItem,
@@ -624,6 +645,9 @@ public static class Scenes
 		EngineHost.SetField("Asset2dBoton.Boton", typeof(UnityEngine.UI.Button));
 		EngineHost.SetField("Asset2dBoton.Boton.image", typeof(UnityEngine.UI.Image));
 		EngineHost.SetField("Asset2dBoton.Boton.image.sprite", Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f)));
+		// the 2D text panel's overflow list, in the order OpcionesTexto2DController.OverflowToDropDown / DropdownOverFlow_2_Overflow
+		// (005:465-530) map it: ToForm (005:444) shows the text's mode, Overflow_Change -> ToPath sets the chosen one
+		EngineHost.SetField("OpcionesTexto2DController.OverFlow_Dropdown", new[] { "Overflow", "Ellipsis", "Truncate", "Page", "Linked", "Scroll" });
 		// ItemTweenType_Controller (001:99) Pelota.GetComponent<Image>(): the item's ball image
 		EngineHost.SetField("ItemTweenType_Controller.Pelota", typeof(UnityEngine.UI.Image));
 		// EVP.GroundMaterialManager.DameGroundMaterial (001:165) groundMaterials[index]: RoadSplinePTW.Awake (005:93) asks for

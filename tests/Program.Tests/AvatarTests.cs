@@ -15,23 +15,8 @@ public class AvatarTests
 	{
 		// a fresh program is not playing (a static: a test that entered play mode and never left would make CintaMain.SetAvatar,
 		// .4:423, start play mode inside the avatar's loaded handler)
-		helperPTW.IsplayingJuego = false;
-		Game.Start(30);
-		usuario = "u" + Guid.NewGuid().ToString("N").Substring(0, 8);
 		url = "https://models.readyplayer.me/" + Guid.NewGuid().ToString("N") + ".glb";
-		int tipo = Game.Server.TipoNuevasCuentas;
-		Game.Server.TipoNuevasCuentas = 4;
-		Game.Server.Responder(ProgramServerStub.Peticion.Crear("/formularios/account/adduser/crearcuenta.aspx", new Dictionary<string, string>
-			{ { "user", usuario }, { "pass", HelperNetWork.has.Encode64("secreto1") }, { "email", usuario + "@c.es" }, { "Nombrepublico", usuario } }));
-		Game.Server.TipoNuevasCuentas = tipo;
-		long id = Game.Server.Estado.CuentaPorUsuario(usuario).Id;
-		Game.Server.Responder(ProgramServerStub.Peticion.Crear("/formularios/account/social/updateavatarinfo.aspx", new Dictionary<string, string>
-			{ { "idusuario", id.ToString() }, { "avatarURL", url } }));
-		var login = Game.Find<Controller_Login_UI>();
-		Game.LoginField(login, "Usuario").text = usuario;
-		Game.LoginField(login, "PassWordLabel").text = "secreto1";
-		login.loguin();
-		Assert.True(Game.Until(() => !login.isActiveAndEnabled));
+		usuario = Game.LogIn(avatarURL: url);
 		var metaverso = Game.Find<MetaversoController>();
 		Assert.True(Game.Until(() => metaverso.MiAvatarSyncController != null, 20));
 		return metaverso.MiAvatarSyncController;
@@ -88,8 +73,7 @@ public class AvatarTests
 	// the main camera back when it is open): MenuPrincipalController.Opciones_click.
 	static PreferenciasUsuarioController PanelDeCuenta()
 	{
-		Game.Find<RecientesController>().CrearNuevo_Click();
-		Assert.True(Esperar(() => Camera.main != null, null));
+		Game.NewExperience();
 		Game.Find<MenuPrincipalController>().Opciones_click();
 		EngineHost.Run(2);
 		var panel = Game.Find<PreferenciasUsuarioController>();
@@ -143,9 +127,6 @@ public class AvatarTests
 		Assert.Equal(nueva, Ologin.URLAvatar);
 	}
 
-	// Base ports of each test's lobby (4 consecutive UDP ports each), away from the other test files' ranges.
-	static int puertoSiguiente = 30000 + new System.Random().Next(0, 500) * 20;
-
 	// Frames of the program with the other player's client ticked (as the protocol test bench ticks its clients) until the
 	// condition holds: the UDP sockets answer on their own threads, so at most 20 s of real time.
 	static bool Esperar(Func<bool> condicion, NetCoreClientPTW otro)
@@ -172,22 +153,10 @@ public class AvatarTests
 	{
 		Entrar(out _, out _);
 		var metaverso = Game.Find<MetaversoController>();
-		Game.Find<RecientesController>().CrearNuevo_Click();
-		Assert.True(Esperar(() => Camera.main != null, null));
+		Game.NewExperience();
 		metaverso.MakeLobby_Click();
-		metaverso.LobbyManager.PortManualServer.text = puertoSiguiente.ToString();
-		puertoSiguiente += 20;
+		Game.LocalHost(metaverso);
 		var nc = metaverso.NetworkController;
-		Environment.SetEnvironmentVariable("PROGRAM_NAT", "loopback");
-		try
-		{
-			metaverso.LobbyManager.MakeLocalHost();
-			Assert.True(Esperar(() => HelperNetWork.ConectadoaLobby_o_Metaverso && nc.Servidor.Canales[CanalComunicacion.Canal200].Conexiones.Count == 1, null));
-		}
-		finally
-		{
-			Environment.SetEnvironmentVariable("PROGRAM_NAT", null);
-		}
 		nc.NetHelloServerRecividoEvent += (c, canal, nhs) => { if (c.IDUsuario == 77) nc.AvataresCargandose.RemoveAll(x => x == 77); };
 		var cli = new NetCoreClientPTW();
 		int puerto = metaverso.LobbyManager.LobbyConexion.Puerto.ToINT();
@@ -223,7 +192,33 @@ public class AvatarTests
 		Assert.True(Esperar(() => burbuja.Chat.text.StartsWith("hola"), otro));
 	}
 
-	// remote-avatar-motion-sync + avatar-controller (SyncToBytes/SyncFromBytes): the motor state of an avatar, packed as the
+	// avatar-controller (EnterPlayMode): the editor's Play (third person) plays the user's avatar: the third-person player follows
+	// it (CintaMain.SetAvatar made it the editor's character when it loaded), the avatar is turned on (Preinit left it off), its
+	// show/hide structure is built from its character and it takes the active audio listener.
+	[Fact]
+	public void PlayModePlaysTheUsersAvatar()
+	{
+		var avatar = Entrar(out _, out _);
+		var editor = Game.NewExperience();
+		Assert.Same(avatar.transform, editor.Players[0]);
+		Assert.False(avatar.enabled);
+		editor.Play_Click(false);
+		EngineHost.Run(10);
+		Assert.Equal(HelperCache.TipoModoSeleccion.PlayMode, editor.ModoSeleccionActiva);
+		Assert.Same(avatar.AvatarObject.transform, Game.Find<PlayersControllersCam>().PlayerTPS.Target);
+		Assert.True(avatar.enabled);
+		Assert.NotNull(avatar.EstructuraAvatar);
+		Assert.Same(avatar.AudioListener, AudioListenerExtensions.activeAudioListener);
+		// Escape gives the editor back (the open network panels of earlier tests' scenes, a static list, are gone)
+		HelperNetWork.PanelesNetworkActivos.RemoveAll(p => p == null);
+		EngineHost.PressKey(KeyCode.Escape);
+		EngineHost.Step();
+		EngineHost.ReleaseKey(KeyCode.Escape);
+		EngineHost.Run(10);
+		Assert.NotEqual(HelperCache.TipoModoSeleccion.PlayMode, editor.ModoSeleccionActiva);
+	}
+
+	// remote-avatar-motion-sync (SyncToBytes/SyncFromBytes of avatar-controller): the motor state of an avatar, packed as the
 	// local avatar sends it every frame (its pose message), moves the remote copy's sync motor the same way. The other player's
 	// message is made from the user's own avatar's pose with her ID (AvatarSincronizacionMensaje's FakeUser, one process).
 	[Fact]
@@ -264,46 +259,14 @@ public class AvatarTests
 		Assert.False(suyo.AudioListener.enabled);
 	}
 
-	// A new child object of the parent's holding a T (a part of a prefab the inspector would hold).
-	static T Parte<T>(Component padre, string nombre) where T : Component
-	{
-		var go = new GameObject(nombre);
-		go.transform.SetParent(padre.transform, false);
-		return go.AddComponent<T>();
-	}
-
 	// minigame-countdown-and-start (the guest's side): another player runs a minigame in the user's lobby: her "make minigame"
 	// opens the user's minigame window as a guest, the user's player made from the user's avatar (MetaversoController:337-340);
 	// her Start begins the user's countdown (6, 5 ...) and her match start cuts it short: the match runs, the user's avatar
-	// shown. The minigame's property form, end-rule panel and in-game canvas are made as the inspector would hold them
-	// (as S002to009Tests does).
+	// shown.
 	[Fact]
 	public void AnotherPlayersMinigameCountsDownAndStartsForTheUser()
 	{
 		var metaverso = LobbyConOtro(out var otro, out _);
-		// the minigames' static events hold only this run's metaverse controller (in the program one lives for the whole run)
-		foreach (var f in typeof(MinijuegoBase).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
-			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
-		var opciones = Game.Find<MiniGameOptionsController>();
-		opciones.FormulariosPropiedades.Add(new GameObject("FormularioMinijuego").AddComponent<PropiedadesMiniJuegoBaseController>());
-		var tiempo = new GameObject("FinPorTiempo").AddComponent<FinishGameTimeController>();
-		tiempo.Minutos = tiempo.gameObject.AddComponent<TMPro.TMP_InputField>();
-		tiempo.MyRect = tiempo.gameObject.AddComponent<RectTransform>();
-		opciones.FinishGameControllerPrefab.FinishGamePrefabs.Add(tiempo.gameObject);
-		var canvas = new GameObject("CanvasCarrera").AddComponent<MinijuegoCanvasinGameBase>();
-		canvas.gameObject.SetActive(false);
-		canvas.TemporizadorMinijuego = canvas.gameObject.AddComponent<TemporizadorMinijuego>();
-		var celdas = new FlipBase[4];
-		for (int i = 0; i < 4; i++) celdas[i] = Parte<FlipBase>(canvas, "Celda" + i);
-		canvas.TemporizadorMinijuego.minuteHigh = celdas[0]; canvas.TemporizadorMinijuego.minuteLow = celdas[1];
-		canvas.TemporizadorMinijuego.secondHigh = celdas[2]; canvas.TemporizadorMinijuego.secondLow = celdas[3];
-		canvas.ListaPuntuaciones = Parte<ListaPuntuacionesMinijuegoBase>(canvas, "TopTen");
-		var fila = canvas.ListaPuntuaciones.ListaPuntosItem = Parte<ListaPuntosItemBase>(canvas.ListaPuntuaciones, "Fila");
-		fila.Nombre = Parte<TMPro.TextMeshProUGUI>(fila, "Nombre");
-		fila.Posicion = Parte<TMPro.TextMeshProUGUI>(fila, "Posicion");
-		fila.Puntos = Parte<TMPro.TextMeshProUGUI>(fila, "Puntos");
-		fila.gameObject.SetActive(false);
-		opciones.MinijuegosCanvas.Add(canvas);
 		var mg = new MinijuegoBase { Tipo = TipoMinijuego.Nodefinido, NombreMinijuego = "Carrera" + Guid.NewGuid().ToString("N") };
 		mg.FinishGameTypes.Add(FinishGameTipo.Time);
 		metaverso.Minijuegos.Add(mg);

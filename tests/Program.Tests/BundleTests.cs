@@ -16,9 +16,7 @@ public class BundleTests
 	static CintaMain_MeshEditor EscenaNueva()
 	{
 		Game.LogIn();
-		Game.Find<RecientesController>().CrearNuevo_Click();
-		Assert.True(Game.Until(() => Camera.main != null && helperPTW.Camara1 != null));
-		return helperPTW.CintaMain_MeshEditor;
+		return Game.NewExperience();
 	}
 
 	// Publishes a free store asset: its bundle (the asset name's prefab and whatever else the bundle holds; "@ID@" in it
@@ -237,7 +235,7 @@ public class BundleTests
 		var humo = objeto.Asset.GameObject.transform.Find("Fuego").GetComponent<HumoLibre>();
 		Assert.True(humo.EsItem);
 		HumoLibre[] Copias() => Object.FindObjectsOfType<HumoLibre>().Where(h => h.transform.parent != null && h.transform.parent.name == "Fuego_Humos").ToArray();
-		Assert.True(Game.Until(() => Copias().Length > 0, 10));
+		Assert.True(Game.Until(() => Copias().Length > 0));
 		Assert.Equal(humo.Instancias, Copias().Length);
 		Assert.All(Copias(), c => Assert.False(c.EsItem));
 	}

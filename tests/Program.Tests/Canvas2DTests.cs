@@ -20,6 +20,15 @@ public class Canvas2DTests
 		return editor;
 	}
 
+	// The page left as its user leaves it: the 2D editor's exit (editing off: Canvas2DController.EditMode, a static of the
+	// program, back to false for later tests) and the page emptied.
+	static void Cerrar(SIX2D_EditorController editor)
+	{
+		editor.Exit_Click();
+		SIX2D.Canvas2D.Dispose();
+		Assert.False(Canvas2DController.EditMode);
+	}
+
 	// canvas2d-text-asset: a text box added with the 2D editor; the user types, selects "hola" and makes it bold: the box
 	// shows it bold, and a copy made through the element's XML keeps the text and its bold range.
 	[Fact]
@@ -46,7 +55,7 @@ public class Canvas2DTests
 		var negrita = Assert.Single(copia.Asset2DTextData.EffectsTextPTW.Etiquetas);
 		Assert.Equal(EffectTextRTF_TypePTW.Negrita, negrita.TipoRTF);
 		Assert.Equal((0, 4), (negrita.inicio, negrita.final));
-		SIX2D.Canvas2D.Dispose();
+		Cerrar(editor);
 	}
 
 	// A Six enum of three fruits (the Six's enums are the drop-downs' item sources).
@@ -79,7 +88,7 @@ public class Canvas2DTests
 		// the typing field's On Value Changed handler
 		lista.InputField_Change("ma");
 		Assert.Equal(new[] { "Manzana", "Mango" }, lista.DropDown.dropdownItems.Select(i => i.itemName));
-		SIX2D.Canvas2D.Dispose();
+		Cerrar(editor);
 	}
 
 	// button-dropdown-2d-options: the options panel of a selected button copies its colours (normal colour made red in the
@@ -115,7 +124,7 @@ public class Canvas2DTests
 		opciones.EnumSIXCombo_Change();
 		Assert.Equal(frutas.ID, lista.idEnumSix);
 		Assert.Equal(3, lista.DropDown.dropdownItems.Count);
-		SIX2D.Canvas2D.Dispose();
+		Cerrar(editor);
 	}
 
 	// text2d-style-panel: with a word of a text box selected, the text options panel's italic toggle makes it italic (the
@@ -143,7 +152,7 @@ public class Canvas2DTests
 		SIX2D.Canvas2D.Undo_Click(null, null);
 		EngineHost.Run(2);
 		Assert.Equal("hola mundo", texto.Text.text);
-		SIX2D.Canvas2D.Dispose();
+		Cerrar(editor);
 	}
 
 	// photo2d-options: a picture added with the 2D editor opens its options panel; its zoom slider zooms the picture
@@ -170,7 +179,7 @@ public class Canvas2DTests
 		panel.ZoomReset_Click();
 		panel.Zoom_Change();
 		Assert.Equal(0f, foto.Zoom);
-		SIX2D.Canvas2D.Dispose();
+		Cerrar(editor);
 	}
 
 	// canvas2d-six: a text put inside a button on the Six's 2D page; the page's XML, opened again in the 2D editor, gives
@@ -201,7 +210,7 @@ public class Canvas2DTests
 		Assert.Equal(TipoRect2DAsset.Text, hijo.Tipo2D);
 		Assert.Same(raiz, hijo.PadreAsset);
 		Assert.Same(raiz.RectAsset2D.transform, hijo.RectAsset2D.transform.parent);
-		pagina.Dispose();
+		Cerrar(editor);
 	}
 
 	// six2d-editor: the element clicked on the page is the editor's selection; "clone" makes a copy (selected then) and
@@ -223,7 +232,7 @@ public class Canvas2DTests
 		Assert.True(copia.RectAsset2D.Delete);
 		Assert.False(boton.RectAsset2D.Delete);
 		Assert.Equal(new[] { boton }, Canvas2DSIX.Assets2DSIX);
-		SIX2D.Canvas2D.Dispose();
+		Cerrar(editor);
 	}
 
 	// layers-tree-2d: the 2D editor's layers tree has a row per element added, with its name; its filter leaves the
@@ -253,7 +262,7 @@ public class Canvas2DTests
 		var fila = Assert.Single(arbol.ItemsData);
 		Assert.Same(boton, ((TreeViewAssetMeshDataNew2D)fila).Asset);
 		Assert.Equal("TextBox", Assert.Single(fila.Hijos).Nombre);
-		SIX2D.Canvas2D.Dispose();
+		Cerrar(editor);
 	}
 
 	// canvas2d-element: an element placed a quarter in and three quarters up, half the page wide, keeps that place and size
@@ -282,7 +291,7 @@ public class Canvas2DTests
 		{
 			// the page's size is a static of the program: back to the screen's for later tests
 			resolucion.Init(1920, 1080, true);
-			SIX2D.Canvas2D.Dispose();
+			Cerrar(editor);
 		}
 	}
 
@@ -313,6 +322,6 @@ public class Canvas2DTests
 		Assert.Equal("!hola mundo", texto.Text.text);
 		efecto = Assert.Single(texto.Asset2DTextData.EffectsTextPTW.Etiquetas);
 		Assert.Equal((6, 11), (efecto.inicio, efecto.final));
-		SIX2D.Canvas2D.Dispose();
+		Cerrar(editor);
 	}
 }

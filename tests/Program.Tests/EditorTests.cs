@@ -172,9 +172,7 @@ public class EditorTests
 	static CintaMain_MeshEditor EscenaNueva()
 	{
 		Game.LogIn();
-		Game.Find<RecientesController>().CrearNuevo_Click();
-		Assert.True(Game.Until(() => Camera.main != null && helperPTW.Camara1 != null));
-		return helperPTW.CintaMain_MeshEditor;
+		return Game.NewExperience();
 	}
 
 	// The properties panel on the given objects, showing the form of the given kind (as the property buttons do).

@@ -12,9 +12,7 @@ public class EnvironmentTests
 	static VoxelandController EditorDeTerreno()
 	{
 		Game.LogIn();
-		Game.Find<RecientesController>().CrearNuevo_Click();
-		Assert.True(Game.Until(() => Camera.main != null && helperPTW.Camara1 != null));
-		helperPTW.CintaMain_MeshEditor.MakeEnviroment_Click();
+		Game.NewExperience().MakeEnviroment_Click();
 		var editor = helperPTW.CintaMain_MeshEditor.CanvasEnviromentPTW;
 		Assert.True(Game.Until(() => editor.ScrollViewTerrains.Content.transform.childCount > 0, 10));
 		return editor;
@@ -112,9 +110,7 @@ public class EnvironmentTests
 	public void WaterPropertyPanels_BumpRotationMovesTheWaves()
 	{
 		Game.LogIn();
-		Game.Find<RecientesController>().CrearNuevo_Click();
-		Assert.True(Game.Until(() => Camera.main != null && helperPTW.Camara1 != null));
-		var editor = helperPTW.CintaMain_MeshEditor;
+		var editor = Game.NewExperience();
 		editor.CrearAguaCuadrada_Click();
 		EngineHost.Run(2);
 		var lago = (Asset)editor.DrawPoligonPTW_Activo.AssetMesh.Asset;

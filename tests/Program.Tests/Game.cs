@@ -36,8 +36,27 @@ public static class Game
 		// - helperPTW.EntradoSaliendodeSIX (a Six-mode switch, PanelTipoSelectorController 005:108, a MEC coroutine): the transform
 		//   forms' Init (PositionController:284) does nothing;
 		// - LUAPTW_Interprete.BloqueSeleccionado (the script editor's selected block, none in a fresh program): a block of an
-		//   earlier test's editor, destroyed with it, is where LUAVisualScript_Controller.AddBloque (005:178) would put a new one.
+		//   earlier test's editor, destroyed with it, is where LUAVisualScript_Controller.AddBloque (005:178) would put a new one;
+		// - EnviromentPTW.EditandoMundo (the terrain editor is open): the terrain editor's update runs in every later scene;
+		// - helperPTW.IsplayingJuego (a game running): CintaMain.SetAvatar (.4:423) starts play mode when the user's avatar loads;
+		// - a module's keyboard focus (InputPTW.ModuloActivo), the account panel or the visual script editor open
+		//   (HelperCache.EditandoPreferenciasUsuario, BasixEditorActivo), network panels open (HelperNetWork.PanelesNetworkActivos):
+		//   Escape does not reach the editor (CintaMain .9:155, .9:290, .9:320), play mode renders no camera image (PanelPlayer 001:66);
+		// - avatars loading (MetaversoController.AvataresPendientes), the minigame running and its players (MinijuegoBase.Activo, Yo,
+		//   Jugadores) and the minigames' static events, which only the running metaverse controller subscribes to.
 		helperPTW.CargandoFichero = false;
+		EnviromentPTW.EditandoMundo = false;
+		helperPTW.IsplayingJuego = false;
+		InputPTW.SetModuloActivo();
+		HelperCache.EditandoPreferenciasUsuario = false;
+		HelperCache.BasixEditorActivo = false;
+		HelperNetWork.PanelesNetworkActivos.Clear();
+		MetaversoController.AvataresPendientes.Clear();
+		MinijuegoBase.Activo = null;
+		MinijuegoBase.Yo = null;
+		MinijuegoBase.Jugadores.Clear();
+		foreach (var f in typeof(MinijuegoBase).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
 		helperPTW.IsPlayingPresentacion = false;
 		helperPTW.EntradoSaliendodeSIX = false;
 		if ((object)LUAPTW_Interprete.LuaControllers.LuaPTW_EditorController != null) LUAPTW_Interprete.BloqueSeleccionado = null;
@@ -62,8 +81,9 @@ public static class Game
 	}
 
 	// The editor with a user logged in, as its user gets there: a new account on the server's stand-in (a developer one,
-	// TipoUsuario 4, may make new experiences), the login form filled and sent. The user's name.
-	public static string LogIn(bool desarrollador = true)
+	// TipoUsuario 4, may make new experiences; with the avatar URL an earlier session's account panel saved,
+	// updateavatarinfo.aspx, when given), the login form filled and sent. The user's name.
+	public static string LogIn(bool desarrollador = true, string avatarURL = null)
 	{
 		Start(30);
 		string usuario = "u" + Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -72,12 +92,58 @@ public static class Game
 		Server.Responder(ProgramServerStub.Peticion.Crear("/formularios/account/adduser/crearcuenta.aspx", new System.Collections.Generic.Dictionary<string, string>
 			{ { "user", usuario }, { "pass", HelperNetWork.has.Encode64("secreto1") }, { "email", usuario + "@c.es" }, { "Nombrepublico", usuario } }));
 		Server.TipoNuevasCuentas = tipo;
+		if (avatarURL != null)
+			Server.Responder(ProgramServerStub.Peticion.Crear("/formularios/account/social/updateavatarinfo.aspx", new System.Collections.Generic.Dictionary<string, string>
+				{ { "idusuario", Server.Estado.CuentaPorUsuario(usuario).Id.ToString() }, { "avatarURL", avatarURL } }));
 		var login = Find<Controller_Login_UI>();
 		LoginField(login, "Usuario").text = usuario;
 		LoginField(login, "PassWordLabel").text = "secreto1";
 		login.loguin();
 		Assert.True(Until(() => !login.isActiveAndEnabled));
 		return usuario;
+	}
+
+	// A new experience opened from the recents window, as its user opens one (the loading screen gives the main camera back
+	// when it is open); the editor.
+	public static CintaMain_MeshEditor NewExperience()
+	{
+		Find<RecientesController>().CrearNuevo_Click();
+		Assert.True(Until(() => Camera.main != null && helperPTW.Camara1 != null));
+		return helperPTW.CintaMain_MeshEditor;
+	}
+
+	// The lobby window's "local host" (the window open): four free consecutive ports in its port field (other programs on the
+	// machine may hold some), this machine as the UPnP router (PROGRAM_NAT=loopback); until the host's own client is on its server.
+	static int puertoLobby = 30000 + new System.Random().Next(0, 500) * 20;
+
+	public static void LocalHost(MetaversoController metaverso)
+	{
+		while (System.Linq.Enumerable.Any(System.Linq.Enumerable.Range(puertoLobby, 4), PuertoOcupado)) puertoLobby += 20;
+		metaverso.LobbyManager.PortManualServer.text = puertoLobby.ToString();
+		puertoLobby += 20;
+		var nc = metaverso.NetworkController;
+		Environment.SetEnvironmentVariable("PROGRAM_NAT", "loopback");
+		try
+		{
+			metaverso.LobbyManager.MakeLocalHost();
+			Assert.True(Until(() => HelperNetWork.ConectadoaLobby_o_Metaverso && nc.Servidor.Canales[CanalComunicacion.Canal200].Conexiones.Count == 1, 20));
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("PROGRAM_NAT", null);
+		}
+	}
+
+	static bool PuertoOcupado(int puerto)
+	{
+		try
+		{
+			using (new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, puerto))) return false;
+		}
+		catch (System.Net.Sockets.SocketException)
+		{
+			return true;
+		}
 	}
 
 	// The login screen's own input fields (private, set in its scene).

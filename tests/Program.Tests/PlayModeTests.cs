@@ -1,4 +1,4 @@
-// Play mode (005-a play-mode, 001-b player controllers, 001-a bullets, 002-009 the match), each from the start: the Player's
+// Play mode (005-a play-mode, 001-a play state, 001-b player controllers and destructible meshes), each from the start: the Player's
 // scenes are loaded, a user logs in and opens a new experience, and the editor's Play button is used as its user reaches it.
 using System;
 using UnityEngine;
@@ -10,19 +10,8 @@ public class PlayModeTests
 	// loading screen gives the main camera back when it is open): play mode plays the opened scene (its player gizmo).
 	static CintaMain_MeshEditor Editor()
 	{
-		// statics of the program that an earlier test's scene leaves up (down in a fresh program; Game.Start doesn't put them back):
-		// the keyboard focus of a module (InputPTW.ModuloActivo: Escape reaches the editor only without one, CintaMain .9:320);
-		// the account panel open (HelperCache.EditandoPreferenciasUsuario, MenuPrincipalController.Opciones_click 005:166: Escape
-		// does nothing, .9:155); the visual script editor open (HelperCache.BasixEditorActivo: PanelPlayer.Show 001:66 renders no
-		// camera image); a game running (helperPTW.IsplayingJuego, EscenaMM.EnterPlayMode: a new avatar restarts play, .4:423)
-		InputPTW.SetModuloActivo();
-		HelperCache.EditandoPreferenciasUsuario = false;
-		HelperCache.BasixEditorActivo = false;
-		helperPTW.IsplayingJuego = false;
 		Game.LogIn();
-		Game.Find<RecientesController>().CrearNuevo_Click();
-		Assert.True(Game.Until(() => Camera.main != null));
-		return Game.Find<CintaMain_MeshEditor>();
+		return Game.NewExperience();
 	}
 
 	// The Escape key, pressed for one frame (CintaMain .9 EscapeUpdate -> EscapeKey_Click), then the frames of the exit. The open
@@ -107,7 +96,8 @@ public class PlayModeTests
 	}
 
 	// plane-player-controller (001-b): "Plane" in the dropdown, Play: the plane's player (on the main camera) flies the scene's
-	// plane with its instrument panel; the crosshair shows only in the camera attached to the plane (camera mode changes).
+	// plane with its instrument panel; the crosshair shows only in the camera attached to the plane (camera mode changes); its
+	// hits make explosions at most one per 0.2 s.
 	[Fact]
 	public void Plane_PlayFliesThePlaneAndTheCrosshairFollowsTheCameraMode()
 	{
@@ -126,6 +116,18 @@ public class PlayModeTests
 		Assert.True(avion.Mirilla.activeSelf);
 		avion.CamaraController.mode = EVP.VehicleCameraController.Mode.SmoothFollow;
 		Assert.False(avion.Mirilla.activeSelf);
+		// its guns' hits (the plane's hit event, PlaneMovement.ExplosionEvento 001:299; the bullets' physics is plain here): one
+		// explosion per DeltaExplosionesMS (0.2 s), a second hit 0.1 s later makes none, one 0.3 s later makes the next
+		var explosiones = Game.Find<ExplosionesSystemController>();
+		var roca = new GameObject("Roca").transform;
+		int antes = explosiones.ExplosionesActivas.Count;
+		avionEscena.ExplosionEvento(Vector3.one, null, roca);
+		EngineHost.Run(6);
+		avionEscena.ExplosionEvento(Vector3.one, null, roca);
+		Assert.Equal(antes + 1, explosiones.ExplosionesActivas.Count);
+		EngineHost.Run(12);
+		avionEscena.ExplosionEvento(Vector3.one, null, roca);
+		Assert.Equal(antes + 2, explosiones.ExplosionesActivas.Count);
 	}
 
 	// plane-player-controller, the helicopter (001-b): "Helicopter" in the dropdown, Play: the helicopter's player (on the main
@@ -156,7 +158,8 @@ public class PlayModeTests
 
 	// player-hud-panel + player-controller-base + third-person-avatar-control (the health bar), 001-b: the play-mode resolution
 	// slider at 50 %, Play: the third person's HUD panel shows its camera rendered at half the screen; a hit to the character
-	// (its health at 40) shows on the health bar; Escape hides the panel and the character's health is full again.
+	// (its health at 40) shows on the health bar, the mouse wheel zooms the camera out; Escape hides the panel and the
+	// character's health is full again.
 	[Fact]
 	public void ThirdPerson_HudShowsTheCameraAtTheChosenResolutionAndTheHealth()
 	{
@@ -178,9 +181,46 @@ public class PlayModeTests
 		EngineHost.Step();
 		Assert.True(tps.Vida.gameObject.activeSelf);
 		Assert.Equal(40f, tps.Vida.value);
+		// the mouse wheel one notch back pulls the third-person camera 0.25 away (UpdateCamara 001:346-370)
+		float distancia = tps.PlayerTPS.DefaultDistance;
+		EngineHost.ScrollMouse(-1);
+		EngineHost.Step();
+		EngineHost.ScrollMouse(0);
+		Assert.Equal(distancia + 0.25f, tps.PlayerTPS.DefaultDistance, 3);
 
 		Escape();
 		Assert.False(panel.gameObject.activeSelf);
 		Assert.Equal(100f, salud.Health);
+	}
+
+	// destructible-mesh (001-b): a box made in the scene, its physics form (the editor's object properties,
+	// AssetsPropiedades_Click) with "physics on vehicle collision" on; Play as the plane: the plane's hit on the box
+	// (PlaneMovement.ExplosionEvento, as its bullets raise it) makes it a physics prop (a Rigidbody, out of its parent:
+	// MeshDeformer.AddDeformingForce 001:944-958 -> CrearPhysics); Escape puts it back under its asset without the body.
+	[Fact]
+	public void Destructible_VehicleHitMakesTheBoxPhysicalUntilEscape()
+	{
+		var editor = Editor();
+		var caja = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
+		editor.ObjetosSeleccionados.Add(caja);
+		editor.AssetsPropiedades_Click();
+		var propiedades = Game.Find<PropiedadesObjetoController>();
+		propiedades.ActivarFisica_VehicleCollide.isOn = true;
+		propiedades.ToData();
+		Assert.True(caja.AssetMesh.PropiedadesAssetMesh.ActivarFisica_VehicleCollide);
+		editor.ObjetosSeleccionados.Clear();
+		var players = Jugar(editor, TipoControllerPlayer.Avion);
+		var malla = caja.GetComponentInChildren<MeshDeformer>();
+		var padre = malla.transform.parent;
+		Assert.Null(malla.GetComponent<Rigidbody>());
+		editor.Players[2].GetComponent<PlaneMovement>().ExplosionEvento(malla.transform.position, null, malla.transform);
+		EngineHost.Run(2);
+		Assert.NotNull(malla.GetComponent<Rigidbody>());
+		Assert.Null(malla.transform.parent);
+
+		Escape();
+		Assert.False(players.Activo);
+		Assert.Same(padre, malla.transform.parent);
+		Assert.Null(malla.GetComponent<Rigidbody>());
 	}
 }

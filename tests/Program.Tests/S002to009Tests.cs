@@ -22,81 +22,24 @@ public class S002to009Tests
 		return true;
 	}
 
-	// The user's avatar as the avatar prefab gives it (MetaversoController.NetworkController_CrearMiAvatar 001:1110-1124:
-	// its body with an Animator, a Rigidbody and the third-person character, the user's ID): the prefab ObjetosObligatoriosAvatarsSIX.AvatarItemPrefab
-	// is not described in the scene yet, and a new account has no avatar URL to load.
-	static AvatarBaseController MiAvatar(MetaversoController metaverso)
-	{
-		var avatar = new GameObject("Avatar_" + Ologin.NombrePublico).AddComponent<AvatarReadyPlayerMeController>();
-		avatar.AvatarObject = new GameObject("Cuerpo");
-		avatar.AvatarObject.transform.SetParent(avatar.transform);
-		avatar.AvatarObject.AddComponent<Animator>();
-		avatar.AvatarObject.AddComponent<Rigidbody>();
-		avatar.IDusuario = Ologin.IDUsuario.ToLong();
-		// its third-person character follows the scene's third-person camera (AvatarBaseController.Init 001:292-293)
-		avatar.TPCharacter = avatar.AvatarObject.AddComponent<UnrealTPS.TPCharacter>();
-		avatar.TPCharacter.characterCamera = metaverso.ObjetosObligatorios.TPCamara;
-		AvatarBaseController.MiAvatar = avatar;
-		metaverso.MiAvatarSyncController = avatar;
-		return avatar;
-	}
-
-	// A new child object of the parent's holding a T (a part of a prefab the inspector would hold).
-	static T Parte<T>(Component padre, string nombre) where T : Component
-	{
-		var go = new GameObject(nombre);
-		go.transform.SetParent(padre.transform, false);
-		return go.AddComponent<T>();
-	}
-
-	// A new developer account (TipoUsuario 4: may make new experiences) made on the server stand-in, logged in with the
-	// editor's login form, then a new experience opened from the recents window (the loading screen gives the main
-	// camera back when it is open): a match is played in an experience.
+	// A new developer account (TipoUsuario 4: may make new experiences) whose avatar URL the account panel saved, logged in
+	// with the editor's login form (the user's avatar loads), then a new experience opened from the recents window: a match is
+	// played in an experience.
 	static MetaversoController Entrar()
 	{
-		Game.LogIn();
-		Game.Find<RecientesController>().CrearNuevo_Click();
-		Assert.True(Esperar(() => Camera.main != null));
-		return Game.Find<MetaversoController>();
+		Game.LogIn(avatarURL: "https://models.readyplayer.me/" + Guid.NewGuid().ToString("N") + ".glb");
+		Game.NewExperience();
+		var metaverso = Game.Find<MetaversoController>();
+		Assert.True(Game.Until(() => metaverso.MiAvatarSyncController != null, 20));
+		return metaverso;
 	}
 
 	// The metaverse's minigame window opened by the player who runs the minigame (MetaversoController
-	// .ShowMinijuegoOpciones_Click(true)), with one minigame whose end rule is Time (seconds). The user's avatar and
-	// player (MetaversoController:337) are made as the avatar prefab would give them (the prefab
-	// ObjetosObligatoriosAvatarsSIX.AvatarItemPrefab is not described in the scene yet; a new account has no avatar URL);
-	// the minigame's property form, end-rule panel and in-game canvas are the prefabs the inspector would hold.
+	// .ShowMinijuegoOpciones_Click(true)), with one minigame whose end rule is Time (seconds); the user's player is made from the
+	// user's avatar (MetaversoController:337).
 	static MinijuegoBase AbrirMinijuegoComoAnfitrion(MetaversoController metaverso, float segundos = 360)
 	{
-		// no avatar of the lobby is still loading (a static list of the program); the minigames' static events hold only
-		// this run's metaverse controller (in the program one controller lives for the whole run; earlier tests' destroyed
-		// ones would still be subscribed, only MetaversoController.ShowMinijuegoOpciones_Click subscribes to them)
-		MetaversoController.AvataresPendientes.Clear();
-		foreach (var f in typeof(MinijuegoBase).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
-			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
-		MiAvatar(metaverso);
 		metaverso.Yo = new JugadorBase(Ologin.NombrePublico, Ologin.IDUsuario.ToLong());
-		var opciones = Game.Find<MiniGameOptionsController>();
-		var form = new GameObject("FormularioMinijuego").AddComponent<PropiedadesMiniJuegoBaseController>();
-		opciones.FormulariosPropiedades.Add(form);
-		var tiempo = new GameObject("FinPorTiempo").AddComponent<FinishGameTimeController>();
-		tiempo.Minutos = tiempo.gameObject.AddComponent<TMPro.TMP_InputField>();
-		tiempo.MyRect = tiempo.gameObject.AddComponent<RectTransform>();
-		opciones.FinishGameControllerPrefab.FinishGamePrefabs.Add(tiempo.gameObject);
-		var canvas = new GameObject("CanvasCarrera").AddComponent<MinijuegoCanvasinGameBase>();
-		canvas.gameObject.SetActive(false);
-		canvas.TemporizadorMinijuego = canvas.gameObject.AddComponent<TemporizadorMinijuego>();
-		var celdas = new FlipBase[4];
-		for (int i = 0; i < 4; i++) { celdas[i] = new GameObject("Celda" + i).AddComponent<FlipBase>(); celdas[i].transform.SetParent(canvas.transform); }
-		canvas.TemporizadorMinijuego.minuteHigh = celdas[0]; canvas.TemporizadorMinijuego.minuteLow = celdas[1];
-		canvas.TemporizadorMinijuego.secondHigh = celdas[2]; canvas.TemporizadorMinijuego.secondLow = celdas[3];
-		canvas.ListaPuntuaciones = Parte<ListaPuntuacionesMinijuegoBase>(canvas, "TopTen");
-		canvas.ListaPuntuaciones.ListaPuntosItem = Parte<ListaPuntosItemBase>(canvas.ListaPuntuaciones, "Fila");
-		var fila = canvas.ListaPuntuaciones.ListaPuntosItem;
-		fila.Nombre = Parte<TMPro.TextMeshProUGUI>(fila, "Nombre");
-		fila.Posicion = Parte<TMPro.TextMeshProUGUI>(fila, "Posicion");
-		fila.Puntos = Parte<TMPro.TextMeshProUGUI>(fila, "Puntos");
-		fila.gameObject.SetActive(false);
-		opciones.MinijuegosCanvas.Add(canvas);
 		var mg = new MinijuegoBase { Tipo = TipoMinijuego.Nodefinido, NombreMinijuego = "Carrera" + Guid.NewGuid().ToString("N") };
 		mg.FinishGameTypes.Add(FinishGameTipo.Time);
 		metaverso.Minijuegos.Add(mg);
@@ -107,8 +50,10 @@ public class S002to009Tests
 		return mg;
 	}
 
-	// minigame-countdown-and-start: with a team holding me, Start counts down from 6 to "GO" on the log panel, then
-	// the host's match starts: the options close, the end rule's time limit is set, the in-game canvas runs.
+	// minigame-countdown-and-start + minigame-ingame-hud: with a team holding me, Start counts down from 6 to "GO" on the log
+	// panel, then the host's match starts: the options close, the end rule's time limit is set, the editor goes into play mode
+	// with the third-person player (MetaversoController.StartMinijuego -> CintaMain .5:101 Play_Click(false)) and the in-game
+	// canvas runs the match (its clock advances a second in a second of frames, CanvasPuntosMinijuegoPlayMode.FixedUpdate).
 	[Fact]
 	public void CuentaAtrasYEmpiezaLaPartida()
 	{
@@ -137,6 +82,15 @@ public class S002to009Tests
 		Assert.True(enJuego.gameObject.activeSelf);
 		Assert.NotNull(enJuego.GetComponentInChildren<MinijuegoCanvasinGameBase>());
 		Assert.True(AvatarBaseController.MiAvatar.AvatarObject.activeSelf);
+		EngineHost.Run(5);
+		Assert.Equal(HelperCache.TipoModoSeleccion.PlayMode, Game.Find<CintaMain_MeshEditor>().ModoSeleccionActiva);
+		var players = Game.Find<PlayersControllersCam>();
+		Assert.True(players.Activo);
+		Assert.Equal(TipoControllerPlayer.TerceraPersona, players.TipoControllerActivo);
+		Assert.True(HelperCache.PlayingMinijuego);
+		float t0 = mg.TiempoJugado;
+		EngineHost.Run(60);
+		Assert.True(mg.TiempoJugado > t0 + 0.9f);
 	}
 
 	// minigame-winner-screen: a match of 1 s with my team's points; at its end the host's winner screen shows the ring
@@ -177,7 +131,6 @@ public class S002to009Tests
 		login.Loguin_Guest();
 		Assert.True(Esperar(() => !login.isActiveAndEnabled));
 		Assert.True(Ologin.EsGuestUser);
-		MiAvatar(Game.Find<MetaversoController>());
 		Game.Find<MenuPrincipalController>().Opciones_click();
 		var modal = Game.Find<ModalScreenController>();
 		Assert.True(modal.gameObject.activeSelf);

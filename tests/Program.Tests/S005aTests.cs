@@ -1028,9 +1028,7 @@ public class S005aTests
 	static CintaMain_MeshEditor EscenaNueva()
 	{
 		Entrar();
-		Game.Find<RecientesController>().CrearNuevo_Click();
-		Assert.True(Game.Until(() => Camera.main != null && helperPTW.Camara1 != null));
-		return helperPTW.CintaMain_MeshEditor;
+		return Game.NewExperience();
 	}
 
 	// asset-store-manage-items: "new folder" in the store, confirmed in the message box, creates the

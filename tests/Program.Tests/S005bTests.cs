@@ -679,8 +679,7 @@ public class S005bTests
 	static void EscenaNueva()
 	{
 		Entrar(true);
-		Game.Find<RecientesController>().CrearNuevo_Click();
-		Assert.True(Game.Until(() => Camera.main != null && helperPTW.Camara1 != null));
+		Game.NewExperience();
 	}
 
 

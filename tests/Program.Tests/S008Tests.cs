@@ -624,20 +624,7 @@ public class S008Tests
 	static MetaversoController CrearLobbyLocal()
 	{
 		var metaverso = VentanaDeLobby();
-		// the lobby window's port field, a free port for each test's lobby
-		metaverso.LobbyManager.PortManualServer.text = puertoSiguiente.ToString();
-		puertoSiguiente += 20;
-		var nc = metaverso.NetworkController;
-		Environment.SetEnvironmentVariable("PROGRAM_NAT", "loopback");
-		try
-		{
-			metaverso.LobbyManager.MakeLocalHost();
-			Assert.True(Esperar(() => HelperNetWork.ConectadoaLobby_o_Metaverso && nc.Servidor.Canales[CanalComunicacion.Canal200].Conexiones.Count == 1));
-		}
-		finally
-		{
-			Environment.SetEnvironmentVariable("PROGRAM_NAT", null);
-		}
+		Game.LocalHost(metaverso);
 		return metaverso;
 	}
 

@@ -142,7 +142,9 @@ namespace RayFire
         {
             transForm = transform;
             if (meshRenderer == null) meshRenderer = GetComponent<MeshRenderer>();
-            if (physics.rigidBody == null) physics.rigidBody = GetComponent<Rigidbody>();
+            // the rigid's own body: made on its object when it has none (MeshDeformer.InitRayFirePosition 001:1114-1116 then
+            // takes GetComponent<Rigidbody>(), CrearPhysics 001:1468 the same one; ExitPlayMode 001:606 makes it kinematic)
+            if (physics.rigidBody == null) physics.rigidBody = GetComponent<Rigidbody>() ?? gameObject.AddComponent<Rigidbody>();
             if (physics.meshCollider == null) physics.meshCollider = GetComponent<MeshCollider>();
             initialized = true;
         }
