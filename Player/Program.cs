@@ -253,6 +253,9 @@ public static class Scenes
 			// the environment's underwater rendering: EnviromentPTW_Controller.AwakeInt (001:489)
 			// GetComponentInChildren<LuxWater_UnderWaterRenderingPTW>(); AguasPTW.SetCamUnderWaterActiva (001:37) uses it
 			"EnviromentPTW_Controller/LuxWater_UnderWaterRenderingPTW",
+			// the KWS water manager: EnviromentPTW.CrearAguaHQ (001:409, the editor's "water HQ" CintaMain .15:446) takes its water
+			// from WaterSystemKriptoManager.DameCuboAgua (001:431), whose pool its Awake/Inicializar (001:217, 228-233) builds
+			"WaterSystemKriptoManager",
 			// the shared tooltip panel (CintaMain .3:301 HelperCache.ToolTipBlack = ToolTipBlack), under a canvas, with its text:
 			// ToolTipBlack.Show (001:172-178) ToolTip.GetComponentInParent<Canvas>(), GetComponentsInChildren<TextMeshProUGUI>
 			"CintaMain_MeshEditor/Canvas/Tooltip=UnityEngine.UI.Image/TMPro.TextMeshProUGUI",
@@ -303,6 +306,13 @@ public static class Scenes
 			// the asset inventory's grid: InventarioControllerSA.AnchoContent (001:246-249) ScrollView.content's GridLayoutGroup and
 			// ScrollView.GetComponent<ScrollViewSmoothWhelMousePTWController>() (also RefreshBuscar 001:231)
 			"InventarioControllerSA/ScrollView=ScrollRect+ScrollViewSmoothWhelMousePTWController/Viewport=UnityEngine.UI.Image/Content=GridLayoutGroup",
+			// the editor's asset inventory's grid, the same: InventarioController.AnchoContent (005 Inventario:549-550, from Refresh
+			// :520/:530 when Show lists the road's spline assets) ScrollView.content's GridLayoutGroup and its ScrollViewSmoothWhelMousePTWController
+			"Inventario.InventarioController/ScrollView=ScrollRect+ScrollViewSmoothWhelMousePTWController/Viewport=UnityEngine.UI.Image/Content=GridLayoutGroup",
+			// the road panel's strip of spline assets: AssetsSplineController.UpdateContentSize (005:400) Content's HorizontalLayoutGroup
+			// and the item template's RectTransform; the template, inactive, under Content (CrearAssetSplineController :306 clones it
+			// beside itself, AssetSplineItemController.Init activates the clone)
+			"AssetsSplineController/Content=HorizontalLayoutGroup/AssetSplineItem=!AssetSplineItemController",
 			// the minigame teams panel's row template, inactive (TeamsPanelController:58 pools TeamItem.gameObject), and its
 			// player row template (TeamItemController:23 pools PanelJugadorItem; :61 GetComponent<PanelJugadorItemController>())
 			"TeamsPanelController/!TeamItemController/PanelJugadorItem=!PanelJugadorItemController");
@@ -432,6 +442,9 @@ public static class Scenes
 		EngineHost.SetField("PanelMontajeEscenaController.KeyActiva", null);
 		// the cut bar template's bar: its image placed above (SliderDobleMontajeEscenaController.UpdateColorActiva 005:137)
 		EngineHost.SetField("SliderDobleMontajeEscenaController.Segmento", typeof(UnityEngine.UI.Image));
+		// the road panel's asset strip: its layout placed above (AssetsSplineController.UpdateContentSize 005:400
+		// Content.GetComponent<HorizontalLayoutGroup>(); a RectTransform field is otherwise wired as a bare new child)
+		EngineHost.SetField("AssetsSplineController.Content", typeof(UnityEngine.UI.HorizontalLayoutGroup));
 		// PanelLogController.CountDown (003:104, :173) AudiosCuentraAtras[0] (tick) and [1] (fanfare), blank clips
 		EngineHost.SetField("PanelLogController.AudiosCuentraAtras", 2);
 		// the minigame's winner screen: WinnerScreenController.Init (003:75) Instantiate(GraficoAnilloPrefab)
@@ -656,9 +669,44 @@ public static class Scenes
 		// the weapons: PropiedadesObjetoController.CargarArmas (005:725-731, every AssetsPropiedades_Click) lists
 		// ExplosionesSystemController.TiposdeArmas by name and shows the first; DisparosController (001:20) arms the first.
 		// Bullet and avatar weapon stay None here (a picked-up weapon's, 001 ExplosionesSystemController:67)
-		EngineHost.SetField("ExplosionesSystemController.TiposdeArmas", new object[] { new { Nombre = "Pistola" } });
+		// The pistol is also the third person's weapon: ExplosionesSystemController.ArmasThirdPerson (001:67) the entries with a
+		// WeaponID -> PlayersControllersCam.Awake (001:85) PlayerTPS.ArmasPerson; PlayerControllerThirdPersonPTW.Update (001:282)
+		// ArmasPerson[(int)InputPTW.TipoArma].WeaponID.Weapon (key 1 = index 0), Init (001:108) adds it to the inventory
+		// The avatars' weapons (MetaversoController.WeaponsPrefabs / WeaponsPrefabsPaintBall, SeleccionarArmasPrefab 001:997-1008
+		// -> AvatarBaseController.Preinit): AvatarBaseController.Init (001:328-331) clones it on the avatar's right hand, its
+		// CharacterInventory.WeaponParent; SetTranformWeapons (001:545-552) GetComponentInChildren<WeaponconIKPTW>() -> the clone's
+		// root, CharacterInventory.Init(its transform) and SetRotacionArmasParaesteTipodeAvatar (WeaponconIKPTW:15-29: Me, WeaponIK,
+		// the weapons' WeaponZoom/WeaponAttackSystem). Its children tagged "Weapon" are the weapons CharacterInventory switches
+		// (001 UnrealTPS CharacterInventory:202-230 ActivateWeapon: WeaponIdentifier.Weapon.Id, WeaponIK, WeaponAttackSystem,
+		// WeaponReloadSystem; GetActiveWeapon :312; ResetBullets :46), inactive until chosen; each with its WeaponZoom
+		// (PlayerControllerThirdPersonPTW.Init :112, the "Sight" zoom) and its WeaponIK's targets and hand pivots (WeaponIK.Start
+		// 001 UnrealTPS:58-75; ShoulderHandler :97). One weapon, the same in both (key 1 = InputPTW.TipoArmaPTW.Pintura, the only
+		// one paintball allows, PlayerControllerThirdPersonPTW:275)
+		var armas = EngineHost.Prefab("WeaponconIKPTW",
+			"WeaponconIKPTW/Pistola=!UnrealTPS.WeaponIdentifier+UnrealTPS.WeaponAttackSystem+UnrealTPS.WeaponReloadSystem+UnrealTPS.WeaponIK+UnrealTPS.WeaponZoom#Weapon",
+			"WeaponconIKPTW/Pistola=!UnrealTPS.WeaponIdentifier/_IKTargets=Transform/leftHandPivot=Transform",
+			"WeaponconIKPTW/Pistola=!UnrealTPS.WeaponIdentifier/_IKTargets=Transform/rightHandPivot=Transform");
+		EngineHost.SetField("MetaversoController.WeaponsPrefabs", armas);
+		EngineHost.SetField("MetaversoController.WeaponsPrefabsPaintBall", armas);
+		// the pistol is also the third person's weapon: ExplosionesSystemController.ArmasThirdPerson (001:67) the entries with a
+		// WeaponID -> PlayersControllersCam.Awake (001:85) PlayerTPS.ArmasPerson; PlayerControllerThirdPersonPTW.Update (001:282)
+		// ArmasPerson[(int)InputPTW.TipoArma].WeaponID.Weapon (key 1 = index 0), Init (001:108) adds it to the inventory: the
+		// weapons prefab's pistol (its Weapon asset)
+		EngineHost.SetField("ExplosionesSystemController.TiposdeArmas", new object[] { new { Nombre = "Pistola", WeaponID = armas } });
 		EngineHost.SetField("TipoArmaPTW.BalaPrefab", null);
-		EngineHost.SetField("TipoArmaPTW.WeaponID", null);
+		// the pistol's Weapon asset: CharacterInventory.ActivateWeapon (001 UnrealTPS:207) matches its Id, :217 StringExtensions
+		// .ToINT(id) (numeric); AddWeapon (:61) puts it in the inventory group named its Group
+		EngineHost.SetField("WeaponIdentifier.weapon", typeof(UnrealTPS.Weapon));
+		EngineHost.SetField("WeaponIdentifier.weapon.name", "Pistola");
+		EngineHost.SetField("WeaponIdentifier.weapon.Id", "0");
+		EngineHost.SetField("WeaponIdentifier.weapon.Group", "Pistolas");
+		EngineHost.SetField("Weapon.Drop", null);
+		// the weapon's IK (its targets and pivots, placed above; WeaponIK.Start 001 UnrealTPS:58-75); the zoom's pivots None:
+		// WeaponZoom.Start (:110-118) takes the weapon's IK targets and zooms at FOV 30 on the character
+		EngineHost.SetField("WeaponIK._IKTargets", typeof(Transform));
+		EngineHost.SetField("WeaponIK.leftHandPivot", typeof(Transform));
+		EngineHost.SetField("WeaponIK.rightHandPivot", typeof(Transform));
+		EngineHost.SetField("WeaponZoom.weaponIKPivots", null);
 		// CintaMain .5:57-70 VerticePrefabReales.GetComponent<List1_GameObjects_PollingPTWArray>() (InitPrecarga, then
 		// .Item.GetComponent<VerticeGizmoPTW>()): the pool of the real vertices' gizmos, its item the inactive gizmo below it
 		EngineHost.SetField("CintaMain_MeshEditor.VerticePrefabReales", typeof(List1_GameObjects_PollingPTWArray));
@@ -681,6 +729,20 @@ public static class Scenes
 		// element; AudioSource_ControllerAsset.AudioSource; its label on cloning, PostClonado 005:58 Gizmos2DType.Sonido); the
 		// controller's object, pivot and label are its asset's (None, as the environment controller's above)
 		EngineHost.AddPrefab("CintaMain_MeshEditor.AudioElement", "AudioSource_ControllerAsset+AudioSource");
+		// the water manager's prefabs (Inicializar 001:230-231, cloned under its Content): the foam waves, whose "FoamParticles"
+		// child CargardaslasFoamParticles (001:343-350) finds (GetComponentInParent<KW_ShorelineWaves>); the HQ water: a
+		// WaterSystemKiptoFX_PTW (DameCuboAgua 001:434) over its KWS WaterSystem (its Awake 001:150) and the
+		// "TemporaryWaterResources" child with the camera reflection (CargarTemporaryWaterResources 001:268-278), and the HQ
+		// water's AguaHQ_ControllerAsset (its form: AguaHQ_ControllerAsset_PropiedadesFormulario.Init 005:37 DameController, found by
+		// Asset.AsociarScriptsalGameObject 005:162 below the object; its Agua 005:50 the prefab's water)
+		// (its 8 LODs "FoamParticles_Lod0..7": FoamParticlesControllerPTW.Awake 001:27-57, UpdateLOD 001:136 each one, from the
+		// manager's Update 001:303)
+		string foam = "KWS.KW_ShorelineWaves/FoamParticles=Transform/FoamParticles_Lod";
+		EngineHost.AddPrefab("WaterSystemKriptoManager.WaterKriptoFoamPrefab", "KWS.KW_ShorelineWaves", "KWS.KW_ShorelineWaves/FoamParticles=Transform",
+			foam + "0=Transform", foam + "1=Transform", foam + "2=Transform", foam + "3=Transform", foam + "4=Transform", foam + "5=Transform",
+			foam + "6=Transform", foam + "7=Transform");
+		EngineHost.AddPrefab("WaterSystemKriptoManager.WaterKriptoPrefab", "WaterSystemKiptoFX_PTW+AguaHQ_ControllerAsset", "WaterSystemKiptoFX_PTW/KWS.WaterSystem",
+			"WaterSystemKiptoFX_PTW/TemporaryWaterResources=Transform/KWS.KWS_CameraReflection");
 		foreach (var f in new[] { "DrawPoligonPTW_Controller", "CanvasGizmos2DController", "Pivot", "Objeto" })
 			EngineHost.SetField("AudioSource_ControllerAsset." + f, null);
 		// LUAVisualScript_Controller.PonerIconoIntellySense (005:120-135) IconosintellySense[0..6] (number, string, boolean, unknown,
@@ -721,10 +783,10 @@ public static class Scenes
 		// the name plate: Preinit (001:207-208) GetComponentInChildren<CanvasAvatarItemController>(true).Nombre, Init (001:323)
 		// CanvasAvatar.Init (its chat bubble PanelChatAvatarPTW.Hide, CanvasAvatarItemController:47), TMP_MiAvatarCargado (001:1258)
 		// its SliderVida; the avatar's ears: Preinit (001:211) GetComponentInChildren<AudioListener>(true) (RegistrarAvatar 001:1144
-		// ActivarAudioListener); the weapon holder: SetTranformWeapons (001:545-552) GetComponentInChildren<WeaponconIKPTW>(), its
-		// Me and WeaponIK
+		// ActivarAudioListener); the weapon holder (SetTranformWeapons 001:545-552 GetComponentInChildren<WeaponconIKPTW>()) is the
+		// root of the weapons' clone on the avatar's hand (MetaversoController.WeaponsPrefabs below)
 		EngineHost.AddPrefab("ObjetosObligatoriosAvatarsSIX.AvatarItemPrefab", "FlyCharacterPTW", "FlyCharacterPTW/CanvasAvatarItemController",
-			"FlyCharacterPTW/CanvasAvatarItemController/PanelChatAvatarPTW", "FlyCharacterPTW/AudioListener", "FlyCharacterPTW/WeaponconIKPTW");
+			"FlyCharacterPTW/CanvasAvatarItemController/PanelChatAvatarPTW", "FlyCharacterPTW/AudioListener");
 		// None in the prefab, set at run time: the flight gear picked up in play (FlyCharacterPTW.SetElementoVuelo 001:108; a made one
 		// is Init'ed by its Start 001:127 with no character parts); the player camera (its Start 001:122 takes HelperCache's)
 		EngineHost.SetField("FlyCharacterPTW.ElementoVuelo", null);

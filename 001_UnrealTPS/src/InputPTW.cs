@@ -137,18 +137,19 @@ public static class InputPTW
 	public static bool Luces_Down { get { return Input.GetKeyDown(KeyCode.L) && Permitido("", false, true); } }
 	/// <summary>Activar/desactivar el occlusion culling (O).</summary>
 	public static bool OclusionCulling_Down { get { return Input.GetKeyDown(KeyCode.O) && Permitido("", false, true); } }
-	/// <summary>Guardar el arma (0).</summary>
-	public static bool DesactivarArma { get { return Input.GetKeyDown(KeyCode.Alpha0) && Permitido("", false, true); } }
+	/// <summary>Guardar el arma (0). Tecla de juego: la leen los jugadores en play mode, con el foco en el módulo que sea
+	/// (el editor se queda con el foco, CintaMain .3:289), salvo mientras se escribe.</summary>
+	public static bool DesactivarArma { get { return Input.GetKeyDown(KeyCode.Alpha0) && Permitido("", true, true); } }
 
 	/// <summary>
 	/// True si en este frame se ha pulsado una tecla de número 1-9; TipoArma pasa a ser esa arma
-	/// (1 = la primera, Pintura).
+	/// (1 = la primera, Pintura). Tecla de juego como DesactivarArma: cualquier módulo, salvo mientras se escribe.
 	/// </summary>
 	public static bool GetKeyDown_Arma
 	{
 		get
 		{
-			if (!Permitido("", false, true)) return false;
+			if (!Permitido("", true, true)) return false;
 			for (int i = 0; i < 9; i++)
 			{
 				if (Input.GetKeyDown(KeyCode.Alpha1 + i))

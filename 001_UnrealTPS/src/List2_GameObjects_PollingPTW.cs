@@ -17,14 +17,13 @@ public class List2_GameObjects_PollingPTW
 	#endregion
 
 	/// <summary>
-	/// El pool de copias de Item, hijas de Padre (o del padre de Item si no se da). La plantilla se
-	/// oculta: sólo se usan sus copias.
+	/// El pool de copias de Item, hijas de Padre (o del padre de Item si no se da). La plantilla queda
+	/// como está (activa, sus copias salen activas: DameCuboAgua lee el Data que pone su Awake); sólo se usan sus copias.
 	/// </summary>
 	public List2_GameObjects_PollingPTW(GameObject Item, Transform Padre = null)
 	{
 		ItemInstaciar = Item;
 		this.Padre = Padre != null ? Padre : (Item != null ? Item.transform.parent : null);
-		if (Item != null) Item.SetActive(false);
 	}
 
 	public int Count

@@ -1,7 +1,8 @@
 // The author's own code, missing from the tree, written from its callers (RoadSplinePTW,
 // PathObjectController): ControlPoint, one control point of a SplineStudio road: its local
 // position and the thickness of the earth under the stretch that starts at it. Saved as a "point"
-// node (P: position, Th: thickness).
+// node (p: position, T: thickness: the node names of the road curve's point, SplinePointPTWController.ToXML/FromXML,
+// which reads this XML in Road_Edit and writes the XML RoadSplinePTW.FromXML reads back).
 using System;
 using System.Text;
 using UnityEngine;
@@ -16,16 +17,16 @@ public class ControlPoint
 	public StringBuilder ToXML()
 	{
 		PTW_XML XML = new PTW_XML();
-		XML.CrearNodo("P", Position, true);
-		XML.CrearNodo("Th", Thickness, true);
+		XML.CrearNodo("p", Position, true);
+		XML.CrearNodo("T", Thickness, true);
 		return XML.CrearNodoFinal("point", XML.XML);
 	}
 
 	public void FromXML(StringBuilder xml)
 	{
 		PTW_XML XML = new PTW_XML(xml);
-		Position = XML.XMLtoVector(XML.Nodo("P", "", "0,0,0", true, false, false), Vector3.zero);
+		Position = XML.XMLtoVector(XML.Nodo("p", "", "0,0,0", true, false, false), Vector3.zero);
 		XML.InitReadPosition();
-		Thickness = PTW_XML.ToFloat(XML.Nodo("Th", "", "0", true, false, false));
+		Thickness = PTW_XML.ToFloat(XML.Nodo("T", "", "0", true, false, false));
 	}
 }

@@ -127,6 +127,54 @@ public class AvatarTests
 		Assert.Equal(nueva, Ologin.URLAvatar);
 	}
 
+	// user-preferences-avatar-photo (the random avatar): "random" asks the server for an avatar URL another account saved (one made
+	// first here), shows it and loads it as the user's avatar.
+	[Fact]
+	public void TheAccountPanelLoadsARandomAvatar()
+	{
+		Game.LogIn(avatarURL: "https://models.readyplayer.me/" + Guid.NewGuid().ToString("N") + ".glb");
+		var viejo = Entrar(out string usuario, out string url);
+		var metaverso = Game.Find<MetaversoController>();
+		var panel = PanelDeCuenta();
+		panel.RandomAvatar_Click();
+		Assert.True(Game.Until(() => metaverso.MiAvatarSyncController != null && metaverso.MiAvatarSyncController != viejo, 20));
+		string otra = metaverso.MiAvatarSyncController.AvatarURL;
+		Assert.Equal(otra, panel.URLAvatar.text);
+		Assert.NotEqual(url, otra);
+		lock (Game.Server.Lock) Assert.Contains(Game.Server.Estado.Cuentas, c => c.URLAvatar == otra && c.NombrePublico != usuario);
+	}
+
+	// user-preferences-avatar-photo (the photo): the account panel routes the main camera into its render texture and hooks the
+	// camera (RenderTextureCamera), whose OnRenderImage hands each rendered frame to the panel; Take photo keeps the latest frame
+	// as the photo, Send posts it as a JPG and the server keeps it where the profiles fetch it (ProfileIconController:
+	// /six/presentaciones/{id}/profile/profile_{b64(id)}.jpg). The stand-in's pictures are plain: the photo is blank.
+	[Fact]
+	public void TheAccountPanelTakesAndSendsAPhoto()
+	{
+		Entrar(out _, out _);
+		var panel = PanelDeCuenta();
+		var camara = HelperNetWork.MainCamera;
+		Assert.NotNull(panel.RenderTexture);
+		Assert.Same(panel.RenderTexture, camara.targetTexture);
+		var gancho = camara.GetComponent<RenderTextureCamera>();
+		Assert.True(gancho.enabled);
+		int frames = 0;
+		gancho.TexturaGrabada += t => frames++;
+		EngineHost.Step();
+		Assert.Equal(1, frames);
+		panel.TakePhoto_Click();
+		Assert.NotNull(panel.Foto);
+		Assert.Same(panel.Foto, panel.FotoIcon.texture);
+		Assert.True(panel.PanelOpcionesPhoto.activeSelf);
+		panel.SendPhoto_Click();
+		string ruta = ProgramServerStub.StubServer.RutaFotoPerfil(long.Parse(Ologin.IDUsuario));
+		Assert.True(Game.Until(() => Game.Server.Estado.DameFichero(ruta) != null, 20));
+		var recibida = new Texture2D(2, 2);
+		Assert.True(recibida.LoadImage(Game.Server.Estado.DameFichero(ruta)));
+		Assert.Equal(panel.Foto.width, recibida.width);
+		Assert.Equal(panel.Foto.height, recibida.height);
+	}
+
 	// Frames of the program with the other player's client ticked (as the protocol test bench ticks its clients) until the
 	// condition holds: the UDP sockets answer on their own threads, so at most 20 s of real time.
 	static bool Esperar(Func<bool> condicion, NetCoreClientPTW otro)

@@ -116,6 +116,33 @@ public class EditorTests
 		Assert.NotEqual(antes, mat.mainTextureOffset);
 	}
 
+	// road-spline-assets-panel: a store asset of the spline-assets kind (from its bundle; in the inventory once downloaded) is
+	// picked through the road panel's "add asset" (the inventory showing the spline assets): the panel lists and selects it,
+	// and the drawn road (a section added) places its copies along both sides, 5 a side (the default fixed number) over its length.
+	[Fact]
+	public void RoadAssetsPanel_StoreAssetPlacedAlongTheRoad()
+	{
+		var editor = EscenaNueva();
+		string nombre = "Farola" + Guid.NewGuid().ToString("N").Substring(0, 6);
+		Game.Find<AssetStoreController>().Descargar(PublicarEnTienda(nombre, TipoGameObject.AssetsSpline, "AssetBundle stand-in\n[" + nombre + "]\nMeshFilter+MeshRenderer\n"), Ologin.IDUsuario, true);
+		var inventario = helperPTW.CintaMain.Inventario;
+		Assert.True(Game.Until(() => inventario.AssetsInventario.Any(a => a.AssetDB.AssetName == nombre)));
+		editor.RoadGenerator_Click();
+		var road = editor.DrawPoligonPTW_Activo.Road;
+		var panel = Game.Find<PanelTopActionController>().PanelOpcionesRoad;
+		panel.AddTrack_Click();
+		panel.AssetsSpline.AddAsset_Click();
+		Assert.True(Game.Until(() => inventario.Items.Any(i => i.Asset?.AssetDB.AssetName == nombre && i.Icono.texture != null)));
+		inventario.Items.Single(i => i.Asset?.AssetDB.AssetName == nombre).InstanciarAsset_Click();
+		Assert.True(Game.Until(() => road.AssetsSpline.Count == 1));
+		var datos = road.AssetsSpline[0];
+		Assert.Same(datos, panel.AssetsSpline.Seleccionado.AssetSplineData);
+		Assert.Equal(5, datos.CountIzquierda);
+		Assert.Equal(5, datos.CountDerecha);
+		var z = Enumerable.Range(0, 5).Select(i => datos.DameAssetsLeft(i).transform.position.z).ToList();
+		Assert.True(z.Max() - z.Min() > 15, string.Join(" ", z));
+	}
+
 	// lua-block-editor-ui: the box's script panel opens the visual script editor; an IF block added there takes its typed
 	// condition (spaced out, back in its field) and its breakpoint into the block's data, and folds and unfolds.
 	// The interpreter's program is static and keeps one class per asset kind (LUAPTW_Interprete.BasixProgram, a new one only
@@ -173,6 +200,24 @@ public class EditorTests
 	{
 		Game.LogIn();
 		return Game.NewExperience();
+	}
+
+	// Publishes a free store asset with its bundle on the server stand-in, as the store's publish panel does (as
+	// BundleTests.Publicar); the store item's id.
+	static string PublicarEnTienda(string nombre, TipoGameObject tipo, string bundle)
+	{
+		string idBundle = DateTime.Now.Ticks.ToString(), fichero = idBundle + "_" + nombre;
+		string xml = new AssetBundleStorePTW_Info().XMLAsset.Replace("@idbundle@", idBundle).Replace("@BundleFile@", fichero)
+			.Replace("@AssetName@", nombre).Replace("@IDAssetDB@", idBundle).Replace("@NombreAssetPublico@", nombre)
+			.Replace("@TipoGameObject@", ((int)tipo).ToString()).Replace("@mm@", "0").Replace("@zipfile@", "").Replace("@AssetsDB@", "");
+		var campos = new System.Collections.Generic.Dictionary<string, string> { ["mm"] = "0" };
+		foreach (var (k, v) in new[] { ("IDbundle", idBundle), ("IDAsset", idBundle), ("Nombre", nombre), ("BundleFile", fichero), ("PathDB", ""),
+			("TipoGameObject", ((int)tipo).ToString()), ("Precio", "0"), ("preciodiamantes", "0"), ("IDpublicador", Ologin.IDUsuario),
+			("nombrepublicador", Ologin.NombreUsuario_Login), ("BuildTargetSufijo", "Windows"), ("XMLAsset", xml) })
+			campos[k] = ProgramServerStub.Peticion.Encode64(v);
+		Game.Server.Responder(ProgramServerStub.Peticion.Crear("/formularios/assets/publicar.aspx", campos,
+			new System.Collections.Generic.Dictionary<string, byte[]> { { "File1", System.Text.Encoding.UTF8.GetBytes(bundle) } }));
+		lock (Game.Server.Lock) return Game.Server.Estado.Tienda.Values.Single(i => i.IDBundle == idBundle).Id.ToString();
 	}
 
 	// The properties panel on the given objects, showing the form of the given kind (as the property buttons do).

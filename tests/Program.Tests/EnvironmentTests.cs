@@ -155,4 +155,26 @@ public class EnvironmentTests
 		editor.MakeUndo();
 		Assert.Equal(antes, Vector3.Distance(curva.Puntos[0].Position, curva.Puntos[1].Position), 3);
 	}
+
+	// water-surface-edit: a new HQ water (the editor's "water HQ" button), its Water HQ form shown (as its property button
+	// does): the form shows the water's settings; the turbidity slider moved reaches the water's renderer.
+	[Fact]
+	public void WaterSurfaceEdit_TurbidityReachesTheWater()
+	{
+		Game.LogIn();
+		var editor = Game.NewExperience();
+		editor.CrearAguaHQ_click();
+		EngineHost.Run(2);
+		var agua = editor.DrawPoligonPTW_Activo.Objeto.GetComponentInChildren<WaterSystemKiptoFX_PTW>(true);
+		Assert.NotNull(agua);
+		var panel = Game.Find<FormularioPropiedadesController>();
+		panel.gameObject.SetActive(true);
+		panel.Assets = new Asset[] { (Asset)editor.DrawPoligonPTW_Activo.AssetMesh.Asset };
+		panel.TipoPropiedadesController_Seleccionada(TipoPropiedadObjeto.AguaHQ);
+		var form = Assert.IsType<AguaHQ_ControllerAsset_PropiedadesFormulario>(panel.FormularioActivo).propiedadesWaterController;
+		Assert.Equal(agua.WaterSystem.Turbidity, form.Turbidity.value);
+		form.Turbidity.value = 0.5f;
+		form.ToData();
+		Assert.Equal(0.5f, agua.WaterSystem.Turbidity);
+	}
 }

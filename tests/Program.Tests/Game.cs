@@ -57,6 +57,12 @@ public static class Game
 		MinijuegoBase.Jugadores.Clear();
 		foreach (var f in typeof(MinijuegoBase).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
 			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
+		// - the water manager's pools (WaterSystemKriptoManager.Inicializar 001:228, private static Inicializado): built once per
+		//   process from the first scene's prefabs, so a later scene's pool would clone a destroyed template (DameCuboAgua 001:434).
+		typeof(WaterSystemKriptoManager).GetField("Inicializado", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
+		WaterSystemKriptoManager.AguasControllers.Clear();
+		WaterSystemKriptoManager.OlasControllers.Clear();
+		WaterSystemKriptoManager.SectoresFlowMap.Clear();
 		helperPTW.IsPlayingPresentacion = false;
 		helperPTW.EntradoSaliendodeSIX = false;
 		if ((object)LUAPTW_Interprete.LuaControllers.LuaPTW_EditorController != null) LUAPTW_Interprete.BloqueSeleccionado = null;

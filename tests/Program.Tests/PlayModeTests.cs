@@ -223,4 +223,113 @@ public class PlayModeTests
 		Assert.Same(padre, malla.transform.parent);
 		Assert.Null(malla.GetComponent<Rigidbody>());
 	}
+
+	// The user's avatar (its URL saved on the server, as the account panel saves it): logging in makes it (MetaversoController
+	// .CrearAvatarFromLogin), with the weapons' clone on its right hand (AvatarBaseController.Init 001:328-331, the scene's
+	// MetaversoController.WeaponsPrefabs); the new experience's player is that avatar (editor.Players[0]); then Play as third person.
+	static (AvatarBaseController avatar, PlayerControllerThirdPersonPTW tps) JugarConAvatar()
+	{
+		Game.LogIn(avatarURL: "https://models.readyplayer.me/" + Guid.NewGuid().ToString("N") + ".glb");
+		var metaverso = Game.Find<MetaversoController>();
+		Assert.True(Game.Until(() => metaverso.MiAvatarSyncController != null, 20));
+		var editor = Game.NewExperience();
+		var players = Jugar(editor, TipoControllerPlayer.TerceraPersona);
+		Assert.Same(metaverso.MiAvatarSyncController.AvatarObject.transform, players.PlayerTPS.Target);
+		return (metaverso.MiAvatarSyncController, players.PlayerTPS);
+	}
+
+	// A number key, pressed for one frame, then a few frames.
+	static void Tecla(KeyCode tecla)
+	{
+		EngineHost.PressKey(tecla);
+		EngineHost.Step();
+		EngineHost.ReleaseKey(tecla);
+		EngineHost.Run(3);
+	}
+
+	// character-weapon-inventory (001-b): in play the avatar's inventory holds its weapon holder's children tagged "Weapon",
+	// all put away; key 1 (PlayerControllerThirdPersonPTW.Update 001:272-290, InputPTW.GetKeyDown_Arma: the first weapon)
+	// selects the pistol (CharacterInventory.SelectWeapon -> ActivateWeapon by its Weapon's Id): it is drawn, the active and
+	// selected weapon, its bullets on the ammo bar (30 of 30), the avatar's motor armed; key 0 (001:296-305) puts it away;
+	// Escape refills the weapons (ResetBullets: every "Weapon" child's bullets 1000).
+	[Fact]
+	public void Weapon_Key1DrawsThePistolKey0PutsItAway()
+	{
+		var (avatar, tps) = JugarConAvatar();
+		var inventario = tps.CharacterInventory;
+		Assert.Same(avatar.AvatarObject.GetComponent<UnrealTPS.CharacterInventory>(), inventario);
+		var pistola = inventario.GetWeapon("0");
+		Assert.NotNull(pistola);
+		Assert.True(pistola.CompareTag("Weapon"));
+		Assert.Same(avatar.Animator.GetBoneTransform(HumanBodyBones.RightHand), inventario.WeaponParent.parent);
+		Assert.False(pistola.gameObject.activeSelf);
+		Assert.Null(inventario.GetActiveWeapon());
+		Assert.Null(GameObject.FindWithTag("Weapon"));
+		Assert.False(tps.Balas.gameObject.activeSelf);
+
+		Tecla(KeyCode.Alpha1);
+		Assert.True(pistola.gameObject.activeSelf);
+		Assert.Same(pistola, inventario.GetActiveWeapon());
+		Assert.Same(pistola.gameObject, GameObject.FindWithTag("Weapon"));
+		Assert.Same(pistola.GetComponent<UnrealTPS.WeaponAttackSystem>(), tps.ArmaSeleccionada);
+		Assert.Equal(0, tps.ArmaSeleccionada.weaponID);
+		Assert.Same(pistola.GetComponent<UnrealTPS.WeaponReloadSystem>(), inventario.WeaponReloadSystemActivo);
+		Assert.True(tps.Balas.gameObject.activeSelf);
+		Assert.Equal(1f, tps.Balas.value);
+		Assert.True(avatar.TPCMotor.isWeapon);
+
+		Tecla(KeyCode.Alpha0);
+		Assert.False(pistola.gameObject.activeSelf);
+		Assert.Null(inventario.GetActiveWeapon());
+		Assert.False(avatar.TPCMotor.isWeapon);
+
+		Escape();
+		Assert.Equal(1000, pistola.GetComponent<UnrealTPS.WeaponReloadSystem>().BulletCount);
+	}
+
+	// weapon-aim-zoom-ik (001-b): the drawn pistol's IK targets follow the avatar's right shoulder (WeaponIK.ShoulderHandler
+	// 001 UnrealTPS:97) as the avatar moves; "Sight" (the right mouse button; WeaponZoom.Update :151) zooms the third-person
+	// camera (FOV 30 on the character; the wheel doesn't zoom meanwhile, UpdateCamara 001:335), "Sight" again gives the camera's
+	// default settings back. The zoom starts only with the camera inside the avatar (HelperCache.DentrodelAvatar), which the TPC
+	// kit's camera tells (not in the tree, no code here sets it): the test says it.
+	[Fact]
+	public void Weapon_SightZoomsAndTheIKFollowsTheShoulder()
+	{
+		var (avatar, tps) = JugarConAvatar();
+		Tecla(KeyCode.Alpha1);
+		var pistola = tps.CharacterInventory.GetActiveWeapon();
+		var ik = pistola.GetComponent<UnrealTPS.WeaponIK>();
+		Assert.Same(ik, tps.CharacterInventory.ArmaSelecionadaIK);
+		var hombro = avatar.Animator.GetBoneTransform(HumanBodyBones.RightShoulder);
+		avatar.AvatarObject.transform.position += new Vector3(2, 0, 1);
+		EngineHost.Step();
+		Assert.Equal(hombro.position, ik.IKTargets.position);
+
+		var camara = tps.PlayerTPS;
+		try
+		{
+			HelperCache.DentrodelAvatar = true;
+			Tecla(KeyCode.Mouse1);
+			Assert.True(HelperCache.WeaponZoom);
+			Assert.Equal(30f, camara.fovdefault);
+			Assert.Same(avatar.AvatarObject.transform, camara.Target);
+			float distancia = camara.DefaultDistance;
+			EngineHost.ScrollMouse(-1);
+			EngineHost.Step();
+			EngineHost.ScrollMouse(0);
+			Assert.Equal(distancia, camara.DefaultDistance);
+
+			Tecla(KeyCode.Mouse1);
+			Assert.False(HelperCache.WeaponZoom);
+			Assert.Equal(camara.defaultCameraSettings.fovdefault, camara.fovdefault);
+		}
+		finally
+		{
+			HelperCache.DentrodelAvatar = false;
+		}
+		Escape();
+	}
+
+	// bullets-and-shots (001-a): skipped. The third person's shot is made by the TPC kit's WeaponAttackSystem (not in the tree;
+	// its stand-in fires nothing) and no code of the tree hands a bullet to DisparosControllerThirdPerson.Bala_OnColisionEnter.
 }

@@ -114,7 +114,7 @@ namespace UnityEngine
         }
 
         // One frame: pending scene load; Start of new components; FixedUpdate; Update; coroutines (yield null, timed waits,
-        // async operations); Invoke timers; LateUpdate; WaitForEndOfFrame coroutines; deferred destroys; time advances.
+        // async operations); Invoke timers; LateUpdate; the cameras' messages (Camera.SendFrameMessages); WaitForEndOfFrame coroutines; deferred destroys; time advances.
         public static void Step()
         {
             s_MainThreadId = Thread.CurrentThread.ManagedThreadId;
@@ -149,6 +149,7 @@ namespace UnityEngine
             Coroutines.RunPhase(Coroutines.WaitKind.NextFrame);
             Invokes.Run();
             EngineRuntime.RunMessage("LateUpdate");
+            Camera.SendFrameMessages();
             Coroutines.RunPhase(Coroutines.WaitKind.EndOfFrame);
             EngineRuntime.ProcessDestroyQueue(false);
             EngineRuntime.Compact();

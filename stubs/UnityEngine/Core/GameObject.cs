@@ -336,6 +336,8 @@ namespace UnityEngine
             foreach (GameObject g in Ancestors(includeInactive)) g.CollectOwn(results);
         }
 
+        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+
         public static GameObject FindGameObjectWithTag(string tag)
         {
             foreach (GameObject g in EngineRuntime.LiveGameObjects())

@@ -38,9 +38,13 @@ namespace UnityEngine
             return 0f;
         }
 
-        public static bool GetButton(string buttonName) { return false; }
-        public static bool GetButtonDown(string buttonName) { return false; }
-        public static bool GetButtonUp(string buttonName) { return false; }
+        // The project's Input Manager buttons the scripts read, each on its key (the TPC kit's "Sight": the right mouse
+        // button, UInput.GetButton -> WeaponZoom.Update); any other button is never pressed.
+        static readonly Dictionary<string, KeyCode> s_Buttons = new Dictionary<string, KeyCode> { { "Sight", KeyCode.Mouse1 } };
+
+        public static bool GetButton(string buttonName) { return s_Buttons.TryGetValue(buttonName, out KeyCode k) && GetKey(k); }
+        public static bool GetButtonDown(string buttonName) { return s_Buttons.TryGetValue(buttonName, out KeyCode k) && GetKeyDown(k); }
+        public static bool GetButtonUp(string buttonName) { return s_Buttons.TryGetValue(buttonName, out KeyCode k) && GetKeyUp(k); }
 
         static KeyCode KeyFromName(string name)
         {

@@ -1,7 +1,9 @@
 // Stand-in for Unity: UnityEngine.Camera. Renders nothing (Render clears its target texture to the background colour),
 // but its projection is real: projection/worldToCamera matrices from fieldOfView/orthographic/clip planes/aspect and the
 // transform, and the Screen/Viewport/World conversions and rays computed with them. pixelWidth/Height follow the
-// target texture or the Screen (pixelRect). main = first enabled camera tagged "MainCamera".
+// target texture or the Screen (pixelRect). main = first enabled camera tagged "MainCamera". Each frame, after LateUpdate,
+// the enabled cameras send Unity's camera messages (OnPreCull, OnPreRender, OnPostRender, OnRenderImage with blank
+// RenderTextures of the camera's size) to their object's scripts: SendFrameMessages.
 using System;
 using System.Collections.Generic;
 
@@ -191,6 +193,64 @@ namespace UnityEngine
         }
 
         public Ray ScreenPointToRay(Vector3 position) => ViewportPointToRay(ToViewportFromScreen(position));
+
+        // ---- the frame's camera messages (plain): EngineHost.Step sends them after LateUpdate ----
+        // Each enabled camera of an active object, by depth: to the enabled (started) MonoBehaviours on its object, OnPreCull,
+        // OnPreRender, OnPostRender, then OnRenderImage(src, dst) chained as Unity chains image effects (an effect's dst is the
+        // next one's src; the last one's dst is the targetTexture, null for the screen). Nothing is drawn: src and the steps
+        // between are blank RenderTextures (no colour buffer) of the camera's pixel size, temporaries given back after.
+        internal static void SendFrameMessages()
+        {
+            foreach (Camera cam in System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderBy(Live(), c => c.depth)))
+            {
+                if (!cam.isActiveAndEnabled) continue;
+                Camera prev = current;
+                current = cam;
+                try { cam.SendMessages(); }
+                finally { current = prev; }
+            }
+        }
+
+        void SendMessages()
+        {
+            Component[] comps = m_GameObject.m_Components.ToArray();
+            var effects = new List<KeyValuePair<MonoBehaviour, System.Reflection.MethodInfo>>();
+            foreach (Component c in comps)
+            {
+                if (!(c is MonoBehaviour mb)) continue;
+                System.Reflection.MethodInfo m = null;
+                foreach (System.Reflection.MethodInfo x in Messages.FindAll(c.GetType(), "OnRenderImage"))
+                {
+                    System.Reflection.ParameterInfo[] ps = x.GetParameters();
+                    if (ps.Length == 2 && ps[0].ParameterType == typeof(RenderTexture) && ps[1].ParameterType == typeof(RenderTexture)) { m = x; break; }
+                }
+                if (m != null) effects.Add(new KeyValuePair<MonoBehaviour, System.Reflection.MethodInfo>(mb, m));
+            }
+            foreach (string name in new[] { "OnPreCull", "OnPreRender", "OnPostRender" })
+                foreach (Component c in comps)
+                    if (c is MonoBehaviour mb && Ready(mb) && Messages.Has(c.GetType(), name)) Messages.Call(mb, name);
+            effects.RemoveAll(e => !Ready(e.Key));
+            if (effects.Count == 0) return;
+            Rect r = pixelRect;
+            int w = Math.Max(1, (int)r.width), h = Math.Max(1, (int)r.height);
+            RenderTexture src = Blank(w, h);
+            for (int i = 0; i < effects.Count; i++)
+            {
+                RenderTexture dst = i == effects.Count - 1 ? targetTexture : Blank(w, h);
+                if (Ready(effects[i].Key)) Messages.Invoke(effects[i].Value, effects[i].Key, new object[] { src, dst });
+                RenderTexture.ReleaseTemporary(src);
+                src = dst;
+            }
+        }
+
+        static bool Ready(MonoBehaviour mb) => !mb.m_Destroyed && mb.m_Started && mb.isActiveAndEnabled;
+
+        static RenderTexture Blank(int w, int h)
+        {
+            RenderTexture t = RenderTexture.GetTemporary(w, h, 24);
+            t.Release();
+            return t;
+        }
 
         // ---- rendering (plain) ----
         public void Render()
