@@ -114,6 +114,10 @@ public static class Scenes
 			"FormularioPropiedadesController/AmbientOcclusionVolexlandController=SliderPTW",
 			"FormularioPropiedadesController/AmbientSkyColorIntensity_InDoor_Voxelland=SliderPTW",
 			"FormularioPropiedadesController/AmbientSkyColorIntensity_OutDoor_Voxelland=SliderPTW",
+			// the VR camera holder (CintaMain_MeshEditor.MainCameraPadre/.MainCameraXR, below) is the camera rig: MainCameraXR.Awake
+			// (001:59) GetComponentInChildren<HVRCameraRigPTW>(true), which Enabled (001:238) turns on and off with it in VR; in play
+			// the main camera goes under it (CintaMain .15:795), where EnterVR (001:90) finds its third-person camera
+			"MainCameraXR+HVRCameraRigPTW",
 			"CintaMain_MeshEditor",
 			// Canvas2DController.Awake (001:401) Canvas2D = GetComponent<Canvas>() (SetEdit2D 001:646 uses it)
 			"Canvas2DSIX+Canvas",
@@ -166,6 +170,19 @@ public static class Scenes
 			// PlaneMovementAnimacionesController.init(GetComponentInChildren<AnimacionesAnim3d_Controller>(), ...)
 			"CintaMain_MeshEditor/Avion=!PlayerTransformsUtiles/Animaciones=AnimacionesAnim3d_Controller",
 			"CintaMain_MeshEditor/Helicoptero=!PlayerTransformsUtiles/Animaciones=AnimacionesAnim3d_Controller",
+			// their machine gun, off until fired: its gun clip (AnimacionesAnim3d_Controller.Animaciones, below) switches the
+			// object "Ametralladora" on (KeyAnim.FromXML 001:113 GO.transform.Find(Path), Ejecutar :186 ReflexionScriptsPTW
+			// .SetVariable -> SetActive; DesEjecutar :300 off); its PTWTweenAnimation times the shots (Balas_Controller.Awake
+			// 001:58-62 subscribes to it; OnEnable 001 PTWTweenAnimation:334 Inicializar -> PTWTweenAnimationInit ->
+			// Bala_Controller.CalcularPuntoColision, the tween's end -> UpdateLeanTweenEvent -> ComprobarChoque); AnimacionesAnim3d_
+			// Controller.Awake (001:27-31) GetComponentsInChildren<Balas_Controller>(true) takes its hits. Its barrel "Canon" and the
+			// bullet "Proyectil" (Balas_Controller.AnclajesBala, below: Awake 001:85-109 clones the bullet onto the barrel)
+			"CintaMain_MeshEditor/Avion=!PlayerTransformsUtiles/Animaciones=AnimacionesAnim3d_Controller/Ametralladora=!Balas_Controller+PTWTweenAnimation",
+			"CintaMain_MeshEditor/Avion=!PlayerTransformsUtiles/Animaciones=AnimacionesAnim3d_Controller/Ametralladora=!Balas_Controller/Canon=Transform",
+			"CintaMain_MeshEditor/Avion=!PlayerTransformsUtiles/Animaciones=AnimacionesAnim3d_Controller/Ametralladora=!Balas_Controller/Proyectil=Bala_Controller",
+			"CintaMain_MeshEditor/Helicoptero=!PlayerTransformsUtiles/Animaciones=AnimacionesAnim3d_Controller/Ametralladora=!Balas_Controller+PTWTweenAnimation",
+			"CintaMain_MeshEditor/Helicoptero=!PlayerTransformsUtiles/Animaciones=AnimacionesAnim3d_Controller/Ametralladora=!Balas_Controller/Canon=Transform",
+			"CintaMain_MeshEditor/Helicoptero=!PlayerTransformsUtiles/Animaciones=AnimacionesAnim3d_Controller/Ametralladora=!Balas_Controller/Proyectil=Bala_Controller",
 			// the car's player (PlayersControllersCam.PlayerCar), its own rig, inactive until driven (Init 001:164
 			// PlayerCar.gameObject.SetActive(true), OnExitPlayMode 001:55 off again; the camera edit case, 001:310-318, doesn't
 			// touch it): its camera (001:175 PlayerCar.GetComponentInChildren<Camera>(true)) with the vehicle camera
@@ -179,6 +196,10 @@ public static class Scenes
 			"CintaMain_MeshEditor/PlayModeResolucion=UnityEngine.UI.Slider",
 			// PanelTipoSelectorController.Show (005:531) transform.parent.gameObject.SetActive(true): the panel sits under the UI
 			"Canvas/PanelTipoSelectorController",
+			// the animated-value panel (HelperCache.ReferenciasExternas.PanelInterPolarFlotProperty, SetField below; the light form's
+			// Awake 005:46 GetComponentInChildren of it) sits in its own panel, hidden until shown: PanelInterpolarFloatController.Show/
+			// Hide (005:89-90, :145-146) transform.parent.gameObject.SetActive (LucesPTWFormularioController.ToForm :325 hides it)
+			"Canvas/!PanelInterpolarFloat=RectTransform/PanelInterpolarFloatController",
 			// the players' HUD panels (PlayerControllerPTW.Panel, below) under the UI canvas, hidden until played (PlayerControllerPTW
 			// .OnEnterPlayMode 001:77 Panel.Show, OnExitPlayMode :88-91): the third person's; the car's with its speedometer, fuel
 			// and rev gauges (VehicleController_PTW.Init 001:283-286 pc.Velocimentro/Fuel/Revoluciones.GetComponentInChildren<
@@ -315,7 +336,11 @@ public static class Scenes
 			"AssetsSplineController/Content=HorizontalLayoutGroup/AssetSplineItem=!AssetSplineItemController",
 			// the minigame teams panel's row template, inactive (TeamsPanelController:58 pools TeamItem.gameObject), and its
 			// player row template (TeamItemController:23 pools PanelJugadorItem; :61 GetComponent<PanelJugadorItemController>())
-			"TeamsPanelController/!TeamItemController/PanelJugadorItem=!PanelJugadorItemController");
+			"TeamsPanelController/!TeamItemController/PanelJugadorItem=!PanelJugadorItemController",
+			// the message box on its canvas (ModalScreenController.CanvasPadre, the canvas it sits on: Show 001:72, :82-89 enables
+			// the canvas's raycaster), the canvas and the box on the "UI" layer, as a scene's UI is: GraphicsRayCastOverGUI.Raycast
+			// (001:56-63) counts only hits on "UI"/"SIX2D_GUI" objects for HelperCache.OverGUI and OverGUI.NewUIPointerOver
+			"GraphicsRayCastOverGUI^UI/ModalScreenController");
 		EngineHost.AddScene("ServerAloneNew", "PruebaServidor");
 		Description();
 	}
@@ -415,12 +440,23 @@ public static class Scenes
 		EngineHost.SetField("VehicleController.wheels", 4);
 		// PanelOpcionesProfileController.ToForm (008:243) ColoresEstadoAmistad[(int)EstadoAmistad]: one colour per member
 		EngineHost.SetField("PanelOpcionesProfileController.ColoresEstadoAmistad", Colores(Miembros<EstadoAceptacionAmistad>()));
+		// the user's own profile card opens its options (notices count, notification centre, account, log out):
+		// PanelOpcionesProfileController.Init (008:131) MirarAvisosPendientes and Show (008:590) only when MostrarPanelSiSoyYo
+		EngineHost.SetField("PanelOpcionesProfileController.MostrarPanelSiSoyYo", true);
+		// NotificacionItemController.Init (008:83) Sprites[(int)avisoServidor.Tipo]: one icon per notice kind
+		EngineHost.SetField("NotificacionItemController.Sprites", Miembros<TipoAvisoServidor>());
 		// DebugLogScreenPTW.AddLog (001:38) Colores[(int)TipodeLog]: one colour per member (every CintaMain.AddLog)
 		EngineHost.SetField("DebugLogScreenPTW.Colores", Colores(Miembros<TipodeLog>()));
 		// MaterialesyShadersController.DameMaterial (005) falls back to the system material "default_prototype"
 		// (MaterialesSystema); without one it recurses for ever
 		EngineHost.SetField("MaterialesyShadersController.MaterialesSystema", new System.Collections.Generic.List<MaterialesMeshPTW> {
 			new MaterialesMeshPTW { Material = new Material(Shader.Find("Standard")) { name = "default_prototype" }, MaterialData = new MaterialItemData() } });
+		// the selection outline materials (HelperCache.SiluetaMaterial, CintaMain .3:354; _WireFrame, MaterialesyShadersController:168)
+		// have their own outline shaders: ColliderControllerPTW.UpdateMaterialesOriginales (001:658-659) drops from an object's
+		// materials those with the outline shaders (as blank placeholders they had the scene materials' "Standard": a selected
+		// box lost its own material)
+		EngineHost.SetField("MaterialesyShadersController.SiluetaMaterial", new Material(Shader.Find("Silueta")) { name = "SiluetaMaterial" });
+		EngineHost.SetField("MaterialesyShadersController.SiluetaMaterial_WireFrame", new Material(Shader.Find("Silueta WireFrame")) { name = "SiluetaMaterial_WireFrame" });
 		// MaterialesyShadersController.SetCursor (005:109, every selection-mode change) CursoresIcon[(int)CursoresType]
 		EngineHost.SetField("MaterialesyShadersController.CursoresIcon", Miembros<CursoresType>());
 		// PanelObjetoController.BotonVisible (005:43, from SetModo_Seleccion .15:55) Botones[(int)TipoBotonPanelObjeto]: one button
@@ -495,6 +531,25 @@ public static class Scenes
 		EngineHost.SetField("PanelCar.panelesInidividualesOriginales", 3);
 		EngineHost.SetField("PanelAvion.panelesInidividualesOriginales", 6);
 		EngineHost.SetField("PanelHelicoptero.panelesInidividualesOriginales", 6);
+		// the plane's and the helicopter's animations (AnimacionesAnim3d_Controller.Reset -> LoadAnimations 001:159 FromXML(
+		// Animaciones.text), from PlaneMovementAnimacionesController.init 001:42): one group with the machine gun's clip, of
+		// the type Gun_on (CargarTipoArmas 001:175-181 weapon 0, SeleccionarArma(0) and Gun, init 001:67-68; Disparar_Arma 001:176-193
+		// runs it while Z is held, PlaneMovement:164 / HelicopterController:91), its key switching "Ametralladora" on (path
+		// from the AnimacionesAnim3d_Controller's object, KeyAnim.FromXML 001:113; TipoKEY Enabled), off at the start (On 0)
+		EngineHost.SetField("AnimacionesAnim3d_Controller.Animaciones", new TextAsset("<AnimGroup><NG>Armas</NG><Anims3DItems>"
+			+ "<Anim3DItem><N>Ametralladora</N><D>Ametralladora</D><AnimsClip><AnimClip><N>Disparo</N><D>Disparo</D><TA>"
+			+ (int)TipoAnimacionAnim3D.Gun_on + "</TA><KeysAnim><KeyAnim><P>Ametralladora</P><T>UnityEngine.GameObject</T>"
+			+ "<Pn>m_IsActive</Pn><V>1</V><TipoKEY>" + (int)TipoKeyAnimationClipPTW.Enabled + "</TipoKEY></KeyAnim></KeysAnim>"
+			+ "<V>1</V><S>0</S><On>0</On><Off>1</Off><Rescalar>0</Rescalar></AnimClip></AnimsClip></Anim3DItem></Anims3DItems></AnimGroup>"));
+		// the machine gun's barrel and bullet (placed above): Balas_Controller.Awake (001:66-99) clones the bullet (its
+		// Bala_Controller, a ray-cast bullet: BalaItemPTW.Fisica false; Bala.Explosion/Muerte's effect objects, InitAudios
+		// 001 Bala_Controller:67-100, Muerte :188) onto the barrel, the shot's ray along the barrel (CalcularPuntoColision :282-322)
+		EngineHost.SetField("Balas_Controller.AnclajesBala", new object[] { new { Nombre = "Canon", PuntoAnclaje = typeof(Transform),
+			BalaItem = typeof(Bala_Controller) } });
+		// the bullet's hit and end effects (BalaItemPTW.Explosion / Muerte .Explosion): Balas_Controller.Awake (001:74-81) and
+		// Bala_Controller.InitAudios (:67-100) read them, Muerte (:179-210) makes the end effect where the tween ends (a self-
+		// destructing copy); one particle effect (plain)
+		EngineHost.SetField("ExplosionBalaPTW.Explosion", EngineHost.Prefab("ParticleSystem"));
 		// the health bar over the character's health (CharacterHealth.Health, 0-100; startHealth 100), the ammo bar a fraction
 		EngineHost.SetField("PlayerControllerThirdPersonPTW.Vida", typeof(UnityEngine.UI.Slider));
 		EngineHost.SetField("PlayerControllerThirdPersonPTW.Vida.maxValue", 100f);
@@ -545,9 +600,31 @@ public static class Scenes
 		EngineHost.SetField("DrawCamara_Controller.CameraGizmos", null);
 		// CrearobjetoVacio (.4:445, .4:468) Instantiate(ObjetoVacio) under each new empty object, ObjetoVacio.GetComponent<MeshFilter>()
 		EngineHost.AddPrefab("CintaMain_MeshEditor.ObjetoVacio", "MeshFilter+MeshRenderer");
+		// the portal pair an object set to "portal" clones (pb_ObjectController.CargarPortal 005:402 Instantiate(PortalTunelPrefab)
+		// under the object, GetComponentInChildren<WelriRex>): its entry side (view, surface, exit direction, culling) and its far
+		// side, which WelriRex.Update (001) puts on the target object; each side's exit trigger, whose Entrado WelriRex.Awake
+		// subscribes (001: PortalDesdeExit -> PortalDesdeTransit_Entrado, PortalHastaExit -> PortalHastaTransit_Entrado)
+		EngineHost.AddPrefab("SystemGameObjectsPTW.PortalTunelPrefab", "WelriRex",
+			"WelriRex/PortalDesde=Knife.Portal.PortalView", "WelriRex/PortalDesde=Knife.Portal.PortalView/PortalDesdeExit=PortalTransitPTW+BoxCollider",
+			"WelriRex/PortalDesdeMesh=Knife.Portal.PortalMesh+MeshFilter+MeshRenderer", "WelriRex/PortalDesdeOptimization=Knife.Portal.PortalOptimization",
+			"WelriRex/PortalHasta=Knife.Portal.PortalView", "WelriRex/PortalHasta=Knife.Portal.PortalView/PortalHastaExit=PortalTransitPTW+BoxCollider",
+			"WelriRex/PortalHasta=Knife.Portal.PortalView/PortalHastaMesh=Knife.Portal.PortalMesh+MeshFilter+MeshRenderer",
+			"WelriRex/PortalHastaOptimization=Knife.Portal.PortalOptimization");
+		// set at run time: the far side's holder (WelriRex.SetPortal2, CargarPortal 005:415), the cameras (WelriRex.Init 001),
+		// the exits' own exit and lock (an exit has none: PortalTransitPTW.SoySalida)
+		foreach (var f in new[] { "WelriRex.Portal2Transform", "PortalView.playerCamera", "PortalOptimization.cullCamera",
+			"PortalTransitPTW.PortalExit", "PortalTransitPTW.PortalExitCollider", "PortalTransitPTW.PortalExitLock" })
+			EngineHost.SetField(f, null);
 		// the road template DrawPoligonPTW_Controller.CreateRoad (.7:738) clones: its road and ground splines (RoadSplinePTW.Road,
 		// TierraItem, in that order); the road makes its direction arrows itself (RoadDirectionVisible 005:858 when null)
 		EngineHost.AddPrefab("CintaMain_MeshEditor.RoadITEM", "RoadSplinePTW", "RoadSplinePTW/Road=SplineStudio+MeshFilter+MeshRenderer+MeshCollider", "RoadSplinePTW/Tierra=!SplineStudio+MeshFilter+MeshRenderer");
+		// the editor's flat video player (its "YouTube" button, CintaMain .7:719 CrearYoutube -> .10:981
+		// Instantiate(SystemGameObjectsPTW.YoutubePlayer3DItemPrefab).GetComponentInChildren<YoutubePlayerPTW>(true)); the video
+		// asset's controller on it (VideoPlayerPropiedadesController.Init 005 Assets[0].DameController<VideoPlayerAssetController>());
+		// its object and editor are the run time's (ControllerAssets.DrawPoligonPTW_Controller, Objeto, Pivot: None in the prefab)
+		EngineHost.AddPrefab("SystemGameObjectsPTW.YoutubePlayer3DItemPrefab", "VideoPlayerAssetController+YoutubePlayerPTW");
+		foreach (var f in new[] { "DrawPoligonPTW_Controller", "Objeto", "Pivot" })
+			EngineHost.SetField("VideoPlayerAssetController." + f, null);
 		EngineHost.SetField("RoadSplinePTW.Road", typeof(SplineStudio));
 		// the road template's own spline points (serialized in the author's prefab): a new road's curve is built from them
 		// (RoadGenerator_Click → Road_Edit .15:394 BezierEditorPTW.CrearCurva(Road.ToXML()); BezierCurveController.DrawCurve
@@ -637,6 +714,26 @@ public static class Scenes
 			typeof(MeshRenderer), typeof(MeshRenderer), typeof(MeshRenderer), typeof(MeshRenderer) });
 		// the 2D elements' templates (the paths above), in TipoRect2DAsset's order of AddAsset2D (001:74-105)
 		EngineHost.SetField("Canvas2DController.items", new[] { typeof(Asset2DFoto), typeof(Asset2DText), typeof(Asset2dBoton), typeof(Asset2DVideo), typeof(Asset2dDropDown) });
+		// the photo transitions' blend shaders, one per PhotoshopRealTimeController.BlendShadersPTW_Type 0..17 in its order:
+		// CrearMaterialCortinillas (001:157-162) new Material(SIX2D.Canvas2D.BlendShaders[(int)filter]) for the transition the
+		// photo panel picks (OpcionesFoto2DController.ComboCortinilla_Change 005:162)
+		EngineHost.SetField("Canvas2DController.BlendShaders", new System.Collections.Generic.List<Shader>(System.Linq.Enumerable.Select(
+			System.Linq.Enumerable.Range(0, 18), i => Shader.Find(((PhotoshopRealTimeController.BlendShadersPTW_Type)i).ToString()))));
+		// the photos' transition player has its transition on (a serialized private): PhotoshopRealTimeController.UpdatePTW
+		// (001:342-346) otherwise puts the bare picture back at every refresh, and a transition picked never shows
+		EngineHost.SetField("PhotoshopRealTimeController.TransicionActiva", true);
+		// the transitions' gradient and ramp pictures (blank): UpdateTexturas (001:206-207) hands every new transition material
+		// GradientTextures[Transicion.GradientTexture_ID] and RampTextures[Transicion.RampTexture_ID] (a new transition's ids:
+		// 0 and 2, TransicionFotosPTW:14-15); the photo panel lists the gradients (OpcionesFoto2DController 005:143), each cast to
+		// Texture2D (005:148 Sprite.Create((Texture2D)GradientTextures[i], ...): picture assets; a plain Texture threw in the
+		// panel's Awake before it subscribed to its filter form, FiltrosPropiedades.PropiedadCambiada 005:89), a 25-pixel swatch
+		// of each: 32x32 (a smaller picture logs "Could not create sprite")
+		foreach (var f in new[] { "GradientTextures", "RampTextures" })
+			EngineHost.SetField("Canvas2DController." + f, new System.Collections.Generic.List<Texture> { new Texture2D(32, 32), new Texture2D(32, 32), new Texture2D(32, 32) });
+		// None in the scene, set at run time: the transition player's pictures (Asset2DFotosFiltrosPTW.Init 001:137, Interpolar
+		// :243-244) and the last ones it applied, and its material (made by CrearMaterialCortinillas 001:157 for the transition)
+		foreach (var f in new[] { "_TexturaFrom", "TexturaTo", "TexturaFrom0", "TexturaTo0", "MaterialCortinillas" })
+			EngineHost.SetField("PhotoshopRealTimeController." + f, null);
 		// the selection box's anchor locks: BoundingBox2D.RefreshAnchors (001:400-451, each selection) Candados[0..8], one per anchor
 		EngineHost.SetField("BoundingBox2D.Candados", 9);
 		// None in the template, set at run time: a text's linked box (Asset2DText:608), its page bar and scroll view
@@ -668,7 +765,7 @@ public static class Scenes
 		EngineHost.SetField("GroundMaterialManager.groundMaterials", 6);
 		// the weapons: PropiedadesObjetoController.CargarArmas (005:725-731, every AssetsPropiedades_Click) lists
 		// ExplosionesSystemController.TiposdeArmas by name and shows the first; DisparosController (001:20) arms the first.
-		// Bullet and avatar weapon stay None here (a picked-up weapon's, 001 ExplosionesSystemController:67)
+		// (the pistol below, with its bullet)
 		// The pistol is also the third person's weapon: ExplosionesSystemController.ArmasThirdPerson (001:67) the entries with a
 		// WeaponID -> PlayersControllersCam.Awake (001:85) PlayerTPS.ArmasPerson; PlayerControllerThirdPersonPTW.Update (001:282)
 		// ArmasPerson[(int)InputPTW.TipoArma].WeaponID.Weapon (key 1 = index 0), Init (001:108) adds it to the inventory
@@ -692,8 +789,11 @@ public static class Scenes
 		// WeaponID -> PlayersControllersCam.Awake (001:85) PlayerTPS.ArmasPerson; PlayerControllerThirdPersonPTW.Update (001:282)
 		// ArmasPerson[(int)InputPTW.TipoArma].WeaponID.Weapon (key 1 = index 0), Init (001:108) adds it to the inventory: the
 		// weapons prefab's pistol (its Weapon asset)
-		EngineHost.SetField("ExplosionesSystemController.TiposdeArmas", new object[] { new { Nombre = "Pistola", WeaponID = armas } });
-		EngineHost.SetField("TipoArmaPTW.BalaPrefab", null);
+		// its bullet (TipoArmaPTW.BalaPrefab): the kit's weapon (WeaponAttackSystem stand-in) fires it; BalaPTWController
+		// (001:56 FixedUpdate, :67-125 OnCollisionEnter) uses its Rigidbody, Collider and PhysicsBullet, TipoExplosion 0
+		// (DisparosControllerThirdPerson:42 -> ExplosionesSystemController.CrearExplosion(bala.TipoExplosion ...); DañoArma 001:288)
+		EngineHost.SetField("ExplosionesSystemController.TiposdeArmas", new object[] { new { Nombre = "Pistola", WeaponID = armas,
+			BalaPrefab = EngineHost.Prefab("BalaPTWController+Rigidbody+SphereCollider+UnrealTPS.PhysicsBullet") } });
 		// the pistol's Weapon asset: CharacterInventory.ActivateWeapon (001 UnrealTPS:207) matches its Id, :217 StringExtensions
 		// .ToINT(id) (numeric); AddWeapon (:61) puts it in the inventory group named its Group
 		EngineHost.SetField("WeaponIdentifier.weapon", typeof(UnrealTPS.Weapon));
@@ -732,16 +832,16 @@ public static class Scenes
 		// the water manager's prefabs (Inicializar 001:230-231, cloned under its Content): the foam waves, whose "FoamParticles"
 		// child CargardaslasFoamParticles (001:343-350) finds (GetComponentInParent<KW_ShorelineWaves>); the HQ water: a
 		// WaterSystemKiptoFX_PTW (DameCuboAgua 001:434) over its KWS WaterSystem (its Awake 001:150) and the
-		// "TemporaryWaterResources" child with the camera reflection (CargarTemporaryWaterResources 001:268-278), and the HQ
-		// water's AguaHQ_ControllerAsset (its form: AguaHQ_ControllerAsset_PropiedadesFormulario.Init 005:37 DameController, found by
-		// Asset.AsociarScriptsalGameObject 005:162 below the object; its Agua 005:50 the prefab's water)
+		// "TemporaryWaterResources" child with the camera reflection (CargarTemporaryWaterResources 001:268-278) (the HQ water's
+		// AguaHQ_ControllerAsset is not the prefab's: DrawPoligonPTW_Controller.CrearAguaHQ (005 .8:114) puts it on the object it names
+		// "AguaHQ_ControllerAsset", above the water, whose Init 005:96 finds it below)
 		// (its 8 LODs "FoamParticles_Lod0..7": FoamParticlesControllerPTW.Awake 001:27-57, UpdateLOD 001:136 each one, from the
 		// manager's Update 001:303)
 		string foam = "KWS.KW_ShorelineWaves/FoamParticles=Transform/FoamParticles_Lod";
 		EngineHost.AddPrefab("WaterSystemKriptoManager.WaterKriptoFoamPrefab", "KWS.KW_ShorelineWaves", "KWS.KW_ShorelineWaves/FoamParticles=Transform",
 			foam + "0=Transform", foam + "1=Transform", foam + "2=Transform", foam + "3=Transform", foam + "4=Transform", foam + "5=Transform",
 			foam + "6=Transform", foam + "7=Transform");
-		EngineHost.AddPrefab("WaterSystemKriptoManager.WaterKriptoPrefab", "WaterSystemKiptoFX_PTW+AguaHQ_ControllerAsset", "WaterSystemKiptoFX_PTW/KWS.WaterSystem",
+		EngineHost.AddPrefab("WaterSystemKriptoManager.WaterKriptoPrefab", "WaterSystemKiptoFX_PTW", "WaterSystemKiptoFX_PTW/KWS.WaterSystem",
 			"WaterSystemKiptoFX_PTW/TemporaryWaterResources=Transform/KWS.KWS_CameraReflection");
 		foreach (var f in new[] { "DrawPoligonPTW_Controller", "CanvasGizmos2DController", "Pivot", "Objeto" })
 			EngineHost.SetField("AudioSource_ControllerAsset." + f, null);
@@ -778,19 +878,16 @@ public static class Scenes
 			"LobbyManagerPTW/!PanelSoundAvatarController/AudioListener");
 		// the avatar prefab, what the code reads from it: MetaversoController.NetworkController_CrearMiAvatar (001:1111) and
 		// _CrearAvatarOrdenadoPorServidor (001:960) Instantiate it, AddComponentSiNoExiste<AvatarReadyPlayerMeController>, and Ready
-		// Player Me's avatar is put below it (AvatarReadyPlayerMeController:90). Its root's FlyCharacterPTW: AvatarBaseController.Init
-		// (001:319) GetComponent<FlyCharacterPTW>() for the motor (TPCMotorExtension.ToBytes 001:59 reads its fly);
+		// Player Me's avatar is put below it (AvatarReadyPlayerMeController:90). A bare root: the flight part (FlyCharacterPTW)
+		// goes on the loaded avatar (AvatarBaseController.Init 001:319, with its Animator/Rigidbody/CapsuleCollider, FlyCharacterPTW
+		// .Awake 001:97-99; the remote copy's motor takes it there, TPCMotorPTWSync.FromTCPMotor 001:64);
 		// the name plate: Preinit (001:207-208) GetComponentInChildren<CanvasAvatarItemController>(true).Nombre, Init (001:323)
 		// CanvasAvatar.Init (its chat bubble PanelChatAvatarPTW.Hide, CanvasAvatarItemController:47), TMP_MiAvatarCargado (001:1258)
 		// its SliderVida; the avatar's ears: Preinit (001:211) GetComponentInChildren<AudioListener>(true) (RegistrarAvatar 001:1144
 		// ActivarAudioListener); the weapon holder (SetTranformWeapons 001:545-552 GetComponentInChildren<WeaponconIKPTW>()) is the
 		// root of the weapons' clone on the avatar's hand (MetaversoController.WeaponsPrefabs below)
-		EngineHost.AddPrefab("ObjetosObligatoriosAvatarsSIX.AvatarItemPrefab", "FlyCharacterPTW", "FlyCharacterPTW/CanvasAvatarItemController",
-			"FlyCharacterPTW/CanvasAvatarItemController/PanelChatAvatarPTW", "FlyCharacterPTW/AudioListener");
-		// None in the prefab, set at run time: the flight gear picked up in play (FlyCharacterPTW.SetElementoVuelo 001:108; a made one
-		// is Init'ed by its Start 001:127 with no character parts); the player camera (its Start 001:122 takes HelperCache's)
-		EngineHost.SetField("FlyCharacterPTW.ElementoVuelo", null);
-		EngineHost.SetField("FlyCharacterPTW.playerCameraTransform", null);
+		EngineHost.AddPrefab("ObjetosObligatoriosAvatarsSIX.AvatarItemPrefab", "Transform", "Transform/CanvasAvatarItemController",
+			"Transform/CanvasAvatarItemController/PanelChatAvatarPTW", "Transform/AudioListener");
 		EngineHost.SetField("ObjetosObligatoriosAvatarsSIX.Head_IK_Target", typeof(Transform));
 		// the avatars' animator controller (AvatarBaseController.Init 001:276 Animator.runtimeAnimatorController), a blank asset
 		EngineHost.SetField("ObjetosObligatoriosAvatarsSIX.UnrealTPRuntimeAnimatorController", typeof(RuntimeAnimatorController));
@@ -806,6 +903,8 @@ public static class Scenes
 		// None in the scene: MainCameraXR.PlayerTransformsUtiles is the user's avatar's (CintaMain .15:815); its Update
 		// (001:218) reads it whenever set
 		EngineHost.SetField("MainCameraXR.PlayerTransformsUtiles", null);
+		// the VR rig's prefab: MainCameraXR.EnterVR (001:78) Instantiate(VRHurricanePTWPrefab).GetComponentInChildren<VRHurricanePTW>()
+		EngineHost.AddPrefab("MainCameraXR.VRHurricanePTWPrefab", "VRHurricanePTW");
 		// TweenTypeSelector_Controller.Start (001:101) Item.GetComponent<ItemTweenType_Controller>(): the grid's item template
 		EngineHost.SetField("TweenTypeSelector_Controller.Item", typeof(ItemTweenType_Controller));
 		// the easing item's button (path above; ItemTweenType_Controller.Resaltar 001:70, also from Init 001:170); a chosen item
@@ -855,6 +954,21 @@ public static class Scenes
 		// None in the scene: the third-person player's character is the avatar's (PlayerControllerThirdPersonPTW 001:237-239)
 		EngineHost.SetField("PlayerControllerThirdPersonPTW.TPCharacter", null);
 		EngineHost.SetField("PlayerControllerPTW.PlayerTransformsUtiles", null);
+		// the morph panel's tabs (ActivarOpcion 001:222-226, Start :400 shows tab 0): the morph rows' list, the wardrobe, the eyes, the
+		// skin, each placed below the panel in the morph form's prefab (the registry entry below)
+		EngineHost.SetField("PanelMorph3d_Controller.PanelesOpciones", new Type[] { typeof(UnityEngine.UI.VerticalLayoutGroup), typeof(PanelVesturaio_Controller),
+			typeof(Ojos_Controller), typeof(PanelSkinController) });
+		// the left and right eyes, each its own placed object (a program script's field would otherwise get the first one below)
+		EngineHost.SetField("Ojos_Controller.Izquierdo", typeof(Ojo_controller));
+		EngineHost.SetField("Ojos_Controller.Derecho", typeof(Ojo_controller));
+		// a morph row's slider goes over MORPH3D's morph values, 0 to 100 (MorphPTWITEM_Controller.Slider_ValueChanged 001:50
+		// morphPTW.value = valor; Morph3DPTW.InitParpadeo 001:700 tweens a morph 0..100)
+		EngineHost.SetField("MorphPTWITEM_Controller.Slider", typeof(UnityEngine.UI.Slider));
+		EngineHost.SetField("MorphPTWITEM_Controller.Slider.maxValue", 100f);
+		// None in the morph form's prefab: the selected character's, set by the panel's Init (PanelMorph3d_Controller.Init 001:51,
+		// PanelSkinController.Init :25, Ojos_Controller.Init :57, SubGrupoMorphPTWItem_Controller.Init :44 for each row)
+		foreach (var f in new[] { "PanelMorph3d_Controller.Morph3DPTW", "PanelSkinController.Morph3DPTW", "Ojos_Controller.Morph3DPTW", "MorphPTWITEM_Controller.Morph3DPTW" })
+			EngineHost.SetField(f, null);
 		// the property-form registry: FormularioPropiedadesController.TipoPropiedadesController_Seleccionada (005:82-110) finds the
 		// chosen kind's entry, clones its form prefab (InstanciarFormularioPrefab) and Inits it; OnEnablePTW (005:204) offers a kind
 		// for a multiple selection when its entry is MultiSeleccionable. One entry per form of the code, the kind each form's code
@@ -866,7 +980,19 @@ public static class Scenes
 			Propiedad(TipoPropiedadObjeto.LocalScale, "Scale", "ScaleController", true),
 			Propiedad(TipoPropiedadObjeto.FocalsCamera, "Focus", "FocalsCamera"),
 			Propiedad(TipoPropiedadObjeto.FXyLuces, "FX and lights", "FiltrosyLucesPropiedadesController"),
-			Propiedad(TipoPropiedadObjeto.BipedoMorphBRANELOR, "Morph", "PanelMorph3DPTW_PropiedadesFormularioObjeto3D_Controller"),
+			// the morph character's form (CargarPanelMorph 005:95 PanelMorph3d_Controller.Init) and its panel's parts: the morph rows'
+			// list (Init 001:59 Content) with the group block and morph row templates, inactive (Init 001:75-79 Instantiate
+			// SubGrupoMorphPTWItem, passing MorphPTWITEM), the wardrobe, eyes and skin tabs (ActivarOpcion 001:222-226 PanelesOpciones: 0 morphs,
+			// 1 clothes, 2 eyes, 3 skin, as ToPasteSubkeyEvent 005:62-74 numbers them), the two eyes each with its pupil (Ojos_Controller
+			// :57-58 Izquierdo/Derecho.Init, Ojo_controller.Valor :16-18 Pupila)
+			Propiedad(TipoPropiedadObjeto.BipedoMorphBRANELOR, "Morph", EngineHost.Prefab("!PanelMorph3DPTW_PropiedadesFormularioObjeto3D_Controller",
+				"PanelMorph3DPTW_PropiedadesFormularioObjeto3D_Controller/PanelMorph3d_Controller/Content=UnityEngine.UI.VerticalLayoutGroup",
+				"PanelMorph3DPTW_PropiedadesFormularioObjeto3D_Controller/PanelMorph3d_Controller/PanelVestuario=PanelVesturaio_Controller",
+				"PanelMorph3DPTW_PropiedadesFormularioObjeto3D_Controller/PanelMorph3d_Controller/Ojos_Controller/Izquierdo=Ojo_controller",
+				"PanelMorph3DPTW_PropiedadesFormularioObjeto3D_Controller/PanelMorph3d_Controller/Ojos_Controller/Derecho=Ojo_controller",
+				"PanelMorph3DPTW_PropiedadesFormularioObjeto3D_Controller/PanelMorph3d_Controller/PanelSkinController",
+				"PanelMorph3DPTW_PropiedadesFormularioObjeto3D_Controller/PanelMorph3d_Controller/SubGrupoMorphPTWItem=!SubGrupoMorphPTWItem_Controller",
+				"PanelMorph3DPTW_PropiedadesFormularioObjeto3D_Controller/PanelMorph3d_Controller/MorphPTWITEM=!MorphPTWITEM_Controller/Slider=UnityEngine.UI.Slider")),
 			Propiedad(TipoPropiedadObjeto.PackSonidosPTW, "Sound pack", "PackSonidosPTW_PropiedadesFormularioObjeto3D_Controller"),
 			// the positional-sound form with its sound picker (SelectClipAudio_Click 005:58 SoundPicker.Show) and the picker's row
 			// templates, inactive below it: LayerController_SelectSound.Reload (005:167, 176) hCellViewPrefab/vCellViewPrefab.
@@ -878,7 +1004,13 @@ public static class Scenes
 			Propiedad(TipoPropiedadObjeto.BasixScript, "Script", "BasixScriptPTW_Controller"),
 			Propiedad(TipoPropiedadObjeto.CineMachine, "Camera", typeof(CamaraMagicaPropiedadesController)),
 			Propiedad(TipoPropiedadObjeto.SincronizarLabiosMorph3DPTW, "Lip sync", "PropiedadSincronizacionLabios_PropiedadesFormularioObjeto3D_Controller"),
-			Propiedad(TipoPropiedadObjeto.Asset3DAnimationPTW, "3D animation", "Asset3DAnimationPTW_PropiedadesFormularioObjeto3D_Controller"),
+			// the 3D-animation form with its clip grid (Init 005:28 GetComponentInChildren<AnimationMIMENIXGrid_Controller>) and the
+			// grid's row templates under its Items (hidden by its Start, 001:25): a group row (Instantiate(Anim3D_GrupoAnimacionITEM)
+			// 001:79), its item row (Anim3D_GrupoAnimacion_Controller:77 Instantiate(Anim3dItem); UpdateColor :60 GetComponent<Image>)
+			// and the item's clip row (Anim3d_Item_Controller:104 Instantiate(AnimClipItem).GetComponent<AnimClip_Controller>())
+			Propiedad(TipoPropiedadObjeto.Asset3DAnimationPTW, "3D animation", EngineHost.Prefab("!Asset3DAnimationPTW_PropiedadesFormularioObjeto3D_Controller",
+				"Asset3DAnimationPTW_PropiedadesFormularioObjeto3D_Controller/Grid=AnimationMIMENIXGrid_Controller/Items=RectTransform/Grupo=Anim3D_GrupoAnimacion_Controller"
+					+ "/Item=Anim3d_Item_Controller+Image/AnimClipItem=AnimClip_Controller")),
 			Propiedad(TipoPropiedadObjeto.Water, "Water", "AguaPTWController"),
 			Propiedad(TipoPropiedadObjeto.pb_Oject, "Object", "Pb_ObjectPropiedadesController"),
 			Propiedad(TipoPropiedadObjeto.CotaLaser, "Laser measure", "CotaLaserController"),
@@ -942,6 +1074,9 @@ public static class Scenes
 			"MaterialEditorController.FilePicker_UI", "LucesPTWFormularioController.PanelIterpolarController", "Pb_ObjectPropiedadesController.UVsObjetoEntero",
 			"BasixScriptPTW_Controller.Basix" })
 			EngineHost.SetField(f, null);
+		// the object form's type list, in TipoPbObject's order from Normal (Pb_ObjectPropiedadesController.ToForm 005:81 value =
+		// (int)Controller.Tipo; ToPath :265 Tipo = (TipoPbObject)value)
+		EngineHost.SetField("Pb_ObjectPropiedadesController.TipoPb_Object", new[] { "Normal", "Trigger", "Portal Object", "Portal to SIX", "World Edge" });
 		// the scene's objects the form prefabs reach through HelperCache.ReferenciasExternas (FormularioPropiedadesController.Awake
 		// 005:48): TiempoYClimaController (001:49-50), ScrollView_Sky (001:433-435), CamaraMagicaPropiedadesController (005:131-132),
 		// Pb_ObjectPropiedadesController (005:38), TerraionPropiedadesController (005:23-25), LucesPTWFormularioController (005:46),

@@ -316,7 +316,7 @@ public class AvatarBaseController : MonoBehaviourNetPTW
             TPCMotor.ResetBaseSpeed();
             TPCMotor.MandarMensaje += TPCMotor_MandarMensaje;
             TPCMotor.useRootMotion = true;
-            TPCMotor.Init(AvatarObject.transform, Animator, Rigidbody, Collider, GetComponent<FlyCharacterPTW>(), IK);
+            TPCMotor.Init(AvatarObject.transform, Animator, Rigidbody, Collider, AvatarObject.AddComponentSiNoExiste<FlyCharacterPTW>(), IK);
             CanvasAvatar = GetComponentInChildren<CanvasAvatarItemController>(true);
             Cabeza = Animator.GetBoneTransform(HumanBodyBones.Head);
             if(Cabeza != null)

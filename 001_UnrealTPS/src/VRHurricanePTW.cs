@@ -26,8 +26,9 @@ public class VRHurricanePTW : MonoBehaviour
 		set { _VRActiva = value; }
 	}
 
-	public bool SaliendoVR;
-	public bool EntrandoEnVR { get; private set; }
+	/// <summary>Como VRActiva, de todo el programa: MainCameraXR.EnterVR (001:63) los lee antes de hacer el rig.</summary>
+	public static bool SaliendoVR;
+	public static bool EntrandoEnVR { get; private set; }
 
 	public TrackedPoseDriver TrackedPoseDriver;
 	public HVRCameraRigPTW CameraRig;

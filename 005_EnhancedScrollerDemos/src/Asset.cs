@@ -153,7 +153,8 @@ public class Asset : AssetBase
 	/// ControllerAssets que lleva él o sus hijos (la luz, el material, la carpeta, el player, el sonido
 	/// ...), en el orden de la jerarquía: su controlador los enlaza (ControllerAssetADD) y quedan en
 	/// ControllerAssets, donde los buscan los formularios (DameController) y el clonado (los del original
-	/// y los de la copia, uno a uno).
+	/// y los de la copia, uno a uno). El de los materiales toma además los renderers del objeto
+	/// (MaterialPropiedad_ControllerAsset.Init: su formulario los lista, EscenaMM.AplicarMateriales los repone).
 	/// </summary>
 	public override void AsociarScriptsalGameObject()
 	{
@@ -163,6 +164,7 @@ public class Asset : AssetBase
 		for (int i = 0; i < Controllers.Length; i++)
 		{
 			Controller.ControllerAssetADD(Controllers[i]);
+			if (Controllers[i] is MaterialPropiedad_ControllerAsset Materiales) Materiales.Init(Controller);
 		}
 	}
 

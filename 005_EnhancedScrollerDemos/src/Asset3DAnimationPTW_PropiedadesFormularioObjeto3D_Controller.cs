@@ -31,6 +31,7 @@ public class Asset3DAnimationPTW_PropiedadesFormularioObjeto3D_Controller : Prop
         AnimationPTWGrid_Controller.ToPathRaiseEvent += ToPathEvent;
         AnimationPTWGrid_Controller.LoadAnimationsRaiseEvent += LoadAnimations;
         LoadAnimations();
+        AnimationPTWGrid_Controller.Refresh(AnimacionesAnim3d_Controller);
 
         // Forces the next refresh to update the form even if the segment has not changed.
         ObligarActualizarFormulario = true;

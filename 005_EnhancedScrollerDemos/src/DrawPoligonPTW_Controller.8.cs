@@ -111,6 +111,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
         XXX.GetComponent<WaterSystemKiptoFX_PTW>().PadreLocalScale = ScaleTransformadaPosition;
         XXX.transform.SetParent(Plano.transform);
         XXX.transform.localPosition = Vector3.zero;
+        Plano.AddComponent<AguaHQ_ControllerAsset>().Init(Plano);
         ObjectOffset.transform.SetParent(P);
         VerticesPivot.transform.localPosition = ObjectOffset.transform.localPosition;
         Objeto = Plano;

@@ -81,7 +81,7 @@ public class MaterialPropiedad_ControllerAsset_PropiedadesFormulario : Propiedad
         {
             // Every option must be an OptionDataPTW, as the cast reads its ID.
             var idmaterilItemData = (OptionDataPTW)Materiales.options[Materiales.value];
-            MaterialEditando = ControllerAsset.PropiedadActiva.Materiales.DameMaterial(idmaterilItemData.ID, ControllerAsset.PropiedadActiva.Materiales.SharedMaterial);
+            MaterialEditando = ControllerAsset.PropiedadActiva.Materiales.DameMaterial(idmaterilItemData.value, ControllerAsset.PropiedadActiva.Materiales.SharedMaterial);
             MaterialEditor.Init(this, MaterialEditando);
         }
     }

@@ -13,9 +13,9 @@ public class PanelMorph3DPTW_PropiedadesFormularioObjeto3D_Controller : Propieda
     /// Handlers from a previously bound morph are removed first, so events from an earlier
     /// character do not reach this panel.
     /// </summary>
-    public override void Init(PathGameObject Path, TipoPropiedadObjeto TipoPropiedad, GameObject ScrollBarOpciones, float PosicionCursor)
+    public override void Init(AssetBase[] Assets, TipoPropiedadObjeto TipoPropiedad)
     {
-        base.Init(Path, TipoPropiedad, ScrollBarOpciones, PosicionCursor);
+        base.Init(Assets, TipoPropiedad);
 
         if (Morph3DPTW != null)
         {
@@ -27,6 +27,7 @@ public class PanelMorph3DPTW_PropiedadesFormularioObjeto3D_Controller : Propieda
         // Throws if the asset has no Morph3DPTW, because the handlers are attached without a null
         // check.
         Morph3DPTW = Path.Asset.GameObject.GetComponentInChildren<Morph3DPTW>(true);
+        Morph3DPTW.Init(ContentPackManager, Morph3DPTW.GetComponentInChildren<ContentsPackPTW_Controller>(true));
 
         Morph3DPTW.ToPathEvent += ToPathEvent;
         Morph3DPTW.ToPasteSubkey += ToPasteSubkeyEvent;

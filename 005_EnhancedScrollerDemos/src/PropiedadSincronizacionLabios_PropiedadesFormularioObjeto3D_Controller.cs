@@ -6,9 +6,9 @@ public class PropiedadSincronizacionLabios_PropiedadesFormularioObjeto3D_Control
     public Morph3DPTW Morph3DPTW;
     public ContentPackManager_Controller ContentPackManager;
     public BancodeSonidosPTW BancoSonidos;
-    public override void Init(PathGameObject Path, TipoPropiedadObjeto TipoPropiedad, GameObject ScrollBarOpciones, float PosicionCursor)
+    public override void Init(AssetBase[] Assets, TipoPropiedadObjeto TipoPropiedad)
     {
-        base.Init(Path, TipoPropiedad, ScrollBarOpciones, PosicionCursor);
+        base.Init(Assets, TipoPropiedad);
 
         // This result is always overwritten by the next line, which reads from the asset.
         Morph3DPTW = Path.GameObject.GetComponentInChildren<Morph3DPTW>(true);

@@ -161,6 +161,8 @@ namespace ProgramServerStub
         public readonly List<Aviso> Avisos = new List<Aviso>();
         /// <summary>Published metaverses (PublicarMetaverso), their XML as posted, by IDSix.</summary>
         public readonly Dictionary<string, string> Metaversos = new Dictionary<string, string>();
+        /// <summary>Running instances of the published metaverses (StubServer.InstanciaArrancada).</summary>
+        public readonly List<InstanciaMetaverso> Instancias = new List<InstanciaMetaverso>();
         /// <summary>Published promotions (PublicarPromocion), their XML as posted, by IDSix.</summary>
         public readonly Dictionary<string, string> Promociones = new Dictionary<string, string>();
         /// <summary>Wins of the mini-games (AddVictoria), by user.</summary>

@@ -55,7 +55,7 @@
 //  account/database/datasourcedameusuarios.aspx  DataSource_EditorController           OK#b64(<Fic><id/><N--T/></Fic>..)
 //  account/planos/guardarfluidmap.aspx, account/planos/eliminarfluidmap.aspx  WaterSystemKiptoFX_PTW, WaterSystemKriptoManager  OK | KO#b64(msg)
 //  metaversos/damepresupuestometaverso.aspx, metaversos/publicarmetaverso.aspx  PanelPublicarMetaversoController  OK#b64(<MVD>..) | KO..
-//  metaversos/entrarenmetaverso.aspx     MetaversoController                           KO#msg unless the posted metaverse names a running instance
+//  metaversos/entrarenmetaverso.aspx     MetaversoController                           OK#b64(<MVD>.. with a running instance (InstanciaArrancada) as MIDat) | KO#msg
 //  account/promociones/damepromocion|publicarpromocion|despublicar.aspx  PanelCrearPromocionController, PanelPublicarMetaversoController  OK#b64(xml) | KO#2 | KO#1
 //  updates/checkupdate.aspx              CintaMain_MeshEditor.CheckUpdates             OK#b64(Actualizado)
 //  account/minijuegos/addvictoria.aspx   WinnerScreenController                        OK

@@ -129,13 +129,15 @@ namespace ProgramServerStub
             });
 
             // MetaversoController.ConectarseMetaversoOK: "OK#<b64 MVD xml with the running instance's address>",
-            // else "KO#<message>" (shown). This server runs no metaverse instances: only a metaverse whose posted
-            // data names an instance address can be entered.
+            // else "KO#<message>" (shown). The instance is the least used running one of the metaverse (Instancias.cs);
+            // with none, a metaverse whose posted data names an instance address is entered there.
             Ruta("/formularios/metaversos/entrarenmetaverso.aspx", p =>
             {
                 long id = p.Long("IDMetaverso");
                 string mv = Estado.Metaversos.Values.FirstOrDefault(x => LongDe(Nodos.Leer(x, "ID")) == id);
                 if (mv == null) return Respuesta.Texto("KO#The metaverse " + id + " is not published");
+                string enInstancia = EntrarEnInstancia(mv, id);
+                if (enInstancia != null) return Respuesta.Texto("OK#" + Peticion.Encode64(enInstancia));
                 string ip = Nodos.Leer(mv, "IP");
                 if (string.IsNullOrEmpty(ip) || ip == "0") return Respuesta.Texto("KO#No instance of the metaverse is running");
                 return Respuesta.Texto("OK#" + Peticion.Encode64(mv));

@@ -9,48 +9,11 @@ using Xunit;
 
 public class BundleTests
 {
-	// The first line of a bundle file in the engine stand-in's format.
-	const string Bundle = "AssetBundle stand-in\n";
-
 	// A new experience after the login (the recents panel's "new"), as S005aTests.EscenaNueva.
 	static CintaMain_MeshEditor EscenaNueva()
 	{
 		Game.LogIn();
 		return Game.NewExperience();
-	}
-
-	// Publishes a free store asset: its bundle (the asset name's prefab and whatever else the bundle holds; "@ID@" in it
-	// stands for the asset's NombreDB, "<IDBundle>_<IDAssetDB>") and its XML (AssetBundleStorePTW_Info's template, filled as
-	// the publisher fills it; conPartes: the asset's own AssetID and the XML of its parts, its nested "Assets"). The store
-	// item's id.
-	static string Publicar(string nombre, TipoGameObject tipo, string bundle, string conPartes = null)
-	{
-		string idBundle = System.DateTime.Now.Ticks.ToString();
-		bundle = bundle.Replace("@ID@", idBundle + "_" + idBundle);
-		string fichero = idBundle + "_" + nombre;
-		string xml = new AssetBundleStorePTW_Info().XMLAsset.Replace("@idbundle@", idBundle).Replace("@BundleFile@", fichero)
-			.Replace("@AssetName@", nombre).Replace("@IDAssetDB@", idBundle).Replace("@NombreAssetPublico@", nombre)
-			.Replace("@TipoGameObject@", ((int)tipo).ToString()).Replace("@mm@", "0").Replace("@zipfile@", "").Replace("@AssetsDB@", "");
-		if (conPartes != null)
-			xml = xml.Replace("<Padre>0</Padre>", "<AssetID>1</AssetID><Padre>0</Padre>").Replace("<Assets></Assets>", "<Assets>" + conPartes.Replace("@idbundle@", idBundle) + "</Assets>");
-		var campos = new Dictionary<string, string>();
-		void Campo(string k, string v) => campos[k] = ProgramServerStub.Peticion.Encode64(v);
-		Campo("IDbundle", idBundle);
-		Campo("IDAsset", idBundle);
-		Campo("Nombre", nombre);
-		Campo("BundleFile", fichero);
-		Campo("PathDB", "");
-		Campo("TipoGameObject", ((int)tipo).ToString());
-		Campo("Precio", "0");
-		Campo("preciodiamantes", "0");
-		Campo("IDpublicador", Ologin.IDUsuario);
-		Campo("nombrepublicador", Ologin.NombreUsuario_Login);
-		Campo("BuildTargetSufijo", "Windows");
-		Campo("XMLAsset", xml);
-		campos["mm"] = "0";
-		Game.Server.Responder(ProgramServerStub.Peticion.Crear("/formularios/assets/publicar.aspx", campos,
-			new Dictionary<string, byte[]> { { "File1", System.Text.Encoding.UTF8.GetBytes(bundle) } }));
-		lock (Game.Server.Lock) return Game.Server.Estado.Tienda.Values.Single(i => i.IDBundle == idBundle).Id.ToString();
 	}
 
 	// asset-bundle-instancing: a store asset downloaded into the scene is built from its bundle's prefab (its parts as the
@@ -60,7 +23,7 @@ public class BundleTests
 	{
 		EscenaNueva();
 		string nombre = "Silla" + System.Guid.NewGuid().ToString("N").Substring(0, 6);
-		string id = Publicar(nombre, TipoGameObject.Asset3D, Bundle + "[" + nombre + "]\nMeshFilter+MeshRenderer\nMeshFilter/Pata=MeshFilter+MeshRenderer\n");
+		string id = Game.Publicar(nombre, TipoGameObject.Asset3D, Game.Bundle + "[" + nombre + "]\nMeshFilter+MeshRenderer\nMeshFilter/Pata=MeshFilter+MeshRenderer\n");
 		var tienda = Game.Find<AssetStoreController>();
 		tienda.Descargar(id, Ologin.IDUsuario, true);
 		Assert.True(Game.Until(() => helperPTW.AssetInstanciado != null && helperPTW.AssetInstanciado.AssetDB.AssetName == nombre));
@@ -79,7 +42,7 @@ public class BundleTests
 		string nombre = "Mesa" + System.Guid.NewGuid().ToString("N").Substring(0, 6);
 		string cajon = "<Asset><AssetID>2</AssetID><PadreAssetID>1</PadreAssetID><ESA>1</ESA><NAE>Cajon--22091974</NAE><AssetDB><Bundle><IDBundle>@idbundle@"
 			+ "</IDBundle></Bundle><AssetName>Cajon</AssetName></AssetDB><TGO>3</TGO></Asset>";
-		var objeto = DeLaTienda(editor, nombre, TipoGameObject.Asset3D, Bundle + "[" + nombre + "]\nMeshFilter+MeshRenderer\nMeshFilter/Cajon=MeshFilter+MeshRenderer\n", cajon);
+		var objeto = Game.DeLaTienda(editor, nombre, TipoGameObject.Asset3D, Game.Bundle + "[" + nombre + "]\nMeshFilter+MeshRenderer\nMeshFilter/Cajon=MeshFilter+MeshRenderer\n", cajon);
 		var lineal = helperPTW.escenaMM.DiapositivaROOT.AssetsDiapositiva_Listalineal;
 		int i = lineal.FindIndex(a => a.AssetDB.AssetName == nombre);
 		var parte = lineal[i + 1];
@@ -110,7 +73,7 @@ public class BundleTests
 	{
 		EscenaNueva();
 		string nombre = "Lluvia" + System.Guid.NewGuid().ToString("N").Substring(0, 6);
-		string id = Publicar(nombre, TipoGameObject.SonidoLoopWWW_AudioMC, Bundle + "[" + nombre + ".wav]\n" + Wav(2f) + "\n[" + nombre + "]\nAudioSource\n@AudioSource.clip=" + nombre + ".wav\n");
+		string id = Game.Publicar(nombre, TipoGameObject.SonidoLoopWWW_AudioMC, Game.Bundle + "[" + nombre + ".wav]\n" + Wav(2f) + "\n[" + nombre + "]\nAudioSource\n@AudioSource.clip=" + nombre + ".wav\n");
 		var tienda = Game.Find<AssetStoreController>();
 		tienda.Masinfo_click(new TileAssetStore { Name = nombre, idassetDB = id, TipoGameObject = TipoGameObject.SonidoLoopWWW_AudioMC });
 		var preview = tienda.MasInfoPanel.PreviewAudio;
@@ -122,21 +85,12 @@ public class BundleTests
 		Assert.True(preview.Playing);
 	}
 
-	// A store asset in the scene, from its bundle (the asset name's prefab and what else it holds). The editor's object.
-	static DrawPoligonPTW_Controller DeLaTienda(CintaMain_MeshEditor editor, string nombre, TipoGameObject tipo, string bundle, string conPartes = null)
-	{
-		string id = Publicar(nombre, tipo, bundle, conPartes);
-		Game.Find<AssetStoreController>().Descargar(id, Ologin.IDUsuario, true);
-		Assert.True(Game.Until(() => editor.Objetos.Any(o => o.name.StartsWith(nombre + "--"))));
-		return editor.Objetos.Last(o => o.name.StartsWith(nombre + "--"));
-	}
-
 	// A sound pack from the store, in the scene (its prefab's ControllerAsset_PackSonidos puts its clips in the scene's sound
 	// bank): two clips named after the tag. The editor's object made for it.
 	static DrawPoligonPTW_Controller PackDeSonidos(CintaMain_MeshEditor editor, string tag)
 	{
 		string nombre = "Sonidos" + tag;
-		return DeLaTienda(editor, nombre, TipoGameObject.SoundBank, Bundle + "[Lluvia" + tag + ".wav]\n" + Wav(1f) + "\n[Trueno" + tag + ".wav]\n" + Wav(0.5f)
+		return Game.DeLaTienda(editor, nombre, TipoGameObject.SoundBank, Game.Bundle + "[Lluvia" + tag + ".wav]\n" + Wav(1f) + "\n[Trueno" + tag + ".wav]\n" + Wav(0.5f)
 			+ "\n[" + nombre + "]\nControllerAsset_PackSonidos\nControllerAsset_PackSonidos/Lluvia=AudioSource\nControllerAsset_PackSonidos/Trueno=AudioSource\n"
 			+ "@Lluvia/AudioSource.clip=Lluvia" + tag + ".wav\n@Trueno/AudioSource.clip=Trueno" + tag + ".wav\n");
 	}
@@ -210,7 +164,7 @@ public class BundleTests
 		string nombre = "Avion" + System.Guid.NewGuid().ToString("N").Substring(0, 6);
 		string clips = "<Animaciones><AnimGroup><NG>Motor</NG><Anims3DItems><Anim3DItem><N>Helice</N><D></D><AnimClip><N>Girar</N><D>gira</D>"
 			+ "<TA>0</TA><KeysAnim></KeysAnim><V>1</V><S>1</S><On>1</On><Off>0</Off><Rescalar>1</Rescalar></AnimClip></Anim3DItem></Anims3DItems></AnimGroup></Animaciones>";
-		var objeto = DeLaTienda(editor, nombre, TipoGameObject.Asset3DAnimationPTW, Bundle + "[" + nombre + "]\nAnimacionesAnim3d_Controller+MeshFilter+MeshRenderer\n"
+		var objeto = Game.DeLaTienda(editor, nombre, TipoGameObject.Asset3DAnimationPTW, Game.Bundle + "[" + nombre + "]\nAnimacionesAnim3d_Controller+MeshFilter+MeshRenderer\n"
 			+ "[@ID@_Animaciones.xml]\n" + clips + "\n");
 		var panel = Game.Find<FormularioPropiedadesController>();
 		panel.gameObject.SetActive(true);
@@ -231,7 +185,7 @@ public class BundleTests
 	{
 		var editor = EscenaNueva();
 		string nombre = "Humo" + System.Guid.NewGuid().ToString("N").Substring(0, 6);
-		var objeto = DeLaTienda(editor, nombre, TipoGameObject.Asset3D, Bundle + "[" + nombre + "]\nAnimacionesAnim3d_Controller\nAnimacionesAnim3d_Controller/Fuego=HumoLibre+ParticleSystem\n");
+		var objeto = Game.DeLaTienda(editor, nombre, TipoGameObject.Asset3D, Game.Bundle + "[" + nombre + "]\nAnimacionesAnim3d_Controller\nAnimacionesAnim3d_Controller/Fuego=HumoLibre+ParticleSystem\n");
 		var humo = objeto.Asset.GameObject.transform.Find("Fuego").GetComponent<HumoLibre>();
 		Assert.True(humo.EsItem);
 		HumoLibre[] Copias() => Object.FindObjectsOfType<HumoLibre>().Where(h => h.transform.parent != null && h.transform.parent.name == "Fuego_Humos").ToArray();

@@ -1,5 +1,7 @@
 // Starts the program as the Player does (its scene list, scene 0, frames), for the tests.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -43,7 +45,9 @@ public static class Game
 		//   (HelperCache.EditandoPreferenciasUsuario, BasixEditorActivo), network panels open (HelperNetWork.PanelesNetworkActivos):
 		//   Escape does not reach the editor (CintaMain .9:155, .9:290, .9:320), play mode renders no camera image (PanelPlayer 001:66);
 		// - avatars loading (MetaversoController.AvataresPendientes), the minigame running and its players (MinijuegoBase.Activo, Yo,
-		//   Jugadores) and the minigames' static events, which only the running metaverse controller subscribes to.
+		//   Jugadores) and the minigames' static events, which only the running metaverse controller subscribes to;
+		// - an avatar flying (FlyCharacterPTW.Flying, 001:27): the third person's camera zooms past the avatar as in flight
+		//   (PlayerControllerThirdPersonPTW 001:385).
 		helperPTW.CargandoFichero = false;
 		EnviromentPTW.EditandoMundo = false;
 		helperPTW.IsplayingJuego = false;
@@ -55,6 +59,7 @@ public static class Game
 		MinijuegoBase.Activo = null;
 		MinijuegoBase.Yo = null;
 		MinijuegoBase.Jugadores.Clear();
+		FlyCharacterPTW.Flying = false;
 		foreach (var f in typeof(MinijuegoBase).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
 			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
 		// - the water manager's pools (WaterSystemKriptoManager.Inicializar 001:228, private static Inicializado): built once per
@@ -163,5 +168,51 @@ public static class Game
 	public static T Find<T>() where T : UnityEngine.Object
 	{
 		return UnityEngine.Object.FindObjectOfType<T>(true);
+	}
+
+	// The first line of a bundle file in the engine stand-in's format.
+	public const string Bundle = "AssetBundle stand-in\n";
+
+	// Publishes a free store asset: its bundle (the asset name's prefab and whatever else the bundle holds; "@ID@" in it
+	// stands for the asset's NombreDB, "<IDBundle>_<IDAssetDB>") and its XML (AssetBundleStorePTW_Info's template, filled as
+	// the publisher fills it; conPartes: the asset's own AssetID and the XML of its parts, its nested "Assets"). The store
+	// item's id.
+	public static string Publicar(string nombre, TipoGameObject tipo, string bundle, string conPartes = null)
+	{
+		string idBundle = System.DateTime.Now.Ticks.ToString();
+		bundle = bundle.Replace("@ID@", idBundle + "_" + idBundle);
+		string fichero = idBundle + "_" + nombre;
+		string xml = new AssetBundleStorePTW_Info().XMLAsset.Replace("@idbundle@", idBundle).Replace("@BundleFile@", fichero)
+			.Replace("@AssetName@", nombre).Replace("@IDAssetDB@", idBundle).Replace("@NombreAssetPublico@", nombre)
+			.Replace("@TipoGameObject@", ((int)tipo).ToString()).Replace("@mm@", "0").Replace("@zipfile@", "").Replace("@AssetsDB@", "");
+		if (conPartes != null)
+			xml = xml.Replace("<Padre>0</Padre>", "<AssetID>1</AssetID><Padre>0</Padre>").Replace("<Assets></Assets>", "<Assets>" + conPartes.Replace("@idbundle@", idBundle) + "</Assets>");
+		var campos = new Dictionary<string, string>();
+		void Campo(string k, string v) => campos[k] = ProgramServerStub.Peticion.Encode64(v);
+		Campo("IDbundle", idBundle);
+		Campo("IDAsset", idBundle);
+		Campo("Nombre", nombre);
+		Campo("BundleFile", fichero);
+		Campo("PathDB", "");
+		Campo("TipoGameObject", ((int)tipo).ToString());
+		Campo("Precio", "0");
+		Campo("preciodiamantes", "0");
+		Campo("IDpublicador", Ologin.IDUsuario);
+		Campo("nombrepublicador", Ologin.NombreUsuario_Login);
+		Campo("BuildTargetSufijo", "Windows");
+		Campo("XMLAsset", xml);
+		campos["mm"] = "0";
+		Server.Responder(ProgramServerStub.Peticion.Crear("/formularios/assets/publicar.aspx", campos,
+			new Dictionary<string, byte[]> { { "File1", System.Text.Encoding.UTF8.GetBytes(bundle) } }));
+		lock (Server.Lock) return Server.Estado.Tienda.Values.Single(i => i.IDBundle == idBundle).Id.ToString();
+	}
+
+	// A store asset in the scene, from its bundle (the asset name's prefab and what else it holds). The editor's object.
+	public static DrawPoligonPTW_Controller DeLaTienda(CintaMain_MeshEditor editor, string nombre, TipoGameObject tipo, string bundle, string conPartes = null)
+	{
+		string id = Publicar(nombre, tipo, bundle, conPartes);
+		Find<AssetStoreController>().Descargar(id, Ologin.IDUsuario, true);
+		Assert.True(Until(() => editor.Objetos.Any(o => o.name.StartsWith(nombre + "--"))));
+		return editor.Objetos.Last(o => o.name.StartsWith(nombre + "--"));
 	}
 }

@@ -109,12 +109,18 @@ namespace RTEditor_V12
         }
 
         /// <summary>Makes these objects the selection (null: none). With CancelSelectionChangeEvent the change is flagged
-        /// (CancelSelectionChangeUntilNextUpdate) so SelectionChanged handlers can tell it came from a script.</summary>
+        /// (CancelSelectionChangeUntilNextUpdate) so SelectionChanged handlers can tell it came from a script.
+        /// The event's DeselectActionType is None: a script setting the selection is no deselect action of the user's, and
+        /// the editor's handler ignores it (CintaMain_MeshEditor.8:27) — its callers do the editor's side themselves
+        /// (DesseleccionarTodoslosObjetos .4:790 then DesseleccionarTodos, DesseleccionarTodoslosVertices .12:241-245,
+        /// SeleccionarObjetos .9:950-968) and BooleanObject_Click (.4:798-800) needs DrawPoligonPTW_Activo kept through the
+        /// deselection its EscapeKey makes. Handlers without that check (PanelCotaController:440, PoligonGeneratorController
+        /// :1948) tell script changes by CancelNextUpdate.</summary>
         public void SetSelectedObjects(List<GameObject> selectedObjects, bool allowUndoRedo = true, bool CancelSelectionChangeEvent = false)
         {
             if (CancelSelectionChangeEvent) CancelSelectionChangeUntilNextUpdate = true;
             List<GameObject> wanted = (selectedObjects ?? new List<GameObject>()).Where(g => g != null).Distinct().ToList();
-            ChangeSelection(wanted, ObjectSelectActionType.SetSelectedObjectsCall, ObjectDeselectActionType.SetSelectedObjectsCall);
+            ChangeSelection(wanted, ObjectSelectActionType.SetSelectedObjectsCall, ObjectDeselectActionType.None);
         }
 
         public void SetSelectedObjects(GameObject selectedObject)

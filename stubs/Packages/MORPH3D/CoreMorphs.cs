@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 namespace MORPH3D.FOUNDATIONS
 {
+    [System.Serializable]
     public class CoreMorphs
     {
         public List<Morph> morphs = new List<Morph>();

@@ -2,6 +2,7 @@
 // (name, display name, value 0..100, attached). Plain. Written from the scripts' calls.
 namespace MORPH3D.FOUNDATIONS
 {
+    [System.Serializable]
     public class Morph
     {
         public string name;

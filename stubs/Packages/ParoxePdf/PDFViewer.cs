@@ -1,8 +1,11 @@
 // Stand-in for Paroxe PDF Renderer (namespace Paroxe.PdfRenderer): PDFViewer and the document/page
 // objects the scripts read. Plain: nothing is drawn. The document counts its pages by its
-// "/Type /Page" objects; a page's text and web links are not extracted (empty). Changing
-// CurrentPageIndex raises OnCurrentPageChanged(viewer, old, new). Written from the scripts' calls.
+// "/Type /Page" objects; a page's web links are its link annotations' URIs (the page's /Annots, inline
+// or as references to "n 0 obj" annotation objects, each "/URI (address)"), which the SIXPP viewer
+// computes with; a page's text is not extracted (empty). Changing CurrentPageIndex raises
+// OnCurrentPageChanged(viewer, old, new). Written from the scripts' calls.
 using System;
+using System.Collections.Generic;
 using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -44,11 +47,40 @@ namespace Paroxe.PdfRenderer
     public class PDFDocument
     {
         private readonly int pageCount;
+        // the web links of each page object, in file order (one list per "/Type /Page" object)
+        private readonly List<List<string>> pageLinks = new List<List<string>>();
 
         public PDFDocument(byte[] buffer)
         {
             string text = buffer == null ? "" : Encoding.Latin1.GetString(buffer);
             pageCount = Regex.Matches(text, @"/Type\s*/Page(?![s\w])").Count;
+            var objects = new Dictionary<string, string>();
+            var bodies = new List<string>();
+            foreach (Match m in Regex.Matches(text, @"(\d+)\s+\d+\s+obj(.*?)endobj", RegexOptions.Singleline))
+            {
+                objects[m.Groups[1].Value] = m.Groups[2].Value;
+                bodies.Add(m.Groups[2].Value);
+            }
+            foreach (string body in bodies)
+            {
+                if (!Regex.IsMatch(body, @"/Type\s*/Page(?![s\w])")) continue;
+                var links = new List<string>();
+                Match annots = Regex.Match(body, @"/Annots\s*\[(.*)\]", RegexOptions.Singleline);
+                if (annots.Success)
+                {
+                    var texts = new List<string> { annots.Groups[1].Value };
+                    foreach (Match r in Regex.Matches(annots.Groups[1].Value, @"(\d+)\s+\d+\s+R"))
+                        if (objects.TryGetValue(r.Groups[1].Value, out string annot)) texts.Add(annot);
+                    foreach (string t in texts)
+                        foreach (Match u in Regex.Matches(t, @"/URI\s*\(([^)]*)\)")) links.Add(u.Groups[1].Value);
+                }
+                pageLinks.Add(links);
+            }
+        }
+
+        internal List<string> LinksOf(int index)
+        {
+            return index >= 0 && index < pageLinks.Count ? pageLinks[index] : new List<string>();
         }
 
         public int GetPageCount()
@@ -76,12 +108,19 @@ namespace Paroxe.PdfRenderer
 
         public PDFTextPage GetTextPage()
         {
-            return new PDFTextPage();
+            return new PDFTextPage(Document.LinksOf(PageIndex));
         }
     }
 
     public class PDFTextPage
     {
+        private readonly List<string> links;
+
+        internal PDFTextPage(List<string> links)
+        {
+            this.links = links;
+        }
+
         public int CountChars()
         {
             return 0;
@@ -94,18 +133,25 @@ namespace Paroxe.PdfRenderer
 
         public PDFWebLinks GetPageWebLinks()
         {
-            return new PDFWebLinks();
+            return new PDFWebLinks(links);
         }
     }
 
     public class PDFWebLinks
     {
-        public int LinksCount { get { return 0; } }
+        private readonly List<string> links;
+
+        internal PDFWebLinks(List<string> links)
+        {
+            this.links = links;
+        }
+
+        public int LinksCount { get { return links.Count; } }
 
         /// <summary>The author's call: the URL of link index on the page.</summary>
         public string GetLinkUrlPTW(int index, PDFPage page)
         {
-            return "";
+            return index >= 0 && index < links.Count ? links[index] : "";
         }
     }
 }

@@ -7,6 +7,9 @@ namespace ZenFulcrum.EmbeddedBrowser
 {
     public class Browser : MonoBehaviour
     {
-        public void LoadURL(string arg0, bool arg1) { }
+        // the page's address, as the last LoadURL gave it
+        public string Url { get; private set; }
+
+        public void LoadURL(string arg0, bool arg1) { Url = arg0; }
     }
 }

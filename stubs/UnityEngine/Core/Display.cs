@@ -1,5 +1,6 @@
 // Stand-in for Unity: UnityEngine.Display, UnityEngine.Caching and UnityEngine.ScreenCapture.
-// One monitor the size of Screen; the asset-bundle cache holds nothing; a screenshot writes no file (plain: a picture).
+// One monitor the size of Screen; the asset-bundle cache holds nothing; a screenshot writes a PNG file of the Screen's size
+// with nothing drawn in it (plain: a picture; black, as no camera draws), for callers that wait for the file and load it.
 namespace UnityEngine
 {
     public class Display
@@ -21,6 +22,13 @@ namespace UnityEngine
 
     public static class ScreenCapture
     {
-        public static void CaptureScreenshot(string filename) { }
+        public static void CaptureScreenshot(string filename)
+        {
+            var t = new Texture2D(System.Math.Max(1, Screen.width), System.Math.Max(1, Screen.height), TextureFormat.RGBA32, false);
+            var black = new Color32[t.width * t.height];
+            for (int i = 0; i < black.Length; i++) black[i] = new Color32(0, 0, 0, 255);
+            t.SetPixels32(black);
+            System.IO.File.WriteAllBytes(filename, t.EncodeToPNG());
+        }
     }
 }

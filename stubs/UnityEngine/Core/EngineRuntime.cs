@@ -417,6 +417,15 @@ namespace UnityEngine
             }
         }
 
+        // The live components, in message order, whose script has the message (Camera.SendFrameMessages' OnRenderObject).
+        internal static List<Component> Receivers(string name)
+        {
+            var r = new List<Component>();
+            foreach (Component c in Ordered(s_Components))
+                if (!c.m_Destroyed && Messages.Has(c.GetType(), name)) r.Add(c);
+            return r;
+        }
+
         internal static void BroadcastAll(string name)
         {
             Component[] snap = s_Components.ToArray();

@@ -3,7 +3,7 @@
 // transform, and the Screen/Viewport/World conversions and rays computed with them. pixelWidth/Height follow the
 // target texture or the Screen (pixelRect). main = first enabled camera tagged "MainCamera". Each frame, after LateUpdate,
 // the enabled cameras send Unity's camera messages (OnPreCull, OnPreRender, OnPostRender, OnRenderImage with blank
-// RenderTextures of the camera's size) to their object's scripts: SendFrameMessages.
+// RenderTextures of the camera's size) to their object's scripts, then OnRenderObject to every script: SendFrameMessages.
 using System;
 using System.Collections.Generic;
 
@@ -199,14 +199,23 @@ namespace UnityEngine
         // OnPreRender, OnPostRender, then OnRenderImage(src, dst) chained as Unity chains image effects (an effect's dst is the
         // next one's src; the last one's dst is the targetTexture, null for the screen). Nothing is drawn: src and the steps
         // between are blank RenderTextures (no colour buffer) of the camera's pixel size, temporaries given back after.
+        // After each camera's own messages, OnRenderObject to every started, enabled script of the scene (Unity sends it to
+        // any object after a camera has rendered the scene, once per camera, Camera.current being that camera).
         internal static void SendFrameMessages()
         {
+            List<Component> renderObject = null;
             foreach (Camera cam in System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderBy(Live(), c => c.depth)))
             {
                 if (!cam.isActiveAndEnabled) continue;
                 Camera prev = current;
                 current = cam;
-                try { cam.SendMessages(); }
+                try
+                {
+                    cam.SendMessages();
+                    if (renderObject == null) renderObject = EngineRuntime.Receivers("OnRenderObject");
+                    foreach (Component c in renderObject)
+                        if (!c.m_Destroyed && c.m_Started && c.IsActiveForMessages) Messages.Call(c, "OnRenderObject");
+                }
                 finally { current = prev; }
             }
         }

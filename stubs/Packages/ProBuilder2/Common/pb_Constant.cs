@@ -8,7 +8,10 @@ namespace ProBuilder2.Common
     {
         private static Material defaultMaterial;
 
-        /// <summary>A blank material named "Default_Prototype" (ProBuilder's grey material), made once.</summary>
+        /// <summary>A blank material named "default_prototype" (ProBuilder's grey material), made once. The name is the one
+        /// the scripts look it up by: the editor's system material "default_prototype" (MaterialItemData's default name,
+        /// MaterialesyShadersController.DameMaterial), in which AssetMesh.MaterialItemDataFromMeshRenderer finds a new
+        /// primitive's face material by its name (pb_FaceExtensions.toBytes compares it too).</summary>
         public static Material DefaultMaterial
         {
             get
@@ -16,7 +19,7 @@ namespace ProBuilder2.Common
                 if (defaultMaterial == null)
                 {
                     defaultMaterial = new Material(Shader.Find("Standard"));
-                    defaultMaterial.name = "Default_Prototype";
+                    defaultMaterial.name = "default_prototype";
                 }
                 return defaultMaterial;
             }

@@ -2,12 +2,16 @@
 // the engine's own, so this stand-in reads its own plain one, UTF-8 text:
 //   first line "AssetBundle stand-in"; then "[Name]" starts the asset Name, the lines up to the next "[...]" its content:
 //   - Name with ".wav": an AudioClip, its one line the Base64 of a WAV file;
+//   - Name with ".mat": a Material, its one line the shader's name (none: the default shader);
 //   - Name with another extension (".xml", ".txt", ".json", ".bytes" ...): a TextAsset, the lines its text;
 //   - any other Name: a prefab (a GameObject named Name), each line a path as the Player's scene description gives a
 //     prefab (EngineHost.AddPrefab / Prefab: "MeshFilter+MeshRenderer", "MeshFilter/Pata=MeshFilter" ...; its scripts'
 //     references not given stay None, as in a saved prefab); a line
 //     "@Type.member=Other" sets that field or property of the prefab's Type component to the bundle's asset Other
-//     ("@Name/Type.member=Other": of the Type component on the prefab's object named Name).
+//     ("@Name/Type.member=Other": of the Type component on the prefab's object named Name); Other may also be an object of
+//     the prefab itself (found by name, below its root: a reference inside the prefab, as Unity keeps them), and for a member
+//     that is no engine object (a [Serializable] value the prefab holds, an array of materials) the bundle's text asset Other is
+//     its value in JSON (engine objects in it by name: the prefab's objects, the bundle's assets).
 // Names are found without regard to case; GetAllAssetNames lists them lower-cased, in file order, as Unity lists them.
 // Each asset is made once, when first loaded. Other bytes (not this format) give a bundle with no assets; a missing file
 // or empty bytes give null, as Unity gives for a bundle it cannot load.
@@ -144,6 +148,11 @@ namespace UnityEngine
                 catch (FormatException) { wav = new byte[0]; }
                 e.made = WavCodec.ToClip(wav, Path.GetFileNameWithoutExtension(e.name));
             }
+            else if (ext == ".mat")
+            {
+                string shader = string.Join("\n", e.lines).Trim();
+                e.made = new Material(shader != "" ? Shader.Find(shader) : Shader.Default) { name = Path.GetFileNameWithoutExtension(e.name) };
+            }
             else if (ext != "")
             {
                 e.made = new TextAsset(string.Join("\n", e.lines).Trim('\n')) { name = Path.GetFileNameWithoutExtension(e.name) };
@@ -182,23 +191,59 @@ namespace UnityEngine
                 r = r.Substring(slash + 1);
                 eq = r.IndexOf('=');
             }
-            int dot = r.IndexOf('.');
+            int dot = eq > 0 ? r.LastIndexOf('.', eq) : -1; // the member after the type's (maybe dotted) name
             if (holder == null || eq < 0 || dot < 0 || dot > eq) { Debug.LogError("AssetBundle '" + name + "', " + where + ": bad line @" + r); return; }
             Type t = EngineRuntime.FindType(r.Substring(0, dot).Trim());
             Component c = t != null ? holder.GetComponentInChildren(t, true) : null;
             string member = r.Substring(dot + 1, eq - dot - 1).Trim();
             Entry other = Find(r.Substring(eq + 1));
-            if (c == null || other == null) { Debug.LogError("AssetBundle '" + name + "', " + where + ": nothing for @" + r); return; }
-            Object value = Make(other);
+            Object value = other != null ? Make(other) : null;
+            if (other == null)
+            {
+                // an object of the prefab itself, by name
+                string objeto = r.Substring(eq + 1).Trim();
+                foreach (Transform x in root.GetComponentsInChildren<Transform>(true))
+                    if (x.gameObject.name == objeto) { value = x.gameObject; break; }
+            }
+            if (c == null || value == null) { Debug.LogError("AssetBundle '" + name + "', " + where + ": nothing for @" + r); return; }
             const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
             for (Type k = c.GetType(); k != null; k = k.BaseType)
             {
                 PropertyInfo p = k.GetProperty(member, all | BindingFlags.DeclaredOnly);
-                if (p != null && p.CanWrite) { p.SetValue(c, OfType(value, p.PropertyType)); return; }
+                if (p != null && p.CanWrite) { p.SetValue(c, Valor(value, p.PropertyType, root)); return; }
                 FieldInfo f = k.GetField(member, all | BindingFlags.DeclaredOnly);
-                if (f != null) { f.SetValue(c, OfType(value, f.FieldType)); return; }
+                if (f != null) { f.SetValue(c, Valor(value, f.FieldType, root)); return; }
             }
             Debug.LogError("AssetBundle '" + name + "', " + where + ": no member " + member + " on " + c.GetType().Name);
+        }
+
+        // the value a member of that type takes: the asset or object (or its component of that type), or, for a member that is
+        // no engine object, a text asset's JSON (its public fields; an engine object in it given by the name of the prefab's object
+        // or of the bundle's asset)
+        object Valor(Object value, Type type, GameObject root)
+        {
+            if (!typeof(Object).IsAssignableFrom(type) && value is TextAsset t)
+                return Newtonsoft.Json.JsonConvert.DeserializeObject(t.text, type, new Newtonsoft.Json.JsonSerializerSettings
+                    { ObjectCreationHandling = Newtonsoft.Json.ObjectCreationHandling.Replace, Converters = { new NombreEnPrefab(this, root) } });
+            return OfType(value, type);
+        }
+
+        sealed class NombreEnPrefab : Newtonsoft.Json.JsonConverter
+        {
+            readonly AssetBundle m_Bundle;
+            readonly GameObject m_Root;
+            public NombreEnPrefab(AssetBundle bundle, GameObject root) { m_Bundle = bundle; m_Root = root; }
+            public override bool CanConvert(Type t) { return typeof(Object).IsAssignableFrom(t); }
+            public override object ReadJson(Newtonsoft.Json.JsonReader r, Type t, object existing, Newtonsoft.Json.JsonSerializer s)
+            {
+                if (r.TokenType != Newtonsoft.Json.JsonToken.String) { r.Skip(); return null; }
+                string n = (string)r.Value;
+                foreach (Transform x in m_Root.GetComponentsInChildren<Transform>(true))
+                    if (x.gameObject.name == n) return OfType(x.gameObject, t);
+                Entry e = m_Bundle.Find(n);
+                return e != null ? OfType(m_Bundle.Make(e), t) : null;
+            }
+            public override void WriteJson(Newtonsoft.Json.JsonWriter w, object v, Newtonsoft.Json.JsonSerializer s) { throw new NotSupportedException(); }
         }
     }
 

@@ -1,5 +1,5 @@
-// Stand-in for Unity: UnityEngine.Collision and ContactPoint (what OnCollision* messages carry; nothing
-// raises them here since nothing is simulated, but scripts build and read them).
+// Stand-in for Unity: UnityEngine.Collision and ContactPoint (what OnCollision* messages carry; the engine stand-in
+// raises none since nothing is simulated; scripts build and read them, and UnrealTPS.PhysicsBullet raises its own hits).
 namespace UnityEngine
 {
     public struct ContactPoint
@@ -17,6 +17,15 @@ namespace UnityEngine
         internal ContactPoint[] m_Contacts = new ContactPoint[0];
 
         public Collision() { }
+
+        // Stand-in only (Unity has no such constructor): a contact as the physics engine reports it, for the kit stand-ins
+        // that fly their bullets themselves (UnrealTPS.PhysicsBullet sweeps its path and sends OnCollisionEnter).
+        public Collision(Collider collider, Vector3 point, Vector3 normal, Vector3 relativeVelocity)
+        {
+            m_Collider = collider;
+            m_RelativeVelocity = relativeVelocity;
+            m_Contacts = new[] { new ContactPoint { m_Point = point, m_Normal = normal } };
+        }
 
         public Collider collider => m_Collider;
         public GameObject gameObject => m_Collider == null ? null : m_Collider.gameObject;

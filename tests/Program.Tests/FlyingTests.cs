@@ -1,0 +1,177 @@
+// Flight (001-a flying, 001-b plane-flight, remote-avatar-motion-sync's flight part, tps-animation-glue), each from the start:
+// the Player's scenes, a user logs in, and the flight is used as its user (or the other player's program) reaches it.
+using System;
+using UnityEngine;
+using Xunit;
+
+public class FlyingTests
+{
+	// The editor's Play with the player kind picked in its dropdown (as PlayModeTests does), then a few frames.
+	static PlayersControllersCam Jugar(CintaMain_MeshEditor editor, TipoControllerPlayer tipo)
+	{
+		editor.TipoControllerPlayerDropDonw.value = (int)tipo;
+		editor.TipoControllerPlayerDropDonw_Change();
+		editor.Play_Click(false);
+		EngineHost.Run(10);
+		return Game.Find<PlayersControllersCam>();
+	}
+
+	// A key held down for the given frames.
+	static void Mantener(KeyCode tecla, int frames)
+	{
+		EngineHost.PressKey(tecla);
+		EngineHost.Run(frames);
+		EngineHost.ReleaseKey(tecla);
+	}
+
+	// plane-flight (001-b): Play as the plane (PlayerControllerAvionPTW.Init 001:151-155 resets the scene's plane: speed just
+	// above 0, level); Shift is the throttle (PlaneMovement.FixedUpdate 001:176-179): the speed grows 0.1 a physics step and the
+	// plane flies forward at a tenth of it (001:149); Control throttles back to 0, where the plane stalls: it falls at 5 m/s
+	// spinning round its vertical axis (001:266-272); the flight attitude (heading, pitch, roll 001:55-66) read off it.
+	[Fact]
+	public void Plane_ShiftThrottlesUpControlDownToAStall()
+	{
+		Game.LogIn();
+		var editor = Game.NewExperience();
+		var players = Jugar(editor, TipoControllerPlayer.Avion);
+		var avion = editor.Players[2].GetComponent<PlaneMovement>();
+		Assert.True(players.PlayerAvion.isActiveAndEnabled);
+		Assert.True(avion.Actualspeed < 0.01f);
+		Assert.Equal(Quaternion.identity, avion.transform.rotation);
+
+		Mantener(KeyCode.LeftShift, 20);
+		Assert.InRange(avion.Actualspeed, 1f, 2.5f);
+		EngineHost.Run(2);
+		Assert.True(avion.VelocidadRigidBody.z > 0.1f);
+		Assert.Equal(0f, avion.VelocidadRigidBody.x, 3);
+		Assert.Equal(90f, avion.heading, 2);
+		Assert.Equal(0f, avion.pitch, 2);
+		Assert.Equal(0f, avion.roll, 2);
+
+		Mantener(KeyCode.LeftControl, 40);
+		Assert.Equal(0f, avion.Actualspeed);
+		Assert.Equal(-5f, avion.VelocidadRigidBody.y, 3);
+		Assert.True(avion.GetComponent<Rigidbody>().angularVelocity.y < 0);
+	}
+
+	// Frames of the program with the other player's client ticked until the condition holds (as AvatarTests.Esperar).
+	static bool Esperar(Func<bool> condicion, NetCoreClientPTW otro)
+	{
+		var fin = DateTime.UtcNow.AddSeconds(20);
+		while (!condicion())
+		{
+			if (DateTime.UtcNow > fin) return false;
+			otro?.PreUpdatePTW();
+			otro?.UpdatePTW();
+			EngineHost.Step();
+			otro?.LateUpdatePTW();
+			System.Threading.Thread.Sleep(2);
+		}
+		return true;
+	}
+
+	// A user with an avatar makes a lobby (new experience > Make lobby > local host) and another player, bea (user 77), joins it
+	// (as AvatarTests.LobbyConOtro): her avatar is made on the server's order, a remote copy driven by its sync motor.
+	static MetaversoController LobbyConOtro(out NetCoreClientPTW otro, out AvatarBaseController suyo)
+	{
+		Game.LogIn(avatarURL: "https://models.readyplayer.me/" + Guid.NewGuid().ToString("N") + ".glb");
+		var metaverso = Game.Find<MetaversoController>();
+		Assert.True(Game.Until(() => metaverso.MiAvatarSyncController != null, 20));
+		Game.NewExperience();
+		metaverso.MakeLobby_Click();
+		Game.LocalHost(metaverso);
+		var nc = metaverso.NetworkController;
+		nc.NetHelloServerRecividoEvent += (c, canal, nhs) => { if (c.IDUsuario == 77) nc.AvataresCargandose.RemoveAll(x => x == 77); };
+		var cli = new NetCoreClientPTW();
+		int puerto = metaverso.LobbyManager.LobbyConexion.Puerto.ToINT();
+		for (int i = 0; i < cli.Canales.Count; i++)
+		{
+			cli.Canales[i].Port = puerto + i;
+			cli.Canales[i].IP = "127.0.0.1";
+		}
+		foreach (var canal in new[] { CanalComunicacion.Canal200, CanalComunicacion.CanalAudio, CanalComunicacion.Canal1300 })
+			cli.InitClient(canal, 7, TipoNetCoreConexion.Cliente, "bea", 77);
+		otro = cli;
+		Assert.True(Esperar(() => metaverso.Avatares.Count == 1 && nc.Servidor.Canales[CanalComunicacion.Canal1300].Conexiones.Count == 2, cli));
+		suyo = metaverso.Avatares[0];
+		return metaverso;
+	}
+
+	// flying (001-a) + remote-avatar-motion-sync, the flight (001-b TPCMotorPTWSync): the other player takes off (her program's
+	// fly message, GestionarMensajesMetaverso.ProcesarFly 001 GameAssembly:444): her avatar's copy flies (its sync motor's
+	// UpdateMotor 001:78-84 -> FlyCharacterPTW.fly: no gravity, the animator's "Fly"); her pose while flying (her motor's bytes,
+	// TPCMotorExtension.ToBytes 001:59-66: forward input and her camera's forward) steers it each physics step
+	// (TPCMotorPTWSync.FixedUpdatePTW 001:259-265 -> FlyCharacterPTW.FixedUpdatePTW/FlyManagement): it turns toward her camera's
+	// forward, lies along its flight (capsule on Z), its "V" blend goes up; she lands: gravity back, upright capsule, no speed.
+	// One process: her pose is made from the user's avatar flying the same way (AvatarSincronizacionMensaje's FakeUser).
+	[Fact]
+	public void TheOtherPlayerTakesOffAndHerAvatarFliesWhereSheLooks()
+	{
+		FlyCharacterPTW.Flying = false;
+		var metaverso = LobbyConOtro(out var otro, out var suyo);
+		var vuela = suyo.TCPMotorPTWSync.FlyCharacterPTW;
+		Assert.Same(suyo.AvatarObject.GetComponent<FlyCharacterPTW>(), vuela);
+		Assert.False(vuela.fly);
+		Assert.True(suyo.Rigidbody.useGravity);
+
+		otro.SendMensaje(new Fly_MSG(true, true, 77), CanalComunicacion.Canal1300, TipoDatagrama.SyncForAll_MandarAcuseRecibo);
+		Assert.True(Esperar(() => vuela.fly, otro));
+		Assert.False(suyo.Rigidbody.useGravity);
+		Assert.True(suyo.Animator.GetBool("Fly"));
+
+		// her program flying forward, her camera looking east (+X)
+		var mio = metaverso.MiAvatarSyncController;
+		var miVuelo = mio.TPCMotor.FlyCharacterPTW;
+		try
+		{
+			miVuelo.fly = true;
+			mio.TPCMotor.isFlying = true;
+			mio.TPCMotor.Vertical = 1f;
+			miVuelo.playerCameraTransform.rotation = Quaternion.Euler(0, 90, 0);
+			var sync = mio.AvatarSyncPTWController;
+			Assert.True(Esperar(() => sync.BytesTransformadasSerializar.Length > 4 && BitConverter.ToSingle(sync.BytesTransformadasSerializar, 0) == 1f, otro));
+			otro.SendMensaje(new AvatarSincronizacionMensaje(sync, true, 77), CanalComunicacion.Canal200, TipoDatagrama.SyncForAll);
+			Assert.True(Esperar(() => suyo.TCPMotorPTWSync.Vertical == 1f, otro));
+			Assert.True(suyo.TCPMotorPTWSync.isFlying);
+			Assert.True(Esperar(() => suyo.AvatarObject.transform.eulerAngles.y > 45f, otro));
+			Assert.Equal(2, suyo.Collider.direction);
+			Assert.True(suyo.Animator.GetFloat("V") > 0.1f);
+		}
+		finally
+		{
+			miVuelo.fly = false;
+		}
+
+		otro.SendMensaje(new Fly_MSG(true, false, 77), CanalComunicacion.Canal1300, TipoDatagrama.SyncForAll_MandarAcuseRecibo);
+		Assert.True(Esperar(() => !vuela.fly, otro));
+		Assert.True(suyo.Rigidbody.useGravity);
+		Assert.Equal(1, suyo.Collider.direction);
+		Assert.Equal(Vector3.zero, suyo.Rigidbody.velocity);
+		Assert.False(FlyCharacterPTW.Flying);
+	}
+
+	// tps-animation-glue (001-b TPCAnimatorHandler): the other player walks (her pose: 0.75 forward input, her motor's bytes): her
+	// avatar's copy replays it each frame (AvatarBaseController.LateUpdateClient 001:644-645 -> TPCMotorPTWSync.UpdateMotor), and
+	// its animator handler (set up on her avatar's Animator by FromTCPMotor 001:60-61, a synced one) drives her avatar's Animator
+	// (UpdateAnimator 001:98): no root motion, the move amount at once, the speed eased toward it (damped 0.1 s), grounded.
+	[Fact]
+	public void TheOtherPlayersWalkDrivesHerAvatarsAnimator()
+	{
+		FlyCharacterPTW.Flying = false;
+		var metaverso = LobbyConOtro(out var otro, out var suyo);
+		var mio = metaverso.MiAvatarSyncController;
+		mio.TPCMotor.Vertical = 0.75f;
+		var sync = mio.AvatarSyncPTWController;
+		Assert.True(Esperar(() => sync.BytesTransformadasSerializar.Length > 4 && BitConverter.ToSingle(sync.BytesTransformadasSerializar, 0) == 0.75f, otro));
+		otro.SendMensaje(new AvatarSincronizacionMensaje(sync, true, 77), CanalComunicacion.Canal200, TipoDatagrama.SyncForAll);
+		var animador = suyo.Animator;
+		Assert.True(Esperar(() => animador.GetFloat("MoveAmount") == 0.75f, otro));
+		Assert.False(animador.applyRootMotion);
+		float velocidad = animador.GetFloat("Speed");
+		Assert.InRange(velocidad, 0.01f, 0.75f);
+		EngineHost.Run(30);
+		Assert.True(animador.GetFloat("Speed") > velocidad);
+		Assert.InRange(animador.GetFloat("Speed"), 0.7f, 0.75f);
+		Assert.Equal(suyo.TCPMotorPTWSync.IsGrounded, animador.GetBool("IsGrounded"));
+	}
+}

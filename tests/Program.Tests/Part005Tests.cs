@@ -1,0 +1,44 @@
+// Jobs of part 005 (005-a, 005-c) left without a test by the earlier waves, each from the start of the program.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class Part005Tests
+{
+	// boolean-ops: the boolean panel opened for the active box A (the top action panel's BoolOperation, what the editor's
+	// boolean button opens for its active object, CintaMain .4:800); the next object the user makes active is B, hidden
+	// while chosen; "subtract" leaves in A's mesh the half of A outside B, and A is shown again.
+	// (The boolean button itself, BooleanObject_Click, first runs SetModo_Seleccion → EscapeKey, whose deselection of A's
+	// whole-object gizmo stops at VerticeGizmoPTW.Seleccionado:123 — see the report.)
+	[Fact]
+	public void BooleanSubtract_LeavesInATheHalfOutsideB()
+	{
+		Game.LogIn();
+		var editor = Game.NewExperience();
+		var a = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
+		var b = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
+		b.transform.position = new Vector3(0.5f, 0, 0);
+		editor.DrawPoligonPTW_Activo = a;
+		editor.PanelTopActionController.Init(TipodeAction.BoolOperation, "End Subtraction Boolean Operation", editor.DrawPoligonPTW_Activo);
+		var panel = Game.Find<BooleanOPerationController>();
+		Assert.True(panel.isActiveAndEnabled);
+		Assert.Same(a, panel.ObjetoA);
+
+		editor.DrawPoligonPTW_Activo = b;
+		EngineHost.Run(2);
+		Assert.Same(b, panel.ObjetoB);
+		Assert.False(b.Visible);
+		Assert.Equal(b.AssetMesh.Nombre, panel.CaptionObjetoB.text);
+
+		panel.CrearBool_Click();
+		Assert.True(panel.OperacionOK);
+		Assert.True(a.Objeto.activeInHierarchy);
+		var malla = a.Objeto.GetComponent<MeshFilter>().sharedMesh;
+		malla.RecalculateBounds();
+		Assert.Equal(1f, malla.bounds.size.y, 3);
+		Assert.Equal(1f, malla.bounds.size.z, 3);
+		Assert.Equal(-0.5f, malla.bounds.min.x, 3);
+		Assert.Equal(0f, malla.bounds.max.x, 3);
+	}
+}
