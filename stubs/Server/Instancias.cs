@@ -2,7 +2,7 @@
 // In the author's system the instance manager (MIS, not in the program) starts an instance process
 // ("-serversix -IDInstancia= -SlotIndex= -puertobase=", the program's server scene) and tells the web about it
 // over the MeetusVerseWEB queue (MensajeCola_TomaInstanciaMetaverso: the instance's MetaversoInstanciaData);
-// here whoever starts an instance (a test, the console) reports it with InstanciaArrancada / InstanciaParada.
+// here whoever starts an instance (a test) reports it with InstanciaArrancada / InstanciaParada.
 // EntrarenMetaverso.aspx (Varios.cs) then hands a user one of the metaverse's instances: the least used one.
 using System;
 using System.Linq;

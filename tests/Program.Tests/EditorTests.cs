@@ -124,7 +124,7 @@ public class EditorTests
 	{
 		var editor = EscenaNueva();
 		string nombre = "Farola" + Guid.NewGuid().ToString("N").Substring(0, 6);
-		Game.Find<AssetStoreController>().Descargar(PublicarEnTienda(nombre, TipoGameObject.AssetsSpline, "AssetBundle stand-in\n[" + nombre + "]\nMeshFilter+MeshRenderer\n"), Ologin.IDUsuario, true);
+		Game.Find<AssetStoreController>().Descargar(Game.Publicar(nombre, TipoGameObject.AssetsSpline, "AssetBundle stand-in\n[" + nombre + "]\nMeshFilter+MeshRenderer\n"), Ologin.IDUsuario, true);
 		var inventario = helperPTW.CintaMain.Inventario;
 		Assert.True(Game.Until(() => inventario.AssetsInventario.Any(a => a.AssetDB.AssetName == nombre)));
 		editor.RoadGenerator_Click();
@@ -200,24 +200,6 @@ public class EditorTests
 	{
 		Game.LogIn();
 		return Game.NewExperience();
-	}
-
-	// Publishes a free store asset with its bundle on the server stand-in, as the store's publish panel does (as
-	// BundleTests.Publicar); the store item's id.
-	static string PublicarEnTienda(string nombre, TipoGameObject tipo, string bundle)
-	{
-		string idBundle = DateTime.Now.Ticks.ToString(), fichero = idBundle + "_" + nombre;
-		string xml = new AssetBundleStorePTW_Info().XMLAsset.Replace("@idbundle@", idBundle).Replace("@BundleFile@", fichero)
-			.Replace("@AssetName@", nombre).Replace("@IDAssetDB@", idBundle).Replace("@NombreAssetPublico@", nombre)
-			.Replace("@TipoGameObject@", ((int)tipo).ToString()).Replace("@mm@", "0").Replace("@zipfile@", "").Replace("@AssetsDB@", "");
-		var campos = new System.Collections.Generic.Dictionary<string, string> { ["mm"] = "0" };
-		foreach (var (k, v) in new[] { ("IDbundle", idBundle), ("IDAsset", idBundle), ("Nombre", nombre), ("BundleFile", fichero), ("PathDB", ""),
-			("TipoGameObject", ((int)tipo).ToString()), ("Precio", "0"), ("preciodiamantes", "0"), ("IDpublicador", Ologin.IDUsuario),
-			("nombrepublicador", Ologin.NombreUsuario_Login), ("BuildTargetSufijo", "Windows"), ("XMLAsset", xml) })
-			campos[k] = ProgramServerStub.Peticion.Encode64(v);
-		Game.Server.Responder(ProgramServerStub.Peticion.Crear("/formularios/assets/publicar.aspx", campos,
-			new System.Collections.Generic.Dictionary<string, byte[]> { { "File1", System.Text.Encoding.UTF8.GetBytes(bundle) } }));
-		lock (Game.Server.Lock) return Game.Server.Estado.Tienda.Values.Single(i => i.IDBundle == idBundle).Id.ToString();
 	}
 
 	// The properties panel on the given objects, showing the form of the given kind (as the property buttons do).

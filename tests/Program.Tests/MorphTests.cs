@@ -46,7 +46,12 @@ public class MorphTests
 		Game.LogIn();
 		editor = Game.NewExperience();
 		string nombre = "Chica" + System.Guid.NewGuid().ToString("N").Substring(0, 6);
-		return Game.DeLaTienda(editor, nombre, TipoGameObject.Asset3DAnimBipedoMorph, BundlePersonaje(nombre));
+		string id = Game.Publicar(nombre, TipoGameObject.Asset3DAnimBipedoMorph, BundlePersonaje(nombre));
+		Game.Find<AssetStoreController>().Descargar(id, Ologin.IDUsuario, true);
+		var e = editor;
+		System.Func<DrawPoligonPTW_Controller, bool> suyo = o => o.Asset != null && o.Asset.AssetDB != null && o.Asset.AssetDB.AssetName == nombre;
+		Assert.True(Game.Until(() => e.Objetos.Any(suyo)));
+		return e.Objetos.Last(suyo);
 	}
 
 	// Six mode (the mode switch), where the editor keys what the forms change along the object's path.

@@ -17,23 +17,33 @@ public class Part001bTests
 		string usuario = Game.LogIn();
 		var editor = Game.NewExperience();
 		var kiosko = helperPTW.ModoKiosko;
-		Assert.DoesNotContain(kiosko, MonoBehaviourPTW.MonosPTW);
-		Assert.False(kiosko.enabled);
-		editor.LoguinFromEscene();
-		EngineHost.Run(3);
-		var login = Game.Find<Controller_Login_UI>();
-		Assert.True(login.isActiveAndEnabled);
-		Game.LoginField(login, "Usuario").text = usuario;
-		Game.LoginField(login, "PassWordLabel").text = "secreto1";
-		login.loguin();
-		Assert.True(Game.Until(() => !login.isActiveAndEnabled));
-		EngineHost.Run(3);
-		Assert.Contains(kiosko, MonoBehaviourPTW.MonosPTW);
-		Assert.True(kiosko.enabled);
-		Assert.Contains(MonoBehaviourPTW.Timers, t => t.TiempoTotalenMilisegundos == 16f);
-		// logging out again from the scene takes it out of the pump
-		editor.LoguinFromEscene();
-		Assert.DoesNotContain(kiosko, MonoBehaviourPTW.MonosPTW);
+		try
+		{
+			Assert.DoesNotContain(kiosko, MonoBehaviourPTW.MonosPTW);
+			Assert.False(kiosko.enabled);
+			editor.LoguinFromEscene();
+			EngineHost.Run(3);
+			var login = Game.Find<Controller_Login_UI>();
+			Assert.True(login.isActiveAndEnabled);
+			Game.LoginField(login, "Usuario").text = usuario;
+			Game.LoginField(login, "PassWordLabel").text = "secreto1";
+			login.loguin();
+			Assert.True(Game.Until(() => !login.isActiveAndEnabled));
+			EngineHost.Run(3);
+			Assert.Contains(kiosko, MonoBehaviourPTW.MonosPTW);
+			Assert.True(kiosko.enabled);
+			Assert.Contains(MonoBehaviourPTW.Timers, t => t.TiempoTotalenMilisegundos == 16f);
+			// logging out again from the scene takes it out of the pump
+			editor.LoguinFromEscene();
+			Assert.DoesNotContain(kiosko, MonoBehaviourPTW.MonosPTW);
+		}
+		finally
+		{
+			// a fresh program's values of the statics the login from inside the experience sets (CintaMain.Login .cs:159-160,
+			// ModoKioscoController.Dispose :147): a later login would take the "inside the experience" path (Controller_Login_UI:279)
+			helperPTW.LoginDentrodeExperiencia = false;
+			helperPTW.CreandoEnviromentInicial = false;
+		}
 	}
 
 	// selectable-bounds: "draw polygon" (the floor-plan generator), three points: each marker is made selectable

@@ -6,11 +6,10 @@ using Xunit;
 
 public class Part005Tests
 {
-	// boolean-ops: the boolean panel opened for the active box A (the top action panel's BoolOperation, what the editor's
-	// boolean button opens for its active object, CintaMain .4:800); the next object the user makes active is B, hidden
-	// while chosen; "subtract" leaves in A's mesh the half of A outside B, and A is shown again.
-	// (The boolean button itself, BooleanObject_Click, first runs SetModo_Seleccion → EscapeKey, whose deselection of A's
-	// whole-object gizmo stops at VerticeGizmoPTW.Seleccionado:123 — see the report.)
+	// boolean-ops: box A selected (the active object), the editor's boolean button (BooleanObject_Click, CintaMain .4:794:
+	// the selection mode's Escape deselects A, then the top action panel's BoolOperation for A, .4:800) opens the boolean
+	// panel for A; the next object the user makes active is B, hidden while chosen; "subtract" leaves in A's mesh the half
+	// of A outside B, and A is shown again; the top panel's end button closes the operation.
 	[Fact]
 	public void BooleanSubtract_LeavesInATheHalfOutsideB()
 	{
@@ -20,7 +19,8 @@ public class Part005Tests
 		var b = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
 		b.transform.position = new Vector3(0.5f, 0, 0);
 		editor.DrawPoligonPTW_Activo = a;
-		editor.PanelTopActionController.Init(TipodeAction.BoolOperation, "End Subtraction Boolean Operation", editor.DrawPoligonPTW_Activo);
+		EngineHost.Run(3);
+		editor.BooleanObject_Click();
 		var panel = Game.Find<BooleanOPerationController>();
 		Assert.True(panel.isActiveAndEnabled);
 		Assert.Same(a, panel.ObjetoA);
@@ -40,5 +40,8 @@ public class Part005Tests
 		Assert.Equal(1f, malla.bounds.size.z, 3);
 		Assert.Equal(-0.5f, malla.bounds.min.x, 3);
 		Assert.Equal(0f, malla.bounds.max.x, 3);
+
+		editor.PanelTopActionController.Button_Click();
+		Assert.False(editor.PanelTopActionController.isActiveAndEnabled);
 	}
 }

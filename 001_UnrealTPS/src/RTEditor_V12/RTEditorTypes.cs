@@ -24,7 +24,7 @@ namespace RTEditor_V12
 
     public enum ObjectSelectActionType { None, Click, ClickAll, MultiSelect, SetSelectedObjectsCall }
 
-    public enum ObjectDeselectActionType { None, ClearSelectionCall, ClickAlreadySelected, ClickEmptySpace, MultiDeselect, SetSelectedObjectsCall }
+    public enum ObjectDeselectActionType { None, ClearSelectionCall, ClickAlreadySelected, ClickEmptySpace, MultiDeselect }
 
     public static class LayerHelper
     {
