@@ -425,6 +425,53 @@ public class Asset : AssetBase
 	}
 	#endregion
 
+	#region Refresco
+	/// <summary>
+	/// Pone el objeto como está en el path a ese porcentaje: su posición entre las keys del path
+	/// (guardadas como su posición local, PositionToPathGameObject) y los valores de las subkeys
+	/// sincronas de sus propiedades (las asincronas las reproduce su PathAsincrono).
+	/// </summary>
+	internal override void Refresh(PathGameObject Path, float porcentaje)
+	{
+		if (Path == null) return;
+		if (Path.Keys.Count > 0 && PositionTransformada != null)
+		{
+			Vector3 Posicion = Path.LocalPosition(porcentaje, out Key key, out int index, out float PorcentajeSubSegmento);
+			if (key != null && !Vector3Extensions.Esnulo(Posicion))
+			{
+				// Key.Position lleva la posición local de la key al mundo por su VerticeAnimacion; se deshace igual.
+				LocalPosition = key.VerticeAnimacion != null ? key.VerticeAnimacion.InverseTransformPoint(Posicion) : Posicion;
+			}
+		}
+		List<TipoPropiedadObjeto> Propiedades = new List<TipoPropiedadObjeto>();
+		List<Propiedad_BasePTW> Subkeys = Path.SubKeys.PropsObj.items;
+		for (int i = 0; i < Subkeys.Count; i++)
+		{
+			if (!Subkeys[i].Asincrona && !Propiedades.Contains(Subkeys[i].TipoPropiedadObjeto)) Propiedades.Add(Subkeys[i].TipoPropiedadObjeto);
+		}
+		Path.Refresh(Propiedades, porcentaje, false);
+	}
+
+	/// <summary>El path al porcentaje de la cinta de paths (PorcentajeRealPathBar) o al suyo.</summary>
+	internal override void Refresh(PathGameObject Path, bool PorcentajePathBar)
+	{
+		if (Path == null) return;
+		Refresh(Path, PorcentajePathBar ? Path.PorcentajeRealPathBar : Path.Porcentaje);
+	}
+
+	/// <summary>El path activo a su porcentaje (tras editar sus keys o subkeys).</summary>
+	internal override void Refresh()
+	{
+		if (_PathActivo != null) Refresh(_PathActivo, _PathActivo.Porcentaje);
+	}
+
+	/// <summary>El path activo a ese porcentaje.</summary>
+	internal override void Refresh(float porcentaje)
+	{
+		if (_PathActivo != null) Refresh(_PathActivo, porcentaje);
+	}
+	#endregion
+
 	#region Arrastres
 	internal void DragStart()
 	{

@@ -170,6 +170,22 @@ public static class Game
 		return UnityEngine.Object.FindObjectOfType<T>(true);
 	}
 
+	// Saves the opened experience on the server as its save window does ("save", the cover, "save", then OK once the server
+	// holds it); the cover is given, since the camera's capture (HacerFoto_Click) renders the screen, which the stand-in
+	// can't. The experience's data, its id in NombreFicheroSIXGuardar.
+	public static RecienteItem_Data Save(CintaMain_MeshEditor editor)
+	{
+		editor.SaveAll_Click(false);
+		editor.Guardando.IconoPresentacion.texture = new Texture2D(64, 64);
+		editor.Guardando.CapturaFinalizada_MSG();
+		editor.Guardando.Save_Click();
+		var datos = Ologin.RecienteItem_Data;
+		string id = datos.NombreFicheroSIXGuardar;
+		Assert.True(Until(() => { lock (Server.Lock) return Server.Estado.Escenas.ContainsKey(id); }));
+		editor.Guardando.OK_Click();
+		return datos;
+	}
+
 	// The first line of a bundle file in the engine stand-in's format.
 	public const string Bundle = "AssetBundle stand-in\n";
 

@@ -30,15 +30,8 @@ public class MetaverseTests
 		editor.Showenviroment_click();
 		string nombre = "mundo" + Guid.NewGuid().ToString("N").Substring(0, 8);
 		Ologin.RecienteItem_Data.NombreSixCaption = nombre;
-		editor.SaveAll_Click(false);
-		// the cover picture: the camera's capture (HacerFoto_Click renders the screen, which the stand-in can't)
-		editor.Guardando.IconoPresentacion.texture = new Texture2D(64, 64);
-		editor.Guardando.CapturaFinalizada_MSG();
-		editor.Guardando.Save_Click();
-		var datos = Ologin.RecienteItem_Data;
+		var datos = Game.Save(editor);
 		string id = datos.NombreFicheroSIXGuardar;
-		Assert.True(Game.Until(() => { lock (Game.Server.Lock) return Game.Server.Estado.Escenas.ContainsKey(id); }));
-		editor.Guardando.OK_Click();
 		lock (Game.Server.Lock) Assert.Equal(nombre, Game.Server.Estado.Escenas[id].Nombre);
 		var panel = Game.Find<PanelPublicarMetaversoController>();
 		panel.gameObject.SetActive(false);

@@ -903,15 +903,7 @@ public class S005aTests
 		var caja = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, new Vector3(1, 2, 3));
 		caja.AssetMesh.Nombre = nombre;
 		Vector3 donde = caja.Objeto.transform.position;
-		editor.SaveAll_Click(false);
-		// the cover picture: the camera's capture (HacerFoto_Click renders the screen, which the stand-in can't)
-		editor.Guardando.IconoPresentacion.texture = new Texture2D(64, 64);
-		editor.Guardando.CapturaFinalizada_MSG();
-		editor.Guardando.Save_Click();
-		var datos = Ologin.RecienteItem_Data;
-		string id = datos.NombreFicheroSIXGuardar;
-		Assert.True(Game.Until(() => { lock (Game.Server.Lock) return Game.Server.Estado.Escenas.ContainsKey(id); }));
-		editor.Guardando.OK_Click();
+		var datos = Game.Save(editor);
 		editor.LoadAll_Click();
 		Game.Find<RecientesController>().CargarSIX(datos);
 		// the load ends (FinCargaFichero: helperPTW.CargandoFichero back to false)
