@@ -177,7 +177,7 @@ public class AvatarTests
 
 	// Frames of the program with the other player's client ticked (as the protocol test bench ticks its clients) until the
 	// condition holds: the UDP sockets answer on their own threads, so at most 20 s of real time.
-	static bool Esperar(Func<bool> condicion, NetCoreClientPTW otro)
+	internal static bool Esperar(Func<bool> condicion, NetCoreClientPTW otro)
 	{
 		var fin = DateTime.UtcNow.AddSeconds(20);
 		while (!condicion())
@@ -197,7 +197,7 @@ public class AvatarTests
 	// protocol test bench adds a client; the server tells the user's program to make bea's avatar, which Ready Player Me loads.
 	// One process: bea's client marks her avatar as loading in the same (static) network controller her own program would
 	// have, so that mark is taken out of the user's list when the server greets her (her program keeps its own).
-	static MetaversoController LobbyConOtro(out NetCoreClientPTW otro, out AvatarBaseController suyo)
+	internal static MetaversoController LobbyConOtro(out NetCoreClientPTW otro, out AvatarBaseController suyo)
 	{
 		Entrar(out _, out _);
 		var metaverso = Game.Find<MetaversoController>();

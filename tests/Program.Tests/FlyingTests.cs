@@ -54,49 +54,6 @@ public class FlyingTests
 		Assert.True(avion.GetComponent<Rigidbody>().angularVelocity.y < 0);
 	}
 
-	// Frames of the program with the other player's client ticked until the condition holds (as AvatarTests.Esperar).
-	static bool Esperar(Func<bool> condicion, NetCoreClientPTW otro)
-	{
-		var fin = DateTime.UtcNow.AddSeconds(20);
-		while (!condicion())
-		{
-			if (DateTime.UtcNow > fin) return false;
-			otro?.PreUpdatePTW();
-			otro?.UpdatePTW();
-			EngineHost.Step();
-			otro?.LateUpdatePTW();
-			System.Threading.Thread.Sleep(2);
-		}
-		return true;
-	}
-
-	// A user with an avatar makes a lobby (new experience > Make lobby > local host) and another player, bea (user 77), joins it
-	// (as AvatarTests.LobbyConOtro): her avatar is made on the server's order, a remote copy driven by its sync motor.
-	static MetaversoController LobbyConOtro(out NetCoreClientPTW otro, out AvatarBaseController suyo)
-	{
-		Game.LogIn(avatarURL: "https://models.readyplayer.me/" + Guid.NewGuid().ToString("N") + ".glb");
-		var metaverso = Game.Find<MetaversoController>();
-		Assert.True(Game.Until(() => metaverso.MiAvatarSyncController != null, 20));
-		Game.NewExperience();
-		metaverso.MakeLobby_Click();
-		Game.LocalHost(metaverso);
-		var nc = metaverso.NetworkController;
-		nc.NetHelloServerRecividoEvent += (c, canal, nhs) => { if (c.IDUsuario == 77) nc.AvataresCargandose.RemoveAll(x => x == 77); };
-		var cli = new NetCoreClientPTW();
-		int puerto = metaverso.LobbyManager.LobbyConexion.Puerto.ToINT();
-		for (int i = 0; i < cli.Canales.Count; i++)
-		{
-			cli.Canales[i].Port = puerto + i;
-			cli.Canales[i].IP = "127.0.0.1";
-		}
-		foreach (var canal in new[] { CanalComunicacion.Canal200, CanalComunicacion.CanalAudio, CanalComunicacion.Canal1300 })
-			cli.InitClient(canal, 7, TipoNetCoreConexion.Cliente, "bea", 77);
-		otro = cli;
-		Assert.True(Esperar(() => metaverso.Avatares.Count == 1 && nc.Servidor.Canales[CanalComunicacion.Canal1300].Conexiones.Count == 2, cli));
-		suyo = metaverso.Avatares[0];
-		return metaverso;
-	}
-
 	// flying (001-a) + remote-avatar-motion-sync, the flight (001-b TPCMotorPTWSync): the other player takes off (her program's
 	// fly message, GestionarMensajesMetaverso.ProcesarFly 001 GameAssembly:444): her avatar's copy flies (its sync motor's
 	// UpdateMotor 001:78-84 -> FlyCharacterPTW.fly: no gravity, the animator's "Fly"); her pose while flying (her motor's bytes,
@@ -108,14 +65,14 @@ public class FlyingTests
 	public void TheOtherPlayerTakesOffAndHerAvatarFliesWhereSheLooks()
 	{
 		FlyCharacterPTW.Flying = false;
-		var metaverso = LobbyConOtro(out var otro, out var suyo);
+		var metaverso = AvatarTests.LobbyConOtro(out var otro, out var suyo);
 		var vuela = suyo.TCPMotorPTWSync.FlyCharacterPTW;
 		Assert.Same(suyo.AvatarObject.GetComponent<FlyCharacterPTW>(), vuela);
 		Assert.False(vuela.fly);
 		Assert.True(suyo.Rigidbody.useGravity);
 
 		otro.SendMensaje(new Fly_MSG(true, true, 77), CanalComunicacion.Canal1300, TipoDatagrama.SyncForAll_MandarAcuseRecibo);
-		Assert.True(Esperar(() => vuela.fly, otro));
+		Assert.True(AvatarTests.Esperar(() => vuela.fly, otro));
 		Assert.False(suyo.Rigidbody.useGravity);
 		Assert.True(suyo.Animator.GetBool("Fly"));
 
@@ -129,11 +86,11 @@ public class FlyingTests
 			mio.TPCMotor.Vertical = 1f;
 			miVuelo.playerCameraTransform.rotation = Quaternion.Euler(0, 90, 0);
 			var sync = mio.AvatarSyncPTWController;
-			Assert.True(Esperar(() => sync.BytesTransformadasSerializar.Length > 4 && BitConverter.ToSingle(sync.BytesTransformadasSerializar, 0) == 1f, otro));
+			Assert.True(AvatarTests.Esperar(() => sync.BytesTransformadasSerializar.Length > 4 && BitConverter.ToSingle(sync.BytesTransformadasSerializar, 0) == 1f, otro));
 			otro.SendMensaje(new AvatarSincronizacionMensaje(sync, true, 77), CanalComunicacion.Canal200, TipoDatagrama.SyncForAll);
-			Assert.True(Esperar(() => suyo.TCPMotorPTWSync.Vertical == 1f, otro));
+			Assert.True(AvatarTests.Esperar(() => suyo.TCPMotorPTWSync.Vertical == 1f, otro));
 			Assert.True(suyo.TCPMotorPTWSync.isFlying);
-			Assert.True(Esperar(() => suyo.AvatarObject.transform.eulerAngles.y > 45f, otro));
+			Assert.True(AvatarTests.Esperar(() => suyo.AvatarObject.transform.eulerAngles.y > 45f, otro));
 			Assert.Equal(2, suyo.Collider.direction);
 			Assert.True(suyo.Animator.GetFloat("V") > 0.1f);
 		}
@@ -143,7 +100,7 @@ public class FlyingTests
 		}
 
 		otro.SendMensaje(new Fly_MSG(true, false, 77), CanalComunicacion.Canal1300, TipoDatagrama.SyncForAll_MandarAcuseRecibo);
-		Assert.True(Esperar(() => !vuela.fly, otro));
+		Assert.True(AvatarTests.Esperar(() => !vuela.fly, otro));
 		Assert.True(suyo.Rigidbody.useGravity);
 		Assert.Equal(1, suyo.Collider.direction);
 		Assert.Equal(Vector3.zero, suyo.Rigidbody.velocity);
@@ -158,14 +115,14 @@ public class FlyingTests
 	public void TheOtherPlayersWalkDrivesHerAvatarsAnimator()
 	{
 		FlyCharacterPTW.Flying = false;
-		var metaverso = LobbyConOtro(out var otro, out var suyo);
+		var metaverso = AvatarTests.LobbyConOtro(out var otro, out var suyo);
 		var mio = metaverso.MiAvatarSyncController;
 		mio.TPCMotor.Vertical = 0.75f;
 		var sync = mio.AvatarSyncPTWController;
-		Assert.True(Esperar(() => sync.BytesTransformadasSerializar.Length > 4 && BitConverter.ToSingle(sync.BytesTransformadasSerializar, 0) == 0.75f, otro));
+		Assert.True(AvatarTests.Esperar(() => sync.BytesTransformadasSerializar.Length > 4 && BitConverter.ToSingle(sync.BytesTransformadasSerializar, 0) == 0.75f, otro));
 		otro.SendMensaje(new AvatarSincronizacionMensaje(sync, true, 77), CanalComunicacion.Canal200, TipoDatagrama.SyncForAll);
 		var animador = suyo.Animator;
-		Assert.True(Esperar(() => animador.GetFloat("MoveAmount") == 0.75f, otro));
+		Assert.True(AvatarTests.Esperar(() => animador.GetFloat("MoveAmount") == 0.75f, otro));
 		Assert.False(animador.applyRootMotion);
 		float velocidad = animador.GetFloat("Speed");
 		Assert.InRange(velocidad, 0.01f, 0.75f);
