@@ -166,11 +166,7 @@ public class BundleTests
 			+ "<TA>0</TA><KeysAnim></KeysAnim><V>1</V><S>1</S><On>1</On><Off>0</Off><Rescalar>1</Rescalar></AnimClip></Anim3DItem></Anims3DItems></AnimGroup></Animaciones>";
 		var objeto = Game.DeLaTienda(editor, nombre, TipoGameObject.Asset3DAnimationPTW, Game.Bundle + "[" + nombre + "]\nAnimacionesAnim3d_Controller+MeshFilter+MeshRenderer\n"
 			+ "[@ID@_Animaciones.xml]\n" + clips + "\n");
-		var panel = Game.Find<FormularioPropiedadesController>();
-		panel.gameObject.SetActive(true);
-		panel.Assets = new Asset[] { (Asset)objeto.Asset };
-		panel.TipoPropiedadesController_Seleccionada(TipoPropiedadObjeto.Asset3DAnimationPTW);
-		var form = Assert.IsType<Asset3DAnimationPTW_PropiedadesFormularioObjeto3D_Controller>(panel.FormularioActivo);
+		var form = Assert.IsType<Asset3DAnimationPTW_PropiedadesFormularioObjeto3D_Controller>(EditorTests.Formulario(TipoPropiedadObjeto.Asset3DAnimationPTW, (Asset)objeto.Asset));
 		Assert.Equal("gira", form.AnimacionesAnim3d_Controller.DameAnimationClipPTW("Motor", "Helice", "Girar").Descripcion);
 		form.AnimationPTWGrid_Controller.ToPath();
 		var sub = Assert.IsType<Asset3DAnimationPTW>(objeto.Asset.PathActivo.DameSubKeyActiva(TipoPropiedadObjeto.Asset3DAnimationPTW));

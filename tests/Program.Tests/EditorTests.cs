@@ -203,7 +203,7 @@ public class EditorTests
 	}
 
 	// The properties panel on the given objects, showing the form of the given kind (as the property buttons do).
-	static PropiedadesFormularioController Formulario(TipoPropiedadObjeto tipo, params Asset[] assets)
+	internal static PropiedadesFormularioController Formulario(TipoPropiedadObjeto tipo, params Asset[] assets)
 	{
 		var panel = Game.Find<FormularioPropiedadesController>();
 		panel.gameObject.SetActive(true);

@@ -27,11 +27,7 @@ public class Part001aTests
 			+ "</Anim3DItem></Anims3DItems></AnimGroup></Animaciones>";
 		var objeto = Game.DeLaTienda(editor, nombre, TipoGameObject.Asset3DAnimationPTW, Game.Bundle + "[" + nombre + "]\nAnimacionesAnim3d_Controller+MeshFilter+MeshRenderer\n"
 			+ "[@ID@_Animaciones.xml]\n" + clips + "\n");
-		var panel = Game.Find<FormularioPropiedadesController>();
-		panel.gameObject.SetActive(true);
-		panel.Assets = new Asset[] { (Asset)objeto.Asset };
-		panel.TipoPropiedadesController_Seleccionada(TipoPropiedadObjeto.Asset3DAnimationPTW);
-		var form = Assert.IsType<Asset3DAnimationPTW_PropiedadesFormularioObjeto3D_Controller>(panel.FormularioActivo);
+		var form = Assert.IsType<Asset3DAnimationPTW_PropiedadesFormularioObjeto3D_Controller>(EditorTests.Formulario(TipoPropiedadObjeto.Asset3DAnimationPTW, (Asset)objeto.Asset));
 		EngineHost.Run(2);
 		var grupo = Assert.Single(form.AnimationPTWGrid_Controller.Anim3D_GrupoAnimaciones);
 		Assert.Equal("Motor", grupo.Nombre.text);
