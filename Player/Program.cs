@@ -143,8 +143,8 @@ public static class Scenes
 			"MetaversoController/Head_IK_Target=Transform",
 			// the play-mode rigs CintaMain_MeshEditor.Players[TipoControllerPlayer] (below), inactive until played: the third
 			// person (.3:384 GetComponentInChildren<CapsuleCollider>), the car (CrearGizmoPlayer -> DefaultCarProperties .3:471
-			// GetComponentInChildren<VehicleController_PTW>() -- of an active object -- then its Awake: EVP.VehicleController,
-			// Rigidbody; the controller itself disabled until driven), the plane and the helicopter (PlayerController:44-50
+			// GetComponentInChildren<VehicleController_PTW>(), then its Awake by hand .3:473: EVP.VehicleController, Rigidbody, its
+			// VehicleLuces; play activates it, PlayerControllerCarPTW.Init 001:110, its Update drives it and L its lights :563), the plane and the helicopter (PlayerController:44-50
 			// GetComponent<PlayerTransformsUtiles>()); the car's Awake (VehicleController_PTW 001:254-255) also takes its
 			// EVP.VehicleStandardInput and EVP.VehicleAudio (its Update drives them; UpdateFuel 001:525 the rev counter)
 			"CintaMain_MeshEditor/TerceraPersona=!UnrealTPS.TPCharacter+CapsuleCollider+Rigidbody+PlayerTransformsUtiles",
@@ -154,7 +154,7 @@ public static class Scenes
 			// weapon inventory and shooter on it, its VR anchor below it
 			"CintaMain_MeshEditor/TerceraPersona=!UnrealTPS.TPCharacter+UnrealTPS.CharacterHealth+UnrealTPS.CharacterInventory+DisparosControllerThirdPerson",
 			"CintaMain_MeshEditor/TerceraPersona=!UnrealTPS.TPCharacter/AnchorVR=AnchorVR_PTW",
-			"CintaMain_MeshEditor/Coche=~VehicleController_PTW+EVP.VehicleController+Rigidbody+PlayerTransformsUtiles+EVP.VehicleStandardInput+EVP.VehicleAudio",
+			"CintaMain_MeshEditor/Coche=!VehicleController_PTW+EVP.VehicleController+Rigidbody+PlayerTransformsUtiles+EVP.VehicleStandardInput+EVP.VehicleAudio+VehicleLuces",
 			"CintaMain_MeshEditor/Avion=!PlayerTransformsUtiles+Rigidbody",
 			"CintaMain_MeshEditor/Helicoptero=!PlayerTransformsUtiles+Rigidbody",
 			// the plane and the helicopter themselves (PlayerControllerAvionPTW.Init 001:151 Target.GetComponent<PlaneMovement>();
@@ -163,7 +163,11 @@ public static class Scenes
 			// also HelicopterController.AnchorVR_PTW, the attached camera's pivot, PlayerControllerHelicopteroPTW:89)
 			"CintaMain_MeshEditor/Avion=!PlayerTransformsUtiles+PlaneMovement",
 			"CintaMain_MeshEditor/Helicoptero=!PlayerTransformsUtiles+HelicopterController",
-			"CintaMain_MeshEditor/Coche=~VehicleController_PTW/AnchorVR=AnchorVR_PTW",
+			"CintaMain_MeshEditor/Coche=!VehicleController_PTW/AnchorVR=AnchorVR_PTW",
+			// the car's driver's view (VehicleController_PTW.Start 001:341-344 GetComponentInChildren<EVP.VehicleViewConfig>(true)
+			// .driverView, placed at its PlayerTransformsUtiles.zoomSettingsDefault.Ojos)
+			"CintaMain_MeshEditor/Coche=!VehicleController_PTW/VistaConductor=EVP.VehicleViewConfig",
+			"CintaMain_MeshEditor/Coche=!VehicleController_PTW/Ojos=Transform",
 			"CintaMain_MeshEditor/Avion=!PlayerTransformsUtiles/AnchorVR=AnchorVR_PTW",
 			"CintaMain_MeshEditor/Helicoptero=!PlayerTransformsUtiles/AnchorVR=AnchorVR_PTW",
 			// their animations (engines, guns): PlaneMovement.Start (001:116) / HelicopterController.Start
@@ -220,6 +224,10 @@ public static class Scenes
 			"TranslationGizmo_V12+TranslationGizmoCotasPTW",
 			// the autoplay panel is shown on demand: its OnEnable (005:279) hides GizmoPlayer, made with the first scene
 			"!PanelOpcionesModoAutoPlayController",
+			// the floor-plan generator is closed until "draw polygon" opens it: PoligonGeneratorController.Init (005:197)
+			// gameObject.SetActive(true), after PanelTopActionController.Init (005:122) hid it with the other generators; its Update
+			// (005:1016, each left click) reads PadreTodo and RuntimeEditor, which only Init sets (:182, :273)
+			"!PoligonGeneratorController",
 			// SimpleSlider.Awake (005:78) takes the tween of its own object, Show (:53-55) uses it
 			"SimpleSlider+PTWTweenGui_Rectransform",
 			// the photo filters' progress bar: its Update mirrors helperPTW.ProcesoAsincrono_Porcentaje (Texture2dFiltersPTW:58,
@@ -438,6 +446,11 @@ public static class Scenes
 		EngineHost.SetField("ControllerDisolversPTW.MallasDisolvers", Miembros<DisolveShaderType>());
 		// the car's four wheels: VehicleController_PTW.FromWheelsData (001:208, DefaultCarProperties) VC.wheels[0..3]
 		EngineHost.SetField("VehicleController.wheels", 4);
+		// the car's two headlights: VehicleLuces.EncenderLuces (001:34, the L key VehicleController_PTW:563-569) Luces[i].SetActive
+		EngineHost.SetField("VehicleLuces.Luces", 2);
+		// a vehicle's eyes (PlayerTransformsUtiles:116-120 logs an error without them): the car's driver's view goes there
+		// (VehicleController_PTW.Start 001:344), the "Ojos" below the car
+		EngineHost.SetField("ZoomSettingsPTW.Ojos", typeof(Transform));
 		// PanelOpcionesProfileController.ToForm (008:243) ColoresEstadoAmistad[(int)EstadoAmistad]: one colour per member
 		EngineHost.SetField("PanelOpcionesProfileController.ColoresEstadoAmistad", Colores(Miembros<EstadoAceptacionAmistad>()));
 		// the user's own profile card opens its options (notices count, notification centre, account, log out):
@@ -448,9 +461,13 @@ public static class Scenes
 		// DebugLogScreenPTW.AddLog (001:38) Colores[(int)TipodeLog]: one colour per member (every CintaMain.AddLog)
 		EngineHost.SetField("DebugLogScreenPTW.Colores", Colores(Miembros<TipodeLog>()));
 		// MaterialesyShadersController.DameMaterial (005) falls back to the system material "default_prototype"
-		// (MaterialesSystema); without one it recurses for ever
-		EngineHost.SetField("MaterialesyShadersController.MaterialesSystema", new System.Collections.Generic.List<MaterialesMeshPTW> {
-			new MaterialesMeshPTW { Material = new Material(Shader.Find("Standard")) { name = "default_prototype" }, MaterialData = new MaterialItemData() } });
+		// (MaterialesSystema); without one it recurses for ever. The material is the project's asset (one per process); the
+		// entry is new at each scene load, as the scene file's is (an entry given as object[]): the program keeps its working
+		// state in it (MaterialesyShadersController.Main :185 SetName, MaterialesMeshPTW.Main 005 MIMENIX:56-62 replaces its
+		// Material by a copy and keeps the one it had as MaterialSistemaOriginal), so a shared entry carried one test's scene's
+		// copy (and any rename of it) into every later scene's
+		var defaultPrototype = new Material(Shader.Find("Standard")) { name = "default_prototype" };
+		EngineHost.SetField("MaterialesyShadersController.MaterialesSystema", new object[] { new { Material = defaultPrototype } });
 		// the selection outline materials (HelperCache.SiluetaMaterial, CintaMain .3:354; _WireFrame, MaterialesyShadersController:168)
 		// have their own outline shaders: ColliderControllerPTW.UpdateMaterialesOriginales (001:658-659) drops from an object's
 		// materials those with the outline shaders (as blank placeholders they had the scene materials' "Standard": a selected
@@ -610,6 +627,10 @@ public static class Scenes
 			"WelriRex/PortalHasta=Knife.Portal.PortalView", "WelriRex/PortalHasta=Knife.Portal.PortalView/PortalHastaExit=PortalTransitPTW+BoxCollider",
 			"WelriRex/PortalHasta=Knife.Portal.PortalView/PortalHastaMesh=Knife.Portal.PortalMesh+MeshFilter+MeshRenderer",
 			"WelriRex/PortalHastaOptimization=Knife.Portal.PortalOptimization");
+		// each exit field its own side's transit, dragged in by name (else both get the first transit below WelriRex, and
+		// PortalHastaTransit_Entrado 001:96, the return trip, never runs)
+		EngineHost.SetField("WelriRex.PortalDesdeExit", typeof(PortalTransitPTW));
+		EngineHost.SetField("WelriRex.PortalHastaExit", typeof(PortalTransitPTW));
 		// set at run time: the far side's holder (WelriRex.SetPortal2, CargarPortal 005:415), the cameras (WelriRex.Init 001),
 		// the exits' own exit and lock (an exit has none: PortalTransitPTW.SoySalida)
 		foreach (var f in new[] { "WelriRex.Portal2Transform", "PortalView.playerCamera", "PortalOptimization.cullCamera",

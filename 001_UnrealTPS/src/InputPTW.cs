@@ -1,7 +1,13 @@
 // The author's own code, missing from the tree, written from its callers: InputPTW, the program's input
 // facade over UnityEngine.Input, with a focus "module": while a panel has called SetModuloActivo(its
-// name), keys asked for with another module name are not seen (ReleaseModuloActivo gives the focus
-// back). Also the cursor switches (CursorActivar/CursorDesactivar/CursorSwich and the
+// name), keys asked for with another module name are not seen; "" is nobody: every module's keys are
+// seen (the panels give the focus back with SetModuloActivo() / ReleaseModuloActivo, and the editor
+// keeps its keys, CintaMain .9:458); a key asked with "" is a global key, seen whoever holds the focus
+// (the editor's own "" keys while it holds it, PanelTipoSelectorController:566, CintaMain .9:449; its
+// Escape and M while the script editor holds it, .9:393); in play (IsPlayingPresentacion) the keyboard
+// is the player's: no focus hides a key (nothing gives the vehicles the focus, PlaneMovement:164,
+// VehicleController_PTW:563, and the editor keeps its own from its Init, CintaMain .3:289, through
+// Play_Click). Also the cursor switches (CursorActivar/CursorDesactivar/CursorSwich and the
 // CursorVisibleChange event), the weapon-number keys and the camera-offset keys. CursorPTW wraps the
 // engine's Cursor; MouseButtonPTW names the mouse buttons.
 using System;
@@ -54,13 +60,13 @@ public static class InputPTW
 	private static bool Permitido(string Modulo, bool CualquierModulo, bool ComprobarInputField)
 	{
 		if (ComprobarInputField && EsInputFieldCurrentSelectedObject) return false;
-		return CualquierModulo || ModuloActivo == (Modulo ?? "");
+		return CualquierModulo || string.IsNullOrEmpty(Modulo) || ModuloActivo == "" || ModuloActivo == Modulo || HelperCache.IsPlayingPresentacion;
 	}
 	#endregion
 
 	#region Teclas
 	/// <summary>
-	/// La tecla se ha pulsado en este frame y el módulo tiene el foco (o CualquierModulo).
+	/// La tecla se ha pulsado en este frame y el módulo tiene el foco, nadie lo tiene, la tecla es global ("") o se juega (o CualquierModulo).
 	/// ComprobarInputField: no cuenta mientras se escribe en un campo de texto.
 	/// </summary>
 	public static bool GetKeyDown(KeyCode Tecla, string Modulo = "", bool CualquierModulo = false, bool ComprobarInputField = false)
@@ -68,7 +74,7 @@ public static class InputPTW
 		return Input.GetKeyDown(Tecla) && Permitido(Modulo, CualquierModulo, ComprobarInputField);
 	}
 
-	/// <summary>La tecla está pulsada y el módulo tiene el foco (o CualquierModulo).</summary>
+	/// <summary>La tecla está pulsada y el módulo tiene el foco, nadie lo tiene, la tecla es global ("") o se juega (o CualquierModulo).</summary>
 	public static bool GetKey(KeyCode Tecla, string Modulo = "", bool CualquierModulo = false, bool ComprobarInputField = false)
 	{
 		return Input.GetKey(Tecla) && Permitido(Modulo, CualquierModulo, ComprobarInputField);

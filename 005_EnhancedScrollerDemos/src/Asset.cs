@@ -146,6 +146,8 @@ public class Asset : AssetBase
 			VerticePivot = Controller.VerticesPivot;
 			if (VerticePivot0 == null) VerticePivot0 = Controller.VerticesPivot;
 		}
+		// el vértice rojo de la animación (el espacio de las keys del path, Key.cs:351) es el del controlador
+		if (VerticeAnimacion_Rojo == null) VerticeAnimacion_Rojo = Controller.VerticeAnimacion_Rojo;
 	}
 
 	/// <summary>
@@ -160,6 +162,11 @@ public class Asset : AssetBase
 	{
 		DrawPoligonPTW_Controller Controller = DrawPoligonPTW_Controller;
 		if (_GameObject == null || Controller == null) return;
+		// A ProBuilder mesh gets its runtime side (type, collider, portal) here: its form and the loader find it
+		// (Pb_ObjectPropiedadesController.Init 005:44, CintaMain .17:158 DameController<pb_ObjectController>()), and
+		// pb_ObjectController.Init (005:336) takes the object and this asset.
+		if (_GameObject.GetComponent<ProBuilder2.Common.pb_Object>() != null && _GameObject.GetComponent<pb_ObjectController>() == null)
+			_GameObject.AddComponent<pb_ObjectController>().Init(_GameObject, this);
 		ControllerAssets[] Controllers = _GameObject.GetComponentsInChildren<ControllerAssets>(true);
 		for (int i = 0; i < Controllers.Length; i++)
 		{
@@ -316,6 +323,20 @@ public class Asset : AssetBase
 		return escala;
 	}
 
+	/// <summary>
+	/// El giro del formulario de rotación (RotationController.ToPath): local o global según el gizmo, y guardado en la
+	/// subkey de giro del path activo en el cursor del path (como ScaleController guarda el de LocalScaleActiva).
+	/// </summary>
+	internal override CLocalRotation SetRotationFromRotation(Vector3 EulerAngles, bool LocalRotation)
+	{
+		if (!SepuedeRotar) return null;
+		if (LocalRotation) LocalEulerRotation = EulerAngles;
+		else EulerRotation = EulerAngles;
+		CLocalRotation Rotacion = PathActivo.LocalRotationActivaAndModify();
+		Rotacion.LocalRotation = GetLocalRotation();
+		return Rotacion;
+	}
+
 	/// <summary>Cuánto se ha movido desde que empezó el arrastre (cero si no se arrastra).</summary>
 	public Vector3 DeltaPosition
 	{
@@ -443,6 +464,13 @@ public class Asset : AssetBase
 				LocalPosition = key.VerticeAnimacion != null ? key.VerticeAnimacion.InverseTransformPoint(Posicion) : Posicion;
 			}
 		}
+		// Giro y escala van en sus propias subkeys (SubKeys.LocalRotations / LocalScales); en un path LookAt el giro es
+		// del LookAt salvo con FollowLookAt (como cuenta DameTodosLosSubkeys).
+		Path.SubKeys.LocalRotations.Update(porcentaje, false, Path);
+		if (Path.SubKeys.LocalRotations.Modificado && (!Path.LookAt || Path.FollowLookAt) && (RotationTransformada ?? PositionTransformada) != null)
+			(RotationTransformada ?? PositionTransformada).localRotation = Path.SubKeys.LocalRotations.InterpoladoValor.LocalRotation;
+		Path.SubKeys.LocalScales.Update(Objeto2D, porcentaje, false, Path);
+		if (Path.SubKeys.LocalScales.Modificado) LocalScale = Path.SubKeys.LocalScales.InterpoladoValor.Value;
 		List<TipoPropiedadObjeto> Propiedades = new List<TipoPropiedadObjeto>();
 		List<Propiedad_BasePTW> Subkeys = Path.SubKeys.PropsObj.items;
 		for (int i = 0; i < Subkeys.Count; i++)
@@ -497,10 +525,12 @@ public class Asset : AssetBase
 	#endregion
 
 	#region Modos
-	/// <summary>Un frame del objeto: mira a su objetivo si lo tiene.</summary>
+	/// <summary>
+	/// Un frame del objeto activo (CintaMain.Update). No mira a PositionLookAt: ningún código lo pone (se queda en
+	/// (0,0,0), que no es el nulo de UpdateLookAt) y el objeto activo giraba cada frame hacia el origen del mundo.
+	/// </summary>
 	internal void UpdatePTW(bool MovidaCamara)
 	{
-		if (PositionTransformada != null) UpdateLookAt();
 	}
 
 	/// <summary>Al entrar o salir de la reproducción de un Six se guarda o se olvida el porcentaje de partida.</summary>

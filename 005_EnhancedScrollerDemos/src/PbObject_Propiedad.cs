@@ -29,6 +29,11 @@ public class PbObject_Propiedad : PropiedadObjetoPTW
         pb_ObjectController C= (pb_ObjectController)Asset.ControllerAsset;
         C.FromAsset(this);
     }
+
+    public override void AplicarTo(GameObject Objeto)
+    {
+        Objeto.GetComponent<pb_ObjectController>().AplicarTo(this);
+    }
     public override StringBuilder ToXML()
     {
         var P = new PTW_XML();

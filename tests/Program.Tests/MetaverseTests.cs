@@ -23,11 +23,6 @@ public class MetaverseTests
 	{
 		usuario = Game.LogIn();
 		var editor = Game.NewExperience();
-		// the terrain hidden (the toolbar's hide-environment toggle, saved with the scene, OEnv): a scene with terrain joins at the
-		// end of its terrain's rebuild (CintaMain .4:584, FinalizadoEnviroment), which the terrain kit's stand-in never reports
-		// (its ThreadWorker queue stays empty: the rebuild is done at once); with it hidden the load's end joins at once (.4:587-591)
-		editor.OcultarEnviroment.isOn = true;
-		editor.Showenviroment_click();
 		string nombre = "mundo" + Guid.NewGuid().ToString("N").Substring(0, 8);
 		Ologin.RecienteItem_Data.NombreSixCaption = nombre;
 		var datos = Game.Save(editor);
@@ -104,9 +99,15 @@ public class MetaverseTests
 		try
 		{
 			var metaverso = Abrir(nombre);
+			// the scene has its terrain (shown): the load's end joins once the terrain's rebuild is done (CintaMain .4:579-584,
+			// FinalizadoEnviroment), and the terrain editor knows the load is over (VoxelandController :1334)
+			Assert.False(helperPTW.CintaMain_MeshEditor.OcultarEnviroment.isOn);
 			Assert.True(Game.Until(() => Conectado(metaverso, puerto), 120));
 			Assert.True(HelperNetWork.FromMetaverse);
 			Assert.True(HelperNetWork.ConectadoaLobby_o_Metaverso);
+			Assert.False(helperPTW.CreandoEnviromentInicial);
+			Assert.False((bool)typeof(VoxelandController).GetField("CargandoyCreandoEnviroment", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.GetValue(Game.Find<VoxelandController>()));
 		}
 		finally
 		{

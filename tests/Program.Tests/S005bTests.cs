@@ -456,7 +456,10 @@ public class S005bTests
 	[Fact]
 	public void AutoplayPauseMenu_ResumeClosesThePanel()
 	{
-		Game.Start(30);
+		// the menu pauses a play: the played rig is the active player it hides and shows again (Hide 005:235)
+		Game.LogIn();
+		Game.NewExperience().Play_Click(false);
+		EngineHost.Run(10);
 		var menu = Game.Find<PanelOpcionesModoAutoPlayController>();
 		menu.Show();
 		Assert.True(menu.gameObject.activeSelf);

@@ -91,8 +91,7 @@ public class ShotTests
 	// ExplosionEvent (AnimacionesAnim3d_Controller -> PlaneMovementAnimacionesController -> PlaneMovement / HelicopterController)
 	// -> its player controller makes the explosion there (ExplosionesSystemController.CrearExplosion 11). Released: the gun is off.
 	// The key is read for the vehicle's own input module (InputPTW.GetKey(KeyCode.Z, name), PlaneMovement:164,
-	// HelicopterController:91) and no code of the tree gives the vehicle the keyboard focus in play (the editor keeps it,
-	// CintaMain .3:289): the test gives it (InputPTW.SetModuloActivo(its name)) and takes it back.
+	// HelicopterController:91) while the editor keeps the keyboard focus (CintaMain .3:289): in play no focus hides a key.
 	static void AmetralladoraDispara(TipoControllerPlayer tipo)
 	{
 		Game.LogIn();
@@ -120,7 +119,6 @@ public class ShotTests
 		if (avion != null) avion.ExplosionEvent += enAvion; else helicoptero.ExplosionEvent += enHelicoptero;
 		try
 		{
-			InputPTW.SetModuloActivo(vehiculo.name);
 			EngineHost.PressKey(KeyCode.Z);
 			Assert.True(Game.Until(() => ametralladora.gameObject.activeSelf, 30));
 			Assert.Equal(antes, explosiones.ExplosionesActivas.Count);
@@ -136,7 +134,6 @@ public class ShotTests
 		finally
 		{
 			EngineHost.ReleaseKey(KeyCode.Z);
-			InputPTW.SetModuloActivo(editor.name);
 			if (avion != null) avion.ExplosionEvent -= enAvion; else helicoptero.ExplosionEvent -= enHelicoptero;
 		}
 		Escape();

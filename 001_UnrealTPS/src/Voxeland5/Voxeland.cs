@@ -2,7 +2,8 @@
 // data (Voxeland5.Data), type lists, chunks, brush and the author's additions (Modificado, RecordUndoPTW,
 // VoxelGrassPTW). Alter digs/adds/replaces/smooths the blocks within the brush for real (with undo
 // records), PointOut finds the block a ray hits by stepping through the data, Generate fills the
-// terrain from the generator. Plain: no meshes are built (chunks only get Rebuild calls).
+// terrain from the generator. Plain: no meshes are built (chunks only get Rebuild calls, Rebuild's by a job of the
+// ThreadWorker queue a few frames later).
 // Written from the scripts' calls.
 using System;
 using UnityEngine;
@@ -62,10 +63,17 @@ namespace Voxeland5
             if (rebuild) Rebuild();
         }
 
+        /// <summary>Rebuilds every chunk: a job of the worker queue, applied a few frames later (the scripts wait for the queue
+        /// to empty: EnviromentPTW_Controller.FixedUpdate/RegenerandoUpdate 001:584-611, the load's end CintaMain .4:584).</summary>
         public void Rebuild()
         {
-            foreach (var c in chunks.All()) if (c != null) c.RebuildAll();
+            ThreadWorker.Start("Rebuild", this, () => { foreach (var c in chunks.All()) if (c != null) c.RebuildAll(); });
             OnRebuildEvent?.Invoke();
+        }
+
+        void OnDestroy()
+        {
+            ThreadWorker.Drop(this);
         }
 
         /// <summary>Changes the blocks in the brush around aim (up to maxHeight): dig empties them, add fills them

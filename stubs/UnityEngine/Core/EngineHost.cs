@@ -113,8 +113,8 @@ namespace UnityEngine
             if (action != null) s_Posted.Enqueue(action);
         }
 
-        // One frame: pending scene load; Start of new components; FixedUpdate; Update; coroutines (yield null, timed waits,
-        // async operations); Invoke timers; LateUpdate; the cameras' messages (Camera.SendFrameMessages); WaitForEndOfFrame coroutines; deferred destroys; time advances.
+        // One frame: pending scene load; Start of new components; FixedUpdate (each step then its trigger messages); Update;
+        // coroutines (yield null, timed waits, async operations); Invoke timers; LateUpdate; the cameras' messages (Camera.SendFrameMessages); WaitForEndOfFrame coroutines; deferred destroys; time advances.
         public static void Step()
         {
             s_MainThreadId = Thread.CurrentThread.ManagedThreadId;
@@ -138,6 +138,7 @@ namespace UnityEngine
                 try
                 {
                     EngineRuntime.RunMessage("FixedUpdate");
+                    PhysicsTriggers.Step();
                     Coroutines.RunPhase(Coroutines.WaitKind.FixedUpdate);
                 }
                 finally { Time.s_InFixedStep = false; }
@@ -189,6 +190,7 @@ namespace UnityEngine
         public static void Reset()
         {
             SceneLoader.Clear();
+            PhysicsTriggers.Clear();
             Coroutines.Clear();
             Invokes.Clear();
             EngineRuntime.ResetAll();

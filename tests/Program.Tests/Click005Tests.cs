@@ -1,0 +1,41 @@
+// Issue 8, part 005-b: a left click in the mesh editor (wave 6, click005).
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class Click005Tests
+{
+	// A left click in the empty 3D view of a new experience, with the exceptions the frames log meanwhile.
+	static List<string> ClickEnElVacio()
+	{
+		var excepciones = new List<string>();
+		Application.LogCallback anotar = (mensaje, pila, tipo) => { if (tipo == LogType.Exception) lock (excepciones) excepciones.Add(mensaje + "\n" + pila); };
+		Application.logMessageReceived += anotar;
+		try
+		{
+			EngineHost.SetMousePosition(new Vector3(5, 5, 0));
+			EngineHost.Run(2);
+			EngineHost.PressMouseButton(0);
+			EngineHost.Step();
+			EngineHost.ReleaseMouseButton(0);
+			EngineHost.Run(3);
+		}
+		finally
+		{
+			Application.logMessageReceived -= anotar;
+		}
+		return excepciones;
+	}
+
+	// The floor-plan generator is closed until "draw polygon" opens it (PoligonGeneratorController.Init 005:197): its Update
+	// (005:1016), which reads what Init sets, runs no frame before, so a left click in the editor logs no exception.
+	[Fact]
+	public void LeftClickInTheEditor_LogsNoException()
+	{
+		Game.LogIn();
+		Game.NewExperience();
+		EngineHost.Run(5);
+		Assert.False(Game.Find<PoligonGeneratorController>().gameObject.activeSelf);
+		Assert.Empty(ClickEnElVacio());
+	}
+}
