@@ -396,6 +396,14 @@ public static class Scenes
 		var prefab = formulario as EngineHost.PrefabPaths ?? EngineHost.Prefab("!" + formulario);
 		return new { TipoPropiedad = tipo, Nombre = nombre, ColorPropiedad = color, FormularioPrefab = prefab, MultiSeleccionable = multi };
 	}
+	// A transform form's prefab (PositionController.Position, RotationController.Rotation, ScaleController.Scale): its
+	// PanelVectorController with one spinner per axis, each on its own object (PanelVectorController.Value 001:72 reads
+	// X.Value, Y.Value, Z.Value; Awake 001:131-133 subscribes to each axis' ValorModificadoEvent)
+	static EngineHost.PrefabPaths FormaVector(string script, string campo)
+	{
+		string v = "!" + script + "/" + campo + "=PanelVectorController";
+		return EngineHost.Prefab(v, v + "/X=SpinnerFloatPTW", v + "/Y=SpinnerFloatPTW", v + "/Z=SpinnerFloatPTW");
+	}
 	static Color[] Colores(int n)
 	{
 		var c = new Color[n];
@@ -996,9 +1004,9 @@ public static class Scenes
 		// reads (DameSubKeyActiva(TipoPropiedadObjeto.X) / its Init); the camera form is the scene's one (CinemaChineCorePTW.
 		// camaraMagicaPropiedadesController, CinemachinePTW.FormularioPropieades refer to it)
 		EngineHost.SetField("FormularioPropiedadesController.PropiedadesAssets", new object[] {
-			Propiedad(TipoPropiedadObjeto.LocalPosition, "Position", "PositionController", true),
-			Propiedad(TipoPropiedadObjeto.LocalRotation, "Rotation", "RotationController", true),
-			Propiedad(TipoPropiedadObjeto.LocalScale, "Scale", "ScaleController", true),
+			Propiedad(TipoPropiedadObjeto.LocalPosition, "Position", FormaVector("PositionController", "Position"), true),
+			Propiedad(TipoPropiedadObjeto.LocalRotation, "Rotation", FormaVector("RotationController", "Rotation"), true),
+			Propiedad(TipoPropiedadObjeto.LocalScale, "Scale", FormaVector("ScaleController", "Scale"), true),
 			Propiedad(TipoPropiedadObjeto.FocalsCamera, "Focus", "FocalsCamera"),
 			Propiedad(TipoPropiedadObjeto.FXyLuces, "FX and lights", "FiltrosyLucesPropiedadesController"),
 			// the morph character's form (CargarPanelMorph 005:95 PanelMorph3d_Controller.Init) and its panel's parts: the morph rows'

@@ -211,7 +211,7 @@ public enum MMtype
     MMMolecular,
     MMMultiMolecular,
     MMEselAssetdelaEscena,
-    Unity3d, MM,
+    Unity3d = Atomico, MM = 5, // Unity3d: the store's unity3d bundle kind, mm 0 (AssetStoreController 1338, 1403; the bundle request of LoadMeshMakerFile 760, 867)
 }
 
 public enum ParametroMotionTipoVariable

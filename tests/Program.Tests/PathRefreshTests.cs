@@ -63,9 +63,9 @@ public class PathRefreshTests
 		Teclear(panel, TipoPropiedadObjeto.LocalScale, 3f);
 		Assert.Equal(2, path.SubKeys.LocalRotations.items.Count);
 		Assert.Equal(2, path.SubKeys.LocalScales.items.Count);
-		// the turn the form wrote into the key at 1 (the scene's rotation form has one spinner for its three fields: the
-		// typed value turns all three axes)
+		// the turn the form wrote into the key at 1: its Y field alone, about Y only (each axis its own spinner)
 		Quaternion giro = ((CLocalRotation)path.SubKeys.LocalRotations.items[1]).LocalRotation;
+		Assert.Equal(0f, Quaternion.Angle(Quaternion.Euler(0, 90, 0), giro), 1);
 		float angulo = Quaternion.Angle(Quaternion.identity, giro);
 		Assert.True(angulo > 45f, "key's turn " + angulo);
 		Cursor(editor, 0.5f);
@@ -79,6 +79,7 @@ public class PathRefreshTests
 		Cursor(editor, 1f);
 		Assert.Equal(0f, Quaternion.Angle(giro, asset.GetLocalRotation()), 0);
 		Assert.Equal(3f, asset.GetLocalScale().y, 3);
+		Assert.Equal(1f, asset.GetLocalScale().x, 3);
 		Assert.Equal(10f, asset.LocalPosition.x, 3);
 	}
 
