@@ -20,6 +20,20 @@ public class Canvas2DTests
 		return editor;
 	}
 
+	// A picture added with the 2D editor on that empty page, with its picture from the page's photo bank; the editor shows
+	// the photo's option panel.
+	internal static (SIX2D_EditorController, Asset2DFoto) FotoEnLaPagina()
+	{
+		var editor = Editor2D();
+		editor.AddFoto_Click();
+		var foto = (Asset2DFoto)Canvas2DController.Assets2D.Last();
+		var imagen = SIX2D.BancoFotos.DameTexturaPTW(new Texture2D(8, 8), foto.gameObject, foto.IDAsset, "", true);
+		imagen.Name = "cuadro" + foto.IDAsset + ".png";
+		foto.Foto = imagen;
+		EngineHost.Run(2);
+		return (editor, foto);
+	}
+
 	// The page left as its user leaves it: the 2D editor's exit (editing off: Canvas2DController.EditMode, a static of the
 	// program, back to false for later tests) and the page emptied.
 	static void Cerrar(SIX2D_EditorController editor)
@@ -160,14 +174,7 @@ public class Canvas2DTests
 	[Fact]
 	public void PhotoOptions_ZoomAndReset()
 	{
-		var editor = Editor2D();
-		editor.AddFoto_Click();
-		var foto = (Asset2DFoto)Canvas2DController.Assets2D.Last();
-		// its picture, from the page's photo bank
-		var imagen = SIX2D.BancoFotos.DameTexturaPTW(new Texture2D(8, 8), foto.gameObject, foto.IDAsset, "", true);
-		imagen.Name = "cuadro" + foto.IDAsset + ".png";
-		foto.Foto = imagen;
-		EngineHost.Run(2);
+		var (editor, foto) = FotoEnLaPagina();
 		var panel = editor.OpcionesAssets2D.OpcionesFoto;
 		int undos = SIX2D.Canvas2D.Undos.Undos.Count;
 		panel.Zoom.value = 0.5f;

@@ -13,10 +13,7 @@ public class CarTests
 	{
 		Game.LogIn();
 		var editor = Game.NewExperience();
-		editor.TipoControllerPlayerDropDonw.value = (int)TipoControllerPlayer.Coche;
-		editor.TipoControllerPlayerDropDonw_Change();
-		editor.Play_Click(false);
-		EngineHost.Run(10);
+		PlayModeTests.Jugar(editor, TipoControllerPlayer.Coche);
 		var coche = editor.Players[(int)TipoControllerPlayer.Coche].GetComponent<VehicleController_PTW>();
 		var luces = coche.GetComponent<VehicleLuces>();
 		Assert.True(coche.isActiveAndEnabled);

@@ -6,16 +6,6 @@ using Xunit;
 
 public class FlyingTests
 {
-	// The editor's Play with the player kind picked in its dropdown (as PlayModeTests does), then a few frames.
-	static PlayersControllersCam Jugar(CintaMain_MeshEditor editor, TipoControllerPlayer tipo)
-	{
-		editor.TipoControllerPlayerDropDonw.value = (int)tipo;
-		editor.TipoControllerPlayerDropDonw_Change();
-		editor.Play_Click(false);
-		EngineHost.Run(10);
-		return Game.Find<PlayersControllersCam>();
-	}
-
 	// A key held down for the given frames.
 	static void Mantener(KeyCode tecla, int frames)
 	{
@@ -33,7 +23,7 @@ public class FlyingTests
 	{
 		Game.LogIn();
 		var editor = Game.NewExperience();
-		var players = Jugar(editor, TipoControllerPlayer.Avion);
+		var players = PlayModeTests.Jugar(editor, TipoControllerPlayer.Avion);
 		var avion = editor.Players[2].GetComponent<PlaneMovement>();
 		Assert.True(players.PlayerAvion.isActiveAndEnabled);
 		Assert.True(avion.Actualspeed < 0.01f);

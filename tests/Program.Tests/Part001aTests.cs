@@ -49,24 +49,6 @@ public class Part001aTests
 		Assert.Equal(grupo.CaptionPanel.rect.height, grupo.GetComponent<RectTransform>().sizeDelta.y);
 	}
 
-	// A picture element on an empty page of the scene's 2D editor (as Canvas2DTests: the page's element lists and the photo
-	// bank are statics, emptied first), with its picture from the page's photo bank; the editor shows the photo's option panel.
-	static (SIX2D_EditorController, Asset2DFoto) FotoEnLaPagina()
-	{
-		Game.Start(30);
-		Game.Find<Canvas2DSIX>().Dispose();
-		SIX2D.BancoFotos.Dispose();
-		var editor = Game.Find<SIX2D_EditorController>();
-		editor.Init("<Canvas2D></Canvas2D>");
-		editor.AddFoto_Click();
-		var foto = (Asset2DFoto)Canvas2DController.Assets2D.Last();
-		var imagen = SIX2D.BancoFotos.DameTexturaPTW(new Texture2D(8, 8), foto.gameObject, foto.IDAsset, "", true);
-		imagen.Name = "cuadro" + foto.IDAsset + ".png";
-		foto.Foto = imagen;
-		EngineHost.Run(2);
-		return (editor, foto);
-	}
-
 	// The page left as its user leaves it (editing off: Canvas2DController.EditMode is a static), emptied.
 	static void CerrarPagina(SIX2D_EditorController editor)
 	{
@@ -88,7 +70,7 @@ public class Part001aTests
 	[Fact]
 	public void PhotoFilterList_AddMoveSwitchOffAndDelete()
 	{
-		var (editor, foto) = FotoEnLaPagina();
+		var (editor, foto) = Canvas2DTests.FotoEnLaPagina();
 		var lista = editor.OpcionesAssets2D.OpcionesFoto.Filtros;
 		Assert.True(lista.isActiveAndEnabled);
 		AddFiltro(lista, "SuperComputer");
@@ -115,7 +97,7 @@ public class Part001aTests
 	[Fact]
 	public void PhotoFilterForm_SliderSetsTheFilterAndItsSavedValue()
 	{
-		var (editor, foto) = FotoEnLaPagina();
+		var (editor, foto) = Canvas2DTests.FotoEnLaPagina();
 		var opciones = editor.OpcionesAssets2D.OpcionesFoto;
 		var fila = AddFiltro(opciones.Filtros, "SuperComputer");
 		fila.Propiedades_Click();

@@ -83,19 +83,10 @@ public class Part001bTests
 	[Fact]
 	public void PhotoTransition_ThePanelsTransitionShowsThroughItsBlendShader()
 	{
-		Game.Start(30);
-		Game.Find<Canvas2DSIX>().Dispose();
-		SIX2D.BancoFotos.Dispose();
-		var editor = Game.Find<SIX2D_EditorController>();
-		editor.Init("<Canvas2D></Canvas2D>");
+		var (editor, foto) = Canvas2DTests.FotoEnLaPagina();
 		try
 		{
-			editor.AddFoto_Click();
-			var foto = (Asset2DFoto)Canvas2DController.Assets2D.Last();
-			var imagen = SIX2D.BancoFotos.DameTexturaPTW(new Texture2D(8, 8), foto.gameObject, foto.IDAsset, "", true);
-			imagen.Name = "cuadro" + foto.IDAsset + ".png";
-			foto.Foto = imagen;
-			EngineHost.Run(2);
+			var imagen = foto.Foto;
 			var panel = editor.OpcionesAssets2D.OpcionesFoto;
 			var pantalla = foto.FotosFiltros.PhotoshopRealTimeController.ScreenImage;
 			panel.CortinillaSelector.value = (int)PhotoshopRealTimeController.BlendShadersPTW_Type.CircleShader + 1;

@@ -59,7 +59,7 @@ public class PlayModeTests
 		Assert.Same(camara, Camera.main);
 	}
 	// The player kind chosen in the editor's dropdown (its change handler moves the player gizmo, CintaMain .3:598), then Play.
-	static PlayersControllersCam Jugar(CintaMain_MeshEditor editor, TipoControllerPlayer tipo)
+	internal static PlayersControllersCam Jugar(CintaMain_MeshEditor editor, TipoControllerPlayer tipo)
 	{
 		editor.TipoControllerPlayerDropDonw.value = (int)tipo;
 		editor.TipoControllerPlayerDropDonw_Change();

@@ -40,11 +40,7 @@ public class ShotTests
 		Assert.True(Game.Until(() => metaverso.MiAvatarSyncController != null, 20));
 		var editor = Game.NewExperience();
 		var caja = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
-		editor.TipoControllerPlayerDropDonw.value = (int)TipoControllerPlayer.TerceraPersona;
-		editor.TipoControllerPlayerDropDonw_Change();
-		editor.Play_Click(false);
-		EngineHost.Run(10);
-		var tps = Game.Find<PlayersControllersCam>().PlayerTPS;
+		var tps = PlayModeTests.Jugar(editor, TipoControllerPlayer.TerceraPersona).PlayerTPS;
 		var avatar = metaverso.MiAvatarSyncController.AvatarObject.transform;
 		Assert.Same(avatar, tps.Target);
 		var explosiones = Game.Find<ExplosionesSystemController>();
@@ -97,10 +93,7 @@ public class ShotTests
 		Game.LogIn();
 		var editor = Game.NewExperience();
 		var caja = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
-		editor.TipoControllerPlayerDropDonw.value = (int)tipo;
-		editor.TipoControllerPlayerDropDonw_Change();
-		editor.Play_Click(false);
-		EngineHost.Run(10);
+		PlayModeTests.Jugar(editor, tipo);
 		var vehiculo = editor.Players[(int)tipo];
 		var ametralladora = vehiculo.GetComponentInChildren<Balas_Controller>(true);
 		Assert.False(ametralladora.gameObject.activeSelf);
