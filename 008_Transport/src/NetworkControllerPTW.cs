@@ -608,8 +608,10 @@ public class NetworkControllerPTW : MonoBehaviour
                 break;
         }
         // The mode is reset before ExitLobbyServer and ClosedLobbyEvent run, so their handlers see
-        // Nodefinido and the update loops stop doing role work.
+        // Nodefinido and the update loops stop doing role work; nothing is sent on the released
+        // channels until Init opens new ones.
         ConectAs = TipoNetCoreConexion.Nodefinido;
+        Inicializado = false;
 
         HelperNetWork.ExitLobbyServer();
         ClosedLobbyEvent?.Invoke();

@@ -779,7 +779,8 @@ public class S008Tests
 	}
 
 	// lobby-create-join (Disconnect) + network-session-controller (CloseLobby): the host closes the lobby after the
-	// confirmation box: the farewell goes out, the channels are closed and the web server is told the user left the lobby.
+	// confirmation box: the farewell goes out, the channels are closed and the web server is told the user left the lobby;
+	// nothing is sent on the closed channels in the seconds after (no exception is logged).
 	[Fact]
 	public void CerrarElLobby()
 	{
@@ -791,6 +792,9 @@ public class S008Tests
 		nc.ClosedLobbyEvent += () => cerrado = true;
 		HelperNetWork.SinArgumentosDelegate salida = () => avisado = true;
 		HelperNetWork.ExitLobbyOK += salida;
+		var excepciones = new List<string>();
+		Application.LogCallback anotar = (m, pila, tipo) => { if (tipo == LogType.Exception) lock (excepciones) excepciones.Add(m + "\n" + pila); };
+		Application.logMessageReceived += anotar;
 		try
 		{
 			metaverso.LobbyManager.Disconnect_Click();
@@ -798,10 +802,13 @@ public class S008Tests
 			Assert.True(Esperar(() => cerrado && avisado, otro));
 			Assert.False(HelperNetWork.ConectadoaLobby_o_Metaverso);
 			Assert.Equal(TipoNetCoreConexion.Nodefinido, nc.ConectAs);
+			Frames(180);
+			lock (excepciones) Assert.True(excepciones.Count == 0, string.Join("\n", excepciones.Take(2)));
 		}
 		finally
 		{
 			HelperNetWork.ExitLobbyOK -= salida;
+			Application.logMessageReceived -= anotar;
 		}
 	}
 
