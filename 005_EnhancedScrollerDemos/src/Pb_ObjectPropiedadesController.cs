@@ -150,7 +150,8 @@ public class Pb_ObjectPropiedadesController : PropiedadesFormularioController
     {        
         Controller.ShareLink = helperPTW.ShareLinkLiteCopied;
         ShareLink.text = helperPTW.ShareLinkLiteCopied;
-        CheckShareLink();
+        // ToPath saves the link to the property and then refreshes the form, which checks it.
+        ToPath();
     }
 
     /// <summary>

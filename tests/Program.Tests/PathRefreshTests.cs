@@ -104,7 +104,7 @@ public class PathRefreshTests
 	}
 
 	// The general cursor dragged to v, as its user drags it.
-	static void Cursor(CintaMain_MeshEditor editor, float v)
+	internal static void Cursor(CintaMain_MeshEditor editor, float v)
 	{
 		editor.Cursor_BeguiDrag();
 		editor.CursorGeneral.value = v;

@@ -792,9 +792,6 @@ public class S008Tests
 		nc.ClosedLobbyEvent += () => cerrado = true;
 		HelperNetWork.SinArgumentosDelegate salida = () => avisado = true;
 		HelperNetWork.ExitLobbyOK += salida;
-		var excepciones = new List<string>();
-		Application.LogCallback anotar = (m, pila, tipo) => { if (tipo == LogType.Exception) lock (excepciones) excepciones.Add(m + "\n" + pila); };
-		Application.logMessageReceived += anotar;
 		try
 		{
 			metaverso.LobbyManager.Disconnect_Click();
@@ -802,13 +799,11 @@ public class S008Tests
 			Assert.True(Esperar(() => cerrado && avisado, otro));
 			Assert.False(HelperNetWork.ConectadoaLobby_o_Metaverso);
 			Assert.Equal(TipoNetCoreConexion.Nodefinido, nc.ConectAs);
-			Frames(180);
-			lock (excepciones) Assert.True(excepciones.Count == 0, string.Join("\n", excepciones.Take(2)));
+			Assert.Empty(LobbyAndPortalTests.Excepciones(() => Frames(180)));
 		}
 		finally
 		{
 			HelperNetWork.ExitLobbyOK -= salida;
-			Application.logMessageReceived -= anotar;
 		}
 	}
 

@@ -1,0 +1,80 @@
+// The share-link portal, the lobby's presentation and the sky's place, from the start as their user gets to them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LobbyAndPortalTests
+{
+	// The exceptions logged while the action runs (as Unity logs one thrown in a frame).
+	internal static List<string> Excepciones(Action accion)
+	{
+		var excepciones = new List<string>();
+		Application.LogCallback anotar = (m, pila, tipo) => { if (tipo == LogType.Exception) lock (excepciones) excepciones.Add(m + "\n" + pila); };
+		Application.logMessageReceived += anotar;
+		try
+		{
+			accion();
+		}
+		finally
+		{
+			Application.logMessageReceived -= anotar;
+		}
+		return excepciones;
+	}
+
+	// portal-to-six: a saved scene's share link, copied from its row in the recents window (its User tab, the scene's name
+	// searched), is pasted in a box's object form set to "Portal to SIX"; the form checks it with the web server (the OK mark),
+	// the path keeps it (Pb_ObjectPropiedadesController.PasteShareLink_Click -> ToPath), and when the timeline's cursor applies
+	// the path the box's portal holds it and shows the scene's cover (WelriRex.CargarFotoSIX); no exception is logged.
+	[Fact]
+	public void ShareLinkPortal_HoldsThePastedLinkOfASavedScene()
+	{
+		Game.LogIn();
+		Assert.Empty(Excepciones(() =>
+		{
+			var editor = Game.NewExperience();
+			var datos = Game.Save(editor);
+			editor.LoadAll_Click();
+			var recientes = Game.Find<RecientesController>();
+			var tabs = recientes.PanelMetaversesToggleController;
+			tabs.PublicMetaversos.Toggle.isOn = false;
+			tabs.PublicMetaversos.Value_Change();
+			tabs.UserMetaversos.Toggle.isOn = true;
+			recientes.NombreSIX.text = datos.NombreSixCaption;
+			tabs.UserMetaversos.Value_Change();
+			RecienteItemController fila = null;
+			Assert.True(Game.Until(() => (fila = recientes.Recientes.FirstOrDefault(x => x.gameObject.activeSelf
+				&& x.RecienteItem_Data?.IDSix1 == datos.IDSix1)) != null));
+			fila.CopyShareLinkLite_click();
+			recientes.Close_Click();
+			string enlace = ArgumentosSIX.ShareLinkLite(datos.IDusuario, datos.IDSix1);
+
+			// a box, its object form: the kind "Portal to SIX", applied when the cursor moves; the form opened again shows the
+			// link's panel
+			var caja = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
+			((Asset)caja.Asset).InitVertices();
+			editor.ObjetosSeleccionados.Add(caja);
+			var form = Assert.IsType<Pb_ObjectPropiedadesController>(EditorTests.Formulario(TipoPropiedadObjeto.pb_Oject, (Asset)caja.Asset));
+			form.TipoPb_Object.value = (int)TipoPbObject.PortaltoSIX;
+			form.TipoPb_Object_Change();
+			PathRefreshTests.Cursor(editor, 0);
+			Assert.Same(form, EditorTests.Formulario(TipoPropiedadObjeto.pb_Oject, (Asset)caja.Asset));
+			Assert.True(form.PanelPortalSIX.activeSelf);
+			form.PasteShareLink_Click();
+			Assert.True(Game.Until(() => form.ShareLinkOK.activeSelf, 10));
+			PathRefreshTests.Cursor(editor, 0);
+			var controlador = caja.Asset.DameController<pb_ObjectController>();
+			Assert.Equal(TipoPbObject.PortaltoSIX, controlador.Tipo);
+			Assert.Equal(enlace, controlador.ShareLink);
+			Assert.Equal(enlace, form.ShareLink.text);
+			var superficie = controlador.Portal.PortalDesdeMesh.GetComponent<Renderer>().material;
+			var portada = new Texture2D(2, 2);
+			string carpeta = ProgramServerStub.Estado.CarpetaEscena(datos.IDusuario.ToLong(), datos.IDSix1);
+			lock (Game.Server.Lock) portada.LoadImage(Game.Server.Estado.DameFichero(carpeta + datos.IDSix1 + ".jpg"));
+			Assert.True(Game.Until(() => superficie.mainTexture != null && superficie.mainTexture.width == portada.width
+				&& superficie.mainTexture.height == portada.height, 10));
+		}));
+	}
+}
