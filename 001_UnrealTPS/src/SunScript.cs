@@ -128,11 +128,14 @@ public class SunScript
 
 	/// <summary>
 	/// Calcula sol y luna para la fecha y hora y gira sus transformadas. false si la fecha no existe
-	/// (entonces no cambia nada).
+	/// o el lugar no está en la Tierra (latitud más allá de ±90, longitud más allá de ±180): entonces
+	/// no cambia nada.
 	/// </summary>
 	public bool UpdatePTW(Transform Sun, Transform RotacionLuna, Transform MoonRotacionIluminacion)
 	{
 		if (Month < 1 || Month > 12 || Year < 1 || Day < 1 || Day > DateTime.DaysInMonth(Year, Month))
+			return false;
+		if (!(Math.Abs(latitude) <= 90.0 && Math.Abs(longitude) <= 180.0))
 			return false;
 		if (hora < 0f) hora = 0f;
 		if (hora >= 24f) hora = 23.99f;

@@ -821,6 +821,27 @@ public class S001bTests
 		Assert.Equal("18:52", form.LengthDayTime.text);
 	}
 
+	// sky-weather-panels (the error path): a latitude of 123 is no place on Earth; "calculate" shows the error panel, the sky
+	// stays where it was and the form shows the sky's place again, with no exception logged.
+	[Fact]
+	public void SkyWeatherForm_APlaceOffTheEarthIsRefused()
+	{
+		Inicio();
+		Game.Find<FormularioPropiedadesController>().gameObject.SetActive(true);
+		var form = Game.Find<TiempoYClimaController>();
+		form.Show();
+		double latitud = EnviromentPTW.Cielo.SunMoon.latitud;
+		Assert.Empty(LobbyAndPortalTests.Excepciones(() =>
+		{
+			form.Latitud.text = "123";
+			form.ModificadaLatitud_Longitud();
+			form.Calcular_Click();
+		}));
+		Assert.True(form.PanelError.activeSelf);
+		Assert.Equal(latitud, EnviromentPTW.Cielo.SunMoon.latitud);
+		Assert.Equal(latitud.ToString(), form.Latitud.text);
+	}
+
 	// material-editor-panel: the materials list opens a material in the editor panel (name without its id); a new name
 	// goes back to the material with its id and is announced; closing hides the panel and lets the material go.
 	[Fact]
