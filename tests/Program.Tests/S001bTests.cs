@@ -803,12 +803,7 @@ public class S001bTests
 	[Fact]
 	public void SkyWeatherForm()
 	{
-		Inicio();
-		// the editor's properties form, shown, hands its scene references to the forms inside it (its Awake,
-		// HelperCache.ReferenciasExternas): the climate form's colour picker and expand container
-		Game.Find<FormularioPropiedadesController>().gameObject.SetActive(true);
-		var form = Game.Find<TiempoYClimaController>();
-		form.Show();
+		var form = FormularioDelClima();
 		Assert.Equal(EnviromentPTW.Cielo.SunMoon.latitud.ToString(), form.Latitud.text);
 		form.Latitud.text = "60";
 		form.Longitud.text = "10";
@@ -826,10 +821,7 @@ public class S001bTests
 	[Fact]
 	public void SkyWeatherForm_APlaceOffTheEarthIsRefused()
 	{
-		Inicio();
-		Game.Find<FormularioPropiedadesController>().gameObject.SetActive(true);
-		var form = Game.Find<TiempoYClimaController>();
-		form.Show();
+		var form = FormularioDelClima();
 		double latitud = EnviromentPTW.Cielo.SunMoon.latitud;
 		Assert.Empty(LobbyAndPortalTests.Excepciones(() =>
 		{
@@ -840,6 +832,17 @@ public class S001bTests
 		Assert.True(form.PanelError.activeSelf);
 		Assert.Equal(latitud, EnviromentPTW.Cielo.SunMoon.latitud);
 		Assert.Equal(latitud.ToString(), form.Latitud.text);
+	}
+
+	// The time and climate form shown: the editor's properties form, shown, hands its scene references to the forms inside it
+	// (its Awake, HelperCache.ReferenciasExternas): the climate form's colour picker and expand container.
+	static TiempoYClimaController FormularioDelClima()
+	{
+		Inicio();
+		Game.Find<FormularioPropiedadesController>().gameObject.SetActive(true);
+		var form = Game.Find<TiempoYClimaController>();
+		form.Show();
+		return form;
 	}
 
 	// material-editor-panel: the materials list opens a material in the editor panel (name without its id); a new name
