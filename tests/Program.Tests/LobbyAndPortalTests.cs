@@ -77,4 +77,63 @@ public class LobbyAndPortalTests
 				&& superficie.mainTexture.height == portada.height, 10));
 		}));
 	}
+
+	// sixpp-presentation (the master): in the host's lobby, the lobby window's presentation button opens the viewer as its master;
+	// "open pdf" takes the user's file from the file dialog (its pick: PROGRAM_FILE), uploads it and shows it; the master turns to
+	// the third page. Another player joining the presentation's channel then gets, within one sync interval, the master's sync:
+	// the document to download (the same bytes on the web server) at that page. No exception is logged. (One process: what
+	// bea's client receives is handed to the user's program as well, so she joins once the page is turned and reads the sync
+	// packets as her program would.)
+	[Fact]
+	public void PresentationAsMaster_TurnsPagesForAFollower()
+	{
+		var pdf = new System.Text.StringBuilder("%PDF-1.4\n1 0 obj << /Type /Pages /Count 3 >> endobj\n");
+		for (int i = 0; i < 3; i++) pdf.Append((i + 2) + " 0 obj << /Type /Page /Parent 1 0 R >> endobj\n");
+		string fichero = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N") + ".pdf");
+		System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(fichero));
+		System.IO.File.WriteAllText(fichero, pdf.ToString());
+		var metaverso = S008Tests.CrearLobbyLocal();
+		var visor = metaverso.SIXPPEditorController;
+		var otro = S008Tests.Cliente(metaverso.LobbyManager.LobbyConexion.Puerto.ToINT(), 7, "bea", 77);
+		var sincronizaciones = new List<SIXPPSync>();
+		Assert.Empty(Excepciones(() =>
+		{
+			Environment.SetEnvironmentVariable("PROGRAM_FILE", fichero);
+			try
+			{
+				metaverso.LobbyManager.AbrirSIXPP_Click();
+				visor.AbrirPdf_Click();
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("PROGRAM_FILE", null);
+			}
+			Assert.True(S008Tests.Esperar(() => visor.PDFViewer.Document != null, otro));
+			Assert.True(visor.SoyMaster);
+			Assert.Equal(3, visor.PDFViewer.Document.GetPageCount());
+			visor.PDFViewer.CurrentPageIndex = 2;
+
+			otro.DatosRecibidos += (core, canal, c) =>
+			{
+				foreach (var d in c.DatagramasRecibidos.Datagramas)
+					foreach (var m in d.netDataObjecs)
+						if (m.Cabecera.Tipo == TipoMensajeNetworkPTW.MensajesSIX)
+						{
+							var six = new MensajeSIXBase();
+							six.CargarMensaje(m.Bytes);
+							if (six.TipoMensajeSIXBase != TipoMensajeSIXBase.MensajeSIXPP || six.TipoSubMensajeByte != (byte)TipoMensajesSIXPP.SIXPPSync) continue;
+							var sync = new SIXPPSync();
+							sync.FromBytes(new SIXPPSync_MSG(six.BytesDatos, six.Cabecera).SyncData);
+							sincronizaciones.Add(sync);
+						}
+			};
+			otro.InitClient(CanalComunicacion.Canal1300, 7, TipoNetCoreConexion.Cliente, "bea", 77);
+			Assert.True(S008Tests.Esperar(() => sincronizaciones.Count > 0, otro));
+		}));
+		Assert.All(sincronizaciones, s => Assert.Equal(2, s.PaginaIndex));
+		var ultima = sincronizaciones.Last();
+		Assert.Equal(Ologin.IDUsuario.ToLong(), ultima.IDusuario);
+		lock (Game.Server.Lock)
+			Assert.Equal(System.IO.File.ReadAllBytes(fichero), Game.Server.Estado.DameFichero("/six/presentaciones/" + ultima.IDusuario + "/planos/" + ultima.IDPdf + ".pdf"));
+	}
 }

@@ -37,7 +37,7 @@ public class S008Tests
 	}
 
 	// A client on channel Canal200, as the protocol test bench adds one (PanelClietePruebasItemController.Init).
-	static NetCoreClientPTW Cliente(int puerto, ushort id, string nombre, long idUsuario)
+	internal static NetCoreClientPTW Cliente(int puerto, ushort id, string nombre, long idUsuario)
 	{
 		var cli = new NetCoreClientPTW();
 		for (int i = 0; i < cli.Canales.Count; i++)
@@ -51,7 +51,7 @@ public class S008Tests
 
 	// Frames (with the extra clients ticked) until the condition holds: the web server and the UDP sockets answer
 	// on their own threads, so at most 20 s of real time.
-	static bool Esperar(Func<bool> condicion, params NetCoreClientPTW[] clientes)
+	internal static bool Esperar(Func<bool> condicion, params NetCoreClientPTW[] clientes)
 	{
 		var fin = DateTime.UtcNow.AddSeconds(20);
 		while (!condicion())
@@ -621,7 +621,7 @@ public class S008Tests
 
 	// "Make lobby" > "local host" in the editor, inside a new experience: the router step (this machine as the UPnP router, PROGRAM_NAT=loopback),
 	// the lobby registered on the web server, then the host's server and its own client on loopback.
-	static MetaversoController CrearLobbyLocal()
+	internal static MetaversoController CrearLobbyLocal()
 	{
 		var metaverso = VentanaDeLobby();
 		Game.LocalHost(metaverso);
