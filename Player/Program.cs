@@ -960,10 +960,14 @@ public static class Scenes
 		EngineHost.SetField("SliderMultikeyController.Icons", 2);
 		// None in the scene (set at run time): PanelOpcionesRoadController.Curva (005:139 Init), LUAVisualScript_Controller.
 		// BasixObject (005:1049), MetaversoController.MiAvatarSyncController / AvatarActual (the user's avatar, 001:1106),
-		// ScrollViewAssetTextController.Asset (001:60), PanelBezierController.Curva (005:40); made ones run their
-		// Update/Start with nothing to work on (BezierCurveController.UpdateSize 001:373, BasixObject.Start 005:208 ...)
+		// ScrollViewAssetTextController.Asset (001:60), PanelBezierController.Curva (005:40), the script form's object
+		// (BasixScriptPTW_Controller.ObjetoSeleccionado 005:69, VariablesBasixObjectForm_Controller.BasixObject 005:19); made ones
+		// run their Update/Start with nothing to work on (BezierCurveController.UpdateSize 001:373, BasixObject.Start 005:218 →
+		// InstanciarClase :423, an asset with no AssetDB ...)
 		EngineHost.SetField("PanelOpcionesRoadController.Curva", null);
 		EngineHost.SetField("LUAVisualScript_Controller.BasixObject", null);
+		EngineHost.SetField("BasixScriptPTW_Controller.ObjetoSeleccionado", null);
+		EngineHost.SetField("VariablesBasixObjectForm_Controller.BasixObject", null);
 		EngineHost.SetField("MetaversoController.MiAvatarSyncController", null);
 		EngineHost.SetField("ScrollViewAssetTextController.Asset", null);
 		EngineHost.SetField("PanelBezierController.Curva", null);
@@ -1078,6 +1082,10 @@ public static class Scenes
 		EngineHost.SetField("Sentencia_PlaySound_Controller.SentenciaDataBase", new Sentencia_PlaySound_Data());
 		EngineHost.SetField("Sentencia_Break_Controller.SentenciaDataBase", new Sentencia_Break_Data());
 		EngineHost.SetField("Sentencia_Return_Controller.SentenciaDataBase", new Sentencia_Return_Data());
+		// the script's first line, which LUAVisualScript_Controller.CrearLineaCero (005:723) clones at the top of every script: a
+		// plain block of the first line's kind (BloqueLUA_Controller.Hide 005:530, EsBloqueFinal :283), not the scene's IF
+		// template the field's type would find (its empty condition is an error in CheckSintax, and CrearXML :1157 saves nothing)
+		EngineHost.SetField("LUAVisualScript_Controller.DropBoXRoot_PrimeraLineaITEM", EngineHost.Prefab("!BloqueLUA_Controller").With("Tipo", BloqueLuaTipo.PrimeraLinea));
 		// None in the scene (set at run time): the 2D text being edited (OpcionesTexto2DController.Init, from SIX2D_EditorController
 		// 005:124; the effects list and its items likewise), the avatar the emotions panel drives (PanelEmocionesAvatarController.Init
 		// 003:13, from PreferenciasUsuarioController.Init 003:56). Made, an Asset2DText's Awake (001:434) finds no font and an

@@ -572,6 +572,26 @@ public class Asset : AssetBase
 	}
 	#endregion
 
+	#region Fichero
+	/// <summary>
+	/// Su nodo "Asset" en el fichero de la escena (DrawPoligonPTW_Controller.ToXML, que LoadMeshMakerFile lee como
+	/// AssetSIX_XML y CrearObjeto le devuelve en FromXML): la clase de su script, que el programa del fichero (PBaSix)
+	/// guarda con ese ID; al abrir su script, CrearBasixObject ("viniendo de fichero") le pone esa clase.
+	/// </summary>
+	public override System.Text.StringBuilder ToXML()
+	{
+		PTW_XML XML = new PTW_XML();
+		XML.CrearNodo("IDCB", IDClaseBasix);
+		return XML.CrearNodoFinal("Asset", XML.XML);
+	}
+
+	public override void FromXML(string xml, long AssetID = -1, long IDClaseBasix = -1)
+	{
+		PTW_XML XML = new PTW_XML(xml);
+		this.IDClaseBasix = IDClaseBasix != -1 ? IDClaseBasix : XML.Nodo("IDCB", "", "-1").ToLong();
+	}
+	#endregion
+
 	/// <summary>
 	/// La copia de este asset para el objeto clonado del editor (DrawPoligonPTW_Controller
 	/// CrearAssetMeshFromClone): un IDAsset nuevo, la fila NuevoAssetMesh, el tipo, los permisos y el

@@ -131,7 +131,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                         }
                         laser.LayerMask = InstanciarFromInventario;
                         break;
-                    case TipodeMayaMeshMaker.MeshRenderer:
+                    case TipodeMayaMeshMaker.Pb_object:
                     case TipodeMayaMeshMaker.Terrain:
                     case TipodeMayaMeshMaker.Carpeta:
                     case TipodeMayaMeshMaker.MeshRendererImportado:
@@ -147,7 +147,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                             case TipodeMayaMeshMaker.nulo:
                                 AssetItemNuevo.Asset.TipoGameObject = TipoGameObject.MeshRenderer;
                                 break;
-                            case TipodeMayaMeshMaker.MeshRenderer:
+                            case TipodeMayaMeshMaker.Pb_object:
                                 AssetItemNuevo.Asset.TipoGameObject = TipoGameObject.MeshPTW;
                                 break;
                             case TipodeMayaMeshMaker.Terrain:
@@ -254,7 +254,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
             GameObjectNew.transform.SetParent(DrawPoligonPTW_Activo.NewGameObjectPivot.transform);
             GameObjectNew.transform.SetPositionAndRotation(Vector3.zero, Quaternion.identity);
             DrawPoligonPTW_Activo.CargarTipoElemento(mesh.TipodeMayaMeshMaker);
-            if (mesh.TipodeMayaMeshMaker == TipodeMayaMeshMaker.MeshRenderer)
+            if (mesh.TipodeMayaMeshMaker == TipodeMayaMeshMaker.Pb_object)
             {
                 pb_Object Pb = GameObjectNew.AddComponent<pb_Object>();
                 List<Material> materiales = new List<Material>();
@@ -341,7 +341,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
             DrawPoligonPTW_Activo.GenerarUVpintarRealTime = mesh.GenerarUVpintarRealTime;
             DrawPoligonPTW_Activo.VerticesPivotLocalPosition = ObjetoFichero.VerticePivotLocalPosition;
 
-            if (mesh.TipodeMayaMeshMaker == TipodeMayaMeshMaker.MeshRenderer
+            if (mesh.TipodeMayaMeshMaker == TipodeMayaMeshMaker.Pb_object
                 || mesh.TipodeMayaMeshMaker == TipodeMayaMeshMaker.MeshRendererImportado
                 || mesh.TipodeMayaMeshMaker == TipodeMayaMeshMaker.MeshBooleana)
             {

@@ -105,7 +105,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                             }
                             else
                             {
-                                if (FicheroMeshPTW.Objetos[ObjetoIndex].MeshPTW[IndexMalla].TipodeMayaMeshMaker == TipodeMayaMeshMaker.AssetBundle)
+                                if (FicheroMeshPTW.Objetos[ObjetoIndex].MeshPTW[IndexMalla].TipodeMayaMeshMaker == TipodeMayaMeshMaker.MeshMakerPTWSinMesh)
                                 {
                                     StringBuilder AssetBundleXMLstring = new StringBuilder(FicheroMeshPTW.Objetos[ObjetoIndex].MeshPTW[IndexMalla].AssetDB.Bundle.XMLAssetDB);
                                     // The bundle XML is renamed in a copy before instancing; the

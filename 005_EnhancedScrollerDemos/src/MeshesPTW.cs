@@ -407,6 +407,9 @@ public class MeshesPTW
             case TipodeMayaMeshMaker.Objetos:
             case TipodeMayaMeshMaker.QUADS:
                 break;
+            // A store object (CintaMain .13 CrearObjetoFromAsset) is saved as its AssetDB and bundle XML, under the kind
+            // LoadMeshMakerFile.CargarMallas reads back (MeshMakerPTWSinMesh) and CintaMain .17 instances from its bundle.
+            case TipodeMayaMeshMaker.SingleObject_FromAsset:
             case TipodeMayaMeshMaker.NuevoXML:
                 {
                     // Assets from the game folder produce no bytes, no XML and no MallaToSave
@@ -425,7 +428,7 @@ public class MeshesPTW
                     // rather than from mesh bytes.
                     XML.CrearNodo("sizebytes", "0");
                     XML.CrearNodo("n", AssetMesh.AssetDB.AssetName);
-                    XML.CrearNodo("T", (int)TipodeMayaMeshMaker.NuevoXML);
+                    XML.CrearNodo("T", (int)TipodeMayaMeshMaker.MeshMakerPTWSinMesh);
                     XML.XML.Append(assetDbxml);
                     XML.CrearNodo("XMLAssetDB", AssetMesh.XMLAssetDB);
                     xmlTotal = XML.CrearNodoFinal("mesh", XML.XML).ToString();

@@ -1,4 +1,6 @@
-// A scene holding a store asset, saved (File > Save) and opened again from the recents, as its user does.
+// A scene saved (File > Save) and opened again from the recents, as its user does: a drawn box, a store asset with parts,
+// a box's visual script.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -6,10 +8,12 @@ using Xunit;
 
 public class ReloadTests
 {
-	// mm-file-load + scene-model-save-load: a new experience with a store asset (a bundle from the store), saved, opened
-	// again from the recents window: the load reads the scene file's bundle list, fetches the store asset's bundle again
-	// as the unity3d bundle it is (LoadMeshMakerFile 864-873, MMtype.Unity3d = the store's mm 0) and ends; the reopened
-	// scene holds the store asset's object under its scene name, and its bundle is loaded in the scene.
+	// mm-file-load + scene-model-save-load: a new experience with a store asset (a bundle from the store whose prefab has a
+	// part "Pata"), saved, opened again from the recents window: the load reads the scene file's bundle list, fetches the store
+	// asset's bundle again as the unity3d bundle it is (LoadMeshMakerFile 864-873, MMtype.Unity3d = the store's mm 0) and ends;
+	// the reopened scene holds the store asset's object under its scene name, rebuilt from its bundle with its part (saved with
+	// its AssetDB and bundle XML, MeshesPTW.ToBytes; read back by LoadMeshMakerFile.CargarMallas; instanced again by
+	// CintaMain .17), and its bundle is loaded in the scene.
 	[Fact]
 	public void SceneWithAStoreAsset_SavedAndReopened()
 	{
@@ -23,12 +27,9 @@ public class ReloadTests
 			string nombre = "Silla" + System.Guid.NewGuid().ToString("N").Substring(0, 6);
 			var objeto = Game.DeLaTienda(editor, nombre, TipoGameObject.Asset3D, Game.Bundle + "[" + nombre + "]\nMeshFilter+MeshRenderer\nMeshFilter/Pata=MeshFilter+MeshRenderer\n");
 			string idBundle = objeto.AssetMesh.AssetDB.Bundle.IDBundle;
-			string enEscena = objeto.AssetMesh.Nombre;
-			var datos = Game.Save(editor);
-			editor.LoadAll_Click();
-			Game.Find<RecientesController>().CargarSIX(datos);
-			Assert.True(Game.Until(() => !helperPTW.CargandoFichero && editor.Objetos.Any(o => o != objeto && o.AssetMesh.Nombre == enEscena)));
+			var reabierto = Reabrir(editor, objeto);
 			lock (errores) Assert.Empty(errores);
+			Assert.Contains(reabierto.GetComponentsInChildren<MeshFilter>(true), m => m.name == "Pata");
 			var bundle = helperPTW.escenaMM.DameBundlebyID(idBundle, false);
 			Assert.NotNull(bundle);
 			Assert.NotNull(bundle.AssetBundle);
@@ -38,5 +39,84 @@ public class ReloadTests
 		{
 			Application.logMessageReceived -= log;
 		}
+	}
+
+	// A box drawn with the cube tool (2×1×1), saved and reopened: the box comes back with its mesh (the file's ProBuilder
+	// mesh, rebuilt by CrearObjeto's ProBuilder branch, CintaMain .14:134-290), 24 vertices in a 2×1×1 box, and the scene's
+	// camera under its own name.
+	[Fact]
+	public void DrawnBox_SavedAndReopened_KeepsItsMesh()
+	{
+		Game.LogIn();
+		var editor = Game.NewExperience();
+		editor.CubeGenerator_Click();
+		var panel = Game.Find<CubeGeneratorController>();
+		var caja = panel.DrawPoligonPTW_Controller;
+		panel.width.Value = 2;
+		panel.ToPb_Object();
+		string camara = editor.DameCamaras().Single().AssetMesh.Nombre;
+		var reabierta = Reabrir(editor, caja);
+		Assert.Equal(24, reabierta.m_Mesh.msh.vertexCount);
+		Assert.Equal(new Vector3(2, 1, 1), reabierta.m_Mesh.msh.bounds.size);
+		Assert.Equal(24, reabierta.GetComponentsInChildren<MeshFilter>(true).Sum(m => m.sharedMesh == null ? 0 : m.sharedMesh.vertexCount));
+		Assert.Equal(camara, editor.DameCamaras().Single().AssetMesh.Nombre);
+	}
+
+	// lua-block-editor-ui + scene-model-save-load: the box's script form opens the visual script editor (no exception logged);
+	// an IF block with the condition "1<2" passes the syntax check and the editor's Save keeps it in the program and closes
+	// (the script's first line is a plain block, not an IF with no condition); saved and reopened, the box's script form opens
+	// the same script (the box's class id kept in its "Asset" node, its class in the file's program).
+	[Fact]
+	public void BoxScript_SavedInTheEditorAndReopened()
+	{
+		Game.LogIn();
+		var editor = Game.NewExperience();
+		LUAPTW_Interprete.BasixProgram = new BasixProgram();
+		var errores = new List<string>();
+		Application.LogCallback log = (m, st, t) => { if (t == LogType.Exception) lock (errores) errores.Add(m + st); };
+		Application.logMessageReceived += log;
+		try
+		{
+			editor.CubeGenerator_Click();
+			var caja = Game.Find<CubeGeneratorController>().DrawPoligonPTW_Controller;
+			var script = AbrirScript(caja);
+			var bloque = Assert.IsType<BloqueLUA_IF_Controller>(script.AddBloque(BloqueLuaTipo.If));
+			bloque.Condicion.text = "1<2";
+			script.Guardar_Click();
+			Assert.False(script.Basix.activeSelf);
+			Assert.Contains("<ClaseBasix>", LUAPTW_Interprete.LuaControllers.LuaPTW_EditorController.XML_Program);
+			lock (errores) Assert.Empty(errores);
+			var reabierta = Reabrir(editor, caja);
+			script = AbrirScript(reabierta);
+			var condiciones = script.BloquesLUAControllers.OfType<BloqueLUA_IF_Controller>().Select(b => b.Condicion.text);
+			Assert.Equal(new[] { "1 < 2" }, condiciones);
+		}
+		finally
+		{
+			Application.logMessageReceived -= log;
+			LUAPTW_Interprete.BasixProgram = new BasixProgram();
+		}
+	}
+
+	// The object's script form, its "edit" button, frames run (the script object's Start): the visual script editor.
+	static LUAVisualScript_Controller AbrirScript(DrawPoligonPTW_Controller objeto)
+	{
+		var form = Assert.IsType<BasixScriptPTW_Controller>(EditorTests.Formulario(TipoPropiedadObjeto.BasixScript, objeto.Asset));
+		form.AbrirBasixEditor_Click();
+		EngineHost.Run(5);
+		return Game.Find<LUAVisualScript_Controller>();
+	}
+
+	// The experience saved (Game.Save) and opened again from the recents window until the load ends: the object the load made
+	// under the given one's scene name.
+	static DrawPoligonPTW_Controller Reabrir(CintaMain_MeshEditor editor, DrawPoligonPTW_Controller objeto)
+	{
+		string nombre = objeto.AssetMesh.Nombre;
+		var datos = Game.Save(editor);
+		editor.LoadAll_Click();
+		Game.Find<RecientesController>().CargarSIX(datos);
+		Func<DrawPoligonPTW_Controller> reabierto = () => editor.Objetos.FirstOrDefault(o => o != objeto && o.AssetMesh.Nombre == nombre);
+		Assert.True(Game.Until(() => !helperPTW.CargandoFichero && reabierto() != null));
+		return reabierto();
 	}
 }
