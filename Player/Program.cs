@@ -198,6 +198,13 @@ public static class Scenes
 			// the play-mode resolution slider, a percentage (CintaMain .15:611 PlaymodeResolucion_slider, Play_Click .15:653
 			// PlayModeResolucion.value * 0.01f; SetField below)
 			"CintaMain_MeshEditor/PlayModeResolucion=UnityEngine.UI.Slider",
+			// the environment's editable object, its own (CintaMain .3:644-659 CrearDrawPoligonoEnviroment gives it the environment's
+			// AssetMesh and object, helperPTW.AssetEnviroment; the sun button, PanelTipoSelectorController.Luz_Click 005:219, selects
+			// it): not a scene camera's (DrawCamara_Controller.RefreshGizmo 005:49 reads the camera's key)
+			"CintaMain_MeshEditor/DrawpoligonoEnviroment=DrawPoligonPTW_Controller",
+			// the physics properties panel (CintaMain_MeshEditor.PropiedadesObjeto), closed until the properties button opens it:
+			// Show/Hide (005:88-91, :72-76) set it active, Show gives it the editor its Update (:761, Escape) reads
+			"!PropiedadesObjetoController",
 			// PanelTipoSelectorController.Show (005:531) transform.parent.gameObject.SetActive(true): the panel sits under the UI
 			"Canvas/PanelTipoSelectorController",
 			// the animated-value panel (HelperCache.ReferenciasExternas.PanelInterPolarFlotProperty, SetField below; the light form's
@@ -222,6 +229,10 @@ public static class Scenes
 			// the move gizmo carries the dimension labels: CintaMain .5:393, .6:1112/1116
 			// EditorGizmoSystem.ActiveGizmo.GetComponent<TranslationGizmoCotasPTW>()
 			"TranslationGizmo_V12+TranslationGizmoCotasPTW",
+			// and so do the rotation and scale gizmos: .6:1112 asks the active gizmo whichever it is (each selection while the
+			// rotation or scale form has made it the active one, RotationController/ScaleController.Init ChangeGizmo), .5:393 the
+			// scale gizmo being dragged
+			"RotationGizmo_V12+TranslationGizmoCotasPTW", "ScaleGizmo_V12+TranslationGizmoCotasPTW",
 			// the autoplay panel is shown on demand: its OnEnable (005:279) hides GizmoPlayer, made with the first scene
 			"!PanelOpcionesModoAutoPlayController",
 			// the floor-plan generator is closed until "draw polygon" opens it: PoligonGeneratorController.Init (005:197)

@@ -148,6 +148,70 @@ public class Asset : AssetBase
 		}
 		// el vértice rojo de la animación (el espacio de las keys del path, Key.cs:351) es el del controlador
 		if (VerticeAnimacion_Rojo == null) VerticeAnimacion_Rojo = Controller.VerticeAnimacion_Rojo;
+		AddPropiedadesTransformada();
+	}
+
+	/// <summary>
+	/// Las propiedades (los botones del panel de propiedades, FormularioPropiedadesController.OnEnablePTW, y las keys
+	/// activas del path, PanelKeysActivasController) que da tener transformadas: posición, giro y escala delante de las
+	/// demás (el panel abre la primera), la escala solo si se puede escalar (AssetMesh.UpdateSepuedeEscalar la quita a las
+	/// carpetas de juego). El entorno no se mueve.
+	/// </summary>
+	private void AddPropiedadesTransformada()
+	{
+		if (TipoGameObject == TipoGameObject.Enviroment) return;
+		List<TipoPropiedadObjeto> Transformada = new List<TipoPropiedadObjeto> { TipoPropiedadObjeto.LocalPosition, TipoPropiedadObjeto.LocalRotation };
+		if (SepuedeEscalar) Transformada.Add(TipoPropiedadObjeto.LocalScale);
+		Propiedades.InsertRange(0, Transformada.FindAll(e => !Propiedades.Contains(e)));
+	}
+
+	/// <summary>
+	/// Las propiedades que da su tipo (AssetBase.TipoGameObject las pide al cambiar): un lago, su agua (AguaPTWController,
+	/// EnviromentPTW.DameAgua(IDAsset)); el entorno, el cielo, la hora, la fecha, el horizonte, las tormentas, la
+	/// iluminación y los disolvers de la escena (EnviromentAssetController From/To de cada una; sus subkeys van en el path
+	/// de helperPTW.AssetEnviroment).
+	/// </summary>
+	internal override void CrearListadePropiedadesdelGameObject()
+	{
+		switch (TipoGameObject)
+		{
+			case TipoGameObject.Water:
+				Propiedades.AddIfnoExist(TipoPropiedadObjeto.Water);
+				break;
+			case TipoGameObject.Enviroment:
+				Propiedades.AddIfnoExist(new[] { TipoPropiedadObjeto.Cielo, TipoPropiedadObjeto.Hora, TipoPropiedadObjeto.CDateyGPS, TipoPropiedadObjeto.Horizonte,
+					TipoPropiedadObjeto.Tormentas, TipoPropiedadObjeto.SceneIlumination, TipoPropiedadObjeto.EnviromentLight, TipoPropiedadObjeto.Disolvers });
+				break;
+		}
+	}
+
+	/// <summary>
+	/// Las propiedades que da cada ControllerAsset del objeto: las que lee el formulario de su tipo (DameController del
+	/// controlador, o la subkey que el controlador aplica en AplicarTo).
+	/// </summary>
+	private static TipoPropiedadObjeto[] PropiedadesDe(ControllerAssets Controller)
+	{
+		switch (Controller)
+		{
+			case pb_ObjectController _: return new[] { TipoPropiedadObjeto.pb_Oject };
+			case PlayerController _: return new[] { TipoPropiedadObjeto.Player };
+			case LucesPTWController _: return new[] { TipoPropiedadObjeto.Luz };
+			case MaterialPropiedad_ControllerAsset _: return new[] { TipoPropiedadObjeto.MaterialAsset };
+			case AudioSource_ControllerAsset _: return new[] { TipoPropiedadObjeto.AudioSource };
+			case ControllerAsset_SonidoPosicional _: return new[] { TipoPropiedadObjeto.SonidoPosicionalPTW };
+			case ControllerAsset_PackSonidos _: return new[] { TipoPropiedadObjeto.PackSonidosPTW };
+			case AvatarReyesPropiedad_ControllerAsset _: return new[] { TipoPropiedadObjeto.AvatarReyesPropiedad };
+			case Texto2dWorldPropiedad_ControllerAsset _: return new[] { TipoPropiedadObjeto.Texto2dWorldPropiedad };
+			case VideoPlayerAssetController _: return new[] { TipoPropiedadObjeto.VideoPlayer };
+			case AnimacionesPTWController_ControllerAsset _: return new[] { TipoPropiedadObjeto.AnimacionesPTWController };
+			case ControllerAssets_Asset3dAnimationPTW _: return new[] { TipoPropiedadObjeto.Asset3DAnimationPTW };
+			case DisolverUnicoController _: return new[] { TipoPropiedadObjeto.DisolverUnico };
+			case DisolverFXController _: return new[] { TipoPropiedadObjeto.DisolverFX };
+			case DisolversController _: return new[] { TipoPropiedadObjeto.Disolvers };
+			case LaserCotasController _: return new[] { TipoPropiedadObjeto.CotaLaser };
+			case AguaHQ_ControllerAsset _: return new[] { TipoPropiedadObjeto.AguaHQ };
+			default: return new TipoPropiedadObjeto[0];
+		}
 	}
 
 	/// <summary>
@@ -156,7 +220,8 @@ public class Asset : AssetBase
 	/// ...), en el orden de la jerarquía: su controlador los enlaza (ControllerAssetADD) y quedan en
 	/// ControllerAssets, donde los buscan los formularios (DameController) y el clonado (los del original
 	/// y los de la copia, uno a uno). El de los materiales toma además los renderers del objeto
-	/// (MaterialPropiedad_ControllerAsset.Init: su formulario los lista, EscenaMM.AplicarMateriales los repone).
+	/// (MaterialPropiedad_ControllerAsset.Init: su formulario los lista, EscenaMM.AplicarMateriales los repone). Cada uno
+	/// añade al objeto las propiedades que da (PropiedadesDe).
 	/// </summary>
 	public override void AsociarScriptsalGameObject()
 	{
@@ -171,6 +236,7 @@ public class Asset : AssetBase
 		for (int i = 0; i < Controllers.Length; i++)
 		{
 			Controller.ControllerAssetADD(Controllers[i]);
+			Propiedades.AddIfnoExist(PropiedadesDe(Controllers[i]));
 			if (Controllers[i] is MaterialPropiedad_ControllerAsset Materiales) Materiales.Init(Controller);
 		}
 	}
@@ -233,10 +299,16 @@ public class Asset : AssetBase
 		MovidoEventInvoke(Posicion);
 	}
 
+	/// <summary>
+	/// La posición escrita en el formulario de posición, que muestra GetPositionOrLocalPosition() menos el Offset
+	/// (PositionController.PosicionestoVector3Nulo): la misma, con el Offset devuelto. Lo que el propio formulario pone al
+	/// mostrar el objeto (script, su ToForm) no lo mueve.
+	/// </summary>
 	internal override void SetLocalPositionorPositionFromPositionController(Vector3 Position, ref Vector3 Position0, SpinnerModificadoType SpinnerModificadoType)
 	{
-		if (helperPTW.CintaMain_MeshEditor != null && helperPTW.CintaMain_MeshEditor.LocalGizmo) LocalPosition = Position;
-		else this.Position = Position;
+		if (SpinnerModificadoType == SpinnerModificadoType.script) return;
+		if (Padre != null) LocalPosition = Position + Offset;
+		else this.Position = Position + Offset;
 		Position0 = Position;
 	}
 

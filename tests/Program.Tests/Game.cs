@@ -189,6 +189,16 @@ public static class Game
 	// The first line of a bundle file in the engine stand-in's format.
 	public const string Bundle = "AssetBundle stand-in\n";
 
+	// The left click that puts a new store asset where the pointer is: it follows the pointer until then (CintaMain .5:469
+	// ColocarObjetoconelRaton, UpdateColocandoAseet .5:551), then ends selected.
+	public static void Colocar()
+	{
+		EngineHost.PressMouseButton(0);
+		EngineHost.Step();
+		EngineHost.ReleaseMouseButton(0);
+		EngineHost.Run(2);
+	}
+
 	// Publishes a free store asset: its bundle (the asset name's prefab and whatever else the bundle holds; "@ID@" in it
 	// stands for the asset's NombreDB, "<IDBundle>_<IDAssetDB>") and its XML (AssetBundleStorePTW_Info's template, filled as
 	// the publisher fills it; conPartes: the asset's own AssetID and the XML of its parts, its nested "Assets"). The store

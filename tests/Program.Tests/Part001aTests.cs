@@ -125,7 +125,8 @@ public class Part001aTests
 		var editor = EscenaNueva();
 		string nombre = "Silla" + System.Guid.NewGuid().ToString("N").Substring(0, 6);
 		var objeto = Game.DeLaTienda(editor, nombre, TipoGameObject.Asset3D, Game.Bundle + "[" + nombre + "]\nMeshFilter+MeshRenderer\nMeshFilter/Pata=MeshFilter+MeshRenderer\n");
-		EngineHost.Run(2);
+		Game.Colocar();
+		PlayModeTests.Escape();
 		var pata = objeto.ColliderControllerPTW.Single(c => c.name == "Pata");
 		Assert.NotNull(pata.Collider);
 		bool Silueta(ColliderControllerPTW c) => c.MR.sharedMaterials.Any(m => m.name.Contains("Silueta"));

@@ -17,7 +17,7 @@ public class PlayModeTests
 	// The Escape key, pressed for one frame (CintaMain .9 EscapeUpdate -> EscapeKey_Click), then the frames of the exit. The open
 	// network panels take an Escape first (.9:290 HelperNetWork.OcultarTodoslosPanelesActivos, a static list): panels of an
 	// earlier test's scene, destroyed with it, are not open in this program.
-	static void Escape()
+	internal static void Escape()
 	{
 		HelperNetWork.PanelesNetworkActivos.RemoveAll(p => p == null);
 		EngineHost.PressKey(KeyCode.Escape);

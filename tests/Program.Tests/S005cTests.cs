@@ -975,33 +975,6 @@ public class S005cTests
 		Assert.Equal(helperPTW.ProcesoAsincrono_Porcentaje, barra.Progreso.value, 3);
 	}
 
-	// property-panel-base: showing the properties panel for an editable object lists one button per
-	// property of the object and opens the first one's form (the position form, its caption with the vertex count); a
-	// click on another button opens that property's form (nothing in the program fills Asset.Propiedades: the test does)
-	[Fact]
-	public void PropertiesPanel_ButtonsPerPropertyAndSelection()
-	{
-		Game.Start(30);
-		var obj = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
-		obj.Asset.Propiedades.AddRange(new[] { TipoPropiedadObjeto.LocalPosition, TipoPropiedadObjeto.LocalRotation, TipoPropiedadObjeto.LocalScale });
-		var cinta = Game.Find<CintaMain_MeshEditor>();
-		cinta.ObjetosSeleccionados.Clear();
-		cinta.ObjetosSeleccionados.Add(obj);
-		var panel = Game.Find<FormularioPropiedadesController>();
-		panel.MostrarFormulario(obj.Asset, false);
-		Assert.True(panel.gameObject.activeSelf);
-		var botones = panel.TipoPropiedadesController.Items.Objetos.Where(o => o.activeSelf).Select(o => o.GetComponent<PropiedadItemController>()).ToList();
-		Assert.Equal(new[] { TipoPropiedadObjeto.LocalPosition, TipoPropiedadObjeto.LocalRotation, TipoPropiedadObjeto.LocalScale }, botones.Select(b => b.tipoPropiedadObjeto));
-		Assert.Equal(TipoPropiedadObjeto.LocalPosition, panel.TipoPropiedadSeleccionada);
-		Assert.IsType<PositionController>(panel.FormularioActivo);
-		Assert.True(panel.FormularioActivo.gameObject.activeSelf);
-		Assert.EndsWith(" vtx.", panel.FormularioActivo.CaptionLabel.text);
-		botones[2].Toggle.isOn = true;
-		botones[2].OnClick();
-		Assert.Equal(TipoPropiedadObjeto.LocalScale, panel.TipoPropiedadSeleccionada);
-		Assert.IsType<ScaleController>(panel.FormularioActivo);
-	}
-
 	// mesh-object-physics-panel: the properties of two selected objects that differ in "ground" show the toggle
 	// as mixed (tag "M", off); when they agree, turning it on writes "ground" to both
 	[Fact]
@@ -1111,57 +1084,33 @@ public class S005cTests
 		}
 	}
 
-	// transform-panels: the position form of a selected object shows where it is; an X typed into the form moves the
-	// object there and records an undo step
-	[Fact]
-	public void PositionForm_TypedXMovesTheObject()
-	{
-		Game.Start(30);
-		Entrar();
-		var obj = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
-		obj.Asset.Propiedades.Add(TipoPropiedadObjeto.LocalPosition);
-		var cinta = Game.Find<CintaMain_MeshEditor>();
-		cinta.ObjetosSeleccionados.Clear();
-		cinta.ObjetosSeleccionados.Add(obj);
-		var panel = Game.Find<FormularioPropiedadesController>();
-		panel.MostrarFormulario(obj.Asset, false);
-		var form = Assert.IsType<PositionController>(panel.FormularioActivo);
-		Assert.Equal(obj.Asset.GameObject.transform.position.x, form.Position.X.Value, 3);
-		int undos = cinta.Undo.Count;
-		form.Position.X.Spinner.Value = 3;
-		form.Position.X.ToData(SpinnerModificadoType.SpinnerValue);
-		Assert.Equal(3f, obj.Asset.GameObject.transform.position.x, 3);
-		Assert.Equal(undos + 1, cinta.Undo.Count);
-	}
-
-	// environment-panels: the environment's storm form lists the storm kinds; the kind picked in its dropdown goes into the
-	// environment path's active storm subkey
+	// environment-panels: the environment's storm form (the sun button, then the storms button) lists the storm kinds; the
+	// kind picked in its dropdown goes into the environment path's active storm subkey
 	[Fact]
 	public void StormForm_WritesTheChosenStormKind()
 	{
-		Game.Start(30);
+		Game.LogIn();
+		Game.NewExperience();
 		var env = (Asset)helperPTW.AssetEnviroment;
-		env.Propiedades.Add(TipoPropiedadObjeto.Tormentas);
-		var panel = Game.Find<FormularioPropiedadesController>();
-		panel.MostrarFormulario(env, false);
-		var form = Assert.IsType<TormentasPropiedadesController>(panel.FormularioActivo);
+		Game.Find<PanelTipoSelectorController>().Luz_Click();
+		var form = Assert.IsType<TormentasPropiedadesController>(PropertyFormsTests.Boton(TipoPropiedadObjeto.Tormentas));
 		Assert.Equal("LluviaIntensa", form.Tormentas.options[(int)TipoEventoAtmosferico.LluviaIntensa].text);
 		form.Tormentas.value = (int)TipoEventoAtmosferico.LluviaIntensa;
 		form.ToPath();
 		Assert.Equal(TipoEventoAtmosferico.LluviaIntensa, ((CTormentas)env.PathActivo.DameSubKeyActiva(TipoPropiedadObjeto.Tormentas)).TipoTormenta);
 	}
 
-	// dissolve-panels: the environment's dissolve form shows the active dissolve subkey; its intensity button opens the
-	// interpolation panel, and an intensity set on the slider goes into the subkey (value and curve end)
+	// dissolve-panels: the environment's dissolve form (the sun button, then the dissolvers button) shows the active dissolve
+	// subkey; its intensity button opens the interpolation panel, and an intensity set on the slider goes into the subkey
+	// (value and curve end)
 	[Fact]
 	public void DissolveForm_IntensityIntoTheSubkey()
 	{
-		Game.Start(30);
+		Game.LogIn();
+		Game.NewExperience();
 		var env = (Asset)helperPTW.AssetEnviroment;
-		env.Propiedades.Add(TipoPropiedadObjeto.Disolvers);
-		var panel = Game.Find<FormularioPropiedadesController>();
-		panel.MostrarFormulario(env, false);
-		var form = Assert.IsType<PropiedadesDisolverController>(panel.FormularioActivo);
+		Game.Find<PanelTipoSelectorController>().Luz_Click();
+		var form = Assert.IsType<PropiedadesDisolverController>(PropertyFormsTests.Boton(TipoPropiedadObjeto.Disolvers));
 		var sub = form.DameSubkeyActiva(env);
 		Assert.Equal(sub.intensity, form.intensity.value);
 		form.A_IntensityBoton_Click();

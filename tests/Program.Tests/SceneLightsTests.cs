@@ -47,6 +47,7 @@ public class SceneLightsTests
 		string nombre = "Lampara" + System.Guid.NewGuid().ToString("N").Substring(0, 4);
 		var objeto = Game.DeLaTienda(editor, nombre, TipoGameObject.Prefab, Game.Bundle + "[Sombra.json]\n2\n[" + nombre
 			+ "]\nMeshFilter+MeshRenderer\nMeshFilter/Bombilla=Light\n@Bombilla/Light.shadows=Sombra.json\n");
+		Game.Colocar();
 		var luz = objeto.Objeto.GetComponentInChildren<Light>(true);
 		Assert.Contains(editor.Luces, l => l.Light == luz && l.LightShadows == LightShadows.Soft);
 		var camara = Camera.main.transform;
@@ -78,7 +79,7 @@ public class SceneLightsTests
 
 	// A store light (its bundle's prefab: the light's controller with its Light, Aura light, the visible bulb and its
 	// material, and a lens flare, each reference serialized in the prefab) in the scene. The editor's object.
-	static DrawPoligonPTW_Controller LuzDeLaTienda(CintaMain_MeshEditor editor, string nombre)
+	internal static DrawPoligonPTW_Controller LuzDeLaTienda(CintaMain_MeshEditor editor, string nombre)
 	{
 		var objeto = Game.DeLaTienda(editor, nombre, TipoGameObject.Luz, Game.Bundle + "[Bombilla.mat]\nStandard\n[" + nombre + "]\n"
 			+ "LucesPTWController+Light+Aura2API.AuraLight\nLucesPTWController/Punto=MeshFilter+MeshRenderer\nLucesPTWController/Destello=ProFlare\n"

@@ -1,0 +1,156 @@
+// Issue 22: the property forms open from a selection. Each object gets the kinds it offers from the program itself (its
+// transforms, its type, its controllers: Asset.AsociarPosicionRotacionyEscala / AsociarScriptsalGameObject), so choosing it
+// (its row in the layers tree, the sun button) opens the properties panel with one button per kind and the first kind's form.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PropertyFormsTests
+{
+	// The exceptions the frames log while the action runs.
+	static List<string> Excepciones(Action accion)
+	{
+		var excepciones = new List<string>();
+		Application.LogCallback anotar = (mensaje, pila, tipo) => { if (tipo == LogType.Exception) lock (excepciones) excepciones.Add(mensaje + "\n" + pila); };
+		Application.logMessageReceived += anotar;
+		try { accion(); }
+		finally { Application.logMessageReceived -= anotar; }
+		return excepciones;
+	}
+
+	// The object's row in the editor's layers tree, clicked.
+	static void Fila(CintaMain_MeshEditor editor, DrawPoligonPTW_Controller objeto)
+	{
+		var fila = editor.LayersAssetMeshNew.GetComponentsInChildren<VTreeViewAssetsMeshItem>().Single(f => ((TreeViewAssetMeshDataNew)f.Item).Asset == objeto.AssetMesh);
+		fila.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+		EngineHost.Run(2);
+	}
+
+	// The properties panel's buttons, one per kind, as shown.
+	static List<PropiedadItemController> Botones(FormularioPropiedadesController panel)
+	{
+		return panel.TipoPropiedadesController.Items.Objetos.Where(o => o.activeSelf).Select(o => o.GetComponent<PropiedadItemController>()).ToList();
+	}
+
+	// The button of that kind in the open properties panel, clicked; the form it opens.
+	internal static PropiedadesFormularioController Boton(TipoPropiedadObjeto tipo)
+	{
+		var panel = Game.Find<FormularioPropiedadesController>();
+		Assert.True(panel.gameObject.activeInHierarchy);
+		var boton = Botones(panel).Single(b => b.tipoPropiedadObjeto == tipo);
+		boton.Toggle.isOn = true;
+		boton.OnClick();
+		Assert.Equal(tipo, panel.TipoPropiedadSeleccionada);
+		Assert.True(panel.FormularioActivo.gameObject.activeSelf);
+		return panel.FormularioActivo;
+	}
+
+	// A cube drawn with the cube button and its "End Draw Cube", then its row chosen in the layers tree: the panel shows its
+	// position, rotation, scale and object buttons and opens the position form (the cube's X, its caption with the vertex
+	// count); an X typed there moves the cube (one undo step); its rotation and scale forms open from their buttons, and a
+	// scale typed there scales it
+	[Fact]
+	public void Cube_RowOpensItsTransformFormsAndATypedValueMovesIt()
+	{
+		Game.LogIn();
+		var editor = Game.NewExperience();
+		editor.CubeGenerator_Click();
+		var cubo = Game.Find<CubeGeneratorController>().DrawPoligonPTW_Controller;
+		editor.PanelTopActionController.Button_Click();
+		EngineHost.Run(2);
+		var excepciones = Excepciones(() => Fila(editor, cubo));
+		Assert.Empty(excepciones);
+		var panel = Game.Find<FormularioPropiedadesController>();
+		Assert.Equal(new[] { TipoPropiedadObjeto.LocalPosition, TipoPropiedadObjeto.LocalRotation, TipoPropiedadObjeto.LocalScale, TipoPropiedadObjeto.pb_Oject },
+			Botones(panel).Select(b => b.tipoPropiedadObjeto));
+		var posicion = Assert.IsType<PositionController>(panel.FormularioActivo);
+		Assert.EndsWith(" vtx.", posicion.CaptionLabel.text);
+		Assert.Equal(cubo.Asset.GameObject.transform.position.x, posicion.Position.X.Value, 3);
+		int undos = editor.Undo.Count;
+		posicion.Position.X.Spinner.Value = 3;
+		posicion.Position.X.ToData(SpinnerModificadoType.SpinnerValue);
+		Assert.Equal(3f, cubo.Asset.GameObject.transform.position.x, 3);
+		Assert.Equal(undos + 1, editor.Undo.Count);
+		Assert.IsType<RotationController>(Boton(TipoPropiedadObjeto.LocalRotation));
+		var escala = Assert.IsType<ScaleController>(Boton(TipoPropiedadObjeto.LocalScale)).Scale;
+		escala.Y.Spinner.Value = 2;
+		escala.Y.ToData();
+		Assert.Equal(2f, cubo.Asset.GetLocalScale().y, 3);
+	}
+
+	// The Player Gizmo's row chosen: its player button opens the player form on the gizmo's player controller
+	[Fact]
+	public void PlayerGizmo_RowOpensThePlayerForm()
+	{
+		Game.LogIn();
+		var editor = Game.NewExperience();
+		var gizmo = editor.Objetos.Single(o => o.AssetMesh.Nombre == "Player Gizmo");
+		Fila(editor, gizmo);
+		var form = Assert.IsType<PlayerPropiedadesController>(Boton(TipoPropiedadObjeto.Player));
+		Assert.Same(gizmo.Asset, form.Assets[0]);
+	}
+
+	// A new lake (the "square water" button, which selects it): the panel opens, logging nothing, with the lake's water
+	// button, which opens the water form on the lake's own water
+	[Fact]
+	public void Lake_OpensItsWaterForm()
+	{
+		Game.LogIn();
+		var editor = Game.NewExperience();
+		var excepciones = Excepciones(() => { editor.CrearAguaCuadrada_Click(); EngineHost.Run(2); });
+		Assert.Empty(excepciones);
+		var lago = editor.DrawPoligonPTW_Activo.Asset;
+		var form = Assert.IsType<AguaPTWController>(Boton(TipoPropiedadObjeto.Water));
+		Assert.Same(EnviromentPTW.DameAgua(lago.IDAsset).AguaVolumetricaPropiedades, form.AguaVolumetricaPropiedades);
+	}
+
+	// The sun button (the ambient light) shows the ambient-colour panel and the environment's forms, the sky's open; each of
+	// the environment's buttons (storms among them) opens its form, logging nothing
+	[Fact]
+	public void SunButton_OpensTheSkyAndTheEnvironmentForms()
+	{
+		Game.LogIn();
+		var editor = Game.NewExperience();
+		var selector = Game.Find<PanelTipoSelectorController>();
+		var excepciones = Excepciones(() => { selector.Luz_Click(); EngineHost.Run(2); });
+		Assert.Empty(excepciones);
+		Assert.True(selector.ColorAmbiente.gameObject.activeInHierarchy);
+		Assert.Same(helperPTW.AssetEnviroment, editor.DrawPoligonPTW_Activo.Asset);
+		var panel = Game.Find<FormularioPropiedadesController>();
+		Assert.IsType<SkyPropiedadesController>(panel.FormularioActivo);
+		var tipos = Botones(panel).Select(b => b.tipoPropiedadObjeto).ToList();
+		Assert.Contains(TipoPropiedadObjeto.Tormentas, tipos);
+		excepciones = Excepciones(() => { foreach (var tipo in tipos) { Boton(tipo); EngineHost.Run(1); } });
+		Assert.Empty(excepciones);
+		Assert.IsType<TormentasPropiedadesController>(Boton(TipoPropiedadObjeto.Tormentas));
+	}
+
+	// A store light, put in the scene with a click, its row chosen: its light button opens the light form, showing the light's range
+	[Fact]
+	public void Light_RowOpensTheLightForm()
+	{
+		Game.LogIn();
+		var editor = Game.NewExperience();
+		var luz = SceneLightsTests.LuzDeLaTienda(editor, "Foco" + Guid.NewGuid().ToString("N").Substring(0, 5));
+		Game.Colocar();
+		luz.Asset.GameObject.GetComponent<LucesPTWController>().Light.range = 0.7f;
+		Fila(editor, luz);
+		var form = Assert.IsType<LucesPTWFormularioController>(Boton(TipoPropiedadObjeto.Luz));
+		Assert.Equal(0.7f, form.range.value);
+	}
+
+	// Escape in the editor and in play logs nothing (the physics properties panel is closed until it is opened)
+	[Fact]
+	public void Escape_LogsNothingInTheEditorAndInPlay()
+	{
+		Game.LogIn();
+		var editor = Game.NewExperience();
+		Assert.Empty(Excepciones(PlayModeTests.Escape));
+		PlayModeTests.Jugar(editor, TipoControllerPlayer.TerceraPersona);
+		Assert.True(HelperCache.IsPlayingPresentacion);
+		Assert.Empty(Excepciones(PlayModeTests.Escape));
+		Assert.False(HelperCache.IsPlayingPresentacion);
+	}
+}
