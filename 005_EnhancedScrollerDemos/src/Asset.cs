@@ -167,7 +167,8 @@ public class Asset : AssetBase
 
 	/// <summary>
 	/// Las propiedades que da su tipo (AssetBase.TipoGameObject las pide al cambiar): un lago, su agua (AguaPTWController,
-	/// EnviromentPTW.DameAgua(IDAsset)); el entorno, el cielo, la hora, la fecha, el horizonte, las tormentas, la
+	/// EnviromentPTW.DameAgua(IDAsset)); un personaje morph, su morph y su sincronización de labios (los formularios toman
+	/// el Morph3DPTW de su GameObject); el entorno, el cielo, la hora, la fecha, el horizonte, las tormentas, la
 	/// iluminación y los disolvers de la escena (EnviromentAssetController From/To de cada una; sus subkeys van en el path
 	/// de helperPTW.AssetEnviroment).
 	/// </summary>
@@ -177,6 +178,9 @@ public class Asset : AssetBase
 		{
 			case TipoGameObject.Water:
 				Propiedades.AddIfnoExist(TipoPropiedadObjeto.Water);
+				break;
+			case TipoGameObject.Asset3DAnimBipedoMorph:
+				Propiedades.AddIfnoExist(new[] { TipoPropiedadObjeto.BipedoMorphBRANELOR, TipoPropiedadObjeto.SincronizarLabiosMorph3DPTW });
 				break;
 			case TipoGameObject.Enviroment:
 				Propiedades.AddIfnoExist(new[] { TipoPropiedadObjeto.Cielo, TipoPropiedadObjeto.Hora, TipoPropiedadObjeto.CDateyGPS, TipoPropiedadObjeto.Horizonte,

@@ -38,7 +38,7 @@ public class MorphTests
 	}
 
 	// A new experience after the login with a morph character from the store in it. The editor's object.
-	static DrawPoligonPTW_Controller Personaje(out CintaMain_MeshEditor editor)
+	internal static DrawPoligonPTW_Controller Personaje(out CintaMain_MeshEditor editor)
 	{
 		// the general cursor's place is a static of the program (helperPTW._porcentaje) that outlives Game.Start: a fresh
 		// program's 0, as an earlier test may have moved it

@@ -141,6 +141,18 @@ public class PropertyFormsTests
 		Assert.Equal(0.7f, form.range.value);
 	}
 
+	// A morph character from the store, put in the scene with a click, its row chosen: its lip-sync button opens the lip-sync
+	// form on the character's Morph3DPTW
+	[Fact]
+	public void MorphCharacter_RowOpensTheLipSyncForm()
+	{
+		var personaje = MorphTests.Personaje(out var editor);
+		Game.Colocar();
+		Fila(editor, personaje);
+		var form = Assert.IsType<PropiedadSincronizacionLabios_PropiedadesFormularioObjeto3D_Controller>(Boton(TipoPropiedadObjeto.SincronizarLabiosMorph3DPTW));
+		Assert.Same(personaje.Asset.GameObject.GetComponentInChildren<Morph3DPTW>(true), form.Morph3DPTW);
+	}
+
 	// Escape in the editor and in play logs nothing (the physics properties panel is closed until it is opened)
 	[Fact]
 	public void Escape_LogsNothingInTheEditorAndInPlay()
