@@ -49,8 +49,8 @@ public class PropertyFormsTests
 
 	// A cube drawn with the cube button and its "End Draw Cube", then its row chosen in the layers tree: the panel shows its
 	// position, rotation, scale and object buttons and opens the position form (the cube's X, its caption with the vertex
-	// count); an X typed there moves the cube (one undo step); its rotation and scale forms open from their buttons, and a
-	// scale typed there scales it
+	// count); an X typed there moves the cube (one undo step), and the form showing another object and the cube again moves
+	// neither; its rotation and scale forms open from their buttons, and a scale typed there scales it
 	[Fact]
 	public void Cube_RowOpensItsTransformFormsAndATypedValueMovesIt()
 	{
@@ -73,6 +73,13 @@ public class PropertyFormsTests
 		posicion.Position.X.ToData(SpinnerModificadoType.SpinnerValue);
 		Assert.Equal(3f, cubo.Asset.GameObject.transform.position.x, 3);
 		Assert.Equal(undos + 1, editor.Undo.Count);
+		// the form showing another object, then the cube again, moves neither
+		var gizmo = editor.Objetos.Single(o => o.AssetMesh.Nombre == "Player Gizmo");
+		Vector3 cubo0 = cubo.Asset.Position, gizmo0 = gizmo.Asset.Position;
+		Fila(editor, gizmo);
+		Fila(editor, cubo);
+		Assert.Equal(gizmo0, gizmo.Asset.Position);
+		Assert.Equal(cubo0, cubo.Asset.Position);
 		Assert.IsType<RotationController>(Boton(TipoPropiedadObjeto.LocalRotation));
 		var escala = Assert.IsType<ScaleController>(Boton(TipoPropiedadObjeto.LocalScale)).Scale;
 		escala.Y.Spinner.Value = 2;
