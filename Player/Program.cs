@@ -454,6 +454,14 @@ public static class Scenes
 		EngineHost.SetField("ControllerDisolversPTW.MallasDisolvers", Miembros<DisolveShaderType>());
 		// the car's four wheels: VehicleController_PTW.FromWheelsData (001:208, DefaultCarProperties) VC.wheels[0..3]
 		EngineHost.SetField("VehicleController.wheels", 4);
+		// the car's drive (the EVP controller's inspector values, its input drives it: VehicleController_PTW 001:535, :556): the
+		// author's own car defaults (PropiedadesIn 005:61-76, what ToCar gives a car player, PlayerController 005:340; the brake
+		// force relative to the drive's, VehicleController_PTW 001:161-171)
+		EngineHost.SetField("VehicleController.maxSpeedForward", 200f);
+		EngineHost.SetField("VehicleController.maxSpeedReverse", 16f);
+		EngineHost.SetField("VehicleController.maxSteerAngle", 45f);
+		EngineHost.SetField("VehicleController.maxDriveForce", 5000f);
+		EngineHost.SetField("VehicleController.maxBrakeForce", 5000f);
 		// the car's two headlights: VehicleLuces.EncenderLuces (001:34, the L key VehicleController_PTW:563-569) Luces[i].SetActive
 		EngineHost.SetField("VehicleLuces.Luces", 2);
 		// a vehicle's eyes (PlayerTransformsUtiles:116-120 logs an error without them): the car's driver's view goes there
@@ -554,6 +562,12 @@ public static class Scenes
 		// the panels' own instrument slots, where leaving play mode puts the instruments back (PanelPlayer.OnExitPlayMode 001:101
 		// InitPanalesInidividuales(panelesInidividualesOriginales): PanelCar 001:19-35 slots 0-2, PanelAvion 001:40-75 slots 0-5)
 		EngineHost.SetField("PanelCar.panelesInidividualesOriginales", 3);
+		// the car panel's gauges are the ones placed below it (above): VehicleController_PTW.Init (001:283-285) pc.Velocimentro/
+		// Fuel/Revoluciones.GetComponentInChildren<VelocimetroPTW / FuelPTW / RPM_PTW>() (the speedometer measures the distance the
+		// fuel is spent by, UpdateFuel 001:510-515)
+		EngineHost.SetField("PanelCar.Velocimentro", typeof(VelocimetroPTW));
+		EngineHost.SetField("PanelCar.Fuel", typeof(FuelPTW));
+		EngineHost.SetField("PanelCar.Revoluciones", typeof(RPM_PTW));
 		EngineHost.SetField("PanelAvion.panelesInidividualesOriginales", 6);
 		EngineHost.SetField("PanelHelicoptero.panelesInidividualesOriginales", 6);
 		// the plane's and the helicopter's animations (AnimacionesAnim3d_Controller.Reset -> LoadAnimations 001:159 FromXML(
@@ -979,7 +993,10 @@ public static class Scenes
 		// the lakes' templates (EnviromentPTW.CrearAgua/CrearAguaRedonda 001:417-444 BoxWater/AguaRedondaItem.Duplicar: Instantiate,
 		// AddLaguna): a water body as the sea is made, not the sea (esMar false: its Start 001:72 would take the sea's place)
 		foreach (var f in new[] { "AguasPTW.BoxWater", "AguasPTW.AguaRedondaItem" })
-			EngineHost.SetField(f, EngineHost.Prefab("AguaVolumetricaPTW+MeshRenderer", "AguaVolumetricaPTW/AguaMeshCollider+MeshFilter+MeshCollider").With("esMar", false));
+			EngineHost.SetField(f, EngineHost.Prefab("AguaVolumetricaPTW+MeshRenderer", "AguaVolumetricaPTW/AguaMeshCollider+MeshFilter+MeshCollider").With("esMar", false)
+				// the round one is round (AguaVolumetricaPTW.EsAguaRedonda, saved by ToXML 001:161; a reload picks the template by it,
+				// EnviromentPTW.CrearAguaHQFromXML 001:734; only a loaded lake's XML sets it, AguaVolumetricaPTW:173)
+				.With("EsAguaRedonda", f == "AguasPTW.AguaRedondaItem"));
 		// None in the scene: the third-person player's character is the avatar's (PlayerControllerThirdPersonPTW 001:237-239)
 		EngineHost.SetField("PlayerControllerThirdPersonPTW.TPCharacter", null);
 		EngineHost.SetField("PlayerControllerPTW.PlayerTransformsUtiles", null);

@@ -274,11 +274,13 @@ public class AvatarTests
 	{
 		var metaverso = LobbyConOtro(out var otro, out var suyo);
 		var mio = metaverso.MiAvatarSyncController;
-		mio.TPCMotor.Vertical = 0.75f;
+		// W held: the user's avatar walks forward (its TPC character puts the input into its motor)
+		EngineHost.PressKey(KeyCode.W);
 		var sync = mio.AvatarSyncPTWController;
-		Assert.True(Esperar(() => sync.BytesTransformadasSerializar.Length > 4 && BitConverter.ToSingle(sync.BytesTransformadasSerializar, 0) == 0.75f, otro));
+		Assert.True(Esperar(() => sync.BytesTransformadasSerializar.Length > 4 && BitConverter.ToSingle(sync.BytesTransformadasSerializar, 0) == 1f, otro));
 		otro.SendMensaje(new AvatarSincronizacionMensaje(sync, true, 77), CanalComunicacion.Canal200, TipoDatagrama.SyncForAll);
-		Assert.True(Esperar(() => suyo.TCPMotorPTWSync.Vertical == 0.75f, otro));
+		EngineHost.ReleaseKey(KeyCode.W);
+		Assert.True(Esperar(() => suyo.TCPMotorPTWSync.Vertical == 1f, otro));
 		Assert.Equal(mio.TPCMotor.locomotionType, suyo.TCPMotorPTWSync.locomotionType);
 	}
 

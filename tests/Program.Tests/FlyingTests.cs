@@ -7,7 +7,7 @@ using Xunit;
 public class FlyingTests
 {
 	// A key held down for the given frames.
-	static void Mantener(KeyCode tecla, int frames)
+	internal static void Mantener(KeyCode tecla, int frames)
 	{
 		EngineHost.PressKey(tecla);
 		EngineHost.Run(frames);
@@ -66,14 +66,14 @@ public class FlyingTests
 		Assert.False(suyo.Rigidbody.useGravity);
 		Assert.True(suyo.Animator.GetBool("Fly"));
 
-		// her program flying forward, her camera looking east (+X)
+		// her program flying forward (W held), her camera looking east (+X)
 		var mio = metaverso.MiAvatarSyncController;
 		var miVuelo = mio.TPCMotor.FlyCharacterPTW;
 		try
 		{
 			miVuelo.fly = true;
 			mio.TPCMotor.isFlying = true;
-			mio.TPCMotor.Vertical = 1f;
+			EngineHost.PressKey(KeyCode.W);
 			miVuelo.playerCameraTransform.rotation = Quaternion.Euler(0, 90, 0);
 			var sync = mio.AvatarSyncPTWController;
 			Assert.True(AvatarTests.Esperar(() => sync.BytesTransformadasSerializar.Length > 4 && BitConverter.ToSingle(sync.BytesTransformadasSerializar, 0) == 1f, otro));
@@ -87,6 +87,7 @@ public class FlyingTests
 		finally
 		{
 			miVuelo.fly = false;
+			EngineHost.ReleaseKey(KeyCode.W);
 		}
 
 		otro.SendMensaje(new Fly_MSG(true, false, 77), CanalComunicacion.Canal1300, TipoDatagrama.SyncForAll_MandarAcuseRecibo);
@@ -97,7 +98,7 @@ public class FlyingTests
 		Assert.False(FlyCharacterPTW.Flying);
 	}
 
-	// tps-animation-glue (001-b TPCAnimatorHandler): the other player walks (her pose: 0.75 forward input, her motor's bytes): her
+	// tps-animation-glue (001-b TPCAnimatorHandler): the other player walks (her pose: W held, full forward input, her motor's bytes): her
 	// avatar's copy replays it each frame (AvatarBaseController.LateUpdateClient 001:644-645 -> TPCMotorPTWSync.UpdateMotor), and
 	// its animator handler (set up on her avatar's Animator by FromTCPMotor 001:60-61, a synced one) drives her avatar's Animator
 	// (UpdateAnimator 001:98): no root motion, the move amount at once, the speed eased toward it (damped 0.1 s), grounded.
@@ -107,18 +108,19 @@ public class FlyingTests
 		FlyCharacterPTW.Flying = false;
 		var metaverso = AvatarTests.LobbyConOtro(out var otro, out var suyo);
 		var mio = metaverso.MiAvatarSyncController;
-		mio.TPCMotor.Vertical = 0.75f;
+		EngineHost.PressKey(KeyCode.W);
 		var sync = mio.AvatarSyncPTWController;
-		Assert.True(AvatarTests.Esperar(() => sync.BytesTransformadasSerializar.Length > 4 && BitConverter.ToSingle(sync.BytesTransformadasSerializar, 0) == 0.75f, otro));
+		Assert.True(AvatarTests.Esperar(() => sync.BytesTransformadasSerializar.Length > 4 && BitConverter.ToSingle(sync.BytesTransformadasSerializar, 0) == 1f, otro));
 		otro.SendMensaje(new AvatarSincronizacionMensaje(sync, true, 77), CanalComunicacion.Canal200, TipoDatagrama.SyncForAll);
+		EngineHost.ReleaseKey(KeyCode.W);
 		var animador = suyo.Animator;
-		Assert.True(AvatarTests.Esperar(() => animador.GetFloat("MoveAmount") == 0.75f, otro));
+		Assert.True(AvatarTests.Esperar(() => animador.GetFloat("MoveAmount") == 1f, otro));
 		Assert.False(animador.applyRootMotion);
 		float velocidad = animador.GetFloat("Speed");
-		Assert.InRange(velocidad, 0.01f, 0.75f);
+		Assert.InRange(velocidad, 0.01f, 1f);
 		EngineHost.Run(30);
 		Assert.True(animador.GetFloat("Speed") > velocidad);
-		Assert.InRange(animador.GetFloat("Speed"), 0.7f, 0.75f);
+		Assert.InRange(animador.GetFloat("Speed"), 0.93f, 1f);
 		Assert.Equal(suyo.TCPMotorPTWSync.IsGrounded, animador.GetBool("IsGrounded"));
 	}
 }

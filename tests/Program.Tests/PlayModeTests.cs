@@ -8,7 +8,7 @@ public class PlayModeTests
 {
 	// A developer account logged in with the editor's login form, then a new experience opened from the recents window (the
 	// loading screen gives the main camera back when it is open): play mode plays the opened scene (its player gizmo).
-	static CintaMain_MeshEditor Editor()
+	internal static CintaMain_MeshEditor Editor()
 	{
 		Game.LogIn();
 		return Game.NewExperience();
@@ -290,7 +290,7 @@ public class PlayModeTests
 	// weapon-aim-zoom-ik (001-b): the drawn pistol's IK targets follow the avatar's right shoulder (WeaponIK.ShoulderHandler
 	// 001 UnrealTPS:97) as the avatar moves; "Sight" (the right mouse button; WeaponZoom.Update :151) zooms the third-person
 	// camera (FOV 30 on the character; the wheel doesn't zoom meanwhile, UpdateCamara 001:335), "Sight" again gives the camera's
-	// default settings back. The zoom starts only with the camera inside the avatar (HelperCache.DentrodelAvatar), which the TPC
+	// default settings back (the TPC kit's camera's own, FOV 60). The zoom starts only with the camera inside the avatar (HelperCache.DentrodelAvatar), which the TPC
 	// kit's camera tells (not in the tree, no code here sets it): the test says it.
 	[Fact]
 	public void Weapon_SightZoomsAndTheIKFollowsTheShoulder()
@@ -321,7 +321,7 @@ public class PlayModeTests
 
 			Tecla(KeyCode.Mouse1);
 			Assert.False(HelperCache.WeaponZoom);
-			Assert.Equal(camara.defaultCameraSettings.fovdefault, camara.fovdefault);
+			Assert.Equal(60f, camara.fovdefault);
 		}
 		finally
 		{

@@ -1,7 +1,7 @@
 // Stand-in for the TPC Engine kit (author-modified; not in the tree): PhysicsBullet, a fired bullet object. Written from the
 // scripts' calls: a bullet prefab (TipoArmaPTW.BalaPrefab, a BalaPTWController with its Rigidbody, Collider and this part)
-// flies with its Rigidbody's velocity (the engine stand-in simulates no bodies), sweeps its path each physics step against the
-// scene's colliders, skipping its shooter's own, and on a hit stops at the contact and sends OnCollisionEnter to itself and
+// flies with its Rigidbody's velocity (the engine stand-in's physics step moves the body), sweeps its path each physics step
+// against the scene's colliders, skipping its shooter's own, and on a hit stops at the contact and sends OnCollisionEnter to itself and
 // to the object hit, as the physics engine would (BalaPTWController.OnCollisionEnter raises its OnColisionEnter).
 // BalaPTWController removes this part on its hit (DeshabilitarAlDestruir); a bullet that hits nothing is gone after lifeTime.
 using UnityEngine;
@@ -61,7 +61,6 @@ namespace UnrealTPS
                 }
                 return;
             }
-            transform.position += paso;
         }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the TPC Engine kit (author-modified; not in the tree): TPCMotor, the third-person character
 // motor (locomotion state, speeds, ground check, crouch/jump/sprint handling) with the author's additions
 // (fly/crawl state, network sync, MandarMensaje). The author's TPCMotorPTWSync derives from it. Plain but
-// coherent: the handlers move state and the rigidbody/collider as described, no animation is driven.
+// coherent: the handlers move state and the rigidbody/collider as described, no animation is driven; the input
+// moves the character through its rigidbody (ControlSpeed).
 // Written from the scripts' calls.
 using System;
 using UnityEngine;
@@ -156,8 +157,22 @@ namespace UnrealTPS
             if (lockMovement) return;
             ControlJumpBehaviour();
             ControlLocomotion();
+            ControlSpeed();
             SprintHandler(isSprinting);
             CrouchHandler();
+        }
+
+        /// <summary>
+        /// Moves the character by the input, forward/back and sideways of it, at the running speed (sprinting: the
+        /// sprint speed), through its rigidbody's velocity, keeping the fall. The animator's root motion, which the kit
+        /// moves by with useRootMotion, is not simulated (the engine stand-in's Animator plays nothing).
+        /// </summary>
+        public void ControlSpeed()
+        {
+            if (rigidbody == null) return;
+            Vector3 move = Vector3.ClampMagnitude(transform.forward * _vertical + transform.right * _horizontal, 1f);
+            float velocity = isStrafing ? (isSprinting ? strafeSprintSpeed : strafeRunningSpeed) : (isSprinting ? freeSprintSpeed : freeRunningSpeed);
+            rigidbody.velocity = new Vector3(move.x * velocity, rigidbody.velocity.y, move.z * velocity);
         }
 
         public virtual void FixedUpdatePTW()

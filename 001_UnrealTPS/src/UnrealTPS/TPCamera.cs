@@ -1,6 +1,7 @@
 // Stand-in for the TPC Engine kit (author-modified; not in the tree): TPCamera, the third-person camera that follows a target with the
 // zoom settings (height, distance, offsets, mouse sensitivity). Plain: it keeps its settings and follows
-// its target's position; no camera control from input. Written from the scripts' calls.
+// its target's position; no camera control from input. Its default settings (defaultCameraSettings: what the weapon's
+// zoom gives back, WeaponZoom 001:171) are its own starting values. Written from the scripts' calls.
 using UnityEngine;
 
 namespace UnrealTPS
@@ -8,7 +9,7 @@ namespace UnrealTPS
     public class TPCamera : MonoBehaviour
     {
         public Transform Target;
-        public ZoomSettings defaultCameraSettings = new ZoomSettings();
+        public ZoomSettings defaultCameraSettings = new ZoomSettings { height = 1.4f, defaultDistance = 2.5f, xMouseSensitivity = 3f, yMouseSensitivity = 3f, fovdefault = 60f };
         public float OffsetY;
         public float Height = 1.4f;
         public float DefaultDistance = 2.5f;

@@ -1,4 +1,8 @@
-// Stand-in for Edy's Vehicle Physics (namespace EVP): VehicleController, the car controller (settings, inputs and per-wheel state). Plain: holds what the scripts set; nothing is simulated. Written from the scripts' calls.
+// Stand-in for Edy's Vehicle Physics (namespace EVP): VehicleController, the car controller (settings, inputs and per-wheel state). Plain:
+// holds what the scripts set; each physics step its inputs drive it along its forward axis through its body's velocity: the
+// throttle's drive force and the brakes' force over the body's mass change its speed (within its top speeds), the steering
+// turns it as a bicycle of 2.5 m between axles (no tyres, suspension or wheels simulated; a kinematic body stays). Written
+// from the scripts' calls.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -46,6 +50,21 @@ namespace EVP
         public float throttleInput;
         public float steerInput;
         public float steerAngle;
+
+        Rigidbody body;
+
+        void FixedUpdate()
+        {
+            if (body == null) body = GetComponent<Rigidbody>();
+            if (body == null || body.isKinematic) return;
+            float dt = Time.deltaTime;
+            speed += throttleInput * maxDriveForce / body.mass * dt;
+            speed = Mathf.MoveTowards(speed, 0f, Mathf.Max(brakeInput, handbrakeInput) * maxBrakeForce / body.mass * dt);
+            speed = Mathf.Clamp(speed, -maxSpeedReverse, maxSpeedForward);
+            steerAngle = steerInput * maxSteerAngle;
+            transform.Rotate(0f, speed * Mathf.Tan(steerAngle * Mathf.Deg2Rad) / 2.5f * Mathf.Rad2Deg * dt, 0f);
+            body.velocity = transform.forward * speed + Vector3.up * body.velocity.y;
+        }
 
         /// <summary>Puts the vehicle back upright and stops it.</summary>
         public void ResetVehicle()

@@ -9,5 +9,6 @@ namespace UnrealTPS
         public static bool GetButton(string name) { return Input.GetButton(name); }
         public static bool GetButtonDown(string name) { return Input.GetButtonDown(name); }
         public static bool GetButtonUp(string name) { return Input.GetButtonUp(name); }
+        public static float GetAxis(string name) { return Input.GetAxis(name); }
     }
 }

@@ -113,7 +113,7 @@ namespace UnityEngine
             if (action != null) s_Posted.Enqueue(action);
         }
 
-        // One frame: pending scene load; Start of new components; FixedUpdate (each step then its trigger messages); Update;
+        // One frame: pending scene load; Start of new components; FixedUpdate (each step then its bodies' moves and trigger messages); Update;
         // coroutines (yield null, timed waits, async operations); Invoke timers; LateUpdate; the cameras' messages (Camera.SendFrameMessages); WaitForEndOfFrame coroutines; deferred destroys; time advances.
         public static void Step()
         {
@@ -138,6 +138,7 @@ namespace UnityEngine
                 try
                 {
                     EngineRuntime.RunMessage("FixedUpdate");
+                    Rigidbody.Step();
                     PhysicsTriggers.Step();
                     Coroutines.RunPhase(Coroutines.WaitKind.FixedUpdate);
                 }

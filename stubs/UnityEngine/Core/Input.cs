@@ -32,11 +32,17 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
+        // The Input Manager's axes the scripts read: the wheel; "Horizontal" D/right arrow minus A/left arrow, "Vertical" W/up
+        // arrow minus S/down arrow, at once (no smoothing); any other axis rests at 0.
         public static float GetAxis(string axisName)
         {
             if (axisName == "Mouse ScrollWheel") return s_ScrollDelta.y * 0.1f;
+            if (axisName == "Horizontal") return KeyAxis(KeyCode.D, KeyCode.RightArrow) - KeyAxis(KeyCode.A, KeyCode.LeftArrow);
+            if (axisName == "Vertical") return KeyAxis(KeyCode.W, KeyCode.UpArrow) - KeyAxis(KeyCode.S, KeyCode.DownArrow);
             return 0f;
         }
+
+        static float KeyAxis(KeyCode a, KeyCode b) { return GetKey(a) || GetKey(b) ? 1f : 0f; }
 
         // The project's Input Manager buttons the scripts read, each on its key (the TPC kit's "Sight": the right mouse
         // button, UInput.GetButton -> WeaponZoom.Update); any other button is never pressed.

@@ -1,6 +1,7 @@
 // Stand-in for Unity: UnityEngine.Rigidbody and its enums (ForceMode, RigidbodyConstraints,
-// RigidbodyInterpolation, CollisionDetectionMode). Nothing is simulated: the settings are kept, forces
-// change velocity by Unity's formulas for the mode, position/rotation and Move* act on the transform.
+// RigidbodyInterpolation, CollisionDetectionMode). The settings are kept, forces change velocity by Unity's formulas
+// for the mode, position/rotation and Move* act on the transform; each physics step moves every body that isn't
+// kinematic by its velocity (Step), plainly: no gravity, no collisions, no spin.
 using System;
 
 namespace UnityEngine
@@ -93,6 +94,16 @@ namespace UnityEngine
 
         public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { AddTorque(transform.TransformDirection(torque), mode); }
         public void AddRelativeTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddRelativeTorque(new Vector3(x, y, z), mode); }
+
+        // The physics step after the scripts' FixedUpdate: each active body that isn't kinematic moves by its velocity.
+        internal static void Step()
+        {
+            foreach (Object o in EngineRuntime.FindObjectsOfType(typeof(Rigidbody), false))
+            {
+                Rigidbody rb = (Rigidbody)o;
+                if (!rb.isKinematic && rb.velocity != Vector3.zero) rb.transform.position += rb.velocity * Time.fixedDeltaTime;
+            }
+        }
 
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force)
         {
