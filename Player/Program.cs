@@ -995,7 +995,7 @@ public static class Scenes
 		foreach (var f in new[] { "AguasPTW.BoxWater", "AguasPTW.AguaRedondaItem" })
 			EngineHost.SetField(f, EngineHost.Prefab("AguaVolumetricaPTW+MeshRenderer", "AguaVolumetricaPTW/AguaMeshCollider+MeshFilter+MeshCollider").With("esMar", false)
 				// the round one is round (AguaVolumetricaPTW.EsAguaRedonda, saved by ToXML 001:161; a reload picks the template by it,
-				// EnviromentPTW.CrearAguaHQFromXML 001:734; only a loaded lake's XML sets it, AguaVolumetricaPTW:173)
+				// EnviromentPTW.CrearAguaFromXML 001:749; only a loaded lake's XML sets it, AguaVolumetricaPTW:173)
 				.With("EsAguaRedonda", f == "AguasPTW.AguaRedondaItem"));
 		// None in the scene: the third-person player's character is the avatar's (PlayerControllerThirdPersonPTW 001:237-239)
 		EngineHost.SetField("PlayerControllerThirdPersonPTW.TPCharacter", null);

@@ -189,12 +189,12 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                         DrawPoligonPTW_Activo.Road = Road;
                         filter = GameObjectNew.AddComponent<MeshFilter>();
                         break;
-                    case TipodeMayaMeshMaker.AguaHQ:
+                    case TipodeMayaMeshMaker.Water:
                         GameObjectNew = new GameObject();
                         AssetItemNuevo.TipoLayer = TipoTreeViewLayerMesh._3D;
-                        AssetItemNuevo.TipoMaya = TipodeMayaMeshMaker.AguaHQ;
+                        AssetItemNuevo.TipoMaya = TipodeMayaMeshMaker.Water;
                         AssetItemNuevo.Asset = new Asset();
-                        AssetItemNuevo.Asset.TipoGameObject = TipoGameObject.AguaHQ;
+                        AssetItemNuevo.Asset.TipoGameObject = TipoGameObject.Water;
                         GameObject waterGameObject = EnviromentPTW.CrearAguaFromXML(mesh.XMLEspecifico, AssetItemNuevo.Asset.IDAsset);
                         waterGameObject.SetLayerForEntireHierarchy(EnviromentPTW.WaterLayer);
                         waterGameObject.transform.SetParent(GameObjectNew.transform);

@@ -554,8 +554,9 @@ public class MeshesPTW
             var MS = new MallaToSave();
             MS.AssetDB = AssetMesh.AssetDB;
             MS.Tipo = AssetMesh.TipoMaya;
-            // This is null when the asset has no controller, and the node is still written.
-            MS.xml =  AssetMesh.Asset.ControllerAsset?.ToXML_Especifico();
+            // This is null when the asset has no controller, and the node is still written. A lake
+            // has none: it carries its water's XML, which its load reads (EnviromentPTW.CrearAguaFromXML).
+            MS.xml = AssetMesh.TipoMaya == TipodeMayaMeshMaker.Water ? AssetMesh.Controller.Objeto.GetComponentInChildren<AguaVolumetricaPTW>(true).ToXML() : AssetMesh.Asset.ControllerAsset?.ToXML_Especifico();
             MallaToSave.Add(MS);
 
             PTW_XML X = new PTW_XML();

@@ -39,4 +39,25 @@ public class ReloadTests
 			Application.logMessageReceived -= log;
 		}
 	}
+
+	// water-volumetric (001-a): a new round lake ("Round water") and a box lake, saved and opened again from the recents: each
+	// comes back as a lake of its own shape, its template's water body (the lake saves its water's XML, MeshesPTW.ToBytes;
+	// its EsAguaRedonda picks the template, EnviromentPTW.CrearAguaFromXML 001:749).
+	[Fact]
+	public void RoundLake_SavedAndReopenedIsRound()
+	{
+		Game.LogIn();
+		var editor = Game.NewExperience();
+		editor.CrearAguaRedonda_click();
+		editor.CrearAguaCuadrada_Click();
+		var antes = editor.Objetos.ToList();
+		var datos = Game.Save(editor);
+		editor.LoadAll_Click();
+		Game.Find<RecientesController>().CargarSIX(datos);
+		Assert.True(Game.Until(() => !helperPTW.CargandoFichero && editor.Objetos.Count(o => !antes.Contains(o) && o.AssetMesh.Nombre == "New Water") == 2));
+		var lagos = editor.Objetos.Where(o => !antes.Contains(o) && o.AssetMesh.Nombre == "New Water").Select(o => o.Objeto.GetComponentInChildren<AguaVolumetricaPTW>(true)).ToList();
+		Mesh Cuerpo(AguaVolumetricaPTW agua) => agua.GetComponentInChildren<MeshFilter>(true).sharedMesh;
+		Assert.Same(Cuerpo(EnviromentPTW.AguaRedondaItem), Cuerpo(Assert.Single(lagos, a => a != null && a.EsAguaRedonda)));
+		Assert.Same(Cuerpo(EnviromentPTW.BoxWater), Cuerpo(Assert.Single(lagos, a => a != null && !a.EsAguaRedonda)));
+	}
 }
