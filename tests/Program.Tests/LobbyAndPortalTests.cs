@@ -24,10 +24,10 @@ public class LobbyAndPortalTests
 		return excepciones;
 	}
 
-	// portal-to-six: a saved scene's share link, copied from its row in the recents window (its User tab, the scene's name
-	// searched), is pasted in a box's object form set to "Portal to SIX"; the form checks it with the web server (the OK mark),
-	// the path keeps it (Pb_ObjectPropiedadesController.PasteShareLink_Click -> ToPath), and when the timeline's cursor applies
-	// the path the box's portal holds it and shows the scene's cover (WelriRex.CargarFotoSIX); no exception is logged.
+	// portal-to-six: a saved scene's share link, copied from its row in the recents window (its User tab, "my SIXs"), is pasted
+	// in a box's object form set to "Portal to SIX"; the form checks it with the web server (the OK mark), the path keeps it
+	// (Pb_ObjectPropiedadesController.PasteShareLink_Click -> ToPath), and when the timeline's cursor applies the path the box's
+	// portal holds it and shows the scene's cover (WelriRex.CargarFotoSIX); no exception is logged.
 	[Fact]
 	public void ShareLinkPortal_HoldsThePastedLinkOfASavedScene()
 	{
@@ -42,8 +42,8 @@ public class LobbyAndPortalTests
 			tabs.PublicMetaversos.Toggle.isOn = false;
 			tabs.PublicMetaversos.Value_Change();
 			tabs.UserMetaversos.Toggle.isOn = true;
-			recientes.NombreSIX.text = datos.NombreSixCaption;
 			tabs.UserMetaversos.Value_Change();
+			recientes.MySixs_Click();
 			RecienteItemController fila = null;
 			Assert.True(Game.Until(() => (fila = recientes.Recientes.FirstOrDefault(x => x.gameObject.activeSelf
 				&& x.RecienteItem_Data?.IDSix1 == datos.IDSix1)) != null));
