@@ -55,12 +55,35 @@ public static class Scenes
 			"ValoracionController/Estrella=Image", "ValoracionController/Estrella_off=Image", "ValoracionController/Estrella_mitad=Image",
 			"ValoracionController/Estrellas 0=Image", "ValoracionController/Estrellas 1=Image", "ValoracionController/Estrellas 2=Image",
 			"ValoracionController/Estrellas 3=Image", "ValoracionController/Estrellas 4=Image",
+			// the store's tile template (AssetStoreController.Item, below), hidden by the store's Start (005:1463): DameBoton (005:1482)
+			// clones it per tile and takes GetComponentInChildren<CasillaAssetController>(); the tile's spinner, a rect (UpdateLoading
+			// :383), its own audio preview (Tile setter 005:140-145) and rating (PonerValoracion, its stars as above), and its images,
+			// each on its own object (a part placed below would otherwise serve an image field of the tile's)
+			"CasillaAssetController/Loading=Image", "CasillaAssetController/PreviewAudio=Store_PreviewAudioController",
+			"CasillaAssetController/Caption=Image", "CasillaAssetController/PanelMM=Image", "CasillaAssetController/BackGroundSeleccinada=Image",
+			"CasillaAssetController/BackGroundSeleccinadaParaComprar=Image",
+			"CasillaAssetController/Valoracion=ValoracionController/Estrella=Image", "CasillaAssetController/Valoracion=ValoracionController/Estrella_off=Image",
+			"CasillaAssetController/Valoracion=ValoracionController/Estrella_mitad=Image",
+			"CasillaAssetController/Valoracion=ValoracionController/Estrellas 0=Image", "CasillaAssetController/Valoracion=ValoracionController/Estrellas 1=Image",
+			"CasillaAssetController/Valoracion=ValoracionController/Estrellas 2=Image", "CasillaAssetController/Valoracion=ValoracionController/Estrellas 3=Image",
+			"CasillaAssetController/Valoracion=ValoracionController/Estrellas 4=Image",
 			// the soundtrack editor's track row template (EditTrakerPTWController.WaveSoundTrackPTW, cloned per track, inactive):
 			// WaveSoundTrackPTWController.Init (005:192) Onda.GetComponentInChildren<RectTransform>(true), the waveform's rect;
 			// WidthTexturas (:114) RawImageITEM.GetComponentInChildren<LayoutElement>(), Dibujar (:498) Instantiate(RawImageITEM)
 			// .GetComponent<RawImage>(): the waveform tile template
 			"!WaveSoundTrackPTWController/Onda=RawImage",
 			"!WaveSoundTrackPTWController/RawImageITEM=RawImage+LayoutElement",
+			// and the row's fade box (RefreshRecuadroFX :201-225, ShowFX :652) RecuadroFX.GetComponent<RecuadroFXController>()
+			"!WaveSoundTrackPTWController/RecuadroFX=Image+RecuadroFXController",
+			// the file picker's drive strip: MostrarHDDS (005:967-1031) clones its drive button template (HDDItem, inactive:
+			// FilePicker_HDD with its label and tooltip, the Path setter's) into fondoHDDS, whose rect it widens; the scene's photos
+			// button (EscenaPhotos, shown while the scene holds textures, Show 005:305-313) is clicked first then (:1040
+			// GetComponent<FilePicker_HDD>().Click(), its path "SIX" below: HDDSeleccionado :612); MostrarArchivos (:1062)
+			// SeleccionarDirectorio.GetComponent<Button>()
+			"FilePicker_UI/HDDItem=!FilePicker_HDD/ToolTipBlack",
+			"FilePicker_UI/EscenaPhotos=FilePicker_HDD/ToolTipBlack",
+			"FilePicker_UI/fondoHDDS=HorizontalLayoutGroup",
+			"FilePicker_UI/SeleccionarDirectorio=Button",
 			// CScapePTW.Awake (005:290) GetComponentInChildren<CScape.CityRandomizer>(true)
 			"CScapePTW/CScape.CityRandomizer",
 			// ScrollViewSmoothWhelMousePTWController.Awake (001:123) GetComponentInChildren<ScrollRect>(true)
@@ -233,9 +256,12 @@ public static class Scenes
 			// the photo filters' progress bar: its Update mirrors helperPTW.ProcesoAsincrono_Porcentaje (Texture2dFiltersPTW:58,
 			// :186; FilePicker_UI:823); only the scene holds it
 			"RecortarFotosCrontoller/ProcesoAsincronoProgresoController",
-			// the recents window's two filter tabs (PanelMetaversesToggleController.PublicMetaversos / UserMetaversos, below)
-			"PanelMetaversesToggleController/Publicos=ToggleMetaverseController",
-			"PanelMetaversesToggleController/Usuario=ToggleMetaverseController",
+			// the recents window's two filter tabs (PanelMetaversesToggleController.PublicMetaversos / UserMetaversos, below), each
+			// with its toggle (ToggleMetaverseController.Awake, GetComponentInChildren<Toggle>), both in the panel's toggle group:
+			// choosing one turns the other off (ToggleMetaverseController.Value_Change, "turning it off restores the normal look"),
+			// so the user's tab sends MetaversosPublicos false (RecientesController:297)
+			"PanelMetaversesToggleController+ToggleGroup/Publicos=ToggleMetaverseController/Toggle",
+			"PanelMetaversesToggleController+ToggleGroup/Usuario=ToggleMetaverseController/Toggle",
 			// the layer tree views: VTreeViewPTWCore.Awake (001:249) GetComponentInChildren<VirtualizingTreeView>(true); each its
 			// inactive row template, whose clones OnItemDataBinding asks for VirtualizingTreeViewItemPTW (001:353) and the 3D/2D
 			// layer item (VTreeView_LayersAssetMeshNew:717 VTreeViewAssetsMeshItem; the 2D one VTreeViewAssetsMeshItem2D)
@@ -444,6 +470,9 @@ public static class Scenes
 		EngineHost.SetField("CintaMain_MeshEditor.Players", new[] { typeof(UnrealTPS.TPCharacter), typeof(VehicleController_PTW), typeof(PlaneMovement), typeof(HelicopterController) });
 		EngineHost.SetField("PanelMetaversesToggleController.PublicMetaversos", typeof(ToggleMetaverseController));
 		EngineHost.SetField("PanelMetaversesToggleController.UserMetaversos", typeof(ToggleMetaverseController));
+		// each tab's toggle placed below it, in the group on the tabs' panel (paths above)
+		EngineHost.SetField("ToggleMetaverseController.Toggle", typeof(UnityEngine.UI.Toggle));
+		EngineHost.SetField("ToggleMetaverseController.Toggle.m_Group", typeof(PanelMetaversesToggleController));
 		// each tree view's row template (placed above): VirtualizingTreeView.Rebuild (001:332) clones ItemPrefab per row
 		EngineHost.SetField("VirtualizingTreeView.ItemPrefab", typeof(Battlehub.UIControls.VirtualizingTreeViewItem));
 		// the layer row's type icon: TipoGameObjectIcon.Init (005:10-36, each RefreshLayers of a light, sound, laser measure ...)
@@ -498,6 +527,11 @@ public static class Scenes
 		// FXBotonController.Track (005:21, each track row EditTrakerPTWController.AddTrack 005:170 makes) and FXBoton_Click (:28)
 		// SpritesFXBoton[(int)SoundTransitionPTW_Type]: one blank sprite per transition kind
 		EngineHost.SetField("EditTrakerPTWController.SpritesFXBoton", Miembros<SoundTransitionPTW.SoundTransitionPTW_Type>());
+		// "add track" (EditTrakerPTWController.AddTrack_Click 005:607) AvisarA.SendMessage(Mensaje), Mensaje "SeleccionarCancionMSG":
+		// the editor's object, whose CintaMain_MeshEditor.SeleccionarCancionMSG (.10:335) opens the file picker for the song
+		EngineHost.SetField("EditTrakerPTWController.AvisarA", typeof(CintaMain_MeshEditor));
+		// the file picker's scene photos button's path (placed above; the drive buttons cloned from HDDItem get theirs in MostrarHDDS)
+		EngineHost.SetField("FilePicker_HDD._path", "SIX");
 		// None in the scene, set at run time: the montage strip's active cut (PanelMontajeEscenaController.UpdateKeyActiva 005:254);
 		// AddKey (005:82-84) takes its fade colour when set
 		EngineHost.SetField("PanelMontajeEscenaController.KeyActiva", null);
@@ -529,6 +563,13 @@ public static class Scenes
 			EngineHost.Prefab("FinishGamePuntosController"), EngineHost.Prefab("FinishGameTimeOrPuntosController") });
 		EngineHost.SetField("MiniGameOptionsController.MinijuegosCanvas", new object[] { CanvasMinijuego("MinijuegoCanvasinGameBase", TipoMinijuego.Nodefinido),
 			CanvasMinijuego("CanvasPaintBall", TipoMinijuego.PaintBall) });
+		// the metaverse's minigames, inspector entries (MetaversoController.Minijuegos; MiniJuegosController.Init 003:59 shows the
+		// first, MiniGameOptionsController.CargarComboMinijuegos 003:158 lists them by name): the base minigame with the end rules
+		// whose panels the end-rule editor holds above (CargarComboFinishGame 003:97 lists FinishGameTypes, the first the data's)
+		// and the PaintBall game (CrearListadeMinijuegos 001:559-575 makes it a MinijuegoPaintBall, which sets its name and rules)
+		EngineHost.SetField("MetaversoController.Minijuegos", new object[] {
+			new { Tipo = TipoMinijuego.Nodefinido, FinishGameTypes = new System.Collections.Generic.List<FinishGameTipo> { FinishGameTipo.Time, FinishGameTipo.Points, FinishGameTipo.Time_or_Points } },
+			new { Tipo = TipoMinijuego.PaintBall } });
 		// the canvas's score list (MinijuegoCanvasinGameBase:9 initializes it with new; the scene gives the one below the canvas)
 		EngineHost.SetField("MinijuegoCanvasinGameBase.ListaPuntuaciones", typeof(ListaPuntuacionesMinijuegoBase));
 		// None in the scene: CamaraFXCampeones.Avatar is the champion's avatar, set by InitCampeones (003:49)
@@ -889,6 +930,8 @@ public static class Scenes
 		// ConectandoServidorController>().Texto / .Boton
 		EngineHost.SetField("ValorarController.ConectandoServidor", typeof(ConectandoServidorController));
 		EngineHost.SetField("SeleccionarTipoMonedaController.ConectandoServidor", typeof(ConectandoServidorController));
+		// the store's tile template placed above (a scene object the store refers to)
+		EngineHost.SetField("AssetStoreController.Item", typeof(CasillaAssetController));
 		// the five star images placed below the rating (paths above): ValoracionController.PonerValoracion (005:30-41)
 		EngineHost.SetField("ValoracionController.Estrellas", new[] { typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Image),
 			typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Image) });

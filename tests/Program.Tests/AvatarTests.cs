@@ -315,9 +315,8 @@ public class AvatarTests
 	public void AnotherPlayersMinigameCountsDownAndStartsForTheUser()
 	{
 		var metaverso = LobbyConOtro(out var otro, out _);
-		var mg = new MinijuegoBase { Tipo = TipoMinijuego.Nodefinido, NombreMinijuego = "Carrera" + Guid.NewGuid().ToString("N") };
-		mg.FinishGameTypes.Add(FinishGameTipo.Time);
-		metaverso.Minijuegos.Add(mg);
+		// the scene's first minigame (its end rule Time), the one the window opens on
+		var mg = metaverso.Minijuegos[0];
 
 		var mio = metaverso.MiAvatarSyncController;
 		otro.SendMensaje(new Minijuego_MensajeSinArgumentos(TipoMensajeMinijuego.SinArgumentos_CrearClick), CanalComunicacion.Canal1300, TipoDatagrama.SyncForAll_MandarAcuseRecibo);

@@ -53,7 +53,7 @@ public class BundleTests
 	}
 
 	// A WAV file (16-bit mono PCM) of the given seconds of a tone, as a sound asset's clip is shipped: Base64, a bundle line.
-	static string Wav(float segundos, int hz = 8000)
+	internal static string Wav(float segundos, int hz = 8000)
 	{
 		int n = (int)(segundos * hz);
 		var ms = new System.IO.MemoryStream();

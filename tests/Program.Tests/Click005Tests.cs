@@ -8,10 +8,7 @@ public class Click005Tests
 	// A left click in the empty 3D view of a new experience, with the exceptions the frames log meanwhile.
 	static List<string> ClickEnElVacio()
 	{
-		var excepciones = new List<string>();
-		Application.LogCallback anotar = (mensaje, pila, tipo) => { if (tipo == LogType.Exception) lock (excepciones) excepciones.Add(mensaje + "\n" + pila); };
-		Application.logMessageReceived += anotar;
-		try
+		return Game.Excepciones(() =>
 		{
 			EngineHost.SetMousePosition(new Vector3(5, 5, 0));
 			EngineHost.Run(2);
@@ -19,12 +16,7 @@ public class Click005Tests
 			EngineHost.Step();
 			EngineHost.ReleaseMouseButton(0);
 			EngineHost.Run(3);
-		}
-		finally
-		{
-			Application.logMessageReceived -= anotar;
-		}
-		return excepciones;
+		});
 	}
 
 	// The floor-plan generator is closed until "draw polygon" opens it (PoligonGeneratorController.Init 005:197): its Update

@@ -157,6 +157,23 @@ public static class Game
 		}
 	}
 
+	// The exceptions logged while the use runs (the frames' too): "no exception on that good input".
+	public static List<string> Excepciones(Action uso)
+	{
+		var excepciones = new List<string>();
+		Application.LogCallback anotar = (mensaje, pila, tipo) => { if (tipo == LogType.Exception) lock (excepciones) excepciones.Add(mensaje + "\n" + pila); };
+		Application.logMessageReceived += anotar;
+		try
+		{
+			uso();
+		}
+		finally
+		{
+			Application.logMessageReceived -= anotar;
+		}
+		return excepciones;
+	}
+
 	// The login screen's own input fields (private, set in its scene).
 	public static UnityEngine.UI.InputField LoginField(Controller_Login_UI login, string nombre)
 	{

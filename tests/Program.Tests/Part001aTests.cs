@@ -148,11 +148,14 @@ public class Part001aTests
 		var metaverso = Game.Find<MetaversoController>();
 		// the user's player, as the user's avatar gives it (MetaversoController:337), as S002to009Tests does
 		metaverso.Yo = new JugadorBase(Ologin.NombrePublico, Ologin.IDUsuario.ToLong());
-		metaverso.Minijuegos.Add(new MinijuegoBase { Tipo = TipoMinijuego.PaintBall, NombreMinijuego = "Pintura" + System.Guid.NewGuid().ToString("N") });
 		metaverso.ShowMinijuegoOpciones_Click(true);
 		EngineHost.Run(2);
-		var paintball = Assert.IsType<MinijuegoPaintBall>(metaverso.Minijuegos[0]);
-		var form = Assert.IsType<FormularioPropiedadesPaintBallController>(Game.Find<MiniGameOptionsController>().FormularioActivo);
+		// the scene's PaintBall minigame chosen in the window's minigame list (its change handler)
+		var ventana = Game.Find<MiniGameOptionsController>();
+		ventana.MiniGameDrop.value = ventana.MiniGameDrop.options.FindIndex(o => o.text == "PaintBall Game!!!");
+		ventana.MinijuegoDrop_Change();
+		var paintball = Assert.IsType<MinijuegoPaintBall>(MinijuegoBase.Activo);
+		var form = Assert.IsType<FormularioPropiedadesPaintBallController>(ventana.FormularioActivo);
 		Assert.True(form.gameObject.activeInHierarchy);
 		Assert.Equal(4, form.TipoTinta.options.Count);
 		Assert.False(form.EliminateAndReplay.gameObject.activeSelf);

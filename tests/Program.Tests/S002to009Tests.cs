@@ -35,17 +35,14 @@ public class S002to009Tests
 	}
 
 	// The metaverse's minigame window opened by the player who runs the minigame (MetaversoController
-	// .ShowMinijuegoOpciones_Click(true)), with one minigame whose end rule is Time (seconds); the user's player is made from the
+	// .ShowMinijuegoOpciones_Click(true)), on the scene's first minigame, its end rule Time (seconds); the user's player is made from the
 	// user's avatar (MetaversoController:337).
 	static MinijuegoBase AbrirMinijuegoComoAnfitrion(MetaversoController metaverso, float segundos = 360)
 	{
 		metaverso.Yo = new JugadorBase(Ologin.NombrePublico, Ologin.IDUsuario.ToLong());
-		var mg = new MinijuegoBase { Tipo = TipoMinijuego.Nodefinido, NombreMinijuego = "Carrera" + Guid.NewGuid().ToString("N") };
-		mg.FinishGameTypes.Add(FinishGameTipo.Time);
-		metaverso.Minijuegos.Add(mg);
 		metaverso.ShowMinijuegoOpciones_Click(true);
 		EngineHost.Run(2);
-		mg = metaverso.Minijuegos[0];
+		var mg = metaverso.Minijuegos[0];
 		((FinishGameTime)mg.FinishGameData).Time = segundos;
 		return mg;
 	}

@@ -199,8 +199,8 @@ public class S008Tests
 
 	// The metaverse's minigame window, opened as a logged-in guest player opens it (MetaversoController.ShowMinijuegoOpciones_Click):
 	// the scene's options panel gets the property form of the minigame's type and the Time panel of the end-rule
-	// editor (the prefabs Unity's inspector would hold). The minigame is PaintBall (the metaverse turns it into its
-	// MinijuegoPaintBall) or one that offers the Time and Points end rules.
+	// editor (the prefabs Unity's inspector would hold). The minigame is the scene's PaintBall one (the metaverse turns it into
+	// its MinijuegoPaintBall) or its base one, whose end rules start with Time and Points.
 	static MinijuegoBase AbrirMinijuegos(TipoMinijuego tipo = TipoMinijuego.Nodefinido)
 	{
 		var metaverso = Entrar();
@@ -215,23 +215,27 @@ public class S008Tests
 		tiempo.Minutos = tiempo.gameObject.AddComponent<TMPro.TMP_InputField>();
 		tiempo.MyRect = tiempo.gameObject.AddComponent<RectTransform>();
 		opciones.FinishGameControllerPrefab.FinishGamePrefabs.Add(tiempo.gameObject);
-		var mg = new MinijuegoBase { Tipo = tipo, NombreMinijuego = "Carrera" };
-		mg.FinishGameTypes.Add(FinishGameTipo.Time);
-		mg.FinishGameTypes.Add(FinishGameTipo.Points);
-		metaverso.Minijuegos.Add(mg);
 		metaverso.ShowMinijuegoOpciones_Click(false);
 		EngineHost.Run(2);
-		return metaverso.Minijuegos[0];
+		// the scene's minigame of that type, chosen in the window's minigame list (its change handler) unless it is the first
+		int i = metaverso.Minijuegos.FindIndex(m => m.Tipo == tipo);
+		if (i != 0)
+		{
+			opciones.MiniGameDrop.value = i;
+			opciones.MinijuegoDrop_Change();
+		}
+		return MinijuegoBase.Activo;
 	}
 
-	// minigame-options-panel: the window shows the first minigame (PaintBall): it is the active one with its first end
-	// rule, its form is made under the panel, and I (the local player) am in the player list.
+	// minigame-options-panel: the window shows the PaintBall minigame chosen in its list: it is the active one with an end
+	// rule (the end-rule list, filled once, keeps the first minigame's: FinishGameController.CargarComboFinishGame 003:91), its
+	// form is made under the panel, and I (the local player) am in the player list.
 	[Fact]
 	public void VentanaMinijuegos()
 	{
 		var mg = AbrirMinijuegos(TipoMinijuego.PaintBall);
 		Assert.IsType<MinijuegoPaintBall>(mg);
-		Assert.Equal(FinishGameTipo.NoFinishGame, mg.FinishGameData.Tipo);
+		Assert.Equal(FinishGameTipo.Time, mg.FinishGameData.Tipo);
 		var opciones = Game.Find<MiniGameOptionsController>();
 		Assert.Same(mg, MinijuegoBase.Activo);
 		Assert.True(opciones.gameObject.activeInHierarchy);
