@@ -47,6 +47,7 @@ public class StoreAndTracksTests
 			pistas.Show();
 			pistas.AddTrack_ClicK();
 			Assert.True(picker.gameObject.activeInHierarchy);
+			Assert.Equal(TipoFicheros.musica, picker.TipoFichero);
 			picker.HDDSeleccionado(carpeta);
 			picker.ArchivoSeleccionado("tema.wav");
 			Assert.True(Game.Until(() => picker.Preview_Music.Info.text.Contains("tema.wav")));

@@ -90,7 +90,9 @@ namespace UnityEngine.UI
         {
             if (m_IsOn == value) return;
             m_IsOn = value;
-            if (m_Group != null && m_Group.isActiveAndEnabled && IsActive())
+            // a toggle whose OnEnable has not run yet (Unity's isActiveAndEnabled is false until then: another object's Awake
+            // switching it on) is not in its group yet; its OnEnable registers it and, when on, tells the group
+            if (m_Group != null && m_Group.isActiveAndEnabled && IsActive() && m_OnEnableCalled)
             {
                 if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
                 {
