@@ -228,6 +228,12 @@ public static class Scenes
 			// gameObject.SetActive(true), after PanelTopActionController.Init (005:122) hid it with the other generators; its Update
 			// (005:1016, each left click) reads PadreTodo and RuntimeEditor, which only Init sets (:182, :273)
 			"!PoligonGeneratorController",
+			// the door generator's five spinners, each its own (DoorGeneratorController 005:8-12; their inspector calls below)
+			"DoorGeneratorController/totalheight=UIWidgets.SpinnerFloat", "DoorGeneratorController/totalwidth=UIWidgets.SpinnerFloat",
+			"DoorGeneratorController/ledgeheight=UIWidgets.SpinnerFloat", "DoorGeneratorController/legWidth=UIWidgets.SpinnerFloat",
+			"DoorGeneratorController/depth=UIWidgets.SpinnerFloat",
+			// the plane generator's two (PlaneGeneratorController 005:11-12)
+			"PlaneGeneratorController/width=UIWidgets.SpinnerFloat", "PlaneGeneratorController/height=UIWidgets.SpinnerFloat",
 			// SimpleSlider.Awake (005:78) takes the tween of its own object, Show (:53-55) uses it
 			"SimpleSlider+PTWTweenGui_Rectransform",
 			// the photo filters' progress bar: its Update mirrors helperPTW.ProcesoAsincrono_Porcentaje (Texture2dFiltersPTW:58,
@@ -403,6 +409,18 @@ public static class Scenes
 	{
 		string v = "!" + script + "/" + campo + "=PanelVectorController";
 		return EngineHost.Prefab(v, v + "/X=SpinnerFloatPTW", v + "/Y=SpinnerFloatPTW", v + "/Z=SpinnerFloatPTW");
+	}
+	// a cube of the given side around its pivot: 8 corners, 12 triangles
+	static Mesh Cubo(float lado)
+	{
+		float h = lado / 2;
+		var m = new Mesh { name = "Cubo" };
+		m.vertices = new[] { new Vector3(-h, -h, -h), new Vector3(h, -h, -h), new Vector3(h, h, -h), new Vector3(-h, h, -h),
+			new Vector3(-h, -h, h), new Vector3(h, -h, h), new Vector3(h, h, h), new Vector3(-h, h, h) };
+		m.triangles = new[] { 0, 2, 1, 0, 3, 2, 4, 5, 6, 4, 6, 7, 0, 1, 5, 0, 5, 4, 3, 7, 6, 3, 6, 2, 0, 4, 7, 0, 7, 3, 1, 2, 6, 1, 6, 5 };
+		m.RecalculateNormals();
+		m.RecalculateBounds();
+		return m;
 	}
 	static Color[] Colores(int n)
 	{
@@ -602,29 +620,47 @@ public static class Scenes
 		// the floor-plan generator's label template: PoligonoData.CrearGameObjects (005 DrawPoligonPTW_Controller.9:108-111, every
 		// point) clones ItemTexto, GetComponentInChildren<TextMeshPro>().GetComponent<LookatCamera>()
 		EngineHost.AddPrefab("PoligonGeneratorController.ItemTexto", "TMPro.TextMeshPro+LookatCamera");
+		// a change of any spinner of the door or cube generator rebuilds the shape: their ToPb_Object (DoorGeneratorController 005:35,
+		// CubeGeneratorController 005:32) is the spinners' inspector call (onValueChangeFloat), called in code only from Init (:32,
+		// :29), which keeps it off while it sets their defaults
+		foreach (var (panel, spinners) in new[] { (typeof(DoorGeneratorController), new[] { "totalheight", "totalwidth", "ledgeheight", "legWidth", "depth" }),
+			(typeof(PlaneGeneratorController), new[] { "width", "height" }) })
+			foreach (var f in spinners)
+			{
+				EngineHost.SetField(panel.Name + "." + f, typeof(UIWidgets.SpinnerFloat));
+				EngineHost.SetField(panel.Name + "." + f + ".onValueChangeFloat", EngineHost.Listener(panel, "ToPb_Object"));
+			}
 		// the editable-object template DrawPoligonPTW_Controller.CrearobjetoVacio (005 .4:399) Instantiates for every new object
 		// (InitColliders .2:882: a MeshRenderer beside each MeshFilter; CrearGizmoPlayer .3:578 GetComponentInChildren<
 		// PlayerController>(true) on the player gizmo made from it); the same for old files (.13:593, .14:35) and folders
 		// (AddCarpeta .2:531-549); its selected-faces and selected-submesh overlays (MeshfilterCarasSeleccionadas/
-		// MeshRendererCarasSeleccionadas, ...SubmeshSeleccionado), each a MeshFilter with its MeshRenderer (as the camera item's below)
+		// MeshRendererCarasSeleccionadas, ...SubmeshSeleccionado), each a MeshFilter with its MeshRenderer (as the camera item's below),
+		// hidden until faces are selected: CarasSeleccionadasMeshVisible (.7:610-613) shows it only when its renderer is off and
+		// hides it as SetActive(false) with the renderer off (SubMesh... .7:596-597 the same), so InitColliders (.2:801, .2:880-888,
+		// active colliders and meshes only) gives an overlay no collider (one would leave a generator's rebuilt object without its
+		// own, fromPb_objet .3:286-299)
 		foreach (var f in new[] { "poligonoVerticesGameobjectITEM", "poligonoVerticesGameobjectITEM_Version0", "CarpetaItem" })
-			EngineHost.AddPrefab("CintaMain_MeshEditor." + f, "DrawPoligonPTW_Controller", "DrawPoligonPTW_Controller/Caras=MeshFilter+MeshRenderer",
-				"DrawPoligonPTW_Controller/Submesh=MeshFilter+MeshRenderer", "DrawPoligonPTW_Controller/PlayerController");
+			EngineHost.AddPrefab("CintaMain_MeshEditor." + f, "DrawPoligonPTW_Controller", "DrawPoligonPTW_Controller/Caras=!MeshFilter+~MeshRenderer",
+				"DrawPoligonPTW_Controller/Submesh=!MeshFilter+~MeshRenderer", "DrawPoligonPTW_Controller/PlayerController");
 		// the scene cameras' pool item (CintaMain .3:292 Camaras = new List1_GameObjects_PollingPTW(CamaraTV_Item)): CrearCamara
 		// (.13:494-496, the main camera of every new scene) DameObjetoLibre<DrawCamara_Controller>().CameraGizmos.ActivarTodo;
 		// DrawCamara_Controller.Awake GetComponentInChildren<CameraGizmos>(true), CinemachinePTW.Init (005:541) its Camera
 		// its selected-faces and selected-submesh overlays (DrawPoligonPTW_Controller.MeshfilterCarasSeleccionadas/
 		// MeshRendererCarasSeleccionadas, ...SubmeshSeleccionado), each a MeshFilter with its MeshRenderer (InitColliders .2:882)
 		EngineHost.AddPrefab("CintaMain_MeshEditor.CamaraTV_Item", "DrawCamara_Controller", "DrawCamara_Controller/CameraGizmos",
-			"DrawCamara_Controller/Caras=MeshFilter+MeshRenderer", "DrawCamara_Controller/Submesh=MeshFilter+MeshRenderer");
+			"DrawCamara_Controller/Caras=!MeshFilter+~MeshRenderer", "DrawCamara_Controller/Submesh=!MeshFilter+~MeshRenderer");
 		// None in the prefab: its virtual camera is one of the scene's (CinemaChineCorePTW.DameVCam clones ItemVCam; Init 005:538)
 		EngineHost.SetField("DrawCamara_Controller.VCam", null);
 		// set at run time: CinemachinePTW.Init (005:542) takes the camera item's gizmos (CamaraTV.GetComponentInChildren<CameraGizmos>)
 		EngineHost.SetField("CinemachinePTW.CameraGizmos", null);
 		// set in its Awake (005 DrawCamara_Controller:120 GetComponentInChildren<CameraGizmos>(true)): the gizmos of its own
 		EngineHost.SetField("DrawCamara_Controller.CameraGizmos", null);
-		// CrearobjetoVacio (.4:445, .4:468) Instantiate(ObjetoVacio) under each new empty object, ObjetoVacio.GetComponent<MeshFilter>()
-		EngineHost.AddPrefab("CintaMain_MeshEditor.ObjetoVacio", "MeshFilter+MeshRenderer");
+		// CrearobjetoVacio (.4:445, .4:468) Instantiate(ObjetoVacio) under each new empty object, ObjetoVacio.GetComponent<MeshFilter>();
+		// the floor-plan generator's laser point and its point markers are ObjetoVacio and its clones (PoligonGeneratorController
+		// :183, PoligonoData.CrearGameObjects 005 DrawPoligonPTW_Controller.9:90), whose angle label reads their mesh's vertices
+		// 0-2 (CrearCotasData :1561-1565, CotaverticeData:197): a small cube, as PoligonGeneratorController.OnRenderObject
+		// (:1274) sizes each marker to a quarter of its camera distance times the laser's scale (a unit mesh: a quarter of the view)
+		EngineHost.SetField("CintaMain_MeshEditor.ObjetoVacio", EngineHost.Prefab("MeshFilter+MeshRenderer").With("sharedMesh", Cubo(0.1f)));
 		// the portal pair an object set to "portal" clones (pb_ObjectController.CargarPortal 005:402 Instantiate(PortalTunelPrefab)
 		// under the object, GetComponentInChildren<WelriRex>): its entry side (view, surface, exit direction, culling) and its far
 		// side, which WelriRex.Update (001) puts on the target object; each side's exit trigger, whose Entrado WelriRex.Awake

@@ -99,12 +99,26 @@ namespace UnityEngine
                 key = "#" + System.Threading.Interlocked.Increment(ref s_Count) + " " + (paths.Length > 0 ? paths[0] : "");
             }
 
-            // An inspector value of this prefab's root script only (its field named so): a value as SetField takes it.
+            // An inspector value of this prefab's root script only (its field named so; of an engine component, its property): a value as
+            // SetField takes it.
             public PrefabPaths With(string field, object value)
             {
                 values.Add(new KeyValuePair<string, object>(field, value));
                 return this;
             }
+        }
+
+        // An inspector call wired to an event (a UnityEvent field) as a SetField value: the method of that name on the scene's
+        // object of the target type (its component), called with the event's arguments or with none.
+        public static ListenerCall Listener(Type target, string method)
+        {
+            return new ListenerCall { target = target, method = method };
+        }
+
+        public sealed class ListenerCall
+        {
+            internal Type target;
+            internal string method;
         }
 
         // Runs an action on the engine's thread at the start of the next frame (for stand-ins finishing work on other threads).

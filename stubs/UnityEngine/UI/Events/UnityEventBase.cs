@@ -1,7 +1,8 @@
-// Stand-in for Unity: UnityEngine.Events.UnityEventBase (runtime listeners for real; no persistent listeners,
-// since there is no scene file: GetPersistentEventCount is 0).
+// Stand-in for Unity: UnityEngine.Events.UnityEventBase (runtime listeners for real; persistent listeners, the calls the
+// inspector wires, as the Player's scene description gives them: EngineHost.Listener; called before the runtime ones).
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -12,6 +13,40 @@ namespace UnityEngine.Events
         [NonSerialized] private List<Delegate> m_Calls;
 
         private List<Delegate> Calls => m_Calls ??= new List<Delegate>();
+
+        // An inspector call: a method of an object, by name (copied with the event, its target remapped as Instantiate does).
+        [Serializable]
+        class PersistentCall
+        {
+            public Object m_Target;
+            public string m_MethodName;
+        }
+
+        [SerializeField] private List<PersistentCall> m_PersistentCalls;
+
+        internal void AddPersistentCall(Object target, string methodName)
+        {
+            (m_PersistentCalls ??= new List<PersistentCall>()).Add(new PersistentCall { m_Target = target, m_MethodName = methodName });
+        }
+
+        protected bool HasPersistentCalls => m_PersistentCalls != null && m_PersistentCalls.Count > 0;
+
+        // Each inspector call on a live target: its method taking the event's arguments, else one taking none.
+        protected void InvokePersistent(Type[] types, params object[] args)
+        {
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            foreach (PersistentCall c in m_PersistentCalls.ToArray())
+            {
+                if (c.m_Target == null) continue;
+                MethodInfo m = c.m_Target.GetType().GetMethod(c.m_MethodName, flags, null, types, null);
+                try
+                {
+                    if (m != null) m.Invoke(c.m_Target, args);
+                    else c.m_Target.GetType().GetMethod(c.m_MethodName, flags, null, Type.EmptyTypes, null)?.Invoke(c.m_Target, null);
+                }
+                catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+            }
+        }
 
         protected void AddCall(Delegate call)
         {
@@ -41,6 +76,7 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction call) => RemoveCall(call);
         public void Invoke()
         {
+            if (HasPersistentCalls) InvokePersistent(Type.EmptyTypes);
             foreach (var d in PrepareInvoke()) ((UnityAction)d)();
         }
     }
@@ -53,6 +89,7 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction<T0> call) => RemoveCall(call);
         public void Invoke(T0 arg0)
         {
+            if (HasPersistentCalls) InvokePersistent(new[] { typeof(T0) }, arg0);
             foreach (var d in PrepareInvoke()) ((UnityAction<T0>)d)(arg0);
         }
     }
@@ -65,6 +102,7 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction<T0, T1> call) => RemoveCall(call);
         public void Invoke(T0 arg0, T1 arg1)
         {
+            if (HasPersistentCalls) InvokePersistent(new[] { typeof(T0), typeof(T1) }, arg0, arg1);
             foreach (var d in PrepareInvoke()) ((UnityAction<T0, T1>)d)(arg0, arg1);
         }
     }
@@ -77,6 +115,7 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction<T0, T1, T2> call) => RemoveCall(call);
         public void Invoke(T0 arg0, T1 arg1, T2 arg2)
         {
+            if (HasPersistentCalls) InvokePersistent(new[] { typeof(T0), typeof(T1), typeof(T2) }, arg0, arg1, arg2);
             foreach (var d in PrepareInvoke()) ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2);
         }
     }

@@ -1,0 +1,103 @@
+// Issue 21, the shape generators as a user draws with them: from the start (login, "new"), the editor's own buttons, the
+// panels' spinners and left clicks at screen points; the shape read back as it shows.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class GeneratorTests
+{
+	// "Draw polygon" with the floor box ticked, on a 16 x 16 m plane drawn first (the plane button, its two spinners, End) and
+	// seen from above (the view's top button): four corners clicked, one of them twice, make a floor of the clicked size; End
+	// is enabled and ends it, the floor ("Roof") staying in the scene. The plane's vertex handles carry
+	// colliders a metre wide (issue 21's other items), so the corners are clicked halfway between them.
+	[Fact]
+	public void DrawPolygon_FloorOfTheClickedCorners()
+	{
+		var editor = EscenaNueva();
+		var excepciones = Excepciones(() =>
+		{
+			var barra = Game.Find<PanelTopActionController>();
+			editor.PlaneGenerator_Click();
+			var plano = Game.Find<PlaneGeneratorController>();
+			plano.width.Value = 16;
+			plano.height.Value = 16;
+			barra.Button_Click();
+			var camara = editor.Camara.transform;
+			Quieta(camara);
+			editor.TopCam_Click();
+			Quieta(camara);
+			editor.DibujarPoligono_Click();
+			EngineHost.Run(2);
+			var poligono = Game.Find<PoligonGeneratorController>();
+			poligono.GenerarSuelo.isOn = true;
+			foreach (var esquina in new[] { new Vector3(-4, 0, -9.33f), new Vector3(4, 0, -9.33f), new Vector3(4, 0, -6.67f), new Vector3(4, 0, -6.67f), new Vector3(-4, 0, -6.67f) })
+				Clic(editor.Camara.WorldToScreenPoint(esquina));
+			Assert.True(barra.BotonTerminar.interactable);
+			var suelo = poligono.DrawPoligonPTW_Controller;
+			barra.Button_Click();
+			EngineHost.Run(3);
+			Assert.Contains(suelo, editor.Objetos);
+			Assert.Equal("Roof", suelo.AssetMesh.Nombre);
+			var b = suelo.m_Mesh.GetComponent<MeshRenderer>().bounds;
+			Assert.Equal(8f, b.size.x, 1);
+			Assert.Equal(2.67f, b.size.z, 1);
+		});
+		Assert.Empty(excepciones);
+	}
+
+	// Door: the door button makes a 2 m wide door; the width spinner set to 3 makes it 3 wide.
+	[Fact]
+	public void Door_WidthSpinnerResizesTheDoor()
+	{
+		var editor = EscenaNueva();
+		var excepciones = Excepciones(() =>
+		{
+			editor.DoorGenerator_Click();
+			var puerta = Game.Find<DoorGeneratorController>();
+			Assert.Equal(2f, puerta.DrawPoligonPTW_Controller.m_Mesh.msh.bounds.size.x, 2);
+			puerta.totalwidth.Value = 3;
+			Assert.Equal(3f, puerta.DrawPoligonPTW_Controller.m_Mesh.msh.bounds.size.x, 2);
+			Assert.Equal(2f, puerta.DrawPoligonPTW_Controller.m_Mesh.msh.bounds.size.y, 2);
+		});
+		Assert.Empty(excepciones);
+	}
+
+	static CintaMain_MeshEditor EscenaNueva()
+	{
+		Game.LogIn();
+		var editor = Game.NewExperience();
+		EngineHost.Run(5);
+		return editor;
+	}
+
+	// The exceptions the program logs while the action runs.
+	static List<string> Excepciones(System.Action accion)
+	{
+		var excepciones = new List<string>();
+		Application.LogCallback anotar = (mensaje, pila, tipo) => { if (tipo == LogType.Exception) lock (excepciones) excepciones.Add(mensaje + "\n" + pila); };
+		Application.logMessageReceived += anotar;
+		try { accion(); }
+		finally { Application.logMessageReceived -= anotar; }
+		return excepciones;
+	}
+
+	// Frames until the camera's flight (the editor frames a new object, the view buttons) has ended.
+	static void Quieta(Transform camara)
+	{
+		Vector3 antes;
+		int vueltas = 0;
+		do { antes = camara.position; EngineHost.Run(10); } while (antes != camara.position && ++vueltas < 100);
+	}
+
+	// A left click at the screen point, the pointer moved there first.
+	static void Clic(Vector3 punto)
+	{
+		EngineHost.SetMousePosition(new Vector3(punto.x, punto.y, 0));
+		EngineHost.Run(2);
+		EngineHost.PressMouseButton(0);
+		EngineHost.Step();
+		EngineHost.ReleaseMouseButton(0);
+		EngineHost.Run(2);
+	}
+}
