@@ -641,14 +641,21 @@ public static class Scenes
 		// own, fromPb_objet .3:286-299)
 		foreach (var f in new[] { "poligonoVerticesGameobjectITEM", "poligonoVerticesGameobjectITEM_Version0", "CarpetaItem" })
 			EngineHost.AddPrefab("CintaMain_MeshEditor." + f, "DrawPoligonPTW_Controller", "DrawPoligonPTW_Controller/Caras=!MeshFilter+~MeshRenderer",
-				"DrawPoligonPTW_Controller/Submesh=!MeshFilter+~MeshRenderer", "DrawPoligonPTW_Controller/PlayerController");
+				"DrawPoligonPTW_Controller/Submesh=!MeshFilter+~MeshRenderer", "DrawPoligonPTW_Controller/PlayerController",
+				"DrawPoligonPTW_Controller/_ObjectOffset=Transform/NewGameObjectPivot=Transform");
+		// an object's pivot holder sits in its offset: CrearPrimitiva (.5:33-38, End of a drawn shape) puts the object at the origin
+		// and its old position on ObjectOffset, "so the world placement is kept by the offset", and a drawn shape's object is under
+		// NewGameObjectPivot (fromPb_objet .3:275, CrearPoligono .4:796)
+		EngineHost.SetField("DrawPoligonPTW_Controller._ObjectOffset", typeof(Transform));
+		EngineHost.SetField("DrawPoligonPTW_Controller.NewGameObjectPivot", typeof(Transform));
 		// the scene cameras' pool item (CintaMain .3:292 Camaras = new List1_GameObjects_PollingPTW(CamaraTV_Item)): CrearCamara
 		// (.13:494-496, the main camera of every new scene) DameObjetoLibre<DrawCamara_Controller>().CameraGizmos.ActivarTodo;
 		// DrawCamara_Controller.Awake GetComponentInChildren<CameraGizmos>(true), CinemachinePTW.Init (005:541) its Camera
 		// its selected-faces and selected-submesh overlays (DrawPoligonPTW_Controller.MeshfilterCarasSeleccionadas/
 		// MeshRendererCarasSeleccionadas, ...SubmeshSeleccionado), each a MeshFilter with its MeshRenderer (InitColliders .2:882)
 		EngineHost.AddPrefab("CintaMain_MeshEditor.CamaraTV_Item", "DrawCamara_Controller", "DrawCamara_Controller/CameraGizmos",
-			"DrawCamara_Controller/Caras=!MeshFilter+~MeshRenderer", "DrawCamara_Controller/Submesh=!MeshFilter+~MeshRenderer");
+			"DrawCamara_Controller/Caras=!MeshFilter+~MeshRenderer", "DrawCamara_Controller/Submesh=!MeshFilter+~MeshRenderer",
+			"DrawCamara_Controller/_ObjectOffset=Transform/NewGameObjectPivot=Transform");
 		// None in the prefab: its virtual camera is one of the scene's (CinemaChineCorePTW.DameVCam clones ItemVCam; Init 005:538)
 		EngineHost.SetField("DrawCamara_Controller.VCam", null);
 		// set at run time: CinemachinePTW.Init (005:542) takes the camera item's gizmos (CamaraTV.GetComponentInChildren<CameraGizmos>)

@@ -70,6 +70,11 @@ public static class Game
 		WaterSystemKriptoManager.SectoresFlowMap.Clear();
 		helperPTW.IsPlayingPresentacion = false;
 		helperPTW.EntradoSaliendodeSIX = false;
+		// - the pointer over the GUI (OverGUI.NewUIPointerOver, HelperCache.OverGUI): set only by a canvas's raycaster while a
+		//   message box is up (GraphicsRayCastOverGUI.Raycast 001:63-67), left as it was when the box closes; while up, the
+		//   floor-plan generator adds no point on a click (PoligonGeneratorController.UpdateNearestFace 005:1128).
+		OverGUI.NewUIPointerOver = false;
+		HelperCache.OverGUI = false;
 		if ((object)LUAPTW_Interprete.LuaControllers.LuaPTW_EditorController != null) LUAPTW_Interprete.BloqueSeleccionado = null;
 		EngineHost.Reset();
 		Scenes.Register();

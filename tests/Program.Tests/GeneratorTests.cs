@@ -10,7 +10,8 @@ public class GeneratorTests
 	// "Draw polygon" with the floor box ticked, on a 16 x 16 m plane drawn first (the plane button, its two spinners, End) and
 	// seen from above (the view's top button): four corners clicked, one of them twice, make a floor of the clicked size; End
 	// is enabled and ends it, the floor ("Roof") staying in the scene. The plane's vertex handles carry
-	// colliders a metre wide (issue 21's other items), so the corners are clicked halfway between them.
+	// colliders a metre wide (issue 21's other items), so the corners are clicked halfway between them (the plane's
+	// 16 m are 6 segments).
 	[Fact]
 	public void DrawPolygon_FloorOfTheClickedCorners()
 	{
@@ -31,9 +32,10 @@ public class GeneratorTests
 			EngineHost.Run(2);
 			var poligono = Game.Find<PoligonGeneratorController>();
 			poligono.GenerarSuelo.isOn = true;
-			foreach (var esquina in new[] { new Vector3(-4, 0, -9.33f), new Vector3(4, 0, -9.33f), new Vector3(4, 0, -6.67f), new Vector3(4, 0, -6.67f), new Vector3(-4, 0, -6.67f) })
-				Clic(editor.Camara.WorldToScreenPoint(esquina));
-			Assert.True(barra.BotonTerminar.interactable);
+			var c = plano.DrawPoligonPTW_Controller.m_Mesh.GetComponent<MeshRenderer>().bounds.center;
+			foreach (var esquina in new[] { new Vector3(-4, 0, -1.33f), new Vector3(4, 0, -1.33f), new Vector3(4, 0, 1.33f), new Vector3(4, 0, 1.33f), new Vector3(-4, 0, 1.33f) })
+				Clic(editor.Camara.WorldToScreenPoint(c + esquina));
+			Assert.True(barra.BotonTerminar.interactable, poligono.PoligonoData.Puntos.Count + " points; camera " + camara.position + " " + camara.forward);
 			var suelo = poligono.DrawPoligonPTW_Controller;
 			barra.Button_Click();
 			EngineHost.Run(3);
@@ -42,6 +44,8 @@ public class GeneratorTests
 			var b = suelo.m_Mesh.GetComponent<MeshRenderer>().bounds;
 			Assert.Equal(8f, b.size.x, 1);
 			Assert.Equal(2.67f, b.size.z, 1);
+			Assert.Equal(c.x, b.center.x, 1);
+			Assert.Equal(c.z, b.center.z, 1);
 		});
 		Assert.Empty(excepciones);
 	}
