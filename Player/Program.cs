@@ -620,9 +620,9 @@ public static class Scenes
 		// the floor-plan generator's label template: PoligonoData.CrearGameObjects (005 DrawPoligonPTW_Controller.9:108-111, every
 		// point) clones ItemTexto, GetComponentInChildren<TextMeshPro>().GetComponent<LookatCamera>()
 		EngineHost.AddPrefab("PoligonGeneratorController.ItemTexto", "TMPro.TextMeshPro+LookatCamera");
-		// a change of any spinner of the door or cube generator rebuilds the shape: their ToPb_Object (DoorGeneratorController 005:35,
-		// CubeGeneratorController 005:32) is the spinners' inspector call (onValueChangeFloat), called in code only from Init (:32,
-		// :29), which keeps it off while it sets their defaults
+		// a change of any spinner of the door or plane generator rebuilds the shape: their ToPb_Object (DoorGeneratorController 005:35,
+		// PlaneGeneratorController 005:56) is the spinners' inspector call (onValueChangeFloat), called in code only from Init (:32,
+		// :46; the plane's also from its axis list, :52), which keeps it off while it sets their defaults
 		foreach (var (panel, spinners) in new[] { (typeof(DoorGeneratorController), new[] { "totalheight", "totalwidth", "ledgeheight", "legWidth", "depth" }),
 			(typeof(PlaneGeneratorController), new[] { "width", "height" }) })
 			foreach (var f in spinners)
