@@ -98,8 +98,10 @@ public static class Scenes
 			// registers them with MPTW_Manager.Instancia)
 			"MPTW_Manager/!MPTW_Encode",
 			"MPTW_Manager/!MPTW_Decode",
-			// the real vertices' gizmo pool (CintaMain_MeshEditor.VerticePrefabReales below) and its item template, inactive
-			"List1_GameObjects_PollingPTWArray/!VerticeGizmoPTW",
+			// the real vertices' gizmo pool (CintaMain_MeshEditor.VerticePrefabReales below) and its item template, inactive; the
+			// handle's own collider (its VerticeGizmoPTW.Collider, below): a click selects the object hit, and the editor's selection
+			// handler takes the handle from it (CintaMain .8:62 Selected[i].GetComponent<VerticeGizmoPTW>())
+			"List1_GameObjects_PollingPTWArray/!VerticeGizmoPTW+BoxCollider",
 			// BezierEditorPTW.Awake (001:125-129) GameObjectDragAndDrop.Camera.GetComponent<MoveCamaraOrtografica>(): the spline
 			// editor's own camera
 			"BezierEditorPTW/Camera+MoveCamaraOrtografica",
@@ -324,8 +326,8 @@ public static class Scenes
 			"VoxelandController/PlanosdeCorte=RectTransform/PlanodeCorteMinimo=MeshRenderer",
 			// the view cube's faces (GizmoRotacionController.CuboRotacion, Gizmos below), in GizmoRotacionTipo order: SeleccionarGizmo
 			// (001:168-190) Gizmo.GetComponent<MeshRenderer>() and the face by its object's name; FinAnimacion (001:127-146)
-			// Gizmos[(int)tipo]; UpdateTouch (001:79) hits their colliders
-			"GizmoRotacionController/CuboRotacion=RectTransform/Up=MeshRenderer+BoxCollider",
+			// Gizmos[(int)tipo]; UpdateTouch (001:79) hits their colliders, on its layer (001:83 layer == LayerGizmoRotacion, 31)
+			"GizmoRotacionController/CuboRotacion=RectTransform^GizmoRotacion/Up=MeshRenderer+BoxCollider",
 			"GizmoRotacionController/CuboRotacion=RectTransform/Down=MeshRenderer+BoxCollider",
 			"GizmoRotacionController/CuboRotacion=RectTransform/Front=MeshRenderer+BoxCollider",
 			"GizmoRotacionController/CuboRotacion=RectTransform/Back=MeshRenderer+BoxCollider",
@@ -476,6 +478,10 @@ public static class Scenes
 		// copy (and any rename of it) into every later scene's
 		var defaultPrototype = new Material(Shader.Find("Standard")) { name = "default_prototype" };
 		EngineHost.SetField("MaterialesyShadersController.MaterialesSystema", new object[] { new { Material = defaultPrototype } });
+		// the editor's default material is that system material: a drawn primitive gets it (DrawPoligonPTW_Controller.3:306
+		// AplicarDefaultMaterial(CintaMain_MeshEditor.DefaultMaterial)) and a boolean's result looks its materials up among the
+		// system ones by name (FromBolean .3:94 -> AssetMesh.MaterialItemDataFromMeshRenderer, AssetMeshPTW:1073)
+		EngineHost.SetField("CintaMain_MeshEditor.DefaultMaterial", defaultPrototype);
 		// the selection outline materials (HelperCache.SiluetaMaterial, CintaMain .3:354; _WireFrame, MaterialesyShadersController:168)
 		// have their own outline shaders: ColliderControllerPTW.UpdateMaterialesOriginales (001:658-659) drops from an object's
 		// materials those with the outline shaders (as blank placeholders they had the scene materials' "Standard": a selected
@@ -739,6 +745,9 @@ public static class Scenes
 		// the view cube and its seven faces (the paths above): GizmoRotacionController.UpdateTouch (001:69) CuboRotacion.transform,
 		// Gizmos[(int)GizmoRotacionTipo] (001:93, :127-146)
 		EngineHost.SetField("GizmoRotacionController.CuboRotacion", typeof(RectTransform));
+		// the editor's click selects among the scene's objects, not the view cube's faces (their layer, above: its own camera's,
+		// GizmoRotacionController.UpdateTouch 001:79 CamaraGizmo); the object layer's bit is the editor's to set (CintaMain .15:24)
+		EngineHost.SetField("ObjectSelectionSettings.SelectableLayers", ~(1 << 31));
 		EngineHost.SetField("GizmoRotacionController.Gizmos", new[] { typeof(MeshRenderer), typeof(MeshRenderer), typeof(MeshRenderer),
 			typeof(MeshRenderer), typeof(MeshRenderer), typeof(MeshRenderer), typeof(MeshRenderer) });
 		// the 2D elements' templates (the paths above), in TipoRect2DAsset's order of AddAsset2D (001:74-105)
@@ -840,6 +849,10 @@ public static class Scenes
 		// .Item.GetComponent<VerticeGizmoPTW>()): the pool of the real vertices' gizmos, its item the inactive gizmo below it
 		EngineHost.SetField("CintaMain_MeshEditor.VerticePrefabReales", typeof(List1_GameObjects_PollingPTWArray));
 		EngineHost.SetField("List1_GameObjects_PollingPTWArray.Item", typeof(VerticeGizmoPTW));
+		// the handle's collider is its own (the path above), as small as its cube: a hit within 0.2 of the vertex is its own
+		// collider's (VerticeGizmoPTW.VisiblePorLaCamara 005:302 DistanceCloseFast(position, hit.point, 0.2f))
+		EngineHost.SetField("VerticeGizmoPTW.Collider", typeof(VerticeGizmoPTW));
+		EngineHost.SetField("VerticeGizmoPTW.Collider.size", new Vector3(0.2f, 0.2f, 0.2f));
 		// MetaversoController (001:64) Instantiate(PanelCentroNotificacionesPrefab): a prefab; its Awake (008:30)
 		// GetComponentInChildren<Image>()
 		EngineHost.AddPrefab("MetaversoController.PanelCentroNotificacionesPrefab", "PanelCentroNotificaciones", "PanelCentroNotificaciones/Image");

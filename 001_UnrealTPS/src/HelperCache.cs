@@ -130,10 +130,10 @@ public static class HelperCache
         ModoSeleccionMulti,
         AvatarSeleccionar,
         MoveCamaraOrtografica, moverobjetos, SeleccionarDatos, 
-        SeleccionarSuperficie, SeleccionCajaNuevo, Rotar, Agua, Cuerpo, Escenario, Layer,
-        Atributos, Procedural, VerticesBorder, SelectFromBasix, True3d, TwoDRender,
+        SeleccionCajaNuevo, Rotar, Agua, Cuerpo, Escenario, Layer,
+        Atributos, Procedural, VerticesBorder, SelectFromBasix, TwoDRender,
         EditarMinijuego, Apilar, poligonos, SeleccionarScripting,
-        SeleccionarAristaderecha, OpcionesAutoPlay, CrearTrainigSpline, Vertice_Poligono,
+        SeleccionarAristaderecha, OpcionesAutoPlay, CrearTrainigSpline,
     }
 
     private static TipoModoSeleccion _ModoSeleccionActiva = TipoModoSeleccion.nodefinida;

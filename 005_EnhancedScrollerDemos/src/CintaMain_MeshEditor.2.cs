@@ -458,12 +458,12 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         EntrandoModoSIX?.Invoke(Entrando);
 
         // Every object is told of the mode change after the panels are switched and listeners are
-        // notified; selection mode is then forced to True3d in both directions.
+        // notified; selection mode is then forced to object selection in both directions.
         int count = Objetos.Count;
         for (int i = 0; i < count; i++)
             Objetos[i].EntrarSalirModoSix(Entrando);
 
-        PanelTipoSelector.ModoSeleccion_click(HelperCache.TipoModoSeleccion.True3d);
+        PanelTipoSelector.ModoSeleccion_click(HelperCache.TipoModoSeleccion.Object);
 
         PanelPrimitivaController.Visible(!Entrando);
     }

@@ -182,7 +182,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         }
 
         if (ModoSeleccionActiva == HelperCache.TipoModoSeleccion.SeleccionarDatos ||
-            ModoSeleccionActiva == HelperCache.TipoModoSeleccion.SeleccionarSuperficie)
+            ModoSeleccionActiva == HelperCache.TipoModoSeleccion.Faces)
         {
             // Second level in vertex or surface mode: the vertex selection is cleared first; only
             // when it is already empty does the mode change to moving objects.
@@ -511,7 +511,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                     FinCotaLaser();
                 }
                 break;
-            case HelperCache.TipoModoSeleccion.SeleccionarSuperficie:
+            case HelperCache.TipoModoSeleccion.Faces:
                 UpdateNearestFace(false);
 
                 break;
@@ -1043,7 +1043,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         Seleccionandovertices = false;
         // The UV panel is shown only in surface selection mode, for the objects that have selected
         // vertices.
-        if (ModoSeleccionActiva == HelperCache.TipoModoSeleccion.SeleccionarSuperficie)
+        if (ModoSeleccionActiva == HelperCache.TipoModoSeleccion.Faces)
         {
             UVs_Controller.Init(Objetos0);
             UVs_Controller.Show();

@@ -105,7 +105,7 @@ public class VerticeGizmoPTW : GizmoObjetoPTW
             _seleccionado = value;
 
             // Mientras estemos editable, todo normal
-            if (CintaMain_MeshEditor.ModoSeleccionActiva != HelperCache.TipoModoSeleccion.Vertice_Poligono)
+            if (CintaMain_MeshEditor.ModoSeleccionActiva != HelperCache.TipoModoSeleccion.Object)
             {
                
                 if (value)

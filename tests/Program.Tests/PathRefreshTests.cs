@@ -84,7 +84,7 @@ public class PathRefreshTests
 	}
 
 	// The form of that kind opened, its Y field typed in (the spinner's end of edit).
-	static void Teclear(FormularioPropiedadesController panel, TipoPropiedadObjeto tipo, float y)
+	internal static void Teclear(FormularioPropiedadesController panel, TipoPropiedadObjeto tipo, float y)
 	{
 		panel.TipoPropiedadesController_Seleccionada(tipo);
 		var vector = tipo == TipoPropiedadObjeto.LocalRotation
@@ -95,7 +95,7 @@ public class PathRefreshTests
 	}
 
 	// Six mode (the mode switch), where the cursor plays the objects' paths.
-	static void ModoSix()
+	internal static void ModoSix()
 	{
 		var modo = Game.Find<PanelTipoSelectorController>();
 		modo.EditSix.isOn = true;
@@ -104,7 +104,7 @@ public class PathRefreshTests
 	}
 
 	// The general cursor dragged to v, as its user drags it.
-	static void Cursor(CintaMain_MeshEditor editor, float v)
+	internal static void Cursor(CintaMain_MeshEditor editor, float v)
 	{
 		editor.Cursor_BeguiDrag();
 		editor.CursorGeneral.value = v;

@@ -202,13 +202,8 @@ public class PlayModeTests
 	{
 		var editor = Editor();
 		var caja = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
-		editor.ObjetosSeleccionados.Add(caja);
-		editor.AssetsPropiedades_Click();
-		var propiedades = Game.Find<PropiedadesObjetoController>();
-		propiedades.ActivarFisica_VehicleCollide.isOn = true;
-		propiedades.ToData();
+		Propiedades(editor, caja, p => p.ActivarFisica_VehicleCollide);
 		Assert.True(caja.AssetMesh.PropiedadesAssetMesh.ActivarFisica_VehicleCollide);
-		editor.ObjetosSeleccionados.Clear();
 		var players = Jugar(editor, TipoControllerPlayer.Avion);
 		var malla = caja.GetComponentInChildren<MeshDeformer>();
 		var padre = malla.transform.parent;
@@ -222,6 +217,17 @@ public class PlayModeTests
 		Assert.False(players.Activo);
 		Assert.Same(padre, malla.transform.parent);
 		Assert.Null(malla.GetComponent<Rigidbody>());
+	}
+
+	// The box's physics form (the editor's object properties, AssetsPropiedades_Click, the box selected) with that option on.
+	internal static void Propiedades(CintaMain_MeshEditor editor, DrawPoligonPTW_Controller caja, Func<PropiedadesObjetoController, UnityEngine.UI.Toggle> opcion)
+	{
+		editor.ObjetosSeleccionados.Add(caja);
+		editor.AssetsPropiedades_Click();
+		var propiedades = Game.Find<PropiedadesObjetoController>();
+		opcion(propiedades).isOn = true;
+		propiedades.ToData();
+		editor.ObjetosSeleccionados.Clear();
 	}
 
 	// The user's avatar (its URL saved on the server, as the account panel saves it): logging in makes it (MetaversoController

@@ -1,6 +1,8 @@
 // Shots (001-a bullets-and-shots), from the start: a user whose avatar URL is saved on the server logs in (her avatar is made
 // with the weapons' clone on its right hand), a new experience with a box made in the editor, the editor's Play button as
-// third person, key 1 draws the pistol, the mouse aims and the left button fires.
+// third person, key 1 draws the pistol, the mouse aims and the left button fires. The shot hits the box's mesh itself; the
+// vehicles' guns explode there where the box's properties ask for it (the object properties' "explosion on bullet":
+// ExplosionesSystemController.CrearExplosion 001:193-199, its MeshDeformer.CrearExplosion).
 using System;
 using System.Linq;
 using UnityEngine;
@@ -30,10 +32,11 @@ public class ShotTests
 	// mouse button) makes the pistol (the TPC kit's WeaponAttackSystem) fire the bullet of its weapon description
 	// (ExplosionesSystemController.TiposdeArmas "Pistola".BalaPrefab, a BalaPTWController) toward where the camera aims, one
 	// bullet of its 30; the bullet flies, hits the box, raises its hit event to the avatar's DisparosControllerThirdPerson
-	// (Bala_OnColisionEnter 001:36), which makes an explosion there (ExplosionesSystemController.CrearExplosion); the bullet
-	// stops (no Rigidbody) and is gone after its delay (TiempoEnDestruirDespuesColision, 001 BalaPTWController:121).
+	// (Bala_OnColisionEnter 001:36), whose explosion (ExplosionesSystemController.CrearExplosion) on the box's mesh dents it
+	// (MeshDeformer.AddDeformingForce: a third person's hit explodes no box, 001:193-199); the bullet stops (no Rigidbody) and is
+	// gone after its delay (TiempoEnDestruirDespuesColision, 001 BalaPTWController:121).
 	[Fact]
-	public void ThirdPerson_FireShootsTheBulletAndItsHitExplodes()
+	public void ThirdPerson_FireShootsTheBulletAndItsHitDentsTheBox()
 	{
 		Game.LogIn(avatarURL: "https://models.readyplayer.me/" + Guid.NewGuid().ToString("N") + ".glb");
 		var metaverso = Game.Find<MetaversoController>();
@@ -55,6 +58,7 @@ public class ShotTests
 		EngineHost.Step();
 		tps.Camara.transform.LookAt(caja.transform.position);
 		int antes = explosiones.ExplosionesActivas.Count;
+		var forma = caja.Objeto.GetComponent<MeshFilter>().sharedMesh.vertices;
 		Assert.Empty(UnityEngine.Object.FindObjectsOfType<BalaPTWController>());
 
 		EngineHost.PressKey(KeyCode.Mouse0);
@@ -67,10 +71,9 @@ public class ShotTests
 		bala.OnColisionEnter += (b, choque, v) => golpe = choque;
 
 		Assert.True(Game.Until(() => golpe != null, 30));
-		Assert.True(golpe.transform.IsChildOf(caja.transform));
-		Assert.Equal(antes + 1, explosiones.ExplosionesActivas.Count);
-		var explosion = explosiones.ExplosionesActivas.Last();
-		Assert.True(Vector3.Distance(golpe.contacts[0].point - bala.transform.forward, explosion.transform.position) < 0.01f);
+		Assert.Same(caja.Objeto.transform, golpe.transform);
+		Assert.Equal(antes, explosiones.ExplosionesActivas.Count);
+		Assert.Contains(caja.Objeto.GetComponent<MeshFilter>().sharedMesh.vertices.Zip(forma, (v, w) => (v - w).magnitude), d => d > 0.001f);
 		Assert.Null(bala.Rigidbody);
 		Assert.DoesNotContain(bala, HelperCache.physicsBullets);
 		Assert.True(Game.Until(() => bala == null, 30));
@@ -93,6 +96,7 @@ public class ShotTests
 		Game.LogIn();
 		var editor = Game.NewExperience();
 		var caja = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
+		PlayModeTests.Propiedades(editor, caja, p => p.Explosion_Bullet);
 		PlayModeTests.Jugar(editor, tipo);
 		var vehiculo = editor.Players[(int)tipo];
 		var ametralladora = vehiculo.GetComponentInChildren<Balas_Controller>(true);
@@ -116,7 +120,7 @@ public class ShotTests
 			Assert.True(Game.Until(() => ametralladora.gameObject.activeSelf, 30));
 			Assert.Equal(antes, explosiones.ExplosionesActivas.Count);
 			Assert.True(Game.Until(() => blanco != null, 30));
-			Assert.True(blanco.IsChildOf(caja.transform));
+			Assert.Same(caja.Objeto.transform, blanco);
 			Assert.Equal(antes + 1, explosiones.ExplosionesActivas.Count);
 			Assert.Equal(punto, explosiones.ExplosionesActivas.Last().transform.position);
 			Assert.True(Vector3.Distance(canon.position, punto) < 10);

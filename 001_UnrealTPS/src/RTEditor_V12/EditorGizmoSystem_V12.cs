@@ -110,6 +110,9 @@ namespace RTEditor_V12
             foreach (Gizmo g in AllGizmos()) g.SetControlledObjects(_selection);
             if (_selection.Count > 0)
             {
+                // a hidden gizmo (SetVisibleGizmo(false): a scene closed, a primitive rebuilt, objects deleted) shows again
+                // with the next selection
+                _visible = true;
                 EstablishActiveGizmoPosition();
                 ShowActiveIfSelection();
                 OnEnableGizmoEvent?.Invoke();

@@ -1,7 +1,8 @@
 // Stand-in for Runtime Transform Gizmos (RTEditor_V12) (author-modified fork; not in the tree): EditorObjectSelection_V12, the set of
 // selected scene objects. Selects by click (a ray from the main camera against the objects' colliders, when click
 // selection is on), by the scripts' calls, clears on a click in empty space, deletes the selection with the Delete
-// key (SelectionDeleted_Before, SelectionDeleted, then destroys what is left), and raises SelectionChanged with the
+// key (SelectionDeleted_Before, SelectionDeleted, then destroys what is left; the editor's whole objects are left to the
+// program, which asks to confirm), and raises SelectionChanged with the
 // objects selected and deselected. The author's additions: the cancel flags, the multi-selection events and the
 // "pointer over object" list kept by SobreObjetoADD/SobreObjetoRemove.
 using System;
@@ -200,10 +201,13 @@ namespace RTEditor_V12
             }
         }
 
-        /// <summary>Delete key: the handlers may shrink the list or cancel; the objects left are deselected and destroyed.</summary>
+        /// <summary>Delete key: the handlers may shrink the list or cancel; the objects left are deselected and destroyed. The
+        /// editor's whole objects (their VerticeGizmoObjetoEntero) are the program's to delete: its own Delete asks to confirm
+        /// first (CintaMain .9:458 PreguntarSiDestruir, then Eliminar_OK deletes what is still selected).</summary>
         void DeleteSelection()
         {
-            List<GameObject> toDelete = _selectedObjects.Where(g => g != null).ToList();
+            List<GameObject> toDelete = _selectedObjects.Where(g => g != null && g.GetComponent<VerticeGizmoObjetoEntero>() == null).ToList();
+            if (toDelete.Count == 0) return;
             bool cancel = false;
             if (SelectionDeleted_Before != null) SelectionDeleted_Before(ref toDelete, out cancel);
             if (cancel) return;

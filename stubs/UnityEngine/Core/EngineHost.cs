@@ -113,7 +113,8 @@ namespace UnityEngine
             if (action != null) s_Posted.Enqueue(action);
         }
 
-        // One frame: pending scene load; Start of new components; FixedUpdate (each step then its trigger messages); Update;
+        // One frame: pending scene load; Start of new components; FixedUpdate (each step then its trigger messages); the mouse
+        // messages (MouseEvents); Update;
         // coroutines (yield null, timed waits, async operations); Invoke timers; LateUpdate; the cameras' messages (Camera.SendFrameMessages); WaitForEndOfFrame coroutines; deferred destroys; time advances.
         public static void Step()
         {
@@ -145,6 +146,7 @@ namespace UnityEngine
             }
 
             EngineRuntime.RunPendingStarts();
+            MouseEvents.Step();
             EngineRuntime.RaiseFrameTick();
             EngineRuntime.RunMessage("Update");
             Coroutines.RunPhase(Coroutines.WaitKind.NextFrame);
@@ -191,6 +193,7 @@ namespace UnityEngine
         {
             SceneLoader.Clear();
             PhysicsTriggers.Clear();
+            MouseEvents.Clear();
             Coroutines.Clear();
             Invokes.Clear();
             EngineRuntime.ResetAll();
