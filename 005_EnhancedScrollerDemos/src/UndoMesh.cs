@@ -123,7 +123,8 @@ public struct UndoMesh
 
 	internal void Undo()
 	{
-		UndoMesh u = new UndoMesh(Objeto, helperPTW.CintaMain_MeshEditor, TipoUndoMesh);
+		// a deletion's snapshot has no object: the deletions' constructor takes it (the other reads the object)
+		UndoMesh u = Eliminados != null ? new UndoMesh(Objeto, Eliminados, helperPTW.CintaMain_MeshEditor, TipoUndoMesh) : new UndoMesh(Objeto, helperPTW.CintaMain_MeshEditor, TipoUndoMesh);
 		// Records the frame of the last undo on the editor.
 		CintaMain_MeshEditor.ultimoUndo = Time.frameCount;
 		u.isValid = true;

@@ -153,7 +153,7 @@ public class MouseSelectionTests
 	}
 
 	// delete with its confirm: the cube clicked, Delete asks whether to delete (the cube still there), Return answers yes: the
-	// cube is no longer among the editor's objects.
+	// cube is no longer among the editor's objects; Undo brings it back.
 	[Fact]
 	public void DeleteAsksAndYesRemovesTheClickedCube()
 	{
@@ -168,6 +168,8 @@ public class MouseSelectionTests
 			Assert.Contains(cubo, editor.Objetos);
 			Tecla(KeyCode.Return);
 			Assert.True(Game.Until(() => !editor.Objetos.Contains(cubo), 10));
+			editor.Undo_Click();
+			Assert.Contains(cubo, editor.Objetos);
 		});
 	}
 
