@@ -116,8 +116,7 @@ public class Part001aTests
 	}
 
 	// object-hover-select: the pointer over a store object of the scene (Unity's OnMouseEnter/OnMouseExit/OnMouseUpAsButton,
-	// sent to the collider's ColliderControllerPTW; the engine's stand-in sends no mouse messages, so they are called as Unity
-	// calls them): every part of the object gets the selection outline among its shared materials, loses it when the pointer
+	// sent to the collider's ColliderControllerPTW, called here as Unity calls them): every part of the object gets the selection outline among its shared materials, loses it when the pointer
 	// leaves, and a click selects the object in the editor.
 	[Fact]
 	public void StoreObject_HoverOutlinesAndClickSelects()
