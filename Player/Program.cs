@@ -268,6 +268,39 @@ public static class Scenes
 			"DoorGeneratorController/depth=UIWidgets.SpinnerFloat",
 			// the plane generator's two (PlaneGeneratorController 005:11-12)
 			"PlaneGeneratorController/width=UIWidgets.SpinnerFloat", "PlaneGeneratorController/height=UIWidgets.SpinnerFloat",
+			// and their range sliders, switches and lists, the other generators' spinners too, each its own (PlaneGeneratorController
+			// 005:14-19, ArchGeneratorController 005:19-29, Cone :9-11, Cube :8-10, Cylindes :8-11, Icosahedro :15-16, Pipe :11-15,
+			// Prims :11-13, Stairs :14-20, CurveStairs :9-14, Torus :11-17; their inspector calls below)
+			"PlaneGeneratorController/widthcuts=UIWidgets.RangeSlider", "PlaneGeneratorController/Heightcuts=UIWidgets.RangeSlider",
+			"PlaneGeneratorController/smooth=UIWidgets.Switch", "PlaneGeneratorController/axisCombo=UIWidgets.Combobox",
+			"ArchGeneratorController/angle=UIWidgets.RangeSlider", "ArchGeneratorController/radius=UIWidgets.SpinnerFloat",
+			"ArchGeneratorController/width=UIWidgets.SpinnerFloat", "ArchGeneratorController/depth=UIWidgets.SpinnerFloat",
+			"ArchGeneratorController/radialcuts=UIWidgets.RangeSlider", "ArchGeneratorController/inside=UIWidgets.Switch",
+			"ArchGeneratorController/outside=UIWidgets.Switch", "ArchGeneratorController/front=UIWidgets.Switch",
+			"ArchGeneratorController/back=UIWidgets.Switch", "ArchGeneratorController/endcaps=UIWidgets.Switch",
+			"ConeGeneratorController/radius=UIWidgets.SpinnerFloat", "ConeGeneratorController/height=UIWidgets.SpinnerFloat",
+			"ConeGeneratorController/subdivAxis=UIWidgets.RangeSlider",
+			"CubeGeneratorController/height=UIWidgets.SpinnerFloat", "CubeGeneratorController/width=UIWidgets.SpinnerFloat",
+			"CubeGeneratorController/depth=UIWidgets.SpinnerFloat",
+			"CylindesGeneratorController/axisDivisions=UIWidgets.RangeSlider", "CylindesGeneratorController/radius=UIWidgets.SpinnerFloat",
+			"CylindesGeneratorController/height=UIWidgets.SpinnerFloat", "CylindesGeneratorController/heightcuts=UIWidgets.RangeSlider",
+			"IcosahedroGeneratorController/radius=UIWidgets.SpinnerFloat", "IcosahedroGeneratorController/subdivisions=UIWidgets.RangeSlider",
+			"PipeGeneratorController/radius=UIWidgets.SpinnerFloat", "PipeGeneratorController/height=UIWidgets.SpinnerFloat",
+			"PipeGeneratorController/thickness=UIWidgets.SpinnerFloat", "PipeGeneratorController/subdivAxis=UIWidgets.RangeSlider",
+			"PipeGeneratorController/subdivHeight=UIWidgets.RangeSlider",
+			"PrimsGeneratorController/height=UIWidgets.SpinnerFloat", "PrimsGeneratorController/width=UIWidgets.SpinnerFloat",
+			"PrimsGeneratorController/depth=UIWidgets.SpinnerFloat",
+			"StairsGeneratorController/Width=UIWidgets.SpinnerFloat", "StairsGeneratorController/height=UIWidgets.SpinnerFloat",
+			"StairsGeneratorController/depth=UIWidgets.SpinnerFloat", "StairsGeneratorController/steps=UIWidgets.SpinnerFloat",
+			"StairsGeneratorController/SidesGoToFloor=UIWidgets.Switch", "StairsGeneratorController/generateBack=UIWidgets.Switch",
+			"StairsGeneratorController/platformsOnly=UIWidgets.Switch",
+			"CurveStairsGeneratorController/circumference=UIWidgets.RangeSlider", "CurveStairsGeneratorController/stairWidth=UIWidgets.SpinnerFloat",
+			"CurveStairsGeneratorController/height=UIWidgets.SpinnerFloat", "CurveStairsGeneratorController/innerRadius=UIWidgets.SpinnerFloat",
+			"CurveStairsGeneratorController/steps=UIWidgets.SpinnerFloat", "CurveStairsGeneratorController/BuildSides=UIWidgets.Switch",
+			"TorusGeneratorController/InRows=UIWidgets.RangeSlider", "TorusGeneratorController/InColumns=UIWidgets.RangeSlider",
+			"TorusGeneratorController/InRadius=UIWidgets.RangeSlider", "TorusGeneratorController/InTubeRadius=UIWidgets.RangeSlider",
+			"TorusGeneratorController/InSmooth=UIWidgets.Switch", "TorusGeneratorController/InHorizontalCircumference=UIWidgets.RangeSlider",
+			"TorusGeneratorController/InVerticalCircumference=UIWidgets.RangeSlider",
 			// SimpleSlider.Awake (005:78) takes the tween of its own object, Show (:53-55) uses it
 			"SimpleSlider+PTWTweenGui_Rectransform",
 			// the photo filters' progress bar: its Update mirrors helperPTW.ProcesoAsincrono_Porcentaje (Texture2dFiltersPTW:58,
@@ -683,19 +716,58 @@ public static class Scenes
 		EngineHost.SetField("AnchorVR_PTW.Padre", null);
 		EngineHost.SetField("AnchorVR_PTW.Hijo", null);
 		EngineHost.SetField("AnchorVR_PTW.camaraVR", null);
+		// set at run time: the camera movers move their own object, Start (MoveCamaraOrtografica 001:167-168, MoveCamera 001:53-54,
+		// MoveCameraCineMachine 005:45-47) TransformadaParaMover = transform when none is given
+		EngineHost.SetField("MoveCamaraOrtografica.TransformadaParaMover", null);
+		EngineHost.SetField("MoveCamera.TransformadaParaMover", null);
+		EngineHost.SetField("MoveCameraCineMachine.TransformadaParaMover", null);
 		// the floor-plan generator's label template: PoligonoData.CrearGameObjects (005 DrawPoligonPTW_Controller.9:108-111, every
 		// point) clones ItemTexto, GetComponentInChildren<TextMeshPro>().GetComponent<LookatCamera>()
 		EngineHost.AddPrefab("PoligonGeneratorController.ItemTexto", "TMPro.TextMeshPro+LookatCamera");
-		// a change of any spinner of the door or plane generator rebuilds the shape: their ToPb_Object (DoorGeneratorController 005:35,
-		// PlaneGeneratorController 005:56) is the spinners' inspector call (onValueChangeFloat), called in code only from Init (:32,
-		// :46; the plane's also from its axis list, :52), which keeps it off while it sets their defaults
-		foreach (var (panel, spinners) in new[] { (typeof(DoorGeneratorController), new[] { "totalheight", "totalwidth", "ledgeheight", "legWidth", "depth" }),
-			(typeof(PlaneGeneratorController), new[] { "width", "height" }) })
-			foreach (var f in spinners)
+		// a change of any widget of a shape generator's panel rebuilds the shape: its ToPb_Object (DoorGeneratorController 005:35,
+		// PlaneGeneratorController 005:56, Arch :60, Cone :32, Cube :32, Cylindes :36, Icosahedro :39, Pipe :34, Prims :35, Stairs :43,
+		// CurveStairs :40, Torus :35) is the inspector call of its spinners (onValueChangeFloat), range sliders (OnValuesChange) and
+		// switches (OnValueChanged), called in code only from Init, which keeps it off (Cancel) while it sets their defaults; the
+		// plane's axis list calls Axis_OnSelect (:49), which rebuilds it about the chosen axis
+		var girar = typeof(UIWidgets.SpinnerFloat);
+		var deslizar = typeof(UIWidgets.RangeSlider);
+		var pulsar = typeof(UIWidgets.Switch);
+		foreach (var (panel, widget, campos) in new[] {
+			(typeof(DoorGeneratorController), girar, new[] { "totalheight", "totalwidth", "ledgeheight", "legWidth", "depth" }),
+			(typeof(PlaneGeneratorController), girar, new[] { "width", "height" }),
+			(typeof(PlaneGeneratorController), deslizar, new[] { "widthcuts", "Heightcuts" }),
+			(typeof(PlaneGeneratorController), pulsar, new[] { "smooth" }),
+			(typeof(ArchGeneratorController), deslizar, new[] { "angle", "radialcuts" }),
+			(typeof(ArchGeneratorController), girar, new[] { "radius", "width", "depth" }),
+			(typeof(ArchGeneratorController), pulsar, new[] { "inside", "outside", "front", "back", "endcaps" }),
+			(typeof(ConeGeneratorController), girar, new[] { "radius", "height" }),
+			(typeof(ConeGeneratorController), deslizar, new[] { "subdivAxis" }),
+			(typeof(CubeGeneratorController), girar, new[] { "height", "width", "depth" }),
+			(typeof(CylindesGeneratorController), deslizar, new[] { "axisDivisions", "heightcuts" }),
+			(typeof(CylindesGeneratorController), girar, new[] { "radius", "height" }),
+			(typeof(IcosahedroGeneratorController), girar, new[] { "radius" }),
+			(typeof(IcosahedroGeneratorController), deslizar, new[] { "subdivisions" }),
+			(typeof(PipeGeneratorController), girar, new[] { "radius", "height", "thickness" }),
+			(typeof(PipeGeneratorController), deslizar, new[] { "subdivAxis", "subdivHeight" }),
+			(typeof(PrimsGeneratorController), girar, new[] { "height", "width", "depth" }),
+			(typeof(StairsGeneratorController), girar, new[] { "Width", "height", "depth", "steps" }),
+			(typeof(StairsGeneratorController), pulsar, new[] { "SidesGoToFloor", "generateBack", "platformsOnly" }),
+			(typeof(CurveStairsGeneratorController), deslizar, new[] { "circumference" }),
+			(typeof(CurveStairsGeneratorController), girar, new[] { "stairWidth", "height", "innerRadius", "steps" }),
+			(typeof(CurveStairsGeneratorController), pulsar, new[] { "BuildSides" }),
+			(typeof(TorusGeneratorController), deslizar, new[] { "InRows", "InColumns", "InRadius", "InTubeRadius", "InHorizontalCircumference", "InVerticalCircumference" }),
+			(typeof(TorusGeneratorController), pulsar, new[] { "InSmooth" }) })
+			foreach (var f in campos)
 			{
-				EngineHost.SetField(panel.Name + "." + f, typeof(UIWidgets.SpinnerFloat));
-				EngineHost.SetField(panel.Name + "." + f + ".onValueChangeFloat", EngineHost.Listener(panel, "ToPb_Object"));
+				EngineHost.SetField(panel.Name + "." + f, widget);
+				EngineHost.SetField(panel.Name + "." + f + "." + (widget == girar ? "onValueChangeFloat" : widget == deslizar ? "OnValuesChange" : "OnValueChanged"),
+					EngineHost.Listener(panel, "ToPb_Object"));
 			}
+		// the axis list holds the axes in their order (Init :36 selects (int)Axis.Up in it, Axis_OnSelect :51 casts the index)
+		EngineHost.SetField("PlaneGeneratorController.axisCombo", typeof(UIWidgets.Combobox));
+		EngineHost.SetField("PlaneGeneratorController.axisCombo.OnSelect", EngineHost.Listener(typeof(PlaneGeneratorController), "Axis_OnSelect"));
+		EngineHost.SetField("PlaneGeneratorController.axisCombo.listView", typeof(UIWidgets.ListView));
+		EngineHost.SetField("PlaneGeneratorController.axisCombo.listView.DataSource", Enum.GetNames(typeof(ProBuilder2.Common.Axis)));
 		// the editable-object template DrawPoligonPTW_Controller.CrearobjetoVacio (005 .4:399) Instantiates for every new object
 		// (InitColliders .2:882: a MeshRenderer beside each MeshFilter; CrearGizmoPlayer .3:578 GetComponentInChildren<
 		// PlayerController>(true) on the player gizmo made from it); the same for old files (.13:593, .14:35) and folders

@@ -195,6 +195,31 @@ public class EditorTests
 		Assert.Same(etiqueta, editor.Gizmos2DController.DameGizmo(Gizmos2DType.Sonido, copia.Asset));
 	}
 
+	// orbit-pan-zoom camera: in a new experience the mouse wheel moves the editor's camera along its view, each notch (0.1) by
+	// zoomSpeedWheel (0.15) of it, read in FixedUpdate (001:543-554; 50 a second, so two or three of three frames' notches), and
+	// the right arrow key held moves it to its right (MoveCamaraOrtografica moves its own object, Start 001:167-168).
+	[Fact]
+	public void EditorCamera_WheelAndArrowKeysMoveIt()
+	{
+		var editor = EscenaNueva();
+		var camara = editor.Camara.transform;
+		EngineHost.Run(60);
+		var antes = camara.position;
+		for (int i = 0; i < 3; i++)
+		{
+			EngineHost.ScrollMouse(1);
+			EngineHost.Step();
+		}
+		EngineHost.Run(2);
+		Assert.InRange(Vector3.Dot(camara.position - antes, camara.forward), 0.0299f, 0.0451f);
+		antes = camara.position;
+		EngineHost.PressKey(KeyCode.RightArrow);
+		EngineHost.Run(10);
+		EngineHost.ReleaseKey(KeyCode.RightArrow);
+		EngineHost.Run(2);
+		Assert.True(Vector3.Dot(camara.position - antes, camara.right) > 0.1f);
+	}
+
 	// File > New after the login: "new" in the recents panel opens a new experience (its main camera made).
 	static CintaMain_MeshEditor EscenaNueva()
 	{

@@ -67,6 +67,45 @@ public class GeneratorTests
 		Assert.Empty(excepciones);
 	}
 
+	// Arch: a range slider and a switch rebuild the arch (their events' arguments, which the rebuild doesn't take): more radial
+	// cuts give more faces and show on the cuts' label; the end caps switched off take their two faces away.
+	[Fact]
+	public void Arch_CutsSliderAndCapsSwitchRebuildTheArch()
+	{
+		var editor = EscenaNueva();
+		var excepciones = Excepciones(() =>
+		{
+			editor.ArchGenerator_Click();
+			var arco = Game.Find<ArchGeneratorController>();
+			Assert.Equal(42, arco.DrawPoligonPTW_Controller.m_Mesh.faceCount);
+			arco.radialcuts.ValueMax = 20;
+			Assert.Equal(82, arco.DrawPoligonPTW_Controller.m_Mesh.faceCount);
+			Assert.Equal("(20)", arco.radialCutsValue.text);
+			arco.endcaps.IsOn = false;
+			Assert.Equal(80, arco.DrawPoligonPTW_Controller.m_Mesh.faceCount);
+		});
+		Assert.Empty(excepciones);
+	}
+
+	// Plane: the plane button lays a plane facing up (Init chooses "Up" in the axis list); "Forward" chosen in the list stands
+	// it up, facing forward.
+	[Fact]
+	public void Plane_AxisListTurnsThePlane()
+	{
+		var editor = EscenaNueva();
+		var excepciones = Excepciones(() =>
+		{
+			editor.PlaneGenerator_Click();
+			var plano = Game.Find<PlaneGeneratorController>();
+			Assert.Equal(0f, plano.DrawPoligonPTW_Controller.m_Mesh.msh.bounds.size.y, 3);
+			plano.axisCombo.ListView.Select(plano.axisCombo.ListView.DataSource.IndexOf("Forward"));
+			var b = plano.DrawPoligonPTW_Controller.m_Mesh.msh.bounds;
+			Assert.Equal(0f, b.size.z, 3);
+			Assert.Equal(1f, b.size.y, 3);
+		});
+		Assert.Empty(excepciones);
+	}
+
 	static CintaMain_MeshEditor EscenaNueva()
 	{
 		Game.LogIn();

@@ -53,7 +53,6 @@ public class ReloadTests
 		var panel = Game.Find<CubeGeneratorController>();
 		var caja = panel.DrawPoligonPTW_Controller;
 		panel.width.Value = 2;
-		panel.ToPb_Object();
 		string camara = editor.DameCamaras().Single().AssetMesh.Nombre;
 		var reabierta = Reabrir(editor, caja);
 		Assert.Equal(24, reabierta.m_Mesh.msh.vertexCount);

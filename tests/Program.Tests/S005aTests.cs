@@ -714,7 +714,6 @@ public class S005aTests
 		Assert.Contains(cubo, editor.Objetos);
 		Assert.Equal(Vector3.one, cubo.m_Mesh.msh.bounds.size);
 		panel.width.Value = 2;
-		panel.ToPb_Object();
 		Assert.Equal(new Vector3(2, 1, 1), cubo.m_Mesh.msh.bounds.size);
 	}
 
