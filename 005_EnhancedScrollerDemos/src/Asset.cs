@@ -128,8 +128,10 @@ public class Asset : AssetBase
 
 	#region Transformadas
 	/// <summary>
-	/// Toma las transformadas del controlador: la raíz es la que mueven, giran y escalan los gizmos,
-	/// y VerticesPivot es el vértice pivote.
+	/// Toma las transformadas del controlador: la del objeto entero (su PositionTransformada, la del
+	/// GameObject del objeto, que el fichero guarda como OLP/OLR/OLS y la carga repone) es la que mueven,
+	/// giran y escalan los gizmos y el formulario de posición (la raíz mientras no la tenga), y
+	/// VerticesPivot es el vértice pivote.
 	/// </summary>
 	internal void AsociarPosicionRotacionyEscala(DrawPoligonPTW_Controller Controller)
 	{
@@ -138,9 +140,9 @@ public class Asset : AssetBase
 		// Only a fallback: the object's GameObject is the mesh object the controller's Objeto setter gives
 		// (fromPb_objet, CrearobjetoVacio); re-associating the transforms must not swap it for the controller's.
 		if (_GameObject == null) _GameObject = Controller.gameObject;
-		PositionTransformada = Controller.transform;
-		RotationTransformada = Controller.transform;
-		ScaleTransformada = Controller.transform;
+		PositionTransformada = Controller.PositionTransformada != null ? Controller.PositionTransformada : Controller.transform;
+		RotationTransformada = PositionTransformada;
+		ScaleTransformada = PositionTransformada;
 		if (Controller.VerticesPivot != null)
 		{
 			VerticePivot = Controller.VerticesPivot;

@@ -346,9 +346,9 @@ using PorralCore;
                 objetoFicheroMesh.IndexMalla = (XMLObjeto.ToINT(XMLObjeto.Nodo("IndexMalla", "", "0",true, false, false)));               
                 objetoFicheroMesh.VerticePivotLocalPosition = XMLObjeto.XMLtoVector(XMLObjeto.Nodo("VerticePivot", "", "0",true, false, false));
 
+                objetoFicheroMesh.ObjectOffsetLocalposition = XMLObjeto.XMLtoVector(XMLObjeto.Nodo("ObjectOffsetLP", "", "0", true, false, false), Vector3.zero);
                 if  (this.VersionFicheroXMLCargado<1)
                 {
-                    objetoFicheroMesh.ObjectOffsetLocalposition = XMLObjeto.XMLtoVector(XMLObjeto.Nodo("ObjectOffsetLP", "", "0", true, false, false));
                     objetoFicheroMesh.ObjectOffsetLocalScale = XMLObjeto.XMLtoVector(XMLObjeto.Nodo("ObjectOffsetLS", "", "0", true, false, false));
                     objetoFicheroMesh.gameobjectLocalPosition = XMLObjeto.XMLtoVector(XMLObjeto.Nodo("goPosition", "", "0",true, false, false));
                     objetoFicheroMesh.gameobjectLocalRotation = XMLObjeto.XMLtoVector(XMLObjeto.Nodo("goRotation", "", "0",true, false, false));

@@ -75,7 +75,7 @@ public class PortalTests
 		Vector3 llegada = welri.PortalDesde.transform.position + welri.PortalDesde.transform.forward;
 		Assert.True(Game.Until(() => vueltas > 0, 5));
 		Assert.Equal(llegada, avatar.transform.position);
-		Assert.Equal(new Vector3(-10, 0.5f, 1), llegada);
+		Assert.Equal(new Vector3(-10, 0, 1), llegada);
 		EngineHost.Run(5);
 		Assert.Equal(1, vueltas);
 		Assert.Equal(0, idas);

@@ -21,7 +21,7 @@ public class PropertyFormsTests
 	}
 
 	// The object's row in the editor's layers tree, clicked.
-	static void Fila(CintaMain_MeshEditor editor, DrawPoligonPTW_Controller objeto)
+	internal static void Fila(CintaMain_MeshEditor editor, DrawPoligonPTW_Controller objeto)
 	{
 		var fila = editor.LayersAssetMeshNew.GetComponentsInChildren<VTreeViewAssetsMeshItem>().Single(f => ((TreeViewAssetMeshDataNew)f.Item).Asset == objeto.AssetMesh);
 		fila.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));

@@ -41,9 +41,11 @@ public class ReloadTests
 		}
 	}
 
-	// A box drawn with the cube tool (2×1×1), saved and reopened: the box comes back with its mesh (the file's ProBuilder
-	// mesh, rebuilt by CrearObjeto's ProBuilder branch, CintaMain .14:134-290), 24 vertices in a 2×1×1 box, and the scene's
-	// camera under its own name.
+	// A box drawn with the cube tool (2×1×1), ended (End Draw leaves its placement on its offset, CrearPrimitiva .5:39) and
+	// moved with its position form (its object's transform), saved and reopened: the box comes back where it was (the offset
+	// and the object's local transform, "ObjectOffsetLP" and "OLP" in DrawPoligonPTW_Controller.ToXML, put back by CrearObjeto
+	// .14:307-318) with its mesh (the file's ProBuilder mesh, rebuilt by CrearObjeto's ProBuilder branch, CintaMain .14:134-290), 24 vertices in
+	// a 2×1×1 box, and the scene's camera under its own name.
 	[Fact]
 	public void DrawnBox_SavedAndReopened_KeepsItsMesh()
 	{
@@ -54,8 +56,17 @@ public class ReloadTests
 		var caja = panel.DrawPoligonPTW_Controller;
 		panel.width.Value = 2;
 		panel.ToPb_Object();
+		editor.PanelTopActionController.Button_Click();
+		EngineHost.Run(2);
+		PropertyFormsTests.Fila(editor, caja);
+		var posicion = Assert.IsType<PositionController>(Game.Find<FormularioPropiedadesController>().FormularioActivo);
+		posicion.Position.X.Spinner.Value = 3;
+		posicion.Position.X.ToData(SpinnerModificadoType.SpinnerValue);
+		Vector3 donde = caja.Asset.GameObject.transform.position;
+		Assert.Equal(3f, donde.x, 3);
 		string camara = editor.DameCamaras().Single().AssetMesh.Nombre;
 		var reabierta = Reabrir(editor, caja);
+		Assert.Equal(donde, reabierta.Asset.GameObject.transform.position);
 		Assert.Equal(24, reabierta.m_Mesh.msh.vertexCount);
 		Assert.Equal(new Vector3(2, 1, 1), reabierta.m_Mesh.msh.bounds.size);
 		Assert.Equal(24, reabierta.GetComponentsInChildren<MeshFilter>(true).Sum(m => m.sharedMesh == null ? 0 : m.sharedMesh.vertexCount));
