@@ -23,7 +23,10 @@ public class MouseSelectionTests
 		Assert.Empty(excepciones);
 	}
 
-	// The Cube button, then "End Draw Cube"; the frames of the camera's flight to the new cube (EncontrarObjetoPrimitiva). The cube.
+	// The Cube button, then "End Draw Cube"; the frames of the camera's flight to the new cube (EncontrarObjetoPrimitiva). The
+	// flight ends on the cube's pivot (its bounds still empty: MoveCamaraOrtografica.EncontrarObjeto 001:830), the cube, 3 m
+	// before the camera (ColocarPrimitivaEnfrenteCamara) and reaching back toward it, now behind: the mouse wheel turned back
+	// until it is 2 m ahead. The cube.
 	static DrawPoligonPTW_Controller Cubo(CintaMain_MeshEditor editor)
 	{
 		var antes = editor.Objetos.ToList();
@@ -33,7 +36,16 @@ public class MouseSelectionTests
 		var camara = Camera.main.transform;
 		Vector3 donde;
 		do { donde = camara.position; EngineHost.Step(); } while (camara.position != donde);
-		return editor.Objetos.Except(antes).Single();
+		var cubo = editor.Objetos.Except(antes).Single();
+		EngineHost.SetMousePosition(new Vector3(5, 5, 0));
+		for (int i = 0; i < 100 && camara.InverseTransformPoint(Caja(cubo).center).z < 2; i++)
+		{
+			EngineHost.ScrollMouse(-10);
+			EngineHost.Step();
+		}
+		EngineHost.ScrollMouse(0);
+		EngineHost.Run(2);
+		return cubo;
 	}
 
 	// A left click with the mouse at the screen point of this place of the scene (Vector3.zero: the screen's corner, empty).
@@ -84,7 +96,8 @@ public class MouseSelectionTests
 		return objeto.Objeto.GetComponent<MeshRenderer>().bounds;
 	}
 
-	// select with a click, move with the gizmo: a click in empty space leaves nothing selected; a click on the cube selects it
+	// select with a click, move with the gizmo: the new cube's vertex handles on its corners; a click in empty space leaves
+	// nothing selected; a click on the cube selects it
 	// (the selection kit's click on its whole-object gizmo, CintaMain .8 EditorObjectSelection_SelectionChanged) and shows the
 	// move gizmo on it; its X handle dragged right moves the cube along X only.
 	[Fact]
@@ -94,6 +107,9 @@ public class MouseSelectionTests
 		{
 			var cubo = Cubo(editor);
 			Bounds antes = Caja(cubo);
+			// its eight vertex handles on its corners
+			Assert.Equal(8, cubo.VerticesGizmo.Count);
+			Assert.All(cubo.VerticesGizmo, v => Assert.Equal(antes.extents.magnitude, (v.position - antes.center).magnitude, 3));
 			Clic(Vector3.zero);
 			Assert.Empty(editor.ObjetosSeleccionados);
 			Assert.False(editor.EditorGizmoSystem.ActiveGizmo.gameObject.activeInHierarchy);
@@ -220,7 +236,8 @@ public class MouseSelectionTests
 			PlayModeTests.Jugar(editor, TipoControllerPlayer.Avion);
 			var avion = editor.Players[(int)TipoControllerPlayer.Avion].GetComponent<PlaneMovement>();
 			var canon = avion.GetComponentInChildren<Balas_Controller>(true).AnclajesBala[0].PuntoAnclaje;
-			cubo.transform.position = canon.position + canon.forward * 10;
+			// the box (its mesh, where its offset holds it) 10 m before the gun
+			cubo.transform.position += canon.position + canon.forward * 10 - Caja(cubo).center;
 			EngineHost.Step();
 			Transform blanco = null;
 			PlaneMovement.explosiondelegado golpe = (p, bala, t) => blanco = t;
