@@ -795,8 +795,6 @@ public static class Scenes
 		// None in the prefab: the real vertices' holder is made on first use under the object (PadreVerticesReales .cs:164-176,
 		// "so the real vertices share the object's space"; Refresh_VerticesRealesGizmos .4:239 puts the handles there)
 		EngineHost.SetField("DrawPoligonPTW_Controller._PadreVerticesReales", null);
-		// None in the scene: the editor camera's wheel, keys and drags move its own transform (MoveCamaraOrtografica.Start 001:167-168)
-		EngineHost.SetField("MoveCamaraOrtografica.TransformadaParaMover", null);
 		// the scene cameras' pool item (CintaMain .3:292 Camaras = new List1_GameObjects_PollingPTW(CamaraTV_Item)): CrearCamara
 		// (.13:494-496, the main camera of every new scene) DameObjetoLibre<DrawCamara_Controller>().CameraGizmos.ActivarTodo;
 		// DrawCamara_Controller.Awake GetComponentInChildren<CameraGizmos>(true), CinemachinePTW.Init (005:541) its Camera
