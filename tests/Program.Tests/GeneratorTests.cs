@@ -16,7 +16,7 @@ public class GeneratorTests
 	public void DrawPolygon_FloorOfTheClickedCorners()
 	{
 		var editor = EscenaNueva();
-		var excepciones = Excepciones(() =>
+		var excepciones = Game.Excepciones(() =>
 		{
 			var barra = Game.Find<PanelTopActionController>();
 			editor.PlaneGenerator_Click();
@@ -55,7 +55,7 @@ public class GeneratorTests
 	public void Door_WidthSpinnerResizesTheDoor()
 	{
 		var editor = EscenaNueva();
-		var excepciones = Excepciones(() =>
+		var excepciones = Game.Excepciones(() =>
 		{
 			editor.DoorGenerator_Click();
 			var puerta = Game.Find<DoorGeneratorController>();
@@ -73,7 +73,7 @@ public class GeneratorTests
 	public void Arch_CutsSliderAndCapsSwitchRebuildTheArch()
 	{
 		var editor = EscenaNueva();
-		var excepciones = Excepciones(() =>
+		var excepciones = Game.Excepciones(() =>
 		{
 			editor.ArchGenerator_Click();
 			var arco = Game.Find<ArchGeneratorController>();
@@ -93,7 +93,7 @@ public class GeneratorTests
 	public void Plane_AxisListTurnsThePlane()
 	{
 		var editor = EscenaNueva();
-		var excepciones = Excepciones(() =>
+		var excepciones = Game.Excepciones(() =>
 		{
 			editor.PlaneGenerator_Click();
 			var plano = Game.Find<PlaneGeneratorController>();
@@ -112,17 +112,6 @@ public class GeneratorTests
 		var editor = Game.NewExperience();
 		EngineHost.Run(5);
 		return editor;
-	}
-
-	// The exceptions the program logs while the action runs.
-	static List<string> Excepciones(System.Action accion)
-	{
-		var excepciones = new List<string>();
-		Application.LogCallback anotar = (mensaje, pila, tipo) => { if (tipo == LogType.Exception) lock (excepciones) excepciones.Add(mensaje + "\n" + pila); };
-		Application.logMessageReceived += anotar;
-		try { accion(); }
-		finally { Application.logMessageReceived -= anotar; }
-		return excepciones;
 	}
 
 	// Frames until the camera's flight (the editor frames a new object, the view buttons) has ended.

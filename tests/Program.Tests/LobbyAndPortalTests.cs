@@ -7,22 +7,6 @@ using Xunit;
 
 public class LobbyAndPortalTests
 {
-	// The exceptions logged while the action runs (as Unity logs one thrown in a frame).
-	internal static List<string> Excepciones(Action accion)
-	{
-		var excepciones = new List<string>();
-		Application.LogCallback anotar = (m, pila, tipo) => { if (tipo == LogType.Exception) lock (excepciones) excepciones.Add(m + "\n" + pila); };
-		Application.logMessageReceived += anotar;
-		try
-		{
-			accion();
-		}
-		finally
-		{
-			Application.logMessageReceived -= anotar;
-		}
-		return excepciones;
-	}
 
 	// portal-to-six: a saved scene's share link, copied from its row in the recents window (its User tab, "my SIXs"), is pasted
 	// in a box's object form set to "Portal to SIX"; the form checks it with the web server (the OK mark), the path keeps it
@@ -32,7 +16,7 @@ public class LobbyAndPortalTests
 	public void ShareLinkPortal_HoldsThePastedLinkOfASavedScene()
 	{
 		Game.LogIn();
-		Assert.Empty(Excepciones(() =>
+		Assert.Empty(Game.Excepciones(() =>
 		{
 			var editor = Game.NewExperience();
 			var datos = Game.Save(editor);
@@ -96,7 +80,7 @@ public class LobbyAndPortalTests
 		var visor = metaverso.SIXPPEditorController;
 		var otro = S008Tests.Cliente(metaverso.LobbyManager.LobbyConexion.Puerto.ToINT(), 7, "bea", 77);
 		var sincronizaciones = new List<SIXPPSync>();
-		Assert.Empty(Excepciones(() =>
+		Assert.Empty(Game.Excepciones(() =>
 		{
 			Environment.SetEnvironmentVariable("PROGRAM_FILE", fichero);
 			try

@@ -12,15 +12,10 @@ public class MouseSelectionTests
 	// A new experience of a logged-in user, the job run with the exceptions the frames log listened to (as Click005Tests).
 	static void SinExcepciones(Action<CintaMain_MeshEditor> trabajo)
 	{
-		var excepciones = new List<string>();
-		Application.LogCallback anotar = (mensaje, pila, tipo) => { if (tipo == LogType.Exception) lock (excepciones) excepciones.Add(mensaje + "\n" + pila); };
 		Game.LogIn();
 		var editor = Game.NewExperience();
 		EngineHost.Run(5);
-		Application.logMessageReceived += anotar;
-		try { trabajo(editor); }
-		finally { Application.logMessageReceived -= anotar; }
-		Assert.Empty(excepciones);
+		Assert.Empty(Game.Excepciones(() => trabajo(editor)));
 	}
 
 	// The Cube button, then "End Draw Cube"; the frames of the camera's flight to the new cube (EncontrarObjetoPrimitiva). The

@@ -9,16 +9,6 @@ using Xunit;
 
 public class PropertyFormsTests
 {
-	// The exceptions the frames log while the action runs.
-	static List<string> Excepciones(Action accion)
-	{
-		var excepciones = new List<string>();
-		Application.LogCallback anotar = (mensaje, pila, tipo) => { if (tipo == LogType.Exception) lock (excepciones) excepciones.Add(mensaje + "\n" + pila); };
-		Application.logMessageReceived += anotar;
-		try { accion(); }
-		finally { Application.logMessageReceived -= anotar; }
-		return excepciones;
-	}
 
 	// The object's row in the editor's layers tree, clicked.
 	internal static void Fila(CintaMain_MeshEditor editor, DrawPoligonPTW_Controller objeto)
@@ -60,7 +50,7 @@ public class PropertyFormsTests
 		var cubo = Game.Find<CubeGeneratorController>().DrawPoligonPTW_Controller;
 		editor.PanelTopActionController.Button_Click();
 		EngineHost.Run(2);
-		var excepciones = Excepciones(() => Fila(editor, cubo));
+		var excepciones = Game.Excepciones(() => Fila(editor, cubo));
 		Assert.Empty(excepciones);
 		var panel = Game.Find<FormularioPropiedadesController>();
 		Assert.Equal(new[] { TipoPropiedadObjeto.LocalPosition, TipoPropiedadObjeto.LocalRotation, TipoPropiedadObjeto.LocalScale, TipoPropiedadObjeto.pb_Oject },
@@ -106,7 +96,7 @@ public class PropertyFormsTests
 	{
 		Game.LogIn();
 		var editor = Game.NewExperience();
-		var excepciones = Excepciones(() => { editor.CrearAguaCuadrada_Click(); EngineHost.Run(2); });
+		var excepciones = Game.Excepciones(() => { editor.CrearAguaCuadrada_Click(); EngineHost.Run(2); });
 		Assert.Empty(excepciones);
 		var lago = editor.DrawPoligonPTW_Activo.Asset;
 		var form = Assert.IsType<AguaPTWController>(Boton(TipoPropiedadObjeto.Water));
@@ -121,7 +111,7 @@ public class PropertyFormsTests
 		Game.LogIn();
 		var editor = Game.NewExperience();
 		var selector = Game.Find<PanelTipoSelectorController>();
-		var excepciones = Excepciones(() => { selector.Luz_Click(); EngineHost.Run(2); });
+		var excepciones = Game.Excepciones(() => { selector.Luz_Click(); EngineHost.Run(2); });
 		Assert.Empty(excepciones);
 		Assert.True(selector.ColorAmbiente.gameObject.activeInHierarchy);
 		Assert.Same(helperPTW.AssetEnviroment, editor.DrawPoligonPTW_Activo.Asset);
@@ -129,7 +119,7 @@ public class PropertyFormsTests
 		Assert.IsType<SkyPropiedadesController>(panel.FormularioActivo);
 		var tipos = Botones(panel).Select(b => b.tipoPropiedadObjeto).ToList();
 		Assert.Contains(TipoPropiedadObjeto.Tormentas, tipos);
-		excepciones = Excepciones(() => { foreach (var tipo in tipos) { Boton(tipo); EngineHost.Run(1); } });
+		excepciones = Game.Excepciones(() => { foreach (var tipo in tipos) { Boton(tipo); EngineHost.Run(1); } });
 		Assert.Empty(excepciones);
 		Assert.IsType<TormentasPropiedadesController>(Boton(TipoPropiedadObjeto.Tormentas));
 	}
@@ -166,10 +156,10 @@ public class PropertyFormsTests
 	{
 		Game.LogIn();
 		var editor = Game.NewExperience();
-		Assert.Empty(Excepciones(PlayModeTests.Escape));
+		Assert.Empty(Game.Excepciones(PlayModeTests.Escape));
 		PlayModeTests.Jugar(editor, TipoControllerPlayer.TerceraPersona);
 		Assert.True(HelperCache.IsPlayingPresentacion);
-		Assert.Empty(Excepciones(PlayModeTests.Escape));
+		Assert.Empty(Game.Excepciones(PlayModeTests.Escape));
 		Assert.False(HelperCache.IsPlayingPresentacion);
 	}
 }

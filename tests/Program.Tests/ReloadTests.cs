@@ -18,27 +18,20 @@ public class ReloadTests
 	public void SceneWithAStoreAsset_SavedAndReopened()
 	{
 		Game.LogIn();
-		var errores = new List<string>();
-		Application.LogCallback log = (m, st, t) => { if (t == LogType.Exception) lock (errores) errores.Add(m); };
-		Application.logMessageReceived += log;
-		try
+		string nombre = "Silla" + System.Guid.NewGuid().ToString("N").Substring(0, 6), idBundle = null;
+		DrawPoligonPTW_Controller reabierto = null;
+		Assert.Empty(Game.Excepciones(() =>
 		{
 			var editor = Game.NewExperience();
-			string nombre = "Silla" + System.Guid.NewGuid().ToString("N").Substring(0, 6);
 			var objeto = Game.DeLaTienda(editor, nombre, TipoGameObject.Asset3D, Game.Bundle + "[" + nombre + "]\nMeshFilter+MeshRenderer\nMeshFilter/Pata=MeshFilter+MeshRenderer\n");
-			string idBundle = objeto.AssetMesh.AssetDB.Bundle.IDBundle;
-			var reabierto = Reabrir(editor, objeto);
-			lock (errores) Assert.Empty(errores);
-			Assert.Contains(reabierto.GetComponentsInChildren<MeshFilter>(true), m => m.name == "Pata");
-			var bundle = helperPTW.escenaMM.DameBundlebyID(idBundle, false);
-			Assert.NotNull(bundle);
-			Assert.NotNull(bundle.AssetBundle);
-			Assert.NotNull(bundle.AssetBundle.LoadAsset(nombre));
-		}
-		finally
-		{
-			Application.logMessageReceived -= log;
-		}
+			idBundle = objeto.AssetMesh.AssetDB.Bundle.IDBundle;
+			reabierto = Reabrir(editor, objeto);
+		}));
+		Assert.Contains(reabierto.GetComponentsInChildren<MeshFilter>(true), m => m.name == "Pata");
+		var bundle = helperPTW.escenaMM.DameBundlebyID(idBundle, false);
+		Assert.NotNull(bundle);
+		Assert.NotNull(bundle.AssetBundle);
+		Assert.NotNull(bundle.AssetBundle.LoadAsset(nombre));
 	}
 
 	// A box drawn with the cube tool (2×1×1), ended (End Draw leaves its placement on its offset, CrearPrimitiva .5:39) and
@@ -82,20 +75,20 @@ public class ReloadTests
 		Game.LogIn();
 		var editor = Game.NewExperience();
 		LUAPTW_Interprete.BasixProgram = new BasixProgram();
-		var errores = new List<string>();
-		Application.LogCallback log = (m, st, t) => { if (t == LogType.Exception) lock (errores) errores.Add(m + st); };
-		Application.logMessageReceived += log;
 		try
 		{
 			editor.CubeGenerator_Click();
 			var caja = Game.Find<CubeGeneratorController>().DrawPoligonPTW_Controller;
-			var script = AbrirScript(caja);
-			var bloque = Assert.IsType<BloqueLUA_IF_Controller>(script.AddBloque(BloqueLuaTipo.If));
-			bloque.Condicion.text = "1<2";
-			script.Guardar_Click();
+			LUAVisualScript_Controller script = null;
+			Assert.Empty(Game.Excepciones(() =>
+			{
+				script = AbrirScript(caja);
+				var bloque = Assert.IsType<BloqueLUA_IF_Controller>(script.AddBloque(BloqueLuaTipo.If));
+				bloque.Condicion.text = "1<2";
+				script.Guardar_Click();
+			}));
 			Assert.False(script.Basix.activeSelf);
 			Assert.Contains("<ClaseBasix>", LUAPTW_Interprete.LuaControllers.LuaPTW_EditorController.XML_Program);
-			lock (errores) Assert.Empty(errores);
 			var reabierta = Reabrir(editor, caja);
 			script = AbrirScript(reabierta);
 			var condiciones = script.BloquesLUAControllers.OfType<BloqueLUA_IF_Controller>().Select(b => b.Condicion.text);
@@ -103,7 +96,6 @@ public class ReloadTests
 		}
 		finally
 		{
-			Application.logMessageReceived -= log;
 			LUAPTW_Interprete.BasixProgram = new BasixProgram();
 		}
 	}

@@ -823,7 +823,7 @@ public class S001bTests
 	{
 		var form = FormularioDelClima();
 		double latitud = EnviromentPTW.Cielo.SunMoon.latitud;
-		Assert.Empty(LobbyAndPortalTests.Excepciones(() =>
+		Assert.Empty(Game.Excepciones(() =>
 		{
 			form.Latitud.text = "123";
 			form.ModificadaLatitud_Longitud();

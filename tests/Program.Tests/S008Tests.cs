@@ -803,7 +803,7 @@ public class S008Tests
 			Assert.True(Esperar(() => cerrado && avisado, otro));
 			Assert.False(HelperNetWork.ConectadoaLobby_o_Metaverso);
 			Assert.Equal(TipoNetCoreConexion.Nodefinido, nc.ConectAs);
-			Assert.Empty(LobbyAndPortalTests.Excepciones(() => Frames(180)));
+			Assert.Empty(Game.Excepciones(() => Frames(180)));
 		}
 		finally
 		{
