@@ -286,10 +286,13 @@ public class Asset : AssetBase
 		get { return LocalPosition; }
 	}
 
-	/// <summary>Lo que el vértice pivote está separado del origen del objeto.</summary>
+	/// <summary>
+	/// Lo que el formulario de posición separa de la posición del objeto: nada, su PositionTransformada ya lleva la
+	/// colocación de End Draw (ObjectOffset).
+	/// </summary>
 	public override Vector3 Offset
 	{
-		get { return VerticePivot != null ? VerticePivot.localPosition : Vector3.zero; }
+		get { return Vector3.zero; }
 	}
 
 	internal override Vector3 GetPositionOrLocalPosition()
@@ -316,6 +319,9 @@ public class Asset : AssetBase
 		if (Padre != null) LocalPosition = Position + Offset;
 		else this.Position = Position + Offset;
 		Position0 = Position;
+		// el vértice pivote (hijo del controlador) y el gizmo siguen al objeto, como tras un arrastre
+		if (DrawPoligonPTW_Controller != null) DrawPoligonPTW_Controller.UpdateVerticePivot();
+		helperPTW.CintaMain_MeshEditor.UpdateRotacionGizmo();
 	}
 
 	internal override void SetLocalPositionAddDelta_FromPositionController(Vector3 Delta)

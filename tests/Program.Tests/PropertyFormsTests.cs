@@ -38,8 +38,8 @@ public class PropertyFormsTests
 	}
 
 	// A cube drawn with the cube button and its "End Draw Cube", then its row chosen in the layers tree: the panel shows its
-	// position, rotation, scale and object buttons and opens the position form (the cube's X, its caption with the vertex
-	// count); an X typed there moves the cube (one undo step), and the form showing another object and the cube again moves
+	// position, rotation, scale and object buttons and opens the position form (the cube's position, its caption with the
+	// vertex count); an X typed there moves the cube along X only, and the move gizmo with it (one undo step), and the form showing another object and the cube again moves
 	// neither; its rotation and scale forms open from their buttons, and a scale typed there scales it
 	[Fact]
 	public void Cube_RowOpensItsTransformFormsAndATypedValueMovesIt()
@@ -57,11 +57,15 @@ public class PropertyFormsTests
 			Botones(panel).Select(b => b.tipoPropiedadObjeto));
 		var posicion = Assert.IsType<PositionController>(panel.FormularioActivo);
 		Assert.EndsWith(" vtx.", posicion.CaptionLabel.text);
-		Assert.Equal(cubo.Asset.GameObject.transform.position.x, posicion.Position.X.Value, 3);
+		Vector3 donde = cubo.Asset.GameObject.transform.position, mover0 = editor.EditorGizmoSystem.ActiveGizmo.transform.position;
+		Assert.True((posicion.Position.Value - donde).magnitude < 0.001f, "the form shows " + posicion.Position.Value + " for " + donde);
 		int undos = editor.Undo.Count;
 		posicion.Position.X.Spinner.Value = 3;
 		posicion.Position.X.ToData(SpinnerModificadoType.SpinnerValue);
-		Assert.Equal(3f, cubo.Asset.GameObject.transform.position.x, 3);
+		// along X only, the move gizmo with it
+		Vector3 paso = new Vector3(3 - donde.x, 0, 0);
+		Assert.True((cubo.Asset.GameObject.transform.position - (donde + paso)).magnitude < 0.001f, "moved to " + cubo.Asset.GameObject.transform.position);
+		Assert.True((editor.EditorGizmoSystem.ActiveGizmo.transform.position - (mover0 + paso)).magnitude < 0.001f, "gizmo at " + editor.EditorGizmoSystem.ActiveGizmo.transform.position);
 		Assert.Equal(undos + 1, editor.Undo.Count);
 		// the form showing another object, then the cube again, moves neither
 		var gizmo = editor.Objetos.Single(o => o.AssetMesh.Nombre == "Player Gizmo");
