@@ -795,6 +795,10 @@ public static class Scenes
 		// None in the prefab: the real vertices' holder is made on first use under the object (PadreVerticesReales .cs:164-176,
 		// "so the real vertices share the object's space"; Refresh_VerticesRealesGizmos .4:239 puts the handles there)
 		EngineHost.SetField("DrawPoligonPTW_Controller._PadreVerticesReales", null);
+		// None in the prefab: an object's ProBuilder mesh is set at run time (fromPb_objet .3:267 m_Mesh = objeto), a folder
+		// has none (Refresh_VerticesRealesGizmos .4:227 returns for it; with a wired pb_Object child it threw at .4:244 on the folder's
+		// MeshPTWData, cloned from CarpetaItem's uninitialised AssetMesh, and .4:265 renamed it "Error_New Building")
+		EngineHost.SetField("DrawPoligonPTW_Controller._m_mesh", null);
 		// the scene cameras' pool item (CintaMain .3:292 Camaras = new List1_GameObjects_PollingPTW(CamaraTV_Item)): CrearCamara
 		// (.13:494-496, the main camera of every new scene) DameObjetoLibre<DrawCamara_Controller>().CameraGizmos.ActivarTodo;
 		// DrawCamara_Controller.Awake GetComponentInChildren<CameraGizmos>(true), CinemachinePTW.Init (005:541) its Camera
@@ -813,8 +817,11 @@ public static class Scenes
 		// the floor-plan generator's laser point and its point markers are ObjetoVacio and its clones (PoligonGeneratorController
 		// :183, PoligonoData.CrearGameObjects 005 DrawPoligonPTW_Controller.9:90), whose angle label reads their mesh's vertices
 		// 0-2 (CrearCotasData :1561-1565, CotaverticeData:197): a small cube, as PoligonGeneratorController.OnRenderObject
-		// (:1274) sizes each marker to a quarter of its camera distance times the laser's scale (a unit mesh: a quarter of the view)
-		EngineHost.SetField("CintaMain_MeshEditor.ObjetoVacio", EngineHost.Prefab("MeshFilter+MeshRenderer").With("sharedMesh", Cubo(0.1f)));
+		// (:1274) sizes each marker to a quarter of its camera distance times the laser's scale (a unit mesh: a quarter of the view);
+		// on "Ignore Raycast" (LayersPTW.LayerMaskIgnoreSelection), as the hit marker the rays place (CintaMain .12:320): the laser's
+		// ray (PoligonGeneratorController:1099, no mask) passes the markers' box colliders (.9:95) to the clicked ground, so a corner
+		// clicked again is the stored one (ExistePunto :1480)
+		EngineHost.SetField("CintaMain_MeshEditor.ObjetoVacio", EngineHost.Prefab("MeshFilter+MeshRenderer^Ignore Raycast").With("sharedMesh", Cubo(0.1f)));
 		// the portal pair an object set to "portal" clones (pb_ObjectController.CargarPortal 005:402 Instantiate(PortalTunelPrefab)
 		// under the object, GetComponentInChildren<WelriRex>): its entry side (view, surface, exit direction, culling) and its far
 		// side, which WelriRex.Update (001) puts on the target object; each side's exit trigger, whose Entrado WelriRex.Awake

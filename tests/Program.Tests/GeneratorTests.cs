@@ -50,6 +50,40 @@ public class GeneratorTests
 		Assert.Empty(excepciones);
 	}
 
+	// "Draw polygon", floor ticked, a 2 x 2 square on the plane with its second corner clicked twice: the repeated click reaches
+	// the plane at the stored corner (the corner markers, clones of the empty-object template, are not in the ray's way), so it
+	// is no new corner; End makes a floor of area 4 in a folder named "New Building".
+	[Fact]
+	public void DrawPolygon_RepeatedCornerIsNoNewCorner()
+	{
+		var editor = EscenaNueva();
+		var excepciones = Game.Excepciones(() =>
+		{
+			var barra = Game.Find<PanelTopActionController>();
+			editor.PlaneGenerator_Click();
+			var plano = Game.Find<PlaneGeneratorController>();
+			plano.width.Value = 16;
+			plano.height.Value = 16;
+			barra.Button_Click();
+			Quieta(editor.Camara.transform);
+			editor.TopCam_Click();
+			Quieta(editor.Camara.transform);
+			editor.DibujarPoligono_Click();
+			EngineHost.Run(2);
+			var poligono = Game.Find<PoligonGeneratorController>();
+			poligono.GenerarSuelo.isOn = true;
+			var c = plano.DrawPoligonPTW_Controller.m_Mesh.GetComponent<MeshRenderer>().bounds.center;
+			foreach (var esquina in new[] { new Vector3(-1, 0, -1), new Vector3(1, 0, -1), new Vector3(1, 0, -1), new Vector3(1, 0, 1), new Vector3(-1, 0, 1) })
+				Clic(editor.Camara.WorldToScreenPoint(c + esquina));
+			Assert.Equal(4, poligono.PoligonoData.Puntos.Count);
+			barra.Button_Click();
+			EngineHost.Run(3);
+			Assert.Equal(4f, poligono.Area, 2);
+			Assert.Contains(editor.Objetos, o => o.AssetMesh.Nombre == "New Building");
+		});
+		Assert.Empty(excepciones);
+	}
+
 	// Door: the door button makes a 2 m wide door; the width spinner set to 3 makes it 3 wide.
 	[Fact]
 	public void Door_WidthSpinnerResizesTheDoor()
