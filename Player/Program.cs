@@ -727,6 +727,9 @@ public static class Scenes
 		EngineHost.SetField("MoveCamaraOrtografica.TransformadaParaMover", null);
 		EngineHost.SetField("MoveCamera.TransformadaParaMover", null);
 		EngineHost.SetField("MoveCameraCineMachine.TransformadaParaMover", null);
+		// the editor camera turns to what it frames: EncontrarObjeto (001:836-845) works out the look-at rotation that only
+		// UpdateRotation (:929-934, its one reader) applies during the flight (Ctrl+F, the layers tree, a new primitive)
+		EngineHost.SetField("MoveCamaraOrtografica.UpdateRotation", true);
 		// the floor-plan generator's label template: PoligonoData.CrearGameObjects (005 DrawPoligonPTW_Controller.9:108-111, every
 		// point) clones ItemTexto, GetComponentInChildren<TextMeshPro>().GetComponent<LookatCamera>()
 		EngineHost.AddPrefab("PoligonGeneratorController.ItemTexto", "TMPro.TextMeshPro+LookatCamera");

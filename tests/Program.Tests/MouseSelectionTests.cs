@@ -119,6 +119,29 @@ public class MouseSelectionTests
 		});
 	}
 
+	// framing: the cube clicked, the camera moved aside (the pointer off the move gizmo, the right arrow held: the cube some 48
+	// degrees off the view), Ctrl+F: the camera flies to the cube and turns to it, the cube near the centre of the view (the
+	// flight aims at its pivot lifted by half its height, EncontrarObjeto 001:834, here the middle of its top face).
+	[Fact]
+	public void CtrlFFramesTheClickedCube()
+	{
+		SinExcepciones(editor =>
+		{
+			var cubo = Cubo(editor);
+			Clic(Vector3.zero);
+			Clic(Caja(cubo).center);
+			Assert.Same(cubo, Assert.Single(editor.ObjetosSeleccionados));
+			EngineHost.SetMousePosition(new Vector3(5, 5, 0));
+			EngineHost.PressKey(KeyCode.RightArrow);
+			EngineHost.Run(30);
+			EngineHost.ReleaseKey(KeyCode.RightArrow);
+			var camara = Camera.main.transform;
+			Tecla(KeyCode.F, KeyCode.LeftControl);
+			EngineHost.Run(200);
+			Assert.InRange(Vector3.Angle(camara.forward, Caja(cubo).center - camara.position), 0f, 20f);
+		});
+	}
+
 	// record a rotation key: in Six mode (the mode switch, where selection stays by object), the cube clicked (its path on the
 	// path bar, its properties panel), the timeline's cursor in the middle and 90 typed in the rotation form's Y: the cube's path
 	// holds that rotation key and the cube is turned.
