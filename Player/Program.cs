@@ -264,6 +264,9 @@ public static class Scenes
 			// gameObject.SetActive(true), after PanelTopActionController.Init (005:122) hid it with the other generators; its Update
 			// (005:1016, each left click) reads PadreTodo and RuntimeEditor, which only Init sets (:182, :273)
 			"!PoligonGeneratorController",
+			// the boolean panel is closed until the boolean button opens it: BooleanOPerationController.Show (005:25), hidden by
+			// PanelTopActionController.Init (005:104); open, its Update (005:47-49) hides whatever object is made active
+			"!BooleanOPerationController",
 			// the door generator's five spinners, each its own (DoorGeneratorController 005:8-12; their inspector calls below)
 			"DoorGeneratorController/totalheight=UIWidgets.SpinnerFloat", "DoorGeneratorController/totalwidth=UIWidgets.SpinnerFloat",
 			"DoorGeneratorController/ledgeheight=UIWidgets.SpinnerFloat", "DoorGeneratorController/legWidth=UIWidgets.SpinnerFloat",

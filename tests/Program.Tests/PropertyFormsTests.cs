@@ -103,6 +103,20 @@ public class PropertyFormsTests
 		Assert.Same(EnviromentPTW.DameAgua(lago.IDAsset).AguaVolumetricaPropiedades, form.AguaVolumetricaPropiedades);
 	}
 
+	// The square-lake button as the first thing done in a new experience: the lake stays shown in the frames after (the boolean
+	// panel, open in no scene until its button, hid the active object each frame)
+	[Fact]
+	public void Lake_FirstMadeStaysShown()
+	{
+		Game.LogIn();
+		var editor = Game.NewExperience();
+		editor.CrearAguaCuadrada_Click();
+		var lago = editor.DrawPoligonPTW_Activo;
+		EngineHost.Run(3);
+		Assert.True(lago.gameObject.activeSelf);
+		Assert.True(lago.Visible && lago.AssetMesh.Visible);
+	}
+
 	// The sun button (the ambient light) shows the ambient-colour panel and the environment's forms, the sky's open; each of
 	// the environment's buttons (storms among them) opens its form, logging nothing
 	[Fact]
