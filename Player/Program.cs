@@ -227,6 +227,9 @@ public static class Scenes
 			// AssetMesh and object, helperPTW.AssetEnviroment; the sun button, PanelTipoSelectorController.Luz_Click 005:219, selects
 			// it): not a scene camera's (DrawCamara_Controller.RefreshGizmo 005:49 reads the camera's key)
 			"CintaMain_MeshEditor/DrawpoligonoEnviroment=DrawPoligonPTW_Controller",
+			// the alignment sphere A, the angles holder's anchor: the editor moves and shows it (CintaMain .7:158-162, .8:255), the
+			// holder measures from it and goes under it (PortaAngulosController:31, :159, :221; SetField below), its own sphere script
+			"CintaMain_MeshEditor/AlingObjectASphera=AlingObjectSpheraController/PortaAngulos=PortaAngulosController",
 			// the physics properties panel (CintaMain_MeshEditor.PropiedadesObjeto), closed until the properties button opens it:
 			// Show/Hide (005:88-91, :72-76) set it active, Show gives it the editor its Update (:761, Escape) reads
 			"!PropiedadesObjetoController",
@@ -1176,6 +1179,8 @@ public static class Scenes
 		// objects
 		foreach (var f in new[] { "GizmoPlayer", "LuzActiva", "AssetAColocar", "Carpeta_DrawPoligonPTW_Activo", "AlingObjectA", "AlingObjectB", "AlingObjectC" })
 			EngineHost.SetField("CintaMain_MeshEditor." + f, null);
+		// the angles holder's anchor is the editor's sphere A, its parent (the path above), not a child of its own
+		EngineHost.SetField("PortaAngulosController.AlingObjectASphera", typeof(AlingObjectSpheraController));
 		// the sea (see the path above): AguaVolumetricaPTW.Start (001:72) if (esMar) EnviromentPTW.Mar = this
 		EngineHost.SetField("AguaVolumetricaPTW.esMar", true);
 		EngineHost.SetField("AguaMeshCollider.PlanoTransformada", typeof(AguaMeshCollider));

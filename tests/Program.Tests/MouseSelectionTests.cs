@@ -119,6 +119,24 @@ public class MouseSelectionTests
 		});
 	}
 
+	// the clicked cube's X handle dragged: no error logged on the drag's frames, the angles holder (the drag's distance readout,
+	// CintaMain .8:621) under the editor's sphere A, where PortaAngulosController:31 puts it
+	[Fact]
+	public void XHandleDragLogsNoErrorAndPutsTheAnglesHolderUnderSphereA()
+	{
+		SinExcepciones(editor =>
+		{
+			Clic(Caja(Cubo(editor)).center);
+			var errores = new List<string>();
+			Application.LogCallback anotar = (mensaje, pila, tipo) => { if (tipo == LogType.Error) errores.Add(mensaje); };
+			Application.logMessageReceived += anotar;
+			ArrastrarX(editor, 100);
+			Application.logMessageReceived -= anotar;
+			Assert.Empty(errores);
+			Assert.Same(editor.AlingObjectASphera.transform, editor.PortaAngulos.transform.parent);
+		});
+	}
+
 	// record a rotation key: in Six mode (the mode switch, where selection stays by object), the cube clicked (its path on the
 	// path bar, its properties panel), the timeline's cursor in the middle and 90 typed in the rotation form's Y: the cube's path
 	// holds that rotation key and the cube is turned.
