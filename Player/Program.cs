@@ -123,8 +123,9 @@ public static class Scenes
 			"MPTW_Manager/!MPTW_Decode",
 			// the real vertices' gizmo pool (CintaMain_MeshEditor.VerticePrefabReales below) and its item template, inactive; the
 			// handle's own collider (its VerticeGizmoPTW.Collider, below): a click selects the object hit, and the editor's selection
-			// handler takes the handle from it (CintaMain .8:68 Selected[i].GetComponent<VerticeGizmoPTW>())
-			"List1_GameObjects_PollingPTWArray/!VerticeGizmoPTW+BoxCollider",
+			// handler takes the handle from it (CintaMain .8:68 Selected[i].GetComponent<VerticeGizmoPTW>()); on Ignore Raycast: the
+			// program's own rays (Faces mode's CintaMain .12:301, whose hit FaceOver reads as a triangle of the object) pass it by
+			"List1_GameObjects_PollingPTWArray/!VerticeGizmoPTW+BoxCollider^Ignore Raycast",
 			// BezierEditorPTW.Awake (001:125-129) GameObjectDragAndDrop.Camera.GetComponent<MoveCamaraOrtografica>(): the spline
 			// editor's own camera
 			"BezierEditorPTW/Camera+MoveCamaraOrtografica",

@@ -163,6 +163,25 @@ public class MouseSelectionTests
 		});
 	}
 
+	// delete a clicked face: the Faces button, a click on the cube's face in front, Delete: five faces left; the pointer then over
+	// the cube's far top corner, seen through the opening (its vertex handle), and frames run: nothing is logged.
+	[Fact]
+	public void ClickedFaceDeletesAndThePointerOverTheOpeningLogsNothing()
+	{
+		SinExcepciones(editor =>
+		{
+			var cubo = Cubo(editor);
+			Game.Find<PanelTipoSelectorController>().ModoSeleccion_click((int)HelperCache.TipoModoSeleccion.Faces);
+			EngineHost.Run(2);
+			Clic(Caja(cubo).center);
+			Tecla(KeyCode.Delete);
+			Assert.Equal(5, cubo.m_Mesh.faceCount);
+			Vector3 esquina = Camera.main.WorldToScreenPoint(Caja(cubo).max);
+			EngineHost.SetMousePosition(new Vector3(esquina.x, esquina.y, 0));
+			EngineHost.Run(5);
+		});
+	}
+
 	// delete with its confirm: the cube clicked, Delete asks whether to delete (the cube still there), Return answers yes: the
 	// cube is no longer among the editor's objects; Undo brings it back.
 	[Fact]
