@@ -8,8 +8,9 @@ using Xunit;
 public class GeneratorTests
 {
 	// "Draw polygon" with the floor box ticked, on a 16 x 16 m plane drawn first (the plane button, its two spinners, End) and
-	// seen from above (the view's top button): four corners clicked, one of them twice, make a floor of the clicked size; End
-	// is enabled and ends it, the floor ("Roof") staying in the scene. The plane's vertex handles carry
+	// seen from above (the view's top button): four corners clicked, one of them twice (the repeat reaches the plane at the stored corner:
+	// the corner markers are not in the laser's way), make a floor of the clicked size; End is enabled and ends it, the floor
+	// ("Roof") staying in the scene, in its folder "New Building". The plane's vertex handles carry
 	// colliders a metre wide (issue 21's other items), so the corners are clicked halfway between them (the plane's
 	// 16 m are 6 segments).
 	[Fact]
@@ -35,51 +36,19 @@ public class GeneratorTests
 			var c = plano.DrawPoligonPTW_Controller.m_Mesh.GetComponent<MeshRenderer>().bounds.center;
 			foreach (var esquina in new[] { new Vector3(-4, 0, -1.33f), new Vector3(4, 0, -1.33f), new Vector3(4, 0, 1.33f), new Vector3(4, 0, 1.33f), new Vector3(-4, 0, 1.33f) })
 				Clic(editor.Camara.WorldToScreenPoint(c + esquina));
+			Assert.Equal(4, poligono.PoligonoData.Puntos.Count);
 			Assert.True(barra.BotonTerminar.interactable, poligono.PoligonoData.Puntos.Count + " points; camera " + camara.position + " " + camara.forward);
 			var suelo = poligono.DrawPoligonPTW_Controller;
 			barra.Button_Click();
 			EngineHost.Run(3);
 			Assert.Contains(suelo, editor.Objetos);
 			Assert.Equal("Roof", suelo.AssetMesh.Nombre);
+			Assert.Contains(editor.Objetos, o => o.AssetMesh.Nombre == "New Building");
 			var b = suelo.m_Mesh.GetComponent<MeshRenderer>().bounds;
 			Assert.Equal(8f, b.size.x, 1);
 			Assert.Equal(2.67f, b.size.z, 1);
 			Assert.Equal(c.x, b.center.x, 1);
 			Assert.Equal(c.z, b.center.z, 1);
-		});
-		Assert.Empty(excepciones);
-	}
-
-	// "Draw polygon", floor ticked, a 2 x 2 square on the plane with its second corner clicked twice: the repeated click reaches
-	// the plane at the stored corner (the corner markers, clones of the empty-object template, are not in the ray's way), so it
-	// is no new corner; End makes a floor of area 4 in a folder named "New Building".
-	[Fact]
-	public void DrawPolygon_RepeatedCornerIsNoNewCorner()
-	{
-		var editor = EscenaNueva();
-		var excepciones = Game.Excepciones(() =>
-		{
-			var barra = Game.Find<PanelTopActionController>();
-			editor.PlaneGenerator_Click();
-			var plano = Game.Find<PlaneGeneratorController>();
-			plano.width.Value = 16;
-			plano.height.Value = 16;
-			barra.Button_Click();
-			Quieta(editor.Camara.transform);
-			editor.TopCam_Click();
-			Quieta(editor.Camara.transform);
-			editor.DibujarPoligono_Click();
-			EngineHost.Run(2);
-			var poligono = Game.Find<PoligonGeneratorController>();
-			poligono.GenerarSuelo.isOn = true;
-			var c = plano.DrawPoligonPTW_Controller.m_Mesh.GetComponent<MeshRenderer>().bounds.center;
-			foreach (var esquina in new[] { new Vector3(-1, 0, -1), new Vector3(1, 0, -1), new Vector3(1, 0, -1), new Vector3(1, 0, 1), new Vector3(-1, 0, 1) })
-				Clic(editor.Camara.WorldToScreenPoint(c + esquina));
-			Assert.Equal(4, poligono.PoligonoData.Puntos.Count);
-			barra.Button_Click();
-			EngineHost.Run(3);
-			Assert.Equal(4f, poligono.Area, 2);
-			Assert.Contains(editor.Objetos, o => o.AssetMesh.Nombre == "New Building");
 		});
 		Assert.Empty(excepciones);
 	}
