@@ -286,13 +286,15 @@ public class Asset : AssetBase
 		get { return LocalPosition; }
 	}
 
-	/// <summary>
-	/// Lo que el formulario de posición separa de la posición del objeto: nada, su PositionTransformada ya lleva la
-	/// colocación de End Draw (ObjectOffset).
-	/// </summary>
+	/// <summary>Del vértice pivote (lo que el formulario de posición muestra) al origen del objeto.</summary>
 	public override Vector3 Offset
 	{
-		get { return Vector3.zero; }
+		get
+		{
+			if (VerticePivot == null) return Vector3.zero;
+			Transform padre = PositionTransformada.parent;
+			return GetPositionOrLocalPosition() - (Padre != null && padre != null ? padre.InverseTransformPoint(VerticePivot.position) : VerticePivot.position);
+		}
 	}
 
 	internal override Vector3 GetPositionOrLocalPosition()
@@ -315,10 +317,10 @@ public class Asset : AssetBase
 	/// </summary>
 	internal override void SetLocalPositionorPositionFromPositionController(Vector3 Position, ref Vector3 Position0, SpinnerModificadoType SpinnerModificadoType)
 	{
+		Position0 = Position;
 		if (SpinnerModificadoType == SpinnerModificadoType.script) return;
 		if (Padre != null) LocalPosition = Position + Offset;
 		else this.Position = Position + Offset;
-		Position0 = Position;
 		// el vértice pivote (hijo del controlador) y el gizmo siguen al objeto, como tras un arrastre
 		if (DrawPoligonPTW_Controller != null) DrawPoligonPTW_Controller.UpdateVerticePivot();
 		helperPTW.CintaMain_MeshEditor.UpdateRotacionGizmo();

@@ -58,12 +58,12 @@ public class PropertyFormsTests
 		var posicion = Assert.IsType<PositionController>(panel.FormularioActivo);
 		Assert.EndsWith(" vtx.", posicion.CaptionLabel.text);
 		Vector3 donde = cubo.Asset.GameObject.transform.position, mover0 = editor.EditorGizmoSystem.ActiveGizmo.transform.position;
-		Assert.True((posicion.Position.Value - donde).magnitude < 0.001f, "the form shows " + posicion.Position.Value + " for " + donde);
+		Assert.True((posicion.Position.Value - mover0).magnitude < 0.001f, "the form shows " + posicion.Position.Value + " for " + mover0);
 		int undos = editor.Undo.Count;
 		posicion.Position.X.Spinner.Value = 3;
 		posicion.Position.X.ToData(SpinnerModificadoType.SpinnerValue);
 		// along X only, the move gizmo with it
-		Vector3 paso = new Vector3(3 - donde.x, 0, 0);
+		Vector3 paso = new Vector3(3 - mover0.x, 0, 0);
 		Assert.True((cubo.Asset.GameObject.transform.position - (donde + paso)).magnitude < 0.001f, "moved to " + cubo.Asset.GameObject.transform.position);
 		Assert.True((editor.EditorGizmoSystem.ActiveGizmo.transform.position - (mover0 + paso)).magnitude < 0.001f, "gizmo at " + editor.EditorGizmoSystem.ActiveGizmo.transform.position);
 		Assert.Equal(undos + 1, editor.Undo.Count);
