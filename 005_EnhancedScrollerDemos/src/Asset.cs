@@ -291,9 +291,9 @@ public class Asset : AssetBase
 	{
 		get
 		{
-			if (VerticePivot == null) return Vector3.zero;
+			if (VerticePivot0 == null) return Vector3.zero;
 			Transform padre = PositionTransformada.parent;
-			return GetPositionOrLocalPosition() - (Padre != null && padre != null ? padre.InverseTransformPoint(VerticePivot.position) : VerticePivot.position);
+			return GetPositionOrLocalPosition() - (Padre != null && padre != null ? padre.InverseTransformPoint(VerticePivot0.position) : VerticePivot0.position);
 		}
 	}
 
@@ -317,13 +317,21 @@ public class Asset : AssetBase
 	/// </summary>
 	internal override void SetLocalPositionorPositionFromPositionController(Vector3 Position, ref Vector3 Position0, SpinnerModificadoType SpinnerModificadoType)
 	{
+		if (SpinnerModificadoType != SpinnerModificadoType.script)
+		{
+			if (Padre != null) LocalPosition = Position + Offset;
+			else this.Position = Position + Offset;
+			// el vértice pivote (hijo del controlador) y el gizmo siguen al objeto, como tras un arrastre
+			if (DrawPoligonPTW_Controller != null) DrawPoligonPTW_Controller.UpdateVerticePivot();
+			helperPTW.CintaMain_MeshEditor.UpdateRotacionGizmo();
+		}
 		Position0 = Position;
-		if (SpinnerModificadoType == SpinnerModificadoType.script) return;
-		if (Padre != null) LocalPosition = Position + Offset;
-		else this.Position = Position + Offset;
-		// el vértice pivote (hijo del controlador) y el gizmo siguen al objeto, como tras un arrastre
-		if (DrawPoligonPTW_Controller != null) DrawPoligonPTW_Controller.UpdateVerticePivot();
-		helperPTW.CintaMain_MeshEditor.UpdateRotacionGizmo();
+	}
+
+	/// <summary>Al soltar el gizmo de mover: el formulario de posición muestra dónde quedó.</summary>
+	internal override void EndDragPosition()
+	{
+		DispararMoviendoEvent(LocalPosition);
 	}
 
 	internal override void SetLocalPositionAddDelta_FromPositionController(Vector3 Delta)

@@ -94,7 +94,7 @@ public class MouseSelectionTests
 	// select with a click, move with the gizmo: the new cube's vertex handles on its corners; a click in empty space leaves
 	// nothing selected; a click on the cube selects it
 	// (the selection kit's click on its whole-object gizmo, CintaMain .8 EditorObjectSelection_SelectionChanged) and shows the
-	// move gizmo on it; its X handle dragged right moves the cube along X only.
+	// move gizmo on it; its X handle dragged right moves the cube along X only, and its position form shows where it went.
 	[Fact]
 	public void ClickSelectsTheCubeAndItsXHandleMovesIt()
 	{
@@ -116,6 +116,10 @@ public class MouseSelectionTests
 			Assert.True(despues.center.x > antes.center.x + 0.05f, "moved to " + despues.center);
 			Assert.Equal(antes.center.y, despues.center.y, 3);
 			Assert.Equal(antes.center.z, despues.center.z, 3);
+			// its row's position form shows where the drag left it (the pivot, where the gizmo stands)
+			PropertyFormsTests.Fila(editor, cubo);
+			var posicion = Assert.IsType<PositionController>(Game.Find<FormularioPropiedadesController>().FormularioActivo);
+			Assert.True((posicion.Position.Value - despues.center).magnitude < 0.001f, "the form shows " + posicion.Position.Value);
 		});
 	}
 
