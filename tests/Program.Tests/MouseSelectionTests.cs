@@ -111,7 +111,15 @@ public class MouseSelectionTests
 			Clic(antes.center);
 			Assert.Same(cubo, Assert.Single(editor.ObjetosSeleccionados));
 			Assert.True(editor.EditorGizmoSystem.ActiveGizmo.gameObject.activeInHierarchy);
+			var errores = new List<string>();
+			Application.LogCallback anotar = (mensaje, pila, tipo) => { if (tipo == LogType.Error) errores.Add(mensaje); };
+			Application.logMessageReceived += anotar;
 			ArrastrarX(editor, 100);
+			Application.logMessageReceived -= anotar;
+			// no error on the drag's frames: the angles holder (its distance readout, CintaMain .8:621) under the editor's sphere A,
+			// where PortaAngulosController:31 puts it
+			Assert.Empty(errores);
+			Assert.Same(editor.AlingObjectASphera.transform, editor.PortaAngulos.transform.parent);
 			Bounds despues = Caja(cubo);
 			Assert.True(despues.center.x > antes.center.x + 0.05f, "moved to " + despues.center);
 			Assert.Equal(antes.center.y, despues.center.y, 3);
@@ -143,24 +151,6 @@ public class MouseSelectionTests
 			Tecla(KeyCode.F, KeyCode.LeftControl);
 			EngineHost.Run(200);
 			Assert.InRange(Vector3.Angle(camara.forward, Caja(cubo).center - camara.position), 0f, 20f);
-		});
-	}
-
-	// the clicked cube's X handle dragged: no error logged on the drag's frames, the angles holder (the drag's distance readout,
-	// CintaMain .8:621) under the editor's sphere A, where PortaAngulosController:31 puts it
-	[Fact]
-	public void XHandleDragLogsNoErrorAndPutsTheAnglesHolderUnderSphereA()
-	{
-		SinExcepciones(editor =>
-		{
-			Clic(Caja(Cubo(editor)).center);
-			var errores = new List<string>();
-			Application.LogCallback anotar = (mensaje, pila, tipo) => { if (tipo == LogType.Error) errores.Add(mensaje); };
-			Application.logMessageReceived += anotar;
-			ArrastrarX(editor, 100);
-			Application.logMessageReceived -= anotar;
-			Assert.Empty(errores);
-			Assert.Same(editor.AlingObjectASphera.transform, editor.PortaAngulos.transform.parent);
 		});
 	}
 
