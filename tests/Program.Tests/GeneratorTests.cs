@@ -8,8 +8,8 @@ using Xunit;
 public class GeneratorTests
 {
 	// "Draw polygon" with the floor box ticked, on a 16 x 16 m plane drawn first (the plane button, its two spinners, End) and
-	// seen from above (the view's top button): four corners clicked, one of them twice (the repeat reaches the plane at the stored corner:
-	// the corner markers are not in the laser's way), make a floor of the clicked size; End is enabled and ends it, the floor
+	// seen from above (the view's top button): four corners clicked, the second twice (the repeat reaches the plane at the stored corner:
+	// the corner markers are not in the laser's way; it comes before the third, whose preview floor would put its corner's edge in the way), make a floor of the clicked size; End is enabled and ends it, the floor
 	// ("Roof") staying in the scene, in its folder "New Building". The plane's vertex handles carry
 	// colliders a metre wide (issue 21's other items), so the corners are clicked halfway between them (the plane's
 	// 16 m are 6 segments).
@@ -34,7 +34,7 @@ public class GeneratorTests
 			var poligono = Game.Find<PoligonGeneratorController>();
 			poligono.GenerarSuelo.isOn = true;
 			var c = plano.DrawPoligonPTW_Controller.m_Mesh.GetComponent<MeshRenderer>().bounds.center;
-			foreach (var esquina in new[] { new Vector3(-4, 0, -1.33f), new Vector3(4, 0, -1.33f), new Vector3(4, 0, 1.33f), new Vector3(4, 0, 1.33f), new Vector3(-4, 0, 1.33f) })
+			foreach (var esquina in new[] { new Vector3(-4, 0, -1.33f), new Vector3(4, 0, -1.33f), new Vector3(4, 0, -1.33f), new Vector3(4, 0, 1.33f), new Vector3(-4, 0, 1.33f) })
 				Clic(editor.Camara.WorldToScreenPoint(c + esquina));
 			Assert.Equal(4, poligono.PoligonoData.Puntos.Count);
 			Assert.True(barra.BotonTerminar.interactable, poligono.PoligonoData.Puntos.Count + " points; camera " + camara.position + " " + camara.forward);
