@@ -1070,7 +1070,9 @@ public static class Scenes
 		// the sound element template (CintaMain .7:676 CrearSoundElement1 Instantiate(AudioElement), under the new object's root):
 		// its sound and its controller asset (InventarioController:132 DameController<AudioSource_ControllerAsset>() on a new sound
 		// element; AudioSource_ControllerAsset.AudioSource; its label on cloning, PostClonado 005:58 Gizmos2DType.Sonido); the
-		// controller's object, pivot and label are its asset's (None, as the environment controller's above)
+		// controller's pivot and label are its asset's (None, as the environment controller's above); its object is the sound's
+		// own (LateUpdate 005:141 draws the range spheres at Objeto.transform.position; Init(objeto) :156-160, no caller, puts
+		// the AudioSource on it)
 		EngineHost.AddPrefab("CintaMain_MeshEditor.AudioElement", "AudioSource_ControllerAsset+AudioSource");
 		// the water manager's prefabs (Inicializar 001:230-231, cloned under its Content): the foam waves, whose "FoamParticles"
 		// child CargardaslasFoamParticles (001:343-350) finds (GetComponentInParent<KW_ShorelineWaves>); the HQ water: a
@@ -1086,8 +1088,9 @@ public static class Scenes
 			foam + "6=Transform", foam + "7=Transform");
 		EngineHost.AddPrefab("WaterSystemKriptoManager.WaterKriptoPrefab", "WaterSystemKiptoFX_PTW", "WaterSystemKiptoFX_PTW/KWS.WaterSystem",
 			"WaterSystemKiptoFX_PTW/TemporaryWaterResources=Transform/KWS.KWS_CameraReflection");
-		foreach (var f in new[] { "DrawPoligonPTW_Controller", "CanvasGizmos2DController", "Pivot", "Objeto" })
+		foreach (var f in new[] { "DrawPoligonPTW_Controller", "CanvasGizmos2DController", "Pivot" })
 			EngineHost.SetField("AudioSource_ControllerAsset." + f, null);
+		EngineHost.SetField("AudioSource_ControllerAsset.Objeto", typeof(AudioSource_ControllerAsset));
 		// LUAVisualScript_Controller.PonerIconoIntellySense (005:120-135) IconosintellySense[0..6] (number, string, boolean, unknown,
 		// error, warning, table; DameIconoWarning :165 for every assignment block rendered): seven blank sprites
 		EngineHost.SetField("LUAVisualScript_Controller.IconosintellySense", 7);
@@ -1171,6 +1174,9 @@ public static class Scenes
 		EngineHost.SetField("PathBarController.KeysController", typeof(SliderMultikeyController));
 		EngineHost.SetField("PathBarController.SubkeysController", typeof(SliderMultikeyController));
 		EngineHost.SetField("SliderMultikeyController.Hijo", null);
+		// the path marker's own transform (KeyFrameNaranjaController:16, the one its Position, LocalPosition and screen-size code
+		// moves): PathObjectController (005:312-314) goes under KeysNaranjasActivas[0].Transform.parent, the markers' parent
+		EngineHost.SetField("KeyFrameNaranjaController.Transform", typeof(KeyFrameNaranjaController));
 		// SliderMultikeyController.Init (001:104) Icons[data.icon]: interpolated / not interpolated key icons (SliderDataPath.icon
 		// 005:96-101), blank
 		EngineHost.SetField("SliderMultikeyController.Icons", 2);

@@ -32,12 +32,17 @@ public class PathRefreshTests
 	// The box's rotation and scale keys, typed into its rotation and scale forms (RotationController / ScaleController
 	// ToPath: Asset.SetRotationFromRotation and PathActivo.LocalScaleActiva) with the cursor at each key: the cursor in
 	// the middle moves, turns and scales the box between them, at a key it takes that key's place, rotation and scale.
+	// The path's drawing, refreshed all along, puts its segments beside its markers (PathObjectController:312-314), never
+	// under its start marker ("Cannot set the parent of KeyFrameAzul_Inicio", from its markers' pool then).
 	[Fact]
 	public void CursorTurnsAndScalesTheBoxByItsKeys()
 	{
 		helperPTW._porcentaje = 0;
 		Game.LogIn();
 		var editor = Game.NewExperience();
+		var errores = new System.Collections.Generic.List<string>();
+		Application.LogCallback anotar = (mensaje, pila, tipo) => { if (tipo == LogType.Error || tipo == LogType.Exception) errores.Add(mensaje); };
+		Application.logMessageReceived += anotar;
 		var caja = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
 		var asset = (Asset)caja.Asset;
 		// not placed by the editor (no InitVertices, as a drawn primitive, CintaMain_MeshEditor.16.cs:163): its keys are in
@@ -81,6 +86,11 @@ public class PathRefreshTests
 		Assert.Equal(3f, asset.GetLocalScale().y, 3);
 		Assert.Equal(1f, asset.GetLocalScale().x, 3);
 		Assert.Equal(10f, asset.LocalPosition.x, 3);
+		Application.logMessageReceived -= anotar;
+		Assert.DoesNotContain(errores, e => e.StartsWith("Cannot set the parent"));
+		var dibujo = Game.Find<PathObjectController>();
+		Assert.Equal(4, dibujo.KeysNaranjasActivas.Count);
+		Assert.Same(dibujo.KeysNaranjasActivas[0].transform.parent, dibujo.transform.parent);
 	}
 
 	// The form of that kind opened, its Y field typed in (the spinner's end of edit).

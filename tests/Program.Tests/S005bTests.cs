@@ -760,17 +760,29 @@ public class S005bTests
 		Assert.NotEqual("", editor.Tracks_ToXML().ToString());
 	}
 
-	// element-creation: "new sound element" makes a scene object holding a positional sound, the active one.
+	// element-creation: "new sound element" makes a scene object holding a positional sound, the active one; on the next
+	// frames, with no error, its range spheres (min and max distance, AudioSource_ControllerAsset.LateUpdate) are drawn where it is.
 	[Fact]
 	public void ElementCreation_SoundElementIsAddedToTheScene()
 	{
 		EscenaNueva();
 		var editor = helperPTW.CintaMain_MeshEditor;
+		var errores = new System.Collections.Generic.List<string>();
+		Application.LogCallback anotar = (mensaje, pila, tipo) => { if (tipo == LogType.Error || tipo == LogType.Exception) errores.Add(mensaje); };
+		Application.logMessageReceived += anotar;
 		var sonido = editor.CrearSoundElement_ClickINT();
+		IMDraw.Spheres.Clear();
+		EngineHost.Run(3);
+		Application.logMessageReceived -= anotar;
+		Assert.Empty(errores);
 		Assert.Contains(sonido, editor.Objetos);
 		Assert.Equal(TipoGameObject.AudioSource, sonido.Asset.TipoGameObject);
 		Assert.True(sonido.AssetMesh.EsAudioElement);
 		Assert.Same(sonido, editor.DrawPoligonPTW_Activo);
+		var datos = sonido.Asset.DameController<AudioSource_ControllerAsset>().PropiedadActiva.AudioData;
+		Vector3 donde = sonido.Objeto.transform.position;
+		Assert.Contains(IMDraw.Spheres, e => e.center == donde && e.radius == datos.MinDistance);
+		Assert.Contains(IMDraw.Spheres, e => e.center == donde && e.radius == datos.MaxDistance);
 	}
 
 
