@@ -107,6 +107,17 @@ public class Asset : AssetBase
 		get { return Hijos.Count; }
 	}
 
+	/// <summary>
+	/// "Mostrar los objetos de la clase" del panel de script (LUAPTW_Interprete.UpdateShowObjectsofThisClass): el objeto se
+	/// marca como el editor marca la descendencia del seleccionado (DrawPoligonPTW_Controller.MarcarVertices), o se desmarca;
+	/// el seleccionado entero conserva su marca de selección.
+	/// </summary>
+	internal override void MarcarClase(bool enabled)
+	{
+		DrawPoligonPTW_Controller Controller = DrawPoligonPTW_Controller;
+		if (Controller != null && !Controller.SeleccionadoEntero) Controller.MarcarVertices(enabled, true);
+	}
+
 	internal override void AddHijo(AssetBase hijo)
 	{
 		Asset h = hijo as Asset;
@@ -367,6 +378,12 @@ public class Asset : AssetBase
 	{
 		Transform t = RotationTransformada ?? PositionTransformada;
 		return t != null ? t.localEulerAngles : Vector3.zero;
+	}
+
+	/// <summary>El giro que muestra el formulario de rotación (RotationController.PosicionestoVector3Nulo): global, o local con el gizmo local.</summary>
+	public override Vector3 LocalorGlobalEulerRotation
+	{
+		get { return !helperPTW.CintaMain_MeshEditor.LocalGizmo ? GetEulerRotation() : GetLocalEulerRotation(); }
 	}
 
 	internal override Quaternion GetRotation()

@@ -176,6 +176,56 @@ public class EditorTests
 		}
 	}
 
+	// The script form's "show class objects" toggle (the toggle flipped, then its call, BasixScriptPTW_Controller :33-36): two
+	// cubes drawn with the cube button (mesh objects' scripts share one class, AssetBase.IDAssetDB), the first given its script
+	// object by trying the toggle on its form, then the second's row and form, the toggle on: the first cube is marked as the
+	// editor marks the selection's descendants (selected wireframe, descendant vertices), logging no error; off, it is as before.
+	[Fact]
+	public void ScriptForm_ShowClassObjectsMarksTheClassObjects()
+	{
+		var editor = EscenaNueva();
+		LUAPTW_Interprete.BasixProgram = new BasixProgram();
+		try
+		{
+			var cubos = new DrawPoligonPTW_Controller[2];
+			for (int i = 0; i < 2; i++)
+			{
+				editor.CubeGenerator_Click();
+				cubos[i] = Game.Find<CubeGeneratorController>().DrawPoligonPTW_Controller;
+				editor.PanelTopActionController.Button_Click();
+				EngineHost.Run(2);
+			}
+			Func<DrawWireFrameAndVertex[]> marcas = () => cubos[0].GetComponentsInChildren<DrawWireFrameAndVertex>(true);
+			Action<int, bool> mostrar = (i, valor) =>
+			{
+				PropertyFormsTests.Fila(editor, cubos[i]);
+				var form = Assert.IsType<BasixScriptPTW_Controller>(Formulario(TipoPropiedadObjeto.BasixScript, cubos[i].Asset));
+				form.ShowClassObjects.isOn = valor;
+				form.ShowClassObjects_click();
+				EngineHost.Run(2);
+			};
+			var errores = new System.Collections.Generic.List<string>();
+			Application.LogCallback anotar = (mensaje, pila, tipo) => { if (tipo == LogType.Error) errores.Add(mensaje); };
+			Application.logMessageReceived += anotar;
+			mostrar(0, true);
+			mostrar(0, false);
+			PropertyFormsTests.Fila(editor, cubos[1]);
+			var antes = marcas().Select(m => (m.WireframeColorActual, m.VertexColorActual)).ToList();
+			mostrar(1, true);
+			Application.logMessageReceived -= anotar;
+			Assert.Empty(errores);
+			Assert.NotEmpty(marcas());
+			Assert.All(marcas(), m => Assert.Equal((editor.WireFrimeColorSelected, cubos[0].ColorVerticesDescendencia), (m.WireframeColorActual, m.VertexColorActual)));
+			Assert.True(cubos[1].SeleccionadoEntero);
+			mostrar(1, false);
+			Assert.Equal(antes, marcas().Select(m => (m.WireframeColorActual, m.VertexColorActual)).ToList());
+		}
+		finally
+		{
+			LUAPTW_Interprete.BasixProgram = new BasixProgram();
+		}
+	}
+
 	// gizmo-2d-labels: a new sound element carries its sound controller among its asset's controllers; cloning it gives the
 	// copy its own on-screen label of the sound type (Gizmos2DController.DameGizmo: one per asset and type, the same on asking again).
 	[Fact]

@@ -40,7 +40,8 @@ public class PropertyFormsTests
 	// A cube drawn with the cube button and its "End Draw Cube", then its row chosen in the layers tree: the panel shows its
 	// position, rotation, scale and object buttons and opens the position form (the cube's position, its caption with the
 	// vertex count); an X typed there moves the cube along X only, and the move gizmo with it (one undo step), and the form showing another object and the cube again moves
-	// neither; its rotation and scale forms open from their buttons, and a scale typed there scales it
+	// neither; its rotation and scale forms open from their buttons, a turn typed in the first shown again there, and a scale typed
+	// in the second scales it
 	[Fact]
 	public void Cube_RowOpensItsTransformFormsAndATypedValueMovesIt()
 	{
@@ -74,7 +75,21 @@ public class PropertyFormsTests
 		Fila(editor, cubo);
 		Assert.Equal(gizmo0, gizmo.Asset.Position);
 		Assert.Equal(cubo0, cubo.Asset.Position);
-		Assert.IsType<RotationController>(Boton(TipoPropiedadObjeto.LocalRotation));
+		// a turn typed in the rotation form; the form shown again (another object, then the cube) shows the cube's turn, logging
+		// no error (its refresh reads Asset.LocalorGlobalEulerRotation, RotationController :263)
+		var errores = new List<string>();
+		Application.LogCallback anotar = (mensaje, pila, tipo) => { if (tipo == LogType.Error) errores.Add(mensaje); };
+		Application.logMessageReceived += anotar;
+		var giro = Assert.IsType<RotationController>(Boton(TipoPropiedadObjeto.LocalRotation)).Rotation;
+		giro.Y.Spinner.Value = 30;
+		giro.Y.ToData();
+		Fila(editor, gizmo);
+		Fila(editor, cubo);
+		giro = Assert.IsType<RotationController>(Boton(TipoPropiedadObjeto.LocalRotation)).Rotation;
+		Application.logMessageReceived -= anotar;
+		Assert.Empty(errores);
+		Assert.Equal(30f, cubo.Asset.GetEulerRotation().y, 3);
+		Assert.Equal(cubo.Asset.GetEulerRotation(), giro.Value);
 		var escala = Assert.IsType<ScaleController>(Boton(TipoPropiedadObjeto.LocalScale)).Scale;
 		escala.Y.Spinner.Value = 2;
 		escala.Y.ToData();
