@@ -37,7 +37,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
         }
         if (CarasSeleccionadas.Count > 0)
         {
-            MakeSelectedMesh(CarasSeleccionadas);
+            MakeSelectedMesh(CarasSeleccionadas.FindAll(c => System.Array.IndexOf(m_Mesh.faces, c) != -1));
         }
     }
 

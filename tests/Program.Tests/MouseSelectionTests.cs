@@ -178,7 +178,8 @@ public class MouseSelectionTests
 	}
 
 	// select a face and extrude it: the Faces button, a click on the cube's face in front (the face under the pointer,
-	// CintaMain .12 UpdateNearestFace) selects it; E extrudes it (four new side faces); Undo takes it back, Redo again.
+	// CintaMain .12 UpdateNearestFace) selects it; E extrudes it (four new side faces); Ctrl+Z takes it back with no error (the
+	// selected faces' overlay, rebuilt while the old mesh is restored, before its selection), Redo again.
 	[Fact]
 	public void ClickedFaceExtrudesWithEAndUndoes()
 	{
@@ -191,7 +192,12 @@ public class MouseSelectionTests
 			Assert.Single(cubo.CarasSeleccionadas);
 			Tecla(KeyCode.E);
 			Assert.Equal(10, cubo.m_Mesh.faceCount);
-			editor.Undo_Click();
+			var errores = new List<string>();
+			Application.LogCallback anotar = (mensaje, pila, tipo) => { if (tipo == LogType.Error) errores.Add(mensaje); };
+			Application.logMessageReceived += anotar;
+			Tecla(KeyCode.Z, KeyCode.LeftControl);
+			Application.logMessageReceived -= anotar;
+			Assert.Empty(errores);
 			Assert.Equal(6, cubo.m_Mesh.faceCount);
 			editor.Redo_Click();
 			Assert.Equal(10, cubo.m_Mesh.faceCount);
