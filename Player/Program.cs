@@ -1189,6 +1189,9 @@ public static class Scenes
 		EngineHost.SetField("PanelOpcionesRoadController.Curva", null);
 		EngineHost.SetField("LUAVisualScript_Controller.BasixObject", null);
 		EngineHost.SetField("BasixScriptPTW_Controller.ObjetoSeleccionado", null);
+		// the script form's "show class objects" toggle calls its handler (BasixScriptPTW_Controller :33-36, :46-48)
+		EngineHost.SetField("BasixScriptPTW_Controller.ShowClassObjects", typeof(UnityEngine.UI.Toggle));
+		EngineHost.SetField("BasixScriptPTW_Controller.ShowClassObjects.onValueChanged", EngineHost.Listener(typeof(BasixScriptPTW_Controller), "ShowClassObjects_click"));
 		EngineHost.SetField("VariablesBasixObjectForm_Controller.BasixObject", null);
 		EngineHost.SetField("MetaversoController.MiAvatarSyncController", null);
 		EngineHost.SetField("ScrollViewAssetTextController.Asset", null);
@@ -1261,7 +1264,7 @@ public static class Scenes
 			Propiedad(TipoPropiedadObjeto.SonidoPosicionalPTW, "Positional sound", EngineHost.Prefab("!SonidoPosicionalPTW_PropiedadesFormularioObjeto3d_Controller",
 				"SonidoPosicionalPTW_PropiedadesFormularioObjeto3d_Controller/SoundPicker=LayerController_SelectSound/hCellViewPrefab=!SeparadorDataPTWCellView_SelectSound",
 				"SonidoPosicionalPTW_PropiedadesFormularioObjeto3d_Controller/SoundPicker=LayerController_SelectSound/vCellViewPrefab=!LayerDataPTWCellView_SelectSound")),
-			Propiedad(TipoPropiedadObjeto.BasixScript, "Script", "BasixScriptPTW_Controller"),
+			Propiedad(TipoPropiedadObjeto.BasixScript, "Script", EngineHost.Prefab("!BasixScriptPTW_Controller", "BasixScriptPTW_Controller/ShowClassObjects=UnityEngine.UI.Toggle")),
 			Propiedad(TipoPropiedadObjeto.CineMachine, "Camera", typeof(CamaraMagicaPropiedadesController)),
 			Propiedad(TipoPropiedadObjeto.SincronizarLabiosMorph3DPTW, "Lip sync", "PropiedadSincronizacionLabios_PropiedadesFormularioObjeto3D_Controller"),
 			// the 3D-animation form with its clip grid (Init 005:28 GetComponentInChildren<AnimationMIMENIXGrid_Controller>) and the

@@ -176,7 +176,7 @@ public class EditorTests
 		}
 	}
 
-	// The script form's "show class objects" toggle (the toggle flipped, then its call, BasixScriptPTW_Controller :33-36): two
+	// The script form's "show class objects" toggle (its listener, BasixScriptPTW_Controller :33-36): two
 	// cubes drawn with the cube button (mesh objects' scripts share one class, AssetBase.IDAssetDB), the first given its script
 	// object by trying the toggle on its form, then the second's row and form, the toggle on: the first cube is marked as the
 	// editor marks the selection's descendants (selected wireframe, descendant vertices), logging no error; off, it is as before.
@@ -201,7 +201,6 @@ public class EditorTests
 				PropertyFormsTests.Fila(editor, cubos[i]);
 				var form = Assert.IsType<BasixScriptPTW_Controller>(Formulario(TipoPropiedadObjeto.BasixScript, cubos[i].Asset));
 				form.ShowClassObjects.isOn = valor;
-				form.ShowClassObjects_click();
 				EngineHost.Run(2);
 			};
 			var errores = new System.Collections.Generic.List<string>();
