@@ -67,6 +67,9 @@ public static class Scenes
 			"CasillaAssetController/Valoracion=ValoracionController/Estrellas 0=Image", "CasillaAssetController/Valoracion=ValoracionController/Estrellas 1=Image",
 			"CasillaAssetController/Valoracion=ValoracionController/Estrellas 2=Image", "CasillaAssetController/Valoracion=ValoracionController/Estrellas 3=Image",
 			"CasillaAssetController/Valoracion=ValoracionController/Estrellas 4=Image",
+			// the soundtrack editor, a panel of the editor's (CintaMain_MeshEditor.EditTrakerPTWController, .3:267), under it: its
+			// Padre (below), which StopSix (005:729) puts it back under after a presentation
+			"CintaMain_MeshEditor/EditTrakerPTWController",
 			// the soundtrack editor's track row template (EditTrakerPTWController.WaveSoundTrackPTW, cloned per track, inactive):
 			// WaveSoundTrackPTWController.Init (005:192) Onda.GetComponentInChildren<RectTransform>(true), the waveform's rect;
 			// WidthTexturas (:114) RawImageITEM.GetComponentInChildren<LayoutElement>(), Dibujar (:498) Instantiate(RawImageITEM)
@@ -94,8 +97,11 @@ public static class Scenes
 			"!CamaraMagicaPropiedadesController",
 			"!ScrollView_Sky",
 			"!TiempoYClimaController",
-			// the Lua editor's word list pops up while typing (WordListBehaviour.OnEnable 005:264 reads its Container)
-			"!WordListBehaviour",
+			// the Lua editor's word list pops up while typing (WordListBehaviour.OnEnable 005:264 reads its Container); it sits in
+			// the Lua editor (LuaPTW_EditorController.WordList 005:144), its original place (WordListBehaviour.Padre, below),
+			// active: its Awake (005:159-197) reads its parts (its Container child :165-168, the item prefab below) and hides it
+			"LuaPTW_EditorController/WordListBehaviour",
+			"LuaPTW_EditorController/WordListBehaviour/Container=UnityEngine.UI.VerticalLayoutGroup",
 			// CieloMassiveCloudsController.AwakeInt (001:25) GetComponent<MassiveCloudsCameraEffect>()
 			"CieloMassiveCloudsController+Mewlist.MassiveClouds.MassiveCloudsCameraEffect",
 			// the spline point template, inactive (BezierCurveController:751 and :852 clone it): SplinePointPTWController.Awake
@@ -613,6 +619,20 @@ public static class Scenes
 		// "add track" (EditTrakerPTWController.AddTrack_Click 005:607) AvisarA.SendMessage(Mensaje), Mensaje "SeleccionarCancionMSG":
 		// the editor's object, whose CintaMain_MeshEditor.SeleccionarCancionMSG (.10:335) opens the file picker for the song
 		EngineHost.SetField("EditTrakerPTWController.AvisarA", typeof(CintaMain_MeshEditor));
+		// the track editor's parent, the editor's object it sits under (path above): PlaySix (005:721) takes it out to the scene's
+		// root for the presentation, StopSix (:729) puts it back under Padre
+		EngineHost.SetField("EditTrakerPTWController.Padre", typeof(CintaMain_MeshEditor));
+		// the word list's places: Padre its original parent, the Lua editor (path above), where SetOriginalParent (005:150) puts it
+		// back (LuaPTW_EditorController.ClearScript 005:296, as the visual script editor opens or closes); PanelCodigo the Lua
+		// editor's code panel (LuaPTW_EditorController.PanelCodigo 005:66), where PonerenPanelCodigo (:602) puts it as it pops up
+		// (AutoCompletionBehaviour.UpdateWordListPanelPosition 005:920)
+		EngineHost.SetField("WordListBehaviour.Padre", typeof(LuaPTW_EditorController));
+		EngineHost.SetField("WordListBehaviour.PanelCodigo", typeof(PanelCodigoController));
+		// its row template (Awake 005:162 ItemPrefab.GetComponent<LayoutElement>(), InsertWord :538-541 Instantiate(ItemPrefab)
+		// .GetComponent<WordListItemBehaviour>(), whose Awake 005:23 reads its own Image) and no text of words of its own (Awake
+		// :178-186 splits a given one; the Lua editor gives it its lists, SetWordList_PTW :213)
+		EngineHost.AddPrefab("WordListBehaviour.ItemPrefab", "WordListItemBehaviour+UnityEngine.UI.Image+UnityEngine.UI.LayoutElement");
+		EngineHost.SetField("WordListBehaviour.m_WordList", null);
 		// the file picker's scene photos button's path (placed above; the drive buttons cloned from HDDItem get theirs in MostrarHDDS)
 		EngineHost.SetField("FilePicker_HDD._path", "SIX");
 		// None in the scene, set at run time: the montage strip's active cut (PanelMontajeEscenaController.UpdateKeyActiva 005:254);

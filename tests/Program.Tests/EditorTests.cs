@@ -1,5 +1,6 @@
 // Editor jobs of part 005 (wave 4): each from the start (Game.LogIn, File > New) through the scene's own objects.
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -64,6 +65,30 @@ public class EditorTests
 		barras[0].Final_Drag();
 		Assert.Equal(0.6f, helperPTW.SixActivo.SixMontajeActivo.DameKey(1).inicio, 3);
 		Assert.Equal(0.6f, helperPTW.PanelMontajeEscena.SlidersDobleMontajeEscena[1].Inicio.value, 3);
+	}
+
+	// six-play-stop: in Six mode the timeline's play takes the soundtrack editor out to the scene's root while the presentation
+	// plays (EditTrakerPTWController.PlaySix 005:721); its stop puts it back under its parent, the editor (StopSix :729), with no
+	// "Cannot set the parent" error.
+	[Fact]
+	public void SixPlayAndStop_PutsTheSoundtrackEditorBack()
+	{
+		var editor = EscenaNueva();
+		var modo = Game.Find<PanelTipoSelectorController>();
+		modo.EditSix.isOn = true;
+		modo.EditSix_Click();
+		Assert.True(Game.Until(() => !helperPTW.EntradoSaliendodeSIX, 10));
+		var pistas = helperPTW.EditTrakerPTWController;
+		var cursor = Game.Find<CursorGeneralPanel>();
+		Assert.Empty(Game.Errores(() =>
+		{
+			cursor.Play_Click();
+			Assert.True(Game.Until(() => helperPTW.escenaMM.EjecutandoSIX, 10));
+			Assert.Null(pistas.transform.parent);
+			cursor.Stop_Click();
+			EngineHost.Run(2);
+		}, "Cannot set the parent"));
+		Assert.Same(editor.transform, pistas.transform.parent);
 	}
 
 	// A new experience with a second camera (the camera preview's "add camera"), in Six mode, its director's cut open and ready
@@ -172,6 +197,52 @@ public class EditorTests
 		}
 		finally
 		{
+			LUAPTW_Interprete.BasixProgram = new BasixProgram();
+		}
+	}
+
+	// lua-autocomplete: with a function in the Lua catalogue the program reads (TextAssets/funciones.xml under PROGRAM_RESOURCES;
+	// "abs(", a math function), the box's script editor's IF block selected, its condition clicked and "a" typed: the word list
+	// pops up in the Lua editor's code panel (AutoCompletionBehaviour.UpdateWordListPanelPosition 005:920); the editor's Save
+	// closes it and puts the list back in the Lua editor (LuaPTW_EditorController.ClearScript 005:296); no "Cannot set the
+	// parent" error on the way.
+	[Fact]
+	public void ScriptEditor_WordListPopsUpInTheCodePanel()
+	{
+		string recursos = Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Path.Combine(recursos, "TextAssets"));
+		File.Copy(Path.Combine(AppContext.BaseDirectory, "Resources", "ColoreEquipo.xml"), Path.Combine(recursos, "ColoreEquipo.xml"));
+		File.WriteAllText(Path.Combine(recursos, "TextAssets", "funciones.xml"), "<Sentencias><func><t>1</t><f>abs(</f><a>valor absoluto</a></func></Sentencias>");
+		Environment.SetEnvironmentVariable("PROGRAM_RESOURCES", recursos);
+		LUAPTW_Interprete.BasixProgram = new BasixProgram();
+		try
+		{
+			var editor = EscenaNueva();
+			editor.CubeGenerator_Click();
+			var caja = Game.Find<CubeGeneratorController>().DrawPoligonPTW_Controller;
+			var form = Assert.IsType<BasixScriptPTW_Controller>(Formulario(TipoPropiedadObjeto.BasixScript, caja.Asset));
+			var lua = LUAPTW_Interprete.LuaControllers.LuaPTW_EditorController;
+			Assert.Empty(Game.Errores(() =>
+			{
+				form.AbrirBasixEditor_Click();
+				EngineHost.Run(5);
+				var script = Game.Find<LUAVisualScript_Controller>();
+				var bloque = Assert.IsType<BloqueLUA_IF_Controller>(script.AddBloque(BloqueLuaTipo.If));
+				bloque.Select();
+				bloque.Condicion.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null) { button = UnityEngine.EventSystems.PointerEventData.InputButton.Left });
+				EngineHost.Run(2);
+				bloque.Condicion.text = "a";
+				EngineHost.Run(30);
+				Assert.True(lua.WordList.gameObject.activeSelf);
+				Assert.Same(lua.PanelCodigo.transform, lua.WordList.transform.parent);
+				script.Guardar_Click();
+				EngineHost.Run(2);
+			}, "Cannot set the parent"));
+			Assert.Same(lua.transform, lua.WordList.transform.parent);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("PROGRAM_RESOURCES", null);
 			LUAPTW_Interprete.BasixProgram = new BasixProgram();
 		}
 	}

@@ -179,6 +179,23 @@ public static class Game
 		return excepciones;
 	}
 
+	// The errors (Debug.LogError) logged while the use runs that start with the given text.
+	public static List<string> Errores(Action uso, string inicio)
+	{
+		var errores = new List<string>();
+		Application.LogCallback anotar = (mensaje, pila, tipo) => { if (tipo == LogType.Error && mensaje.StartsWith(inicio)) lock (errores) errores.Add(mensaje); };
+		Application.logMessageReceived += anotar;
+		try
+		{
+			uso();
+		}
+		finally
+		{
+			Application.logMessageReceived -= anotar;
+		}
+		return errores;
+	}
+
 	// The login screen's own input fields (private, set in its scene).
 	public static UnityEngine.UI.InputField LoginField(Controller_Login_UI login, string nombre)
 	{

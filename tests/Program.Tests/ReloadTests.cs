@@ -68,7 +68,8 @@ public class ReloadTests
 	// lua-block-editor-ui + scene-model-save-load: the box's script form opens the visual script editor (no exception logged);
 	// an IF block with the condition "1<2" passes the syntax check and the editor's Save keeps it in the program and closes
 	// (the script's first line is a plain block, not an IF with no condition); saved and reopened, the box's script form opens
-	// the same script (the box's class id kept in its "Asset" node, its class in the file's program).
+	// the same script (the box's class id kept in its "Asset" node, its class in the file's program). Opening and closing the
+	// editor put the Lua editor's word list back in its place (LuaPTW_EditorController.ClearScript 005:296), with no error.
 	[Fact]
 	public void BoxScript_SavedInTheEditorAndReopened()
 	{
@@ -80,13 +81,15 @@ public class ReloadTests
 			editor.CubeGenerator_Click();
 			var caja = Game.Find<CubeGeneratorController>().DrawPoligonPTW_Controller;
 			LUAVisualScript_Controller script = null;
-			Assert.Empty(Game.Excepciones(() =>
+			Assert.Empty(Game.Errores(() => Assert.Empty(Game.Excepciones(() =>
 			{
 				script = AbrirScript(caja);
 				var bloque = Assert.IsType<BloqueLUA_IF_Controller>(script.AddBloque(BloqueLuaTipo.If));
 				bloque.Condicion.text = "1<2";
 				script.Guardar_Click();
-			}));
+			})), "Cannot set the parent"));
+			var lua = LUAPTW_Interprete.LuaControllers.LuaPTW_EditorController;
+			Assert.Same(lua.transform, lua.WordList.transform.parent);
 			Assert.False(script.Basix.activeSelf);
 			Assert.Contains("<ClaseBasix>", LUAPTW_Interprete.LuaControllers.LuaPTW_EditorController.XML_Program);
 			var reabierta = Reabrir(editor, caja);
