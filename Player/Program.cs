@@ -67,9 +67,6 @@ public static class Scenes
 			"CasillaAssetController/Valoracion=ValoracionController/Estrellas 0=Image", "CasillaAssetController/Valoracion=ValoracionController/Estrellas 1=Image",
 			"CasillaAssetController/Valoracion=ValoracionController/Estrellas 2=Image", "CasillaAssetController/Valoracion=ValoracionController/Estrellas 3=Image",
 			"CasillaAssetController/Valoracion=ValoracionController/Estrellas 4=Image",
-			// the soundtrack editor, a panel of the editor's (CintaMain_MeshEditor.EditTrakerPTWController, .3:267), under it: its
-			// Padre (below), which StopSix (005:729) puts it back under after a presentation
-			"CintaMain_MeshEditor/EditTrakerPTWController",
 			// the soundtrack editor's track row template (EditTrakerPTWController.WaveSoundTrackPTW, cloned per track, inactive):
 			// WaveSoundTrackPTWController.Init (005:192) Onda.GetComponentInChildren<RectTransform>(true), the waveform's rect;
 			// WidthTexturas (:114) RawImageITEM.GetComponentInChildren<LayoutElement>(), Dibujar (:498) Instantiate(RawImageITEM)
@@ -97,11 +94,6 @@ public static class Scenes
 			"!CamaraMagicaPropiedadesController",
 			"!ScrollView_Sky",
 			"!TiempoYClimaController",
-			// the Lua editor's word list pops up while typing (WordListBehaviour.OnEnable 005:264 reads its Container); it sits in
-			// the Lua editor (LuaPTW_EditorController.WordList 005:144), its original place (WordListBehaviour.Padre, below),
-			// active: its Awake (005:159-197) reads its parts (its Container child :165-168, the item prefab below) and hides it
-			"LuaPTW_EditorController/WordListBehaviour",
-			"LuaPTW_EditorController/WordListBehaviour/Container=UnityEngine.UI.VerticalLayoutGroup",
 			// CieloMassiveCloudsController.AwakeInt (001:25) GetComponent<MassiveCloudsCameraEffect>()
 			"CieloMassiveCloudsController+Mewlist.MassiveClouds.MassiveCloudsCameraEffect",
 			// the spline point template, inactive (BezierCurveController:751 and :852 clone it): SplinePointPTWController.Awake
@@ -151,6 +143,9 @@ public static class Scenes
 			// the main camera goes under it (CintaMain .15:795), where EnterVR (001:90) finds its third-person camera
 			"MainCameraXR+HVRCameraRigPTW",
 			"CintaMain_MeshEditor",
+			// the soundtrack editor, a panel of the editor's (CintaMain_MeshEditor.EditTrakerPTWController, .3:267), under it: its
+			// Padre (below), which StopSix (005:729) puts it back under after a presentation
+			"CintaMain_MeshEditor/EditTrakerPTWController",
 			// Canvas2DController.Awake (001:401) Canvas2D = GetComponent<Canvas>() (SetEdit2D 001:646 uses it)
 			"Canvas2DSIX+Canvas",
 			// its OnEnable (005:66) makes its own tooltip panel the shared one (HelperCache.ToolTipBlack): a panel under a canvas
@@ -439,7 +434,12 @@ public static class Scenes
 			// the message box on its canvas (ModalScreenController.CanvasPadre, the canvas it sits on: Show 001:72, :82-89 enables
 			// the canvas's raycaster), the canvas and the box on the "UI" layer, as a scene's UI is: GraphicsRayCastOverGUI.Raycast
 			// (001:56-63) counts only hits on "UI"/"SIX2D_GUI" objects for HelperCache.OverGUI and OverGUI.NewUIPointerOver
-			"GraphicsRayCastOverGUI^UI/ModalScreenController");
+			"GraphicsRayCastOverGUI^UI/ModalScreenController",
+			// the Lua editor's word list pops up while typing (WordListBehaviour.OnEnable 005:264 reads its Container); it sits in
+			// the Lua editor (LuaPTW_EditorController.WordList 005:144), its original place (WordListBehaviour.Padre, below),
+			// active: its Awake (005:159-197) reads its parts (its Container child :165-168, the item prefab below) and hides it
+			"LuaPTW_EditorController/WordListBehaviour",
+			"LuaPTW_EditorController/WordListBehaviour/Container=UnityEngine.UI.VerticalLayoutGroup");
 		EngineHost.AddScene("ServerAloneNew", "PruebaServidor");
 		Description();
 	}
