@@ -144,7 +144,9 @@ public static class Scenes
 			"MainCameraXR+HVRCameraRigPTW",
 			"CintaMain_MeshEditor",
 			// the soundtrack editor, a panel of the editor's (CintaMain_MeshEditor.EditTrakerPTWController, .3:267), under it: its
-			// Padre (below), which StopSix (005:729) puts it back under after a presentation
+			// Padre (below), which StopSix (005:729) puts it back under after a presentation (not before the editor's own entry: the
+			// editor wakes after the curve editor, whose OnEnable saves the click-select setting its Hide restores, BezierEditorPTW
+			// :341, :350, from the editor's Main .3:332)
 			"CintaMain_MeshEditor/EditTrakerPTWController",
 			// Canvas2DController.Awake (001:401) Canvas2D = GetComponent<Canvas>() (SetEdit2D 001:646 uses it)
 			"Canvas2DSIX+Canvas",
@@ -437,7 +439,9 @@ public static class Scenes
 			"GraphicsRayCastOverGUI^UI/ModalScreenController",
 			// the Lua editor's word list pops up while typing (WordListBehaviour.OnEnable 005:264 reads its Container); it sits in
 			// the Lua editor (LuaPTW_EditorController.WordList 005:144), its original place (WordListBehaviour.Padre, below),
-			// active: its Awake (005:159-197) reads its parts (its Container child :165-168, the item prefab below) and hides it
+			// active: its Awake (005:159-197) reads its parts (its Container child :165-168, the item prefab below) and hides it. Last:
+			// the Lua editor wakes after the editor, whose Main (LUAPTW_Interprete.Init .3:304) looks for it under Basix1 first, and
+			// then registers itself (LuaPTW_EditorController.Awake :193)
 			"LuaPTW_EditorController/WordListBehaviour",
 			"LuaPTW_EditorController/WordListBehaviour/Container=UnityEngine.UI.VerticalLayoutGroup");
 		EngineHost.AddScene("ServerAloneNew", "PruebaServidor");
