@@ -228,15 +228,15 @@ public class EditorTests
 				form.ShowClassObjects.isOn = valor;
 				EngineHost.Run(2);
 			};
-			var errores = new System.Collections.Generic.List<string>();
-			Application.LogCallback anotar = (mensaje, pila, tipo) => { if (tipo == LogType.Error) errores.Add(mensaje); };
-			Application.logMessageReceived += anotar;
-			mostrar(0, true);
-			mostrar(0, false);
-			PropertyFormsTests.Fila(editor, cubos[1]);
-			var antes = marcas().Select(m => (m.WireframeColorActual, m.VertexColorActual)).ToList();
-			mostrar(1, true);
-			Application.logMessageReceived -= anotar;
+			System.Collections.Generic.List<(Color, Color)> antes = null;
+			var errores = Game.Errores(() =>
+			{
+				mostrar(0, true);
+				mostrar(0, false);
+				PropertyFormsTests.Fila(editor, cubos[1]);
+				antes = marcas().Select(m => (m.WireframeColorActual, m.VertexColorActual)).ToList();
+				mostrar(1, true);
+			});
 			Assert.Empty(errores);
 			Assert.NotEmpty(marcas());
 			Assert.All(marcas(), m => Assert.Equal((editor.WireFrimeColorSelected, cubos[0].ColorVerticesDescendencia), (m.WireframeColorActual, m.VertexColorActual)));

@@ -179,11 +179,11 @@ public static class Game
 		return excepciones;
 	}
 
-	// The errors (Debug.LogError) logged while the use runs that start with the given text.
-	public static List<string> Errores(Action uso, string inicio)
+	// The errors and exceptions logged while the use runs (those that start with the given text).
+	public static List<string> Errores(Action uso, string inicio = "")
 	{
 		var errores = new List<string>();
-		Application.LogCallback anotar = (mensaje, pila, tipo) => { if (tipo == LogType.Error && mensaje.StartsWith(inicio)) lock (errores) errores.Add(mensaje); };
+		Application.LogCallback anotar = (mensaje, pila, tipo) => { if ((tipo == LogType.Error || tipo == LogType.Exception) && mensaje.StartsWith(inicio)) lock (errores) errores.Add(mensaje); };
 		Application.logMessageReceived += anotar;
 		try
 		{

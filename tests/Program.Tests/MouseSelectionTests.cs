@@ -111,11 +111,7 @@ public class MouseSelectionTests
 			Clic(antes.center);
 			Assert.Same(cubo, Assert.Single(editor.ObjetosSeleccionados));
 			Assert.True(editor.EditorGizmoSystem.ActiveGizmo.gameObject.activeInHierarchy);
-			var errores = new List<string>();
-			Application.LogCallback anotar = (mensaje, pila, tipo) => { if (tipo == LogType.Error) errores.Add(mensaje); };
-			Application.logMessageReceived += anotar;
-			ArrastrarX(editor, 100);
-			Application.logMessageReceived -= anotar;
+			var errores = Game.Errores(() => ArrastrarX(editor, 100));
 			// no error on the drag's frames: the angles holder (its distance readout, CintaMain .8:621) under the editor's sphere A,
 			// where PortaAngulosController:31 puts it
 			Assert.Empty(errores);
@@ -192,11 +188,7 @@ public class MouseSelectionTests
 			Assert.Single(cubo.CarasSeleccionadas);
 			Tecla(KeyCode.E);
 			Assert.Equal(10, cubo.m_Mesh.faceCount);
-			var errores = new List<string>();
-			Application.LogCallback anotar = (mensaje, pila, tipo) => { if (tipo == LogType.Error) errores.Add(mensaje); };
-			Application.logMessageReceived += anotar;
-			Tecla(KeyCode.Z, KeyCode.LeftControl);
-			Application.logMessageReceived -= anotar;
+			var errores = Game.Errores(() => Tecla(KeyCode.Z, KeyCode.LeftControl));
 			Assert.Empty(errores);
 			Assert.Equal(6, cubo.m_Mesh.faceCount);
 			editor.Redo_Click();

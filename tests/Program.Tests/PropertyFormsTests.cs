@@ -77,16 +77,16 @@ public class PropertyFormsTests
 		Assert.Equal(cubo0, cubo.Asset.Position);
 		// a turn typed in the rotation form; the form shown again (another object, then the cube) shows the cube's turn, logging
 		// no error (its refresh reads Asset.LocalorGlobalEulerRotation, RotationController :263)
-		var errores = new List<string>();
-		Application.LogCallback anotar = (mensaje, pila, tipo) => { if (tipo == LogType.Error) errores.Add(mensaje); };
-		Application.logMessageReceived += anotar;
-		var giro = Assert.IsType<RotationController>(Boton(TipoPropiedadObjeto.LocalRotation)).Rotation;
-		giro.Y.Spinner.Value = 30;
-		giro.Y.ToData();
-		Fila(editor, gizmo);
-		Fila(editor, cubo);
-		giro = Assert.IsType<RotationController>(Boton(TipoPropiedadObjeto.LocalRotation)).Rotation;
-		Application.logMessageReceived -= anotar;
+		PanelVectorController giro = null;
+		var errores = Game.Errores(() =>
+		{
+			giro = Assert.IsType<RotationController>(Boton(TipoPropiedadObjeto.LocalRotation)).Rotation;
+			giro.Y.Spinner.Value = 30;
+			giro.Y.ToData();
+			Fila(editor, gizmo);
+			Fila(editor, cubo);
+			giro = Assert.IsType<RotationController>(Boton(TipoPropiedadObjeto.LocalRotation)).Rotation;
+		});
 		Assert.Empty(errores);
 		Assert.Equal(30f, cubo.Asset.GetEulerRotation().y, 3);
 		Assert.Equal(cubo.Asset.GetEulerRotation(), giro.Value);

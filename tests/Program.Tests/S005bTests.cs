@@ -767,13 +767,13 @@ public class S005bTests
 	{
 		EscenaNueva();
 		var editor = helperPTW.CintaMain_MeshEditor;
-		var errores = new System.Collections.Generic.List<string>();
-		Application.LogCallback anotar = (mensaje, pila, tipo) => { if (tipo == LogType.Error || tipo == LogType.Exception) errores.Add(mensaje); };
-		Application.logMessageReceived += anotar;
-		var sonido = editor.CrearSoundElement_ClickINT();
-		IMDraw.Spheres.Clear();
-		EngineHost.Run(3);
-		Application.logMessageReceived -= anotar;
+		DrawPoligonPTW_Controller sonido = null;
+		var errores = Game.Errores(() =>
+		{
+			sonido = editor.CrearSoundElement_ClickINT();
+			IMDraw.Spheres.Clear();
+			EngineHost.Run(3);
+		});
 		Assert.Empty(errores);
 		Assert.Contains(sonido, editor.Objetos);
 		Assert.Equal(TipoGameObject.AudioSource, sonido.Asset.TipoGameObject);
