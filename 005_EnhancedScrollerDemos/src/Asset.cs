@@ -238,7 +238,7 @@ public class Asset : AssetBase
 	/// ControllerAssets, donde los buscan los formularios (DameController) y el clonado (los del original
 	/// y los de la copia, uno a uno). El de los materiales toma además los renderers del objeto
 	/// (MaterialPropiedad_ControllerAsset.Init: su formulario los lista, EscenaMM.AplicarMateriales los repone). Cada uno
-	/// añade al objeto las propiedades que da (PropiedadesDe).
+	/// añade al objeto las propiedades que da (PropiedadesDe); el objeto, la de su script.
 	/// </summary>
 	public override void AsociarScriptsalGameObject()
 	{
@@ -256,6 +256,8 @@ public class Asset : AssetBase
 			Propiedades.AddIfnoExist(PropiedadesDe(Controllers[i]));
 			if (Controllers[i] is MaterialPropiedad_ControllerAsset Materiales) Materiales.Init(Controller);
 		}
+		// su script: el formulario crea el objeto de script del GameObject al usarlo (AssetBase.CrearBasixObject)
+		Propiedades.AddIfnoExist(TipoPropiedadObjeto.BasixScript);
 	}
 
 	/// <summary>Pone posición, giro y escala locales de una transformada guardada.</summary>

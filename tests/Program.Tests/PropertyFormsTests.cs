@@ -38,7 +38,7 @@ public class PropertyFormsTests
 	}
 
 	// A cube drawn with the cube button and its "End Draw Cube", then its row chosen in the layers tree: the panel shows its
-	// position, rotation, scale and object buttons and opens the position form (the cube's position, its caption with the
+	// position, rotation, scale, object and script buttons and opens the position form (the cube's position, its caption with the
 	// vertex count); an X typed there moves the cube along X only, and the move gizmo with it (one undo step), and the form showing another object and the cube again moves
 	// neither; its rotation and scale forms open from their buttons, a turn typed in the first shown again there, and a scale typed
 	// in the second scales it
@@ -54,7 +54,7 @@ public class PropertyFormsTests
 		var excepciones = Game.Excepciones(() => Fila(editor, cubo));
 		Assert.Empty(excepciones);
 		var panel = Game.Find<FormularioPropiedadesController>();
-		Assert.Equal(new[] { TipoPropiedadObjeto.LocalPosition, TipoPropiedadObjeto.LocalRotation, TipoPropiedadObjeto.LocalScale, TipoPropiedadObjeto.pb_Oject },
+		Assert.Equal(new[] { TipoPropiedadObjeto.LocalPosition, TipoPropiedadObjeto.LocalRotation, TipoPropiedadObjeto.LocalScale, TipoPropiedadObjeto.pb_Oject, TipoPropiedadObjeto.BasixScript },
 			Botones(panel).Select(b => b.tipoPropiedadObjeto));
 		var posicion = Assert.IsType<PositionController>(panel.FormularioActivo);
 		Assert.EndsWith(" vtx.", posicion.CaptionLabel.text);

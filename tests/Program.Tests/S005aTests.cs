@@ -948,18 +948,19 @@ public class S005aTests
 		Assert.Equal(0.25f, key.AmplitudeGain, 3);
 	}
 
-	// basix-script-panel-and-harness: the script panel of a selected box opens the visual script editor on the box's own
+	// basix-script-panel-and-harness: a box drawn with the cube button and its row clicked, the properties panel shows its
+	// Script button; that button opens the script panel, whose edit button opens the visual script editor on the box's own
 	// script object.
 	[Fact]
 	public void ScriptPanelOpensTheEditor()
 	{
-		EscenaNueva();
-		var caja = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
-		var panel = Game.Find<FormularioPropiedadesController>();
-		panel.gameObject.SetActive(true);
-		panel.Assets = new Asset[] { caja.Asset };
-		panel.TipoPropiedadesController_Seleccionada(TipoPropiedadObjeto.BasixScript);
-		var form = Assert.IsType<BasixScriptPTW_Controller>(panel.FormularioActivo);
+		var cinta = EscenaNueva();
+		cinta.CubeGenerator_Click();
+		var caja = Game.Find<CubeGeneratorController>().DrawPoligonPTW_Controller;
+		cinta.PanelTopActionController.Button_Click();
+		EngineHost.Run(2);
+		PropertyFormsTests.Fila(cinta, caja);
+		var form = Assert.IsType<BasixScriptPTW_Controller>(PropertyFormsTests.Boton(TipoPropiedadObjeto.BasixScript));
 		form.AbrirBasixEditor_Click();
 		var editor = Game.Find<LUAVisualScript_Controller>();
 		Assert.NotNull(caja.Asset.BasixObject);
