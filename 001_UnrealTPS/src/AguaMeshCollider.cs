@@ -117,9 +117,9 @@ public class AguaMeshCollider : MonoBehaviour {
         CalcularMeshCollider();
         // Box size.y 1 with a parent Y scale of 3 lowers the local point by 6 before transforming.
         if (boxCollider)
-            NivelInferiorAgua = transform.TransformPoint(transform.localPosition - Vector3.Scale(PadreTransform.lossyScale.y * boxCollider.size, new Vector3(2, 2, 2))).y;
+            NivelInferiorAgua = transform.parent.TransformPoint(transform.localPosition - Vector3.Scale(PadreTransform.lossyScale.y * boxCollider.size, new Vector3(2, 2, 2))).y;
         else
-            NivelInferiorAgua = transform.TransformPoint(transform.localPosition - Vector3.Scale(PadreTransform.lossyScale, new Vector3(2, 2, 2))).y;//el 2 es diametro del plano
+            NivelInferiorAgua = transform.parent.TransformPoint(transform.localPosition - Vector3.Scale(PadreTransform.lossyScale, new Vector3(2, 2, 2))).y;//el 2 es diametro del plano
     }
 
     internal void OnTriggerExitPTW(Collider other, bool VolumetricFog, Camera Cam)
