@@ -410,10 +410,11 @@ public class AguaVolumetricaPropiedades
 		Vector3 DirectionB = Quaternion.AngleAxis(GRotation.y + GG, Vector3.up) * new Vector3(1, 0, 0);
 		Vector3 DirectionC = Quaternion.AngleAxis(GRotation.z + GG, Vector3.up) * new Vector3(1, 0, 0);
 		Vector3 DirectionD = Quaternion.AngleAxis(GRotation.w + GG, Vector3.up) * new Vector3(1, 0, 0);
-		// These directions are sent to the material only by the next ToMaterial, not by Update
-		// itself.
+		// These directions are written into this.Mat here, like the derived speeds.
 		_GDirectionAB = new Vector4(DirectionA.x, DirectionA.z, DirectionB.x, DirectionB.z);
 		_GDirectionCD = new Vector4(DirectionC.x, DirectionC.z, DirectionD.x, DirectionD.z);
+		Mat.SetVector("_GDirectionAB", _GDirectionAB);
+		Mat.SetVector("_GDirectionCD", _GDirectionCD);
 
 		if (EsMar)
 		{ // Solo el mar se integra en el viento.
