@@ -111,7 +111,7 @@ public class Anim3d_Item_Controller : MonoBehaviour
     }
 
     /// <summary>
-    /// The height is summed over every pooled row, hidden ones included.
+    /// The height is summed over the rows in use; hidden pooled rows are left out.
     /// </summary>
     public void Refresh()
     {
@@ -121,7 +121,8 @@ public class Anim3d_Item_Controller : MonoBehaviour
         {
             AnimClips[i].Refresh();
 
-            this.AltoItems += AnimClips[i].Alto;
+            if (i < ElementosActivos)
+                this.AltoItems += AnimClips[i].Alto;
         }
         Maximizado(this.isMaximizado);
 
