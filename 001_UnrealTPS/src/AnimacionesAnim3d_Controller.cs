@@ -322,10 +322,16 @@ public void StopAllAnimations()
     public void Reset(GameObject GO, string AnimacionesXML)
     {
         LoadAnimations(GO, AnimacionesXML);
-        EjecutarAnimationClipsSeleccionados(AnimationClipsSeleccionados_Inicial, true);
+        AnimationClipsSeleccionados inicial = AnimationClipsSeleccionados_Inicial;
+        if (!string.IsNullOrEmpty(AnimationClipsSeleccionados_InicialXMLCoprimido))
+        {
+            inicial = new AnimationClipsSeleccionados(1f);
+            inicial.FromXML(gameObject, new StringBuilder(QuickLZ.decompress(AnimationClipsSeleccionados_InicialXMLCoprimido, true)));
+        }
+        EjecutarAnimationClipsSeleccionados(inicial, true);
         if (ResetRaiseEvent != null)
         {
-            ResetRaiseEvent(AnimationClipsSeleccionados_Inicial);
+            ResetRaiseEvent(inicial);
         }
     }
 }
