@@ -257,6 +257,9 @@ public struct AnimationClipPTW {
     internal void CopyTo(ref AnimationClipPTW Target)
     {        
         Target.Nombre = Nombre;
+        Target.Descripcion = Descripcion;
+        Target.TipoAnimacionAnim3D = TipoAnimacionAnim3D;
+        Target.AnimationClip = AnimationClip;
         Target.Audios = Audios;
         Target.Volumen = _Volumen;
         Target.Audios = Audios;
