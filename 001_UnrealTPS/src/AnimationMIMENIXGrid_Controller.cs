@@ -157,9 +157,9 @@ public class AnimationMIMENIXGrid_Controller : MonoBehaviour
     public AnimationClipsSeleccionados ClipsSeleccionados(bool IncluirTodo=false)
     {
         AnimationClipsSeleccionados AnimationClipsSeleccionados = new AnimationClipsSeleccionados(1);
-        for (int g = 0; g < Anim3D_GrupoAnimaciones.Count; g++)
-            for (int i = 0; i < Anim3D_GrupoAnimaciones[g].Anims3DItems.Count; i++)
-                for (int c = 0; c < Anim3D_GrupoAnimaciones[g].Anims3DItems[i].AnimClips.Count; c++)
+        for (int g = 0; g < Anim3D_GrupoAnimaciones.Count && g < GrupoAnimaciones.Count; g++)
+            for (int i = 0; i < Anim3D_GrupoAnimaciones[g].Anims3DItems.Count && i < GrupoAnimaciones[g].Anims3DItems.Count; i++)
+                for (int c = 0; c < Anim3D_GrupoAnimaciones[g].Anims3DItems[i].AnimClips.Count && c < Anim3D_GrupoAnimaciones[g].Anims3DItems[i].ElementosActivos; c++)
                 {
                     if (IncluirTodo || Anim3D_GrupoAnimaciones[g].Anims3DItems[i].AnimClips[c].Seleccionado.isOn)
                     {
