@@ -56,6 +56,7 @@ public class Asset2DFoto:Rect2DAsset
         set
         {
             Asset2DFotoData.Resolucion=value;
+            _Resolucion=value;
             UpdateRenderTexture(FotosFiltros.Camara);
         }
     }
@@ -537,8 +538,11 @@ public class Asset2DFoto:Rect2DAsset
                 FotosFiltros=SIX2D.BancoFotos.DameFotosFiltros(this);
             }
             FotosFiltros.Init(this);
-            Foto.SetRenderTextura(FotosFiltros.RenderTexture);
-            FotoRaw.texture=Foto.RenderTexture;
+            if(Foto!=null)
+            {
+                Foto.SetRenderTextura(FotosFiltros.RenderTexture);
+                FotoRaw.texture=Foto.RenderTexture;
+            }
             InicializadoFotoFilters?.Invoke(this);
         }
     }
