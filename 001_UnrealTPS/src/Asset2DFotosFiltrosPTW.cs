@@ -164,7 +164,7 @@ public class Asset2DFotosFiltrosPTW : MonoBehaviour
 
             // With no filters active, the camera is switched off and the photo shows its raw
             // texture.
-            if (Foto)
+            if (Foto && Foto.Foto != null)
                 Foto.SetTexture(Foto.Foto.Textura, false);
 
         }
