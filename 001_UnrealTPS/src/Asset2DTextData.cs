@@ -82,8 +82,8 @@ public class Asset2DTextData : Rect2DAssetData
     }
 
     /// <summary>
-    /// Writes LinkedAsset2DTextIDAsset under "LAID", but FromXML_Especifico reads "LAID" back into
-    /// LA_ID.
+    /// Writes LinkedAsset2DTextIDAsset under "LAID"; FromXML_Especifico reads "LAID" back into
+    /// LA_ID and LinkedAsset2DTextIDAsset.
     /// </summary>
     public override StringBuilder ToXML_Especifico(bool clonado)
     {
@@ -133,6 +133,7 @@ public class Asset2DTextData : Rect2DAssetData
         PTW_XML XML = new PTW_XML(xml);
         MaterialFontXML = XML.Nodo("MF", "", "0");
         LA_ID = XML.Nodo("LAID", "", "0").ToLong();
+        LinkedAsset2DTextIDAsset = LA_ID;
         Text = XML.Nodo("T--T", "", "0");
         FontID = XML.Nodo("FID", "", "0").ToLong();
         FontSize = XML.Nodo("FS", "", "0").ToFloat();
