@@ -56,7 +56,8 @@ public class  AuraCameraData {
             UseGlobalLigth = UseGlobalLigth,
             GlobalLigthColor = GlobalLigthColor,
             GlobalLigthStrength = GlobalLigthStrength,
-            Aura_Quality = Aura_Quality
+            Aura_Quality = Aura_Quality,
+            ApplyVolumetricligth = ApplyVolumetricligth
         };
     }
 
