@@ -331,7 +331,7 @@ public class Bala_Controller : MonoBehaviour
         transform.SetParent(null);
         transform.localScale = Vector3.one;
         Rigidbody = gameObject.GetComponentInChildren<Rigidbody>(true);
-        Collider = gameObject.GetComponent<Collider>();
+        Collider = gameObject.GetComponentInChildren<Collider>(true);
         if (Rigidbody == null)
         {
             Rigidbody = gameObject.AddComponent<Rigidbody>();
