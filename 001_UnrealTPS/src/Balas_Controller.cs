@@ -69,9 +69,9 @@ public class Balas_Controller : MonoBehaviour
         {
             if (AnclajesBala[i].BalaItem != null && AnclajesBala[i].BalaItem.Bala != null)
             {
-                // This block runs only when Explosion is null, yet it then reads Explosion's
+                // This block runs only when Explosion is assigned, and then reads Explosion's
                 // fields.
-                if (object.Equals(AnclajesBala[i].BalaItem.Bala.Explosion,null))
+                if (!object.Equals(AnclajesBala[i].BalaItem.Bala.Explosion,null))
                 {
                     if (!AnclajesBala[i].BalaItem.Bala.Explosion.Explosion.GetComponentInChildren<SelfDestruct>(true))
                     {
