@@ -446,7 +446,7 @@ public class TexturaEscena
             _Textura = value;
             // The texture name becomes Name only when Name is still empty, and NamePublic always
             // follows Name.
-            if (Name == "" && _Textura != null) { Name = _Textura.name; }
+            if (string.IsNullOrEmpty(Name) && _Textura != null) { Name = _Textura.name; }
             if (_Textura != null) { _Textura.wrapMode = TextureWrapMode.Repeat; }
             NamePublic = Name;
         }
@@ -559,6 +559,9 @@ public class TexturaEscena
                 RenderTexture = new RenderTexture(this.width, this.height, 0);
                 RenderTexture.wrapMode = TextureWrapMode.Repeat;
                 RenderTexture.name = Name;
+                // Like a new video photo (YoutubePlayerPTW.InicializarControl), Textura is the
+                // RenderTexture itself, so the photo is shown and kept in the bank.
+                _Textura = RenderTexture;
                 break;
             default:
                 yield return 0;
