@@ -134,6 +134,7 @@ namespace Battlehub.UIControls
                     // Each child is copied recursively, so the copy shares no child nodes with the
                     // source.
                     DataItemBase hijo = (DataItemBase)_Childrens[i].clone();
+                    hijo.Padre = ob;
                     hijos.Add(hijo);
                 }
                 ob._Childrens = hijos;
@@ -164,6 +165,7 @@ namespace Battlehub.UIControls
                         DataItemBase hijo = (DataItemBase)_Childrens[i].clone(filtro, RootFilter);
                         if (hijo != null)
                         {
+                            hijo.Padre = ob;
                             hijos.Add(hijo);
                         }
                     }
@@ -189,7 +191,7 @@ namespace Battlehub.UIControls
                     break;
                 case ItemDropAction.SetLastChild:
                     Hijos.Remove(HermanoAColocar);
-                    Hijos.Insert(0, HermanoAColocar);
+                    Hijos.Add(HermanoAColocar);
                     break;
                 case ItemDropAction.SetNextSibling:
                     // Removing first means the index of the reference is taken without the moved
