@@ -342,7 +342,7 @@ public class BezierCurveController : MonoBehaviour
         }
         if (lenght > 2)
         {
-            this.Puntos[Puntos.Count - 1].Visible(!Closed);
+            this.Puntos[Puntos.Count - 1].Visible(v && !Closed);
         }
     }
 
