@@ -40,8 +40,8 @@ public struct Vertex
     public Vector2 UV;
     public Vector3 PuntoLocal(Transform Transformada)
     {
-        // Converts Localpoint, not point, through the given transform's world-to-local matrix.
-        return Transformada.worldToLocalMatrix.MultiplyPoint3x4(Localpoint);
+        // Converts point, the world position, through the given transform's world-to-local matrix.
+        return Transformada.worldToLocalMatrix.MultiplyPoint3x4(point);
     }
     public Vertex(Vector3 point, Vector3 LocalPoint, Vector2 normal, float uCoord, Quaternion NormalGiro, Vector3 direccion, Vector2 UV)
     {
