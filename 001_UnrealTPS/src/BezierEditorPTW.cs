@@ -1117,14 +1117,15 @@ public class BezierEditorPTW : MonoBehaviour
     }
     /// <summary>
     /// The newest snapshot is applied to the current Curva, whatever curve it was taken from, and
-    /// then moved to Redo. The selection is dropped afterwards even when there was nothing to undo.
+    /// the shape it replaces is kept in Redo. The selection is dropped afterwards even when there
+    /// was nothing to undo.
     /// </summary>
     public void MakeUndo()
     {
         if (Undo.Count > 0)
         {
+            Redo.Add(Curva.ToXML().ToString());
             Curva.FromXML(Undo[Undo.Count - 1]);
-            Redo.Add(Undo[Undo.Count - 1]);
             RedoBoton.interactable = true;
             Undo.Remove(Undo[Undo.Count - 1]);
             CurvaModificada(true);
@@ -1143,15 +1144,15 @@ public class BezierEditorPTW : MonoBehaviour
     }
 
     /// <summary>
-    /// The newest redo snapshot is applied to the current Curva and moved back to Undo. The
-    /// selection is dropped afterwards.
+    /// The newest redo snapshot is applied to the current Curva, and the shape it replaces is kept
+    /// in Undo. The selection is dropped afterwards.
     /// </summary>
     public void MakeRedo()
     {
         if (Redo.Count > 0)
         {
+            Undo.Add(Curva.ToXML().ToString());
             Curva.FromXML(Redo[Redo.Count - 1]);
-            Undo.Add(Redo[Redo.Count - 1]);
             Redo.Remove(Redo[Redo.Count - 1]);
             CurvaModificada(true);
         }
