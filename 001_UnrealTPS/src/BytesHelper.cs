@@ -157,7 +157,7 @@ using UnityEngine;
         }
         internal static float ToSingle(byte[] bytes, int v)
         {
-            return Bytes2Float(bytes);
+            return WithBitConverter ? BitConverter.ToSingle(bytes, v) : ToSingleSuperFast(bytes, v);
         }
         #endregion
         #region Vectores
@@ -242,10 +242,9 @@ using UnityEngine;
                 retorno = GetBytes(new float[] { vect.x, vect.y });
                 return retorno;
             }
-            // The copy length is the full vector size of 8, but BitConverter gives only 4 bytes,
-            // so with WithBitConverter true this path copies past its source.
-            System.Buffer.BlockCopy(BitConverter.GetBytes(vect.x), 0, retorno, 0, size);
-            System.Buffer.BlockCopy(BitConverter.GetBytes(vect.y), 0, retorno, size, size);
+            // Each component is copied as one float of Sizefloat bytes at its own offset.
+            System.Buffer.BlockCopy(BitConverter.GetBytes(vect.x), 0, retorno, 0, Sizefloat);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(vect.y), 0, retorno, Sizefloat, Sizefloat);
             return retorno;
         }
         public static byte[] toBytes(Vector3 vect)
@@ -258,11 +257,10 @@ using UnityEngine;
                 retorno = GetBytes(new float[] { vect.x, vect.y, vect.z });
                 return retorno;
             }
-            // Same pattern with a copy length of 12 per component, so only the non-BitConverter
-            // path produces the 12-byte layout.
-            System.Buffer.BlockCopy(BitConverter.GetBytes(vect.x), 0, retorno, 0, size);
-            System.Buffer.BlockCopy(BitConverter.GetBytes(vect.y), 0, retorno, size, size);
-            System.Buffer.BlockCopy(BitConverter.GetBytes(vect.z), 0, retorno, 2 * size, size);
+            // Same pattern with one float per component, giving the same 12-byte layout.
+            System.Buffer.BlockCopy(BitConverter.GetBytes(vect.x), 0, retorno, 0, Sizefloat);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(vect.y), 0, retorno, Sizefloat, Sizefloat);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(vect.z), 0, retorno, 2 * Sizefloat, Sizefloat);
             return retorno;
         }
 
