@@ -34,6 +34,7 @@ public static class CameraExtensions
         RenderTexture.active = rt;
 
         colorImage.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);    
+        colorImage.Apply();
 
         if (RtOld != null)
         {
