@@ -150,14 +150,14 @@ public class Canvas2DController : MonoBehaviour
     public static GameObject AvisarAAlSeleccionarTextoLinkado;
     private void Asset2D_BeforeSeleccionado(Rect2DAsset Asset, ref bool Cancel)
     {
-        // While a linked text is being chosen, normal selection is cancelled. The clicked asset is
-        // assumed to be an Asset2DText.
+        // While a linked text is being chosen, normal selection is cancelled. Only an Asset2DText
+        // can complete the choice.
         if (SeleccionandoTextoLinkado)
         {
             Cancel = true;
             // Only a text with no linked parent completes the choice. The waiting object is
             // notified, then re-enabled, and the mode ends.
-            if (((Asset2DText)Asset).PadreLinkedAsset2DText == null)
+            if (Asset is Asset2DText && ((Asset2DText)Asset).PadreLinkedAsset2DText == null)
             {
                 AvisarAAlSeleccionarTextoLinkado.SendMessagePTW("SeleccionadoTextoLinkado_MSG", Asset);
                 AvisarAAlSeleccionarTextoLinkado.gameObject.SetActive(true);
@@ -489,9 +489,9 @@ public class Canvas2DController : MonoBehaviour
         {
             boundingBox2D.Init(RectAsset, CanvasTransfomrsControllerPTW, activar);
         }
-        // Seleccionados is appended to with no duplicate check. Selecting a box twice adds it
-        // twice.
-        Seleccionados.Add(boundingBox2D);
+        // Seleccionados holds each box once. Selecting a box again does not add it twice.
+        if (!Seleccionados.Contains(boundingBox2D))
+            Seleccionados.Add(boundingBox2D);
         // The guides are hidden as soon as a second box joins the selection, which matches the
         // AlingObjects rule.
         if (Seleccionados.Count > 1)
