@@ -30,7 +30,7 @@ public class CanvasController : MonoBehaviour
     public InputField MultiplicadorX;
     public InputField MultiplicadorY;
 
-    void Start()
+    void OnEnable()
     {
         // These handlers read clickedObject and MaterialesObjetoSeleccinado, so gizmo events
         // arriving before SeleccionarObjeto has run would hit unset fields.
@@ -137,12 +137,13 @@ public class CanvasController : MonoBehaviour
     }
 
     /// <summary>
-    /// OnDisableGizmoEvent is not unsubscribed here, unlike the two other gizmo events.
+    /// All three gizmo events are unsubscribed here and subscribed again in OnEnable.
     /// </summary>
     private void OnDisable()
     {
         EditorGizmoSystem.VolumeScaleGizmo.HandleSeleccionadoEvent -= VolumeScaleGizmo_HandleSeleccionadoEvent;
         EditorGizmoSystem.VolumeScaleGizmo.SizeModificadaEvent -= VolumeScaleGizmo_SizeModificadaEvent;
+        EditorGizmoSystem.VolumeScaleGizmo.OnDisableGizmoEvent -= VolumeScaleGizmo_OnDisableGizmoEvent;
     }
 
     public void AmpliarPorLaderecha_EndEdit()
