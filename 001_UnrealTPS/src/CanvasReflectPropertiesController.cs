@@ -283,13 +283,13 @@ public class CanvasReflectPropertiesController : MonoBehaviour
 
     /// <summary>
     /// Notifies both PropiedadCambiada subscribers and any PropiedadCambiadaMSG method on Script's
-    /// GameObject. DontRequireReceiver avoids an error when no such method exists. Script must be
-    /// set, which only the Init overloads do.
+    /// GameObject. DontRequireReceiver avoids an error when no such method exists. Script is set
+    /// only by the Init overloads; when it is not set, only subscribers are notified.
     /// </summary>
     public void PropiedadCambiadaAvisar(FieldBaseMIMENIX field)
     {
         PropiedadCambiada?.Invoke(Reflect, field);
-        Script.SendMessage("PropiedadCambiadaMSG", field, SendMessageOptions.DontRequireReceiver);
+        if (Script != null) Script.SendMessage("PropiedadCambiadaMSG", field, SendMessageOptions.DontRequireReceiver);
     }
 
     private void EnumChange(FieldBaseMIMENIX field, int arg0)
