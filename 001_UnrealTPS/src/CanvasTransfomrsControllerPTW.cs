@@ -23,6 +23,7 @@ public class CanvasTransfomrsControllerPTW:MonoBehaviour
     public RenderTexture RT;
     
     private bool _Editing2D;
+    private bool _cambioCancelado;
     public float DownResolution=0.25f;
     
     public event CambioModoEdicion BeforeEnterEdit2d;
@@ -45,6 +46,8 @@ public class CanvasTransfomrsControllerPTW:MonoBehaviour
             {
                 _Editing2D=value;
                 SetEdit2D(value);
+                if(_cambioCancelado)
+                    _Editing2D=!value;
             }
         }
     }
@@ -108,7 +111,7 @@ public class CanvasTransfomrsControllerPTW:MonoBehaviour
     private void SetEdit2D(bool valor)
     {
         bool Cancel=false;
-        // When cancelled, the flag has already changed in the Editing2D setter, but no setup runs.
+        // When cancelled, no setup runs and the Editing2D setter restores the flag.
         if(valor)
         {
             BeforeEnterEdit2d?.Invoke(ref Cancel);
@@ -137,6 +140,7 @@ public class CanvasTransfomrsControllerPTW:MonoBehaviour
                 Canvas2D.renderMode=RenderMode.ScreenSpaceOverlay;
             }
         }
+        _cambioCancelado=Cancel;
     }
     private void Awake()
     {
