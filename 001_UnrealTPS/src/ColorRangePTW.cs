@@ -344,6 +344,7 @@ public class ColorRangePTW
         {
             // At or past the last key the pair used is the last two keys, so the value is
             // extrapolated from them.
+            if (Items.Count == 1) return Items[0].Color;
             if (indice < Items.Count - 1)
             {
                 indice++;
