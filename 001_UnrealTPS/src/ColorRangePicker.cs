@@ -56,6 +56,8 @@ public class ColorRangePicker : MonoBehaviour
     private bool _zonaseditables=true;
 
     private bool MoviendoSlider;
+    private Texture2D _texturaRango;
+    private Sprite _spriteRango;
 
     public bool Cancelar;
     [SerializeField]
@@ -329,7 +331,10 @@ public class ColorRangePicker : MonoBehaviour
             float Unidad = 1f / (BasespreferredWidth - 1);
             if (RangoColoresGO != null)
             {
+                if (_spriteRango != null) Destroy(_spriteRango);
+                if (_texturaRango != null) Destroy(_texturaRango);
                 Texture2D testTexture = new Texture2D(BasespreferredWidth, 1);
+                _texturaRango = testTexture;
                 int i = 0;
                 for (int x = 0; x < BasespreferredWidth; x++)
                 {
@@ -342,7 +347,7 @@ public class ColorRangePicker : MonoBehaviour
                 RangoColoresGO.GetComponent<RectTransform>().pivot = Vector2.zero;
                 // The sprite rect starts at half a pixel and is 1000 wide, so the strip spans the
                 // range from 0 to 1.
-                RangoColoresGO.GetComponent<Image>().sprite = Sprite.Create(testTexture, new Rect(0.5f, 0.0f, BasespreferredWidth-1, 1), new Vector2(0.5f, 0.5f));
+                RangoColoresGO.GetComponent<Image>().sprite = _spriteRango = Sprite.Create(testTexture, new Rect(0.5f, 0.0f, BasespreferredWidth-1, 1), new Vector2(0.5f, 0.5f));
 
                 if (CrearSliders)
                     for (int ii = 0, Max = RangeColors.Count; ii < Max; ii++)
@@ -382,6 +387,11 @@ public class ColorRangePicker : MonoBehaviour
             Cancelar = false;
             CancelCrearRangoColores = false;
         }
+    }
+    private void OnDestroy()
+    {
+        if (_spriteRango != null) Destroy(_spriteRango);
+        if (_texturaRango != null) Destroy(_texturaRango);
     }
     private void Awake()
     {
