@@ -393,7 +393,7 @@ public class DataSourcePTW
                         for (int i = 0; i < cont; i++)
                         {
                             RecordFieldDefinitionBoolean VarTemporal = ((RecordFieldDefinitionBoolean)RecordSetPTW.Records[i].Fields[index]);
-                            if (VarTemporal.value != valor)
+                            if (TipoFiltro == DataSourceFilter.Distinto ? VarTemporal.value == valor : VarTemporal.value != valor)
                             {
                                 Borrar.Add(RecordSetPTW.Records[i]);
                             }
