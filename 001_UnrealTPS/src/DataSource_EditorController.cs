@@ -81,6 +81,7 @@ public class DataSource_EditorController : MonoBehaviour
                
                 GridBuscarUsuario.Init(DataSourceJugadores);
                 ConectServer.Hide();
+                BuscandoUsuarios = false;
             }
             else
             {
