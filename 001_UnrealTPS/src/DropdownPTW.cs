@@ -91,6 +91,7 @@ public class DropdownPTW : Dropdown
 
     protected override void Awake()
     {
+        base.Awake();
 
         InputField = GetComponentInChildren<InputField>(true);
         onValueChanged.AddListener(ValorCambiado);
