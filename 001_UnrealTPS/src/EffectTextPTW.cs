@@ -331,13 +331,13 @@ public class EffectsTextPTW
                 // a tag ending exactly at the cut keeps its end.
                 if (Etiquetas[i].inicio >= Startposition)
                 {
-                    Etiquetas[i].inicio -= charlength;
+                    Etiquetas[i].inicio = System.Math.Max(Startposition, Etiquetas[i].inicio - charlength);
                 }
 
                 if (Etiquetas[i].final > Startposition)
                 {
 
-                    Etiquetas[i].final -= charlength;
+                    Etiquetas[i].final = System.Math.Max(Startposition, Etiquetas[i].final - charlength);
                 }
 
                 // A tag whose range collapses to zero or below is removed instead of kept as an

@@ -318,11 +318,11 @@ public class TMPInputFieldPTW : TMP_InputField
 				{
 					seleccionTextoRaw = this.RangoSeleccionado(false);
 				}
-				// An empty range at 0 with the caret elsewhere is treated as deleting one
-				// character at the caret.
-				if (seleccionTextoRaw.start == 0 && seleccionTextoRaw.length == 0 && this.caretPositionInternal != 0)
+				// An empty range with the caret past 0 is treated as deleting the character
+				// before the caret.
+				if (seleccionTextoRaw.length == 0 && this.caretPositionInternal != 0)
 				{
-					seleccionTextoRaw.start = this.caretPositionInternal;
+					seleccionTextoRaw.start = this.caretPositionInternal - 1;
 					seleccionTextoRaw.length = 1;
 				}
 				this.EffectsTextPTW.DeleteTextAt(seleccionTextoRaw.start, seleccionTextoRaw.length);
