@@ -165,7 +165,7 @@ public class EnumeradosController : MonoBehaviour
 
     private void Item_EnumItemModificado(EnumSixItem Enumerado)
     {
-        Seleccionado = EnumeradosSIX.DameEnum(EnumSIXCombo.value);
+        Seleccionado = EnumeradosSIX.DameEnum(((OptionDataPTW)EnumSIXCombo.options[EnumSIXCombo.value]).ID);
         ModifyEnumerado?.Invoke(Seleccionado);
     }
 
@@ -193,7 +193,7 @@ public class EnumeradosController : MonoBehaviour
 
     public void EnumSIXCombo_Change()
     {
-        EnumSix tmp = EnumeradosSIX.DameEnum(EnumSIXCombo.value);
+        EnumSix tmp = EnumeradosSIX.DameEnum(((OptionDataPTW)EnumSIXCombo.options[EnumSIXCombo.value]).ID);
         Seleccionado= tmp;
         SelectEnumerado?.Invoke(Seleccionado);
     }
