@@ -192,7 +192,8 @@ public class ExplosionesSystemController : MonoBehaviour
         }
         if (MD != null)
         {
-            MD.AddDeformingForce(controller, Posicion, this.ExplosionesPrefab[index].ExplosionDeformation, this.ExplosionesPrefab[index].RadioAccion, VelocidadBala, BalaRaycast, index, Vector3Extensions.nulo, Vector3.zero, Vector3.zero);
+            if (index != -1)
+                MD.AddDeformingForce(controller, Posicion, this.ExplosionesPrefab[index].ExplosionDeformation, this.ExplosionesPrefab[index].RadioAccion, VelocidadBala, BalaRaycast, index, Vector3Extensions.nulo, Vector3.zero, Vector3.zero);
             if (MD.CrearExplosion)
             {
                 this.CrearExplosion(index, Posicion, Rotation, VelocidadBala);
@@ -201,7 +202,7 @@ public class ExplosionesSystemController : MonoBehaviour
         else
         {
             this.CrearExplosion(index, Posicion, Rotation, VelocidadBala);
-            if (bala!=null && EnviromentPTW.EsChunk(ObjetoColision.name))
+            if (index != -1 && bala!=null && EnviromentPTW.EsChunk(ObjetoColision.name))
             {
                 EnviromentPTW.ExplotarChunk(this.ExplosionesPrefab[index].ExplosionDeformation, this.ExplosionesPrefab[index].RadioAccion, Posicion, ObjetoColision, aimRay, aimCoord, bala.transform);
             }
