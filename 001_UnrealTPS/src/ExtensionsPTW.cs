@@ -192,7 +192,7 @@ public static class Vector3Extensions
     /// <summary>
     /// Suma el mismo valor a cada componente del vector.
     /// </summary>
-    public static void Sumar(this Vector3 este, float valor)
+    public static void Sumar(this ref Vector3 este, float valor)
     {
         este.x += valor;
         este.y += valor;
@@ -215,7 +215,7 @@ public static class Vector3Extensions
     /// <summary>
     /// Suma los componentes de un vector a otro.
     /// </summary>
-    public static void Sumar(this Vector3 este, Vector3 valor)
+    public static void Sumar(this ref Vector3 este, Vector3 valor)
     {
         este.x += valor.x;
         este.y += valor.y;
