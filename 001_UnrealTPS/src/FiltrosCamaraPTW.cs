@@ -100,9 +100,9 @@ public class FiltrosCamaraPTW
             Camara.FiltrosCamara_Blend = _F.Blend;
             Camara.FiltrosCamara_Filtro1 = _F.Tipo;
 
-            // Index i is read from the target list, so a target that is not empty needs at least
-            // as many filters as this list; an empty target blends the filter with itself.
-            if (filtrosCamaraPTW.Filtros.Count != 0)
+            // Index i is read from the target list when it holds that index; otherwise (including
+            // an empty target) the filter blends with itself.
+            if (i < filtrosCamaraPTW.Filtros.Count)
                 Camara.FiltrosCamara_Filtro2 = filtrosCamaraPTW.Filtros[i].Tipo;
             else
                 Camara.FiltrosCamara_Filtro2 = _F.Tipo;
