@@ -124,12 +124,12 @@ public class FiltrosCameraHelperPTW : MonoBehaviour
 
         FiltrosCamara = false;
 
-        // If FiltrosFrom is null or empty, FiltrosTo is not inspected at all, and
-        // TieneFiltrosMagicos is set to false even when To has visible filters.
-        if (FiltrosFrom != null && FiltrosFrom.Filtros_CameraFilterPack.Count > 0)
+        // If both FiltrosFrom and FiltrosTo are null or empty, TieneFiltrosMagicos is set to false.
+        if ((FiltrosFrom != null && FiltrosFrom.Filtros_CameraFilterPack.Count > 0) ||
+            (FiltrosTo != null && FiltrosTo.Filtros_CameraFilterPack.Count > 0))
         {
             bool tieneFiltros = false;
-            for (int i = 0; i < FiltrosFrom.Filtros_CameraFilterPack.Count; i++)
+            for (int i = 0; FiltrosFrom != null && i < FiltrosFrom.Filtros_CameraFilterPack.Count; i++)
             {
                 if (FiltrosFrom.Filtros_CameraFilterPack[i].Visible)
                 {
@@ -138,7 +138,7 @@ public class FiltrosCameraHelperPTW : MonoBehaviour
                 }
             }
 
-            // FiltrosTo is only checked when From has entries but none of them is visible.
+            // FiltrosTo is only checked when no From entry is visible.
             if (!tieneFiltros && FiltrosTo != null && FiltrosTo.Filtros_CameraFilterPack.Count > 0)
             {
                 for (int i = 0; i < FiltrosTo.Filtros_CameraFilterPack.Count; i++)
@@ -580,9 +580,10 @@ public class FiltrosCameraHelperPTW : MonoBehaviour
             // destTexture1 therefore ends up with the output of the last applied filter.
             RenderTexture destTexture2 = RenderTexture.GetTemporary(sourceTexture.width, sourceTexture.height, sourceTexture.depth);
             Graphics.Blit(sourceTexture, destTexture2);
+            Graphics.Blit(sourceTexture, destTexture1);
 
             // None entries and entries that are not visible are skipped without a copy. If every
-            // entry is skipped, destTexture1 is never written, yet SinFiltros is still false.
+            // entry is skipped, destTexture1 keeps the plain copy of the source.
             for (int i = 0; i < Filtros.Filtros_CameraFilterPack.Count; i++)
             {
                 if (Filtros.Filtros_CameraFilterPack[i].Tipo != FiltrosCamaraPTW_Type.CameraFilterPack_None &&
@@ -1795,10 +1796,12 @@ public class FiltrosCameraHelperPTW : MonoBehaviour
                         // texture is released only once, through TempFrom.
                         if (FiltrosFrom != FiltrosTo)
                         {
+                            bool sinFiltrosFrom = SinFiltros;
                             destToTexture = RenderTexture.GetTemporary(sourceTexture.width, sourceTexture.height, sourceTexture.depth);
                             TempTo = true;
 
                             AplicarFiltro(FiltrosTo, sourceTexture, ref destToTexture);
+                            SinFiltros = SinFiltros && sinFiltrosFrom;
                         }
                         else
                         {
@@ -1806,10 +1809,10 @@ public class FiltrosCameraHelperPTW : MonoBehaviour
                         }
                     }
 
-                    // SinFiltros holds whatever the last AplicarFiltro(FiltrosMagicos...) call
-                    // set. In the two-set case that is the To chain, or the From chain when they
-                    // are the same object. If that chain was skipped, the raw source is copied
-                    // through instead of being blended.
+                    // SinFiltros is true only when every chain that ran was skipped. In the
+                    // two-set case it combines the From and To chains, or holds the From chain
+                    // when they are the same object. If so, the raw source is copied through
+                    // instead of being blended.
                     try
                     {
                         material.SetFloat("_Blend", BlendFiltroTexturas);
@@ -1855,7 +1858,7 @@ public class FiltrosCameraHelperPTW : MonoBehaviour
 
     #region MemberVar
     /// <summary>
-    /// Set by the last AplicarFiltro(FiltrosMagicos...) call and read by the slow blend path to
+    /// Set by the AplicarFiltro(FiltrosMagicos...) calls and read by the slow blend path to
     /// decide whether to bypass the blend.
     /// </summary>
     public bool SinFiltros = true;
