@@ -171,7 +171,8 @@ public class FiltrosMagicosController : MonoBehaviour, IEnhancedScrollerDelegate
                 for (int i = 0; i < FiltrosActuales.Filtros_CameraFilterPack.Count; i++)
                 {
                     var index = list.FindIndex(e => e.TipoFiltro == FiltrosActuales.Filtros_CameraFilterPack[i].Tipo);
-                    _data.Add(list[index]);
+                    if (index != -1)
+                        _data.Add(list[index]);
 
                 }
             }
