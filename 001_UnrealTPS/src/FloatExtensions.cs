@@ -226,7 +226,7 @@ public static class floatExtensions
             C *= 10;
         }
         Numero = Numero.Round(Decimales);
-        double truncated = Math.Floor(Numero);
+        double truncated = Math.Truncate(Numero);
         return (int)((Numero - (float)truncated) * C);
     }
     public static Vector2 ToVector2(this float num, bool EslaX)
