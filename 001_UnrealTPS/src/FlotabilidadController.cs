@@ -82,7 +82,7 @@ public class FlotabilidadController : MonoBehaviour
         LuxWater_WaterVolume WaterVolume = other.gameObject.GetComponent<LuxWater_WaterVolume>();
         if (WaterVolume != null)
         {
-            ObjectIsVisible =true;
+            ObjectIsVisible =false;
         }
     }
     private void OnCollisionExit(Collision collision)
@@ -121,6 +121,7 @@ public class FlotabilidadController : MonoBehaviour
         {
             if (WaterMaterial == null)
             {
+                pos0 = pos;
                 return;
             }
             if (UpdateWaterMaterialPerFrame)
