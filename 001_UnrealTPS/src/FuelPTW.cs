@@ -153,13 +153,14 @@ public class DepositoFuelPTW
     public void AddFuel(float litros)
     {
         Gasolina += litros;
-        // Capped at capacity here, unlike AddFuelMeters.
+        // Capped at capacity here, as in AddFuelMeters.
         Gasolina = Gasolina > CapacidadMaxima ? CapacidadMaxima : Gasolina;
     }
     public void AddFuelMeters(float metros)
     {
-        // Adds capacity times the argument, with no cap.
-        Gasolina += CapacidadMaxima * metros;
+        // Adds the distance in meters, capped at capacity.
+        Gasolina += metros;
+        Gasolina = Gasolina > CapacidadMaxima ? CapacidadMaxima : Gasolina;
     }
 
     /// <summary>
