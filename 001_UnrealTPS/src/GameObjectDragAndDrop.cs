@@ -108,9 +108,9 @@ public class GameObjectDragAndDrop : MonoBehaviour
         }
 
 
-        // Only point handles are moved here. A whole-curve click sets ManejadorCurvaEntera and
-        // skips this block.
-        if (ManejadorCurvaEntera == false && isMouseDrag && target) // draging the gameobject
+        // Point handles and whole curves are both moved here. For a whole-curve click the target
+        // is the curve itself.
+        if (isMouseDrag && target) // draging the gameobject
         {
             //track mouse position.
             Vector3 curScreenPoint = new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenPosition.z);
