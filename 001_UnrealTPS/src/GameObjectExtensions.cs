@@ -211,6 +211,7 @@ public static partial class GameObjectExtensions
             }
 
             Mesh mesh = new Mesh();
+            mesh.indexFormat = IndexFormat.UInt32;
             mesh.CombineMeshes(combines.ToArray(), true);
             tmpSubmeshes.Add(mesh);
         }
@@ -242,7 +243,7 @@ public static partial class GameObjectExtensions
         mf.sharedMesh = finalMesh;
         var mr = tmpGO.AddComponent<MeshRenderer>();
         mr.SetsharedMaterials1(materials.ToArray());
-        mr.shadowCastingMode = ShadowCastingMode.Off;
+        mr.shadowCastingMode = CastShadows ? ShadowCastingMode.On : ShadowCastingMode.Off;
         if (DestroyOriginal)
         {
             GameObject.DestroyImmediate(go);
