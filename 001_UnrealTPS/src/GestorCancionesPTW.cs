@@ -177,20 +177,21 @@ public class BancoCancionesPTW
             byte[] www2 = HelperCache.CargarSonidoCache(_Canciones[i].NombreInterno, SubdirectorioCache);
             string url = HelperCache.ServidorURL + "/SIX/presentaciones/" + Ologin.RecienteItem_Data.IDusuario + "/Sixs/" + Ologin.RecienteItem_Data.IDSix1 + "/" + HelperCache.DirectorioMultimierda() + "/" + _Canciones[i].NombreInterno;
             MemoryStream LAAudio = null;
-            // Only a cache miss touches the network, and the downloaded bytes are written to the
-            // cache for next time.
+            // Only a cache miss touches the network, and successfully downloaded bytes are written
+            // to the cache for next time.
             if (www2 == null)   //No existe en el disco, en cache
             {
                 WWW www = new WWW(url);
-                // The loop waits for progress to reach exactly 1; an error there is not checked
-                // before the bytes are read.
-                while (www.progress != 1)
+                // The loop waits until the request is done; the bytes are cached only when there is
+                // no error.
+                while (!www.isDone)
                 {
                     Progreso3.value = www.progress;
                     yield return 0;
                 }
                 LAAudio = new MemoryStream(www.bytes);
-                HelperCache.GuardarSonidoenCache(www.bytes, _Canciones[i].NombreInterno, SubdirectorioCache);
+                if (string.IsNullOrEmpty(www.error) && www.bytes != null && www.bytes.Length > 0)
+                    HelperCache.GuardarSonidoenCache(www.bytes, _Canciones[i].NombreInterno, SubdirectorioCache);
             }
             else  //Si existe en cache
             {
