@@ -102,7 +102,7 @@ public class GirlTKPrefabMaker : MonoBehaviour {
                 chest++;
             }
 
-            if (chest != 0) {
+            if (chest > 1) {
                 while (!GOlegs[legs].activeSelf) {
                     legs++;
                 }
@@ -115,8 +115,8 @@ public class GirlTKPrefabMaker : MonoBehaviour {
                 feet++;
             }
 
-            if (hair > 6) {
-                hatactive = true;
+            if (hair > 5) {
+                _hatactive = true;
             }
         }
     }
@@ -258,7 +258,7 @@ public class GirlTKPrefabMaker : MonoBehaviour {
     /// Chest indices 0 and 1 are the dresses, so no trousers are shown with them.
     /// </summary>
     public void Checklegs() {
-        if (chest == 0) {
+        if (chest < 2) {
             legsactive = false;
             GOlegs[legs].SetActive(false);
         }
@@ -307,7 +307,7 @@ public class GirlTKPrefabMaker : MonoBehaviour {
         GOhair[hair].SetActive(false);
         if (hatactive)
             hair = 0;
-        hatactive = false;
+        _hatactive = false;
         // Plain hair cycles 0 to 5. Length - 3 is 5, so the hats are never reached here.
         if (hair < GOhair.Length - 3) {
             hair++;
@@ -322,12 +322,12 @@ public class GirlTKPrefabMaker : MonoBehaviour {
         GOhair[hair].SetActive(false);
         if (hatactive)
             hair = GOhair.Length - 2;
-        hatactive = false;
+        _hatactive = false;
         if (hair > 0) {
             hair--;
         }
         else {
-            hair = GOhair.Length - 2;
+            hair = GOhair.Length - 3;
         }
         GOhair[hair].SetActive(true);
     }
@@ -512,10 +512,10 @@ public class GirlTKPrefabMaker : MonoBehaviour {
         hair = Random.Range(0, GOhair.Length);
         GOhair[hair].SetActive(true);
         // Slots 6 and 7 are the hats.
-        if (hair > 4)
-            hatactive = true;
+        if (hair > 5)
+            _hatactive = true;
         else
-            hatactive = false;
+            _hatactive = false;
 
 
         chest = Random.Range(0, GOchest.Length);
