@@ -970,6 +970,9 @@ public static class Scenes
 		// the view cube and its seven faces (the paths above): GizmoRotacionController.UpdateTouch (001:69) CuboRotacion.transform,
 		// Gizmos[(int)GizmoRotacionTipo] (001:93, :127-146)
 		EngineHost.SetField("GizmoRotacionController.CuboRotacion", typeof(RectTransform));
+		// None in the scene, set at run time: the face under the pointer (SeleccionarGizmo 001:227), whose renderer's colour
+		// SeleccionarGizmo (001:185) puts back when the pointer leaves it
+		EngineHost.SetField("GizmoRotacionController.Gizmoseleccionado", null);
 		// the editor's click selects among the scene's objects, not the view cube's faces (their layer, above: its own camera's,
 		// GizmoRotacionController.UpdateTouch 001:79 CamaraGizmo); the object layer's bit is the editor's to set (CintaMain .15:24)
 		EngineHost.SetField("ObjectSelectionSettings.SelectableLayers", ~(1 << 31));

@@ -78,9 +78,14 @@ public class GizmoRotacionController : MonoBehaviour
         EulerAnglesCamara = CamaraPrincipal.transform.eulerAngles;
         Ray = CamaraGizmo.ScreenPointToRay(Position);
         RaycastHit Hit;
-        if (Physics.Raycast(Ray.origin, Ray.direction * 10, out Hit))
+        if (Physics.Raycast(Ray.origin, Ray.direction * 10, out Hit) && Hit.collider.gameObject.layer == LayerGizmoRotacion)
         {
-            if (Hit.collider.gameObject.layer == LayerGizmoRotacion) { SeleccionarGizmo(Hit.collider.gameObject); }
+            SeleccionarGizmo(Hit.collider.gameObject);
+        }
+        else
+        {
+            SeleccionarGizmo(null);
+            LabelGizmoRotation.text = "";
         }
     }
 
