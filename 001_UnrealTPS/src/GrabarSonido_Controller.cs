@@ -85,9 +85,14 @@ public class GrabarSonido_Controller : MonoBehaviour
 
     public void Play_click()
     {
-        string route = System.IO.Path.Combine(Application.persistentDataPath.Replace("/", "\\"), "Sonido_1.wav");
+        string route = System.IO.Path.Combine(Application.persistentDataPath, "Sonido_1.wav");
+        StartCoroutine(CargarYReproducir(route));
+    }
+
+    private System.Collections.IEnumerator CargarYReproducir(string route)
+    {
         WWW www = new WWW("file://" + route);
-        while (!www.isDone) { }
+        yield return www;
         AudioSource.clip = www.GetAudioClip();
         TiempoGrabacion.maxValue = AudioSource.clip.length;
         AudioSource.Play();
