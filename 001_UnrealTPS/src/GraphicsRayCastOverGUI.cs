@@ -105,9 +105,11 @@ public class GraphicsRayCastOverGUI : GraphicRaycaster
 
         // Render-to-texture cameras are left alone; the screen camera is switched off while this
         // raycaster is enabled and its previous state is restored in OnDisable.
+        if (DesactivarActivar != null)
+            activo = DesactivarActivar.enabled;
+
         if (!CancelDesactviarCamara && DesactivarActivar != null && DesactivarActivar.targetTexture == null)
         {
-            activo = DesactivarActivar.enabled;
             DesactivarActivar.enabled = false;
         }
     }
