@@ -185,6 +185,7 @@ public class HorizonController : MonoBehaviour
         while (!P.EOF)
         {
             IDTextures[Indice] = P.Nodo("IDTexture").ToINT();
+            SetTexura(Indice, IDTextures[Indice]);
             SetTinColorLayer(Indice, P.Nodo("TinColorLayer").ToColor());
             SetTilingLayer(Indice, P.Nodo("TilingLayer").toVector2());
             R = P.Nodo("Layer");
