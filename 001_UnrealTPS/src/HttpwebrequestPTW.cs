@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.IO;
 using System.Text;
 using UnityEngine;
 
@@ -120,11 +121,11 @@ public class HttpwebrequestPTW
 			}
 			else if (Textura == null)
 			{
-				WWW wWW = new WWW("file://" + HelperCache.CrearPathFichero(HelperCache.CacheFolder, NombreFichero));
-				if (wWW.error == "" || wWW.error == null)
+				string rutaCache = HelperCache.CrearPathFichero(HelperCache.CacheFolder, NombreFichero);
+				if (File.Exists(rutaCache))
 				{
 					Textura = new Texture2D(0, 0, TextureFormat.RGBA32, mipChain: false);
-					wWW.LoadImageIntoTexture(Textura);
+					Textura.LoadImage(File.ReadAllBytes(rutaCache));
 				}
 				else
 				{
@@ -184,17 +185,15 @@ public class HttpwebrequestPTW
 					// thumbnail name.
 					NombreFichero = partesNombre[0] + "-min." + partesNombre[partesNombre.Length - 1];
 				}
-				WWW wWW = new WWW("file://" + HelperCache.CrearPathFichero(HelperCache.CacheFolder, NombreFichero));
-				while (!wWW.isDone)
+				string rutaCache = HelperCache.CrearPathFichero(HelperCache.CacheFolder, NombreFichero);
+				if (File.Exists(rutaCache))
 				{
-					string errorCache = wWW.error;
-					if (errorCache != null && errorCache != "")
-					{
-						DebugPTW.LogError("Error www.error LoadImageIntoTexture: " + errorCache);
-						break;
-					}
+					texture2D.LoadImage(File.ReadAllBytes(rutaCache));
 				}
-				wWW.LoadImageIntoTexture(texture2D);
+				else
+				{
+					DebugPTW.LogError("Error LoadImageIntoTexture: " + rutaCache);
+				}
 				if (texture2D.width == 0 || texture2D.Isnull())
 				{
 					texture2D = HelperCache.TexturaNula;
@@ -258,12 +257,12 @@ public class HttpwebrequestPTW
 					}
 					text = text + array2[0] + "=";
 					string text3 = "";
-					// Splitting drops every '=', so empty segments are turned back into '='. For
+					// Splitting drops every '=', so the segments after the key are joined back with '='. For
 					// example, "k=abc==" splits to ["k","abc","",""] and is rebuilt as "abc==".
 					for (int j = 1; j < array2.Length; j++)
 					{
-						text3 += ((array2[j] == "") ? "=" : array2[j]);
-						text += ((array2[j] == "") ? "=" : array2[j]);
+						text3 += ((j > 1) ? "=" : "") + array2[j];
+						text += ((j > 1) ? "=" : "") + array2[j];
 					}
 					text += "&";
 					Datos.AddField(array2[0], text3);
@@ -366,11 +365,11 @@ public class HttpwebrequestPTW
 			}
 			else
 			{
-				WWW wWW = new WWW("file://" + HelperCache.CrearPathFichero(HelperCache.CacheFolder, NombreFichero));
-				while (!wWW.isDone && string.IsNullOrEmpty(wWW.error))
+				string rutaCache = HelperCache.CrearPathFichero(HelperCache.CacheFolder, NombreFichero);
+				if (File.Exists(rutaCache))
 				{
+					texture2D.LoadImage(File.ReadAllBytes(rutaCache));
 				}
-				wWW.LoadImageIntoTexture(texture2D);
 				if (texture2D.width == 8 && texture2D.height == 8)
 				{
 					return null;
@@ -454,7 +453,7 @@ public class HttpwebrequestPTW
 
 	public float progress()
 	{
-		if (EjecutandoINT || www != null)
+		if (www != null)
 		{
 			return www.progress;
 		}
