@@ -223,12 +223,12 @@ public class HumoLibre : MonoBehaviour {
     }
 
     /// <summary>
-    /// Loads lazily once; Particulas stays non-null afterwards, so startSize is filled only one
-    /// time.
+    /// Loads lazily; it loads again only while startSize is still empty, so startSize is filled
+    /// only one time.
     /// </summary>
     public void CargarParticulas()
     {
-        if (Particulas == null)
+        if (Particulas == null || startSize.Count == 0)
         {
             if (!ItemToInstantiate)
             {
