@@ -70,6 +70,7 @@ public class InventarioControllerSA : MonoBehaviour
         // The passed list replaces AssetsInventario by reference, so later AddAssetInventario
         // calls add to the caller's list.
         if (!Oculto || MostrandoOcultando) return;
+        if (!ReferenceEquals(this.AssetsInventario, AssetsInventario) || Items.Count < AssetsInventario.Count) Dirty = true;
         this.AssetsInventario = AssetsInventario;
         MostrandoOcultando = true;
         gameObject.SetActive(true);
