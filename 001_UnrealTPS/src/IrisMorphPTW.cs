@@ -23,11 +23,11 @@ public class IrisMorphPTW
         IrisBase = new Color32[TotalPixels];
         IrisResultado= new Color32[TotalPixels];
         var Index = 0;
-        // Pixels are stored column by column, x outer and y inner, which differs from Unity's row
+        // Pixels are stored row by row, y outer and x inner, matching Unity's row
         // order for SetPixels32.
-        for (var i = 0; i < IrisBaseTextura.width; i++)
+        for (var a = 0; a < IrisBaseTextura.height; a++)
         {
-            for (var a = 0; a < IrisBaseTextura.height; a++)
+            for (var i = 0; i < IrisBaseTextura.width; i++)
             {
                 IrisBase[Index] = IrisBaseTextura.GetPixel( i, a);
                 IrisResultado[Index] = IrisBase[Index];
@@ -46,10 +46,10 @@ public class IrisMorphPTW
             for (var a = 0; a < IrisBaseTextura.height; a++)
             {
                 // Brightens the base by 100 before tinting, e.g. colour 128 on base 100 gives
-                // 128*200/255 = 100; a byte sum over 255 wraps on the cast.
-                IrisResultado[Index].r = (byte)((IrisColor.r * (IrisBase[Index].r + 100) )/ 255);
-                IrisResultado[Index].g = (byte)((IrisColor.g * (IrisBase[Index].g + 100)) / 255);
-                IrisResultado[Index].b = (byte)((IrisColor.b * (IrisBase[Index].b + 100)) / 255);
+                // 128*200/255 = 100; results over 255 are clamped before the cast.
+                IrisResultado[Index].r = (byte)Mathf.Min(255, (IrisColor.r * (IrisBase[Index].r + 100) )/ 255);
+                IrisResultado[Index].g = (byte)Mathf.Min(255, (IrisColor.g * (IrisBase[Index].g + 100)) / 255);
+                IrisResultado[Index].b = (byte)Mathf.Min(255, (IrisColor.b * (IrisBase[Index].b + 100)) / 255);
                 IrisResultado[Index].a = IrisBase[Index].a;
 
                 Index ++;
