@@ -131,10 +131,13 @@ public class ItemInventario_ControllerSA : MonoBehaviour,IBeginDragHandler, IDra
                 {
                     yield return new WaitForEndOfFrame();
                 }
-                tile.Textura = www.texture;
+                if (!string.IsNullOrEmpty(www.error)) yield break;
+                var descargada = new Texture2D(2, 2);
+                if (!descargada.LoadImage(www.bytes)) { Destroy(descargada); yield break; }
+                tile.Textura = descargada;
                 Textura = tile.Textura;
                 // Only a texture that actually arrived is written back to the cache.
-                if (www.texture != null) HelperCache.GuardarTextureenCacheConMiniatura(www.texture, tile.AssetDB_Bundle_IDBundle + "_0.jpg", "", 75, true);
+                if (descargada != null) HelperCache.GuardarTextureenCacheConMiniatura(descargada, tile.AssetDB_Bundle_IDBundle + "_0.jpg", "", 75, true);
             }
             else
             {
