@@ -111,13 +111,13 @@ public class ItemTreeViewBase: MonoBehaviour
             {
                 // When SetPadre is true with an unchanged parent, the item goes to the front of
                 // the list.
-                if (DropTarget.Padre == null)
+                if (Dataitem.Padre == null)
                 {
                     CambiarPosicion(Dataitem, 0, ref ItemsDataRoot);
                 }
                 else
                 {
-                    CambiarPosicion(Dataitem, 0, ref DropTarget.Hijos);
+                    CambiarPosicion(Dataitem, 0, ref Dataitem.Padre.Hijos);
                 }
             }
         }
