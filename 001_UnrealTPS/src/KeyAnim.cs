@@ -85,7 +85,7 @@ public struct KeyAnim
         CalcularTipoKey(PropertyName);
         // Keeps the earlier data object (with any edited values) only when the recalculated kind
         // matches it; otherwise the fresh data stays.
-        if (dasd.TipoKeyAnimationClipPTW == AnimationPTW_Key_Data.TipoKeyAnimationClipPTW)
+        if (dasd != null && AnimationPTW_Key_Data != null && dasd.TipoKeyAnimationClipPTW == AnimationPTW_Key_Data.TipoKeyAnimationClipPTW)
             AnimationPTW_Key_Data = dasd;
         XML.CrearNodo("TipoKEY", (int)this.TipoKey);
         if (this.AnimationPTW_Key_Data != null)
