@@ -80,8 +80,12 @@ public class List1_GameObjects_PollingPTW
     public void ReleaseObject(GameObject Objeto)
     {
         // Removing shifts later indices down by one, and the cursor steps back to match.
+        int indice = Objetos.IndexOf(Objeto);
         Objetos.Remove(Objeto);
-        UltimoObjeto--;
+        if (indice != -1 && indice <= UltimoObjeto)
+        {
+            UltimoObjeto--;
+        }
         ObjetosReciclados.Add(Objeto);
         Objeto.gameObject.SetActive(false);
     }
@@ -111,8 +115,9 @@ public class List1_GameObjects_PollingPTW
         {
             // The next DameObjetoLibre starts again at index 0.
             UltimoObjeto = -1;
-            ObjetosReciclados.Clear();
         }
+        Objetos.AddRange(ObjetosReciclados);
+        ObjetosReciclados.Clear();
         if (ocultar)
         {
             HideGameObjects();
@@ -224,9 +229,16 @@ public class List1_GameObjects_PollingPTW
                 //hay objetos reciclados
                 GameObject objetoReciclado = ObjetosReciclados[0];
 
-                // A recycled object is returned without being activated, reparented or put back in
-                // Objetos.
+                // A recycled object is returned without being put back in Objetos.
                 ObjetosReciclados.Remove(objetoReciclado);
+                if (Padre != null && objetoReciclado.transform.parent != Padre)
+                {
+                    objetoReciclado.transform.SetParent(Padre);
+                }
+                if (Activar)
+                {
+                    objetoReciclado.SetActive(true);
+                }
                 Reciclado = true;
                 return objetoReciclado;
             }
@@ -359,9 +371,9 @@ public class List1_GameObjects_PollingPTW
 
     public void ReleaseObjectsNoUsados()
     {
-        // Starts at UltimoObjeto itself, so with UltimoObjeto 4 and 10 objects it hides indices 4
+        // Starts after UltimoObjeto, so with UltimoObjeto 4 and 10 objects it hides indices 5
         // to 9.
-        HideGameObjects(UltimoObjeto , Objetos.Count);
+        HideGameObjects(UltimoObjeto + 1, Objetos.Count);
     }
 
 
