@@ -59,9 +59,11 @@ public class LluviaController : MonoBehaviour
         return Clima.ToXML();
     }
     public void FromXML(string xml) {
-        
+        var previo = Clima.EventoAtmosferico;
         Clima.FromXML(xml);
-        EventoAtmosferico = Clima.EventoAtmosferico;
+        var nuevo = Clima.EventoAtmosferico;
+        Clima.EventoAtmosferico = previo;
+        EventoAtmosferico = nuevo;
     }
     bool ForzarClima = false;
 
@@ -75,8 +77,11 @@ public class LluviaController : MonoBehaviour
         this.ForzarClima = false;
     }
     public void FromClima(ClimaPTW Clima) {
+        var previo = this.Clima.EventoAtmosferico;
+        var nuevo = Clima.EventoAtmosferico;
         this.Clima = Clima;
-        EventoAtmosferico = Clima.EventoAtmosferico;
+        this.Clima.EventoAtmosferico = previo;
+        EventoAtmosferico = nuevo;
 
         
     }
