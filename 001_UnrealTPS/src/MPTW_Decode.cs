@@ -283,8 +283,9 @@ public class MPTW_Decode : MonoBehaviour
     private void OnDisable()
     {
         MPTW_Manager.DelDecoder(this);
-        // Stopping coroutines also ends any pending decode, so ReadyToGetFrame may stay false.
+        // Stopping coroutines also ends any pending decode, so ReadyToGetFrame is reset here.
         StopAllCoroutines();
+        ReadyToGetFrame = true;
     }
     private void OnEnable()
     {
