@@ -44,6 +44,7 @@ public class MPTW_Encode : MonoBehaviour
         MPTWFrames = new MPTWFrames(FramesTotales, RawImageID, ChunkSize);
         MPTWFrames.ProcesarBuffer += MPTWFrames_ProcesarBuffer;
         this.GameViewEncoder = GameViewEncoder;
+        GameViewEncoder.FotoGramaCodificadoenJPG.RemoveListener(FotogramaCodificadoenJPG_MSG);
         GameViewEncoder.FotoGramaCodificadoenJPG.AddListener(FotogramaCodificadoenJPG_MSG);
     }
 
@@ -53,6 +54,7 @@ public class MPTW_Encode : MonoBehaviour
         GameViewEncoder.FotoGramaCodificadoenJPG.RemoveListener(FotogramaCodificadoenJPG_MSG);
         GameViewEncoder.enabled = false;
         ProcesandoBuffer = false;
+        CreandoParche = false;
         StopAllCoroutines();
     }
 
@@ -60,6 +62,7 @@ public class MPTW_Encode : MonoBehaviour
     {
         MPTW_Manager.AddEncoder(this);
         GameViewEncoder.enabled = true;
+        GameViewEncoder.FotoGramaCodificadoenJPG.RemoveListener(FotogramaCodificadoenJPG_MSG);
         GameViewEncoder.FotoGramaCodificadoenJPG.AddListener(FotogramaCodificadoenJPG_MSG);
         ProcesandoBuffer = false;
         StopAllCoroutines();
@@ -215,10 +218,12 @@ public class MPTW_Encode : MonoBehaviour
     }
 
     /// <summary>
-    /// On failure the busy flag is only cleared, so a buffer being processed does not advance.
+    /// On failure the busy flag is cleared and a buffer being processed moves on to its next frame.
     /// </summary>
     void ErrorCreandoParche(string texto)
     {
         CreandoParche = false;
+        if (!AsStream)
+            CrearParcheFotogramaFromBuffer();
     }
 }
