@@ -271,6 +271,7 @@ public struct BufferFotogramasPreproceso
     public byte RawImageID;
     public List<MPTWFrame> Frames;
     public int FotogramaActualIndex;
+    int BufferIDPropio;
     public int SizeDataParcheado
     {
         get
@@ -321,7 +322,7 @@ public struct BufferFotogramasPreproceso
         if (Frames.Count < NumeroFotogramasBuffer)
         {
             int index = Frames.Count;
-            MPTWFrame Frame = new MPTWFrame(FrameID, BufferID, RawImageID, index, ChunkSize);
+            MPTWFrame Frame = new MPTWFrame(FrameID, BufferIDPropio, RawImageID, index, ChunkSize);
             Frame.AddRawData(data, index);
             Frames.Add(Frame);
             return true;
@@ -334,6 +335,7 @@ public struct BufferFotogramasPreproceso
     {
         // Each new buffer takes the next id from the shared static counter.
         BufferID++;
+        BufferIDPropio = BufferID;
         this.NumeroFotogramasBuffer = NumeroFotogramasBuffer;
         this.RawImageID = RawImageID;
         Frames = new List<MPTWFrame>();
