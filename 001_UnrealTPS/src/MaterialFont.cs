@@ -1291,7 +1291,7 @@ using static SIX2D;
 			xml.CrearNodo("D", _Diffuse, true);
 			xml.CrearNodo("Ab", _Ambient, true);
 
-			xml.CrearNodo("BM", (_BumpMap != null), true);
+			xml.CrearNodo("BM", SIX2D.BancoFotos.DameIDFoto(_BumpMap), true);
 			xml.CrearNodo("Bo", _BumpOutline, true);
 			xml.CrearNodo("BF", _BumpFace, true);
 
@@ -1441,8 +1441,8 @@ using static SIX2D;
 			try
 			{
 
-				// When Mat1 is null, calling Equals on it throws; the catch turns that into false.
-				return !Mat1.Equals(Mat2);
+				// The result is the negation of the equality operator, which handles null sides.
+				return !(Mat1 == Mat2);
 			}
 			catch
 			{
