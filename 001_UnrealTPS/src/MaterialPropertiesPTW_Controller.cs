@@ -107,6 +107,7 @@ public class MaterialPropertiesPTW_Controller : MonoBehaviour
             NormalMap.Init(-1);
         }
 
+        EmissionColor.Color = EmissionColor1.color;
 
         Cancel = false;
     }
