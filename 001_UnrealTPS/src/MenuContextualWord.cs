@@ -321,10 +321,10 @@ public class MenuContextualWord : MonoBehaviour
                 for (int i = 0; i < Parrafos.Length; i++)
                 {
                     // Each paragraph counts its length plus one for its newline. Example: "ab\ncd"
-                    // with the caret at 4 gives 3, then 6 >= 4, so ParrafoActivo is 1.
+                    // with the caret at 4 gives 3, then 6 > 4, so ParrafoActivo is 1.
                     NumCaracteres = NumCaracteres + Parrafos[i].Length+1;
     
-                    if(NumCaracteres>=CarretPosition)
+                    if(NumCaracteres>CarretPosition)
                          break;
 
                     ParrafoActivo++;
