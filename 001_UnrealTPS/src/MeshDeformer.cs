@@ -215,7 +215,7 @@ public class MeshDeformer : MonoBehaviour
             // While a scene is loading the mass is not worked out; it stays 0 until play mode
             // fills it in.
             if (PropiedadesAssetMesh.Masa == 0 && !CargandoEscena)
-                PropiedadesAssetMesh.Masa = MasaBounds();
+                PropiedadesAssetMesh.Masa = MasaBounds() * ExplosionesSystemController.GroundMaterialManager.GetDensity(PropiedadesAssetMesh);
             MasaTotal = PropiedadesAssetMesh.Masa;
             Vida = MasaTotal;
         }
@@ -334,7 +334,7 @@ public class MeshDeformer : MonoBehaviour
         {
             LossyScale = MF.transform.lossyScale.magnitude;
             deformingMesh = MF.mesh;
-            originalVertices = vertices(MF.sharedMesh, MF.transform.localToWorldMatrix, MF.transform.worldToLocalMatrix, Vector3.zero, MF);
+            originalVertices = MF.sharedMesh.vertices;
             displacedVertices = new Vector3[originalVertices.Length];
             for (int i = 0; i < originalVertices.Length; i++)
             {
@@ -840,6 +840,8 @@ public class MeshDeformer : MonoBehaviour
         // Objects without physics or without life tracking can never be killed.
         if (PropiedadesAssetMesh.FisicaActiva == false) { return; }
         if (PropiedadesAssetMesh.UpdateVida == false) { return; }
+        // While the explosions run the object stays active and can still be hit; it dies once.
+        if (Muerto == true) { return; }
 
         // GetComponentsInChildren includes this object, so it and every child deformer are forced
         // into physics before the object is hidden.
@@ -852,8 +854,8 @@ public class MeshDeformer : MonoBehaviour
 
         if (PropiedadesAssetMesh.CrearExplosion)
         {
-            // The object is set active so the coroutine can start; the deactivation just below
-            // stops it again, so explosions only run while something reactivates it.
+            // The object is set active so the coroutine can start; it stays active until the
+            // coroutine hides it.
             gameObject.SetActive(true);
             StartCoroutine(MatarExplosiones(WordlPoint, ExplosionIndex));
         }
@@ -863,7 +865,8 @@ public class MeshDeformer : MonoBehaviour
         if (Rigidbody != null)
             Rigidbody.isKinematic = true;
 
-        gameObject.SetActive(false);
+        if (!PropiedadesAssetMesh.CrearExplosion || MF == null)
+            gameObject.SetActive(false);
         Decals.Clear();
         Muerto = true;
         enabled = false;
@@ -873,6 +876,8 @@ public class MeshDeformer : MonoBehaviour
     {
         if (Muerto == true)
         {
+            // A pending MatarExplosiones would hide the revived object when it ends.
+            StopAllCoroutines();
             Muerto = false;
             MR.enabled = true;
             gameObject.SetActive(true);
