@@ -248,9 +248,8 @@ public class MetaversoController : MonoBehaviour
         int Encontrado = Avatares.FindIndex(q => q.IDusuario == Idusuario);
         if (Encontrado != -1)
         {
-            // Only a stored state uses the received value; an avatar that is already known is
-            // always set to true.
-            Avatares[Encontrado].CargadosTodoslosAvatares = true;
+            // An avatar that is already known takes the received value at once.
+            Avatares[Encontrado].CargadosTodoslosAvatares = CargadostodoslosAvatares == 1;
         }
         else
         {
@@ -914,8 +913,8 @@ public class MetaversoController : MonoBehaviour
         AwakeINT(); // Para que el singlettone este inicializado en el primer play a pelo
         NetworkController.IDusuario = Ologin.IDUsuario.ToLong();
         LobbyManager.Init(Ologin.NombrePublico, NetworkController.IDusuario, Port);
-        // Each call adds the handler again, so repeated calls make ShowMinijuegoOpciones_Click run
-        // more than once.
+        // The handler is removed before it is added, so repeated calls keep a single subscription.
+        HelperCache.MetaversoController.LobbyManager.MakeminiGame -= ShowMinijuegoOpciones_Click;
         HelperCache.MetaversoController.LobbyManager.MakeminiGame += ShowMinijuegoOpciones_Click;
     }
 
@@ -1168,7 +1167,7 @@ public class MetaversoController : MonoBehaviour
 
     public void UpdateTodoslosAvataresCargados()
     {
-        if (AvataresPendientes.Count == 0)
+        if (AvataresPendientes.Count == 0 && MiAvatarSyncController != null)
         {
             MiAvatarSyncController.CargadosTodoslosAvatares = true;
         }
@@ -1206,9 +1205,9 @@ public class MetaversoController : MonoBehaviour
         {
             AvataresPendientes[indice] = Pendiente;
         }
-        // Assumes MiAvatarSyncController is already set; any new pending avatar marks the local
+        // When MiAvatarSyncController is set, any new pending avatar marks the local
         // user as not having every avatar loaded.
-        MiAvatarSyncController.CargadosTodoslosAvatares = false;
+        if (MiAvatarSyncController != null) { MiAvatarSyncController.CargadosTodoslosAvatares = false; }
     }
 
     private void Avatar_MandarMensaje(AvatarBaseController Avatar, MensajeSIXBase Mensaje, CanalComunicacion Canal, TipoDatagrama TipoDatagrama, long IDusuarioDestino)
