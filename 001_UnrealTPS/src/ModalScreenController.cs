@@ -186,7 +186,7 @@ public class ModalScreenController : MonoBehaviour
             switch (BotonPulsado)
             {
                 case MsgboxButtonsPulsado.OK_Yes:
-                    if (!InputField.gameObject.activeInHierarchy)
+                    if (!InputField.gameObject.activeSelf)
                     {
                         // Without input only the message name is sent; with input the typed text
                         // is the argument. DontRequireReceiver means a missing method raises no
@@ -199,7 +199,7 @@ public class ModalScreenController : MonoBehaviour
                     }
                     break;
                 case MsgboxButtonsPulsado.Cancel_No:
-                    if (!InputField.gameObject.activeInHierarchy)
+                    if (!InputField.gameObject.activeSelf)
                     {
                         AvisarA.SendMessage(MensajeCancel, SendMessageOptions.DontRequireReceiver);
                     }
