@@ -567,16 +567,19 @@ public class Morph3DPTW : MonoBehaviour
 
             FacesExpresionsActivas.Clear();
             // Retries through i-- until ExpresionesCarasSimultaneas distinct expressions are found
-            // that are not cyclic morphs. If FaceExpresion holds fewer suitable morphs than that,
-            // this loop never ends.
-            for (int i = 0; i < ExpresionesCarasSimultaneas; i++)
+            // that are not cyclic morphs. Each candidate is tried once, so fewer may be chosen when
+            // FaceExpresion holds fewer suitable morphs.
+            List<Morph> Disponibles = new List<Morph>(FaceExpresion);
+            for (int i = 0; i < ExpresionesCarasSimultaneas && Disponibles.Count > 0; i++)
             {
-                var Expresionindex = random.Next(FaceExpresion.Count);
+                var Expresionindex = random.Next(Disponibles.Count);
+                Morph tmpMorph = Disponibles[Expresionindex];
+                Disponibles.RemoveAt(Expresionindex);
                 //Mirar que no esté en los morphs ciclicos
-                if (PropiedadMorph.MorphsCiclicos.Find(e => e.MorphName == FaceExpresion[Expresionindex].name) == null)
+                if (PropiedadMorph.MorphsCiclicos.Find(e => e.MorphName == tmpMorph.name) == null)
                 {
-                    MorpAutomaticoActivo tmp1 = new MorpAutomaticoActivo(FaceExpresion[Expresionindex], ExpresionAmount);
-                    if (FacesExpresionsActivas.Find(e => e.Morph.name == FaceExpresion[Expresionindex].name) == null)
+                    MorpAutomaticoActivo tmp1 = new MorpAutomaticoActivo(tmpMorph, ExpresionAmount);
+                    if (FacesExpresionsActivas.Find(e => e.Morph.name == tmpMorph.name) == null)
                     {
                         FacesExpresionsActivas.Add(tmp1);
                     }
@@ -637,9 +640,9 @@ public class Morph3DPTW : MonoBehaviour
     }
     public void UpdateFaceExpresion(float valor)
     {
-        // Assumes FacesExpresionsActivas holds at least ExpresionesCarasSimultaneas entries, which
-        // the fill loop in InitAutomaticExpresions ensures.
-        for (int i = 0; i < ExpresionesCarasSimultaneas; i++)
+        // Updates every entry the fill loop in InitAutomaticExpresions chose, which may be fewer
+        // than ExpresionesCarasSimultaneas.
+        for (int i = 0; i < FacesExpresionsActivas.Count; i++)
         {
             FacesExpresionsActivas[i].Update(valor);
         }
@@ -659,7 +662,7 @@ public class Morph3DPTW : MonoBehaviour
     {
 
         TweenFaceExpresion.cancel();
-        for (int i = 0; i < ExpresionesCarasSimultaneas; i++)
+        for (int i = 0; i < FacesExpresionsActivas.Count; i++)
         {
             FacesExpresionsActivas[i].Pong();
         }
@@ -669,7 +672,7 @@ public class Morph3DPTW : MonoBehaviour
     public void FinFaceExpresion()
     {
 
-        for (int i = 0; i < ExpresionesCarasSimultaneas; i++)
+        for (int i = 0; i < FacesExpresionsActivas.Count; i++)
         {
             // Each active expression gets a dispose call with this controller once both halves of
             // the cycle have finished.
