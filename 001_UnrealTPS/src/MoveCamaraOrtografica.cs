@@ -840,6 +840,7 @@ public class MoveCamaraOrtografica : MonoBehaviour
         Camara.transform.position = BuscandoObjeto_ToPosition;
         Camara.transform.LookAt(Objeto.transform);
         BuscandoObjeto_ToRotacion = Camara.transform.rotation;
+        Objeto.transform.position = objetoPosition;
 
         Camara.transform.position = BuscandoObjeto_FromPosition;
         Camara.transform.rotation = BuscandoObjeto_FromRotacion;
