@@ -653,13 +653,13 @@ public class MoveCamaraOrtografica : MonoBehaviour
         // up.
         if (isZooming || isPanning || isRotating)
         {
-            if (mouseOrigin.x < 0)
+            if (mouseOrigin.x <= 0)
             {
                 ProMouse.Instance.SetCursorPosition(Screen.currentResolution.width, (int)mouseOrigin.y);
                 UpdateMouseOriginNextFrame = true;
             }
 
-            if (mouseOrigin.x > Screen.currentResolution.width)
+            if (mouseOrigin.x >= Screen.currentResolution.width - 1)
             {
                 ProMouse.Instance.SetCursorPosition(0, (int)mouseOrigin.y);
                 UpdateMouseOriginNextFrame = true;

@@ -229,13 +229,13 @@ public class MoveCamera : MonoBehaviour
 			//Que no nos quedemos sin movimiento nunca
 
 			//x =0
-			if (mouseOrigin.x < 0)
+			if (mouseOrigin.x <= 0)
 			{
 				ProMouse.Instance.SetCursorPosition(Screen.currentResolution.width,(int)mouseOrigin.y);
 				UpdateMouseOriginNextFrame = true;
 			}
 			//x = Screen.Width
-			if (mouseOrigin.x > Screen.currentResolution.width)
+			if (mouseOrigin.x >= Screen.currentResolution.width - 1)
 			{
 				ProMouse.Instance.SetCursorPosition(0, (int)mouseOrigin.y);
 				UpdateMouseOriginNextFrame = true;
