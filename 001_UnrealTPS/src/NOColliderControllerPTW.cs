@@ -117,16 +117,16 @@ public class NOColliderControllerPTW :MonoBehaviour{
 	public bool EnableDisolverFX
 	{
 		get{return _EnableDisolverFX;}
-		set{_EnableDisolverFX=value;
-			ActivarShaderDisolve(value,InvertDisolverFX);
+		set{ActivarShaderDisolve(value,InvertDisolverFX);
+			_EnableDisolverFX=value;
 		}
 	}
 	public bool _InvertDisolverFX;
 	public bool InvertDisolverFX
 	{
 		get{return _InvertDisolverFX;}
-		set{_InvertDisolverFX=value;
-			ActivarShaderDisolve(_EnableDisolverFX,_InvertDisolverFX);
+		set{ActivarShaderDisolve(_EnableDisolverFX,value);
+			_InvertDisolverFX=value;
 		}
 	}
 		public PropiedadesAssetMesh Clone()//Usado arriba en Mesh_AlJugarSacarValoresCopiarEnCSV
