@@ -69,9 +69,10 @@ public class Ojos_Controller : MonoBehaviour
 
         // Setting the slider values may raise onValueChanged, which can call ColorCambiado and
         // raise the avatar's change event.
-        Red.value = Morph3DPTW.PropiedadMorph.IrisColor.r;
-        Green.value = Morph3DPTW.PropiedadMorph.IrisColor.g;
-        Blue.value = Morph3DPTW.PropiedadMorph.IrisColor.b;
+        var iris = Morph3DPTW.PropiedadMorph.IrisColor;
+        Red.value = iris.r;
+        Green.value = iris.g;
+        Blue.value = iris.b;
        
     }
     public void Tokey()
