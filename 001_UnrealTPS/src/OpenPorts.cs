@@ -25,6 +25,7 @@ public class OpenPorts : MonoBehaviour
     public IEnumerator AbrirPuertos()
     {
         // Discovery and the wait loop run off the Unity main thread.
+        Salir = false;
         yield return MultiHiloPTW.JumpBack;
         NatUtility.StartDiscovery();
 
