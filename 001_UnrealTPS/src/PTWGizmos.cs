@@ -333,7 +333,7 @@ public class PTWGizmos
 		// segment rule a radius below about 2.12 draws no corners.
 		float num = radius / 2f;
 
-		startTangent = new Vector3(vector8.x, vector8.y + num);
+		startTangent = new Vector3(vector8.x, vector8.y - num);
 		endTangent = new Vector3(vector.x - num, vector.y);
 		DrawBezier(vector8, startTangent, vector, endTangent, color, width);
 
