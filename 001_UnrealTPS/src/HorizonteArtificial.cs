@@ -14,7 +14,7 @@ public class HorizonteArtificial : MonoBehaviour
     }
 
     /// <summary>
-    /// Roll goes to every bank child and altitude to every pitch child. Inactive children are
+    /// Roll goes to every bank child and pitch to every pitch child. Inactive children are
     /// included, because Awake searches with includeInactive.
     /// </summary>
     public void UpdatePTW(float Altura, float angleRoll)

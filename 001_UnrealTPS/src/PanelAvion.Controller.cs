@@ -51,7 +51,7 @@ public class PanelAvionController : MonoBehaviour
         Altura = PlaneMovement.Altura;
 
         // Each instrument is optional; missing ones are skipped by Unity's null check.
-        if (HorizonteArtificial) HorizonteArtificial.UpdatePTW(Altura, AngleRoll_z);
+        if (HorizonteArtificial) HorizonteArtificial.UpdatePTW(AnglePich_x, AngleRoll_z);
         if (TcController) TcController.UpdatePTW(AngleYaw_y, AngleRoll_z);
         if (AltimetroPTW) AltimetroPTW.UpdatePTW(Altura);
         // This receives pitch and total speed, and the vertical component is derived inside
@@ -84,9 +84,10 @@ public class RectTransformPTW
         var ScreenUsado = Screen.currentResolution;
         // Off 1920x1080, each axis is scaled separately. For example, 200x100 at 2560x1440 becomes
         // about 266.7x133.3.
+        var SizeObjetivo = new Vector2(SizeStart1920.x * (ScreenUsado.width / 1920f),
+            SizeStart1920.y * (ScreenUsado.height / 1080f));
         if (ScreenUsado.width != 1920 || ScreenUsado.height != 1080)
-            if (SizeStart1920.x != RectTransform.sizeDelta.x || SizeStart1920.y != RectTransform.sizeDelta.y)
-                RectTransform.sizeDelta = new Vector2(SizeStart1920.x * (ScreenUsado.width / 1920f),
-                    SizeStart1920.y * (ScreenUsado.height / 1080f));
+            if (SizeObjetivo.x != RectTransform.sizeDelta.x || SizeObjetivo.y != RectTransform.sizeDelta.y)
+                RectTransform.sizeDelta = SizeObjetivo;
     }
 }
