@@ -32,7 +32,7 @@ public class PanelAvion : PanelPlayer
     }
 
     /// <summary>
-    /// Slot 1 is left empty, since hsi and asi share slot 0. The list needs at least 6 entries.
+    /// Each instrument goes into its own slot, 0 to 5. The list needs at least 6 entries.
     /// </summary>
     internal override void InitPanalesInidividuales(List<GameObject> panelesInidividuales)
     {
@@ -45,7 +45,7 @@ public class PanelAvion : PanelPlayer
         hsi.localEulerAngles = Vector3.zero;
         hsi.localScale = Vector3.one;
 
-        asi.transform.SetParent(panelesInidividuales[0].transform);
+        asi.transform.SetParent(panelesInidividuales[1].transform);
         asi.anchoredPosition3D = Vector3.zero;
         asi.sizeDelta = Vector3.zero;
         asi.localEulerAngles = Vector3.zero;
