@@ -44,7 +44,7 @@ public class PanelHelicopteroController : MonoBehaviour
         Altura = PlaneMovement.Altura;
 
         // Each instrument is optional; missing ones are skipped by Unity's null check.
-        if (HorizonteArtificial) HorizonteArtificial.UpdatePTW(Altura, AngleRoll_z);
+        if (HorizonteArtificial) HorizonteArtificial.UpdatePTW(AnglePich_x, AngleRoll_z);
         if (TcController) TcController.UpdatePTW(AngleYaw_y, AngleRoll_z);
         if (AltimetroPTW) AltimetroPTW.UpdatePTW(Altura);
         if (vsi_script) vsi_script.UpdatePTW(AnglePich_x, VelocidadRigidBody.magnitude);
