@@ -66,6 +66,13 @@ public class PanelPlayer : MonoBehaviour
         {
             // Below 1 the camera renders to a reduced texture, e.g. 0.5 on 1920x1080 gives
             // 960x540; at exactly 1 it renders straight to the screen.
+            RenderTexture anterior = Camara.targetTexture;
+            if (anterior != null && anterior == ScreenImagen.texture)
+            {
+                Camara.targetTexture = null;
+                anterior.Release();
+                Destroy(anterior);
+            }
             if (PorcentajeResolucion != 1)
             {
                 // A new RenderTexture is created on each Show call with this setting.
