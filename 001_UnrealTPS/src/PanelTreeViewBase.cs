@@ -145,7 +145,7 @@ public class PanelTreeViewBase : MonoBehaviour
     {
         for (int i = 0; i < Seleccionados.Count; i++)
         {
-            // Items with CanRemove false are skipped for removal, but they are still reported
+            // Items with CanRemove false are skipped for removal, and they are not reported
             // below as removed.
             if (Seleccionados[i].CanRemove)
             {
@@ -177,6 +177,10 @@ public class PanelTreeViewBase : MonoBehaviour
         List<ItemDataTreeviewBase> EliminadosLinealConFamilia = new List<ItemDataTreeviewBase>();
         for (int i = 0; i < Seleccionados.Count; i++)
         {
+            if (!Seleccionados[i].CanRemove)
+            {
+                continue;
+            }
             EliminadosLinealConFamilia.Add(Seleccionados[i]);
 
             List<ItemDataTreeviewBase> Hijos = Seleccionados[i].DameHijosLineal(true);
@@ -447,12 +451,12 @@ public class PanelTreeViewBase : MonoBehaviour
                 if (datapadre.Hijos[i].IsExpanded)
                 {
                     TreeViewItem treeViewItemHijo = datapadre.Hijos[i].TreeViewItem;
-                    // A child without a container isn't expanded, but it is still recursed into.
+                    // A child without a container isn't expanded and isn't recursed into.
                     if (treeViewItemHijo)
                     {
                         treeViewItemHijo.IsExpanded = true;
+                        ExPandirRamal(treeViewItemHijo, UpdateLineaParent);
                     }
-                    ExPandirRamal(treeViewItemHijo, UpdateLineaParent);
                 }
             }
 
