@@ -323,7 +323,7 @@ public class PhotoshopRealTimeController : MonoBehaviour
 		{
             if (DeshabilitarCamaraEnFotograma != -1)
             {
-                if (DeshabilitarCamaraEnFotograma >= Time.frameCount)
+                if (DeshabilitarCamaraEnFotograma <= Time.frameCount)
                 {
                     DeshabilitarCamaraEnFotograma = -1;
                     CamaraEnabled(TieneFiltrosMagicos ? true : false);
