@@ -20,7 +20,7 @@ public static class PhysicsPTW
     /// </summary>
     public static int BoxCastNonAlloc(Vector3 center, Vector3 halfExtents, Vector3 direction, ref RaycastHit[] results, bool TenerenCuentaDistanciaMaxima = false)
     {
-        if (Time.frameCount <CurrentFrameFinal)
+        if (Time.frameCount > CurrentFrameFinal)
         {
             NumerodePeticiones = 0;
             CurrentFrameFinal = Time.frameCount + numeroFramesSinActualizar;
@@ -37,7 +37,7 @@ public static class PhysicsPTW
             Vector3 PuntoActual = center;
 
             var Diferencia = Puntoinicial - PuntoActual;
-            float Distancia = Diferencia.sqrMagnitude;
+            float Distancia = Diferencia.magnitude;
 
             if (Distancia > DistanciaMaxima)
             {
