@@ -95,7 +95,7 @@ public class PlayerControllerThirdPersonPTW : PlayerControllerPTW
             }
             else
             {
-                PlayerTPS.transform.eulerAngles = new Vector3(0, PosicionInicial.eulerAngles.y, 0);
+                PlayerTPS.transform.eulerAngles = new Vector3(0, Target.eulerAngles.y, 0);
             }
 
 
@@ -182,9 +182,9 @@ public class PlayerControllerThirdPersonPTW : PlayerControllerPTW
             {
                 return;
             }
-            // Raw Euler difference with no wrap: yaws of 350 and 10 give 340, which is outside the
-            // 25 range and turns the avatar the long way.
-            AngleDelta = Camara.transform.eulerAngles.y - Target.transform.eulerAngles.y;
+            // Signed yaw difference wrapped to -180..180: yaws of 350 and 10 give -20, inside the
+            // 25 range.
+            AngleDelta = Mathf.DeltaAngle(Target.transform.eulerAngles.y, Camara.transform.eulerAngles.y);
 
             if (PlayerTPS.DefaultDistance < DistanciaMinimimaCorregirGiro)
             {
