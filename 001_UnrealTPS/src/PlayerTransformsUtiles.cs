@@ -79,6 +79,10 @@ public class PlayerTransformsUtiles : MonoBehaviour
         CentroMasasTMP.localPosition = new Vector3(DX, DY, DZ);
         return CentroMasasTMP.position;
     }
+    private float ExtensionEn(Bounds b, Vector3 eje)
+    {
+        return Mathf.Abs(eje.x) * b.extents.x + Mathf.Abs(eje.y) * b.extents.y + Mathf.Abs(eje.z) * b.extents.z;
+    }
     private void Awake()
     {
         if (inicializado)
@@ -98,6 +102,9 @@ public class PlayerTransformsUtiles : MonoBehaviour
             {
                 b.Encapsulate(rs[i].bounds);
             }
+            float ex = ExtensionEn(b, transform.right);
+            float ey = ExtensionEn(b, transform.up);
+            float ez = ExtensionEn(b, transform.forward);
             GameObject Transformadas = new GameObject();
             Transformadas.name = "Transformadas Utiles";
             Transformadas.transform.SetParent(gameObject.transform);
@@ -126,38 +133,38 @@ public class PlayerTransformsUtiles : MonoBehaviour
             Frontal = new GameObject().transform;
             Frontal.SetParent(Transformadas.transform);
             Frontal.name = "Frontal";
-            Frontal.position = b.center + (b.extents.z * transform.forward);
-            Frontal.LookAt(b.center + (b.extents.z * 2) * transform.forward);
+            Frontal.position = b.center + (ez * transform.forward);
+            Frontal.LookAt(b.center + (ez * 2) * transform.forward);
 
             Trasero = new GameObject().transform;
             Trasero.SetParent(Transformadas.transform);
             Trasero.name = "Trasero";
-            Trasero.position = b.center - (b.extents.z * transform.forward);
-            Trasero.LookAt(b.center - (b.extents.z * 2) * transform.forward);
+            Trasero.position = b.center - (ez * transform.forward);
+            Trasero.LookAt(b.center - (ez * 2) * transform.forward);
 
             Izquierda = new GameObject().transform;
             Izquierda.SetParent(Transformadas.transform);
             Izquierda.name = "Izquierda";
-            Izquierda.position = b.center - (b.extents.x * transform.right);
-            Izquierda.LookAt(b.center - (b.extents.z * 2) * transform.right);
+            Izquierda.position = b.center - (ex * transform.right);
+            Izquierda.LookAt(b.center - (ex * 2) * transform.right);
 
             Derecha = new GameObject().transform;
             Derecha.SetParent(Transformadas.transform);
             Derecha.name = "Derecha";
-            Derecha.position = b.center + (b.extents.x * transform.right);
-            Derecha.LookAt(b.center + (b.extents.z * 2) * transform.right);
+            Derecha.position = b.center + (ex * transform.right);
+            Derecha.LookAt(b.center + (ex * 2) * transform.right);
 
             Arriba = new GameObject().transform;
             Arriba.SetParent(Transformadas.transform);
             Arriba.name = "Arriba";
-            Arriba.position = b.center + (b.extents.y * transform.up);
-            Arriba.LookAt(b.center + (b.extents.z * 2) * transform.up);
+            Arriba.position = b.center + (ey * transform.up);
+            Arriba.LookAt(b.center + (ey * 2) * transform.up);
 
             Abajo = new GameObject().transform;
             Abajo.SetParent(Transformadas.transform);
             Abajo.name = "Abajo";
-            Abajo.position = b.center - (b.extents.y * transform.up);
-            Abajo.LookAt(b.center - (b.extents.z * 2) * transform.up);
+            Abajo.position = b.center - (ey * transform.up);
+            Abajo.LookAt(b.center - (ey * 2) * transform.up);
 
 
             // Scratch transform whose local position DamePosition rewrites on each call.
