@@ -156,7 +156,7 @@ public class PropiedadesWaterController : MonoBehaviour {
 			TaparTodo.SetActive(!DrawFlowing.isOn);
 			TipoMeshKriptoFXDrop.value = data.TipoMeshKriptoFX.ToInt();
 			ObjectMesh.text = WaterSystemKriptoManager.DameMeshObjetoNameRaiseEvent(data.IDAsset);
-			TaparPanelTaparObjectMesh.SetActive(data.TipoMeshKriptoFX == TipoMeshKriptoFX.Pb_Object);
+			TaparPanelTaparObjectMesh.SetActive(data.TipoMeshKriptoFX != TipoMeshKriptoFX.Pb_Object);
 		}
 		catch (Exception e) {
 			
