@@ -204,9 +204,11 @@ public class RakuroManagerController : MonoBehaviour
         {
             PanelOpciones.SetActive(true);
             SeleccionandoPath = false;
+            RakuroObjectSeleccionado.PathToExtrude = null;
+            RakuroObject objetoPath = DameObjeto(Curva);
             RakuroObjectSeleccionado.PathToExtrude = Curva;
             // The path's own object records its parent, which lets path edits rebuild that parent.
-            DameObjeto(Curva).RakuroPadre = RakuroObjectSeleccionado;
+            objetoPath.RakuroPadre = RakuroObjectSeleccionado;
 
             CurvaToForm(CurvaActiva);
 
@@ -606,9 +608,12 @@ public class RakuroManagerController : MonoBehaviour
 
                 // This samples the tangent about 1000 times across the parameter range 0 to 1, for
                 // the debug gizmo drawn in OnRenderObject.
-                for (float i = 0; i <1; i+=0.001f)
+                if (this.SplineSeleccionado != null)
                 {
-                    TangentesSplines.Add( this.SplineSeleccionado.GetTangentAlongSpline(i));                    
+                    for (float i = 0; i <1; i+=0.001f)
+                    {
+                        TangentesSplines.Add( this.SplineSeleccionado.GetTangentAlongSpline(i));                    
+                    }
                 }
 
                 VerticesCount.text = Objeto.vertexCount.ToString();
