@@ -63,7 +63,7 @@ public class RecordFieldDefinitionNumber : RecordFieldDefinitionBase
     public override void FromXML_Especifico(string xml)
     {
         PTW_XML XML = new PTW_XML(xml);
-        // Parsed as a long, so a saved fraction may not survive a reload through this path.
-        value = XML.Nodo("V").ToLong();
+        // Parsed as a number, so a saved fraction survives a reload through this path.
+        value = ((object)XML.Nodo("V")).ToNumber();
     }
 }
