@@ -492,14 +492,17 @@ public static class RectTransformExtensions
             PTW_XML NodoXML = new PTW_XML();
             NodoXML.XML = XMLNodo;
 
-            RectTransform TemporalRect = new RectTransform
-            {
-                anchoredPosition3D = NodoXML.XMLtoVector(NodoXML.Nodo("anchoredPosition3D")),
-                sizeDelta = NodoXML.XMLtoVector2(NodoXML.Nodo("sizeDelta")),
-                anchorMin = NodoXML.XMLtoVector2(NodoXML.Nodo("anchorMin")),
-                anchorMax = NodoXML.XMLtoVector2(NodoXML.Nodo("anchorMax")),
-                pivot = NodoXML.XMLtoVector2(NodoXML.Nodo("pivot"))
-            };
+            var anchoredPosition3D = NodoXML.XMLtoVector(NodoXML.Nodo("anchoredPosition3D"));
+            var sizeDelta = NodoXML.XMLtoVector2(NodoXML.Nodo("sizeDelta"));
+            var anchorMin = NodoXML.XMLtoVector2(NodoXML.Nodo("anchorMin"));
+            var anchorMax = NodoXML.XMLtoVector2(NodoXML.Nodo("anchorMax"));
+            var pivot = NodoXML.XMLtoVector2(NodoXML.Nodo("pivot"));
+            RectTransform TemporalRect = Rect;
+            TemporalRect.anchoredPosition3D = anchoredPosition3D;
+            TemporalRect.sizeDelta = sizeDelta;
+            TemporalRect.anchorMin = anchorMin;
+            TemporalRect.anchorMax = anchorMax;
+            TemporalRect.pivot = pivot;
             return TemporalRect;
         }
         catch (Exception)
