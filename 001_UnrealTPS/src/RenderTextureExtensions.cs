@@ -25,6 +25,8 @@ public static class RenderTextureExtensions
         // Afterwards the camera targets the source texture again and the active target is cleared.
         Cam.targetTexture = text;
         RenderTexture.active = null;
+        nuevatext.Release();
+        UnityEngine.Object.Destroy(nuevatext);
         return texturaPNG;
     }
 
