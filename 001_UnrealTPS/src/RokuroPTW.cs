@@ -111,7 +111,7 @@ public static class RokuroPTW
         // Generate the mesh by rotating the cross-section along a circle around the z-axis
         for (int cross = 0; cross < total_v; cross++)
         {
-            int h1 = bFlatRotation ? (cross + 1) % total_v / 2 : cross % horizontalResolution;
+            int h1 = bFlatRotation ? (cross + 1) / 2 : cross;
             int h2 = bFlatRotation ? cross / 2 : cross % horizontalResolution;
 
             // The angle of the cutting arc
