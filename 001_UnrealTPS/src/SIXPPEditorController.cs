@@ -105,6 +105,11 @@ public class SIXPPEditorController : MonoBehaviour
         }
     }
 
+    private void OnDestroy()
+    {
+        HelperNetWork.AbrirSIXPPFromOpcionesLobby -= HelperNetWork_AbrirSIXPPFromOpcionesLobby;
+    }
+
     private void PanelSharedScreen_EnviarChunks(List<byte[]> Chunks)
     {
         for (int i = 0, c = Chunks.Count; i < c; i++)
