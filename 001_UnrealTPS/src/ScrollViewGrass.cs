@@ -63,8 +63,7 @@ public class ScrollViewGrass : MonoBehaviour {
                 Botones.Add(BotonActivar);
             }
             BotonActivar.gameObject.SetActive(true);
-            // The button ID is set to the grass index i, and the click handlers use that ID as an
-            // index into Botones.
+            // The button ID is set to the grass index i.
             BotonActivar.Init(VoxelandController.VoxelLandThumbnailsController.GrassBlocks[i], VoxelandController.VoxelGrassPTW.grassTypes[i].AssetName, i);
         }
         // CancelEvent stops the toggle change below from selecting grass before VoxelandController
@@ -82,8 +81,8 @@ public class ScrollViewGrass : MonoBehaviour {
         {
             var j = Botones.Count;
             for (int i = 0; i < j; i++) {
-                if (i != ID && Botones[i].Toggle.isOn) {
-                    VoxelandController.DesSeleccionarTierra(Botones[i].ID);
+                if (Botones[i].ID != ID && Botones[i].Toggle.isOn) {
+                    VoxelandController.DesSeleccionarHierva(Botones[i].ID);
                     Botones[i].Toggle.isOn = false;
                 }
             }
@@ -111,9 +110,8 @@ public class ScrollViewGrass : MonoBehaviour {
         {
             var j = Botones.Count;
             for (int i = 0; i < j; i++) {
-                // Compares the list position with ID, so it relies on button IDs matching their
-                // position in Botones.
-                if (i != ID && Botones[i].Toggle.isOn) {
+                // Compares each button's ID with the clicked ID.
+                if (Botones[i].ID != ID && Botones[i].Toggle.isOn) {
                     VoxelandController.DesSeleccionarHierva(Botones[i].ID);
                     Botones[i].Toggle.isOn = false;
                 }
@@ -121,7 +119,8 @@ public class ScrollViewGrass : MonoBehaviour {
         }
 
         // The clicked toggle's own state decides whether the grass is selected or deselected.
-        if (Botones[ID].Toggle.isOn)
+        var botonClick = Botones.Find(e => e.ID == ID);
+        if (botonClick.Toggle.isOn)
         {
             VoxelandController.SeleccionarHierva(ID, Probabilidad);
         }
