@@ -62,7 +62,7 @@ public class ScrollViewPrefabs : MonoBehaviour
     public void Init(VoxelandController VoxelandController)
     {
         // Button IDs are the object's position in this list, and the click handlers use that ID to
-        // index Botones directly.
+        // look up the matching button in Botones.
         var Max = VoxelandController.VoxelGrassPTW.Objetos.Count;
         for (int i = 0; i < Max; i++)
         {
@@ -104,9 +104,9 @@ public class ScrollViewPrefabs : MonoBehaviour
         {
             for (int i = 0, max = Botones.Count; i < max; i++)
             {
-                if (i != ID && Botones[i].Toggle.isOn)
+                if (Botones[i].ID != ID && Botones[i].Toggle.isOn)
                 {
-                    VoxelandController.DesSeleccionarTierra(Botones[i].ID);
+                    VoxelandController.DesSeleccionarPrefab(Botones[i].ID);
                     Botones[i].Toggle.isOn = false;
                 }
             }
@@ -138,15 +138,15 @@ public class ScrollViewPrefabs : MonoBehaviour
         {
             for (int i = 0, max = Botones.Count; i < max; i++)
             {
-                if (i != ID && Botones[i].Toggle.isOn)
+                if (Botones[i].ID != ID && Botones[i].Toggle.isOn)
                 {
                     VoxelandController.DesSeleccionarPrefab(Botones[i].ID);
                     Botones[i].Toggle.isOn = false;
                 }
             }
         }
-        // ID is used as an index into Botones, which relies on IDs matching list positions.
-        if (Botones[ID].Toggle.isOn)
+        // The button is looked up by its ID, so IDs need not match list positions.
+        if (Botones.Find(e => e.ID == ID).Toggle.isOn)
             VoxelandController.SeleccionarPrefab(ID, Probabilidad);
         else
             VoxelandController.DesSeleccionarPrefab(ID);
