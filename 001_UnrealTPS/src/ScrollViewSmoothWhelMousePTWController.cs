@@ -287,7 +287,7 @@ public class ScrollViewSmoothWhelMousePTWController : MonoBehaviour, IScrollHand
         {
             if (Vertical)
             {
-                Content.sizeDelta = new Vector2(Content.sizeDelta.x, (ContentGroupGrid.padding.top) + (ContentGroupGrid.spacing.y + numv + Size.y - (Vertical ? 0 : 0)));
+                Content.sizeDelta = new Vector2(Content.sizeDelta.x, (ContentGroupGrid.padding.top) + (ContentGroupGrid.spacing.y * numv + Size.y - (Vertical ? 0 : 0)));
                 PaddingTop = ContentGroupGrid.padding.top;
                 int numitems = (int)(Content.rect.width / ContentGroupGrid.cellSize.x);
                 int sobrante = (int)(Content.rect.width - (numitems * ContentGroupGrid.cellSize.x + numitems * ContentGroupGrid.spacing.x));
