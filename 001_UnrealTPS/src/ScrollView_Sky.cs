@@ -353,9 +353,8 @@ public class ScrollView_Sky : MonoBehaviour
 
 
 
-            // Intensity is read back from the brightness of the color currently in the picker,
-            // which still holds its previous value here because MoonColor is set further down.
-            ColorHSV m = new ColorHSV(MoonColor.Color);
+            // Intensity is read back from the brightness of the environment's moon color.
+            ColorHSV m = new ColorHSV(EnviromentPTW.Cielo.SunMoon.MoonColor);
             MoonIntensity.value = m.V;
 
             NaturalSkyColor.isOn = EnviromentPTW.Cielo.NaturalSkyColor;
