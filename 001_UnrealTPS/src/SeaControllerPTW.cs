@@ -113,14 +113,17 @@ public class SeaControllerPTW : MonoBehaviour {
         _AbsorptionMaxHeight.value = AguaPropiedades._AbsorptionMaxHeight;
         _AbsorptionDepth.value = AguaPropiedades._AbsorptionDepth;
         _AbsorptionColorStrength.value = AguaPropiedades._AbsorptionColorStrength;
+        _Density.value = AguaPropiedades._Density;
+        _FogAbsorptionCancellation.value = AguaPropiedades._FogAbsorptionCancellation;
         _ScatteringPower.value = AguaPropiedades._ScatteringPower;
         _TranslucencyIntensity.value = AguaPropiedades._TranslucencyIntensity;
         _FoamTranslucencyIntensity.value = AguaPropiedades._FoamTranslucencyIntensity;
-        // Only the x component is shown; ToWater writes x back and keeps the other components.
+        // Scale and tiling show x, which ToWater writes back keeping the other components;
+        // speed and rotation show w, where ToWater stores them.
         _BumpScale.value = AguaPropiedades._BumpScale.x;
         _BumpTiling.value = AguaPropiedades._BumpTiling.x;
-        _BumpSpeed.value = AguaPropiedades._BumpSpeed.x;
-        _BumpRotation.value = AguaPropiedades._BumpRotation.z;
+        _BumpSpeed.value = AguaPropiedades._BumpSpeed.w;
+        _BumpRotation.value = AguaPropiedades._BumpRotation.w;
         _FoamTiling.value = AguaPropiedades._FoamTiling;
         _FoamScale.value = AguaPropiedades._FoamScale;
         _FoamNormalScale.value = AguaPropiedades._FoamNormalScale;
@@ -131,6 +134,7 @@ public class SeaControllerPTW : MonoBehaviour {
         _GSteepness.value = AguaPropiedades._GSteepness.x;
         _GRotation.value = AguaPropiedades._GGlobalRotation;
         _GGlobalSpeed.value = AguaPropiedades._GGlobalSpeed;
+        _FoamCaps.value = AguaPropiedades._FoamCaps;
         // Raised while Cargando is still true, so listeners that change controls do not trigger
         // ToWater.
         if (ToForm1 != null) { ToForm1(AguaPropiedades); }
@@ -185,10 +189,9 @@ public class SeaControllerPTW : MonoBehaviour {
         AguaPropiedades._FoamTranslucencyIntensity = _FoamTranslucencyIntensity.value;
         AguaPropiedades._BumpScale.x = _BumpScale.value;
         AguaPropiedades._BumpTiling.x = _BumpTiling.value;
-        // Speed goes into w with xyz set to 1, but ToForm reads x, so the slider reloads 1 rather
-        // than the stored speed.
+        // Speed goes into w with xyz set to 1, and ToForm reads w back into the slider.
         AguaPropiedades._BumpSpeed = new Vector4 (1,1,1, _BumpSpeed.value );
-        // Rotation is written into w, but ToForm reads z, which is always 0 after this.
+        // Rotation is written into w, which ToForm reads back into the slider.
         AguaPropiedades._BumpRotation = new Vector4(0f,0f,0f,_BumpRotation.value);
         AguaPropiedades._GGlobalSpeed = _GGlobalSpeed.value;
         AguaPropiedades._FoamTiling = _FoamTiling.value;
