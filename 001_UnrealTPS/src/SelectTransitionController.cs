@@ -254,8 +254,7 @@ public class SelectTransitionController : MonoBehaviour, IEnhancedScrollerDelega
   }
 
   /// <summary>
-  /// Restores the full list first; with VerActivos on it then clears _data, so the list ends up
-  /// empty and hidden.
+  /// Restores the full list first; with VerActivos on it then keeps only the enabled entries.
   /// </summary>
   public void VerFiltrosActivos()
   {
@@ -282,6 +281,7 @@ public class SelectTransitionController : MonoBehaviour, IEnhancedScrollerDelega
       if (BuscarItem != null)
       {
         var Tama = BuscarItem.Count;
+        _data.AddRange(BuscarItem);
       }
     }
 
