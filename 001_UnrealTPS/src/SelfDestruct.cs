@@ -58,9 +58,8 @@ public class SelfDestruct : MonoBehaviour
         {
             if (HumosLibres != null)
             {
-                // This divides absolute time by dieTime, so the result is near 1 from the start
-                // rather than rising from 0.
-                Porcentaje = Time.time / dieTime;
+                // Fraction of lifeTime elapsed since the timer was last started, rising from 0 to 1.
+                Porcentaje = lifeTime > 0 ? (Time.time - (dieTime - lifeTime)) / lifeTime : 1;
                 if (Porcentaje > 1)
                 {
                     Porcentaje = 1;
