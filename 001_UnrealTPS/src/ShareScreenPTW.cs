@@ -66,7 +66,7 @@ public class ShareScreenPTW : MonoBehaviour
             if (FMDesktopManager.instance != null)
             {
                 GameViewEncoder.TextureCursor = TextureCursor;
-                var monitor = FMDesktopManager.instance.FMMonitors[1];
+                var monitor = FMDesktopManager.instance.FMMonitors[Monitores.value];
                 FrameTextureReady = monitor.FrameTextureReady;
                 RequireFrameUpdate = monitor.RequireFrameUpdate;
             }
