@@ -51,7 +51,7 @@ public class SliderVectorReflectController : MonoBehaviour
 
     public void Init(string Caption, bool isVector2d = true, string CaptionX = "X", string CaptionY = "Y", string CaptionZ = "Z")
     {
-        IsVector2 = IsVector2;
+        IsVector2 = isVector2d;
         this.Caption.text = Caption;
         Caption_X.text = CaptionX;
         Caption_Y.text = CaptionY;
