@@ -39,7 +39,7 @@ public class SplineEditor2DController : MonoBehaviour
         for (int i = 0; i < contador; i++)
         {
             // Each bezier is drawn as straight chords between samples 0.1 apart in t.
-            for (float j = 0; j < 0.9; j += 0.1f)
+            for (float j = 0; j < 0.95f; j += 0.1f)
             {
                 Vector3 p0 = Path.points[i].bezier.GetPointAtTime(j);
                 Vector3 p1 = Path.points[i].bezier.GetPointAtTime(j + 0.1f);
