@@ -6,9 +6,9 @@ public static class SpriteExtensions
     {
         // For a sprite that covers part of its texture, such as an atlas region, only its pixels
         // are copied into a new texture. This needs a readable texture.
-        if (sprite.rect.width != sprite.texture.width)
+        if (sprite.rect.width != sprite.texture.width || sprite.rect.height != sprite.texture.height)
         {
-            Texture2D newText = new Texture2D((int)sprite.rect.width, (int)sprite.rect.height);
+            Texture2D newText = new Texture2D((int)sprite.textureRect.width, (int)sprite.textureRect.height);
             Color[] newColors = sprite.texture.GetPixels((int)sprite.textureRect.x,
                                                          (int)sprite.textureRect.y,
                                                          (int)sprite.textureRect.width,
