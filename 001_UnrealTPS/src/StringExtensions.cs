@@ -794,9 +794,14 @@ public static partial class StringExtensions
         while (n != -1)
         {
 
-            // A match that ends the text is returned without checking the character before it.
+            // A match that ends the text counts when it starts the text or the character before
+            // it is a separator; no later match can fit after it.
             if (n + nombrevariable.Length == expresion.Length)
-                return n;
+            {
+                if ((n == 0) || (expresion.Substring(n - 1, 1).CaracterMatematico() == true))
+                    return n;
+                return -1;
+            }
             // Otherwise a match counts only when the next character is a separator and the
             // previous one is too, or the match starts the text.
             if (expresion.Substring(n + nombrevariable.Length, 1).CaracterMatematico() == true) // si el siguiente caracter tambien
