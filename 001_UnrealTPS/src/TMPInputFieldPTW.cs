@@ -375,7 +375,7 @@ public class TMPInputFieldPTW : TMP_InputField
 				if (seleccionTextoRaw.start == 0 && seleccionTextoRaw.length == 0 && this.caretPositionInternal != 0)
 				{
 					seleccionTextoRaw.start = this.caretPositionInternal;
-					seleccionTextoRaw.length = 1;
+					seleccionTextoRaw.length = 0;
 				}
 				if (seleccionTextoRaw.length != 0)
 				{
@@ -495,9 +495,8 @@ public class TMPInputFieldPTW : TMP_InputField
 			base.caretPosition = caretPosition + 1;
 			if (text == this.m_Text)
 			{
-				// When the base rejected the character, it is inserted directly at num - 1; with
-				// num 0 Insert throws.
-				this.m_Text = this.m_Text.Insert(num - 1, input.ToString());
+				// When the base rejected the character, it is inserted directly at num.
+				this.m_Text = this.m_Text.Insert(num, input.ToString());
 				DebugPTW.logError("texto no cambiado");
 				return;
 			}
