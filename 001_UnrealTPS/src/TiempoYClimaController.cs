@@ -211,12 +211,12 @@ public class TiempoYClimaController : MonoBehaviour
     }
     public void SetAñoCalendario()
     {
-        // DateTime cannot hold a year above 9999, so a larger year is replaced by the current one
-        // before the date is built.
-        if (Año.text.ToINT() > 9999) { Año.text = System.DateTime.Today.Year.ToString(); }
+        // DateTime only holds years 1 to 9999, so a year outside that range is replaced by the
+        // current one before the date is built.
+        if (Año.text.ToINT() > 9999 || Año.text.ToINT() < 1) { Año.text = System.DateTime.Today.Year.ToString(); }
 
         System.DateTime date = Calendario.Date;
-        date = new System.DateTime(Año.text.ToINT(), date.Month, date.Day);
+        date = new System.DateTime(Año.text.ToINT(), date.Month, System.Math.Min(date.Day, System.DateTime.DaysInMonth(Año.text.ToINT(), date.Month)));
         Calendario.Date = date;
     }
     public void Today_click()
