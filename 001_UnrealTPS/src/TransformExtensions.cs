@@ -22,9 +22,9 @@ public static class TransformExtensions
 	//change object size based on lossyscale
 	public static void SetLossyScale(this Transform trans, Vector3 lossy)//escalado
     {
-		// Compares localScale, not lossyScale, so an unparented-equal value skips the work even
-		// when the world scale differs.
-		if (trans.localScale != lossy)
+		// Compares lossyScale, so the work is skipped only when the world scale already
+		// matches.
+		if (trans.lossyScale != lossy)
 		{
 			Transform tempParent = trans.parent;
 			// Detaching makes localScale equal to world scale; SetParent keeps world values by
