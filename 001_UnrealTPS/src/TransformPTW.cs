@@ -197,10 +197,10 @@ public struct TransformPTW
         }
         else
         {
-            // The world branch writes the local position and local Euler angles as world values,
+            // The world branch writes the world position and world Euler angles,
             // and lossy scale as local scale.
-            T.position = LocalPosition;
-            T.eulerAngles = LocalEulerRotation;
+            T.position = Position;
+            T.eulerAngles = EulerRotation;
             T.localScale = lossyScale;
         }
     }
