@@ -91,6 +91,7 @@ public class TweenTypeSelector_Controller : MonoBehaviour {
     }
     public void Close_Click() {
         this.gameObject.SetActive(false);
+        InputPTW.ReleaseModuloActivo(this.name);
     }
     
 	void Start () {
