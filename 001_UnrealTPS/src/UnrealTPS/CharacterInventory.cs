@@ -98,9 +98,10 @@ namespace UnrealTPS
                     {
                         // A full group with a drawn weapon from another group overwrites the
                         // group's last compartment.
+                        Weapon replaced = inventoryGroups[e].weaponCompartment[inventoryGroups[e].weaponCompartment.Count - 1].weapon;
                         WeaponCompartment temp = new WeaponCompartment { weapon = weapon, key = inventoryGroups[e].weaponCompartment[inventoryGroups[e].weaponCompartment.Count - 1].key };
                         inventoryGroups[e].weaponCompartment[inventoryGroups[e].weaponCompartment.Count - 1] = temp;
-                        StartCoroutine(OnElementDrop(GetActiveWeapon().GetComponent<WeaponIdentifier>().Weapon));
+                        StartCoroutine(OnElementDrop(replaced));
                         return;
                     }
                 }
