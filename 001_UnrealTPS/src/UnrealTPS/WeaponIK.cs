@@ -102,6 +102,10 @@ namespace UnrealTPS
             // Runs first so the IK targets are placed and turned for this frame before the hand
             // pivots are passed on.
             ShoulderHandler();
+            if (rightShoulder == null)
+            {
+                return;
+            }
             inverseKinematics.UpdateHandsTarget(leftHandPivot, rightHandPivot);
         }
 
@@ -112,6 +116,10 @@ namespace UnrealTPS
             if (rightShoulder == null)
             {
                 Start();
+                if (rightShoulder == null)
+                {
+                    return;
+                }
             }
 
             this.IKTargets.position = rightShoulder.position;
