@@ -78,20 +78,20 @@ public class BotonesMando
 
                 if (TimeSterringX > 0)
                 {
-                    SteeringX_ToogleTime = false;
+                    _SteeringX_ToogleTime = false;
                     TimeSterringX -= Time.deltaTime;
 
                 }
                 else
                 {
-                    SteeringX_ToogleTime = value;
+                    _SteeringX_ToogleTime = value;
                     TimeSterringX = TimeDeltaSterringTogletime;
 
                 }
             }
             else
             {
-                _SteeringX_Toogle = value;
+                _SteeringX_ToogleTime = value;
                 TimeSterringX = TimeDeltaSterringTogletime;
 
             }
