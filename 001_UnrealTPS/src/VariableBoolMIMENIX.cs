@@ -13,7 +13,7 @@ public class VariableBoolMIMENIX : VariableBaseMIMENIX
     /// <summary>
     /// Casts the boxed base.value on every read.
     /// </summary>
-    public new bool value { get => (bool)base.value; set => base.value = value; }
+    public new bool value { get => base.value != null && (bool)base.value; set => base.value = value; }
     /// <summary>
     /// Adds an Esp node after the base fields, then wraps the whole in a Var node, the format
     /// FromXML_Variables reads.
