@@ -174,7 +174,8 @@ public class VariableMemoryState
                 tmp = new VariableListaMIMENIX();
                 if (valor != null)
                 {
-                    tmp.value = (List<VariableBaseMIMENIX>)valor;
+                    ((VariableListaMIMENIX)tmp).value = (List<VariableBaseMIMENIX>)valor;
+                    tmp.value = valor;
                 }
                 tmp.Name = name;
                 break;

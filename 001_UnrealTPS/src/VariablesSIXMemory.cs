@@ -121,7 +121,8 @@ public static class VariablesSIXMemory
                 tmp = new VariableListaMIMENIX();
                 if (valor != null)
                 {
-                    tmp.value = (List<VariableBaseMIMENIX>)valor;
+                    ((VariableListaMIMENIX)tmp).value = (List<VariableBaseMIMENIX>)valor;
+                    tmp.value = valor;
                 }
                 tmp.Name = name;
                 break;
