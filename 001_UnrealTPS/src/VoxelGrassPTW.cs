@@ -456,7 +456,7 @@ public class VoxelGrassPTW : MonoBehaviour
         
 
         ObjetoVoxelInstancido hierva = null;
-        if (ReciclarEntidades)
+        if (ReciclarEntidades || !ECS)
         {
             if (tipo.TipoObjetoVoxel == TipoObjetoVoxel.hierva)
             {
