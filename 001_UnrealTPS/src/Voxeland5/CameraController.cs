@@ -52,9 +52,9 @@ namespace Voxeland5
                 rotationY += Input.GetAxis("Mouse X") * sensitivity;
                 rotationX -= Input.GetAxis("Mouse Y") * sensitivity;
 
-                // Only pitch below 89.9 is enforced, so the view never reaches straight down;
-                // there is no lower limit.
-                rotationX = Mathf.Min(rotationX, 89.9f);
+                // Pitch is kept between -89.9 and 89.9, so the view never reaches straight
+                // down or straight up.
+                rotationX = Mathf.Clamp(rotationX, -89.9f, 89.9f);
             }
 
             if (hero != null)
