@@ -270,6 +270,7 @@ public static partial class MeshExtensions
                 {
                     int[] indices = Mesh.GetIndices(i);
                     mesh.SetIndices(indices, Mesh.GetTopology(i), i);
+                    if (Mesh.GetTopology(i) != MeshTopology.Triangles) continue;
                     int[] triangles = Mesh.GetTriangles(i);
                     mesh.SetTriangles(triangles, i);
                 }

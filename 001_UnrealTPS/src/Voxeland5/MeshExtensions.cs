@@ -32,6 +32,7 @@ namespace Voxeland5
 
 			for (int i=0; i<subMeshCount; i++)
 			{
+				if (Mesh.GetTopology(i) != MeshTopology.Triangles) continue;
 				var triangles = Mesh.GetTriangles(i);
 				mesh.SetTriangles(triangles, i);
 			}
