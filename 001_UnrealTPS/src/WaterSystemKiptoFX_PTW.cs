@@ -238,6 +238,7 @@ public class WaterSystemKiptoFX_PTW : MonoBehaviour
     {
         //Actualizamos el LocalScale para que cuando el seis se muestre no se vea raro, su altura sea lógica!
         LocalScale = TemporaryWaterResources != null ? TemporaryWaterResources.localScale : Vector3.one;
+        Cargando_CargarTemporaryWaterResources = false;
     }
 
     private void OnEnable()
@@ -494,9 +495,9 @@ public class WaterSystemKiptoFX_PTW : MonoBehaviour
     private void OnOK(string result, HTTPPTW HTTPPTW)
     {
         OnOK1?.Invoke(result, HTTPPTW);
-        // Enviando stays true after a reply arrives; only the error handlers and the not-dirty
-        // case set it to false.
-        Enviando = true;
+        // Enviando is set to false once a reply arrives, as in the error handlers and the
+        // not-dirty case.
+        Enviando = false;
         var Tramos = result.Split("#");
 
         if (Tramos[0] == "OK")
