@@ -461,6 +461,10 @@ public class WaterSystemKriptoManager : MonoBehaviour
         
         WaterSystemKriptoManager.Aguas?.Dispose();
         WaterSystemKriptoManager.AguasControllers?.Clear();
+        if (Instancia != null)
+        {
+            Instancia.AguaControllerSeleccionada = -1;
+        }
     }
 
     public void SetIDSIX(string IDSIX,string IDCredor)
