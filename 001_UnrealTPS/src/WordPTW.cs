@@ -76,6 +76,11 @@ public class WordPTW : MonoBehaviour
         // snapshots; at -1 there is nothing left.
         if (PunteroUndo != -1)
         {
+            // At the top the current state is stored too, so redo can return to it.
+            if (PunteroUndo == Undo.Count - 1)
+            {
+                Undo.Add(new UndoWord(Inicio, Final, Texto2D.text, MenuWord.CarretPosition, Seleccion));
+            }
             UndoWord plan = Undo[PunteroUndo];
             Texto2D.text = plan.Texto;
             Inicio = plan.Inicio;
@@ -89,12 +94,12 @@ public class WordPTW : MonoBehaviour
 
     public void Redo_Click()
     {
-        PunteroUndo++;
-        // Clamped to the last entry, so redoing at the top reapplies the newest snapshot.
-        PunteroUndo = PunteroUndo == Undo.Count ? Undo.Count - 1 : PunteroUndo;
-        if (PunteroUndo != -1)
+        // The state to redo sits one entry above the snapshot just restored; at the top there is
+        // nothing to redo.
+        if (PunteroUndo + 2 < Undo.Count)
         {
-            UndoWord plan = Undo[PunteroUndo];
+            PunteroUndo++;
+            UndoWord plan = Undo[PunteroUndo + 1];
             Texto2D.text = plan.Texto;
             Inicio = plan.Inicio;
             Final = plan.Final;
@@ -359,16 +364,20 @@ public class WordPTW : MonoBehaviour
     }
 
     /// <summary>
-    /// Overwrites an opening tag in place with one of the same length, for example swapping the six
-    /// hex digits inside a color tag; a new tag of a different length would consume or leave behind
-    /// characters.
+    /// Overwrites an opening tag in place with a new one, for example swapping the six hex digits
+    /// inside a color tag; the whole old opening tag up to its '>' is replaced.
     /// </summary>
     public void CambiarValor(int Principio, string EtiquetaInicioNueva)
     {
         // This local Final shadows the selection field and marks the end of the overwritten span.
-        int Final = Principio + EtiquetaInicioNueva.Length;
+        int Final = Texto2D.text.IndexOf(">", Principio) + 1;
         string texto = Texto2D.text.Substring(0, Principio) + EtiquetaInicioNueva + Texto2D.text.Substring(Final, Texto2D.text.Length - Final);
+        // The selection moves by the change in the tag's length, so it keeps covering the same text.
+        int Cambio = EtiquetaInicioNueva.Length - (Final - Principio);
+        if (this.Inicio > Principio) this.Inicio += Cambio;
+        this.Final += Cambio;
         Texto2D.text = texto;
+        Seleccion = Texto2D.text.Substring(this.Inicio, this.Final - this.Inicio);
         Modificado();
     }
 
