@@ -141,10 +141,11 @@ public class YoutubePlayerPTW : MonoBehaviour
                 {
                     if (AsStop)
                     {
-                        // With AsStop, pausing rewinds to the start instead of pausing, and _Pause
+                        // With AsStop, pausing rewinds to the start and pauses there, and _Pause
                         // is still set true; FixedUpdate then shows the thumbnail again because
                         // AsStop is set.
                         YouTubePlayer.Seek(0);
+                        YouTubePlayer.Pause();
 
                     }
                     else
@@ -293,12 +294,13 @@ public class YoutubePlayerPTW : MonoBehaviour
                 double final = VideoCut.ToEnd ? YouTubePlayer.videoPlayer.length : VideoCut.final;
                 if (YouTubePlayer.videoPlayer.time >= final)
                 {
-                    // When looping, only the finished event is raised and the player's own
-                    // isLooping restarts the clip; without looping the video stops at the cut end.
+                    // When looping, the finished event is raised and the clip returns to the cut
+                    // start; without looping the video stops at the cut end.
                     if (Loop)
                     {
                         if (OnVideoFinishedEvent != null)
                             OnVideoFinishedEvent(URL);
+                        YouTubePlayer.Seek(VideoCut.inicio);
                     }
                     else
                         Stop();
