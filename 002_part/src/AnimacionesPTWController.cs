@@ -279,9 +279,8 @@ public class AnimacionesPTWController : MonoBehaviour
 
     public bool AnimacionTerminada()
     {
-        // Compares normalizedTime, which counts loops, with length in seconds. For a 2 s clip this
-        // only returns true after more than two passes.
-        return Animator.GetCurrentAnimatorStateInfo(0).normalizedTime > Animator.GetCurrentAnimatorStateInfo(0).length;
+        // normalizedTime counts loops, so a value of 1 or more means at least one full pass.
+        return Animator.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1f;
     }
     #endregion
 
@@ -359,7 +358,7 @@ public class AnimationClassPTW
     {
         get
         {
-            return Clips;
+            return Clips.Where(q => q.Enabled).ToList();
         }
     }
 
