@@ -29,7 +29,7 @@ public class FinisGameTimeorPoints : FinishGameBase_data
     /// </summary>
     public override int FromBytes(byte[] datos, int pos)
     {
-        base.FromBytes(datos);
+        base.FromBytes(datos, pos);
         reader.Position = FinishTime.FromBytes(datos, reader.Position);
         reader.Position = FinishPuntos.FromBytes(datos, reader.Position);
         return reader.Position;
