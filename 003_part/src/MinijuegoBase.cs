@@ -544,8 +544,7 @@ public class MinijuegoBase
         return resultado;
     }
     /// <summary>
-    /// Sorted ascending, so index 1 is the second-lowest score, not the lowest; fewer than two
-    /// players throws.
+    /// Sorted ascending, so index 0 is the lowest score; an empty player list throws.
     /// </summary>
     public float DamePuntosUltimo(string Nombrepuntuacion = "")
     {
@@ -555,25 +554,25 @@ public class MinijuegoBase
 
             List<JugadorBase> OrdenadosPorPuntos = Jugadores.OrderBy<JugadorBase, float>(w => w.Puntos.Puntos.value).ToList();
 
-            return OrdenadosPorPuntos[1].Puntos.Puntos.value;
+            return OrdenadosPorPuntos[0].Puntos.Puntos.value;
         }
         else
         {
             List<JugadorBase> OrdenadosPorPuntos = Jugadores.OrderBy<JugadorBase, float>(w => w.Puntos[Nombrepuntuacion].value).ToList();
 
-            return OrdenadosPorPuntos[1].Puntos[Nombrepuntuacion].value;
+            return OrdenadosPorPuntos[0].Puntos[Nombrepuntuacion].value;
         }
 
     }
     /// <summary>
-    /// Sorts by total but returns the default "Puntos" value of the player at index 1.
+    /// Sorts by total and returns the lowest total, held by the player at index 0.
     /// </summary>
     public float DamePuntosTotalesUltimo(string Nombrepuntuacion = "")
     {
 
         List<JugadorBase> OrdenadosPorPuntos = Jugadores.OrderBy<JugadorBase, float>(w => w.Puntos.PuntuacionTotal).ToList();
 
-        return OrdenadosPorPuntos[1].Puntos.Puntos.value;
+        return OrdenadosPorPuntos[0].Puntos.PuntuacionTotal;
     }
 
 
@@ -686,10 +685,10 @@ public class MinijuegoBase
 
         else
         {
-            // RemoveEquipo takes the old team out of the list, so ind can be past the end or point
-            // at another team when the assignment runs.
+            // RemoveEquipo takes the old team out of the list, so the new team is inserted
+            // back at ind.
             RemoveEquipo(Equipos[ind]);
-            Equipos[ind] = Equipo;
+            Equipos.Insert(ind, Equipo);
             Equipos[ind].index = ind;
             if (Equipo.ColorEquipo == null)
             {
