@@ -10,11 +10,12 @@ public class RenderTextureCamera : MonoBehaviour
 
     public event TexturaGrabadaDelegate TexturaGrabada;
     /// <summary>
-    /// Nothing is blitted from source to destination here.
+    /// The source is blitted to destination after subscribers receive it.
     /// </summary>
     public void OnRenderImage(RenderTexture source, RenderTexture destination)
     {
         TexturaGrabada?.Invoke(source);
+        Graphics.Blit(source, destination);
 
     }
 }
