@@ -82,8 +82,10 @@ public class TeamsPanelController : MonoBehaviour
         // Teams are capped at the number of available colours.
         if (Minijuego.Equipos.Count < ColoresEquipos.Count)
         {
-            // The new team's id is the current count, e.g. two teams give id 2.
-            var equipo = new EquipoBase((byte)Minijuego.Equipos.Count, "");
+            // The new team's id is the lowest id not used by an existing team.
+            byte nuevoID = 0;
+            while (Minijuego.Equipos.Any(q => q.IDEquipo == nuevoID)) nuevoID++;
+            var equipo = new EquipoBase(nuevoID, "");
             equipo.ColorEquipo = MinijuegoBase.DameColorLibre;
             Minijuego.Equipos.Add(equipo);
             ToForm();
