@@ -304,7 +304,7 @@ public class WinnerScreenController : MonoBehaviour
         Dispose();
         if (Minijuego != null)
             if (Minijuego.EquipoCampeon != null)
-                if (Minijuego.EquipoCampeon.Campeon != MinijuegoBase.Yo)
+                if (Minijuego.EquipoCampeon.Campeon == MinijuegoBase.Yo)
                     if (Minijuego.MiAvatar != null)
                         Minijuego.MiAvatar.transform.position = MiAvatarPosition0;
         if (AvatarWinnerTransform != null)
