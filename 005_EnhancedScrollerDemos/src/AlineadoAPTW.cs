@@ -38,14 +38,19 @@ public class AlineadoAPTW
             "0",
             true, false)));
 
-        // The enum is read back from its integer value, while ToXML writes the name;
-        // TipoAlineacion must therefore parse as an integer or the default applies.
-        TipoAlineacion = (TipoAineadoAPTW)(helperPTW
-            .ToINT(XMLfrom.Nodo("TipoAlineacion"
+        // The enum is read back from the name that ToXML writes, or from its integer value;
+        // otherwise the integer conversion decides the value.
+        string valorTipo = XMLfrom.Nodo("TipoAlineacion"
             , "8"
             , "0"
             , true
-            , false)));
+            , false).ToString();
+        TipoAineadoAPTW tipoLeido;
+        if (System.Enum.TryParse(valorTipo, out tipoLeido))
+            TipoAlineacion = tipoLeido;
+        else
+            TipoAlineacion = (TipoAineadoAPTW)(helperPTW
+                .ToINT(valorTipo));
     
     }
 }
