@@ -392,9 +392,9 @@ public class AutoExposurePTW
         else
         {
                      
-            // When the result is off, this same instance is returned rather than a copy, and the
-            // previous Compensation, UP and Down carry over unchanged.
-            NewParams = this;
+            // When the result is off, the key whose flag was taken is returned rather than a copy,
+            // and its Compensation, UP and Down carry over unchanged.
+            NewParams = PorcentajeSUBsegmento != 1 ? this : To;
         }
    
         return NewParams;
@@ -513,9 +513,9 @@ public class AntialiasPTW
         else
         {
 
-            // When the result is off, this same instance is returned, so a later write to the
-            // result also changes this object.
-            NewParams = this;
+            // When the result is off, the key whose flag was taken is returned, so a later write
+            // to the result also changes that object.
+            NewParams = PorcentajeSUBsegmento != 1 ? this : To;
         }
 
         return NewParams;
@@ -632,8 +632,9 @@ public class MotionBlurPTW
         else
         {
 
-            // When the result is off, this same instance is returned rather than a new object.
-            NewParams = this;
+            // When the result is off, the key whose flag was taken is returned rather than a new
+            // object.
+            NewParams = PorcentajeSUBsegmento != 1 ? this : To;
         }
 
         return NewParams;

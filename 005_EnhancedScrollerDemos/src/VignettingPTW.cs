@@ -103,9 +103,9 @@ public class VignettingPTW
         }
         else
         {
-            // When disabled, this same instance is returned rather than a new copy, so changes to
-            // the result change the start key.
-            k = this;
+            // When disabled, the key whose flag was taken is returned rather than a new copy, so
+            // changes to the result change that key.
+            k = PorcentajeSUBsegmento != 1 ? this : To;
         }
 
         return k;
