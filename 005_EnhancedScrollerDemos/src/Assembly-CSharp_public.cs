@@ -267,7 +267,7 @@ public class AssetBase : IComparable<AssetBase>
     }
     public void RemovePath(PathGameObject Path)
     {
-        if (Path.PathID == _PathActivo.PathID)
+        if (_PathActivo != null && Path.PathID == _PathActivo.PathID)
             _PathActivo = null;
         Paths.Remove(Path);
     }
@@ -657,8 +657,11 @@ public class AssetBase : IComparable<AssetBase>
             CreandoBasixObject = true;
             CrearBasixObject();
             UpdateFromClaseBase();
-            _BasixObject.enabled = true;
-            _BasixObject.NombreAssetPublico = NombreAssetPublico;
+            if (!_BasixObject.IsNull())
+            {
+                _BasixObject.enabled = true;
+                _BasixObject.NombreAssetPublico = NombreAssetPublico;
+            }
             
             CreandoBasixObject = false;
         }
@@ -720,6 +723,7 @@ public class AssetBase : IComparable<AssetBase>
         set
         {
     
+            _VisibleGizmo = value;
             if (VisibleGizmoCambiado != null)
                 VisibleGizmoCambiado();
         }
@@ -732,6 +736,7 @@ public class AssetBase : IComparable<AssetBase>
         }
         set
         {
+            _VisibleGizmo3D = value;
             if (VisibleGizmo3DCambiado != null)
                 VisibleGizmo3DCambiado();
         }
