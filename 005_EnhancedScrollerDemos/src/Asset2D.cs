@@ -329,7 +329,14 @@ public class Asset2D : AssetBase
 
 	internal void SetParent(Asset2D padre)
 	{
-		padre.AddHijo(this);
+		if (padre != null)
+		{
+			padre.AddHijo(this);
+		}
+		else
+		{
+			RectAsset2D.SetParent(null);
+		}
 	}
 
 	/// <summary>
