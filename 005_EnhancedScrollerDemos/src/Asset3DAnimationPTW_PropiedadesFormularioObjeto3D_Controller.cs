@@ -77,7 +77,7 @@ public class Asset3DAnimationPTW_PropiedadesFormularioObjeto3D_Controller : Prop
         }
         else
         {
-            if (AnimacionesAnim3d_Controller.XMLanimaciones == "")
+            if (AnimacionesAnim3d_Controller && AnimacionesAnim3d_Controller.XMLanimaciones == "")
             {
                 if (AnimacionesAnim3d_Controller)
                 {
