@@ -290,13 +290,21 @@ public class ComposerSettingsData_Old
     }
  
     /// <summary>
-    /// Only SoftLeft is read back, and its current value is used when "SL" is missing. Every other
-    /// property keeps whatever value it already had.
+    /// Reads back all ten values. A property keeps its current value when its tag is missing.
     /// </summary>
     public void FromXML(string xml)
     {
         PTW_XML XML = new PTW_XML(xml);
         SoftLeft = XML.Nodo("SL", "", m_SoftLeft.ToString()).ToFloat();
+        Softright = XML.Nodo("SR", "", m_SoftRight.ToString()).ToFloat();
+        SoftTop = XML.Nodo("ST", "", m_SoftTop.ToString()).ToFloat();
+        SoftButton = XML.Nodo("SB", "", m_SoftBottom.ToString()).ToFloat();
+        HardLeft = XML.Nodo("HL", "", m_HardLeft.ToString()).ToFloat();
+        HardRight = XML.Nodo("HR", "", m_HardRight.ToString()).ToFloat();
+        HardTop = XML.Nodo("HT", "", m_HardTop.ToString()).ToFloat();
+        HardButton = XML.Nodo("HB", "", m_HardBottom.ToString()).ToFloat();
+        ScreenX = XML.Nodo("SX", "", _ScreenX.ToString()).ToFloat();
+        ScreenY = XML.Nodo("SY", "", _ScreenY.ToString()).ToFloat();
     }
 
     /// <summary>
