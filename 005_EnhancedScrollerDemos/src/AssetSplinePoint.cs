@@ -66,6 +66,7 @@ public struct AssetSplinePoint
                 }
             }
             transform.localPosition = PosicionTrasOffsetPosition(AssetSplineData, AssetSplinePositionType);
+            float yawCamino = transform.localEulerAngles.y;
             Vector3 A;
             if (AssetSplinePositionType == AssetSplinePositionType.Izquierda)
             {
@@ -79,11 +80,11 @@ public struct AssetSplinePoint
             }
             transform.Rotate(A);
 
-            // Without mirroring, the left side's yaw is negated back so it keeps the same heading
+            // Without mirroring, the left side's yaw offset is negated back so it keeps the same heading
             // as the right.
             if (AssetSplinePositionType == AssetSplinePositionType.Izquierda && !AssetSplineData.Mirroring)
             {
-                transform.localEulerAngles = Vector3.Scale(transform.localEulerAngles, new Vector3(1, -1, 1));
+                transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, 2 * yawCamino - transform.localEulerAngles.y, transform.localEulerAngles.z);
             }
             transform.localScale = AssetSplineData.OffsetSize;
         }
