@@ -1220,7 +1220,7 @@ public class AssetStoreController : MonoBehaviour
     }
 
     /// <summary>
-    /// DownloadXML only prepares the request; the request is not executed here. Update polls it
+    /// DownloadXML prepares and starts the request. Update polls it
     /// through ComprobarCargaXML while the state is CargandoXML. An empty idusuario falls back to
     /// the logged-in user.
     /// </summary>
@@ -1419,11 +1419,10 @@ public class AssetStoreController : MonoBehaviour
             {
             }
         }
-        else
+        else if (web != null)
         {
             Progreso3.value = 0;
-            // This else branch also runs when web is null, so the state must only be
-            // CargandoBundles while a request exists.
+            // This branch is skipped when web is null, since no request is then pending.
             Progreso2.value = web.progress();
         }
     }
