@@ -80,7 +80,8 @@ public class AudioSource_ControllerAsset : ControllerAssets
         AudioSource.Play();
         // Polls every 0.5 s to enforce the range end, because AudioSource has no stop-at-time
         // setting.
-        PorralCore.TimingPTW.CallPeriodically(100000, 0.5f, ComprobarAudio);
+        PorralCore.TimingPTW.KillCoroutines(PorralCoroutineHandle);
+        PorralCoroutineHandle = PorralCore.TimingPTW.CallPeriodically(100000, 0.5f, ComprobarAudio);
 
     }
     public void Stop()
