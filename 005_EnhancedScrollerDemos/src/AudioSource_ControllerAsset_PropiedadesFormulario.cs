@@ -92,6 +92,7 @@ public class AudioSource_ControllerAsset_PropiedadesFormulario : PropiedadesForm
         Rango.ValueMin = (int)(CL.Range.x * 100);
         Rango.ValueMax = (int)(CL.Range.y * 100);
         this.IDAssetDB = CL.IDAssetDB;
+        Loop.SetIsOnWithoutNotify(CL.Loop);
 
         // With no sound found, both panels stay covered and the audio properties are left as they
         // were.
