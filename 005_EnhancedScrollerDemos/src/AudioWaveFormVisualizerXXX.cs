@@ -19,9 +19,9 @@ public class AudioWaveFormVisualizerXXX : MonoBehaviour
 
     public void Dibujar()
     {
-        // Sample count divided by channel count, e.g. 88200 over 2 channels gives 44100 values to
-        // read and plot.
-        size = (this.MusicPlayer.clip.samples) / this.MusicPlayer.clip.channels;
+        // Sample count times channel count, e.g. 44100 per channel with 2 channels gives 88200
+        // interleaved values to read and plot.
+        size = (this.MusicPlayer.clip.samples) * this.MusicPlayer.clip.channels;
         this.samples = new float[size];
 
         this.texture = new Texture2D(this.width, this.height);
@@ -48,7 +48,7 @@ public class AudioWaveFormVisualizerXXX : MonoBehaviour
         {
             // x spreads the indices over 0..width-1. y maps amplitude -1..1 onto 0..height, e.g.
             // 0.5 at height 100 gives 75.
-            this.texture.SetPixel(width * index / size, (int)((height * (samples[index] + 1.0f) / 2)), waveformColor);
+            this.texture.SetPixel((int)((long)width * index / size), (int)((height * (samples[index] + 1.0f) / 2)), waveformColor);
         }
 
         this.texture.Apply();
