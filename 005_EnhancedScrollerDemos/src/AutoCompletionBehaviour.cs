@@ -382,7 +382,11 @@ public class AutoCompletionBehaviour : MonoBehaviour
                 s = element.Asset.NombreAssetPublicoSentencias;
             }
 
-            if (TextoSeleccionado != "") IF.text = IF.text.Replace(TextoSeleccionado, "");
+            if (TextoSeleccionado != "")
+            {
+                var indiceSeleccionado = IF.text.IndexOf(TextoSeleccionado, (int)InicioFinalTextoSeleccionado.x, System.StringComparison.Ordinal);
+                if (indiceSeleccionado >= 0) IF.text = IF.text.Remove(indiceSeleccionado, TextoSeleccionado.Length);
+            }
             IF.text = IF.text.Insert((int)InicioFinalTextoSeleccionado.x, s);
         }
 
@@ -640,15 +644,14 @@ public class AutoCompletionBehaviour : MonoBehaviour
 
     /// <summary>
     /// Counts double quotes before the end of the current word; an odd count means an open string
-    /// literal is being typed. The caret-position sum is an upper bound on that end, extra
-    /// positions are ignored.
+    /// literal is being typed. Quotes after the end of the current word are not counted.
     /// </summary>
     public bool EscribiendoEntreComillas()
     {
         var pos = GetSelectedWordPosition();
         if (pos == null)
             pos = new[] { 0, IF.text.Length };
-        var cursorspos = pos[0] + pos[1];
+        var cursorspos = pos[1];
         var count = 0;
         var charArray = IF.text.ToCharArray();
         var c = '"';
@@ -755,7 +758,7 @@ public class AutoCompletionBehaviour : MonoBehaviour
                         IF.m_Text.Substring(pos[1]);
         else
             IF.m_Text = IF.m_Text.Substring(0, pos[0]) + GetSelectedWord() +
-                        selectedWord.Substring(pos[1] - pos[0]) + IF.m_Text.Substring(pos[1]);
+                        selectedWord.Substring(Mathf.Min(selectedWord.Length, Mathf.Max(0, GetSelectedWord().Length - CaracterInicioEscritura.Length))) + IF.m_Text.Substring(pos[1]);
 
         var variableAdateContext = LUAPTW_Interprete.DameVariable(selectedWord.Trim());
         if (variableAdateContext != null)
