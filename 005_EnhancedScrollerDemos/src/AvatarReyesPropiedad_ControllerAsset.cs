@@ -75,6 +75,7 @@ public class AvatarReyesPropiedad_ControllerAsset : ControllerAssets
                 MaleMaker.tieactivecolor = avatardata.tieactivecolor;
                 MaleMaker.glassesactive = avatardata.glassesactive;
                 MaleMaker.elder = avatardata.elder;
+                MaleMaker.legsactive = avatardata.legsactive;
                 MaleMaker.jacketactive = avatardata.jacketactive;
                 MaleMaker.hatactive = avatardata.hatactive;
                 MaleMaker.beardactive=avatardata.beardactive;
@@ -159,6 +160,7 @@ public class AvatarReyesPropiedad_ControllerAsset : ControllerAssets
                 FemaleMaker.tieactivecolor = avatardata.tieactivecolor;
                 FemaleMaker.glassesactive = avatardata.glassesactive;
                 FemaleMaker.elder = avatardata.elder;
+                FemaleMaker.legsactive = avatardata.legsactive;
                 FemaleMaker.jacketactive = avatardata.jacketactive;
                 FemaleMaker.hatactive = avatardata.hatactive;
                 FemaleMaker.haircoloractive = avatardata.haircoloractive;
@@ -257,6 +259,7 @@ public class AvatarReyesPropiedad_ControllerAsset : ControllerAssets
                 avatardata.tieactive = MaleMaker.tieactive;
                 avatardata.tieactivecolor = MaleMaker.tieactivecolor;
                 avatardata.glassesactive = MaleMaker.glassesactive;
+                avatardata.elder = MaleMaker.elder;
                 avatardata.jacketactive = MaleMaker.jacketactive;
                 avatardata.hatactive = MaleMaker.hatactive;
                 // Beard values are read back only for the man type.
@@ -338,6 +341,7 @@ public class AvatarReyesPropiedad_ControllerAsset : ControllerAssets
               avatardata.tieactive = FemaleMaker.tieactive;
               avatardata.tieactivecolor = FemaleMaker.tieactivecolor;
               avatardata.glassesactive = FemaleMaker.glassesactive;
+              avatardata.elder = FemaleMaker.elder;
               avatardata.jacketactive = FemaleMaker.jacketactive;
               avatardata.hatactive = FemaleMaker.hatactive;
               avatardata.legsactive = FemaleMaker.legsactive;
@@ -407,8 +411,9 @@ public class AvatarReyesPropiedad_ControllerAsset : ControllerAssets
             nodo = new PTW_XML(nodo).Nodo("PropActiva", "", "0", true, false, false);
             if (nodo != "0")
             {
-                // The property is loaded in place and marked dirty before reassignment. Since it
-                // is the same instance, the Equals check in the setter may skip the model refresh.
+                // The property is loaded in place and marked dirty before reassignment. Although it
+                // is the same instance, Equals never matches a dirty argument, so the setter still
+                // refreshes the makers and clears the dirty flag.
                 PropiedadActiva.FromXML(new StringBuilder(nodo));
                 PropiedadActiva.isDirty = true;
                 ToAsset(PropiedadActiva);
