@@ -242,6 +242,32 @@ public class Canvas2DTests
 		Cerrar(editor);
 	}
 
+	// text-linked-pick: the text panel's "select linked" waits for a text; a button clicked meanwhile is passed over, and
+	// the next text clicked becomes the linked one.
+	[Fact]
+	public void TextLinked_AButtonClickedWhilePickingIsPassedOver()
+	{
+		var editor = Editor2D();
+		editor.AddTexto_Click();
+		var texto = (Asset2DText)Canvas2DController.Assets2D.Last();
+		editor.AddBoton_Click();
+		var boton = Canvas2DSIX.Assets2DSIX.Last();
+		editor.AddTexto_Click();
+		var destino = (Asset2DText)Canvas2DController.Assets2D.Last();
+		EngineHost.Run(2);
+		texto.Seleccionar();
+		EngineHost.Run(2);
+		var panel = Game.Find<OpcionesTexto2DController>();
+		Assert.Same(texto, panel.Asset2d);
+		panel.SelectLinked_Click();
+		boton.Seleccionar();
+		Assert.True(Canvas2DController.SeleccionandoTextoLinkado);
+		destino.Seleccionar();
+		Assert.False(Canvas2DController.SeleccionandoTextoLinkado);
+		Assert.Same(destino, texto.LinkedAsset2DText);
+		Cerrar(editor);
+	}
+
 	// layers-tree-2d: the 2D editor's layers tree has a row per element added, with its name; its filter leaves the
 	// matching ones; "select a parent" with the text selected, then the button picked, puts the text under the button.
 	[Fact]
