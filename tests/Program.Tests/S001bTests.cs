@@ -1139,4 +1139,21 @@ public class S001bTests
 		Assert.Null(contenedor.HijoActivo);
 		Assert.False(contenedor.gameObject.activeSelf);
 	}
+
+	// colour-gradient: the sky's colour picker showing a gradient of one key: the cursor dragged past that key reads
+	// the key's colour.
+	[Fact]
+	public void ColourPickerOneKeyGradient()
+	{
+		Inicio();
+		var picker = Game.Find<ColorRangePicker>();
+		picker.gameObject.SetActive(true);
+		var rango = new ColorRangePTW();
+		rango.AddColor(0.25f, Color.red);
+		picker.RangeColors = rango;
+		EngineHost.Run(2);
+		picker.Cursor.value = 0.75f;
+		picker.Cursor_Drag();
+		Assert.Equal(Color.red, picker.ColorResult.color);
+	}
 }
