@@ -599,6 +599,24 @@ public class S005bTests
 		Assert.True(Game.Until(() => { lock (Game.Server.Lock) return Game.Server.Estado.Tienda[long.Parse(id)].TexturaBytes > 0; }));
 	}
 
+	// store-screenshot-upload: with no asset chosen the publish asks for the folder's id in the message box; the id typed
+	// there and confirmed with OK is the folder whose photo reaches the server.
+	[Fact]
+	public void StoreScreenshotUpload_FolderIdTypedInTheBox()
+	{
+		Entrar();
+		string r = Game.Server.Responder(ProgramServerStub.Peticion.Crear("/formularios/assets/creardirectorio.aspx",
+			new System.Collections.Generic.Dictionary<string, string> { { "Nombre", HelperNetWork.has.Encode64("Casas") }, { "idpadre", "0" } })).ComoTexto;
+		string id = System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(r.Split('#')[1])).Split('#')[1];
+		var fotos = Game.Find<FotosParaTiendaControler>();
+		fotos.OK_PublicarFoto();
+		var modal = Game.Find<ModalScreenController>();
+		Assert.True(Game.Until(() => modal.gameObject.activeSelf && modal.InputField.gameObject.activeSelf));
+		modal.InputField.text = id;
+		modal.OK_Click();
+		Assert.True(Game.Until(() => { lock (Game.Server.Lock) return Game.Server.Estado.Tienda[long.Parse(id)].TexturaBytes > 0; }));
+	}
+
 	// asset-inventory: an instanced asset is placed in front of the camera, as deep as the object is long.
 	[Fact]
 	public void AssetInventory_InstancedAssetGoesInFrontOfTheCamera()
