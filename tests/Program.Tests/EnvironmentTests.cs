@@ -130,6 +130,13 @@ public class EnvironmentTests
 		var material = agua.AguaVolumetricaPropiedades.Mat;
 		Assert.Equal(0.5f, material.GetFloat("_GGlobalRotation"));
 		Assert.Equal(0.5f, material.GetVector("_BumpRotation").w);
+		// shown again (the sea panel reloads the lake's settings, SeaControllerPTW.ToForm) and another setting changed: the
+		// lake keeps the rotation it was given
+		panel.TipoPropiedadesController_Seleccionada(TipoPropiedadObjeto.Water);
+		Assert.Equal(0.5f, mar._BumpRotation.value);
+		mar._Glossiness.value = mar._Glossiness.value * 0.5f;
+		mar.ToWater();
+		Assert.Equal(0.5f, material.GetVector("_BumpRotation").w);
 	}
 
 	// bezier-point-editing: in the curve editor a preset curve's first segment's dimension clicked: the dimension panel
