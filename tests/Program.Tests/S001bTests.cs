@@ -834,6 +834,27 @@ public class S001bTests
 		Assert.Equal(latitud.ToString(), form.Latitud.text);
 	}
 
+	// sky-weather-panels (the year field): a year typed over the calendar's 29 February that has no such day lands on the
+	// 28th; a cleared year (0) falls back to this year, with no exception logged.
+	[Fact]
+	public void SkyWeatherForm_TypedYearKeepsAValidDate()
+	{
+		var form = FormularioDelClima();
+		form.Calendario.Date = new System.DateTime(2024, 2, 29);
+		Assert.Empty(Game.Excepciones(() =>
+		{
+			form.Año.text = "2023";
+			form.SetAñoCalendario();
+		}));
+		Assert.Equal(new System.DateTime(2023, 2, 28), form.Calendario.Date);
+		Assert.Empty(Game.Excepciones(() =>
+		{
+			form.Año.text = "0";
+			form.SetAñoCalendario();
+		}));
+		Assert.Equal(System.DateTime.Today.Year, form.Calendario.Date.Year);
+	}
+
 	// The time and climate form shown: the editor's properties form, shown, hands its scene references to the forms inside it
 	// (its Awake, HelperCache.ReferenciasExternas): the climate form's colour picker and expand container.
 	static TiempoYClimaController FormularioDelClima()
