@@ -90,6 +90,24 @@ public class S002to009Tests
 		Assert.True(mg.TiempoJugado > t0 + 0.9f);
 	}
 
+	// minigame-teams-panel: three teams added, the first removed with its row's remove button, then one more added: the new
+	// team takes an id (and so a "Team N" name) no other team has.
+	[Fact]
+	public void EquipoNuevoTrasQuitarUnoTieneSuPropioID()
+	{
+		var metaverso = Entrar();
+		var mg = AbrirMinijuegoComoAnfitrion(metaverso);
+		var equipos = metaverso.MinijuegoController.TeamsPanel;
+		equipos.AddTeam_Click();
+		equipos.AddTeam_Click();
+		equipos.AddTeam_Click();
+		equipos.TeamsItems[0].RemoveTeam_click();
+		equipos.AddTeam_Click();
+		Assert.Equal(3, mg.Equipos.Count);
+		Assert.Equal(3, mg.Equipos.Select(e => e.IDEquipo).Distinct().Count());
+		Assert.Equal(3, equipos.TeamsItems.Select(t => t.Nombre.text).Distinct().Count());
+	}
+
 	// minigame-winner-screen: a match of 1 s with my team's points; at its end the host's winner screen shows the ring
 	// chart of the normalized team scores, then my avatar as the champion in front of the FX camera; the game played is
 	// posted to the server. Exit (the creator's) closes the minigame.
