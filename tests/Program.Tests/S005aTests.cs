@@ -681,6 +681,14 @@ public class S005aTests
 		v.Dibujar();
 		Assert.Equal(v.waveformColor, v.texture.GetPixel(10, 75));
 		Assert.Equal(v.backgroundColor, v.texture.GetPixel(10, 10));
+		// a stereo clip is plotted whole: its second half (amplitude -0.5, row 25) lands on the right
+		var estereo = AudioClip.Create("onda2", 1000, 2, 44100, false);
+		var muestras2 = new float[2000];
+		for (int i = 0; i < muestras2.Length; i++) muestras2[i] = i < 1000 ? 0.5f : -0.5f;
+		estereo.SetData(muestras2, 0);
+		v.MusicPlayer.clip = estereo;
+		v.Dibujar();
+		Assert.Equal(v.waveformColor, v.texture.GetPixel(400, 25));
 	}
 
 	// mesh-undo-redo: a snapshot taken before an edit brings the mesh back on Undo, and Redo
