@@ -220,6 +220,23 @@ public class Canvas2DTests
 		Cerrar(editor);
 	}
 
+	// canvas2d-six: a text taken out of its button (as the layers tree does on a drop to the root) has no parent left.
+	[Fact]
+	public void SixPage_ChildTakenOutOfItsParent()
+	{
+		var editor = Editor2D();
+		editor.AddBoton_Click();
+		var boton = Canvas2DSIX.Assets2DSIX.Last();
+		editor.AddTexto_Click();
+		var texto = Canvas2DSIX.Assets2DSIX.Last();
+		boton.AddHijo(texto);
+		texto.PadreAsset = null;
+		Assert.Null(texto.PadreAsset);
+		Assert.Empty(boton.Hijos);
+		Assert.Null(texto.RectAsset2D.Padre);
+		Cerrar(editor);
+	}
+
 	// six2d-editor: the element clicked on the page is the editor's selection; "clone" makes a copy (selected then) and
 	// "delete" deletes the selected copy, the original staying.
 	[Fact]
