@@ -1143,8 +1143,8 @@ public class AvatarReyesPropiedad_ControllerAsset_PropiedadesFormulario : Propie
         D.feet = feet.Value;
         D.tie = Tie.Value;
         D.jacket = jacket.Value;
-        //BOWTIE
-        D.MATBowtie_Index = MATTie_Index.Value;
+        //TIEINDEX
+        D.MATTie_Index = MATTie_Index.Value;
         //HAIR
         D.MAThair_Index = MAThair_Index.Value;
         //GLASSES
@@ -1152,7 +1152,10 @@ public class AvatarReyesPropiedad_ControllerAsset_PropiedadesFormulario : Propie
         //TSHIRT
         D.MATTshirt_Index = MATTshirt_Index.Value;
         //HAT
-        D.hatactive = HatActive.isOn;
+        if (D.Tipo == TipoAvatarReyes.Boy || D.Tipo == TipoAvatarReyes.Girl)
+        {
+            D.hatactive = HatActive.isOn;
+        }
 
         //LEGS
         D.MATLegs_Index = MATLegs_Index.Value;
