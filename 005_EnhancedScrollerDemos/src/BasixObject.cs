@@ -438,9 +438,10 @@ public class BasixObject : MonoBehaviour
       {
          if (ClaseBasix.ExisteEvento(TipoEventoBasix.OnTimer))
          {
+            CancelInvoke(nameof(OnTimer));
             Single Time = ClaseBasix.DameTiempoEntreEjecuciones_del_Evento(TipoEventoBasix.OnTimer);
-            // Unlike ReinitClase, this does not cancel an existing timer or fire immediately, so
-            // the first run happens after one full period.
+            // Unlike ReinitClase, this does not fire immediately, so the first run happens after
+            // one full period.
             InvokeRepeating(nameof(OnTimer), Time
                               ,Time);
          }
