@@ -119,9 +119,11 @@ public struct FacePTW
         // The index is looked up again because removing the incoming edge can shift positions in
         // the list.
         if (IndexinicioAvalidar != -1)
+        {
             IndexinicioAvalidar = lista.IndexOf(InicialAvalidar);
-        lista[IndexinicioAvalidar] = Arreglado;
-        Edges = lista.ToArray();
+            lista[IndexinicioAvalidar] = Arreglado;
+            Edges = lista.ToArray();
+        }
 
     }
 }
