@@ -132,9 +132,9 @@ public class BloomPosprocessStackPTW
         }
         else
         {
-            // When disabled, this same instance is returned rather than a copy, so changing the
-            // result changes this object.
-            toReturn = this;
+            // When disabled, the disabled source instance (this, or To at the end) is returned
+            // rather than a copy, so changing the result changes that object.
+            toReturn = PorcentajeSUBsegmento != 1 ? this : To;
         }
 
         return toReturn;

@@ -74,8 +74,8 @@ public class DirtyPTW
         }
         else
         {
-            // When disabled, this same instance is returned, not a copy.
-            k = this;
+            // When disabled, the key whose flag was taken is returned as is, not a copy.
+            k = PorcentajeSUBsegmento != 1 ? this : To;
         }
 
         return k;
