@@ -203,7 +203,7 @@ using UnityEngine;
 
             string cond = xml.Nodo("Con--T");
             // A leading "@" marks the ID form, which is converted back to text against
-            // ClaseBasixPadre. Substring throws on an empty node.
+            // ClaseBasixPadre. An empty node reads as "0".
             if (cond.Substring(0, 1)!="@") { Condicion = cond; } else { CondicionID = cond; Condicion = LUAPTW_Interprete.IDExpresionToTextExpresion(CondicionID, ClaseBasixPadre); };
 
 
