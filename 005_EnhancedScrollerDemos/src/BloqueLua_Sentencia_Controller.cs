@@ -60,6 +60,12 @@ public class BloqueLUA_Sentencia_Controller : BloqueLUA_Controller
     public void CrearSentenciaITEM(TipoSentencia Tipo)
     {
         _TipoSentencia = Tipo;
+        // Only the inner controller this block placed in its grid is removed, never a template.
+        if (SentenciaController && SentenciaController.transform.parent == DameTransformGrid())
+        {
+            Destroy(SentenciaController.gameObject);
+            SentenciaController = null;
+        }
         // Break and Return have nothing to check, so their cases hide the check button again.
         Check.gameObject.SetActive(true);
 
