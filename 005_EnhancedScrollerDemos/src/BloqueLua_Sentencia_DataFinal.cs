@@ -224,6 +224,8 @@ public class BloqueLua_Sentencia_DataFinal : BloqueLuaData_Final
 
             case TipoSentencia.PlaySound: return new Sentencia_PlaySound_Data();
             case TipoSentencia.SentenciaEscrita: return new Sentencia_Escrita_Data();
+            case TipoSentencia.Break: return new Sentencia_Break_Data();
+            case TipoSentencia.Return: return new Sentencia_Return_Data();
         }
         return new SentenciaData(); //por defecto
     }
