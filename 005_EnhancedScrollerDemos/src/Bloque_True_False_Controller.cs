@@ -149,7 +149,7 @@ using UnityEngine.UI;
             // Dropping the parent if block into one of its own branches is rejected after the drag
             // ends.
             if (LUAPTW_Interprete.BloqueDragging!=null) { LUAPTW_Interprete.BloqueDragging.EndDrag(); if (LUAPTW_Interprete.BloqueDragging == BloqueLUA_IF) return; }
-
+            if (LUAPTW_Interprete.BloqueDragging==null) return;
 
             if (LUAPTW_Interprete.BloqueDragging.BloqueControllerPadre==null)
             {

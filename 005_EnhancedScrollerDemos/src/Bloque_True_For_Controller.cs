@@ -140,6 +140,7 @@ public class Bloque_True_For_Controller : BloqueLUA_Controller
             if (LUAPTW_Interprete.BloqueDragging == BloqueLUA_For) { return; }
                     
         }
+        if (LUAPTW_Interprete.BloqueDragging == null) { return; }
         if (LUAPTW_Interprete.BloqueDragging.BloqueControllerPadre == null)
         {
             LUAPTW_Interprete.LuaControllers.LuaPTW_EditorController.LUAVisualScript.BloquesLUAControllers.Remove(LUAPTW_Interprete.BloqueDragging);

@@ -181,6 +181,11 @@ public class Bloque_True_Repeat_Controller : BloqueLUA_Controller
 
         
 
+        if (LUAPTW_Interprete.BloqueDragging == null)
+        {
+            return;
+        }
+
         // Borrar el bloque que cae de la lista del LuaVoiceScript si viene del, por decirlo de alguna forma, root.
         if ( LUAPTW_Interprete.BloqueDragging.BloqueControllerPadre == null )
         {
