@@ -162,6 +162,10 @@ public class Bloque_True_Sentencia_Controller : BloqueLUA_Controller
                 return;
             }
         }
+        else
+        {
+            return;
+        }
         if (LUAPTW_Interprete.BloqueDragging.BloqueControllerPadre == null) //es porque estaba en el editor
         {
             LUAPTW_Interprete.LuaControllers.LuaPTW_EditorController.LUAVisualScript.BloquesLUAControllers.Remove(LUAPTW_Interprete.BloqueDragging);
