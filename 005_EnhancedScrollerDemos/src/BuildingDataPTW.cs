@@ -142,8 +142,7 @@ public class BuildingDataPTW
         FacadeLateral1 = _XML.Nodo("FL1", "", "0", true).ToINT();
         FacadeLateralMat2 = _XML.Nodo("FL2", "", "0", true).ToINT();
         RoottopMat = _XML.Nodo("RM", "", "0", true).ToINT();
-        // Both BuildingColor and WindowsBorderColor read the "BC" node, so the two come back from
-        // the same node.
+        // Both read a "BC" node. Nodo reads forward, so WindowsBorderColor gets the second one.
         BuildingColor = _XML.Nodo("BC", "", "0", true).ToINT();
         WindowsBorderColor = _XML.Nodo("BC", "", "0", true).ToINT();
         WindowsGlassColor = _XML.Nodo("GC", "", "0", true).ToINT();
