@@ -21,10 +21,11 @@ public class CDateyGPS : PropiedadObjetoPTW
     public CDateyGPS(PathGameObject Path)
     {
         // Defaults are copied from the current sky's SunMoon, so a new keyframe starts at the
-        // scene's present date and place. longitud is not copied and starts at 0.
+        // scene's present date and place.
         TipoPropiedadObjeto = TipoPropiedadObjeto.CDateyGPS;
         Date = EnviromentPTW.Cielo.SunMoon.Date;
         latitud = EnviromentPTW.Cielo.SunMoon.latitud;
+        longitud = EnviromentPTW.Cielo.SunMoon.longitud;
         TimeZone = EnviromentPTW.Cielo.SunMoon.TimeZone;
         isCustomTimezone = EnviromentPTW.Cielo.SunMoon.isCustomTimezone;
         this.Path = Path;
