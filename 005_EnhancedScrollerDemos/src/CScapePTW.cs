@@ -188,7 +188,6 @@ public class CScapePTW : MonoBehaviour
                 Timing.RunCoroutine(CrearBarriosFromXML());
                 break;
         }
-        MakingUndoRedo = false;
         MakeUndoEvent?.Invoke();
 
     }
@@ -747,8 +746,8 @@ public class CScapePTW : MonoBehaviour
             CityDataPTW CityData = new CityDataPTW(MaterialCalles, MaterialEdificios);
             CityData.FromXML(xml);
             CityData.ToCScapePTW(this);
-            CentrarCiudad();
             CrearCiudad();
+            CentrarCiudad();
             CiudadGenerada?.Invoke();
         }
     }
