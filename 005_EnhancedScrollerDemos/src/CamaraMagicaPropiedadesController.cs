@@ -639,8 +639,9 @@ public class CamaraMagicaPropiedadesController : PropiedadesFormularioController
 
 
         }
-        catch (System.Exception)
+        catch (System.Exception ex)
         {
+            DebugPTW.LogError("Error en ToForm(): " + ex.Message);
         }
 
         Cargando = false;
