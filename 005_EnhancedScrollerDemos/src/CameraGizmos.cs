@@ -173,15 +173,18 @@ public class CameraGizmos : MonoBehaviour
 
 	private void LateUpdate()
 	{
-		// Drawing reads both Vcam.LookAt and Vcam.Follow.
+		// The follow line and its label are drawn only when a follow target is set.
 		if (_showGizmos && !Vcam.LookAt.IsNull())
 		{
 			// The box marks the look-at point with the tracker offset applied, the same point
 			// DrawGizmos draws its sight line to.
 			IMDraw.Box3D(Vcam.LookAt.position + Vcam.TrackerOffsetOriented, new Vector3(0.15f, 0.15f, 0.15f), Color.magenta, 0f);
-			IMDraw.Line3D(Vcam.Follow.position, camTransform.position, Color.red, 0f);
-			// Each label sits halfway along its line.
-			IMDraw.TextMesh((Vcam.Follow.position + camTransform.position) * 0.5f, Quaternion.LookRotation(camTransform.forward, Vector3.Cross(camTransform.position, Vcam.Follow.position)), 2.5f, Color.red, "Following");
+			if (!Vcam.Follow.IsNull())
+			{
+				IMDraw.Line3D(Vcam.Follow.position, camTransform.position, Color.red, 0f);
+				// Each label sits halfway along its line.
+				IMDraw.TextMesh((Vcam.Follow.position + camTransform.position) * 0.5f, Quaternion.LookRotation(camTransform.forward, Vector3.Cross(camTransform.position, Vcam.Follow.position)), 2.5f, Color.red, "Following");
+			}
 			IMDraw.TextMesh((Vcam.LookAt.position + camTransform.position) * 0.5f, Quaternion.LookRotation(camTransform.forward, Vector3.Cross(camTransform.position, Vcam.LookAt.position)), 2.5f, Color.magenta, "Look At");
 		}
 	}
