@@ -17,9 +17,9 @@ public class CameraLogoController : MonoBehaviour
         for (int i=0;i<EFC.Length;i++)
         {
             if (EFC[i] != (MonoBehaviour)this) Efectos.Add(EFC[i]);
-            if (EFC[i].enabled)
+            if (EFC[i] != (MonoBehaviour)this && EFC[i].enabled)
             {
-                EfectoActivo = i;
+                EfectoActivo = Efectos.Count - 1;
             }
         }
 
