@@ -230,7 +230,10 @@ public class Canvas2DSIX : Canvas2DController
 		Asset2D Asset = new Asset2D();
 		Asset.Init(base.AddAsset2D(Tipo, nombre));
 		Asset.Nombre = nombre;
-		Asset.RectAsset2D.Seleccionar();
+		if (Seleccionar)
+		{
+			Asset.RectAsset2D.Seleccionar();
+		}
 		Assets2DSIX.Add(Asset);
 		return Asset;
 	}
