@@ -21,7 +21,7 @@ public class CargarAssets : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (Enviroment1 != null && Enviroment1.Finalizado() )
+        if (Enviroment1 != null && !cargado && Enviroment1.Finalizado() )
         {
             if(Enviroment1.assetBundle!=null)
                ObjectPTW.Instantiate(Enviroment1.assetBundle.mainAsset);
