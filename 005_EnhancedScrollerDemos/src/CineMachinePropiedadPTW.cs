@@ -93,8 +93,8 @@ public class CineMachinePropiedadPTW : PropiedadObjetoPTW
         ModeFollow = (CinemachineTransposer.TransposerOffsetType)XMLSave.Nodo("MF", "", "0", true).ToINT();
         FollowOffset = XMLSave.Nodo("FOS", "", "0", true).toVector3();
         AlwaysTrySeeObject = XMLSave.Nodo("ASO", "", "0", true).toBool();
-        // Damping is written to XML as DAMP but never read here; after a load it is always zero.
-        Damping = Vector3.zero;
+        // Damping is written to XML as DAMP and read back here.
+        Damping = XMLSave.Nodo("DAMP", "", "0", true).toVector3();
 
         NoiseEnabled = XMLSave.Nodo("NE", "", "0", true).toBool();
         efectoNoise = XMLSave.Nodo("EN", "", "0", true).ToINT();
