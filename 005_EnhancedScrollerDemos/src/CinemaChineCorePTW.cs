@@ -37,10 +37,11 @@ public class CinemaChineCorePTW : MonoBehaviour
             }
 
 
+            Brain.m_DefaultBlend.m_Time = duracionTransicionCamaras;
             vCam.SetPriority(1);
             _CamaraActiva = vCam;
 
-            // Only a blend that already exists at this call gets the new duration.
+            // A blend that already exists at this call also gets the new duration.
             if (Brain.ActiveBlend != null)
             {
                 Brain.ActiveBlend.Duration = duracionTransicionCamaras;

@@ -10,6 +10,8 @@ namespace Cinemachine
         public bool ActualizarPosicionCamaraPrincipaloSecundaria;
         public bool SoloShakingCamara;
         private MonoBehaviour cameraPTW;
+        /// <summary>The blend used between cameras; its time is kept, as cuts are instant here.</summary>
+        public CinemachineBlendDefinition m_DefaultBlend;
 
         public Camera OutputCamera { get { return GetComponent<Camera>(); } }
 
@@ -38,6 +40,11 @@ namespace Cinemachine
         {
             cameraPTW = camera;
         }
+    }
+
+    public struct CinemachineBlendDefinition
+    {
+        public float m_Time;
     }
 
     public class CinemachineBlend
