@@ -245,7 +245,7 @@ public class CinemachinePTW : MonoBehaviour {
                 VCam.m_LookAt = helperPTW.CineMachineCorePTW.LookAtFollowNulo;
             }
             if (VCam.m_LookAt != null) {
-                LookAtKeyNaranja.position = VCam.m_LookAt.position + TrackerOffset;
+                LookAtKeyNaranja.position = VCam.m_LookAt.position + TrackerOffsetOriented;
                 // The handle is only revealed while this camera's own asset is selected.
                 if (Asset != null && Asset.DrawPoligonPTW_Controller.Seleccionado) {
                     LookAtKeyNaranja.Visible(true);
