@@ -254,9 +254,9 @@ public class CintaMain : MonoBehaviour
             // --- 1. Añadir al inventario ---
             Inventario.AssetInventario AssetInventario = helperPTW.CintaMain.Inventario.AddAssetInventario(XMLAssetDB);
 
-            // Only bundles whose mm is 0 are built from the XML here. Any other value, or a null
-            // inventario entry, goes to the store path below, and that path dereferences
-            // AssetInventario.
+            // Only bundles whose mm is 0 are built from the XML here. Any other value goes to the
+            // store path below, which dereferences AssetInventario, so a null inventario entry
+            // loads nothing.
             if (AssetInventario != null && AssetInventario.AssetDB.Bundle.mm == 0)
             {
                 yield return Timing.WaitForOneFrame;
@@ -348,9 +348,13 @@ public class CintaMain : MonoBehaviour
                 helperPTW.escenaMM.InstanciandoAssetsProgreso = 1f;
                 yield return Timing.WaitForOneFrame;
 
-                // Assets is used here without a null or empty check. If CargarListaLinealAssest
-                // returns null or an empty list, this line throws and the finally block still
-                // clears InstanciandoAsset.
+                // If CargarListaLinealAssest returns null or an empty list, nothing is instanced
+                // and the finally block still clears InstanciandoAsset.
+                if (Assets == null || Assets.Count == 0)
+                {
+                    DebugPTW.LogError("Asset Null: " + SinDatosAsociacionPadreHijo.XML?.ToString());
+                    yield break;
+                }
                 Assets[0].XMLAssetDB = XMLAssetDB;
                 helperPTW.AssetInstanciado = Assets[0];
 
@@ -374,7 +378,7 @@ public class CintaMain : MonoBehaviour
                 EscenaMM.InstanciandoAsset = false;
 
             }
-            else
+            else if (AssetInventario != null)
             {
                 CoroutineHandle CH = Timing.RunCoroutine(CargarAssetMMFromAssetStore(AssetInventario, Progreso, Progreso3, Progreso2));
                 yield return Timing.WaitUntilDone(CH);
