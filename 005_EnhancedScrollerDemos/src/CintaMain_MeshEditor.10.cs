@@ -82,8 +82,11 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                 // Keeps popping while entries belong to the same frame. The first entry from an
                 // older frame is pushed back so it stays undoable. An invalid entry ends the loop
                 // without being pushed back.
-                bool repetir = false;
-                undoMesh = Undo.Pop();
+                bool repetir = Undo.Count == 0;
+                if (!repetir)
+                {
+                    undoMesh = Undo.Pop();
+                }
                 while (!repetir)
                 {
                     if (undoMesh.isValid)
@@ -95,7 +98,14 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                             ObjetosSeleccionarDespues.Add(undoMesh.Objeto);
                             undoMesh.Undo();
 
-                            undoMesh = Undo.Pop();
+                            if (Undo.Count == 0)
+                            {
+                                repetir = true;
+                            }
+                            else
+                            {
+                                undoMesh = Undo.Pop();
+                            }
                         }
                         else
                         {
@@ -863,7 +873,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
             {
                 if (!SeleccionadoAlingObjectA)
                 {
-                    if (EjecutarAling)
+                    if (EjecutarAling && ObjetoController0 != null)
                     {
                         SeleccionadoAlingObjectA = true;
                         AddLog("Step 2/2: Select Next vertex.");
@@ -916,7 +926,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         {
             if (!SeleccionadoAlingObjectA)
             {
-                if (EjecutarAling)
+                if (EjecutarAling && ObjetoController0 != null)
                 {
                     SeleccionadoAlingObjectA = true;
                     AddLog("Step 2/2: Select Next vertex. ");
