@@ -42,6 +42,13 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
             ObjetosCount = CarasSeleccionadas.Count;
             for (int i = 0; i < ObjetosCount; i++)
             {
+                // Each parent object is processed only once, for its first face in the list.
+                bool PadreYaProcesado = false;
+                for (int k = 0; k < i; k++)
+                {
+                    if (CarasSeleccionadas[k].Padre == CarasSeleccionadas[i].Padre) PadreYaProcesado = true;
+                }
+                if (PadreYaProcesado) continue;
                 // The inner count comes from the parent object's face list. Each entry is resolved
                 // to its controller, mesh and vertex index before it is added.
                 int VertexsCount = CarasSeleccionadas[i].Padre.CarasSeleccionadas.Count;
@@ -254,7 +261,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
             {
                 // When the raycast misses, the click still advances the steps using the last valid
                 // hover data.
-                if ((EjecutarAling) && (SeleccionadoRotationVertexB == false))
+                if ((EjecutarAling) && (SeleccionadoAlingObjectA == true) && (SeleccionadoRotationVertexB == false))
                 {
                     SeleccionadoRotationVertexB = true;
                     VerticeB = new CotaverticeData(MeshBuscada, VerticeIndex, ObjetoController0.Padre.AssetMesh, indexmesh, ObjetoController0.gameObject, TipoCotaPTW.Angulo);
@@ -492,7 +499,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
             }
             else
             {
-                if ((EjecutarAling) && (SeleccionadoRotationVertexB == false))
+                if ((EjecutarAling) && (SeleccionadoAlingObjectA == true) && (SeleccionadoRotationVertexB == false))
                 {
                     SeleccionadoRotationVertexB = true;
                     AddLog("Step 3/3: Select the rotation Angle");
@@ -683,8 +690,10 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         // Law of cosines on the triangle with the angle at A: a² = b² + c² − 2bc·cos(A), so cos(A)
         // = (BC² − AC² − AB²) / (−2·AC·AB). For example, with AB = 3, AC = 4 and BC = 5, cos(A) =
         // (25 − 16 − 9) / −24 = 0, which gives 90 degrees. The result is converted from radians to
-        // degrees. If A coincides with B or C, the divisor is zero.
-        double angle = System.Math.Acos((double)(((DistanceBC * DistanceBC) - (DistanceAC * DistanceAC) - (DistanceAB * DistanceAB)) / (-2f * DistanceAC * DistanceAB))) * (180.0 / System.Math.PI);
+        // degrees. If A coincides with B or C, the divisor is zero and the angle is taken as 0.
+        double cosA = (double)(((DistanceBC * DistanceBC) - (DistanceAC * DistanceAC) - (DistanceAB * DistanceAB)) / (-2f * DistanceAC * DistanceAB));
+        if (double.IsNaN(cosA)) cosA = 1.0;
+        double angle = System.Math.Acos(System.Math.Max(-1.0, System.Math.Min(1.0, cosA))) * (180.0 / System.Math.PI);
         // This consumes the click that confirmed C, so the same mouse press does not start a new
         // selection after the rotate mode is switched off.
         OnMouseClickNextCancel = true;

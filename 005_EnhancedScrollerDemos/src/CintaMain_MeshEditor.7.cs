@@ -634,8 +634,10 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
 
             // Law of cosines for the angle at PV1: cos A = (Len1² − Len0² − Len²) / (−2·Len0·Len).
             // For Len = 3, Len0 = 4, Len1 = 5 this gives (25 − 16 − 9) / −24 = 0, so 90º. Equal
-            // points give a zero length and a division by zero.
-            AnguloOut = ((float)(System.Math.Acos(((Len1 * Len1) - (Len0 * Len0) - (Len * Len)) / (-2 * Len0 * Len)) * (180 / Mathf.PI)));
+            // points give a zero length and a division by zero; the angle is then taken as 0.
+            double cosA = ((Len1 * Len1) - (Len0 * Len0) - (Len * Len)) / (-2 * Len0 * Len);
+            if (double.IsNaN(cosA)) cosA = 1.0;
+            AnguloOut = ((float)(System.Math.Acos(System.Math.Max(-1.0, System.Math.Min(1.0, cosA))) * (180 / Mathf.PI)));
 
             PortaAngulos.GradosAngulo.text = AnguloOut.ToString("0") + "º";
         }
