@@ -676,9 +676,11 @@ public partial class CintaMain_MeshEditor : UnityEngine.MonoBehaviour
         }
 
         UnityEngine.RaycastHit hit;
-        // Only the ground layer is hit. On a miss, hit.point stays at its default and that point
-        // is what gets added.
-        UnityEngine.Physics.Raycast(ray, out hit, UnityEngine.Mathf.Infinity, LayersPTW.LayerMaskSuelo);
+        // Only the ground layer is hit. On a miss, no vertex is added.
+        if (!UnityEngine.Physics.Raycast(ray, out hit, UnityEngine.Mathf.Infinity, LayersPTW.LayerMaskSuelo))
+        {
+            return;
+        }
         // Alt plus a left click alone adds a vertex to the polygon being drawn; adding Control
         // snaps it to 0.1 units, so 1.237 becomes 1.2.
         if (InputPTW.Alt && InputPTW.GetMouseButtonDown(0)
