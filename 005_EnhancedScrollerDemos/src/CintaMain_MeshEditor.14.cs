@@ -349,16 +349,16 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                 int count = AssetItemNuevo.MaterialesItemsData.Count;
                 for (int i = 0; i < count; i++)
                 {
-                    // MaterialsName[0] is read, so this needs at least one material name. Trigger
+                    // An empty material name list is treated as a non-trigger mesh. Trigger
                     // meshes keep their own material and are not given the asset's materials.
-                    if (MRTemp != null && mesh.MaterialsName[0] != "TriggerMaterial")
+                    if (MRTemp != null && (mesh.MaterialsName.Length == 0 || mesh.MaterialsName[0] != "TriggerMaterial"))
                     {
                         AssetItemNuevo.MR = MRTemp;
                         Material MaterialEconTemp_ = helperPTW.MaterialesyShaders.DameMaterial(AssetItemNuevo.MaterialesItemsData[i].MaterialData.Name);
                         AssetItemNuevo.MaterialesItemsData[i].MaterialTMP = MaterialEconTemp_;
                     }
                 }
-                if (MRTemp != null && mesh.MaterialsName[0] != "TriggerMaterial")
+                if (MRTemp != null && (mesh.MaterialsName.Length == 0 || mesh.MaterialsName[0] != "TriggerMaterial"))
                 {
                     MRTemp.sharedMaterials = AssetItemNuevo.sharedMaterials;
                 }
