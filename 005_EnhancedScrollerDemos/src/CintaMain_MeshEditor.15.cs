@@ -487,6 +487,10 @@ public partial class CintaMain_MeshEditor
     /// </summary>
     public void RoadGenerator_Click()
     {
+        if (BezierManager.Activo == true)
+        {
+            return;
+        }
         TipodeAction = TipodeAction.DrawRoad;
         ObligarGizmoTo(null);
         DrawPoligonPTW_Controller RoadController = ObjectPTW.Instantiate(poligonoVerticesGameobjectITEM.gameObject, poligonoVerticesGameobjectITEM.transform.parent).GetComponentInChildren<DrawPoligonPTW_Controller>(true);
