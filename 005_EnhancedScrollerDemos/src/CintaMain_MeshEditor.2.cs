@@ -421,8 +421,8 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                 try
                 {
                     string[] xy = puntos[i].Split(",".ToCharArray());
-                    Vector3 punto = new Vector3(float.Parse(xy[0]),
-                                            float.Parse(xy[1]), 0);
+                    Vector3 punto = new Vector3(float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture),
+                                            float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture), 0);
                     // SVG units are scaled by 0.01 and 2D y is mapped to -z on the ground plane,
                     // so the point (100, 50) becomes (1, 0, -0.5).
                     punto = punto * .01f;
