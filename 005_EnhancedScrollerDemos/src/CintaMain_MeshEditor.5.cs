@@ -206,6 +206,10 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
 
                 EditorGizmoSystem.ActiveGizmoTypeChanged += EditorGizmoSystem_ActiveGizmoTypeChanged;
 
+                //combobox
+                ComboboxSnap.OnSelect.RemoveListener(ComboBoxSelect);
+                ComboboxSnap.OnSelect.AddListener(ComboBoxSelect);
+
 
                 EventosRegistrados = true;
             }
