@@ -4,6 +4,7 @@ using RTEditor_V12;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using static HelperCache;
@@ -879,10 +880,10 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
             normal.y += (a.z - b.z) * (a.x + b.x);
             normal.z += (a.x - b.x) * (a.y + b.y);
 
-            // The loop stops after i = 3, so only the edges from the first five points count; for
+            // The loop stops after the closing edge, so every edge counts; for
             // a square (0,0,0),(1,0,0),(1,0,1),(0,0,1) the sum is (0,-2,0), normalized to
             // (0,-1,0).
-            if (i > 2)
+            if (i >= vertices.Length - 1)
             {
                 break;
             }
@@ -1048,8 +1049,8 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
 
     private void ComboBoxSelect(int v1, string v2)
     {
-        // float.Parse uses the current culture and throws on text that is not a number.
-        SnapFloat = float.Parse(v2);
+        // float.Parse uses the invariant culture and throws on text that is not a number.
+        SnapFloat = float.Parse(v2, CultureInfo.InvariantCulture);
     }
 
     public void RefreshLayers()
