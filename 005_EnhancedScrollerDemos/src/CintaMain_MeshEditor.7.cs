@@ -342,7 +342,8 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                 {
                     // Objects that cannot scale still start the drag, and the user is warned.
                     Objetos[i].DragScale_Start();
-                    gizmo.IsGameObjectMasked(Objetos[i].Objeto);
+                    if (!gizmo.IsGameObjectMasked(Objetos[i].Objeto))
+                        gizmo.MaskObject(Objetos[i].Objeto);
 
                     AddLog("No se puede Escalar este objeto", TipodeLog.Warning);
                 }
