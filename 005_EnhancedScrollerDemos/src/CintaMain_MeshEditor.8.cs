@@ -415,7 +415,7 @@ public partial class CintaMain_MeshEditor
                 // A scaled transform belongs either to a child of a polygon controller or to a
                 // whole-object gizmo that knows its controller; the controller is notified once
                 // per modified entry.
-                var modificado = Modificados[o].Transformada.parent.GetComponent<DrawPoligonPTW_Controller>();
+                var modificado = Modificados[o].Transformada.parent == null ? null : Modificados[o].Transformada.parent.GetComponent<DrawPoligonPTW_Controller>();
 
                 if (modificado != null)
                 {
@@ -480,7 +480,7 @@ public partial class CintaMain_MeshEditor
                 int total = Rotaciones.Count;
                 for (int o = 0; o < total; o++)
                 {
-                    var modificado = Rotaciones[o].Transformada.parent.GetComponent<DrawPoligonPTW_Controller>();
+                    var modificado = Rotaciones[o].Transformada.parent == null ? null : Rotaciones[o].Transformada.parent.GetComponent<DrawPoligonPTW_Controller>();
 
 
                     if (modificado != null)
@@ -795,7 +795,7 @@ public partial class CintaMain_MeshEditor
     {
         for (int i = 0; i < Clonados.Count; i++)
         {
-            Clonados[i].UpdateMeshFromOrigen();
+            if (Clonados[i] != null) Clonados[i].UpdateMeshFromOrigen();
         }
     }
 
