@@ -555,7 +555,7 @@ using UnityEngine.UI;
                         _DrawPoligonPTW_Activo.Seleccionar(ModoSeleccionActiva == HelperCache.TipoModoSeleccion.SeleccionCajaNuevo);
                         // The third argument is false for game folders, so a folder is selected
                         // differently from an ordinary object.
-                        SeleccionarObjetos(true, false, !_DrawPoligonPTW_Activo.AssetMesh.IsGameFolder);
+                        SeleccionarObjetos(true, false, _DrawPoligonPTW_Activo.AssetMesh == null || !_DrawPoligonPTW_Activo.AssetMesh.IsGameFolder);
                     }
                     else 
                     {
