@@ -232,9 +232,8 @@ public struct MeshDesatado
         PTW_XML XML = new PTW_XML();
         XML.CrearNodo("VC", vertexcount, true);
         XML.CrearNodo("N--T", meshname, true);
-        // Reads the ID from PadreOriginal directly, so saving a record loaded from XML with no
-        // parent attached throws.
-        XML.CrearNodo("IDA_O", PadreOriginal.Asset.IDAsset, true);
+        // Uses the live parent's ID when one is attached, otherwise the stored ID.
+        XML.CrearNodo("IDA_O", IDAssetPadreOriginal, true);
         XML.CrearNodo("TGD", (int)TipoGOSeparable,true);
         XML.XML.Append(TransformadaOriginal.ToXML());
         XML.CrearNodo("MON--T", MeshOriginalName, true);
