@@ -363,14 +363,14 @@ public class ControllerAssets : MonoBehaviour
     {
         if (BasixObject)
         {
-            BasixObject.OnCollisionEnter(collision);
+            BasixObject.OnCollisionExit(collision);
         }
     }
     public virtual void OnCollisionStay(Collision collision)
     {
         if (BasixObject)
         {
-            BasixObject.OnCollisionEnter(collision);
+            BasixObject.OnCollisionStay(collision);
         }
     }
     /// <summary>
