@@ -295,40 +295,59 @@ public class ControllerDisolversPTW : MonoBehaviour
 
     }
     /// <summary>
-    /// Only the slot equal to the current count is filled. For example, with 3 objects only slot 3
-    /// is written, so this relies on one call after each Add. Beyond 4, no slot or keyword changes,
-    /// but every object still gets its type.
+    /// Every slot up to the current count is filled and the remaining slots are cleared. Beyond 4,
+    /// only the first four slots are used, but every object still gets its type.
     /// </summary>
     public void UpdateDisolversUnicos() {
         int CountDisolvers = DisolversUnicos.Count;
-        if (CountDisolvers == 1) {
+        if (CountDisolvers >= 1) {
             Controller_Mask_Box.box1 = DisolversUnicos[0];
             Controller_Mask_Cylinder.cylinder1 = DisolversUnicos[0];
             Controller_Mask_Sphere.sphere1 = DisolversUnicos[0];
             Controller_Mask_Plane.plane1 = DisolversUnicos[0];
             UpdateMaskCountKeyword(1);
+        } else {
+            Controller_Mask_Box.box1 = null;
+            Controller_Mask_Cylinder.cylinder1 = null;
+            Controller_Mask_Sphere.sphere1 = null;
+            Controller_Mask_Plane.plane1 = null;
         }
-        if (CountDisolvers == 2) {
+        if (CountDisolvers >= 2) {
             Controller_Mask_Box.box2 = DisolversUnicos[1];
             Controller_Mask_Cylinder.cylinder2 = DisolversUnicos[1];
             Controller_Mask_Sphere.sphere2 = DisolversUnicos[1];
             Controller_Mask_Plane.plane2 = DisolversUnicos[1];
             UpdateMaskCountKeyword(2);
+        } else {
+            Controller_Mask_Box.box2 = null;
+            Controller_Mask_Cylinder.cylinder2 = null;
+            Controller_Mask_Sphere.sphere2 = null;
+            Controller_Mask_Plane.plane2 = null;
         }
-        if (CountDisolvers == 3) {
+        if (CountDisolvers >= 3) {
 
             Controller_Mask_Box.box3 = DisolversUnicos[2];
             Controller_Mask_Cylinder.cylinder3 = DisolversUnicos[2];
             Controller_Mask_Sphere.sphere3 = DisolversUnicos[2];
             Controller_Mask_Plane.plane3 = DisolversUnicos[2];
             UpdateMaskCountKeyword(3);
+        } else {
+            Controller_Mask_Box.box3 = null;
+            Controller_Mask_Cylinder.cylinder3 = null;
+            Controller_Mask_Sphere.sphere3 = null;
+            Controller_Mask_Plane.plane3 = null;
         }
-        if (CountDisolvers == 4) {
+        if (CountDisolvers >= 4) {
             Controller_Mask_Box.box4 = DisolversUnicos[3];
             Controller_Mask_Cylinder.cylinder4 = DisolversUnicos[3];
             Controller_Mask_Sphere.sphere4 = DisolversUnicos[3];
             Controller_Mask_Plane.plane4 = DisolversUnicos[3];
             UpdateMaskCountKeyword(4);
+        } else {
+            Controller_Mask_Box.box4 = null;
+            Controller_Mask_Cylinder.cylinder4 = null;
+            Controller_Mask_Sphere.sphere4 = null;
+            Controller_Mask_Plane.plane4 = null;
         }
         for (int i = 0; i < CountDisolvers; ++i) {
             DisolversUnicos[i].GetComponent<DisolverUnicoController>().Tipo = _TipoDisolver;
