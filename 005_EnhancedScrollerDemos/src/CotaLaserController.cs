@@ -110,13 +110,14 @@ public class CotaLaserController : PropiedadesFormularioController {
             if (Assets != null) {
                 Cargando = true;
                 // The first asset provides the values shown. Each later asset that differs turns
-                // that control undefined. Space is only ever nulled and never set here.
+                // that control undefined.
                 CotaLaser CotaLaserOriginal = (CotaLaser)Assets[0].PathActivo.DameSubKeyActiva(TipoPropiedadObjeto.CotaLaser);
                 X.SetValor(CotaLaserOriginal.X);
                 Y.SetValor(CotaLaserOriginal.Y);
                 Z.SetValor(CotaLaserOriginal.Z);
                 LocalGizmo.SetValor(CotaLaserOriginal.LocalGizmo);
                 OneSize.SetValor(CotaLaserOriginal.OneSize);
+                Space.Value = CotaLaserOriginal.Space;
                 int numAssets = Assets.Length;
                 for (int i = 1; i < numAssets; ++i) {
                     CotaLaser CotaLaser = (CotaLaser)Assets[i].PathActivo.DameSubKeyActiva(TipoPropiedadObjeto.CotaLaser);
