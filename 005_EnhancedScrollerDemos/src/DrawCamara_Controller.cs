@@ -46,6 +46,10 @@ public class DrawCamara_Controller : DrawPoligonPTW_Controller
 
 	public override void RefreshGizmo()
 	{
+		if (LookAtKeyNaranja == null)
+		{
+			return;
+		}
 		LookAtKeyNaranja.Visible(Seleccionado);
 		// The key's position is only refreshed while the camera is selected and not deleted.
 		if (!Seleccionado || Eliminado)
