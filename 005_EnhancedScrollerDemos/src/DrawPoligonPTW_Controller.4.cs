@@ -275,8 +275,8 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
         {
 
             pb_Object asociar = ProBuilder2.Common.pb_ShapeGenerator.CubeGenerator(SizeCube);
-            // v is taken before fromPb_objet and the pivot move, so the offset added below is
-            // applied to the original cube vertices, not to the re-centered ones.
+            // v is read again after the pivot move, so the offset added below is applied to the
+            // re-centered vertices.
             var lOffset = asociar.msh.vertices.Length;
             var v = asociar.msh.vertices;
 
@@ -285,6 +285,8 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
             fromPb_objet(asociar, false, true);
             AsociarPosicionRotacionyEscala();
             RecolocarTransformadadePB_Object(AlingType.button);//Quiero que la pivote se recoloque en el centro de su masa, los vertices mantienen su posición
+            v = m_Mesh.vertices;
+            lOffset = v.Length;
             // The object position is added to each vertex, so the cutting plane's vertices sit at
             // the world position it had right after the pivot move.
             for (int i = 0; i < lOffset; i++)
@@ -747,11 +749,11 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
         {
 
 
-            // PoligonoExtrude is set before the check for at least 3 points, so an outline with 2
-            // or fewer points is still marked as extruded while no object is created for it.
-            AssetMesh.PoligonoExtrude = true;
-
+            // PoligonoExtrude is set after the check for at least 3 points, so an outline with 2
+            // or fewer points is not marked as extruded.
             if (AssetMesh.PoligonDataPTW.Vertices.Count <= 2) return false;
+
+            AssetMesh.PoligonoExtrude = true;
             Objeto = new GameObject();
             MeshRenderer Renderer = Objeto.AddComponent<MeshRenderer>();
             if (CurvaActiva.TipoCurva != TipoCurvaBezier.Rokuro)
