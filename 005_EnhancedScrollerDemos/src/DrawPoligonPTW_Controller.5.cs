@@ -113,17 +113,17 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour {
                 if (esPBObject || esRokuro_o_Boolean) {
                     // The old material name is captured before the list changes, so faces using it
                     // can be switched to the new material.
-                    string MaterialNombreCarasaCambiar = AssetMesh.MaterialesItemsData[SubmeshIndexSeleccionado].MaterialData != null ? AssetMesh.MaterialesItemsData[SubmeshIndexSeleccionado].MaterialData.Name : "";
+                    string MaterialNombreCarasaCambiar = AssetMesh.MaterialesItemsData.Count > 0 && AssetMesh.MaterialesItemsData[SubmeshIndexSeleccionado].MaterialData != null ? AssetMesh.MaterialesItemsData[SubmeshIndexSeleccionado].MaterialData.Name : "";
                     MaterialesMeshPTW MID = new MaterialesMeshPTW(MaterialData);
                     if (AssetMesh.MaterialesItemsData.Count == 0) {
                         AssetMesh.MaterialesItemsData.Add(MID);
                     } else {                        
-                        // If the new material is already in the list, the selected slot is removed
-                        // instead of replaced, and the existing index is recorded for later use.
-                        // If it is not found, the selected slot is overwritten.
+                        // If the new material is already in another slot, the selected slot is
+                        // removed instead of replaced, and the existing index is recorded for later
+                        // use. If it is not found, or is the selected slot, that slot is overwritten.
                         int index = AssetMesh.MaterialesItemsData.FindIndex(q => q.MaterialData.IDMaterial == MID.MaterialData.IDMaterial);
                         
-                        if (index == -1) {
+                        if (index == -1 || index == SubmeshIndexSeleccionado) {
                             AssetMesh.MaterialesItemsData[SubmeshIndexSeleccionado] = MID;
                         } else {
                             AssetMesh.MaterialesItemsData.RemoveAt(SubmeshIndexSeleccionado);
@@ -764,7 +764,9 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour {
         if (MeshfilterCarasSeleccionadas != null) {
             MeshfilterCarasSeleccionadas.gameObject.SetActive(false);
         }
-        AssetMesh.Asset.DragStart();         
+        if (AssetMesh.Asset != null) {
+            AssetMesh.Asset.DragStart();
+        }
         UpdateVerticePivot0();
         BeforeUpdateGravity();
     }
