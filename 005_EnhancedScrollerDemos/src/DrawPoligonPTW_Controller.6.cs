@@ -592,9 +592,9 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour{
                 }
 
                 this.Asset.Paths.FromXML(UndoMesh1.DrawPoligonPTW_ControllerData.PathsXML);
-                // PathCero is read from PathsXML, the same data as Paths, not from the stored
-                // PathCero snapshot.
-                this.Asset.PathCero.FromXML(UndoMesh1.DrawPoligonPTW_ControllerData.PathsXML.ToString(), Asset);
+                // PathCero is read from its own stored PathCero snapshot. A path zero serialises as
+                // an empty string, so FromXML returns false and PathCero is left as it is.
+                this.Asset.PathCero.FromXML(UndoMesh1.DrawPoligonPTW_ControllerData.PathCero.ToString(), Asset);
                 
                 
                 // Transform undo sets the pivot's local position directly and resyncs
@@ -623,7 +623,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour{
                     UndoMesh1.DrawPoligonPTW_ControllerData.RotacionObjectT.ToTransform(this.RotacionObject);
                 }
                 this.Asset.Paths.FromXML(UndoMesh1.DrawPoligonPTW_ControllerData.PathsXML);
-                this.Asset.PathCero.FromXML(UndoMesh1.DrawPoligonPTW_ControllerData.PathsXML.ToString(), Asset);
+                this.Asset.PathCero.FromXML(UndoMesh1.DrawPoligonPTW_ControllerData.PathCero.ToString(), Asset);
                 
                 this.VerticesPivotLocalPosition = UndoMesh1.VerticesPivotLocalPosition;
 
