@@ -240,8 +240,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
     }
 
     /// <summary>
-    /// This adds the disolve handlers with += rather than removing them, so every call leaves one
-    /// more subscription on those two events.
+    /// This removes the handlers that ColliderControllersEvents attached, the disolve ones included.
     /// </summary>
     private void CC_QuitarEventos(ColliderControllerPTW este)
     {
@@ -249,8 +248,8 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
         este.MouseEnter -= new ColliderControllerPTW.MouseEnterExit(CC_MouseEnter);
         este.MouseExit -= new ColliderControllerPTW.MouseEnterExit(CC_MouseExit);
         este.QuitarEventos -= new ColliderControllerPTW.QuitarEventosDelegado(CC_QuitarEventos);
-        este.DameMaterialDisolve += new ColliderControllerPTW.DameMaterialDisolveDelegado(CC_DrawPoligonPTW_Controller_DameMaterialDisolve);
-        este.ActivarDisolver += new ColliderControllerPTW.ActivarDisolveDelegado(CC_DrawPoligonPTW_Controller_ActivarDisolver);
+        este.DameMaterialDisolve -= new ColliderControllerPTW.DameMaterialDisolveDelegado(CC_DrawPoligonPTW_Controller_DameMaterialDisolve);
+        este.ActivarDisolver -= new ColliderControllerPTW.ActivarDisolveDelegado(CC_DrawPoligonPTW_Controller_ActivarDisolver);
     }
     internal void InitVerticePivotRotation()
     {
