@@ -103,7 +103,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
                 if (AssetMesh.Hijos[i].Controller.EsDesatado) { return true; }
                 // Folders check only their direct children. Other objects also look into the
                 // descendants.
-                if (!EsCarpetaGameObject) { sale = AssetMesh.Hijos[i].Controller.AlgunoDesatado; }
+                if (!EsCarpetaGameObject) { sale = sale || AssetMesh.Hijos[i].Controller.AlgunoDesatado; }
             }
             return sale;
         }
@@ -674,7 +674,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
     internal bool BeforeDelete()
     {
         bool elimByme = true;
-        if (!Eliminando)
+        if (!Eliminando && !(Asset.EsCamara && helperPTW.escenaMM.CamarasActivas.Count <= 1))
         {
             Eliminando = true;
             RTEditor_V12.EditorObjectSelection_V12.SobreObjetoRemove(gameObject);
