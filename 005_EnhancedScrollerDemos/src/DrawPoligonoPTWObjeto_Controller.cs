@@ -270,7 +270,8 @@ public class DrawPoligonoPTWObjeto_Controller : MonoBehaviour
         {
             var GO = new GameObject();
             GO.transform.SetParent(gameObject.transform);
-            GO.transform.SetPositionAndRotation(Vector3.zero, Quaternion.identity);
+            GO.transform.localPosition = Vector3.zero;
+            GO.transform.localRotation = Quaternion.identity;
             GO.transform.localScale = Vector3.one;
 
             var render = GO.AddComponent<MeshFilter>();
