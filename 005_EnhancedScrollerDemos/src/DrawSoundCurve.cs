@@ -53,8 +53,8 @@ public class DrawSoundCurve : MonoBehaviour
         Texture2D tex = new Texture2D((int)texSize.x, (int)texSize.y);
         this.GetComponent<RawImage>().texture = tex;
 
-        // Every 10th sample becomes one column, so 24000 values fill the 2400 columns.
-        int s = 10;
+        // Every s-th sample becomes one column, at least every 10th; s grows with the clip so the columns fit the texture width.
+        int s = Mathf.Max(10, Mathf.CeilToInt(data.Length / texSize.x));
         int x = 0;
         for (int n = 0; n < data.Length; n = n + s)
         {
