@@ -20,7 +20,7 @@ public class EnfrenteCamara : MonoBehaviour
         if (Mathf.Round(camara.transform.localEulerAngles.y) != Mathf.Round(transform.localEulerAngles.y))
         {
             int a = 1;
-            if (Euler1.y <= camara.transform.localEulerAngles.y)
+            if (Mathf.DeltaAngle(transform.localEulerAngles.y, camara.transform.localEulerAngles.y) < 0)
             {
                 a = -1;
             }
