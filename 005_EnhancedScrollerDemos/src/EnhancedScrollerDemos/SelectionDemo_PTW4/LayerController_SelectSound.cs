@@ -363,7 +363,7 @@ namespace EnhancedScrollerDemos.SelectionDemo_PTW4
             var index = _data.FindIndex(
             delegate (LayerDataPTW_SelectSound c)
             {
-                return c.AudioClip.Clip == Clip;
+                return c.AudioClip != null && c.AudioClip.Clip == Clip;
             });
 
             if (index != -1)
