@@ -94,15 +94,15 @@ public class Escena
         {
             NodoInicial = Nodo1;
             NodoNuevo = helperPTW.DameKeyNumerica().ToString();
-            // The text "<Nodo>key" is replaced as plain text everywhere it appears, so a key that
-            // begins with another key's digits can also be changed.
-            XML = XML.Replace(NodoInicial, "<" + Nodo + ">" + NodoNuevo);
+            // The text "<Nodo>key<" is replaced as plain text everywhere it appears; the closing
+            // "<" keeps a key from matching the start of a longer key.
+            XML = XML.Replace(NodoInicial + "<", "<" + Nodo + ">" + NodoNuevo + "<");
             if (OtrosNodosParaActualizarConElNuevoValor != null)
             {
                 for (int i = 0; i < OtrosNodosParaActualizarConElNuevoValor.Count; i++)
                 {
                     string NodoBuscado2 = NodoInicial.Replace("<" + Nodo + ">", "<" + OtrosNodosParaActualizarConElNuevoValor[i] + ">");
-                    XML = XML.Replace(NodoBuscado2, "<" + OtrosNodosParaActualizarConElNuevoValor[i] + ">" + NodoNuevo);
+                    XML = XML.Replace(NodoBuscado2 + "<", "<" + OtrosNodosParaActualizarConElNuevoValor[i] + ">" + NodoNuevo + "<");
                 }
             }
         }
