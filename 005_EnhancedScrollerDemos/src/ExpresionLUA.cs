@@ -38,8 +38,9 @@ public class ExpresionLUA
             else
             {
                 SintaxisOK = false;
-                // Invalid text is kept as typed and ValorID is left unchanged.
+                // Invalid text is kept as typed and ValorID follows it.
                 _valor = value;
+                ValorID = LUAPTW_Interprete.TextExpresionToIDExpresion(_valor, ClaseBasixPadre, null);
             }
 
         }
