@@ -80,24 +80,23 @@ public class FXPTW{
 		// The volume is reset first, so any effect left out of the calls below ends in whatever
 		// state Reset leaves it.
 		PostProcesing.Reset();
-		// This overwrites the stored Enabled, so once graphics quality is 0 or main camera filters
-		// are off, the object stays off. A later call will not turn it back on, and a later ToXML
-		// saves it as off.
-		Enabled = Enabled && helperPTW.CalidadGrafica != 0 && helperPTW.AplicarFiltrosaCamaraPrincipal;
+		// The switch applied to the camera is kept in a local, so graphics quality 0 or main camera
+		// filters off turn the effects off without changing the stored Enabled.
+		bool activo = Enabled && helperPTW.CalidadGrafica != 0 && helperPTW.AplicarFiltrosaCamaraPrincipal;
 		
-		Vignetting.ToCamera(Enabled, PostProcesing);
-		Bloom.ToCamera(Enabled, PostProcesing);
-        SSRPTW.ToCamera(Enabled, PostProcesing);
+		Vignetting.ToCamera(activo, PostProcesing);
+		Bloom.ToCamera(activo, PostProcesing);
+        SSRPTW.ToCamera(activo, PostProcesing);
         
-        AmbientOclusionPTW.ToCamera(Enabled, PostProcesing);
-        ColorGrading.ToCamera(Enabled, PostProcesing);
-        AutoExposurePTW.ToCamera(Enabled, PostProcesing);
-        MotionBlurPTW.ToCamera(Enabled,PostProcesing);
-        AntiAlias.ToCamera(Enabled,PostProcesing);
+        AmbientOclusionPTW.ToCamera(activo, PostProcesing);
+        ColorGrading.ToCamera(activo, PostProcesing);
+        AutoExposurePTW.ToCamera(activo, PostProcesing);
+        MotionBlurPTW.ToCamera(activo,PostProcesing);
+        AntiAlias.ToCamera(activo,PostProcesing);
 		
 		// The volume's own switch and its link back to these settings are set last, after every
 		// effect has been written.
-		PostProcesing.Activo = Enabled;
+		PostProcesing.Activo = activo;
 		PostProcesing.FXPTWActivo = this;
 	}
 
@@ -254,9 +253,9 @@ public class SSAOPTW {
 
         }else
         {
-            // When the result is off, this same instance is returned rather than a copy, so a
-            // later change to the result also changes this object.
-            NewParams = this;
+            // When the result is off, the instance whose state was taken (this, or To at the end)
+            // is returned rather than a copy, so a later change to the result also changes it.
+            NewParams = PorcentajeSUBsegmento != 1 ? this : To;
         }
 		return NewParams;
 	}
@@ -774,7 +773,7 @@ public class ColorGradingPTW
             NewParams.Enabled = To.Enabled;
         }
 
-        if (Enabled.ToBool())
+        if (NewParams.Enabled.ToBool())
         {
             NewParams.Temperatura = FloatPTW.Lerp(Temperatura, To.Temperatura, PorcentajeSUBsegmento, TweenType);
             NewParams.Tint = FloatPTW.Lerp(Tint, To.Tint, PorcentajeSUBsegmento, TweenType);
@@ -791,9 +790,8 @@ public class ColorGradingPTW
         }
         else
         {
-            // When this side is off, this same instance is returned, and its Enabled may differ
-            // from the one set just above.
-            NewParams = this;
+            // When the result is off, the key whose flag was taken is returned rather than a copy.
+            NewParams = PorcentajeSUBsegmento != 1 ? this : To;
         }
         return NewParams;
     }
