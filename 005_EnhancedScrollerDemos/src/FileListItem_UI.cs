@@ -417,8 +417,15 @@ public class FileListItem_UI : EnhancedScrollerCellView
             if (this.FilePicker_UI.CancelarCrearMiniaturas == false)
             {
                 // For graphics CrearMiniatura builds nothing and returns false, so
-                // Miniatura.texture can still be null when the size is read below.
+                // Miniatura.texture can still be null, and then the icon is shown instead.
                 CrearMiniatura(Data.Path, Data.Fichero, this.FilePicker_UI.TipoFichero);
+                if (Miniatura.texture == null)
+                {
+                    EsperandoMiniatura = false;
+                    Miniatura.gameObject.SetActive(false);
+                    ImageIcon.gameObject.SetActive(true);
+                    return;
+                }
             }else
             {
                 EsperandoMiniatura = true;
