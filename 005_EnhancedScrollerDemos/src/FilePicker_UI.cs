@@ -257,11 +257,11 @@ public class FilePicker_UI : MonoBehaviour, IEnhancedScrollerDelegate
         SeleccionarDirectorio.SetActive(false);
 
         this.TipoFichero = TipoFichero;
-        this.AvisarA = AvisarA;
         // This overload resets RecuadroRecorte, the crop flag and the profile flag, and sets
         // PropiedadObjetoPTW to null. Mensaje is then replaced after the call, because the
         // overload sets it to "FotoSeleccionada".
         Show(null, 0, new Vector2(1024, 512), false, false);
+        this.AvisarA = AvisarA;
         gameObject.SetActive(true);
         this.Mensaje = Mensaje;
 
@@ -316,6 +316,7 @@ public class FilePicker_UI : MonoBehaviour, IEnhancedScrollerDelegate
         this.RecortarTexturaAntesdeMandar = RecortarTexturaAntesdeMandar;
         Profile_Seleccionando = seleccionarProfile;
         this.PropiedadObjetoPTW = PropiedadObjetoPTW;
+        this.AvisarA = null;
         this.MaterialNumero = MaterialNumero;
         gameObject.SetActive(true);
         gameObject.ZOrder(0);
@@ -785,6 +786,7 @@ public class FilePicker_UI : MonoBehaviour, IEnhancedScrollerDelegate
                 string ndfn = LabelPath.text + Archivo;
 
                 WWW Foto = new WWW("File:///" + WWW.EscapeURL(ndfn, System.Text.Encoding.Default).Replace("+", "%20"));
+                yield return Foto;
 
                 if (Foto.error == "" || Foto.error == null)
                 {
@@ -1176,7 +1178,7 @@ public class FilePicker_UI : MonoBehaviour, IEnhancedScrollerDelegate
             {
 
                 Directory.CreateDirectory(Application.persistentDataPath + this.folder);
-                files = Directory.GetFiles(Application.persistentDataPath, filter);
+                files = Directory.GetFiles(Application.persistentDataPath + this.folder, filter);
 
                 //If removePath is true, lets get rid of the path.
                 if (removePath)
@@ -1559,9 +1561,8 @@ public class FilePicker_UI : MonoBehaviour, IEnhancedScrollerDelegate
             {
 
 
-                // For APPLICATION, Directorios is filled with file names that match the filter,
-                // not with subdirectories.
-                Directorios = Directory.GetFiles(Application.dataPath + this.folder, filter);
+                // For APPLICATION, Directorios is filled with the subdirectories of the folder.
+                Directorios = Directory.GetDirectories(Application.dataPath + this.folder);
 
                 //If removePath is true, lets get rid of the path.
                 if (removePath)
@@ -1575,9 +1576,8 @@ public class FilePicker_UI : MonoBehaviour, IEnhancedScrollerDelegate
             if (dataPath == DATAPATH.PERSISTENT)
             {
                 Directory.CreateDirectory(Application.persistentDataPath + this.folder);
-                // For PERSISTENT, this writes files rather than Directorios, and lists the
-                // persistent root, not the subfolder. Directorios keeps its earlier value.
-                files = Directory.GetFiles(Application.persistentDataPath, filter);
+                // For PERSISTENT, Directorios is filled with the subdirectories of the subfolder.
+                Directorios = Directory.GetDirectories(Application.persistentDataPath + this.folder);
 
                 //If removePath is true, lets get rid of the path.
                 if (removePath)
