@@ -117,9 +117,8 @@ public class FiltrosyLucesPropiedadesController : PropiedadesFormularioControlle
                 SSR.Enabled = SSREnable.isOnPTW;
 	            SSR.MaxDistance = SSR_MaxDistance.value;
                 SSR.DistanceFade = SSR_DistanceFade.value;
-                // Vignette is taken from the distance fade slider, not from SSR_Vignette, so both
-                // values always match after a write.
-                SSR.Vignette = SSR_DistanceFade.value;
+                // Vignette is taken from the SSR vignette slider.
+                SSR.Vignette = SSR_Vignette.value;
                 SSR.WaterReflection = WaterReflection.isOn;
                 SSRTaparTodo.SetActive(!SSR.Enabled.ToBool());
 
@@ -218,9 +217,8 @@ public class FiltrosyLucesPropiedadesController : PropiedadesFormularioControlle
             SSREnable.Value = SSR.Enabled;
             SSR_MaxDistance.value = SSR.MaxDistance;
             SSR_DistanceFade.value = SSR.DistanceFade;
-            // The distance fade slider is written twice, so it ends up showing Vignette, not
-            // DistanceFade.
-            SSR_DistanceFade.value = SSR.Vignette;
+            // The vignette slider shows Vignette.
+            SSR_Vignette.value = SSR.Vignette;
             WaterReflection.isOn= SSR.WaterReflection;
             SSRTaparTodo.SetActive(!SSR.Enabled.ToBool());
 
