@@ -110,13 +110,14 @@ public class Fisica
         XMLReturn.CrearNodo("FreezeRotation"
                 , FreezeRotation
                 , true);
-            // The fields are wrapped in a "Fisica" node appended to the same builder, so the
-            // returned text holds the bare fields followed by the wrapped copy.
-            XMLReturn.CrearNodo("Fisica"
+            // The fields are wrapped in a "Fisica" node built in a separate builder, so the
+            // returned text holds only the wrapped fields.
+            PTW_XML XMLFisica = new PTW_XML();
+            XMLFisica.CrearNodo("Fisica"
         , XMLReturn.XML
         , true);
 
-        return XMLReturn.XML;
+        return XMLFisica.XML;
     }
 
     /// <summary>
