@@ -104,11 +104,15 @@ public class FlotabilidadPropiedadesController : MonoBehaviour {
             {
                 Offset_Y.Esnulo = true;
             }
-            // A mixed buoyancy toggle is left as it was, with no empty state set.
+            // A mixed buoyancy toggle shows as empty, like the other fields.
             if (lisFlotabilidad.Count == 1)
             {
                 Flotabilidad.Value = Key.flotabiliad.Flotabilidad;
 
+            }
+            else
+            {
+                Flotabilidad.Value = TogglePTWValor.Nulo;
             }
         }
     }
