@@ -58,7 +58,7 @@ public class FormularioPropiedadesController : MonoBehaviour
         {
             //si es de distinto tipo, estaria el formulario Activo abierto pillamos ese en consideracion
                 if (FormulariosSiempreActualizar[e] == null || FormulariosSiempreActualizar[e].TipoPropiedad != Tipo)
-                    return true;
+                    break;
         }
 
         if (FormularioActivo == null || FormularioActivo.TipoPropiedad != Tipo)
@@ -113,6 +113,7 @@ public class FormularioPropiedadesController : MonoBehaviour
                 catch (Exception error)
                 {
                     DebugPTW.logError("Error en Inicializando Formulario: " + error.Message);
+                    InicializandoFormulario = false;
                     throw;
                 }
                 InicializandoFormulario = false;
@@ -328,8 +329,13 @@ public class FormularioPropiedadesController : MonoBehaviour
                 FormularioActivo.ToForm();
                 helperPTW.ActualizandoFormulario = false;
             }
-            catch (Exception)
+            catch (Exception error)
             {
+                DebugPTW.logError("Error en Actualizando Formulario: " + error.Message);
+            }
+            finally
+            {
+                helperPTW.ActualizandoFormulario = false;
             }
         }
 
