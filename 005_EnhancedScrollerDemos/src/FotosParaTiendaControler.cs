@@ -34,7 +34,7 @@ public class FotosParaTiendaControler : MonoBehaviour
 
 	void Update()
 	{
-        if (Input.GetKey(KeyCode.LeftAlt) && Input.GetKey(KeyCode.Q))
+        if (Input.GetKey(KeyCode.LeftAlt) && Input.GetKeyDown(KeyCode.Q))
 		{
             // Publishing is accepted only at exactly 1920x1080. Any other screen size shows an
             // error box and captures nothing.
