@@ -43,8 +43,8 @@ public class GPUInstancingObjectPTW
 	}
 
     /// <summary>
-    /// Matrices are gathered fresh on each call, but every object is drawn with the mesh and
-    /// materials of Objects[0]. This needs at least one object, and one material per submesh.
+    /// Matrices are gathered fresh on each call, and every object is drawn with its own mesh and
+    /// materials. This needs one material per submesh.
     /// </summary>
     internal void Draw()
     {
@@ -57,11 +57,15 @@ public class GPUInstancingObjectPTW
 		}
 
 
-		// One instanced draw per submesh, with material i paired with submesh i.
-		ctr = Objects[0].Mesh.subMeshCount;
-		for (int i = 0; i < ctr; i++)
+		// One instanced draw per object and submesh, with material i paired with submesh i.
+		for (int o = 0; o < Objects.Count; o++)
 		{
-			Graphics.DrawMeshInstanced(Objects[0].Mesh, i, Objects[0].Materials[i], Matrices.ToArray());
+			var mesh = Objects[o].Mesh;
+			ctr = mesh.subMeshCount;
+			for (int i = 0; i < ctr; i++)
+			{
+				Graphics.DrawMeshInstanced(mesh, i, Objects[o].Materials[i], new Matrix4x4[] { Matrices[o] });
+			}
 		}
 	}
 
