@@ -342,10 +342,10 @@ public class Treeview_AssetsMeshItemController : ItemTreeViewBase
     private void UpdateToolTips()
     {
 
-        EnabledToModify.GetComponentInChildren<ToolTipBlack>().TextoToolTip=EnabledToModify.isOn?helperPTW.Traducir("Enabled to modify"):helperPTW.Traducir("Disabled to modify");
-        VisibleinSix.GetComponentInChildren<ToolTipBlack>().TextoToolTip=VisibleinSix.isOn?helperPTW.Traducir("Visible in Six3D hierarchy"):helperPTW.Traducir("Hide in Six3D hierarchy");
-        Visible.GetComponentInChildren<ToolTipBlack>().TextoToolTip=Visible.isOn?helperPTW.Traducir("Visible in Scene"):helperPTW.Traducir("Hidden in Scene");
-        Zbrush.GetComponentInChildren<ToolTipBlack>().TextoToolTip=Zbrush.isOn?helperPTW.Traducir("Editable Object"):helperPTW.Traducir("Not editable object");
+        EnabledToModify.GetComponentInChildren<ToolTipBlack>(true).TextoToolTip=EnabledToModify.isOn?helperPTW.Traducir("Enabled to modify"):helperPTW.Traducir("Disabled to modify");
+        VisibleinSix.GetComponentInChildren<ToolTipBlack>(true).TextoToolTip=VisibleinSix.isOn?helperPTW.Traducir("Visible in Six3D hierarchy"):helperPTW.Traducir("Hide in Six3D hierarchy");
+        Visible.GetComponentInChildren<ToolTipBlack>(true).TextoToolTip=Visible.isOn?helperPTW.Traducir("Visible in Scene"):helperPTW.Traducir("Hidden in Scene");
+        Zbrush.GetComponentInChildren<ToolTipBlack>(true).TextoToolTip=Zbrush.isOn?helperPTW.Traducir("Editable Object"):helperPTW.Traducir("Not editable object");
     }
 
     /// <summary>
