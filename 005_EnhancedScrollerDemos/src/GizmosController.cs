@@ -111,7 +111,7 @@ public class GizmosController : MonoBehaviour
                 }
                 else
                 {
-                    Yup = targetPos.y;
+                    Yup = 0;
                 }
                             
                 targetPos = ((new Vector3(targetPos.x, targetPos.y, 0)) + (new Vector3((hit.point.x - Point1.x) * (1 / Rozamiento), Yup, targetPos.z)));
