@@ -28,9 +28,8 @@ public class Grafico2DControler : MonoBehaviour
             touchesOld = new GameObject[touchList.Count];
             touchList.CopyTo(touchesOld);
             touchList.Clear();
-            // The third argument here is maxDistance, not a layer mask. The cast to int passes the
-            // mask value as a distance and tests every layer.
-            if(Physics.Raycast(Camera.ScreenPointToRay(Input.mousePosition), out hit, (int)Default))
+            // The ray has no distance limit and tests only the layers in Default.
+            if(Physics.Raycast(Camera.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, (int)Default))
             {
                 GameObject recipient = hit.transform.gameObject;
                 touchList.Add(recipient);
@@ -75,7 +74,7 @@ public class Grafico2DControler : MonoBehaviour
             touchList.Clear();
             foreach (Touch touch in Input.touches)
             {
-                if (Physics.Raycast(Camera.ScreenPointToRay(touch.position), out hit, (int)Default))
+                if (Physics.Raycast(Camera.ScreenPointToRay(touch.position), out hit, Mathf.Infinity, (int)Default))
                 {
                     GameObject recipient = hit.transform.gameObject;
                     touchList.Add(recipient);
