@@ -123,14 +123,15 @@ namespace Inventario
                         InstanciadoTMP.SetParentRoot();
                 }
                 
+                string IDSonido = InstanciadoTMP != null ? InstanciadoTMP.Asset.AssetDB.IDAssetDB : Asset.AssetDB.IDAssetDB;
                 // With an active type filter, the panel only reports the chosen sound id;
                 // otherwise a new sound element is created and bound to the asset.
                 if (TipoGameObjectActivo != TipoGameObject.NoDefinido)
-                    SonidoSeleccionado?.Invoke(InstanciadoTMP.Asset.AssetDB.IDAssetDB);
+                    SonidoSeleccionado?.Invoke(IDSonido);
                 else
                 {
                     AudioSource_ControllerAsset HLineaSonido = helperPTW.CintaMain_MeshEditor.CrearSoundElement_ClickINT().Asset.DameController<AudioSource_ControllerAsset>();
-                    HLineaSonido.PropiedadActiva.IDAssetDB = InstanciadoTMP.Asset.AssetDB.IDAssetDB;
+                    HLineaSonido.PropiedadActiva.IDAssetDB = IDSonido;
                     HLineaSonido.AplicarTo(HLineaSonido.PropiedadActiva, true);
                     helperPTW.CintaMain_MeshEditor.SeleccionarPropiedad(TipoPropiedadObjeto.AudioSource);
                 }
@@ -415,9 +416,12 @@ namespace Inventario
         public void Buscar_Clear()
         {
             BuscarInput.text = "";
-            int elementos = AssetsInventario.Count;
-            for (int i = 0; i < elementos; i++)            
-                Items[i].Show();            
+            int elementos = TipoGameObjectActivo != TipoGameObject.NoDefinido ? AssetsInventario.FindAll(q => q.TipoGameObject == TipoGameObjectActivo).Count : AssetsInventario.Count;
+            for (int i = 0; i < elementos; i++)
+            {
+                Items[i].Show();
+                Items[i].transform.SetParent(Content);
+            }
             AnchoContent(elementos);
             ScrollBar.value = 1f;
         }
