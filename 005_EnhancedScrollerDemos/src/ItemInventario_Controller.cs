@@ -252,13 +252,14 @@ public class ItemInventario_Controller : MonoBehaviour, IBeginDragHandler, IEven
                     yield return new WaitForEndOfFrame();
                 }
 
-                if (!www.texture.Isnull())
+                Texture2D descargada = www.texture;
+                if (!descargada.Isnull())
                 {
-                    tile.Textura = www.texture;
+                    tile.Textura = descargada;
                     this.Textura = tile.Textura;
 
                     // Saved under the same key, so the next load skips the download.
-                    HelperCache.GuardarTextureenCacheConMiniatura(www.texture, tile.AssetDB.Bundle.IDBundle + "_0.jpg", "",75, true);
+                    HelperCache.GuardarTextureenCacheConMiniatura(descargada, tile.AssetDB.Bundle.IDBundle + "_0.jpg", "",75, true);
                 }
                 else
                 {
