@@ -288,11 +288,11 @@ public class Key:IEquatable<Key>, IComparable<Key>
 		{
 			distancia = Distancia;
 			Tiempo = this.Tiempo;
-			Velocidad = this.Velocidad;
+			Velocidad = _velocidad;
 		}
 	}
 
-	private int FrameCalculoVelocidadTiempoydistancia = 0;
+	private int FrameCalculoVelocidadTiempoydistancia = -1;
 	public float Velocidad
 	{
 		get
@@ -355,7 +355,7 @@ public class Key:IEquatable<Key>, IComparable<Key>
 
 	/// <summary>
 	/// Copies through an XML round trip, so fields not written by ToXML are not copied. A new KeyID
-	/// is then assigned to this key, not to the copy.
+	/// is then assigned to the copy.
 	/// </summary>
 	public Key Clone()
 	{
@@ -363,7 +363,7 @@ public class Key:IEquatable<Key>, IComparable<Key>
 		Copy.FromXML(this.ToXML().ToString());
 
 		Copy.VerticeAnimacion = this.VerticeAnimacion;
-		this.KeyID = helperPTW.DameKeyNumerica();
+		Copy.KeyID = helperPTW.DameKeyNumerica();
 		return Copy;
 	}
 
