@@ -143,9 +143,9 @@ public class KeyFrameNaranjaController : MonoBehaviour
 
                 }
             }
-            else
+            else if (_seleccionado)
             {
-                // With no subscriber, the marker selects itself and activates the gizmo directly.
+                // With no subscriber, a selected marker adds itself and activates the gizmo directly.
                 helperPTW.KeysNaranjasSeleccionadas.AddIfnoExist(this);
                 helperPTW.CintaMain_MeshEditor.SeleccionarObjeto_ActiveGizmo(gameObject, true);
             }
