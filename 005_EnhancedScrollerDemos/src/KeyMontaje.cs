@@ -91,7 +91,7 @@ public class KeyMontaje : IComparable
         // cleared to no fade.
         if (PorcentajeSegmento < -1 ||
             (FadeIn == 0 && FadeOut == 1) ||
-            (FadeIn < PorcentajeSegmento && FadeOut > PorcentajeSegmento))
+            (FadeIn <= PorcentajeSegmento && FadeOut > PorcentajeSegmento))
         {
             helperPTW.CameraFade.Fade(FadeColor, 0);
             return;
@@ -109,11 +109,10 @@ public class KeyMontaje : IComparable
                 }
             }
 
-            if (PorcentajeSegmento <= FadeIn)
+            if (FadeIn > 0 && PorcentajeSegmento <= FadeIn)
             {
                 // Goes from 1 at the cut start to 0 at FadeIn. This line is reached only when
-                // FadeIn is greater than 0, because a zero FadeIn fails the earlier middle-range
-                // check first.
+                // FadeIn is greater than 0.
                 float PorcentajePuntoActual = (FadeIn - PorcentajeSegmento) / FadeIn;
                 helperPTW.CameraFade.Fade(FadeColor, PorcentajePuntoActual);
             }
@@ -137,6 +136,7 @@ public class KeyMontaje : IComparable
         FadeIn = helperPTW.ToFloat(XML.Nodo("FI", "", FadeIn.ToString()));
         FadeOut = helperPTW.ToFloat(XML.Nodo("FO", "", FadeOut.ToString()));
         FadeColor = XML.XMLtoColor(XML.Nodo("FC", "", XML.ColorToXML(FadeColor)));
+        Fade2DToo = helperPTW.buleano(XML.Nodo("F2D", "", Fade2DToo ? "1" : "0"));
         TransitionCamerasTime = XML.Nodo("TCT", "", "0").ToFloat();
         AnimationSpeed = XML.Nodo("AS", "", "1").ToFloat();
     }
