@@ -343,9 +343,8 @@ public static class LUAPTW_Interprete
     internal static string Refactorizar(string expresion, string nombreVariableAntigua, string nombreVariableNueva)
     {
 
-        // The search always restarts from the beginning, passing -1, after each replacement. If
-        // the new name itself matches the old name under this comparison, for example when only
-        // the case changes, the loop never ends.
+        // After each replacement the search resumes past the inserted new name, so a new name
+        // that matches the old one under this comparison is not matched again.
         int pos = expresion.VariableEnExpresionIndexOf(nombreVariableAntigua, -1, StringComparison.CurrentCultureIgnoreCase);
 
         int tamanno = nombreVariableAntigua.Length;
@@ -354,7 +353,7 @@ public static class LUAPTW_Interprete
         {
             expresion = expresion.Substring(0, pos) + nombreVariableNueva + expresion.Substring(pos + tamanno);
 
-            pos = expresion.VariableEnExpresionIndexOf(nombreVariableAntigua, -1,
+            pos = expresion.VariableEnExpresionIndexOf(nombreVariableAntigua, pos + nombreVariableNueva.Length - 1,
                                                        StringComparison.CurrentCultureIgnoreCase);
         }
 
@@ -609,7 +608,7 @@ public static class LUAPTW_Interprete
                 }
             }
 
-            if (LineaCompleta.Length >= caretPosition)
+            if (LineaCompleta.Length >= caretPosition && caretPosition >= pos)
             {
                 parametroseleccionado = ParametroSeleccionadoTrasQuitarFunciones(LineaCompleta.Substring(pos, caretPosition - pos), out ParametrosEscritos);
             }
@@ -1373,7 +1372,7 @@ public static class LUAPTW_Interprete
     {
         if (FuncionesLuaXML == "")
         {
-            FuncionesFromXML(((TextAsset)Resources.Load("Assets/Resources/TextAssets/funciones.xml")).text);
+            FuncionesFromXML(((TextAsset)Resources.Load("TextAssets/funciones")).text);
         }
         else
         {
@@ -1621,8 +1620,7 @@ public static class LUAPTW_Interprete
     }
 
     /// <summary>
-    /// Index 3 has no case here, so a UserData type saved through Typo2DropDown comes back as
-    /// String.
+    /// Converts a DropDown index back to a variable type, mirroring Typo2DropDown.
     /// </summary>
     public static DataType DropDown2Typo(int index)
     {
@@ -1636,6 +1634,9 @@ public static class LUAPTW_Interprete
 
             case 2:
                 return DataType.Boolean;
+
+            case 3: //Objeto BasixObject
+                return DataType.UserData;
 
             default:
                 return DataType.String;
