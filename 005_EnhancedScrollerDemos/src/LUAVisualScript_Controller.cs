@@ -942,6 +942,10 @@ public class LUAVisualScript_Controller : MonoBehaviour
         // and the selection has to be found again by that ID; with no selection 0 is used.
         long IDBloqueSeleccionado = LUAPTW_Interprete.BloqueSeleccionado == null ? 0 : LUAPTW_Interprete.BloqueSeleccionado.BloqueData.BloqueAsignacion.SenteciaID;
 
+        // Each pasted block is inserted after the one pasted before it: the selection stands for
+        // the last pasted block while pasting and gets its own data back afterwards.
+        BloqueLUA_Controller Seleccionado = LUAPTW_Interprete.BloqueSeleccionado;
+        BloqueLuaData DataSeleccionado = Seleccionado == null ? null : Seleccionado._BloqueData;
         while (!PtwXML.EOF)
         {
             BloqueLuaData BLD = new BloqueLuaData();
@@ -950,20 +954,21 @@ public class LUAVisualScript_Controller : MonoBehaviour
             // block it was copied from.
             BLD.BloqueAsignacion.SenteciaID = helperPTW.DameKeyNumerica();
 
-            // With no selection the blocks are appended to the end; otherwise each is inserted
-            // right after the selected block, so several pasted blocks end up in reverse order
-            // behind it.
+            // With no selection the blocks are appended to the end; otherwise each one goes right
+            // after the block pasted before it (the first after the selected block), keeping their order.
             if (LUAPTW_Interprete.BloqueSeleccionado == null)
             {
                 LUAPTW_Interprete.BloquesDataAdd(BLD);
             }
             else
             {
-                BloquesData_Insert(LUAPTW_Interprete.BloqueSeleccionado, BLD);
+                BloquesData_Insert(Seleccionado, BLD);
+                Seleccionado._BloqueData = BLD;
             }
             
             nodoAuxBoLData = PtwXML.NodotoStringBuilder("BoLData", "", "0", true, false, false);
         }
+        if (Seleccionado != null) Seleccionado._BloqueData = DataSeleccionado;
         //Hago un render silencioso
         LUAPTW_Interprete.LuaControllers.LuaPTW_EditorController.ClearScript(true);
         // The syntax check during rendering is switched off for the quiet redraw and switched back
