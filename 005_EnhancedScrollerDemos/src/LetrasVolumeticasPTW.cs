@@ -108,10 +108,10 @@ public class LetrasVolumeticasPTW : PropiedadObjetoPTW
         Spacing = _PTW_XMLEspecifico.Nodo("S", Spacing.ToString(2), "0", true).ToFloat();
 
         OrientationCircular = _PTW_XMLEspecifico.Nodo("OC", OrientationCircular.Bool2Int().ToString(), "0", true).toBool();
-        // Radii are written with two decimals but parsed back as integers, so fractional radii
-        // from interpolation do not survive a save and load round trip.
-        StartRadius = _PTW_XMLEspecifico.Nodo("SR", StartRadius.ToString(2), "0", true).ToINT();
-        CircleRadius = _PTW_XMLEspecifico.Nodo("CR", CircleRadius.ToString(2), "0", true).ToINT();
-        EndRadius = _PTW_XMLEspecifico.Nodo("ER", EndRadius.ToString(2), "0", true).ToINT();
+        // Radii are written with two decimals and parsed back as floats, so fractional radii
+        // from interpolation survive a save and load round trip.
+        StartRadius = _PTW_XMLEspecifico.Nodo("SR", StartRadius.ToString(2), "0", true).ToFloat();
+        CircleRadius = _PTW_XMLEspecifico.Nodo("CR", CircleRadius.ToString(2), "0", true).ToFloat();
+        EndRadius = _PTW_XMLEspecifico.Nodo("ER", EndRadius.ToString(2), "0", true).ToFloat();
     }
 }
