@@ -216,9 +216,9 @@ using PorralCore;
                         helperPTW.Refresh();
                         AssetMM Clone = CreatAssetMM(helperPTW.AssetInstanciado, MeshPTW.Objetos[i]);
                         Clone.gameObject.transform.SetParent(ObjetoInstanciado.Objeto.transform);
-                        this.ObjetoInstanciado.Objeto.transform.localPosition = MeshPTW.Objetos[i].ObjetoLocalPosition;
-                        this.ObjetoInstanciado.Objeto.transform.localEulerAngles = MeshPTW.Objetos[i].ObjetoLocalRotation;
-                        this.ObjetoInstanciado.Objeto.transform.localScale = MeshPTW.Objetos[i].ObjetoLocalScale;
+                        Clone.gameObject.transform.localPosition = MeshPTW.Objetos[i].ObjetoLocalPosition;
+                        Clone.gameObject.transform.localEulerAngles = MeshPTW.Objetos[i].ObjetoLocalRotation;
+                        Clone.gameObject.transform.localScale = MeshPTW.Objetos[i].ObjetoLocalScale;
                         ClonePadre = Clone;
                     }
                     else
@@ -434,6 +434,7 @@ using PorralCore;
                 if (objetoFicheroMesh.IndexMalla < 0
                     || objetoFicheroMesh.PropiedadesAssetMesh.IsGameFolder
                     || objetoFicheroMesh.PropiedadesAssetMesh.EsCarpeta_OLD
+                    || objetoFicheroMesh.IndexMalla >= MeshsMakers.Count
                     //Caso 2
                     || MeshsMakers[objetoFicheroMesh.IndexMalla].TipodeMayaMeshMaker != TipodeMayaMeshMaker.MeshMakerPTWSinMesh
                     || (MeshsMakers[objetoFicheroMesh.IndexMalla].TipodeMayaMeshMaker == TipodeMayaMeshMaker.MeshMakerPTWSinMesh
@@ -783,10 +784,7 @@ using PorralCore;
                {
                    yield return Timing.WaitForOneFrame;
                }
-               else
-               {
-                   BundlesACargar[i] = assetDB;
-                }
+               BundlesACargar[i] = assetDB;
 
             }
 
