@@ -372,9 +372,9 @@ public class LucesPTWController : ControllerAssets
         luzSubkeyPTW.color = LucesPTWMaterial.GetColor(ColorID);
         luzSubkeyPTW.FromLight(Light);
         luzSubkeyPTW.FromProFlare(Proflare);
-        // Here the base is taken from GlobalScale, which UpdatePloflare has already multiplied by
-        // intensity.
-        MultiplicadorScale0 = Proflare.GlobalScale;
+        // Here the base is taken from MultiplicadorScale, as in AplicarTo, so intensity is applied
+        // only once.
+        MultiplicadorScale0 = Proflare.MultiplicadorScale;
         UpdatePloflare(MultiplicadorScale0);
         luzSubkeyPTW.A_Intensity.CopyFrom(A_Intensity);
         luzSubkeyPTW.A_Range.CopyFrom(A_Range);
