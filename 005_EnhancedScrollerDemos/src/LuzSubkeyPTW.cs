@@ -199,13 +199,13 @@ public class LuzSubkeyPTW : PropiedadObjetoPTW
 
               // The interpolator's From is blended between keyframes, and its To follows the
               // intensity just blended. For example, intensity 1→3 at 0.5 gives To = 2.
-              propiedadSalida.A_Intensity = PropiedadFrom.A_Intensity;
+              propiedadSalida.A_Intensity = PropiedadFrom.A_Intensity.Clone();
               propiedadSalida.A_Intensity.From = PropiedadFrom.A_Intensity.From.Lerp(PropiedadTo.A_Intensity.From, PorcentajeSegmento, PropiedadFrom.TweenType);
               // This relies on intensity already being assigned above, so the order of these lines
               // matters.
               propiedadSalida.A_Intensity.To = propiedadSalida.intensity;
              
-              propiedadSalida.A_Range = PropiedadFrom.A_Range;
+              propiedadSalida.A_Range = PropiedadFrom.A_Range.Clone();
               propiedadSalida.A_Range.From = PropiedadFrom.A_Range.From.Lerp(PropiedadTo.A_Range.From, PorcentajeSegmento, PropiedadFrom.TweenType);
               // This uses the range already blended above, so it must stay after that line.
               propiedadSalida.A_Range.To = propiedadSalida.range;
