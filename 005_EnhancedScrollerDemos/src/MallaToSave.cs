@@ -38,7 +38,7 @@ public class MallaToSave
         if (submeshes != otro.submeshes) return false;
         if (!verticesBytes.EsIgual(otro.verticesBytes)) return false;
         if (xmlTotal != otro.xmlTotal) return false;
-        if (xml != otro.xml) return false;
+        if (xml?.ToString() != otro.xml?.ToString()) return false;
         return true;
 
 
