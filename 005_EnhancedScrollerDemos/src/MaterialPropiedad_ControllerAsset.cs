@@ -9,8 +9,8 @@ public class MaterialPropiedad_ControllerAsset : ControllerAssets
     [SerializeField]
     MaterialPropiedad _PropiedadActiva;
     /// <summary>
-    /// Materials are cloned only while the renderers still use shared materials, so the cloned
-    /// asset stops editing the source's materials.
+    /// Materials are cloned only while the renderers use their own materials. In shared mode the
+    /// clone goes on editing the shared materials with the source.
     /// </summary>
     public override void PostClonado()
     {
