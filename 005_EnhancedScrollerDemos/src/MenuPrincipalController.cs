@@ -232,7 +232,7 @@ public class MenuPrincipalController : MonoBehaviour
     private void PreferenciasUsuario_Exit(bool EstabaEditandoEscena)
     {
         HelperCache.EditandoPreferenciasUsuario=false;
-        HelperCache.MiAvatar.EditandoPreferenciasUsuario=true;
+        HelperCache.MiAvatar.EditandoPreferenciasUsuario=false;
         if(EstabaEditandoEscena) {
             helperPTW.CintaMain_MeshEditor.EscapeKey_Click();
         }
