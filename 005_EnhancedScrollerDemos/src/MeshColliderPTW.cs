@@ -53,15 +53,15 @@ public class MeshColliderPTW  {
         if (MC != null) {
             PTW_XML XML = new PTW_XML();
             XML.CrearNodo("IT", MC.isTrigger, true);
-            // MC.material.name is written as MT; FromXML loads it back as a PhysicMaterial by that
+            // MC.sharedMaterial.name is written as MT; FromXML loads it back as a PhysicMaterial by that
             // name.
-            XML.CrearNodo("MT", MC.material.name, true);
+            XML.CrearNodo("MT", MC.sharedMaterial != null ? MC.sharedMaterial.name : "", true);
             XML.CrearNodo("Co", MC.convex, true);
             XML.CrearNodo("SSC", MC.smoothSphereCollisions, true);
-            // The mesh name comes from sharedMesh, else from a Mesh component, else is written
+            // The mesh name comes from sharedMesh, else from a MeshFilter's mesh, else is written
             // empty.
             if (MC.sharedMesh != null) XML.CrearNodo("MS", MC.sharedMesh.name, true);
-            else if (MC.GetComponent<Mesh>()!=null) XML.CrearNodo("MS", MC.GetComponent<Mesh>().name, true);
+            else if (MC.GetComponent<MeshFilter>()!=null && MC.GetComponent<MeshFilter>().sharedMesh!=null) XML.CrearNodo("MS", MC.GetComponent<MeshFilter>().sharedMesh.name, true);
             else XML.CrearNodo("MS","", true);
             return XML.CrearNodoFinal("MeshCollider");
         }
