@@ -39,7 +39,7 @@ using TMPro;
     }
     public static void Update()
     {
-        for (int i = 0, l = FloatInterpolers.Count; i < l; i++)
+        for (int i = 0; i < FloatInterpolers.Count; i++)
         {
             FloatInterpolers[i].Update();
         }
