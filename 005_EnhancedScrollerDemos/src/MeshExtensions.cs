@@ -614,7 +614,7 @@ public static partial class MeshExtensions
             {
                 Bottom = v;
             }
-            Mid += verticesMalla[i];
+            Mid += v;
         }
 
         switch (TipoVerticeMas)
@@ -623,8 +623,7 @@ public static partial class MeshExtensions
                 return Bottom;
 
             case TipoVerticeMas.Centro:
-                Mid /= Num;
-                break;
+                return Num > 0 ? Mid / Num : Vector3.zero;
 
             case TipoVerticeMas.Arriba:
                 return Top;
