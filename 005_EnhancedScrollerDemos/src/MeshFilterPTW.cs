@@ -27,13 +27,13 @@ public class MeshFilterPTW : MonoBehaviour{
         //Si no lo he encontrado el Mesh
         if (MF == null) {
             //Intento solventarlo
-            MF = GameObject.GetComponent<MeshFilter>();
             UnityEngine.Object[] TodasLasMallas = AssetBundle.LoadAllAssets(typeof(Mesh));
 
             foreach (Mesh malla in TodasLasMallas) {
                 // ToXML saves names lowercased, so bundle mesh names are compared in lower case; a
                 // match is also reported in AssetsPerdidos with a Corregido suffix.
                 if (malla.name.ToLower() == MeshName) {
+                    MF = GameObject.GetComponent<MeshFilter>();
                     MF.mesh = malla;
                     GenericListOutput.AddPTW<string>(AssetsPerdidos, MeshName + " Corregido ");
                     break;
@@ -70,14 +70,13 @@ public class MeshFilterPTW : MonoBehaviour{
     /// Devuelve el valor de las primitivas. En caso de que la malla no esté ya añadida en el Asset.
     /// </summary>
     public Mesh DamePrimitiva(string NombrePrimitiva) {
-        // Primitive names are matched with capital initials while ToXML writes lowercase names, so
-        // saved names such as cube return null here.
-        switch (NombrePrimitiva) {
-            case "Plane": return GameObject.CreatePrimitive(PrimitiveType.Plane).GetComponent<MeshFilter>().mesh; 
-            case "Cube": return GameObject.CreatePrimitive(PrimitiveType.Cube).GetComponent<MeshFilter>().mesh; 
-            case "Sphere": return GameObject.CreatePrimitive(PrimitiveType.Sphere).GetComponent<MeshFilter>().mesh; 
-            case "Capsule":  return GameObject.CreatePrimitive(PrimitiveType.Capsule).GetComponent<MeshFilter>().mesh; 
-            case "Cylinder": return GameObject.CreatePrimitive(PrimitiveType.Cylinder).GetComponent<MeshFilter>().mesh; 
+        // Primitive names are matched in lower case, as ToXML writes lowercase names.
+        switch (NombrePrimitiva.ToLower()) {
+            case "plane": return GameObject.CreatePrimitive(PrimitiveType.Plane).GetComponent<MeshFilter>().mesh; 
+            case "cube": return GameObject.CreatePrimitive(PrimitiveType.Cube).GetComponent<MeshFilter>().mesh; 
+            case "sphere": return GameObject.CreatePrimitive(PrimitiveType.Sphere).GetComponent<MeshFilter>().mesh; 
+            case "capsule":  return GameObject.CreatePrimitive(PrimitiveType.Capsule).GetComponent<MeshFilter>().mesh; 
+            case "cylinder": return GameObject.CreatePrimitive(PrimitiveType.Cylinder).GetComponent<MeshFilter>().mesh; 
             default : break;
         }
         return null;
