@@ -675,9 +675,9 @@ namespace MeshMakerPTW
                 string fophoney = XCopiaCompleta.Nodo(Nodo);
                 if (fophoney != "0")
                 {
-                   // The opening tag is included in the search text, so only the value that
-                   // directly follows this tag is replaced, and not the same digits elsewhere.
-                   Nodos.Add("<" + Nodo + ">" + fophoney);
+                   // The opening and closing tags are included in the search text, so only the
+                   // whole value inside this tag is replaced, and not the same digits elsewhere.
+                   Nodos.Add("<" + Nodo + ">" + fophoney + "</" + Nodo + ">");
                 }
             }
             string Ultimanae = "";
@@ -688,7 +688,7 @@ namespace MeshMakerPTW
                 Ultimanae = Nae;
                 NAenew = helperPTW.DameKeyNumerica().ToString();
 
-                XML = XML.Replace(Ultimanae, "<" + Nodo + ">" + NAenew);
+                XML = XML.Replace(Ultimanae, "<" + Nodo + ">" + NAenew + "</" + Nodo + ">");
        
                 if(OtrosNodosParaActualizarConElNuevoValor != null)
                 {
@@ -698,8 +698,8 @@ namespace MeshMakerPTW
                         //Lo común yo aseguro que es que solo 2 nodos están cerca del unico nodo principal, pero ya lo chequeo por si acaso en el futuro salen 
                         //otros nodos que queremos que sean sicronizados en el otro sitio. También es importante indicar otros nodo siempre y cuando el NODO
                         //sea copiado despues que el otro nodo, ya que esto buscara dentro del FICHERO PADRE.
-                        string NodoTesto = Ultimanae.Replace("<" + Nodo + ">", "<" + OtrosNodosParaActualizarConElNuevoValor[i] + ">");
-                        XML = XML.Replace(NodoTesto, "<" + OtrosNodosParaActualizarConElNuevoValor[i] + ">" + NAenew);
+                        string NodoTesto = Ultimanae.Replace("<" + Nodo + ">", "<" + OtrosNodosParaActualizarConElNuevoValor[i] + ">").Replace("</" + Nodo + ">", "</" + OtrosNodosParaActualizarConElNuevoValor[i] + ">");
+                        XML = XML.Replace(NodoTesto, "<" + OtrosNodosParaActualizarConElNuevoValor[i] + ">" + NAenew + "</" + OtrosNodosParaActualizarConElNuevoValor[i] + ">");
                     }
 
                 }
