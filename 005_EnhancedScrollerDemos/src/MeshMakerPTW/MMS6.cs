@@ -95,7 +95,7 @@ namespace MeshMakerPTW
                 SixID = info.Nodo("ID").ToLong();
                 Nombre = info.Nodo("N--T").ToString();
                 Order = info.Nodo("O").ToINT();
-                Duracion = info.Nodo("D").ToINT();
+                Duracion = info.Nodo("D").ToFloat();
                 Timing = (TimingSixType)info.Nodo("Tm").ToINT();
 
                 SixMontajes.FromXML(info.Nodo("MontajesEscena", "", ""));
