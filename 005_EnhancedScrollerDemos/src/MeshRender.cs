@@ -84,9 +84,9 @@ public class MeshRenderPTW_MaterialesdesdeAssetBundle  {
     private StringBuilder ListaMaterialesToXML() {
         PTW_XML XML = new PTW_XML();
         MeshRenderer MR = GameObject.GetComponent<MeshRenderer>();
-        for (int i = 0; i < MR.materials.Length; i++) {
+        for (int i = 0; i < MR.sharedMaterials.Length; i++) {
             //En vez de mandarlo directamente a los asset
-            XML.CrearNodo("MT", MR.materials[i].name,true);
+            XML.CrearNodo("MT", MR.sharedMaterials[i].name,true);
         }
         return XML.XML;
     }
