@@ -79,24 +79,26 @@ public class MeshesPTW
      
     }
     public void MeshInit(MeshFilter[] Meshfilters, TipodeMayaMeshMaker TipodeMayaMeshMaker, AssetMesh AssetMesh) {
-        MeshInit(Meshfilters, TipodeMayaMeshMaker);
         this.AssetMesh = AssetMesh;
+        MeshInit(Meshfilters, TipodeMayaMeshMaker);
        
     }
     public void MeshInit(List<MeshFilter> MeshFilters, AssetMesh AssetMesh) {
 
         if (MeshFilters != null)
         {
+            this.AssetMesh = AssetMesh;
             // Indefinido is treated as the new XML format.
             if (TipodeMayaMeshMaker == TipodeMayaMeshMaker.nulo)
                 TipodeMayaMeshMaker = TipodeMayaMeshMaker.NuevoXML;
 
             int M = MeshFilters.Count;
+            var mfs = new MeshFiltersLODPTW[M];
             for (int i = 0; i < M; i++)
             {
-                var mf = new MeshFiltersLODPTW(MeshFilters[i]);
-                MeshInit(mf, TipodeMayaMeshMaker);
+                mfs[i] = new MeshFiltersLODPTW(MeshFilters[i]);
             }
+            MeshInit(mfs, TipodeMayaMeshMaker);
         }
 
     }
@@ -104,18 +106,19 @@ public class MeshesPTW
     public void MeshInit(MeshFilter[] Meshfilters, TipodeMayaMeshMaker TipodeMayaMeshMaker) {
 
         var L = Meshfilters.Length;
+        var mfs = new List<MeshFiltersLODPTW>();
         for (int i = 0; i < L; i++)
         {
             // Null filters are skipped rather than stored.
             if (Meshfilters[i] != null)
             {
-                var mf = new MeshFiltersLODPTW(Meshfilters[i]);
-                MeshInit(mf, TipodeMayaMeshMaker);
+                mfs.Add(new MeshFiltersLODPTW(Meshfilters[i]));
 
             }
 
 
         }
+        MeshInit(mfs.ToArray(), TipodeMayaMeshMaker);
 
     }
 
@@ -147,8 +150,8 @@ public class MeshesPTW
     /// AssetMesh is assigned before the type, so the type is written into the new AssetMesh.
     /// </summary>
     public void MeshInit(List<MeshFiltersLODPTW> MF, AssetMesh AssetMesh, TipodeMayaMeshMaker TipodeMayaMeshMaker) {
-        this.TipodeMayaMeshMaker = TipodeMayaMeshMaker;
         this.AssetMesh = AssetMesh;
+        this.TipodeMayaMeshMaker = TipodeMayaMeshMaker;
         MeshInit(MF.ToArray(), TipodeMayaMeshMaker);
     }
     public void MeshInit(List<MeshFiltersLODPTW> MeshFilters, AssetMesh AssetMesh) {
@@ -211,7 +214,7 @@ public class MeshesPTW
             for (int i = 0; i < T; i++)
             {
 
-                Vector3 v = Mallas[i].Mesh.SelectNearVertexPosition(PosicionVertice, Mallas[i].Transform.localToWorldMatrix, out VertexIndex);
+                Vector3 v = Mallas[i].Mesh.SelectNearVertexPosition(PosicionVertice, Mallas[i].Transform.localToWorldMatrix, out int vi);
                 float d = Vector3.Distance(v, PosicionVertice);
                 // The comparison is strict, so on equal distances the earlier mesh wins.
                 if (Distance > d)
@@ -219,6 +222,7 @@ public class MeshesPTW
                     Distance = d;
                     ChangedPosition = v;
                     Menor = Mallas[i];
+                    VertexIndex = vi;
                 }
 
             }
@@ -277,6 +281,9 @@ public class MeshesPTW
 
             }
             _vertices = vertices.ToArray();
+            // A change consumed here also empties the world-space cache, so it is rebuilt too.
+            if (dirty)
+                _verticesRealworld = new Vector3[0];
             
             dirty = false;
         }
@@ -328,6 +335,9 @@ public class MeshesPTW
 
             }
             _verticesRealworld = vertices.ToArray();
+            // A change consumed here also empties the object-space cache, so it is rebuilt too.
+            if (dirty)
+                _vertices = new Vector3[0];
             dirty = false;
         }
        
