@@ -358,6 +358,7 @@ public class MontajeEscena : IComparable
     internal void BorrarCamara(CinemachinePTW camara)
     {
         //Borro las Keys Camara asociadas
+        float inicioPrimera = Keys.Count > 0 ? Keys[0].inicio : 0f;
         for (int i = 0; i < Keys.Count; i++)
         {
             // The index is stepped back after a removal so the element that moved into this slot
@@ -368,6 +369,11 @@ public class MontajeEscena : IComparable
                 i--;
             }
         }
+
+        if (Keys.Count == 0)
+            DameKey(0);
+        else
+            Keys[0].inicio = inicioPrimera;
 
         UpdateFinales();
     }
