@@ -52,11 +52,11 @@ public class MouseOrbitImproved : MonoBehaviour {
 			distance = Mathf.Clamp(distance - Input.GetAxis("Mouse ScrollWheel") * 5, distanceMin, distanceMax);
 
 			RaycastHit hit;
-			// Pulls the camera in by the hit distance when geometry lies between the target and
+			// Pulls the camera in to the hit point when geometry lies between the target and
 			// the camera's previous position.
 			if (Physics.Linecast(target.position, transform.position, out hit))
 			{
-				distance -= hit.distance;
+				distance = hit.distance;
 			}
 			Vector3 negDistance = new Vector3(0.0f, 0.0f, -distance);
 			Vector3 position = rotation * negDistance + target.position;
