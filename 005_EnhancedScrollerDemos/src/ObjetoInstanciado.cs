@@ -189,7 +189,7 @@ public class ObjetoInstanciado
             yield return 0;
         }
 
-        GO.SetActive(true);
+        if (GO) GO.SetActive(true);
         ProgresoSlider.value = 1f;
         ObjetosInstanciadosCargaAsincrona.Clear();
     }
@@ -269,7 +269,7 @@ public class ObjetoInstanciado
             ProgresoSlider.value = (float) (i) / TamañoJerarquia;
         }
 
-        GO.SetActive(true);
+        if (GO) GO.SetActive(true);
         ProgresoSlider.value = 1f;
         ObjetosInstanciadosCargaAsincrona.Clear();
     }
@@ -355,7 +355,7 @@ public class ObjetoInstanciado
             yield return 0;
         }
 
-        GO.SetActive(true);
+        if (GO) GO.SetActive(true);
         ProgresoSlider.value = 1f;
         ObjetosInstanciadosCargaAsincrona.Clear();
     }
