@@ -117,6 +117,7 @@ public class OpcionesManadasController : MonoBehaviour
         DuplicateCount.X = Spawn.MonodData.DuplicatesCount.x;
         DuplicateCount.Y = Spawn.MonodData.DuplicatesCount.z;
         Geometry.value = (int)Spawn.MonodData.mapShape;
+        VecinoIndex.maxValue = Spawn.TotalElements;
         VecinoIndex.value = Spawn.MonodData.VecinosIndex;
         RandomInitialPosition.isOn = Spawn.MonodData.RandomInitialPosition;
         Offsets.X = Spawn.MonodData.Offsets.x;
@@ -234,6 +235,7 @@ public class OpcionesManadasController : MonoBehaviour
                 SelectPatrollingIndex(oldIndex);
             else
                 SelectPatrollingIndex(0);
+            DropSpawnItems.value = Math.Max(oldIndex, 0);
         }
         UpdateBotones();
     }
