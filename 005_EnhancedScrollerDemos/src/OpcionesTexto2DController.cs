@@ -433,7 +433,7 @@ public class OpcionesTexto2DController : MonoBehaviour
             Glow_Color.Color = Asset2d.Asset2DTextData.MaterialFont._GlowColor;
             Glow_offset.value = Asset2d.Asset2DTextData.MaterialFont._GlowOffset;
             Glow_Inner.value = Asset2d.Asset2DTextData.MaterialFont._GlowInner;
-            Glow_offset.value = Asset2d.Asset2DTextData.MaterialFont._GlowOuter;
+            Glow_Outer.value = Asset2d.Asset2DTextData.MaterialFont._GlowOuter;
             Glow_Power.value = Asset2d.Asset2DTextData.MaterialFont._GlowPower;
 
             Spacing_Character.value = Asset2d.Spacing_Character;
@@ -599,7 +599,7 @@ public class OpcionesTexto2DController : MonoBehaviour
             Asset2d.Asset2DTextData.MaterialFont._GlowColor = Glow_Color.Color;
             Asset2d.Asset2DTextData.MaterialFont._GlowOffset = Glow_offset.value;
             Asset2d.Asset2DTextData.MaterialFont._GlowInner = Glow_Inner.value;
-            Asset2d.Asset2DTextData.MaterialFont._GlowOuter = Glow_offset.value;
+            Asset2d.Asset2DTextData.MaterialFont._GlowOuter = Glow_Outer.value;
             Asset2d.Asset2DTextData.MaterialFont._GlowPower = Glow_Power.value;
 
             Asset2d.Spacing_Character = Spacing_Character.value;
