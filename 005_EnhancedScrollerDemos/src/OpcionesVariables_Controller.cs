@@ -19,7 +19,7 @@ public class OpcionesVariables_Controller : MonoBehaviour
     List<VariableLUA> VariablesGlobalesYLocales = new List<VariableLUA>();
     public List<LUA_VariableController> VariablesController = new List<LUA_VariableController>();
     /// <summary>
-    /// -1 means no row is selected; FixedUpdate then ignores the arrow keys.
+    /// -1 means no row is selected; Update then ignores the arrow keys.
     /// </summary>
     public int VariableSeleccionadaIndex = -1;
     public LUA_VariableController VariableSeleccionada;
@@ -259,16 +259,11 @@ public class OpcionesVariables_Controller : MonoBehaviour
             }
         }
     }
-    // Update is called once per frame
-    void Update()
-    {
-    }
-
     /// <summary>
     /// Arrow keys move selection between rows and wrap at both ends; any error is swallowed so one
     /// bad row cannot stop the loop.
     /// </summary>
-    private void FixedUpdate()
+    private void Update()
     {
         try
         {
