@@ -521,13 +521,16 @@ public class ActionPathBasix
                 helperPTW.CintaMain_MeshEditor.Escena.ActionPathActivo_Remove(ActionPath, true);
                 return;
             }
-            // Reached only when the count hits zero while EjecutaryMantener is set, or on any
-            // later period where Veces ends nonzero (starting from -2 it goes to -3, which is not
-            // zero). It pins Veces at -2 and TiempoEjecucion at Time, so the path stays at its end
+            // Reached when the count hits zero while EjecutaryMantener is set, or on any later
+            // period where Veces ends below zero (starting from -2 it goes to -3). It pins Veces
+            // at -2 and TiempoEjecucion at Time, so the path stays at its end
             // pose and ActionPathFinalizado is raised again on every later frame.
-            Veces = -2;
-            ActionPath.ActionPathFinalizado = true;
-            TiempoEjecucion = Time;
+            if (Veces <= 0)
+            {
+                Veces = -2;
+                ActionPath.ActionPathFinalizado = true;
+                TiempoEjecucion = Time;
+            }
         }
         if (!InverseAnimation)
         {
