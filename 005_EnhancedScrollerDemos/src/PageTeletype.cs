@@ -15,11 +15,14 @@ public class PageTeletype : MonoBehaviour
 		
 		IEnumerator Start()
 		{
-			// Read once, so later text changes don't update the page count.
-			int pageCount = m_TextMeshPro.textInfo.pageCount;
+			int pageCount;
 
 			while (true)
 			{
+				// Generate the mesh so the page count is current for this pass.
+				m_TextMeshPro.ForceMeshUpdate();
+				pageCount = m_TextMeshPro.textInfo.pageCount;
+
 				// Iterate through the pages up to the index that is one more than the last page.
 				// The reason for iterating to the next page is to ensure the last portion of text is entirely displayed before looping around.
 				for (int page = 0; page < pageCount + 1; page++)

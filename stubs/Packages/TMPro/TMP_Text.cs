@@ -115,6 +115,9 @@ namespace TMPro
             return close - i + 1;
         }
 
+        /// <summary>Lays the text out now, so textInfo is current.</summary>
+        public void ForceMeshUpdate() { m_havePropertiesChanged = true; UpdateLayoutIfNeeded(); }
+
         void UpdateLayoutIfNeeded()
         {
             Rect r = RectOrEmpty();
