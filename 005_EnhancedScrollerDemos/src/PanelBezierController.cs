@@ -50,6 +50,7 @@ public class PanelBezierController : MonoBehaviour
     private void BezierEditor_BeziersPointSeleccionadoEvent(List<SplinePointPTWController> PuntosSeleccionados, BezierCurveController Curva)
     {
         this.PuntosSeleccionados = PuntosSeleccionados;
+        this.Curva = Curva;
         ToForm();
     }
 
