@@ -92,9 +92,10 @@ public class PanelCineMachineDebug_Controller : MonoBehaviour
         Ancho = gameObject.GetComponent<RectTransform>().rect.width;
         Alto = gameObject.GetComponent<RectTransform>().rect.height;
 
-        // Composer values are 0..1 screen fractions; left and bottom strips take the fraction as
-        // their width, right and top take one minus it. With Ancho 800 and SoftLeft 0.25 the left
-        // strip is 200 wide; Softright 0.75 gives a 200 wide right strip.
+        // Composer values are 0..1 screen fractions; left and top strips take the fraction (the
+        // guide rect's min edge), right and bottom take one minus it (its max edge). With Ancho
+        // 800 and SoftLeft 0.25 the left strip is 200 wide; Softright 0.75 gives a 200 wide right
+        // strip.
         SoftLeft.sizeDelta = new Vector2( ComposerSettings.SoftLeft * Ancho,SoftLeft.sizeDelta.y);
         SoftRight.sizeDelta = new Vector2((1- ComposerSettings.Softright) * Ancho, SoftRight.sizeDelta.y);
 
@@ -245,7 +246,7 @@ public class PanelCineMachineDebug_Controller : MonoBehaviour
                 float t = ComposerSettings.SoftTop;
                 ComposerSettings.SoftTop = ComposerSettings.HardTop;
 
-                if (ComposerSettings.SoftTop + OffsetError > ComposerSettings.SoftButton)
+                if (ComposerSettings.SoftTop < ComposerSettings.SoftButton + OffsetError)
                 {
                     ComposerSettings.HardTop = t;
                 }
