@@ -162,6 +162,7 @@ public class PanelCotaController : MonoBehaviour
             // Cargando is true while the controls are being filled, so that their change callbacks
             // do not write half-loaded values back to every label through ToData.
             Cargando = true;
+            Color0 = CotasController[CotasController.Count - 1].CotaData.color;
             ColorPicker.Color = CotasController[CotasController.Count - 1].CotaData.color;
             ScalaOffset.value = CotasController[CotasController.Count - 1].CotaData.ScalaOffset.x;
             // The value is rounded to 5 decimals and shown with at least one decimal, for example
@@ -246,7 +247,6 @@ public class PanelCotaController : MonoBehaviour
                 if (DragCota)
                 {
                     CotasController[i].CotaData.OffsetCota += (EditorGizmoSystem.ActiveGizmo.transformPTW.position - InicioDrag);
-                    InicioDrag = EditorGizmoSystem.ActiveGizmo.transformPTW.position;
                 }
                 CotasController[i].CotaData.ScalaOffset = new Vector3(ScalaOffset.value, ScalaOffset.value, ScalaOffset.value);
                 CotasController[i].CotaData.MultiplicadorEnPantalla = Multiplicador.text.ToFloat();
@@ -258,6 +258,10 @@ public class PanelCotaController : MonoBehaviour
                 CotasController[i].CotaData.LookAtCamera = LookAtCamera.isOn;
                 CotasController[i].CotaData.AlphaFondo = AlphaFondo.value;
                 CotasController[i].CotaData.ValorEnPantalla = ValorEnPantalla.text;
+            }
+            if (DragCota)
+            {
+                InicioDrag = EditorGizmoSystem.ActiveGizmo.transformPTW.position;
             }
         }
     }
