@@ -97,7 +97,7 @@ public class PanelCrearPromocionController : MonoBehaviour
 
         string[] sep = result.Split('#');
 
-        if (sep[0] == "OK")
+        if (sep[0] == "OK" && sep.Length > 1)
         {
             PTW_XML PTW_XML = new PTW_XML(sep[1]);
 
@@ -126,7 +126,7 @@ public class PanelCrearPromocionController : MonoBehaviour
 
             this.DespublicarButton.SetActive(true);
         }
-        else if (sep[1] == "2")//No existe Promocion
+        else if (sep.Length > 1 && sep[1] == "2")//No existe Promocion
         {
             // Starts a new Normal promotion for this experience. The withdraw button is hidden
             // because nothing is published.
