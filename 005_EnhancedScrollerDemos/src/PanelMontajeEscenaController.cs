@@ -118,7 +118,10 @@ public class PanelMontajeEscenaController : MonoBehaviour
     /// </summary>
     public void UpdateSizeZoom(float ZoomConMultiplicadorZoom)
     {
-        UpdateWidthTotal();
+        if (PanelMask != null || widthTotal < 0)
+        {
+            UpdateWidthTotal();
+        }
         Rect.sizeDelta = new Vector2(widthTotal * ZoomConMultiplicadorZoom, Rect.sizeDelta.y);
         Refresh(true);
     }
