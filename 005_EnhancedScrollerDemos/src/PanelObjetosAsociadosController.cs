@@ -28,6 +28,7 @@ public class PanelObjetosAsociadosController : MonoBehaviour
         int ContadorElementos = 0;
         if (GameObjectsAsociados != null)
         {
+            ContadorElementos = GameObjectsAsociados.Count;
             for (int i = 0; i < ContadorElementos; i++)
             {
                 string NombreAsset = helperPTW.escenaMM.DameAssetNombreAssetPublico(GameObjectsAsociados[i].IDAsset);
