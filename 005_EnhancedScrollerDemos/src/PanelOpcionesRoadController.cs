@@ -269,11 +269,11 @@ public class PanelOpcionesRoadController: MonoBehaviour
         if (PuntoSeleccionado)
         {
             SlidersToData();
-            if(!UpdateFromCurva) 
+            if(!UpdateFromCurva && PuntoSeleccionado) 
             { 
                 PuntoSeleccionado.PadreBezierEditor.Curva.DrawCurve(false,true);
                 SlidersToData();
-                PuntoSeleccionado.Punto.localPosition = new Vector3(Pos_X.Value, Pos_Y.Value, Pos_Z.Value);
+                if (PuntoSeleccionado) PuntoSeleccionado.Punto.localPosition = new Vector3(Pos_X.Value, Pos_Y.Value, Pos_Z.Value);
                 Road.FromXML(Road.ToXML().ToString(),false,false);
                 UpdateLongitudTrackActivo();
             }
