@@ -141,6 +141,7 @@ public class PanelTipoSelectorController :MonoBehaviour
         {
             // helperPTW.EditandoMeshMaker is updated only after one yield, so the exit coroutine
             // starts while the flag still holds its previous value.
+            ElementoSeleccionado = helperPTW.CintaMain_MeshEditor.DrawPoligonPTW_Activo;
             Timing.RunCoroutine(SaliendoModoSIX(ElementoSeleccionado, helperPTW.Porcentaje));
             yield return 0f;
             helperPTW.EditandoMeshMaker = !EditSix.isOn;
