@@ -607,15 +607,16 @@ public class PathBarController : MonoBehaviour
                 if (!helperPTW.SeleccionadasKeysNaranjas && !Saliendo)
                 {
                     Saliendo = true;
+                    var PathSaliendo = Path;
                     this.gameObject.SetActive(false);
                     PathObjetoController.DeseleccionarKeysNaranjas();
                     PathObjetoController.Hide();
                     try
                     {
                         // A path left with no keys is removed from its asset when the bar closes.
-                        if (Path != null && Path.EsPathVacio())
+                        if (PathSaliendo != null && PathSaliendo.EsPathVacio())
                         {
-                            Path.Asset.RemovePath(Path);
+                            PathSaliendo.Asset.RemovePath(PathSaliendo);
                             Path = null;
                         }
                     }
