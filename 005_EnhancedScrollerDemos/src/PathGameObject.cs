@@ -3380,7 +3380,7 @@ public class PathGameObject : IEquatable<PathGameObject>
 	public float PorcetageSegmentoToPorcentajeEscena(int key, float PorcentajeSegmento)
 	{
 		float PorcentajeKeyAnterior = Keys[key].Porcentaje;
-		if (key == Keys.Count)
+		if (key == Keys.Count - 1 && Keys.Count > 1)
 		{
 			return 1;
 		}
@@ -3577,8 +3577,8 @@ public class PathGameObject : IEquatable<PathGameObject>
 		{
 			PathID = helperPTW.DameKeyNumerica();
 		}	
-		// Duration is read as an integer, so a fractional saved duration loses its decimals.
-		duracion = XML.Nodo("T", "", "5").ToINT();
+		// Duration is read as a float, so a fractional saved duration keeps its decimals.
+		duracion = XML.Nodo("T", "", "5").ToFloat();
 
 		PathName = XML.Nodo("PN--T", "", "");
 		SIXOrden = helperPTW.ToINT(XML.Nodo("SO", "", "-1"));
