@@ -49,7 +49,7 @@ public class PilaConCursorPTW<T>
     public T Pop(bool inverso = false)
     {
         if (Cursor == -1 && !inverso) return default(T);
-        if (Cursor >= 0 && Cursor < Items.Count)
+        if ((Cursor >= 0 || (inverso && Cursor == -1 && Items.Count > 0)) && Cursor < Items.Count)
         {
            
             if (!inverso)
