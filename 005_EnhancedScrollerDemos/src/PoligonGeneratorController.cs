@@ -538,6 +538,10 @@ public class PoligonGeneratorController : MonoBehaviour
                     Muros.Add(gameObject);
                     PoligonoData.PuntosData[i].Muro = gameObject;
                 }
+                else
+                {
+                    DestroyImmediate(gameObject);
+                }
                 // A window also gets a sill piece from the level up to AlturaInferior, built on a
                 // new object. From here on gameObject and pb_Object refer to this lower piece.
                 gameObject = new GameObject("Window_" + i.ToString("000"));
@@ -562,6 +566,12 @@ public class PoligonGeneratorController : MonoBehaviour
                 break;
             default:
                 break;
+        }
+
+        if (!Muros.Contains(gameObject))
+        {
+            DestroyImmediate(gameObject);
+            return;
         }
 
 
@@ -1867,6 +1877,11 @@ public class PoligonGeneratorController : MonoBehaviour
         // way, so projection onto it works far from the points.
         if (GetKeyDown3)
         {
+            if (FijaraLinea == TipoFijarlinea.LineaActual && Puntos.Count == 0)
+            {
+                FijaraLinea = TipoFijarlinea.Ninguna;
+            }
+
             if (FijaraLinea == TipoFijarlinea.LineaActual)
             {
 
