@@ -94,8 +94,8 @@ public class PortaAngulosController : MonoBehaviour
 
         for (int i = 0; i < ElementosTotales; i++)
         {
-            // Keeps the marker's current parent so it can return there after the centre has been
-            // turned.
+            // The marker itself, so it stays under the centre, and the centre's later turns carry
+            // it round the ring.
             Transform AngulosParent = Angulos[i].transform;
             Angulos[i].transform.SetParent(CentroRotacion.transform);
             Angulos[i].transform.localPosition = Vector3.zero;
@@ -129,6 +129,10 @@ public class PortaAngulosController : MonoBehaviour
         // The 2D grid is 20 by 20, which is 400 positions at 1 unit spacing from -10 to 9. It
         // indexes Angulos up to 399, so the pool must hold at least 400 items.
         ElementosTotales = 4*100;
+        while (Angulos.Count < ElementosTotales)
+        {
+            Angulos.Add(ObjectPTW.Instantiate(Spheraitem, Spheraitem.transform.parent));
+        }
         for (int i = -10; i < 10; i++)
         {
             for (int j = -10; j < 10; j++)
