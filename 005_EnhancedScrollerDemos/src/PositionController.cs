@@ -348,7 +348,7 @@ public class PositionController : PropiedadesFormularioController
             
         }
 
-        // Assets[0] is read in the else branch even when Assets is null or empty.
+        // Assets[0] is read in the else branch only when Assets is neither null nor empty.
         if (helperPTW.SeleccionadasKeysNaranjas)
         {
             SeleccionadasKeysNaranjasPanel.SetActive(true);
@@ -357,7 +357,7 @@ public class PositionController : PropiedadesFormularioController
         }
         else
         {
-            if (Assets[0].EsAnimacionNatural)
+            if (Assets != null && Assets.Length != 0 && Assets[0].EsAnimacionNatural)
             {
                 AnimacionesTraslacionDefaulPropiedadesFormulario.ToForm(((Asset)Assets[0]).AnimacionesPTWController.KeyAnimDefault);
             }
