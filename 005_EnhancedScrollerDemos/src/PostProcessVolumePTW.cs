@@ -221,7 +221,7 @@ public class PostProcessVolumePTW : MonoBehaviour
     /// </summary>
     internal void ExitPlayMode()
     {
-        ScreenSpaceReflections.enabled.value = ScreenSpaceReflectionsEnabled0;
+        ScreenSpaceReflections.active = ScreenSpaceReflectionsEnabled0;
         SSREffect.enabled = ScreenSpaceReflectionsEnabled0;
         AmbientOcclusion.active = AmbientOcclusion0;
         ChromaticAberration.active= ChromaticAberration0;
