@@ -306,7 +306,7 @@ public class FocalCameraPTW : PropiedadObjetoPTW
     }
     internal void ToCamera(Camera Camara)
     {
-        ToCamera(Camara.GetComponent<PostProcessVolumePTW>());
+        ToCamera(Camara.GetComponentInChildren<PostProcessVolumePTW>(true));
     }
     void ToCamera(PostProcessVolumePTW PostProcessVolumePTW)
     {
@@ -324,9 +324,8 @@ public class FocalCameraPTW : PropiedadObjetoPTW
 
         try
         {
-            // The volume is searched for in children, including inactive ones. ToCamera looks only
-            // on the camera's own GameObject, so a volume placed on a child is read here but not
-            // found when applying.
+            // The volume is searched for in children, including inactive ones. ToCamera searches
+            // the same way, so a volume placed on a child is found both here and when applying.
             PostProcessVolumePTW ppv = Camara.GetComponentInChildren<PostProcessVolumePTW>(true);
             var dof = ppv.DepthOfField;
 
