@@ -156,6 +156,7 @@ public class PropiedadesObjetoController : MonoBehaviour
             // always adds first, so it has no material name to look up.
             if (PropiedadesDistintas.TipoMaterialSuelo == false)
             {
+                TipoMaterialDrop.value = AssetsMesh[0].PropiedadesAssetMesh.PhysicsMaterialIndex;
                 if (AssetsMesh[0].PropiedadesAssetMesh.PhysicsMaterialIndex != 0)
                 {
                     TipoMaterialDrop.captionText.text = helperPTW.ExplosionesSystemController.GroundMaterialManager.DameMaterial(AssetsMesh[0].PropiedadesAssetMesh.PhysicsMaterialIndex, AssetsMesh[0].PropiedadesAssetMesh.EsSuelo).name;
