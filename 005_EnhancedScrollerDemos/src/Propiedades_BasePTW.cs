@@ -169,9 +169,10 @@ public class Propiedades_BasePTW
                     {
                         // Catmull-Rom needs the keyframes on either side of the segment. The one
                         // before "key" is strictly earlier, or "key" itself when none is earlier.
-                        // The one after Key1 is found with ">=", so it can be Key1 itself.
+                        // The one after Key1 is strictly later, or null when none is.
                         Propiedad_BasePTW keyant = DameSubKeyAnterior(key.PorcentajeSegmento, Asincrona, false);
-                        Propiedad_BasePTW keysig = DameSubkeySiguiente_o_Igual(Key1.PorcentajeSegmento, Asincrona, false);
+                        int indexsig = DameSubkeyIndex_Siguiente(Key1.PorcentajeSegmento, Asincrona, false, false);
+                        Propiedad_BasePTW keysig = indexsig != -1 ? items[indexsig] : null;
                         if (keyant != null && keysig != null)
                         {
                             _InterpoladoValor = key.Interpolar(keyant, Key1, keysig, PorcentajeSegmento, PathObjeto);
