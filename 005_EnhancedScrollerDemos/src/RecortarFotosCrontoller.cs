@@ -60,9 +60,8 @@ public class RecortarFotosCrontoller : MonoBehaviour {
     yield return new WaitForEndOfFrame();
     Texture2D tex = new Texture2D ((int)SizeCrop.x,(int)SizeCrop.y, TextureFormat, false);
     Vector2 Pos = Recuadro.anchoredPosition;
-    // The rect passes end coordinates where width and height go, so the region read runs past
-    // SizeCrop; only SizeCrop pixels fit in tex.
-    tex.ReadPixels (new Rect (Pos.x, Pos.y,(int)(Pos.x+SizeCrop.x),(int)(Pos.y+SizeCrop.y)), 0, 0);
+    // The rect reads a region of exactly SizeCrop, which fits in tex.
+    tex.ReadPixels (new Rect (Pos.x, Pos.y,(int)SizeCrop.x,(int)SizeCrop.y), 0, 0);
     tex.Apply ();
     TexturaRecortada = tex;
     // The sprite wraps the same texture, so later filter changes to TexturaRecortada can show
@@ -89,6 +88,7 @@ public class RecortarFotosCrontoller : MonoBehaviour {
     }
     RecuadroRecorteSize = RecuadroRecorte;
     Content.texture=Textura;
+    TexturaRecortada = null;
     // This resets the frame to the previous RecuadroRecorteSize value just assigned above;
     // SizeCrop is set after it.
     AdaptaraCropSize_click();
@@ -162,7 +162,7 @@ public class RecortarFotosCrontoller : MonoBehaviour {
     {
       Texture2D tex = new Texture2D ((int)SizeCrop.x,(int)SizeCrop.y, TextureFormat, false);
       Vector2 Pos = Recuadro.anchoredPosition;
-      tex.ReadPixels (new Rect (Pos.x, Pos.y,(int)(Pos.x+SizeCrop.x),(int)(Pos.y+SizeCrop.y)), 0, 0);
+      tex.ReadPixels (new Rect (Pos.x, Pos.y,(int)SizeCrop.x,(int)SizeCrop.y), 0, 0);
       tex.Apply ();
       TexturaRecortada = tex;
 
@@ -234,9 +234,8 @@ public class RecortarFotosCrontoller : MonoBehaviour {
 
     CancelSize=true;
     if(LockAspect.isOn){Alto.value = Ancho.value;}
-    // Both axes scale from the frame width, so a non-square frame gives a square base before
-    // scaling.
-    Content.GetComponent<RectTransform>().sizeDelta = new Vector2(Recuadro.sizeDelta.x*Ancho.value,Recuadro.sizeDelta.x*Alto.value);
+    // Each axis scales from the matching frame dimension.
+    Content.GetComponent<RectTransform>().sizeDelta = new Vector2(Recuadro.sizeDelta.x*Ancho.value,Recuadro.sizeDelta.y*Alto.value);
     CancelSize=false;
   }
 	public void Alto_Change()
@@ -244,9 +243,9 @@ public class RecortarFotosCrontoller : MonoBehaviour {
     if(CancelSize){return;}
     CancelSize=true;
     if(LockAspect.isOn){Ancho.value = Alto.value;}
-		 // Height also uses sizeDelta.x, matching Ancho_Change.
+		 // Height uses sizeDelta.y, matching Ancho_Change.
 		 Content.GetComponent<RectTransform>().sizeDelta = 
-      new Vector2(Recuadro.sizeDelta.x*Ancho.value,Recuadro.sizeDelta.x*Alto.value);
+      new Vector2(Recuadro.sizeDelta.x*Ancho.value,Recuadro.sizeDelta.y*Alto.value);
     CancelSize=false;
 	}
 	void Start () {
