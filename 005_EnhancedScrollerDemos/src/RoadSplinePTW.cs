@@ -478,7 +478,7 @@ public class RoadSplinePTW : MonoBehaviour
                 break;
             case AssetSplineGenerationType.NumeroFijo:
                 distanciaSeparacion = Vector3.zero;
-                TotalPuntos = Road.FinalPoints.Count;
+                TotalPuntos = AssetSplinePointsCenter.Count;
                 // For NumeroFijo the length of each edge polyline is summed per side (x left, y
                 // centre, z right) and divided by the wanted count; for example, a 100 m left edge
                 // with x = 10 gives a 10 m left spacing.
