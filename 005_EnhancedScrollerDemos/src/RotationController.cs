@@ -54,9 +54,9 @@ public class RotationController : PropiedadesFormularioController {
                     case SpinnerModificadoType.Incremento:
                     case SpinnerModificadoType.DragUI:
 
-                        // Records undo for Asset only, once for each selected asset; unlike the
+                        // Records undo for each selected asset; unlike the
                         // position panel, Incremento is included.
-                        helperPTW.CintaMain_MeshEditor.AddUndo(Asset.DrawPoligonPTW_Controller, false, TipoUndoMesh.Completo, true);//No me acaba de gustar el true
+                        helperPTW.CintaMain_MeshEditor.AddUndo(Assets[i].DrawPoligonPTW_Controller, false, TipoUndoMesh.Completo, true);//No me acaba de gustar el true
                         break;
                     default:
                         break;

@@ -126,9 +126,8 @@ public class ScaleController : PropiedadesFormularioController
                 {
                     case SpinnerModificadoType.PressedSpinnerPlus:
                     case SpinnerModificadoType.PressedSpinnerMinus:
-                        // An undo snapshot is taken once per selected asset, always for the
-                        // primary Asset's controller.
-                        helperPTW.CintaMain_MeshEditor.AddUndo(Asset.DrawPoligonPTW_Controller,false, TipoUndoMesh.Completo,true);
+                        // An undo snapshot is taken for each selected asset.
+                        helperPTW.CintaMain_MeshEditor.AddUndo(Assets[i].DrawPoligonPTW_Controller,false, TipoUndoMesh.Completo,true);
                         break;
                     case SpinnerModificadoType.IteratorSpinnerPlus:
                     case SpinnerModificadoType.IteratorSpinnerMinus:
@@ -142,7 +141,7 @@ public class ScaleController : PropiedadesFormularioController
                         }
                         else
                         {
-                            helperPTW.CintaMain_MeshEditor.AddUndo(Asset.DrawPoligonPTW_Controller,false, TipoUndoMesh.Completo,true);
+                            helperPTW.CintaMain_MeshEditor.AddUndo(Assets[i].DrawPoligonPTW_Controller,false, TipoUndoMesh.Completo,true);
                         }
 
                         break;
