@@ -62,8 +62,8 @@ public class SegmentWallController : MonoBehaviour
         if (PuntoCopiaXML == null)
             return;
 
-        // Pasting overwrites the position too. This point's own position is not kept here.
-        Punto.FromXML(PuntoCopiaXML.ToString());
+        // Pasting takes the type and heights only. This point's own position is kept.
+        Punto.PasteTipoSegmento(PuntoCopiaXML.ToString());
         ToForm();
         // ToForm normalizes the pasted values, and ToData then stores them and rebuilds the mesh
         // with undo.
