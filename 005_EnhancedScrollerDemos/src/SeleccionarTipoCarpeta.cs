@@ -25,9 +25,9 @@ public class SeleccionarTipoCarpeta : MonoBehaviour
 
     internal void Init(TreeViewAssetMeshDataNew data)
     {
-        // Items are built once, so types added later get no item and Init would index past the
+        // Items are created for any types that have no item yet, so Init never indexes past the
         // list.
-        if (Tipos.Count==0)
+        if (Tipos.Count < helperPTW.TipoCarpetas.Tipos.Count - 1)
         {
             CrearListadeTipos();
         }
@@ -44,7 +44,7 @@ public class SeleccionarTipoCarpeta : MonoBehaviour
         // The template is switched on only while cloning, so the copies start active and the
         // template itself stays hidden.
         item.gameObject.SetActive(true);
-        for (int i = 1,c= helperPTW.TipoCarpetas.Tipos.Count; i < c; i++)
+        for (int i = Tipos.Count + 1,c= helperPTW.TipoCarpetas.Tipos.Count; i < c; i++)
         {
             TipoCarpetaItem FXItem = ObjectPTW.Instantiate<GameObject>(item.gameObject, item.gameObject.gameObject.transform.parent).GetComponent<TipoCarpetaItem>();
             Tipos.Add(FXItem);
