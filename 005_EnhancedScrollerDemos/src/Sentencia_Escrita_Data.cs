@@ -64,25 +64,29 @@ public class Sentencia_Escrita_Data : SentenciaData
         //Crear la lista de parametros ID
         string sentencia = sentencia_IDExpresion;
         List<string> ParametrosIDList = new List<string>();
+        List<string> ParametrosSeparadores = new List<string>();
         int start = sentencia.IndexOf("[", 0);
         int Inicio_ = start;
         int Final_ = sentencia.IndexOf("]", 0);
         while (start != -1)
         {
             ParametrosIDList.Add(sentencia.Substring(start, Final_ - start));
+            int FinalAnterior = Final_;
             start = sentencia.IndexOf("[", Final_);
             if (start != -1) Final_ = sentencia.IndexOf("]", start);
+            ParametrosSeparadores.Add(start != -1 ? sentencia.Substring(FinalAnterior, start - FinalAnterior) : sentencia.Substring(FinalAnterior));
         }
         int count = ParametrosIDList.Count;
         if (count > 0 && parametroIndex >= 0 && parametroIndex < count)
         {
             var parametroID = ParametrosIDList[parametroIndex].Split(":".ToCharArray());
-            parametroID[1] = nuevoID;
+            // The tag's closing "/" stays, as in "[objectname:ID/]".
+            parametroID[1] = nuevoID + (parametroID[1].EndsWith("/") ? "/" : "");
             ParametrosIDList[parametroIndex] = parametroID[0] + ":" + parametroID[1];
             sentencia = sentencia_IDExpresion.Substring(0, Inicio_);
             for (int i = 0; i < count; i++)
             {
-                sentencia = sentencia + ParametrosIDList[i];
+                sentencia = sentencia + ParametrosIDList[i] + ParametrosSeparadores[i];
             }
             sentencia_IDExpresion = sentencia;
             // The text form is regenerated so it matches the new IDs.
@@ -92,6 +96,7 @@ public class Sentencia_Escrita_Data : SentenciaData
             {
                 parametro = new ParametoSentenciaConID();
                 parametro.index = parametroIndex;
+                ParametrosConIDs.Add(parametro);
             }
             parametro.ID = nuevoID;
             return true;
