@@ -54,7 +54,7 @@ public class SliderDobleMontajeEscenaController : MonoBehaviour
     }
     public void VerEliminarKey(bool value)
     {
-        EliminarKey.gameObject.SetActive(false);
+        EliminarKey.gameObject.SetActive(value);
     }
 
     public void Awake()
@@ -168,6 +168,10 @@ public class SliderDobleMontajeEscenaController : MonoBehaviour
     /// </summary>
     public void Final_Drag()
     {
+        if (Final.value <= this.KeyMontaje.inicio)
+        {
+            Final.value = KeyMontaje1.inicio;
+        }
         KeyMontaje1.MontajeEscena.PreAddRemovePasteOrChangeKey();
         KeyMontaje1.inicio = Final.value;
         KeyMontaje1.inicio_PathCamara = Final.value;
