@@ -18,8 +18,8 @@ public class SobreCargasFuncionLuaPTW
 
     /// <summary>
     /// Logical functions take no parameter list. Removing the function name from Sintaxis leaves
-    /// the argument text, so "f(number x, string y)" gives "number x" and "string y" once ")" is
-    /// stripped; whatever precedes the name, such as "(", stays in the first piece.
+    /// the argument text, so "f(number x, string y)" gives "number x" and "string y" once "(" and
+    /// ")" are stripped; whatever precedes the name stays in the first piece.
     /// </summary>
     public void CrearListadeParametros(string funcion, TipoFuncionLuaPTW Tipo)
     {
@@ -35,7 +35,7 @@ public class SobreCargasFuncionLuaPTW
 
 
 
-            string[] ListaNombreParametros = Sintaxis.Replace(funcion, "").Split(",".ToCharArray());
+            string[] ListaNombreParametros = Sintaxis.Replace(funcion, "").Replace("(", "").Replace(")", "").Split(",".ToCharArray());
 
             // An empty argument list splits into one empty string; that means no parameters, not
             // one blank parameter.
