@@ -124,7 +124,7 @@ public class Store_PreviewAudioController : MonoBehaviour
                     Playing = false;
                 }
             }
-            else
+            else if (AudioSource != null)
             {
                 Duracion.text = _Audio.length.ToTimeString() + " / " + AudioSource.time.ToTimeString();
                 SliderCancel = true;
@@ -170,6 +170,11 @@ public class Store_PreviewAudioController : MonoBehaviour
             // Any pending download is cancelled so a late reply for the old asset cannot fill this
             // preview.
             Dispose();
+            if (HttpBundle != null)
+            {
+                HttpBundle.Dispose();
+                HttpBundle = null;
+            }
 
             this.idassetDB = idassetDB;
             Playing = false;
@@ -297,12 +302,16 @@ public class Store_PreviewAudioController : MonoBehaviour
             }
             else
             {
-                string xmlemtrada = respuesta0[1];
+                string xmlemtrada = result.Substring(respuesta0[0].Length + 1);
                 BundlesaCargar = helperPTW.escenaMM.crearListaBundles(xmlemtrada.Split(new[] { "#bundlesPTW#" }, System.StringSplitOptions.None)[1]);
             }
-        }
 
-        DescargarBundles();
+            DescargarBundles();
+        }
+        else
+        {
+            this.HTTPPTW = null;
+        }
     }
 
 
