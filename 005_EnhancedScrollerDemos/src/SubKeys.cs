@@ -896,7 +896,6 @@ public class SubKeys
             PropiedadesExistentes.Add(temp);
         }
 
-        PropsObj.DirtyPropiedades = false;
         if (Asincrona)
         {
             PropsObj.DirtyPropiedades_Asincronas = false;
@@ -1206,8 +1205,7 @@ public class SubKeys
     }
 
     /// <summary>
-    /// Latest key of one timeline. Scales are compared only when a rotation key exists, so a path
-    /// with scale keys but no rotation keys never returns a scale key.
+    /// Latest key of one timeline across rotations, scales and object properties.
     /// </summary>
     internal Propiedad_BasePTW DameultimaSubkey(bool Asincrona)
     {
@@ -1215,9 +1213,13 @@ public class SubKeys
 
         Propiedad_BasePTW temp;
 
-        if (Ultima != null)
+        temp = LocalScales.DameultimaSubkey(Asincrona);
+        if (Ultima == null)
         {
-            temp = LocalScales.DameultimaSubkey(Asincrona);
+            Ultima = temp;
+        }
+        else
+        {
             if (temp != null)
             {
                 if (Ultima.PorcentajeSegmento < temp.PorcentajeSegmento)
