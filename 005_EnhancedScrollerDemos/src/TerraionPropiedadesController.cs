@@ -65,6 +65,7 @@ public class TerraionPropiedadesController : PropiedadesFormularioController
             AmbientSkyColorIntensity_OutDoor.value = EnviromentPTW.Cielo.AmbientSkyColorIntensity_OutDoor;
 
             // Copies the values that were just read into the mirrored sliders.
+            AmbientOcclusionVolexlandController.value = AmbientOcclusion.value;
             AmbientSkyColorIntensity_InDoor_Voxelland.value = AmbientSkyColorIntensity_InDoor.value;
             AmbientSkyColorIntensity_OutDoor_Voxelland.value = AmbientSkyColorIntensity_OutDoor.value;
 
