@@ -208,12 +208,12 @@ public static class TextExpresionBasix {
         
             posinicial = posInicialOriginalparaProGlobalesnoLocales;
             var f = LUAPTW_Interprete.FuncionesLuaPTW.Item(i);
-            // Only the first occurrence of each function name is converted in each call; a second
-            // call to the same function in the expression keeps its readable arguments.
+            // Every occurrence of each function name is converted in turn, each call with its own
+            // arguments.
             posinicial = TextExpresion.IndexOf(f.funcion, posinicial, StringComparison.OrdinalIgnoreCase);
             // Functions with no parameters or of Logical type are skipped, so a name that only
             // starts like one of them is not taken apart.
-            if (posinicial != -1 && f.DameParametros(null) != null && f.Tipo != TipoFuncionLuaPTW.Logical && f.DameParametros(null).Count > 0) { //Evitamos salir cuando encuentra ANIMr2();
+            while (posinicial != -1 && f.DameParametros(null) != null && f.Tipo != TipoFuncionLuaPTW.Logical && f.DameParametros(null).Count > 0) { //Evitamos salir cuando encuentra ANIMr2();
                                                                                                                                                 //buscamos final:
                 int fincadena = TextExpresion.IndexOf(")", posinicial + 1, StringComparison.OrdinalIgnoreCase);
                 string ExpresionCompleta = fincadena != -1 ? TextExpresion.Substring(posinicial, fincadena - posinicial + 1) : "";
@@ -225,11 +225,14 @@ public static class TextExpresionBasix {
                         string[] ListaParametrosescritos = (TextExpresion.Substring(posinicial, fincadena - posinicial)).Replace("(", "").Replace(")", "").Split(',').ToArray();
                         expresionpricipalDEV = FromTextotoID(f, ListaParametrosescritos, ExpresionCompleta, Clase, EsParaLua, ParametrosConIDs);
 
-                        // Every copy of the exact call text is replaced, including copies found
-                        // later in the expression.
-                        TextExpresion = TextExpresion.Replace(ExpresionCompleta, expresionpricipalDEV);
+                        // Only this call is replaced; the search then resumes after the converted
+                        // text.
+                        int inicioLlamada = posinicial - f.funcion.Length;
+                        TextExpresion = TextExpresion.Substring(0, inicioLlamada) + expresionpricipalDEV + TextExpresion.Substring(inicioLlamada + ExpresionCompleta.Length);
+                        posinicial = inicioLlamada + expresionpricipalDEV.Length;
                     }
                 }
+                posinicial = TextExpresion.IndexOf(f.funcion, posinicial, StringComparison.OrdinalIgnoreCase);
             }
         }
 
@@ -654,10 +657,9 @@ public static class TextExpresionBasix {
             variables[j] = variables[j].Replace("@", "");
             string[] aux = variables[j].Split('.');
             BasixObject Obj = LUAPTW_Interprete.BasixProgram.DameObjetoInstanciadoFromAssetID(aux[0].ToLong());
-            if (Obj != null) {
+            if (aux.Length > 1 && Obj != null) {
 
-                // A marker with no '.' makes aux[1] throw whenever its first part matches an
-                // object.
+                // A marker with a '.' is assetID.variableID; one with no '.' is a global.
                 VariableLUA var = Obj.ClaseBasix.DameVariable(aux[1].ToLong());
                 if (var != null) {
 
@@ -667,6 +669,15 @@ public static class TextExpresionBasix {
                     variables[j] = Traducir("@Variable no Entrontada@");
                 }
 
+            } else if (aux.Length == 1) {
+                VariableLUA varglobal = LUAPTW_Interprete.BasixProgram.DameVariableGlobal(aux[0].ToLong());
+                if (varglobal != null) {
+
+                    StringBuilder nuevatext = new StringBuilder("");
+                    variables[j] = nuevatext.Append("@").Append(varglobal.Nombre).Append("@").ToString();
+                } else {
+                    variables[j] = Traducir("@Variable Global no Entrontada@");
+                }
             } else {
                 variables[j] = Traducir("@Objeto no encontrado@");
             }
@@ -697,13 +708,18 @@ public static class TextExpresionBasix {
                 switch (clonados[i].Type) {
                     case ClonadoDataBase.ClonadoDataType.Path:
                         ClonadoDataPath tempClonadoDataPath = clonados[i] as ClonadoDataPath;
-                        // This is a plain text replace of the number, so it also hits any other
-                        // place with the same digits, such as a longer ID that contains them.
-                        sentencia = sentencia.Replace(tempClonadoDataPath.OldID.ToString(), tempClonadoDataPath.New.PathID.ToString());
+                        // Only the path part of a path tag, ".pathID/]", is replaced, so other IDs
+                        // with the same digits stay as they are.
+                        sentencia = sentencia.Replace("." + tempClonadoDataPath.OldID.ToString() + "/]", "." + tempClonadoDataPath.New.PathID.ToString() + "/]");
                         break;
                     case ClonadoDataBase.ClonadoDataType.Asset:
                         ClonadoDataAsset tempClonadoDataAsset = clonados[i] as ClonadoDataAsset;
-                        sentencia = sentencia.Replace(tempClonadoDataAsset.Old.IDAsset.ToString(), tempClonadoDataAsset.New.IDAsset.ToString());
+                        // Only the asset part of the tags is replaced, as in "[objectname:ID/]" and
+                        // "[pathname:ID.pathID/]", so other IDs with the same digits stay as they are.
+                        foreach (string token in new[] { "[objectname:", "[musicname:", "[soundname:" }) {
+                            sentencia = sentencia.Replace(token + tempClonadoDataAsset.Old.IDAsset.ToString() + "/]", token + tempClonadoDataAsset.New.IDAsset.ToString() + "/]");
+                        }
+                        sentencia = sentencia.Replace("[pathname:" + tempClonadoDataAsset.Old.IDAsset.ToString() + ".", "[pathname:" + tempClonadoDataAsset.New.IDAsset.ToString() + ".");
                         break;
                     case ClonadoDataBase.ClonadoDataType.Nulo:
                     default:
