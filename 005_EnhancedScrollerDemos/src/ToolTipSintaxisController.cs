@@ -101,8 +101,7 @@ public class ToolTipSintaxisController : MonoBehaviour
     private FuncionLUAPTW FuncionLua;
 
     /// <summary>
-    /// Only overloads flagged Activa are listed. At least one is needed, and ParametroSeleccionado
-    /// must be a valid index into the shown overload's Parametros.
+    /// Only overloads flagged Activa are listed. At least one is needed.
     /// </summary>
     internal void Show(WordListBehaviour wordListBehaviour, InputFieldModified InputField, FuncionLUAPTW FuncionLua, int ParametroSeleccionado)
     {
@@ -156,16 +155,18 @@ public class ToolTipSintaxisController : MonoBehaviour
         }
         SobreCargasText.text = (SobreCargaSeleccionada + 1).ToString() + helperPTW.Traducir(" de ") + SobreCargas.Count.ToString();
         this.ParametroSeleccionado = ParametroSeleccionado;
-        string Parametro = SobreCargas[SobreCargaSeleccionada].Parametros[ParametroSeleccionado].Parametro;
-        string ParametroName = (SobreCargas[SobreCargaSeleccionada].Parametros[ParametroSeleccionado].ParametroName);
+        // An overload with fewer parameters shows its last one, or none when it has no parameters.
+        int Indice = Math.Min(ParametroSeleccionado, SobreCargas[SobreCargaSeleccionada].Parametros.Count - 1);
+        string Parametro = Indice < 0 ? "" : SobreCargas[SobreCargaSeleccionada].Parametros[Indice].Parametro;
+        string ParametroName = Indice < 0 ? "" : (SobreCargas[SobreCargaSeleccionada].Parametros[Indice].ParametroName);
         string Copia = "";
         // Replace highlights every occurrence of the parameter text inside the syntax string.
-        Copia = Copia + SobreCargas[SobreCargaSeleccionada].Sintaxis.Replace(Parametro, "<i><b><color=navy>" + Parametro + "</color></b></i>")+Environment.NewLine;
+        Copia = Copia + (Indice < 0 ? SobreCargas[SobreCargaSeleccionada].Sintaxis : SobreCargas[SobreCargaSeleccionada].Sintaxis.Replace(Parametro, "<i><b><color=navy>" + Parametro + "</color></b></i>"))+Environment.NewLine;
         // "(" is stripped so the name matches inside the syntax, e.g. "foo(" becomes "foo".
         string NombreFuncionReemplazo= FuncionLua.funcion.Replace("(", "");
         Sintaxis = Copia.Replace(NombreFuncionReemplazo, "<b>" + NombreFuncionReemplazo + "</b>");
         AyudaText.text = FuncionLua.Ayuda;
-        AyudaParametroText.text ="<i><b><color=navy>"+ ParametroName+ "</color></b></i> :: " + SobreCargas[SobreCargaSeleccionada].Parametros[ParametroSeleccionado].Ayuda;
+        AyudaParametroText.text = Indice < 0 ? "" : "<i><b><color=navy>"+ ParametroName+ "</color></b></i> :: " + SobreCargas[SobreCargaSeleccionada].Parametros[Indice].Ayuda;
 
         UpdateSize();
         
