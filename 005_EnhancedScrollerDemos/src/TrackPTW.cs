@@ -74,14 +74,17 @@ public class TrackPTW
     {
         PTW_XML NodoTemporal = new PTW_XML(XML1);
 
-        Cancion = helperPTW.escena.BancoCanciones.DameCancion(NodoTemporal.Nodo("Cancion", ""));
+        string cancion = NodoTemporal.Nodo("Cancion", "");
         inicio = helperPTW.ToFloat(NodoTemporal.Nodo("Inicio", ""));
         Final = helperPTW.ToFloat(NodoTemporal.Nodo("Final", ""));
         _VolumenTrack = helperPTW.ToFloat(NodoTemporal.Nodo("Volumen", ""));
         SoundTransition.FromXML(NodoTemporal.NodotoStringBuilder("SoundTransitionPTW", ""));
 
-        // A missing ID node keeps the current generated ID.
+        // A missing ID node keeps the current generated ID. The current song is released first and
+        // the loaded song is set after the ID (written last), so it is registered under the loaded ID.
+        Cancion = null;
         ID = NodoTemporal.Nodo("ID", "", ID.ToString()).ToLong();
+        Cancion = helperPTW.escena.BancoCanciones.DameCancion(cancion);
     }
 
     public float VolumenTrack
@@ -143,7 +146,7 @@ public class TrackPTW
     internal TrackPTW Clone()
     {
         return new TrackPTW(inicio, Final, Cancion)
-        { SoundTransition = SoundTransition.Clone(), Index = Index };
+        { SoundTransition = SoundTransition.Clone(), Index = Index, _VolumenTrack = _VolumenTrack };
     }
 
     #region Funciones de TRACK
