@@ -333,8 +333,7 @@ public class UVs_Controller : MonoBehaviour
     }
     internal void Show()
     {
-        // Show does nothing while no controller is kept, which also keeps the panel closed before
-        // Init.
+        // Show does nothing while no controller is kept. Its caller runs Init first.
         if (DrawPoligonPTW.Count > 0)
         {
             this.gameObject.SetActive(true);
