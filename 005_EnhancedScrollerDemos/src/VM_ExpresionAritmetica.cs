@@ -30,8 +30,9 @@ public class VM_ExpresionAritmetica
             Script = new VM_PTWlite();
         }
         Script.Init(CrearCodigoAritmetica(Expresion));
-        // Reads the global straight after Init, before any run.
-        Resultado = Script.script.Globals["aritmetica"].ToString();
+        // Reads the global straight after Init, before any run; it is still nil until a run.
+        var valorInicial = Script.script.Globals["aritmetica"];
+        Resultado = valorInicial != null ? valorInicial.ToString() : "";
 
 
     }
@@ -63,11 +64,10 @@ public class VM_ExpresionAritmetica
                 Error = false;
                 return true;
             }
-            // A run with no value or an error message still counts as success and leaves Error
-            // false.
+            // A run with no value or an error message counts as a failure and sets Error.
             Resultado = "ERR!: ";
-            Error = false;
-            return true;
+            Error = true;
+            return false;
 
         }
         catch (Exception ex)
