@@ -155,9 +155,8 @@ public class VTreeViewAssetsMeshItem : VirtualizingTreeViewItemPTW
             TipoGameObjectIcon.Init(data.Asset.TipoGameObject);
 
             VisibleinSix.isOn = data.Asset.TienePathsyVisiblePathsenMeshMaker;
-            // Dereferences Controller without the null check used above, so an asset with no
-            // controller fails here.
-            CanDrag = !data.Asset.Controller.EsDesatado;
+            // An asset with no controller is treated as not desatado and can be dragged.
+            CanDrag = data.Asset.Controller.IsNull() || !data.Asset.Controller.EsDesatado;
             // e is null when called from Reinit.
             if (e != null)
             {
