@@ -947,12 +947,13 @@ public class VTreeView_LayersAssetMeshNew : VTreeViewPTWCore
 		ItemRoot = new TreeViewAssetMeshDataNew("Meshes");
 		List<TreeViewAssetMeshDataNew> ItemsData2 = new List<TreeViewAssetMeshDataNew>();
 
+		HashSet<AssetMesh> Listados = new HashSet<AssetMesh>();
 		int jjj = Assets1.Count;
 		for (int i = 0; i < jjj; i++)
 		{
 			int retorno = Assets1[i].Nombre.IndexOf(filter, System.StringComparison.OrdinalIgnoreCase);
 			TreeViewAssetMeshDataNew TV;
-			if (retorno != -1)
+			if (retorno != -1 && Listados.Add(Assets1[i]))
 			{
 				TV = new TreeViewAssetMeshDataNew(Assets1[i].Nombre);
 				TV.Nombre = Assets1[i].Nombre;
@@ -969,7 +970,7 @@ public class VTreeView_LayersAssetMeshNew : VTreeViewPTWCore
 				{
 					
 					int retorno2 = Descendencia[k].Nombre.IndexOf(filter, System.StringComparison.OrdinalIgnoreCase);
-					if (retorno2 != -1)
+					if (retorno2 != -1 && Listados.Add(Descendencia[k]))
 					{
 						TV = new TreeViewAssetMeshDataNew(Descendencia[k].Nombre);
 						TV.Nombre = Descendencia[k].Nombre;
@@ -1070,7 +1071,7 @@ public class VTreeView_LayersAssetMeshNew : VTreeViewPTWCore
 
 		for (int i = 0; i < jjj; i++)
 		{
-			if (assets1[i].IsGameFolder && assets1[i].TipoCarpeta == seleccionada)
+			if (assets1[i].IsGameFolder && assets1[i].TipoCarpeta == seleccionada && !ToReturn.Contains(assets1[i]))
 			{
 				ToReturn.Add(assets1[i]);
 			}
@@ -1078,7 +1079,7 @@ public class VTreeView_LayersAssetMeshNew : VTreeViewPTWCore
 			if (assets1[i].Hijos != null)
 			{
 				List<AssetMesh> NewReturn = SeleccionarCarpetas(assets1[i].Hijos, seleccionada);
-				ToReturn.AddRange(NewReturn);
+				ToReturn.AddRange(NewReturn.Where(a => !ToReturn.Contains(a)).ToList());
 			}
 		}
 
@@ -1104,7 +1105,7 @@ public class VTreeView_LayersAssetMeshNew : VTreeViewPTWCore
 			TreeViewAssetMeshDataNew Hijo = new TreeViewAssetMeshDataNew(q1.Asset.Hijos[i].Nombre);
 			Hijo.Padre = q1;
 			Hijo.Asset = q1.Asset.Hijos[i];
-			if (Hijo.Asset.Hijos.Count > 0)
+			if (Hijo.Asset.Hijos != null && Hijo.Asset.Hijos.Count > 0)
 			{
 				CrearHijos(Hijo);
 			}
