@@ -973,7 +973,7 @@ public class VTreeView_LayersAssetMeshNew2D : VTreeViewPTWCore
 
         for (int i = 0; i < Assets1.Count; i++)
         {
-            
+            if (Assets1[i].IDPadre != 0 || Assets1[i].PadreAsset != null) continue;
 
             TreeViewAssetMeshDataNew2D Carpeta;
             if (Assets1[i].Nombre.IndexOf(filter, System.StringComparison.OrdinalIgnoreCase) != -1)
@@ -1130,7 +1130,7 @@ public class VTreeView_LayersAssetMeshNew2D : VTreeViewPTWCore
 
             subcarpeta.Padre = q1;
             subcarpeta.Asset = q1.Asset.Hijos[i];
-            if (subcarpeta.Asset.Hijos.Count > 0)
+            if (subcarpeta.Asset.Hijos != null && subcarpeta.Asset.Hijos.Count > 0)
             {
                 CrearHijos(subcarpeta);
             }
