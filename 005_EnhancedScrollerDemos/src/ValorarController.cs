@@ -96,11 +96,11 @@ public class ValorarController : MonoBehaviour
         ConectandoServidor.SetActive(true);
         ConectandoServidor.GetComponent<ConectandoServidorController>().Boton.gameObject.SetActive(false);
         string p1 = helperPTW.ServidorURL + "/Formularios/Account/ValorarAsset.aspx";
-        // Values are concatenated without URL encoding, so an '&' or '=' in the title or text
-        // would split the form fields.
-        string p2 = "idusuario=" + Ologin.IDUsuario + "&NombreFichero=" + Tile.NombreFichero + "&valoracion=" + Valor.ToString() + "&texto=" + ValoracionTEXT.text + "&idioma=" + Ologin.IdiomaActual + "&nombre=" + Ologin.NombreUsuario_Login + "&Titulovaloracion=" + Titulo.text + "&PaisISOCode=" +  Ologin.PaisISOCode_3166_1;
+        // The values go Base64 encoded here (and are not encoded again below), so characters such
+        // as '&' or '=' in the title or text stay inside their own form fields.
+        string p2 = "idusuario=" + helperPTW.Encode64(Ologin.IDUsuario ?? "") + "&NombreFichero=" + helperPTW.Encode64(Tile.NombreFichero ?? "") + "&valoracion=" + helperPTW.Encode64(Valor.ToString()) + "&texto=" + helperPTW.Encode64(ValoracionTEXT.text) + "&idioma=" + helperPTW.Encode64(Ologin.IdiomaActual ?? "") + "&nombre=" + helperPTW.Encode64(Ologin.NombreUsuario_Login ?? "") + "&Titulovaloracion=" + helperPTW.Encode64(Titulo.text) + "&PaisISOCode=" +  helperPTW.Encode64(Ologin.PaisISOCode_3166_1 ?? "");
 
-        HttpwebrequestPTW http = new HttpwebrequestPTW(p1, p2, true, false,0,true);
+        HttpwebrequestPTW http = new HttpwebrequestPTW(p1, p2, true, false,0,true, "", 0, false);
         while (!http.Finalizado())
         {
             yield return null;
@@ -185,7 +185,7 @@ public class ValorarController : MonoBehaviour
         Tile.texto = XML.Nodo("t", "", "", true, false, false);
         Tile.Titulo = XML.Nodo("tl", "", "", true, false, false);
 
-        Valoracion.PonerValoracion(Tile.valoracion, Tile.NumeroValoraciones, Tile.Publicador);
+        miVoto = (int)Tile.valoracion;
         ValoracionTEXT.text = Tile.texto;
         Titulo.text = Tile.Titulo;
     }
