@@ -267,11 +267,11 @@ using UnityEngine;
                 }
                 else
                 {
-                    // Quotes inside the value are not escaped.
-                    return "'" + Valor_CadenaInicial + "'";
+                    // Backslashes and quotes inside the value are escaped.
+                    return "'" + Valor_CadenaInicial.Replace("\\", "\\\\").Replace("'", "\\'") + "'";
                 }
             case DataType.Number:
-                return Valor_NumeroInicial.ToString();
+                return Valor_NumeroInicial.ToString(CultureInfo.InvariantCulture);
             case DataType.Boolean:
                 if (Valor_BoolInicial == false)
                 {
