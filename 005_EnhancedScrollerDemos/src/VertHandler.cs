@@ -16,6 +16,8 @@ public class VertHandler : MonoBehaviour
     {
         mesh = GetComponent<MeshFilter>().mesh;
         verts = mesh.vertices;
+        handles = new GameObject[verts.Length];
+        int index = 0;
         foreach (Vector3 vert in verts)
         {
             vertPos = transform.TransformPoint(vert);
@@ -23,14 +25,15 @@ public class VertHandler : MonoBehaviour
             handle.transform.position = vertPos;
             handle.transform.SetParent(transform);
             handle.tag = "handle";
+            handles[index++] = handle;
             print(vertPos);
         }
     }
 
     private void OnDisable()
     {
-        // Removes every object tagged "handle" in the scene, including handles of other instances.
-        foreach (GameObject handle in GameObject.FindGameObjectsWithTag("handle"))
+        // Removes the handles created by this instance.
+        foreach (GameObject handle in handles)
         {
             DestroyImmediate(handle);
         }
@@ -38,9 +41,7 @@ public class VertHandler : MonoBehaviour
 
     private void Update()
     {
-        // Handles are matched to vertices by the order the search returns, and the scene must
-        // contain at least as many tagged handles as vertices.
-        handles = GameObject.FindGameObjectsWithTag("handle");
+        // Handles are matched to vertices by the order in which this instance created them.
         for (int i = 0; i < verts.Length; i++)
         {
             verts[i] = handles[i].transform.localPosition;
