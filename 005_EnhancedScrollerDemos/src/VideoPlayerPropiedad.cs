@@ -273,8 +273,8 @@ public class VideoPlayerPropiedad : PropiedadObjetoPTW
     }
 
     /// <summary>
-    /// Removing a cut does not move IndexActivo except when the list becomes empty, so it can end
-    /// up past the end.
+    /// Removing a cut does not move IndexActivo except when the list becomes empty or it would
+    /// point past the end, in which case the last cut becomes active.
     /// </summary>
     internal void VideoCutsRemoveAt(int indexActual)
     {
@@ -282,6 +282,10 @@ public class VideoPlayerPropiedad : PropiedadObjetoPTW
         if (VideoCuts.Count == 0)
         {
             IndexActivo = -1;
+        }
+        else if (IndexActivo >= VideoCuts.Count)
+        {
+            IndexActivo = VideoCuts.Count - 1;
         }
     }
 }
