@@ -452,6 +452,14 @@ public class VideoPlayerPropiedadesController : PropiedadesFormularioController
         {
             return;
         }
+        if (Assets != null)
+        {
+            VideoPlayerPropiedad PL = DameSubkeyActiva(Assets[0]);
+            if (PL != null)
+            {
+                PL.IndexActivo = indexActual;
+            }
+        }
         ToForm();
     }
 
