@@ -98,6 +98,7 @@ public class VignettingPTW
             k.Smoothness = FloatPTW.Lerp(this.Smoothness, To.Smoothness, PorcentajeSUBsegmento, TweenType);
             k.Roundness = FloatPTW.Lerp(this.Roundness, To.Roundness, PorcentajeSUBsegmento, TweenType);
             k.Aberracion = FloatPTW.Lerp(this.Aberracion, To.Aberracion, PorcentajeSUBsegmento, TweenType);
+            k.Vignette_Color = this.Vignette_Color.Lerp(To.Vignette_Color, PorcentajeSUBsegmento, TweenType);
             // Hago un lerp de todo
             return k;
         }
@@ -118,5 +119,6 @@ public class VignettingPTW
         Destino.Smoothness = this.Smoothness;
         Destino.Roundness = this.Roundness;
         Destino.Aberracion = this.Aberracion;
+        Destino.Vignette_Color = this.Vignette_Color;
     }
 }
