@@ -129,7 +129,8 @@ public class WaveSoundTrackPTWController : MonoBehaviour
         {
             _Track = value;
             // Assigning a track also swaps the AudioSource clip, so Track must not be null here.
-            Audio = value.Cancion.Clip;
+            // A track without a song leaves no clip.
+            Audio = value.Cancion?.Clip;
         }
     }
 
@@ -340,10 +341,9 @@ public class WaveSoundTrackPTWController : MonoBehaviour
 
         float chanel = Audio.channels == 2 ? 1 : .5f;
 
-        resolution0 = resolution;
         // Turns "buckets per second" into "samples per bucket". Example: 44100 Hz / 30 gives 1470.
         // The original is kept in resolution0 for UpdateEscalaX.
-        resolution = Audio.frequency / resolution;
+        resolution = Audio.frequency / resolution0;
 
 
         int lenghtSamples = Audio.samples * Audio.channels;
@@ -451,6 +451,7 @@ public class WaveSoundTrackPTWController : MonoBehaviour
 
     IEnumerator Dibujar(int length)
     {
+        Dibujando = true;
         yield return new WaitForEndOfFrame();
 
         int anchoTexture = (int)WidthTexturas;
