@@ -56,11 +56,14 @@ public class WingsOfHeavenPTW : ElementoVueloPTW
     public override void ExitFly()
     {
         base.ExitFly();
-        // ExitFly uses AlasAnimator without a null check, so it needs Alas to be assigned.
-        LeanTween.cancel(gameObject);
-        LeanTween.value(gameObject, DisolverAlas, -0.5F, -1F, TiempoAnimacion).setEase(TweenType).setOnComplete(FinDisolverAlas);
-        AlasAnimator.SetBool(isFlapping_ID, false);
-        AlasAnimator.SetBool(isFlapping_L_ID, false);
+        // ExitFly only touches AlasAnimator when Alas is assigned.
+        if (isFlapping_ID != -1)
+        {
+            LeanTween.cancel(gameObject);
+            LeanTween.value(gameObject, DisolverAlas, -0.5F, -1F, TiempoAnimacion).setEase(TweenType).setOnComplete(FinDisolverAlas);
+            AlasAnimator.SetBool(isFlapping_ID, false);
+            AlasAnimator.SetBool(isFlapping_L_ID, false);
+        }
     }
     public override void FixedUpdatePTW(bool isGrounded, bool IsSprinting, bool isMoving, float flyspeed, float sprintFactor, float Horizontal, float Vertical, bool Soyyo, Vector3 Foward)
     {
