@@ -171,9 +171,10 @@ public class WordListBehaviour : MonoBehaviour, IPointerEnterHandler, IPointerEx
 
             ScrollBarRect = scrollBar.GetComponentInChildren<RectTransform>(true);
             scrollBar.numberOfSteps = GetNumberOfSteps();
-            scrollBar.onValueChanged.AddListener((value) => OnScrollBarValueChange());
+            scrollBar.onValueChanged.RemoveListener(OnScrollBarValueChanged);
+            scrollBar.onValueChanged.AddListener(OnScrollBarValueChanged);
 
-            foreach (char c in "ABCDEFGHIJKLMNOPQRSTUVWXYZ".ToCharArray()) m_WordListAlpha.Add(c, new List<string>());
+            foreach (char c in "ABCDEFGHIJKLMNOPQRSTUVWXYZ".ToCharArray()) if (!m_WordListAlpha.ContainsKey(c)) m_WordListAlpha.Add(c, new List<string>());
 
             if (m_WordList)
             {
@@ -182,6 +183,7 @@ public class WordListBehaviour : MonoBehaviour, IPointerEnterHandler, IPointerEx
                
                 foreach (var word in toulist )
                 {
+                    if (string.IsNullOrEmpty(word) || !m_WordListAlpha.ContainsKey(word.ToUpper()[0])) continue;
                     m_WordListAlpha[word.ToUpper()[0]].Add(word);
                 }
             }
@@ -577,6 +579,11 @@ public class WordListBehaviour : MonoBehaviour, IPointerEnterHandler, IPointerEx
     public void OnPointerExit(PointerEventData eventData)
     {
         isMouseOver = false;
+    }
+
+    private void OnScrollBarValueChanged(float value)
+    {
+        OnScrollBarValueChange();
     }
 
     private void OnScrollBarValueChange()
