@@ -213,9 +213,8 @@ public class cargando_UI : MonoBehaviour
             yield break;
         }
 
-        // The folder comes from the logged-in user's current item, while the file name comes from
-        // the requested item.
-        string Url = helperPTW.ServidorURL + "/SIX/presentaciones/" + Ologin.RecienteItem_Data.IDusuario + "/Sixs/" + RecienteItemData.NombreFicheroSIXGuardar + "/" + RecienteItemData.NombreFicheroSIXGuardar + ".sixmm";
+        // The folder and the file name both come from the requested item.
+        string Url = helperPTW.ServidorURL + "/SIX/presentaciones/" + RecienteItemData.IDusuario + "/Sixs/" + RecienteItemData.NombreFicheroSIXGuardar + "/" + RecienteItemData.NombreFicheroSIXGuardar + ".sixmm";
         DebugPTW.Log(Url);
         WWW wwwSIXMM = new WWW(Url);
 
@@ -254,7 +253,7 @@ public class cargando_UI : MonoBehaviour
 
 
 
-        Url = helperPTW.ServidorURL + "/SIX/presentaciones/" + Ologin.RecienteItem_Data.IDusuario + "/Sixs/" + RecienteItemData.NombreFicheroSIXGuardar + "/" + RecienteItemData.NombreFicheroSIXGuardar + ".SixLandZ";
+        Url = helperPTW.ServidorURL + "/SIX/presentaciones/" + RecienteItemData.IDusuario + "/Sixs/" + RecienteItemData.NombreFicheroSIXGuardar + "/" + RecienteItemData.NombreFicheroSIXGuardar + ".SixLandZ";
         DebugPTW.Log(Url);
         WWW WWWenviroment = new WWW(Url);
 
