@@ -30,6 +30,7 @@ public class ficheroPTW : MonoBehaviour
         
         url = fichero;
         Estado = EstadodeCarga.Cargando;
+        this.enabled = true;
         if (web != null)
         {
             // Any earlier request is disposed, so only one is in flight at a time.
