@@ -325,7 +325,7 @@ public class guardando_UI : MonoBehaviour {
                         Form.AddBinaryData("JPG", JPGBytes);
                     }
                     else {
-                        JPGBytes = FotoHistory.EncodeToJPG(75);
+                        JPGBytes = FotoHistory?.EncodeToJPG(75);
                     }
 
                     Form.AddField("descripcion", helperPTW.Encode64(Descripcion.text));
