@@ -202,13 +202,14 @@ public static class pbUVOpsExtensions
 
     /// <summary>
     /// Same as the overload above, but the geometry comes from the given mesh. The group offset
-    /// depends on whether slot 0 is the -1 group.
+    /// depends on which slot holds the -1 group, if any.
     /// </summary>
     public static void MakeMeshPaintUVFromTriangles(Mesh Mesh, pb_Object m_Mesh, List<List<int>> TriangulosTotales, List<int> TexturesGroups)
     {
         DrawPoligonoPTWObjeto_Controller DrawObjetmComp = m_Mesh.GetComponent<DrawPoligonoPTWObjeto_Controller>();
         DrawObjetmComp.DestroyMeshPaintUV();
 
+        int indiceSinGrupo = TexturesGroups.FindIndex(g => g < 0);
         int Count = TriangulosTotales.Count;
         for (int j = 0; j < Count; j++)
         {
@@ -221,9 +222,9 @@ public static class pbUVOpsExtensions
             mesh.normals = Mesh.normals;
             mesh.triangles = Triangles;
             mesh = MeshExtensions.RemoveUnusedVertex(mesh, TriangulosTotales[j].ToArray());
-            // A negative first id means slot 0 is the ungrouped faces, which have no triangle
-            // list, so the lists line up with slots starting at 1.
-            if (TexturesGroups[0] < 0)
+            // A negative id marks the slot of the ungrouped faces, which have no triangle
+            // list, so the lists from that slot onwards line up with the next slot.
+            if (indiceSinGrupo >= 0 && j >= indiceSinGrupo)
             {
                 DrawObjetmComp.AddMeshPaintUV(mesh, m_Mesh.DamePaintUVmaterial(TexturesGroups[j + 1]));
             }
