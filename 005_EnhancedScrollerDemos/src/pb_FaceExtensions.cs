@@ -234,7 +234,7 @@ public static class pb_FaceExtensions
     {
         // A face counts as changed if it has a group, a non-identity UV transform, or a material
         // other than the default.
-        return (cara.elementGroup != -1 || cara.uv.rotation != 0 || cara.uv.offset.x != 0 || cara.uv.offset.y != 0 || cara.uv.scale.x != 1 || cara.uv.scale.y != 1 || cara.material.name != MaterialDefaultName);
+        return (cara.elementGroup != -1 || cara.uv.rotation != 0 || cara.uv.offset.x != 0 || cara.uv.offset.y != 0 || cara.uv.scale.x != 1 || cara.uv.scale.y != 1 || (cara.material != null && cara.material.name != MaterialDefaultName));
     }
 
     //Elimina un vertice y pone el sigueinte
