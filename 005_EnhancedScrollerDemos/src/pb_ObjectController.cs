@@ -471,7 +471,7 @@ public class pb_ObjectController : ControllerAssets   {
                 break;
             case TipoPbObject.PortalObject:
             case TipoPbObject.PortaltoSIX:
-                Portal.VisibleGizmo3D = VisibleGizmo3D;
+                if (Portal) Portal.VisibleGizmo3D = VisibleGizmo3D;
                 break;
             default:
                 MeshRenderer.enabled = VisibleGizmo3D;
