@@ -31,7 +31,7 @@ public static class pb_ObjectExtensions
         Material DefaultMaterial = m_meshrenderer.sharedMaterial;
         int faceCount = Objeto.faces.Length;
         for (int f = 0; f < faceCount; f++)
-            if (Objeto.faces[f].material != DefaultMaterial)
+            if (Objeto.faces[f].material == DefaultMaterial)
             {
                 Objeto.faces[f].material = NuevoDefaultMaterial;
             }
@@ -706,9 +706,9 @@ public static class pb_ObjectExtensions
         }
         for (int i = 0; i < v; i++)
         {
-            meshnormals[i].x = normals[i].x * smoothed[i];
-            meshnormals[i].y = normals[i].y * smoothed[i];
-            meshnormals[i].z = normals[i].z * smoothed[i];
+            meshnormals[i].x = normals[i].normalized.x;
+            meshnormals[i].y = normals[i].normalized.y;
+            meshnormals[i].z = normals[i].normalized.z;
         }
         m_Mesh.msh.normals = meshnormals;
 
