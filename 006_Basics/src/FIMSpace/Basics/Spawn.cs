@@ -132,7 +132,7 @@ namespace FIMSpace.Basics
         public string AssetName(int index)
         {
             if (DameAssetName != null)
-                return DameAssetName?.Invoke(index, this);
+                return DameAssetName?.Invoke(IDAssets[index], this);
 
 
             return ToDuplicate[index]. name;
@@ -158,6 +158,11 @@ namespace FIMSpace.Basics
         {
             IDAssets.RemoveAt(index);
             ManadaPatrol.RemoveSpawnAsset(ToDuplicate[index]);
+            if (ItemsReciclados != null && index < ItemsReciclados.Count)
+            {
+                ItemsReciclados[index].Dispose();
+                ItemsReciclados.RemoveAt(index);
+            }
             ToDuplicate.RemoveAt(index);
             Patrolling.RemoveAt(index);
             ComportamientoEnemyData.RemoveAt(index);
@@ -194,10 +199,10 @@ namespace FIMSpace.Basics
             int Index = 0;
    
             string NodoActual = XML.Nodo("Patrolling");
-            while (!XML.EOF)
+            while (!XML.EOF && Index < Patrolling.Count)
             {
-                // The saved entries are read into the existing list by position. The XML must not
-                // hold more entries than the list.
+                // The saved entries are read into the existing list by position. Entries beyond
+                // the length of the list are ignored.
                 Patrolling[Index].FromXML(NodoActual);
                 Index++;
                 NodoActual = XML.Nodo("Patrolling");
@@ -211,7 +216,7 @@ namespace FIMSpace.Basics
             int Index = 0;
 
             string NodoActual = XML.Nodo("ComportamientoEnemyData");
-            while (!XML.EOF)
+            while (!XML.EOF && Index < ComportamientoEnemyData.Count)
             {
                 ComportamientoEnemyData[Index].FromXML(NodoActual);
                 Index++;
@@ -329,8 +334,8 @@ namespace FIMSpace.Basics
         {
             get
             {
-                // This getter reads Manada without a null check.
-                return Manada.Items.Count > 0 && ToDuplicate?.Count != 0;
+                // Without a herd there are no elements.
+                return Manada != null && Manada.Items.Count > 0 && ToDuplicate?.Count != 0;
             }
         }
 
