@@ -936,7 +936,7 @@ public class S005aTests
 	}
 
 	// camera-properties-panel: the properties panel of the new experience's camera opens on the virtual-camera form;
-	// its damping and shake controls go into the camera's key.
+	// its damping and shake controls go into the camera's key, and the damping comes back when the key is read again.
 	[Fact]
 	public void CameraPanelWritesTheKey()
 	{
@@ -954,6 +954,10 @@ public class S005aTests
 		var key = (CineMachinePropiedadPTW)camara.PathActivo.DameSubKeyActiva(TipoPropiedadObjeto.CineMachine, true);
 		Assert.Equal(0.5f, key.Damping.x, 3);
 		Assert.Equal(0.25f, key.AmplitudeGain, 3);
+		// the key read back from its saved form keeps the damping
+		var leida = new CineMachinePropiedadPTW(camara.PathActivo, camara.VirtualCamara);
+		leida.FromXML(key.ToXML());
+		Assert.Equal(0.5f, leida.Damping.x, 3);
 	}
 
 	// basix-script-panel-and-harness: a box drawn with the cube button and its row clicked, the properties panel shows its
