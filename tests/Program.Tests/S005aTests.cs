@@ -691,7 +691,7 @@ public class S005aTests
 		Assert.Equal(v.waveformColor, v.texture.GetPixel(400, 25));
 	}
 
-	// mesh-undo-redo: a snapshot taken before an edit brings the mesh back on Undo, and Redo
+	// mesh-undo-redo: a snapshot taken before an edit brings the mesh back on Undo, selected, and Redo
 	// re-applies the edit.
 	[Fact]
 	public void MeshUndoRedo()
@@ -702,8 +702,10 @@ public class S005aTests
 		editor.AddUndo(caja, false);
 		caja.DeleteFacesSeleccionadas(false);
 		Assert.Equal(5, caja.m_Mesh.faceCount);
+		editor.DesseleccionarTodoslosObjetos();
 		editor.Undo_Click();
 		Assert.Equal(6, caja.m_Mesh.faceCount);
+		Assert.True(caja.Seleccionado);
 		Assert.True(editor.Redo_Button.interactable);
 		Assert.False(editor.Undo_Button.interactable);
 		editor.Redo_Click();
