@@ -586,6 +586,25 @@ public class S005bTests
 		Assert.Equal(0.4f, laser.Space, 3);
 	}
 
+	// laser-dimensions: the properties panel's laser form shown for one laser dimension, then for another with its own
+	// spacing; an axis switched in the form keeps the second's spacing.
+	[Fact]
+	public void LaserDimensions_FormKeepsEachLasersSpacing()
+	{
+		Game.Start(30);
+		var editor = helperPTW.CintaMain_MeshEditor;
+		var primera = editor.CrearCotaLaser().Asset;
+		var segunda = editor.CrearCotaLaser().Asset;
+		((CotaLaser)primera.PathActivo.DameSubKeyActiva(TipoPropiedadObjeto.CotaLaser)).Space = 0.5f;
+		var clave = (CotaLaser)segunda.PathActivo.DameSubKeyActiva(TipoPropiedadObjeto.CotaLaser);
+		clave.Space = 2f;
+		EditorTests.Formulario(TipoPropiedadObjeto.CotaLaser, primera);
+		var form = Assert.IsType<CotaLaserController>(EditorTests.Formulario(TipoPropiedadObjeto.CotaLaser, segunda));
+		form.X.Toggle.isOn = !form.X.Toggle.isOn;
+		form.X.Toogle_Click();
+		Assert.Equal(2f, clave.Space, 3);
+	}
+
 	// store-screenshot-upload: a screenshot published as the photo of a store folder (its id typed in the box) reaches the
 	// server.
 	[Fact]
