@@ -127,6 +127,21 @@ public class EditorTests
 		Assert.Equal(4, road.Road.ControlPoints.Count);
 	}
 
+	// road-editor-panels + snap: a road made and its drawing ended ("End Draw Road"); a snap step then chosen in the editor's
+	// snap list (its entry added here: the scene's list entries are not in the description) is the editor's snap step.
+	[Fact]
+	public void RoadEnded_SnapListStillSetsTheSnapStep()
+	{
+		var editor = EscenaNueva();
+		editor.RoadGenerator_Click();
+		editor.PanelTopActionController.Button_Click();
+		EngineHost.Run(2);
+		var lista = editor.ComboboxSnap.ListView;
+		lista.DataSource.Add("0.5");
+		lista.Select(lista.DataSource.Count - 1);
+		Assert.Equal(0.5f, editor.SnapFloat, 3);
+	}
+
 	// road-spline: the new road's editing shows its direction arrows, whose texture scrolls along the road as frames run.
 	[Fact]
 	public void Road_DirectionArrowsScroll()
