@@ -231,6 +231,33 @@ public class S005bTests
 		Assert.Equal(0.75f, a.Interpolar(leido, b, 0.5f, EaseType.linear).ColorGrading.Saturation, 3);
 	}
 
+	// camera-postfx: at graphics quality 0 the editor camera's filters go off, and back at a higher quality the same
+	// settings turn them on again and still save them as on.
+	[Fact]
+	public void CameraPostFx_FiltersComeBackAfterQualityZero()
+	{
+		Game.Start(30);
+		var ppv = Game.Find<CintaMain_MeshEditor>().Camara.GetComponent<PostProcessVolumePTW>();
+		var fx = new FXPTW();
+		int calidad = helperPTW.CalidadGrafica;
+		try
+		{
+			helperPTW.CalidadGrafica = 0;
+			fx.ToCamera(ppv);
+			Assert.False(ppv.Activo);
+			helperPTW.CalidadGrafica = 3;
+			fx.ToCamera(ppv);
+			Assert.True(ppv.Activo);
+			var leido = new FXPTW();
+			leido.FromXML(fx.ToXML().ToString());
+			Assert.True(leido.Enabled);
+		}
+		finally
+		{
+			helperPTW.CalidadGrafica = calidad;
+		}
+	}
+
 	// component-xml-serializers: rigid-body settings through their XML.
 	[Fact]
 	public void ComponentXmlSerializers_PhysicsSettingsThroughXml()
