@@ -779,6 +779,21 @@ public class S005bTests
 		Assert.Equal(2, leido.KeysCount);
 	}
 
+	// camera-montage-timeline: a cut whose fade also covers the 2D layer keeps that switch when the cut list is saved and
+	// loaded.
+	[Fact]
+	public void CameraMontageTimeline_CutKeepsFade2DThroughXml()
+	{
+		EscenaNueva();
+		var montaje = helperPTW.SixActivo.SixMontajeActivo;
+		var corte = new KeyMontaje(montaje) { Fade2DToo = true };
+		corte.Init(montaje, 0.5f, 0f, helperPTW.Camara1.Asset.IDAsset);
+		montaje.AddKey(corte);
+		var leido = new MontajeEscena();
+		leido.FromXML(montaje.ToXML().ToString());
+		Assert.True(leido.DameKey(0.75f).Fade2DToo);
+	}
+
 	// virtual-camera-preview: "add camera" in the preview panel makes a camera and lists it in the dropdown.
 	[Fact]
 	public void VirtualCameraPreview_AddedCameraIsListed()
