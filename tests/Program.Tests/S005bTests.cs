@@ -278,6 +278,10 @@ public class S005bTests
 		Game.Start(30);
 		Assert.Equal("a and b", LUAPTW_Interprete.ParsearExpresion("a&&b"));
 		Assert.Equal("c+b", LUAPTW_Interprete.Refactorizar("a+b", "a", "c"));
+		// A rename that changes only the letter case ends (the old search found the new name again, forever).
+		var renombrado = System.Threading.Tasks.Task.Run(() => LUAPTW_Interprete.Refactorizar("a+b", "a", "A"));
+		Assert.True(renombrado.Wait(5000));
+		Assert.Equal("A+b", renombrado.Result);
 		Assert.Equal("a  c", LUAPTW_Interprete.QuitarCadenasEntrecomilladas("a \"b\" c"));
 	}
 
