@@ -105,7 +105,7 @@ public class S005bTests
 	{
 		Game.Start(30);
 		Assert.NotNull(Game.Find<LuaPTW_EditorController>());
-		foreach (var tipo in new[] { MoonSharp.Interpreter.DataType.Number, MoonSharp.Interpreter.DataType.Boolean, MoonSharp.Interpreter.DataType.String })
+		foreach (var tipo in new[] { MoonSharp.Interpreter.DataType.Number, MoonSharp.Interpreter.DataType.Boolean, MoonSharp.Interpreter.DataType.String, MoonSharp.Interpreter.DataType.UserData })
 			Assert.Equal(tipo, LUAPTW_Interprete.DropDown2Typo(LUAPTW_Interprete.Typo2DropDown(tipo)));
 	}
 
