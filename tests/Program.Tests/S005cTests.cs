@@ -1004,6 +1004,28 @@ public class S005cTests
 		Assert.True(b.AssetMesh.PropiedadesAssetMesh.EsSuelo);
 	}
 
+	// mesh-object-physics-panel: an object whose physics material is the scene's second one keeps it when the user turns
+	// physics on in its properties
+	[Fact]
+	public void PhysicsPanel_OtherOptionKeepsTheMaterial()
+	{
+		Game.Start(30);
+		var gm = Game.Find<EVP.GroundMaterialManager>();
+		gm.MaterialesFisica.Add(new EVP.GroundMaterial { physicMaterial = new PhysicMaterial("Stone") });
+		gm.MaterialesFisica.Add(new EVP.GroundMaterial { physicMaterial = new PhysicMaterial("Wood") });
+		var caja = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
+		caja.AssetMesh.PropiedadesAssetMesh.PhysicsMaterialIndex = 2;
+		var cinta = Game.Find<CintaMain_MeshEditor>();
+		cinta.ObjetosSeleccionados.Clear();
+		cinta.ObjetosSeleccionados.Add(caja);
+		cinta.AssetsPropiedades_Click();
+		var panel = cinta.PropiedadesObjeto;
+		Assert.Equal("Wood", panel.TipoMaterialDrop.captionText.text);
+		panel.FisicaActiva.isOn = true;
+		panel.ToData();
+		Assert.Equal(2, caja.AssetMesh.PropiedadesAssetMesh.PhysicsMaterialIndex);
+	}
+
 	// postprocess-volume: a focal-camera key on the editor's camera turns its volume's depth of field on with the key's
 	// values (speed 4 → a 0.5 s autofocus); the volume's XML keeps them and loads them back
 	[Fact]
