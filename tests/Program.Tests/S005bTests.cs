@@ -202,6 +202,17 @@ public class S005bTests
 		Assert.True(leida.Loop);
 	}
 
+	// path-keys-and-markers: the box's path, a key away from its start and given 2.5 s, keeps 2.5 s through its XML
+	[Fact]
+	public void PathDuration_FractionalSecondsKeptThroughXml()
+	{
+		var caja = EditorConCaja();
+		var camino = caja.Asset.PathActivo;
+		camino.Addkey(1f, new Vector3(10, 0, 0));
+		camino.duracion = 2.5f;
+		Assert.Equal(2.5f, camino.Clone(caja.Asset, false).duracion, 4);
+	}
+
 	// buoyancy: the floating key of the box's path keeps its mass and offset through its XML.
 	[Fact]
 	public void Buoyancy_FloatingKeyKeepsMassAndOffset()
