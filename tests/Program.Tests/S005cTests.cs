@@ -1050,17 +1050,9 @@ public class S005cTests
 	[Fact]
 	public void StoreRating_SendsTheStarsAndListsTheReview()
 	{
-		Game.Start(3);
-		Entrar();
-		string fichero = "p5c" + System.Guid.NewGuid().ToString("N").Substring(0, 8);
-		var item = new ProgramServerStub.ItemTienda { Id = System.DateTime.Now.Ticks, BundleFile = fichero, Nombre = "Sofa" };
-		lock (Game.Server.Lock) Game.Server.Estado.Tienda[item.Id] = item;
-		Game.Find<AssetStoreController>().Masinfo_click(new TileAssetStore { Name = "Sofa", NombreFichero = fichero });
+		var valorar = Valorar(out var item);
 		var info = Game.Find<MasInformacionAssetController>();
-		info.Valorar_Click();
-		var valorar = Game.Find<ValorarController>();
 		Assert.True(valorar.gameObject.activeSelf);
-		Assert.True(Esperar(() => !valorar.ConectandoServidor.activeSelf));
 		valorar.EnviarValoraion_click();
 		Assert.True(valorar.Msgbox.gameObject.activeSelf);
 		valorar.Valoracion_click(4);
@@ -1077,6 +1069,39 @@ public class S005cTests
 		Assert.True(Esperar(() => !info.RecuperandoValoraciones.activeSelf));
 		var filas = info.ReviewScrollView.Reviews.Objetos.Where(o => o.activeSelf).Select(o => o.GetComponent<ItemReviewController>()).ToList();
 		Assert.Equal("Muy bonito", filas.Single().TextoValoracion.text);
+	}
+
+	// store-reviews-ratings: a review whose title and text hold '&' and '=' goes to the server whole, each in its own field
+	[Fact]
+	public void StoreRating_TitleAndTextWithAmpersandAndEquals()
+	{
+		var valorar = Valorar(out var item);
+		valorar.Valoracion_click(5);
+		valorar.Titulo.text = "Sofa & cama";
+		valorar.ValoracionTEXT.text = "Calidad = precio";
+		valorar.EnviarValoraion_click();
+		Assert.True(Esperar(() => !valorar.gameObject.activeSelf));
+		lock (Game.Server.Lock)
+		{
+			var v = item.Valoraciones.Values.Single();
+			Assert.Equal("Sofa & cama", v.Titulo);
+			Assert.Equal("Calidad = precio", v.Texto);
+		}
+	}
+
+	// A store item on the server, its "more info" page and its rating form, once the form has asked for the user's vote
+	static ValorarController Valorar(out ProgramServerStub.ItemTienda item)
+	{
+		Game.Start(3);
+		Entrar();
+		string fichero = "p5c" + System.Guid.NewGuid().ToString("N").Substring(0, 8);
+		item = new ProgramServerStub.ItemTienda { Id = System.DateTime.Now.Ticks, BundleFile = fichero, Nombre = "Sofa" };
+		lock (Game.Server.Lock) Game.Server.Estado.Tienda[item.Id] = item;
+		Game.Find<AssetStoreController>().Masinfo_click(new TileAssetStore { Name = "Sofa", NombreFichero = fichero });
+		Game.Find<MasInformacionAssetController>().Valorar_Click();
+		var valorar = Game.Find<ValorarController>();
+		Assert.True(Esperar(() => !valorar.ConectandoServidor.activeSelf));
+		return valorar;
 	}
 
 	// store-publish-bundle: the publish panel (as the editor opens it with the built file and its picture) takes the
