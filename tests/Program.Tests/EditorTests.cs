@@ -47,7 +47,8 @@ public class EditorTests
 	}
 
 	// scene-montage-sliders: after a cut at half-way the montage strip shows one double-handle bar per cut (0-0.5, 0.5-1; the
-	// first cut's start and the last cut's end fixed); dragging the first bar's end moves the second cut's start.
+	// first cut's start and the last cut's end fixed); dragging the first bar's end moves the second cut's start, and dragging
+	// it back onto its own start is refused.
 	[Fact]
 	public void MontageStrip_DraggingABarsEndMovesTheNextCut()
 	{
@@ -65,6 +66,11 @@ public class EditorTests
 		barras[0].Final_Drag();
 		Assert.Equal(0.6f, helperPTW.SixActivo.SixMontajeActivo.DameKey(1).inicio, 3);
 		Assert.Equal(0.6f, helperPTW.PanelMontajeEscena.SlidersDobleMontajeEscena[1].Inicio.value, 3);
+		// the end dragged back onto its own start snaps back: the second cut keeps its start
+		barras = helperPTW.PanelMontajeEscena.SlidersDobleMontajeEscena;
+		barras[0].Final.value = 0f;
+		barras[0].Final_Drag();
+		Assert.Equal(0.6f, helperPTW.SixActivo.SixMontajeActivo.DameKey(1).inicio, 3);
 	}
 
 	// six-play-stop: in Six mode the timeline's play takes the soundtrack editor out to the scene's root while the presentation
