@@ -1224,15 +1224,8 @@ public class S005cTests
 	[Fact]
 	public void SaveDialog_UploadsTheScene()
 	{
-		Game.Start(30);
-		Entrar(desarrollador: true);
-		Game.Find<RecientesController>().CrearNuevo_Click();
-		EngineHost.Run(10);
-		var cinta = Game.Find<CintaMain_MeshEditor>();
-		cinta.SaveAll_Click(false);
-		var g = cinta.Guardando;
+		var g = DialogoDeGuardar(out var nombre);
 		Assert.True(g.gameObject.activeSelf);
-		var nombre = (UnityEngine.UI.InputField)typeof(guardando_UI).GetField("LabelNombre", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(g);
 		Assert.Equal(helperPTW.escenaMM.RecienteItemData.NombreSixCaption, nombre.text);
 		string n = "Casa p5c " + System.Guid.NewGuid().ToString("N").Substring(0, 6);
 		nombre.text = n;
@@ -1249,6 +1242,32 @@ public class S005cTests
 			Assert.Equal("Con jardin", escena.Descripcion);
 			Assert.Equal(Ologin.NombreUsuario_Login, escena.NombreCreador);
 		}
+	}
+
+	// scene-save-dialog: a new scene saved with no cover taken (it has no icon yet) still uploads to the server
+	[Fact]
+	public void SaveDialog_WithoutACover_UploadsTheScene()
+	{
+		var g = DialogoDeGuardar(out var nombre);
+		Assert.Null(g.IconoPresentacion.texture);
+		string n = "Sin portada " + System.Guid.NewGuid().ToString("N").Substring(0, 6);
+		nombre.text = n;
+		g.Save_Click();
+		Assert.True(Esperar(() => { lock (Game.Server.Lock) return Game.Server.Estado.Escenas.Values.Any(e => e.Nombre == n); }));
+	}
+
+	// File > New, then File > Save: the save dialog and its name field
+	static guardando_UI DialogoDeGuardar(out UnityEngine.UI.InputField nombre)
+	{
+		Game.Start(30);
+		Entrar(desarrollador: true);
+		Game.Find<RecientesController>().CrearNuevo_Click();
+		EngineHost.Run(10);
+		var cinta = Game.Find<CintaMain_MeshEditor>();
+		cinta.SaveAll_Click(false);
+		var g = cinta.Guardando;
+		nombre = (UnityEngine.UI.InputField)typeof(guardando_UI).GetField("LabelNombre", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(g);
+		return g;
 	}
 
 	// statement-editor-rows: in a new scene's script editor for a box, a "written statement" block gets its row; code typed
