@@ -264,16 +264,7 @@ public class Part001aTests
 	[Fact]
 	public void VideoCutStartTypedAsHoursMinutesSeconds()
 	{
-		var editor = EscenaNueva();
-		editor.CrearYoutube_Click();
-		EngineHost.Run(2);
-		var video = editor.DrawPoligonPTW_Activo;
-		var panel = Game.Find<FormularioPropiedadesController>();
-		panel.gameObject.SetActive(true);
-		panel.Assets = new Asset[] { (Asset)video.Asset };
-		panel.TipoPropiedadesController_Seleccionada(TipoPropiedadObjeto.VideoPlayer);
-		var form = Assert.IsType<VideoPlayerPropiedadesController>(panel.FormularioActivo);
-		EngineHost.Run(2);
+		var form = FormularioDeVideo(out var video);
 		// the form prefab's events: the record bar's OnAdd -> RecordSet_Add, the time field's On End Edit -> ToPath
 		form.RecordSet.OnAdd.AddListener(form.RecordSet_Add);
 		form.inicio.OnEndEdit.AddListener(s => form.ToPath());
@@ -288,5 +279,46 @@ public class Part001aTests
 		form.inicio.EndEdit();
 		Assert.Equal(3723, dicho);
 		Assert.Equal(3723, sub.VideoCutActivo.inicio);
+	}
+
+	// video-player-form: two cuts named through the form; the record bar moved back to the first cut shows that cut's name,
+	// and an edit there stays in the first cut.
+	[Fact]
+	public void VideoCutRecordBar_ShowsAndEditsTheCutItMovesTo()
+	{
+		var form = FormularioDeVideo(out var video);
+		// the form prefab's events: the record bar's OnAdd -> RecordSet_Add, OnIndexChange -> RecordSet_Change
+		form.RecordSet.OnAdd.AddListener(form.RecordSet_Add);
+		form.RecordSet.OnIndexChange.AddListener(form.RecordSet_Change);
+		form.RecordSet.Add_Click();
+		form.VideoCutName.text = "Uno";
+		form.ToPath();
+		form.RecordSet.Add_Click();
+		form.VideoCutName.text = "Dos";
+		form.ToPath();
+		form.RecordSet.Anterior_Click();
+		Assert.Equal("Uno", form.VideoCutName.text);
+		form.URL.text = "https://example.com/uno";
+		form.URL_EndEdit();
+		var sub = Assert.IsType<VideoPlayerPropiedad>(video.Asset.PathActivo.DameSubKeyActiva(TipoPropiedadObjeto.VideoPlayer));
+		Assert.Equal(2, sub.VideoCutsCount);
+		Assert.Equal("Uno", sub.VideoCutActivo.Name);
+		Assert.Equal("https://example.com/uno", sub.VideoCutActivo.URL);
+	}
+
+	// the editor's new video player (its "YouTube" button) and its video form
+	static VideoPlayerPropiedadesController FormularioDeVideo(out DrawPoligonPTW_Controller video)
+	{
+		var editor = EscenaNueva();
+		editor.CrearYoutube_Click();
+		EngineHost.Run(2);
+		video = editor.DrawPoligonPTW_Activo;
+		var panel = Game.Find<FormularioPropiedadesController>();
+		panel.gameObject.SetActive(true);
+		panel.Assets = new Asset[] { (Asset)video.Asset };
+		panel.TipoPropiedadesController_Seleccionada(TipoPropiedadObjeto.VideoPlayer);
+		var form = Assert.IsType<VideoPlayerPropiedadesController>(panel.FormularioActivo);
+		EngineHost.Run(2);
+		return form;
 	}
 }
