@@ -519,6 +519,11 @@ public class CinemachinePTW : MonoBehaviour {
             Asset.VirtualCamara = null;
             Asset = null;
         }
+        // Init gave the camera item this virtual camera; once disposed it is no longer the item's, so a
+        // later CloseEscena does not dispose it again.
+        if (DrawCamara_Controller != null && DrawCamara_Controller.VCam == this) {
+            DrawCamara_Controller.VCam = null;
+        }
 
         CamaraTV = null;
         this.enabled = false;

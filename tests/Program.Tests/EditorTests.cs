@@ -361,6 +361,24 @@ public class EditorTests
 		Assert.True(Vector3.Dot(camara.position - antes, camara.right) > 0.1f);
 	}
 
+	// "new" in the recents panel again, in an open new experience: the old scene closes with no error and the new one gets
+	// its camera.
+	[Fact]
+	public void NewAgain_OpensAnotherExperience()
+	{
+		EscenaNueva();
+		EngineHost.Run(10);
+		var antes = helperPTW.escenaMM;
+		var errores = Game.Errores(() =>
+		{
+			Game.NewExperience();
+			EngineHost.Run(10);
+		});
+		Assert.Empty(errores);
+		Assert.NotSame(antes, helperPTW.escenaMM);
+		Assert.Single(helperPTW.CintaMain_MeshEditor.DameCamaras());
+	}
+
 	// File > New after the login: "new" in the recents panel opens a new experience (its main camera made).
 	static CintaMain_MeshEditor EscenaNueva()
 	{
