@@ -868,7 +868,10 @@ public class S005bTests
 			IMDraw.Spheres.Clear();
 			EngineHost.Run(3);
 		});
-		Assert.Empty(errores);
+		// the recents window's reply, when it comes in on these frames, logs that the hidden window can't start its coroutine
+		// (not a fault, issue 32)
+		string recientes = "'" + Game.Find<RecientesController>().gameObject.name + "' is inactive";
+		Assert.Empty(errores.Where(e => !e.Contains(recientes)));
 		Assert.Contains(sonido, editor.Objetos);
 		Assert.Equal(TipoGameObject.AudioSource, sonido.Asset.TipoGameObject);
 		Assert.True(sonido.AssetMesh.EsAudioElement);
