@@ -1046,62 +1046,39 @@ public class S005cTests
 	}
 
 	// store-reviews-ratings: on an asset's "more info" page the user rates it: with no star chosen the store says so and
-	// sends nothing; 4 stars with a title and text go to the server, and the page's review list shows the new review
+	// sends nothing; 4 stars with a title and text (with '&' and '=' in them) go to the server whole, and the page's review list
+	// shows the new review
 	[Fact]
 	public void StoreRating_SendsTheStarsAndListsTheReview()
 	{
-		var valorar = Valorar(out var item);
+		Game.Start(3);
+		Entrar();
+		string fichero = "p5c" + System.Guid.NewGuid().ToString("N").Substring(0, 8);
+		var item = new ProgramServerStub.ItemTienda { Id = System.DateTime.Now.Ticks, BundleFile = fichero, Nombre = "Sofa" };
+		lock (Game.Server.Lock) Game.Server.Estado.Tienda[item.Id] = item;
+		Game.Find<AssetStoreController>().Masinfo_click(new TileAssetStore { Name = "Sofa", NombreFichero = fichero });
 		var info = Game.Find<MasInformacionAssetController>();
+		info.Valorar_Click();
+		var valorar = Game.Find<ValorarController>();
 		Assert.True(valorar.gameObject.activeSelf);
+		Assert.True(Esperar(() => !valorar.ConectandoServidor.activeSelf));
 		valorar.EnviarValoraion_click();
 		Assert.True(valorar.Msgbox.gameObject.activeSelf);
 		valorar.Valoracion_click(4);
-		valorar.Titulo.text = "Comodo";
-		valorar.ValoracionTEXT.text = "Muy bonito";
-		valorar.EnviarValoraion_click();
-		Assert.True(Esperar(() => !valorar.gameObject.activeSelf));
-		lock (Game.Server.Lock)
-		{
-			var v = item.Valoraciones.Values.Single();
-			Assert.Equal(4, v.Estrellas);
-			Assert.Equal("Comodo", v.Titulo);
-		}
-		Assert.True(Esperar(() => !info.RecuperandoValoraciones.activeSelf));
-		var filas = info.ReviewScrollView.Reviews.Objetos.Where(o => o.activeSelf).Select(o => o.GetComponent<ItemReviewController>()).ToList();
-		Assert.Equal("Muy bonito", filas.Single().TextoValoracion.text);
-	}
-
-	// store-reviews-ratings: a review whose title and text hold '&' and '=' goes to the server whole, each in its own field
-	[Fact]
-	public void StoreRating_TitleAndTextWithAmpersandAndEquals()
-	{
-		var valorar = Valorar(out var item);
-		valorar.Valoracion_click(5);
-		valorar.Titulo.text = "Sofa & cama";
+		valorar.Titulo.text = "Comodo & bonito";
 		valorar.ValoracionTEXT.text = "Calidad = precio";
 		valorar.EnviarValoraion_click();
 		Assert.True(Esperar(() => !valorar.gameObject.activeSelf));
 		lock (Game.Server.Lock)
 		{
 			var v = item.Valoraciones.Values.Single();
-			Assert.Equal("Sofa & cama", v.Titulo);
+			Assert.Equal(4, v.Estrellas);
+			Assert.Equal("Comodo & bonito", v.Titulo);
 			Assert.Equal("Calidad = precio", v.Texto);
 		}
-	}
-
-	// A store item on the server, its "more info" page and its rating form, once the form has asked for the user's vote
-	static ValorarController Valorar(out ProgramServerStub.ItemTienda item)
-	{
-		Game.Start(3);
-		Entrar();
-		string fichero = "p5c" + System.Guid.NewGuid().ToString("N").Substring(0, 8);
-		item = new ProgramServerStub.ItemTienda { Id = System.DateTime.Now.Ticks, BundleFile = fichero, Nombre = "Sofa" };
-		lock (Game.Server.Lock) Game.Server.Estado.Tienda[item.Id] = item;
-		Game.Find<AssetStoreController>().Masinfo_click(new TileAssetStore { Name = "Sofa", NombreFichero = fichero });
-		Game.Find<MasInformacionAssetController>().Valorar_Click();
-		var valorar = Game.Find<ValorarController>();
-		Assert.True(Esperar(() => !valorar.ConectandoServidor.activeSelf));
-		return valorar;
+		Assert.True(Esperar(() => !info.RecuperandoValoraciones.activeSelf));
+		var filas = info.ReviewScrollView.Reviews.Objetos.Where(o => o.activeSelf).Select(o => o.GetComponent<ItemReviewController>()).ToList();
+		Assert.Equal("Calidad = precio", filas.Single().TextoValoracion.text);
 	}
 
 	// store-publish-bundle: the publish panel (as the editor opens it with the built file and its picture) takes the
