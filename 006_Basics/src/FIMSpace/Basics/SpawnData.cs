@@ -58,6 +58,7 @@ namespace FIMSpace.Basics
 		public SpawnData(Spawn Spawn)
 		{
 			init();
+			SetMono(Spawn);
 		}
 
 		public void SetMono(Spawn Spawn)
