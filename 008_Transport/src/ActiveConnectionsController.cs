@@ -38,6 +38,14 @@ public class ActiveConnectionsController : MonoBehaviour
         }
     }
 
+    private void OnDestroy()
+    {
+        if (Inicializado)
+        {
+            HelperNetWork.NetworkControllerPTW.LateUpdateServer -= LateUpdateServer;
+        }
+    }
+
     private void LateUpdateServer()
     {
         if (gameObject.activeInHierarchy)
