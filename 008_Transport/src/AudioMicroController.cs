@@ -50,9 +50,9 @@ public class AudioMicroController : MonoBehaviour
         AudioRecConfig.AudioMixerEffects.EQOctaverange = EQOctaverange.value;
         AudioRecConfig.AudioMixerEffects.Pitch = Pitch.value;
         AudioRecConfig.ToAudioMixerGroup(AudioMixerGroup);
-        // This divides by -40 where ToForm divides by -80, so the same volume gives a different
-        // height after an edit than after a reload.
-        Equalizador.heightMultiplier = (1f - VolumeRec.value / -40f) * 100f;
+        // This divides by -80 as ToForm does, so the same volume gives the same
+        // height after an edit as after a reload.
+        Equalizador.heightMultiplier = (1f - VolumeRec.value / -80f) * 100f;
     }
 
     void Update()
