@@ -46,6 +46,7 @@ public class AvatarSyncPTWController : MonoBehaviourNetPTW, IPortalTransient
     public Vector3 LocalRotation0;
 
     public bool CargadoAvatar;
+    bool _inicializado;
 
     long BytesProcesados;
     float TiempoUpdate = 0;
@@ -180,7 +181,7 @@ public class AvatarSyncPTWController : MonoBehaviourNetPTW, IPortalTransient
         AvatarURL = NCNA.AvatarURL;
         this.Animator = Animator;
 
-
+        _inicializado = true;
 
         // Also called from OnEnable, so a remote avatar may be added more than once;
         // AvatarSync_ADD has to accept that.
@@ -191,7 +192,7 @@ public class AvatarSyncPTWController : MonoBehaviourNetPTW, IPortalTransient
     public override void OnEnable()
     {
         base.OnEnable();
-        RegistrarAvatar();
+        if (_inicializado) RegistrarAvatar();
     }
 
     public void RegistrarAvatar()
