@@ -64,6 +64,7 @@ public class AvisosServidorObtener
     private void AvisosKO(string result, HTTPPTW HTTPPTW)
     {
         MirandoAvisos = false;
+        if (AvisoKO != null) AvisoKO();
     }
 
     private void AvisosOK(string result, HTTPPTW HTTPPTW)
