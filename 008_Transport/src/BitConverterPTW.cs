@@ -368,8 +368,8 @@ public static class BitConverterPTW
     public static string ToString (byte[] value, ref int startIndex)
     {
         var len = ToInt (value, ref startIndex);
-        var data = new byte[len];
-        if ((startIndex + len) <= value.Length) {
+        if (len <= value.Length - startIndex) {
+            var data = new byte[len];
             System.Buffer.BlockCopy (value, startIndex, data, 0, len);
             startIndex += len;
             return System.Text.Encoding.UTF8.GetString (data);
