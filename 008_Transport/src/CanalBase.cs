@@ -205,7 +205,11 @@ public class CanalBase
         for (int i = 0; i < cc; i++)
         {
             var dd = datagrama.Datagramas[i];
-            datagrama.Datagramas[i] = SendDatagrama(datagrama.Datagramas[i], ref Conexion);
+            var enviado = SendDatagrama(dd, ref Conexion);
+            // Once sent to an earlier connection of the channel it stays sent, so a failed send to
+            // a later one does not send it to all of them again next frame.
+            enviado.Enviado |= dd.Enviado;
+            datagrama.Datagramas[i] = enviado;
         }
     }
 
@@ -718,6 +722,7 @@ public class CanalBase
                     HelperNetWork.LogError((SoyCliente ? "Cliente:" : "Servidor") + "-> " + "Error Send".TostringWithColor(Color.red) + " " +
                         localEndpoint.Port + " Canal: " + c.TipoCanal.ToString() + "Error: " +
                         c.SendErrorStatus.ToString(), TipoCanal);
+                    return false;
                 }
 
                 NativeArray<byte> Destino2 = new NativeArray<byte>(lenght, Allocator.Temp);
