@@ -533,7 +533,8 @@ public class LobbyManagerPTW : MonoBehaviour
     public void ConfigurarRouterMonoNat(bool ReabrirPuertos)
     {
         // AbriendoPuertos blocks ConfigurarRouter_Click from starting again while a mapping is
-        // running. It is cleared on timeout and after the lobby-creation reply.
+        // running. It is cleared on timeout and when the lobby-creation request ends, by its reply
+        // or by a failure to reach the web server.
         AbriendoPuertos = ReabrirPuertos;
 
         PanelConfigurandoPuertos.SetActive(false);
@@ -651,6 +652,7 @@ public class LobbyManagerPTW : MonoBehaviour
         PanelCheckRouter.SetActive(true);
         PanelCheckClose.SetActive(true);
         PanelCheckRouterText.text = "Can´t connect SIX3D server, check your internet Connection";
+        AbriendoPuertos = false;
     }
 
     /// <summary>
