@@ -281,10 +281,9 @@ public class NetCoreClientPTW : NetCoreBasePTW
 				DisconnectReason disconnectReason = DisconnectReason.Default;
 				try
 				{
-					NativeArray<byte> nativeArray2 = new NativeArray<byte>(HelperNetWork.NetworkSyncManagerPTW.LongitudTotalDatagrama(CanalBase.TipoCanal), Allocator.Temp, HelperNetWork.NativeArrayOptions);
-					// The reason is read from the first byte of a new buffer, not from the event
-					// stream; any failure leaves Default.
-					disconnectReason = (DisconnectReason)nativeArray2.ToArray()[0];
+					// The reason is read from the first byte of the event stream; any failure
+					// leaves Default.
+					disconnectReason = (DisconnectReason)stream.ReadByte();
 				}
 				catch (Exception)
 				{

@@ -60,5 +60,12 @@ namespace Unity.Networking.Transport
             for (int i = 0; i < n; i++) array[i] = data[position + i];
             position += n;
         }
+
+        /// <summary>The next byte; 0 and HasFailedReads when none is left.</summary>
+        public byte ReadByte()
+        {
+            if (data == null || position >= data.Length) { failed = true; return 0; }
+            return data[position++];
+        }
     }
 }
