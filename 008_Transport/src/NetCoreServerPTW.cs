@@ -368,10 +368,9 @@ public class NetCoreServerPTW : NetCoreBasePTW
             NetworkConnectionPTW Conexion = Canal.Conexiones[i];
             if (!Conexion.IsCreated)
             {
-                // Meeting a connection that is not created ends the whole pass: the later
-                // connections are skipped, and so are the data event, datagram processing and
-                // sending for this frame.
-                return;
+                // A connection that is not created is skipped; the later connections, the data
+                // event, datagram processing and sending still run for this frame.
+                continue;
             }        
             bool referente_Refference_to_a_break_out_of_while = false;
             NetworkEvent.Type eventrecived;
