@@ -803,9 +803,10 @@ public class NetworkControllerPTW : MonoBehaviour
         else Cliente = new NetCoreClientPTW();
         AsociarEventosCliente(Cliente);
 
-        // Passing false makes this call do nothing when the microphone name has not changed, so
-        // calling it once per channel starts recording only once.
-        InitMicrofono(MicrofonoName, false);
+        // Init has already stored the name, so recording is forced on CanalSincAvatar, the first
+        // channel Init opens, and the calls for the other channels do nothing while the name stays
+        // the same.
+        InitMicrofono(MicrofonoName, Canal == CanalComunicacion.CanalSincAvatar);
         // The zero passed here is a fixed argument to InitClient; its meaning is not shown.
         Cliente.InitClient(Canal, 0, ConectAs, NombreJugador, IDusuario);
 
