@@ -82,7 +82,7 @@ public static class Ologin
     internal static bool PuedeGuardar()
     {
         // En caso de ser el logueado al usuario que lo creo o si no no se ha creado un perfil principal edatado a un usuario
-        if (_RecienteItem_Data.Plantilla)
+        if (RecienteItem_Data.Plantilla)
         {
             _RecienteItem_Data.MakeOwnerToLoguinUser();
         }
@@ -210,7 +210,7 @@ public static class Ologin
     {
         try
         {
-            return Convert.ToDecimal(valor);
+            return Convert.ToDecimal(valor, CultureInfo.InvariantCulture);
         }
         catch (Exception)
         {
