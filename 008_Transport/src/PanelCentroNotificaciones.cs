@@ -112,11 +112,12 @@ public class PanelCentroNotificaciones : MonoBehaviour
     }
 
     /// <summary>
-    /// On failure, only the paging flag is set again so the scroller can retry; no message is
-    /// shown.
+    /// On failure, the overlay is hidden and the paging flag is set again so the scroller can
+    /// retry; no message is shown.
     /// </summary>
     private void AvisosServidor_AvisoKO()
     {
+        CentroNotificaciones.TaparTodoVisible(false);
         CentroNotificaciones.DirtyAddDatos = true;
     }
 
