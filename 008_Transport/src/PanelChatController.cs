@@ -34,6 +34,12 @@ public class PanelChatController : PanelNetworkBase
         }
     }
 
+    private void OnDestroy()
+    {
+        if (Inicializado)
+            HelperNetWork.NetworkControllerPTW.MensajeRecibido -= NetworkControllerPTW_MensajeRecibido;
+    }
+
     /// <summary>
     /// Only chat messages are handled; they are passed to the sender's avatar and dropped when no
     /// avatar exists for that user.

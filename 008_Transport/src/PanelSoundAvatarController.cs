@@ -41,6 +41,12 @@ public Toggle ShowAudioAllSpheres;
 
     }
 
+    private void OnDestroy()
+    {
+        if (Inicializado)
+            HelperNetWork.NetworkControllerPTW.MensajeRecibido -= NetworkControllerPTW_MensajeRecibido;
+    }
+
     private void NetworkControllerPTW_MensajeRecibido(NetMensajeBase Mensaje, DatagramaPTW DatagramaContenedor, CanalBase Canal)
     {
         
