@@ -179,8 +179,9 @@ public class PanelMicroController : MonoBehaviour
     public void CargarMicrofonos()
     {
         Frecuencia.value = AudioRecConfig.frequency;
-        // Clearing the options first means the MicrofonoSeleccionado reads below see the rebuilt
-        // list, not the device chosen before.
+        // The device chosen before is read first, because clearing the options resets the
+        // selection to the placeholder; below it is chosen again while it is still listed.
+        string seleccionAnterior = MicrofonoSeleccionado;
         Microfonos.ClearOptions();
         string[] dispositivos = Microphone.devices;
         MicrosEncontrados = dispositivos.Length;
@@ -201,15 +202,15 @@ public class PanelMicroController : MonoBehaviour
         {
             // The "Option A" name and an empty selection trigger a reselect and a change event.
             // Otherwise the event only fires when the chosen device is no longer listed.
-            if (MicrofonoSeleccionado == "Option A" || MicrofonoSeleccionado == "")
+            if (seleccionAnterior == "Option A" || seleccionAnterior == "")
             {
-                if (MicrofonoSeleccionado == "Option A") Microfonos.value = len - 1;
+                if (seleccionAnterior == "Option A") Microfonos.value = len - 1;
                 else Microfonos.value = 0;
                 MicroCambiado_Event();
             }
             else
             {
-                int indice = SeleccionarMicrofono(MicrofonoSeleccionado);
+                int indice = SeleccionarMicrofono(seleccionAnterior);
                 if (indice != -1)
                 {
                     Microfonos.value = indice;
