@@ -332,8 +332,8 @@ public class PanelOpcionesProfileController : MonoBehaviour
 
     private void EnviarMensajeKO(string result, HTTPPTW HTTPPTW)
     {
-        HelperNetWork.MsgBox_Iniciar(this.gameObject, "Send Message", "Sending Message... Error!!!, try again Later!!!", MsgboxIcon.Error, MsgboxButtons.NoButton
-            , "HideMSGBOX", "");
+        HelperNetWork.MsgBox_Iniciar(this.gameObject, "Send Message", "Sending Message... Error!!!, try again Later!!!", MsgboxIcon.Error, MsgboxButtons.OK
+            , "HideMSGBOX_MSG", "");
     }
 
     private void EnviarMensajeOK(string result, HTTPPTW HTTPPTW)
@@ -345,8 +345,8 @@ public class PanelOpcionesProfileController : MonoBehaviour
         }
         else
         {
-            HelperNetWork.MsgBox_Iniciar(this.gameObject, "Send Message", "Sending Message... Error!!!, try again Later!!!", MsgboxIcon.Error, MsgboxButtons.NoButton
-            , "HideMSGBOX", "");
+            HelperNetWork.MsgBox_Iniciar(this.gameObject, "Send Message", "Sending Message... Error!!!, try again Later!!!", MsgboxIcon.Error, MsgboxButtons.OK
+            , "HideMSGBOX_MSG", "");
         }
     }
 
