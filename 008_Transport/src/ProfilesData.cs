@@ -18,6 +18,7 @@ public static class ProfilesData
         if (i == -1)
         {
             Profiles.Add(TMP);
+            TMP.SoyYo = Ologin.IDUsuario == TMP.IDusuario;
             return TMP;
         }
         else
