@@ -70,9 +70,9 @@ public class PruebaServidor : MonoBehaviour
 
     private void NetworkControllerPTW_NetHelloServerRecividoEvent(NetworkConnectionPTW c, CanalComunicacion TipoCanal, NetHelloServer NHS)
     {
-         MensajeCola_HelloServer oMensajeCola_HelloServer = new MensajeCola_HelloServer(SlotIndex, TipoMensajesCola.HelloServer);
+         MensajeCola_HelloServer oMensajeCola_HelloServer = new MensajeCola_HelloServer(c.ClientID, c.IDUsuario, c.NombreJugador, SlotIndex, TipoMensajesCola.HelloServer);
         MensajesMSQM.SendMensajeServidor(oMensajeCola_HelloServer, SlotIndex);
-        UsuariosActivos.Remove(oMensajeCola_HelloServer.UsuarioActivoMetaverso);
+        UsuariosActivos.Add(oMensajeCola_HelloServer.UsuarioActivoMetaverso);
     }
     private void NetworkControllerPTW_ServidorConexionAceptada(NetCoreBasePTW Core, CanalBase Canal, NetworkConnectionPTW c)
     {
