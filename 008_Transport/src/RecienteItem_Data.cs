@@ -158,11 +158,10 @@ public class RecienteItem_Data
         DescripcionCaption = oXML.Nodo("DescripcionCaption");
 
 
-        // Parsed as Int16, so counts above 32767 throw an overflow exception even though the
-        // fields are int.
-        Likes = Convert.ToInt16(oXML.Nodo("Likes"));
-        DisLikes = Convert.ToInt16(oXML.Nodo("DisLikes"));
-        Views = Convert.ToInt16(oXML.Nodo("Views"));
+        // Parsed as Int32, matching the int fields.
+        Likes = Convert.ToInt32(oXML.Nodo("Likes"));
+        DisLikes = Convert.ToInt32(oXML.Nodo("DisLikes"));
+        Views = Convert.ToInt32(oXML.Nodo("Views"));
         MiniaturaKB = Convert.ToInt64(oXML.Nodo("MiniaturaKB"));
         Plantilla = PTW_XML.String2Bool(oXML.Nodo("Plantilla"));
 
