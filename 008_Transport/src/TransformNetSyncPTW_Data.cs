@@ -292,7 +292,7 @@ public class TransformNetSyncPTW_Data : NetMensajeBase
     public TransformNetSyncPTW_Data(Transform T,long IDRed)
     {
         Init(T.localPosition.x, T.localPosition.y, T.localPosition.z,
-                          T.localRotation.x, T.localRotation.y, T.localRotation.z,
+                          T.localEulerAngles.x, T.localEulerAngles.y, T.localEulerAngles.z,
                           T.localScale.x, T.localScale.y, T.localScale.z, IDRed, 0);
     }
     public TransformNetSyncPTW_Data(float LocalX, float LocalY, float LocalZ,
