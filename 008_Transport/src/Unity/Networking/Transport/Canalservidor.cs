@@ -59,6 +59,7 @@ namespace Unity.Networking.Transport
 
                     AddConexion(c, ClientID, NetCoreServerPTW);
                     ConexionesDirty = true;
+                    ComprobandoPuertos = false;
 
                 }
 
