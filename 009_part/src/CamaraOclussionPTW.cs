@@ -25,7 +25,7 @@ public class CamaraOclussionPTW : MonoBehaviour
     }
     void OnPreCull()
     {
-        gDoc.OnPreCull();  
+        if (gDoc != null) gDoc.OnPreCull();  
     }
     internal void Clean()
     {

@@ -58,8 +58,9 @@ public class GDocManager_PTW : MonoBehaviour
     {
         Gdoc = GetComponentInChildren<GDOC>(true);
         
-        // Needs the serialized camera assigned, since Awake reads it before any Init.
-        Gdoc.camera = Camara.Camara;
+        // Binds the serialized camera, which must be assigned, as the Camara setter binds a new one;
+        // otherwise that camera never relays its pre-cull call.
+        Camara.Init(this);
         
     }
     public void Start()
