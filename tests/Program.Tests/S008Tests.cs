@@ -793,6 +793,8 @@ public class S008Tests
 		var otro = Cliente(metaverso.LobbyManager.LobbyConexion.Puerto.ToINT(), 7, "bea", 77);
 		Assert.True(Esperar(() => nc.Servidor.Canales[CanalComunicacion.Canal200].Conexiones.Count == 2, otro));
 		bool cerrado = false, avisado = false;
+		Unity.Networking.Transport.Error.DisconnectReason? razon = null;
+		otro.ConexionCerrada += (core, canal, c, r) => razon = r;
 		nc.ClosedLobbyEvent += () => cerrado = true;
 		HelperNetWork.SinArgumentosDelegate salida = () => avisado = true;
 		HelperNetWork.ExitLobbyOK += salida;
@@ -801,6 +803,9 @@ public class S008Tests
 			metaverso.LobbyManager.Disconnect_Click();
 			Game.Find<ModalScreenController>().OK_Click();
 			Assert.True(Esperar(() => cerrado && avisado, otro));
+			// the other player's client is told the host closed the connection
+			Assert.True(Esperar(() => razon != null, otro));
+			Assert.Equal(Unity.Networking.Transport.Error.DisconnectReason.ClosedByRemote, razon);
 			Assert.False(HelperNetWork.ConectadoaLobby_o_Metaverso);
 			Assert.Equal(TipoNetCoreConexion.Nodefinido, nc.ConectAs);
 			Assert.Empty(Game.Excepciones(() => Frames(180)));
