@@ -240,6 +240,23 @@ public class AvatarTests
 		Assert.True(Esperar(() => burbuja.Chat.text.StartsWith("hola"), otro));
 	}
 
+	// metaverse-session (avatar registration): a new avatar the user loads from the account panel while in a lobby is the user's
+	// own, not taken for another player's: the network's list of other players' avatars still holds only bea's.
+	[Fact]
+	public void AnAvatarLoadedInALobbyIsNotTakenForAnotherPlayers()
+	{
+		var metaverso = LobbyConOtro(out var otro, out var suyo);
+		var viejo = metaverso.MiAvatarSyncController;
+		Game.Find<MenuPrincipalController>().Opciones_click();
+		EngineHost.Run(2);
+		var panel = Game.Find<PreferenciasUsuarioController>();
+		panel.URLAvatar.text = "https://models.readyplayer.me/" + Guid.NewGuid().ToString("N") + ".glb";
+		panel.URLAvatar_Change();
+		panel.LoadAvatar_click();
+		Assert.True(Esperar(() => metaverso.MiAvatarSyncController != null && metaverso.MiAvatarSyncController != viejo, otro));
+		Assert.Equal(new[] { suyo.AvatarSyncPTWController }, metaverso.NetworkController.Avatares);
+	}
+
 	// avatar-controller (EnterPlayMode): the editor's Play (third person) plays the user's avatar: the third-person player follows
 	// it (CintaMain.SetAvatar made it the editor's character when it loaded), the avatar is turned on (Preinit left it off), its
 	// show/hide structure is built from its character and it takes the active audio listener.

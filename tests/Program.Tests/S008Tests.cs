@@ -565,6 +565,9 @@ public class S008Tests
 		Frames((int)(ServerArgumentos.repeatRateStadicticas * 60) + 90, cli);
 		mensajes.AddRange(MensajesMSQM.MensajesPendientesServidor);
 		Assert.Contains(mensajes, m => m.Tipo == TipoMensajesCola.Six3dServerInformacion);
+		// the hello names the player, who is counted once among the server's active users
+		Assert.Contains(mensajes, m => m is MensajeCola_HelloServer h && h.IDUsuario == 5);
+		Assert.Equal(1, Game.Find<PruebaServidor>().UsuariosActivos.Count);
 		var hola = new MensajeCola_HelloServer(3, 1, "p", 0, TipoMensajesCola.HelloServer);
 		var leido = Assert.IsType<MensajeCola_HelloServer>(new MensajeColaBase(0, 0).FromXML(hola.ToXML().ToString()));
 		Assert.Equal(1, leido.IDUsuario);
@@ -745,6 +748,31 @@ public class S008Tests
 			Assert.True(Esperar(() => oido.Count > 1000 && micro.AnchoBandaAudio > 0, otro));
 			Assert.True(micro.AudioReaderPruebaMicro.MuestrasRecibidas > 0);
 			Assert.InRange(oido.Max(), 0.4f, 0.5f);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("PROGRAM_MIC", null);
+		}
+	}
+
+	// voice-chat-settings-panels + network-session-controller: the microphone picked in the lobby window before "local host"
+	// records once the host's lobby is up, and a refresh of the device list keeps it picked and recording.
+	[Fact]
+	public void MicrofonoElegidoAntesDelLobby()
+	{
+		Environment.SetEnvironmentVariable("PROGRAM_MIC", "Micro de prueba");
+		try
+		{
+			var metaverso = VentanaDeLobby();
+			var micro = metaverso.LobbyManager.PanelMicro;
+			micro.Microfonos.value = 1;
+			micro.MicroCambiado_Event();
+			Game.LocalHost(metaverso);
+			var nc = metaverso.NetworkController;
+			Assert.True(nc.ActivarMicrofono);
+			micro.Refrehs_Click();
+			Assert.Equal("Micro de prueba", micro.MicrofonoSeleccionado);
+			Assert.Equal("Micro de prueba", nc.AudioRECPTW.Microfono);
 		}
 		finally
 		{
