@@ -194,6 +194,18 @@ public class MetaverseTests
 		// two notices: the friend request and the new follower
 		Assert.True(Game.Until(() => Tarjeta(fila).ProfileIconData.SoyYo && suya.BolaAvisos.gameObject.activeSelf && suya.BolaAvisos.Avisos.text == "2"));
 		var centro = HelperNetWork.PanelCentronotificaciones.CentroNotificaciones;
+		// opened while the web server can't be reached, the centre takes its cover off again
+		UnityEngine.Networking.ProgramServer.Override = "http://127.0.0.1:1";
+		try
+		{
+			suya.ShowCentroNotificaciones_Click();
+			Assert.True(centro.TaparTodo.activeSelf);
+			Assert.True(Game.Until(() => !centro.TaparTodo.activeSelf, 20));
+		}
+		finally
+		{
+			UnityEngine.Networking.ProgramServer.Override = null;
+		}
 		suya.ShowCentroNotificaciones_Click();
 		// the list shows a page, the next one comes as its last row shows; the user scrolls down to the request
 		Assert.True(Game.Until(() => centro.AvisosServidor != null && centro.AvisosServidor.Count == 2));

@@ -651,13 +651,27 @@ public class S008Tests
 		Assert.Equal(micro.LimiteGrabacion.maxValue, HelperNetWork.limiteGrabacion);
 	}
 
-	// lobby-create-join + network-session-controller: the host's lobby gets its readable code from the web server, and
-	// a second player joins at the lobby's port.
+	// lobby-create-join + network-session-controller: "Make lobby" while the web server can't be reached says so; asked
+	// again once it can, the host's lobby gets its readable code from the web server, and a second player joins at the
+	// lobby's port.
 	[Fact]
 	public void CrearLobbyYUnirse()
 	{
-		var metaverso = CrearLobbyLocal();
+		var metaverso = VentanaDeLobby();
 		var lobby = metaverso.LobbyManager;
+		Environment.SetEnvironmentVariable("PROGRAM_NAT", "loopback");
+		UnityEngine.Networking.ProgramServer.Override = "http://127.0.0.1:1";
+		try
+		{
+			lobby.MakeLocalHost();
+			Assert.True(Esperar(() => lobby.PanelCheckRouterText.text.StartsWith("Can´t connect")));
+		}
+		finally
+		{
+			UnityEngine.Networking.ProgramServer.Override = null;
+			Environment.SetEnvironmentVariable("PROGRAM_NAT", null);
+		}
+		Game.LocalHost(metaverso);
 		Assert.Equal(lobby.LobbyConexion.IDLobby_IDInstancia, lobby.LobbyIDClient.text);
 		Assert.Equal(lobby.LobbyConexion.IDLobby_IDInstancia, LobbyConexion.IDLobbyToHEX(LobbyConexion.FromIDLobbyHEXToDecimalString(lobby.LobbyIDClient.text)));
 		var otro = Cliente(lobby.LobbyConexion.Puerto.ToINT(), 7, "bea", 77);
