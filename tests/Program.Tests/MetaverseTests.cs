@@ -176,6 +176,23 @@ public class MetaverseTests
 		tarjeta.Follow_Click();
 		Assert.True(Game.Until(() => tarjeta.FollowText.text == "Following"));
 		lock (Game.Server.Lock) Assert.Contains(a, Game.Server.Estado.CuentaPorId(b).Siguiendo);
+		// a message sent while the web server can't be reached: the error box has its OK button, which closes it
+		var caja = Game.Find<ModalScreenController>();
+		tarjeta.ShowEnviarMensajePanel_click();
+		tarjeta.Mensaje.text = "hola";
+		UnityEngine.Networking.ProgramServer.Override = "http://127.0.0.1:1";
+		try
+		{
+			tarjeta.EnviarMensaje_click();
+			Assert.True(Game.Until(() => caja.Msgbox_Mensaje.text.Contains("Error")));
+		}
+		finally
+		{
+			UnityEngine.Networking.ProgramServer.Override = null;
+		}
+		Assert.True(caja.BotonOKYes.gameObject.activeInHierarchy);
+		caja.OK_Click();
+		Assert.False(caja.isActiveAndEnabled);
 
 		// notifications-center: the creator logs in; her own card counts the pending notices, her notification centre lists the
 		// request and she accepts it: friends on the web server, the request gone from the list (the new follower's stays).
