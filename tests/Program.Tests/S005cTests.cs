@@ -652,7 +652,7 @@ public class S005cTests
 	}
 
 	// recent-scenes-browser: the Recientes window asks the server for the public metaverse scenes matching the name typed
-	// and fills a row with each one found
+	// and fills a row with each one found, with its counts (seen more than 32767 times: the real ones)
 	[Fact]
 	public void Recientes_ListsTheServersScenes()
 	{
@@ -660,14 +660,17 @@ public class S005cTests
 		lock (Game.Server.Lock)
 		{
 			// a public scene published to the metaverse (the window's default filter: public metaverses)
-			Game.Server.Estado.Escenas["s005c-1"] = new ProgramServerStub.Escena { IDSix = "s005c-1", IDUsuario = 1, NombreCreador = "ana", Nombre = "Casa de prueba s005c", Publico = true };
+			Game.Server.Estado.Escenas["s005c-1"] = new ProgramServerStub.Escena { IDSix = "s005c-1", IDUsuario = 1, NombreCreador = "ana", Nombre = "Casa de prueba s005c", Publico = true, Views = 40000, Likes = 33000 };
 			Game.Server.Estado.Metaversos["s005c-1"] = "<ID>77</ID><IDP>1</IDP>";
 		}
 		var r = Game.Find<RecientesController>();
 		r.NombreSIX.text = "prueba s005c";
 		r.BuscarPresentacion(false, false, false);
 		Assert.True(EngineHost.RunUntil(() => r.Recientes.Any(x => x.gameObject.activeSelf && x.RecienteItem_Data?.NombreSixCaption == "Casa de prueba s005c"), 600));
-		Assert.Equal("1", r.Recientes.First(x => x.gameObject.activeSelf).RecienteItem_Data.IDusuario);
+		var fila = r.Recientes.First(x => x.gameObject.activeSelf);
+		Assert.Equal("1", fila.RecienteItem_Data.IDusuario);
+		Assert.Equal("40000", fila.Views.text);
+		Assert.Equal("33000", fila.Likes.text);
 	}
 
 	// store-purchase-currency: the currency dialog shows what the user lacks in each currency; choosing diamonds
