@@ -1,4 +1,4 @@
-// Playing as the car (001-b car-player-controller, vehicle lights): wave 6, car.
+// Playing as the car (001-b car-player-controller, vehicle lights).
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Issue 8, part 005-b: a left click in the mesh editor (wave 6, click005).
+// Part 005-b: a left click in the mesh editor.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Editor jobs of part 005 (wave 4): each from the start (Game.LogIn, File > New) through the scene's own objects.
+// Editor jobs of part 005: each from the start (Game.LogIn, File > New) through the scene's own objects.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 21, the shape generators as a user draws with them: from the start (login, "new"), the editor's own buttons, the
+// The shape generators as a user draws with them: from the start (login, "new"), the editor's own buttons, the
 // panels' spinners and left clicks at screen points; the shape read back as it shows.
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +11,7 @@ public class GeneratorTests
 	// seen from above (the view's top button): four corners clicked, the second twice (the repeat reaches the plane at the stored corner:
 	// the corner markers are not in the laser's way; it comes before the third, whose preview floor would put its corner's edge in the way), make a floor of the clicked size; End is enabled and ends it, the floor
 	// ("Roof") staying in the scene, in its folder "New Building". The plane's vertex handles carry
-	// colliders a metre wide (issue 21's other items), so the corners are clicked halfway between them (the plane's
+	// colliders a metre wide, so the corners are clicked halfway between them (the plane's
 	// 16 m are 6 segments).
 	[Fact]
 	public void DrawPolygon_FloorOfTheClickedCorners()

@@ -1,4 +1,4 @@
-// Issue 21: the editor's mouse selection, the transform gizmo and the mesh tools, as a user clicks them: from the start, a cube
+// The editor's mouse selection, the transform gizmo and the mesh tools, as a user clicks them: from the start, a cube
 // drawn with the Cube button ("End Draw Cube"), then real mouse clicks at the screen points of the scene's places (EngineHost's
 // mouse), the editor's keys and buttons; no exception is logged on the way.
 using System;

@@ -1,4 +1,4 @@
-// Jobs of part 001 (first half) reached from the start as their user reaches them (wave 5, slot ui001).
+// Jobs of part 001 (first half) reached from the start as their user reaches them.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

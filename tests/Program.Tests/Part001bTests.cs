@@ -1,4 +1,4 @@
-// Jobs of part 001-b left after wave 4 (../shared/jobs/001-b.md), each from the start: the user logs in (or the editor
+// Jobs of part 001-b (../shared/jobs/001-b.md), each from the start: the user logs in (or the editor
 // comes up), uses the editor's own controls, frames run, and the result is read back from the running program's objects.
 using System.Linq;
 using UnityEngine;

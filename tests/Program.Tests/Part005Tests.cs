@@ -1,4 +1,4 @@
-// Jobs of part 005 (005-a, 005-c) left without a test by the earlier waves, each from the start of the program.
+// Jobs of part 005 (005-a, 005-c), each from the start of the program.
 using System;
 using System.Linq;
 using UnityEngine;

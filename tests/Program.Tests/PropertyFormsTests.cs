@@ -1,4 +1,4 @@
-// Issue 22: the property forms open from a selection. Each object gets the kinds it offers from the program itself (its
+// The property forms open from a selection. Each object gets the kinds it offers from the program itself (its
 // transforms, its type, its controllers: Asset.AsociarPosicionRotacionyEscala / AsociarScriptsalGameObject), so choosing it
 // (its row in the layers tree, the sun button) opens the properties panel with one button per kind and the first kind's form.
 using System;

@@ -1,4 +1,4 @@
-// Jobs of slice s001a (001_UnrealTPS/src AbrirSIXPPModoAlumno_MSG.cs … MPTW_Frames.cs, ../shared/jobs/001-a.md),
+// Jobs of 001_UnrealTPS/src (AbrirSIXPPModoAlumno_MSG.cs … MPTW_Frames.cs, ../shared/jobs/001-a.md),
 // each from the start: the Player's scenes are loaded, the editor runs, and the job's code is used on the objects
 // of the running program (the scene's metaverse controller, environment, canvas, photo bank …).
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Jobs of slice s001b (001_UnrealTPS/src MPTW_Manager.cs … the end, ../shared/jobs/001-b.md), each from the
+// Jobs of 001_UnrealTPS/src (MPTW_Manager.cs … the end, ../shared/jobs/001-b.md), each from the
 // start: the Player's scenes are loaded, the editor runs, and the job's code is used on the objects of the
 // running program (the metaverse controller, the environment's sun and moon, the editor's panels …).
 using System.Collections.Generic;

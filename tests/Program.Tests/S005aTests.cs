@@ -1,4 +1,4 @@
-// Jobs of slice s005a (005_EnhancedScrollerDemos/src ActionPath.cs … DisolversPTW.cs: the mesh editor
+// Jobs of 005_EnhancedScrollerDemos/src (ActionPath.cs … DisolversPTW.cs: the mesh editor
 // and the scene asset model, ../shared/jobs/005-a.md), each from the start: the Player's scenes are
 // loaded, the editor runs, and the job's code is used on objects of the running program.
 using System.Collections.Generic;

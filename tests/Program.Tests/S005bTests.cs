@@ -739,7 +739,6 @@ public class S005bTests
 		Assert.Equal(3f, ((LetrasVolumeticasPTW)leida.Interpolar_Especifico(a, b, 0.5f, caja.Objeto, 0.5f, camino)).Spacing, 3);
 	}
 
-	// ---- jobs made to work in this session ----
 	// polygon-outline-data: "draw polygon" opens the floor-plan generator; three points clicked make its outline, each with its
 	// marker and its distance label.
 	[Fact]
@@ -869,7 +868,7 @@ public class S005bTests
 			EngineHost.Run(3);
 		});
 		// the recents window's reply, when it comes in on these frames, logs that the hidden window can't start its coroutine
-		// (not a fault, issue 32)
+		// (not a fault)
 		string recientes = "'" + Game.Find<RecientesController>().gameObject.name + "' is inactive";
 		Assert.Empty(errores.Where(e => !e.Contains(recientes)));
 		Assert.Contains(sonido, editor.Objetos);

@@ -1,4 +1,4 @@
-// Jobs of 005 PanelTopActionController.cs → end (slot s005c), each from the Player's start (Game.Start).
+// Jobs of 005 PanelTopActionController.cs → end (../shared/jobs/005-c.md), each from the Player's start (Game.Start).
 using System.Collections.Generic;
 using System.Linq;
 using ProBuilder2.Common;

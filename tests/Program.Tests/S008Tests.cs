@@ -1,4 +1,4 @@
-// Jobs of slice s008 (parts 008 networking, 002, 003, 004, 006, 007, 009; ../shared/jobs/002-009.md), each from
+// Jobs of parts 008 (networking), 002, 003, 004, 006, 007 and 009 (../shared/jobs/002-009.md), each from
 // the start: the Player's scenes are loaded (the editor, or the server scene as the preloader loads it with
 // -serversix), and the job's code is used on the objects of the running program. Network tests talk real UDP on
 // loopback: the server scene's NetworkControllerPTW and clients made as the protocol test bench makes them.

@@ -1,4 +1,4 @@
-// Lights, materials and instancing of scene objects (wave 5, slot lights): each test starts the program, logs in, opens a new
+// Lights, materials and instancing of scene objects: each test starts the program, logs in, opens a new
 // experience and uses the job's control or handler as its user does (store assets come from bundles, as BundleTests shows).
 using System.Linq;
 using UnityEngine;

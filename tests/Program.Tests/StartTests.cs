@@ -1,4 +1,4 @@
-// The program's start (issue 6), as its user starts it: the Player loads scene 0 (the preloader), which loads scene 1
+// The program's start, as its user starts it: the Player loads scene 0 (the preloader), which loads scene 1
 // (the editor and its login), or, with -serversix, the server scene; logging in against the server stand-in.
 using System;
 using System.Collections.Generic;
