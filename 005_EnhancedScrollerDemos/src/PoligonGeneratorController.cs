@@ -1408,12 +1408,12 @@ public class PoligonGeneratorController : MonoBehaviour
             int indexPunto = -1;
             for (int i = 0; i < pe; i++)
             {
-                Vector3 vector2 = (i >= pe - 1) ? PuntaLaser.transform.position.ProyectarenSegmento(Puntos[i].transform.position, Puntos[0].transform.position) : PuntaLaser.transform.position.ProyectarenSegmento(Puntos[i].transform.position, Puntos[i + 1].transform.position);
-                float num2 = Vector3.Distance(PuntaLaser.transform.position, vector2);
-                if (minDistance > num2)
+                Vector3 projectedPoint = (i >= pe - 1) ? PuntaLaser.transform.position.ProyectarenSegmento(Puntos[i].transform.position, Puntos[0].transform.position) : PuntaLaser.transform.position.ProyectarenSegmento(Puntos[i].transform.position, Puntos[i + 1].transform.position);
+                float distance = Vector3.Distance(PuntaLaser.transform.position, projectedPoint);
+                if (minDistance > distance)
                 {
-                    minDistance = num2;
-                    minPoint = vector2;
+                    minDistance = distance;
+                    minPoint = projectedPoint;
                     indexPunto = i;
                 }
             }

@@ -11,10 +11,10 @@ internal static class SetPropertyUtility
     /// </summary>
     public static bool SetColor(ref Color currentValue, Color newValue)
     {
-        var flag = currentValue.r == newValue.r && currentValue.g == newValue.g &&
+        var unchanged = currentValue.r == newValue.r && currentValue.g == newValue.g &&
                    currentValue.b == newValue.b && currentValue.a == newValue.a;
         bool result;
-        if (flag)
+        if (unchanged)
         {
             result = false;
         }
@@ -29,9 +29,9 @@ internal static class SetPropertyUtility
 
     public static bool SetStruct<T>(ref T currentValue, T newValue) where T : struct
     {
-        var flag = currentValue.Equals(newValue);
+        var unchanged = currentValue.Equals(newValue);
         bool result;
-        if (flag)
+        if (unchanged)
         {
             result = false;
         }
@@ -49,10 +49,10 @@ internal static class SetPropertyUtility
     /// </summary>
     public static bool SetClass<T>(ref T currentValue, T newValue) where T : class
     {
-        var flag = (currentValue == null && newValue == null) ||
+        var unchanged = (currentValue == null && newValue == null) ||
                    (currentValue != null && currentValue.Equals(newValue));
         bool result;
-        if (flag)
+        if (unchanged)
         {
             result = false;
         }
