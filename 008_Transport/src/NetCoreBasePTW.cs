@@ -96,30 +96,30 @@ public class NetCoreBasePTW
 	{
 		// FNV-1a 32-bit offset basis and prime; multiplication wraps modulo 2^32, so overflow is
 		// expected here.
-		uint num = 2166136261u;
+		uint hash = 2166136261u;
 		int length = text.Length;
 		for (int i = 0; i < length; i++)
 		{
 			char c = text[i];
-			num = 16777619 * (num ^ (byte)(c & 0xFFu));
-			num = 16777619 * (num ^ (byte)(c >> 8));
+			hash = 16777619 * (hash ^ (byte)(c & 0xFFu));
+			hash = 16777619 * (hash ^ (byte)(c >> 8));
 		}
 		// The unsigned result is reinterpreted as int, so hashes can be negative.
-		return (int)num;
+		return (int)hash;
 	}
 
 	private static long HashStringWithFNV1A64(string text)
 	{
 		// FNV-1a 64-bit offset basis and prime; the cast to long can yield negative values.
-		ulong num = 14695981039346656037uL;
+		ulong hash = 14695981039346656037uL;
 		int length = text.Length;
 		for (int i = 0; i < length; i++)
 		{
 			char c = text[i];
-			num = 1099511628211uL * (num ^ (byte)(c & 255));
-			num = 1099511628211uL * (num ^ (byte)(c >> 8));
+			hash = 1099511628211uL * (hash ^ (byte)(c & 255));
+			hash = 1099511628211uL * (hash ^ (byte)(c >> 8));
 		}
-		return (long)num;
+		return (long)hash;
 	}
 
 	public virtual void LateUpdatePTW()

@@ -92,7 +92,7 @@ public class NetCoreClientPTW : NetCoreBasePTW
 		int count = base.Canales.Count;
 		// Stays true until some initialized channel is seen Connected this frame; drives the
 		// connection timeout below.
-		bool flag = true;
+		bool ningunCanalConectado = true;
 		for (int i = 0; i < count; i++)
 		{
 			try
@@ -125,7 +125,7 @@ public class NetCoreClientPTW : NetCoreBasePTW
 					canalCliente.UpdateDataGramasRecibidos(ref connection, ClientID, false);
 					canalCliente.SendDatagramasaEnviar(ref connection);
 					ReEnviarDatagramasSinAcusedeReciboCliente(canalCliente);
-					flag = false;
+					ningunCanalConectado = false;
 				}
 			}
 			catch (Exception ex)
@@ -133,7 +133,7 @@ public class NetCoreClientPTW : NetCoreBasePTW
 				Debug.LogError("Error NetcoreCliente UpdatePTW: " + ex.Message);
 			}
 		}
-		if (flag)
+		if (ningunCanalConectado)
 		{
 			// Accumulates only while no channel is connected; DeltaTimeConection is reset only by
 			// InitClient, so with the 15 s default a timeout fires each frame once the total
@@ -242,7 +242,7 @@ public class NetCoreClientPTW : NetCoreBasePTW
 
 	protected override void UpdateEvents(CanalBase CanalBase)
 	{
-		bool flag = false;
+		bool hayDatosRecibidos = false;
 		CanalCliente canalCliente = (CanalCliente)CanalBase;
 		NetworkConnectionPTW networkConnectionPTW = canalCliente.ConexionCliente;
 		NetworkEvent.Type type;
@@ -268,7 +268,7 @@ public class NetCoreClientPTW : NetCoreBasePTW
 					// AddDataToBuffer returns the updated connection, which is kept for the
 					// following events.
 					networkConnectionPTW = networkConnectionPTW.AddDataToBuffer(nativeArray, ClientSide: true, canalCliente);
-					flag = true;
+					hayDatosRecibidos = true;
 				}
 				else
 				{
@@ -295,7 +295,7 @@ public class NetCoreClientPTW : NetCoreBasePTW
 		}
 		// DatosRecibidos fires at most once per call, after all events, however many Data events
 		// arrived.
-		if (flag)
+		if (hayDatosRecibidos)
 		{
 			this.DatosRecibidos?.Invoke(this, canalCliente, networkConnectionPTW);
 		}
