@@ -18,22 +18,22 @@ public class EffectsTextGrupoEtiquetas
 		{
 			return this.EtiquetasGrupo[0];
 		}
-		int num = int.MaxValue;
-		int num2 = int.MinValue;
+		int inicioMinimo = int.MaxValue;
+		int finalMaximo = int.MinValue;
 		for (int i = 0; i < count; i++)
 		{
-			if (num > this.EtiquetasGrupo[i].inicio)
+			if (inicioMinimo > this.EtiquetasGrupo[i].inicio)
 			{
-				num = this.EtiquetasGrupo[i].inicio;
+				inicioMinimo = this.EtiquetasGrupo[i].inicio;
 			}
-			if (num2 < this.EtiquetasGrupo[i].final)
+			if (finalMaximo < this.EtiquetasGrupo[i].final)
 			{
-				num2 = this.EtiquetasGrupo[i].final;
+				finalMaximo = this.EtiquetasGrupo[i].final;
 			}
 		}
 		// Mutates a stored tag, so its original range is lost.
-		this.EtiquetasGrupo[count - 1].inicio = num;
-		this.EtiquetasGrupo[count - 1].final = num2;
+		this.EtiquetasGrupo[count - 1].inicio = inicioMinimo;
+		this.EtiquetasGrupo[count - 1].final = finalMaximo;
 		return this.EtiquetasGrupo[count - 1];
 	}
 

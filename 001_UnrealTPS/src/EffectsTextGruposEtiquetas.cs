@@ -9,13 +9,13 @@ public class EffectsTextGruposEtiquetas
 	public void ProcesarEtiqueta(EffectTextPTW etiqueta)
 	{
 		int count = this.Grupos.Count;
-		bool flag = false;
+		bool insertada = false;
 		if (count > 0)
 		{
 			for (int i = 0; i < count; i++)
 			{
-				flag = this.Grupos[i].Insertar(etiqueta);
-				if (flag)
+				insertada = this.Grupos[i].Insertar(etiqueta);
+				if (insertada)
 				{
 					break;
 				}
@@ -23,7 +23,7 @@ public class EffectsTextGruposEtiquetas
 		}
 		// Groups are not merged with each other, so a tag bridging two existing groups joins only
 		// the first.
-		if (!flag)
+		if (!insertada)
 		{
 			EffectsTextGrupoEtiquetas item = new EffectsTextGrupoEtiquetas(etiqueta);
 			this.Grupos.Add(item);

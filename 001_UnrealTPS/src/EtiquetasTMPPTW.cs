@@ -53,16 +53,16 @@ public class EtiquetasTMPPTW
 			stringBuilder.Append(text);
 			for (int i = 0; i < count; i++)
 			{
-				int num = length;
+				int fin = length;
 				if (i + 1 < count)
 				{
-					num = this.etiquetas[i + 1].etiquetapos;
+					fin = this.etiquetas[i + 1].etiquetapos;
 				}
 				try
 				{
 					// An out-of-range position throws, and that slice with its placeholder is
 					// dropped.
-					string value = textopadre.Substring(this.etiquetas[i].etiquetapos, num - this.etiquetas[i].etiquetapos);
+					string value = textopadre.Substring(this.etiquetas[i].etiquetapos, fin - this.etiquetas[i].etiquetapos);
 					stringBuilder.Append(this.etiquetas[i].etiqueta).Append(value);
 				}
 				catch (Exception)
