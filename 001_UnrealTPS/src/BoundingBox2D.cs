@@ -312,10 +312,10 @@ public class BoundingBox2D : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
             case TipoRect2DAsset.Text:
                 // The cast relies on Text-type assets being Asset2DText.
                 Asset2DText Asset2Text = (Asset2DText)RectAsset;
-                int vector3 = 0;
+                int indice = 0;
                 if (Asset2Text.LinkedAsset2DText != null)
                 {
-                    Asset2Text.LinkedAsset2DText.PanelLinkadoSeleccionadoPadre(false, ref vector3);
+                    Asset2Text.LinkedAsset2DText.PanelLinkadoSeleccionadoPadre(false, ref indice);
                 }
                 break;
             case TipoRect2DAsset.Image:
@@ -362,10 +362,10 @@ public class BoundingBox2D : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
                 ShowEvent?.Invoke(this);
 
                 Asset2DText Asset2Text = (Asset2DText)RectAsset;
-                int vector3 = 0;
+                int indice = 0;
                 if (Asset2Text.LinkedAsset2DText != null)
                 {
-                    Asset2Text.LinkedAsset2DText.PanelLinkadoSeleccionadoPadre(true, ref vector3);
+                    Asset2Text.LinkedAsset2DText.PanelLinkadoSeleccionadoPadre(true, ref indice);
                 }
                 break;
             case TipoRect2DAsset.boton:

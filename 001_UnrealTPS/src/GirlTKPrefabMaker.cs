@@ -129,10 +129,10 @@ public class GirlTKPrefabMaker : MonoBehaviour {
     void ResetSkin() {
         string[] matNames = { "TKGirlA0", "TKGirlB0", "TKGirlC0", "TKBoyA0", "TKBoyB0", "TKBoyC0" };
         Material[] mats;
-        int num;
+        int matCount;
         mats = GOhead.GetComponent<Renderer>().sharedMaterials;
-        num = GOhead.GetComponent<Renderer>().sharedMaterials.Length;
-        for (int j = 0; j < num; j++) {
+        matCount = GOhead.GetComponent<Renderer>().sharedMaterials.Length;
+        for (int j = 0; j < matCount; j++) {
             for (int i = 0; i < matNames.Length; i++) {
                 for (int k = 1; k < 5; k++) {
                     if (mats[j].name == matNames[i] + k.ToString()) {
@@ -143,8 +143,8 @@ public class GirlTKPrefabMaker : MonoBehaviour {
         }
         for (int i = 0; i < GOchest.Length; i++) {
             mats = GOchest[i].GetComponent<Renderer>().sharedMaterials;
-            num = GOchest[i].GetComponent<Renderer>().sharedMaterials.Length;
-            for (int j = 0; j < num; j++) {
+            matCount = GOchest[i].GetComponent<Renderer>().sharedMaterials.Length;
+            for (int j = 0; j < matCount; j++) {
                 for (int k = 0; k < matNames.Length; k++) {
                     for (int l = 1; l < 5; l++) {
                         if (mats[j].name == matNames[k] + l.ToString()) {
@@ -157,8 +157,8 @@ public class GirlTKPrefabMaker : MonoBehaviour {
         }
         for (int i = 0; i < GOlegs.Length; i++) {
             mats = GOlegs[i].GetComponent<Renderer>().sharedMaterials;
-            num = GOlegs[i].GetComponent<Renderer>().sharedMaterials.Length;
-            for (int j = 0; j < num; j++) {
+            matCount = GOlegs[i].GetComponent<Renderer>().sharedMaterials.Length;
+            for (int j = 0; j < matCount; j++) {
                 for (int k = 0; k < matNames.Length; k++) {
                     for (int l = 1; l < 5; l++) {
                         if (mats[j].name == matNames[k] + l.ToString()) {
@@ -171,8 +171,8 @@ public class GirlTKPrefabMaker : MonoBehaviour {
         }
         for (int i = 0; i < GOfeet.Length; i++) {
             mats = GOfeet[i].GetComponent<Renderer>().sharedMaterials;
-            num = GOfeet[i].GetComponent<Renderer>().sharedMaterials.Length;
-            for (int j = 0; j < num; j++) {
+            matCount = GOfeet[i].GetComponent<Renderer>().sharedMaterials.Length;
+            for (int j = 0; j < matCount; j++) {
                 for (int k = 0; k < matNames.Length; k++) {
                     for (int l = 1; l < 5; l++) {
                         if (mats[j].name == matNames[k] + l.ToString()) {
@@ -602,10 +602,10 @@ public class GirlTKPrefabMaker : MonoBehaviour {
         bool found = false;
         int index = 0;
         Material[] mats;
-        int num;
+        int matCount;
         mats = GO.GetComponent<Renderer>().sharedMaterials;
-        num = GO.GetComponent<Renderer>().sharedMaterials.Length;
-        for (int j = 0; j < num; j++) {
+        matCount = GO.GetComponent<Renderer>().sharedMaterials.Length;
+        for (int j = 0; j < matCount; j++) {
             for (int i = 0; i < MAT.Length; i++) {
                 if (mats[j].name == MAT[i].name) {
                     index = j;
@@ -689,11 +689,11 @@ public class GirlTKPrefabMaker : MonoBehaviour {
     /// </summary>
     void SwitchMaterial(GameObject GO, Object[] MAT1, Object[] MAT2) {
         Material[] mats;
-        int num;
+        int matCount;
         int matindex = 0;
         mats = GO.GetComponent<Renderer>().sharedMaterials;
-        num = GO.GetComponent<Renderer>().sharedMaterials.Length;
-        for (int j = 0; j < num; j++) {
+        matCount = GO.GetComponent<Renderer>().sharedMaterials.Length;
+        for (int j = 0; j < matCount; j++) {
             for (int i = 0; i < MAT1.Length; i++) {
                 if (mats[j].name == MAT1[i].name) {
                     matindex = i;

@@ -28,15 +28,15 @@ public class LTBezier
 		arcLengths = new float[(int)len + 1];
 		arcLengths[0] = 0f;
 		UnityEngine.Vector3 from = a;
-		float num = 0f;
+		float totalLength = 0f;
 		for (int i = 1; (float)i <= len; i++)
 		{
 			UnityEngine.Vector3 b2 = bezierPoint((float)i * precision);
-			num += (from - b2).magnitude;
-			arcLengths[i] = num;
+			totalLength += (from - b2).magnitude;
+			arcLengths[i] = totalLength;
 			from = b2;
 		}
-		length = num;
+		length = totalLength;
 	}
 
 	private float map(float u)
@@ -44,31 +44,31 @@ public class LTBezier
 		// This finds the last sample at or below the target arc length, then interpolates. For
 		// example, with len 20, u 0.5 and total length 10, the target is 5; samples 4.6 at index 7
 		// and 5.2 at index 8 give (7 + 0.4/0.6)/20 ≈ 0.383.
-		float num = u * arcLengths[(int)len];
-		int num2 = 0;
-		int num3 = (int)len;
-		int num4 = 0;
-		while (num2 < num3)
+		float targetLength = u * arcLengths[(int)len];
+		int low = 0;
+		int high = (int)len;
+		int index = 0;
+		while (low < high)
 		{
-			num4 = num2 + (int)((float)(num3 - num2) / 2f);
-			if (arcLengths[num4] < num)
+			index = low + (int)((float)(high - low) / 2f);
+			if (arcLengths[index] < targetLength)
 			{
-				num2 = num4 + 1;
+				low = index + 1;
 			}
 			else
 			{
-				num3 = num4;
+				high = index;
 			}
 		}
-		if (arcLengths[num4] > num)
+		if (arcLengths[index] > targetLength)
 		{
-			num4--;
+			index--;
 		}
-		if (num4 < 0)
+		if (index < 0)
 		{
-			num4 = 0;
+			index = 0;
 		}
-		return ((float)num4 + (num - arcLengths[num4]) / (arcLengths[num4 + 1] - arcLengths[num4])) / len;
+		return ((float)index + (targetLength - arcLengths[index]) / (arcLengths[index + 1] - arcLengths[index])) / len;
 	}
 
 	private UnityEngine.Vector3 bezierPoint(float t)
