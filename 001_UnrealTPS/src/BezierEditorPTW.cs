@@ -771,10 +771,10 @@ public class BezierEditorPTW : MonoBehaviour
         }
 
         count2 = Seleccionados.Count;
-        List<GameObject> list3 = new List<GameObject>();
+        List<GameObject> objetosSeleccionados = new List<GameObject>();
         for (int i = 0; i < count2; i++)
         {
-            list3.Add(Seleccionados[i].gameObject);
+            objetosSeleccionados.Add(Seleccionados[i].gameObject);
             if (Seleccionados[i].GetComponent<SplinePointPTWController>())
             {
                 SegmentosSeleccionados.Add(Seleccionados[i].GetComponent<SplinePointPTWController>());
@@ -782,7 +782,7 @@ public class BezierEditorPTW : MonoBehaviour
         }
 
         EditorObjectSelection.CancelSelectionChangeUntilNextUpdate = true;
-        EditorObjectSelection.SetSelectedObjects(list3, true, true);
+        EditorObjectSelection.SetSelectedObjects(objetosSeleccionados, true, true);
         if (BeziersPointsSeleccionadoEvent != null)
         {
             BeziersPointsSeleccionadoEvent(VerticesSeleccionados, Curva);
@@ -954,7 +954,7 @@ public class BezierEditorPTW : MonoBehaviour
         Label.SetActive(true);
         result.LabelArea = Label.GetComponent<TextMeshPro>();
 
-        Vector3 vector3;
+        Vector3 desplazamiento;
         if (XML == "")
         {            
             // Each point is cloned next to the template, then moved under the curve. Local
@@ -989,9 +989,9 @@ public class BezierEditorPTW : MonoBehaviour
         }
 
         //palante delante de la camara
-        vector3 = GameObjectDragAndDrop.Camera.orthographic ? GameObjectDragAndDrop.Camera.transform.forward * 2 : GameObjectDragAndDrop.Camera.transform.forward * 1;
-        Vector3 vector = GameObjectDragAndDrop.Camera.transform.position + vector3;
-        Curva.transform.position = new Vector3(vector.x, vector.y, vector.z);
+        desplazamiento = GameObjectDragAndDrop.Camera.orthographic ? GameObjectDragAndDrop.Camera.transform.forward * 2 : GameObjectDragAndDrop.Camera.transform.forward * 1;
+        Vector3 posicion = GameObjectDragAndDrop.Camera.transform.position + desplazamiento;
+        Curva.transform.position = new Vector3(posicion.x, posicion.y, posicion.z);
         LineaActualizada(RaiseEventCurvaModificada, true);
         if (BeziersCurvaIniciadaEvent != null)
         {

@@ -39,22 +39,22 @@ public class ColorPickerUnityUI : MonoBehaviour
 	{
 		// Both positions are in world space. Adding half the palette size turns the centre-based
 		// offset into one measured from the palette's lower-left corner.
-		Vector2 vector = colorPalette.transform.position;
-		Vector2 vector2 = thumb.transform.position;
-		Vector2 vector3 = new Vector2(colorPalette.GetComponent<RectTransform>().rect.width, colorPalette.GetComponent<RectTransform>().rect.height);
-		Vector2 vector4 = vector2 - vector + vector3 * 0.5f;
-		Texture2D obj = ((Graphic)colorPalette).mainTexture as Texture2D;
+		Vector2 palettePosition = colorPalette.transform.position;
+		Vector2 thumbPosition = thumb.transform.position;
+		Vector2 paletteSize = new Vector2(colorPalette.GetComponent<RectTransform>().rect.width, colorPalette.GetComponent<RectTransform>().rect.height);
+		Vector2 thumbInPalette = thumbPosition - palettePosition + paletteSize * 0.5f;
+		Texture2D paletteTexture = ((Graphic)colorPalette).mainTexture as Texture2D;
 		if (circular)
 		{
-			vector4 = new Vector2(vector4.x / (colorPalette.GetComponent<RectTransform>().rect.width * colorPalette.transform.localScale.y), vector4.y / (colorPalette.GetComponent<RectTransform>().rect.height * colorPalette.transform.localScale.y));
+			thumbInPalette = new Vector2(thumbInPalette.x / (colorPalette.GetComponent<RectTransform>().rect.width * colorPalette.transform.localScale.y), thumbInPalette.y / (colorPalette.GetComponent<RectTransform>().rect.height * colorPalette.transform.localScale.y));
 		}
 		else
 		{
 			// Divides by the size to get 0..1 texture coordinates. On a 200x100 palette, a thumb
 			// 50 right of centre gives (50+100)/200 = 0.75.
-			vector4 = new Vector2(vector4.x / colorPalette.GetComponent<RectTransform>().rect.width, vector4.y / colorPalette.GetComponent<RectTransform>().rect.height);
+			thumbInPalette = new Vector2(thumbInPalette.x / colorPalette.GetComponent<RectTransform>().rect.width, thumbInPalette.y / colorPalette.GetComponent<RectTransform>().rect.height);
 		}
-		Color pixelBilinear = obj.GetPixelBilinear(vector4.x, vector4.y);
+		Color pixelBilinear = paletteTexture.GetPixelBilinear(thumbInPalette.x, thumbInPalette.y);
 		// Alpha is forced to 1, so transparent palette pixels still yield an opaque colour.
 		pixelBilinear.a = 1f;
 		return pixelBilinear;
@@ -66,12 +66,12 @@ public class ColorPickerUnityUI : MonoBehaviour
 		{
 			Vector3 position = base.transform.position;
 			// The thumb is held within the collider radius plus test of this object's position.
-			Vector3 vector = Vector3.ClampMagnitude(Input.mousePosition - position, colorPalette.GetComponent<CircleCollider2D>().radius + test);
-			Vector3 vector2 = position + vector;
+			Vector3 thumbOffset = Vector3.ClampMagnitude(Input.mousePosition - position, colorPalette.GetComponent<CircleCollider2D>().radius + test);
+			Vector3 newThumbPosition = position + thumbOffset;
 			// Colour is re-sampled only when the thumb actually moves.
-			if (thumb.transform.position != vector2)
+			if (thumb.transform.position != newThumbPosition)
 			{
-				thumb.transform.position = vector2;
+				thumb.transform.position = newThumbPosition;
 				value = GetColor();
 			}
 		}
@@ -83,11 +83,11 @@ public class ColorPickerUnityUI : MonoBehaviour
 				return;
 			}
 			Vector3 position2 = base.transform.position;
-			Vector3 vector3 = Vector3.ClampMagnitude(Input.mousePosition - position2, colorPalette.GetComponent<BoxCollider2D>().size.x + test);
-			Vector3 vector4 = position2 + vector3;
-			if (thumb.transform.position != vector4)
+			Vector3 thumbOffset = Vector3.ClampMagnitude(Input.mousePosition - position2, colorPalette.GetComponent<BoxCollider2D>().size.x + test);
+			Vector3 newThumbPosition = position2 + thumbOffset;
+			if (thumb.transform.position != newThumbPosition)
 			{
-				thumb.transform.position = vector4;
+				thumb.transform.position = newThumbPosition;
 				value = GetColor();
 			}
 		}
