@@ -243,38 +243,38 @@ public class HttpwebrequestPTW
 			if (parametros != "")
 			{
 				Datos = new WWWForm();
-				string text = "";
-				string[] array = parametros.Split("&".ToCharArray());
-				foreach (string text2 in array)
+				string textoLog = "";
+				string[] pares = parametros.Split("&".ToCharArray());
+				foreach (string par in pares)
 				{
 					// Each pair must contain '='. A pair without one throws when index 1 is read.
-					string[] array2 = text2.Split("=".ToCharArray());
+					string[] partes = par.Split("=".ToCharArray());
 					if (CodificarParametros)
 					{
-						text = text + array2[0] + "=" + Encode64(array2[1]) + "&";
-						Datos.AddField(array2[0], Encode64(array2[1]));
+						textoLog = textoLog + partes[0] + "=" + Encode64(partes[1]) + "&";
+						Datos.AddField(partes[0], Encode64(partes[1]));
 						continue;
 					}
-					text = text + array2[0] + "=";
-					string text3 = "";
+					textoLog = textoLog + partes[0] + "=";
+					string valor = "";
 					// Splitting drops every '=', so the segments after the key are joined back with '='. For
 					// example, "k=abc==" splits to ["k","abc","",""] and is rebuilt as "abc==".
-					for (int j = 1; j < array2.Length; j++)
+					for (int j = 1; j < partes.Length; j++)
 					{
-						text3 += ((j > 1) ? "=" : "") + array2[j];
-						text += ((j > 1) ? "=" : "") + array2[j];
+						valor += ((j > 1) ? "=" : "") + partes[j];
+						textoLog += ((j > 1) ? "=" : "") + partes[j];
 					}
-					text += "&";
-					Datos.AddField(array2[0], text3);
+					textoLog += "&";
+					Datos.AddField(partes[0], valor);
 				}
 				// This string is only for logging. The request is sent as a POST with Datos.
-				text = this.url + "?" + text;
+				textoLog = this.url + "?" + textoLog;
 				if (helperPTWLocalHost)
 				{
 					this.url = this.url.Replace("/" + helperPTWServidorURL, "localhost:49941");
-					text = text.Replace("/" + helperPTWServidorURL, "localhost:49941");
+					textoLog = textoLog.Replace("/" + helperPTWServidorURL, "localhost:49941");
 				}
-				DebugPTW.Log(text);
+				DebugPTW.Log(textoLog);
 				www = new WWW(this.url, Datos);
 			}
 			else if (esBundle)
@@ -296,8 +296,8 @@ public class HttpwebrequestPTW
 			{
 				if (url.IndexOf(".jpg", 0, StringComparison.InvariantCultureIgnoreCase) != -1 || url.IndexOf(".png", 0, StringComparison.InvariantCultureIgnoreCase) != -1)
 				{
-					string[] array3 = url.Split("/".ToCharArray());
-					NombreFichero = array3[array3.Length - 1];
+					string[] partesUrl = url.Split("/".ToCharArray());
+					NombreFichero = partesUrl[partesUrl.Length - 1];
 					if (HelperCache.FicheroEnCache(NombreFichero, FileSize))
 					{
 						FicheroEnCache = true;
@@ -398,15 +398,15 @@ public class HttpwebrequestPTW
 
 	public string CodificarParametros(string parametros)
 	{
-		string text = "";
-		string[] array = parametros.Split("&".ToCharArray());
-		foreach (string text2 in array)
+		string resultado = "";
+		string[] pares = parametros.Split("&".ToCharArray());
+		foreach (string par in pares)
 		{
-			string[] array2 = text2.Split("=".ToCharArray());
-			array2[1] = Encode64(array2[1]);
-			text = text + array2[0] + "=" + array2[1] + "&";
+			string[] partes = par.Split("=".ToCharArray());
+			partes[1] = Encode64(partes[1]);
+			resultado = resultado + partes[0] + "=" + partes[1] + "&";
 		}
-		return text;
+		return resultado;
 	}
 
 	public string Encode64(string cadena)
