@@ -594,9 +594,9 @@ public static class Scenes
 		// copy (and any rename of it) into every later scene's
 		var defaultPrototype = new Material(Shader.Find("Standard")) { name = "default_prototype" };
 		EngineHost.SetField("MaterialesyShadersController.MaterialesSystema", new object[] { new { Material = defaultPrototype } });
-		// the editor's default material is that system material: a drawn primitive gets it (DrawPoligonPTW_Controller.3:306
+		// the editor's default material is that system material: a drawn primitive gets it (DrawPoligonPTW_Controller.MallaYVertices:306
 		// AplicarDefaultMaterial(CintaMain_MeshEditor.DefaultMaterial)) and a boolean's result looks its materials up among the
-		// system ones by name (FromBolean .3:94 -> AssetMesh.MaterialItemDataFromMeshRenderer, AssetMeshPTW:1073)
+		// system ones by name (FromBolean .MallaYVertices:94 -> AssetMesh.MaterialItemDataFromMeshRenderer, AssetMeshPTW:1073)
 		EngineHost.SetField("CintaMain_MeshEditor.DefaultMaterial", defaultPrototype);
 		// the selection outline materials (HelperCache.SiluetaMaterial, CintaMain .3:354; _WireFrame, MaterialesyShadersController:168)
 		// have their own outline shaders: ColliderControllerPTW.UpdateMaterialesOriginales (001:658-659) drops from an object's
@@ -761,7 +761,7 @@ public static class Scenes
 		// the editor camera turns to what it frames: EncontrarObjeto (001:836-845) works out the look-at rotation that only
 		// UpdateRotation (:929-934, its one reader) applies during the flight (Ctrl+F, the layers tree, a new primitive)
 		EngineHost.SetField("MoveCamaraOrtografica.UpdateRotation", true);
-		// the floor-plan generator's label template: PoligonoData.CrearGameObjects (005 DrawPoligonPTW_Controller.9:108-111, every
+		// the floor-plan generator's label template: PoligonoData.CrearGameObjects (005:108-111, every
 		// point) clones ItemTexto, GetComponentInChildren<TextMeshPro>().GetComponent<LookatCamera>()
 		EngineHost.AddPrefab("PoligonGeneratorController.ItemTexto", "TMPro.TextMeshPro+LookatCamera");
 		// a change of any widget of a shape generator's panel rebuilds the shape: its ToPb_Object (DoorGeneratorController 005:35,
@@ -808,36 +808,36 @@ public static class Scenes
 		EngineHost.SetField("PlaneGeneratorController.axisCombo.OnSelect", EngineHost.Listener(typeof(PlaneGeneratorController), "Axis_OnSelect"));
 		EngineHost.SetField("PlaneGeneratorController.axisCombo.listView", typeof(UIWidgets.ListView));
 		EngineHost.SetField("PlaneGeneratorController.axisCombo.listView.DataSource", Enum.GetNames(typeof(ProBuilder2.Common.Axis)));
-		// the editable-object template DrawPoligonPTW_Controller.CrearobjetoVacio (005 .4:399) Instantiates for every new object
-		// (InitColliders .2:882: a MeshRenderer beside each MeshFilter; CrearGizmoPlayer .3:578 GetComponentInChildren<
+		// the editable-object template DrawPoligonPTW_Controller.CrearobjetoVacio (005 .Creacion:399) Instantiates for every new object
+		// (InitColliders .Inicializacion:882: a MeshRenderer beside each MeshFilter; CrearGizmoPlayer .3:578 GetComponentInChildren<
 		// PlayerController>(true) on the player gizmo made from it); the same for old files (.13:593, .14:35) and folders
 		// (AddCarpeta .2:531-549); its selected-faces and selected-submesh overlays (MeshfilterCarasSeleccionadas/
 		// MeshRendererCarasSeleccionadas, ...SubmeshSeleccionado), each a MeshFilter with its MeshRenderer (as the camera item's below),
-		// hidden until faces are selected: CarasSeleccionadasMeshVisible (.7:610-613) shows it only when its renderer is off and
-		// hides it as SetActive(false) with the renderer off (SubMesh... .7:596-597 the same), so InitColliders (.2:801, .2:880-888,
+		// hidden until faces are selected: CarasSeleccionadasMeshVisible (.Clonado:610-613) shows it only when its renderer is off and
+		// hides it as SetActive(false) with the renderer off (SubMesh... .Clonado:596-597 the same), so InitColliders (.Inicializacion:801, .Inicializacion:880-888,
 		// active colliders and meshes only) gives an overlay no collider (one would leave a generator's rebuilt object without its
-		// own, fromPb_objet .3:286-299)
+		// own, fromPb_objet .MallaYVertices:286-299)
 		foreach (var f in new[] { "poligonoVerticesGameobjectITEM", "poligonoVerticesGameobjectITEM_Version0", "CarpetaItem" })
 			EngineHost.AddPrefab("CintaMain_MeshEditor." + f, "DrawPoligonPTW_Controller", "DrawPoligonPTW_Controller/Caras=!MeshFilter+~MeshRenderer",
 				"DrawPoligonPTW_Controller/Submesh=!MeshFilter+~MeshRenderer", "DrawPoligonPTW_Controller/PlayerController",
 				"DrawPoligonPTW_Controller/_ObjectOffset=Transform/NewGameObjectPivot=Transform");
-		// an object's pivot holder sits in its offset: CrearPrimitiva (.5:33-38, End of a drawn shape) puts the object at the origin
+		// an object's pivot holder sits in its offset: CrearPrimitiva (.SeleccionYArrastre:33-38, End of a drawn shape) puts the object at the origin
 		// and its old position on ObjectOffset, "so the world placement is kept by the offset", and a drawn shape's object is under
-		// NewGameObjectPivot (fromPb_objet .3:275, CrearPoligono .4:796)
+		// NewGameObjectPivot (fromPb_objet .MallaYVertices:275, CreateShapeFromPolygon .Creacion:796)
 		EngineHost.SetField("DrawPoligonPTW_Controller._ObjectOffset", typeof(Transform));
 		EngineHost.SetField("DrawPoligonPTW_Controller.NewGameObjectPivot", typeof(Transform));
 		// None in the prefab: the real vertices' holder is made on first use under the object (PadreVerticesReales .cs:164-176,
-		// "so the real vertices share the object's space"; Refresh_VerticesRealesGizmos .4:239 puts the handles there)
+		// "so the real vertices share the object's space"; Refresh_VerticesRealesGizmos .Creacion:239 puts the handles there)
 		EngineHost.SetField("DrawPoligonPTW_Controller._PadreVerticesReales", null);
-		// None in the prefab: an object's ProBuilder mesh is set at run time (fromPb_objet .3:267 m_Mesh = objeto), a folder
-		// has none (Refresh_VerticesRealesGizmos .4:227 returns for it; with a wired pb_Object child it threw at .4:244 on the folder's
-		// MeshPTWData, cloned from CarpetaItem's uninitialised AssetMesh, and .4:265 renamed it "Error_New Building")
+		// None in the prefab: an object's ProBuilder mesh is set at run time (fromPb_objet .MallaYVertices:267 m_Mesh = objeto), a folder
+		// has none (Refresh_VerticesRealesGizmos .Creacion:227 returns for it; with a wired pb_Object child it threw at .Creacion:244 on the folder's
+		// MeshPTWData, cloned from CarpetaItem's uninitialised AssetMesh, and .Creacion:265 renamed it "Error_New Building")
 		EngineHost.SetField("DrawPoligonPTW_Controller._m_mesh", null);
 		// the scene cameras' pool item (CintaMain .3:292 Camaras = new List1_GameObjects_PollingPTW(CamaraTV_Item)): CrearCamara
 		// (.13:494-496, the main camera of every new scene) DameObjetoLibre<DrawCamara_Controller>().CameraGizmos.ActivarTodo;
 		// DrawCamara_Controller.Awake GetComponentInChildren<CameraGizmos>(true), CinemachinePTW.Init (005:541) its Camera
 		// its selected-faces and selected-submesh overlays (DrawPoligonPTW_Controller.MeshfilterCarasSeleccionadas/
-		// MeshRendererCarasSeleccionadas, ...SubmeshSeleccionado), each a MeshFilter with its MeshRenderer (InitColliders .2:882)
+		// MeshRendererCarasSeleccionadas, ...SubmeshSeleccionado), each a MeshFilter with its MeshRenderer (InitColliders .Inicializacion:882)
 		EngineHost.AddPrefab("CintaMain_MeshEditor.CamaraTV_Item", "DrawCamara_Controller", "DrawCamara_Controller/CameraGizmos",
 			"DrawCamara_Controller/Caras=!MeshFilter+~MeshRenderer", "DrawCamara_Controller/Submesh=!MeshFilter+~MeshRenderer",
 			"DrawCamara_Controller/_ObjectOffset=Transform/NewGameObjectPivot=Transform");
@@ -847,13 +847,13 @@ public static class Scenes
 		EngineHost.SetField("CinemachinePTW.CameraGizmos", null);
 		// set in its Awake (005 DrawCamara_Controller:120 GetComponentInChildren<CameraGizmos>(true)): the gizmos of its own
 		EngineHost.SetField("DrawCamara_Controller.CameraGizmos", null);
-		// CrearobjetoVacio (.4:445, .4:468) Instantiate(ObjetoVacio) under each new empty object, ObjetoVacio.GetComponent<MeshFilter>();
+		// CrearobjetoVacio (.Creacion:445, .Creacion:468) Instantiate(ObjetoVacio) under each new empty object, ObjetoVacio.GetComponent<MeshFilter>();
 		// the floor-plan generator's laser point and its point markers are ObjetoVacio and its clones (PoligonGeneratorController
-		// :183, PoligonoData.CrearGameObjects 005 DrawPoligonPTW_Controller.9:90), whose angle label reads their mesh's vertices
+		// :183, PoligonoData.CrearGameObjects 005:90), whose angle label reads their mesh's vertices
 		// 0-2 (CrearCotasData :1561-1565, CotaverticeData:197): a small cube, as PoligonGeneratorController.OnRenderObject
 		// (:1274) sizes each marker to a quarter of its camera distance times the laser's scale (a unit mesh: a quarter of the view);
 		// on "Ignore Raycast" (LayersPTW.LayerMaskIgnoreSelection), as the hit marker the rays place (CintaMain .12:320): the laser's
-		// ray (PoligonGeneratorController:1099, no mask) passes the markers' box colliders (.9:95) to the clicked ground, so a corner
+		// ray (PoligonGeneratorController:1099, no mask) passes the markers' box colliders (PoligonoData:95) to the clicked ground, so a corner
 		// clicked again is the stored one (ExistePunto :1480)
 		EngineHost.SetField("CintaMain_MeshEditor.ObjetoVacio", EngineHost.Prefab("MeshFilter+MeshRenderer^Ignore Raycast").With("sharedMesh", Cubo(0.1f)));
 		// the portal pair an object set to "portal" clones (pb_ObjectController.CargarPortal 005:402 Instantiate(PortalTunelPrefab)
@@ -875,7 +875,7 @@ public static class Scenes
 		foreach (var f in new[] { "WelriRex.Portal2Transform", "PortalView.playerCamera", "PortalOptimization.cullCamera",
 			"PortalTransitPTW.PortalExit", "PortalTransitPTW.PortalExitCollider", "PortalTransitPTW.PortalExitLock" })
 			EngineHost.SetField(f, null);
-		// the road template DrawPoligonPTW_Controller.CreateRoad (.7:738) clones: its road and ground splines (RoadSplinePTW.Road,
+		// the road template DrawPoligonPTW_Controller.CreateRoad (.Clonado:738) clones: its road and ground splines (RoadSplinePTW.Road,
 		// TierraItem, in that order); the road makes its direction arrows itself (RoadDirectionVisible 005:858 when null)
 		EngineHost.AddPrefab("CintaMain_MeshEditor.RoadITEM", "RoadSplinePTW", "RoadSplinePTW/Road=SplineStudio+MeshFilter+MeshRenderer+MeshCollider", "RoadSplinePTW/Tierra=!SplineStudio+MeshFilter+MeshRenderer");
 		// the editor's flat video player (its "YouTube" button, CintaMain .7:719 CrearYoutube -> .10:981
@@ -1105,7 +1105,7 @@ public static class Scenes
 		// child CargardaslasFoamParticles (001:343-350) finds (GetComponentInParent<KW_ShorelineWaves>); the HQ water: a
 		// WaterSystemKiptoFX_PTW (DameCuboAgua 001:434) over its KWS WaterSystem (its Awake 001:150) and the
 		// "TemporaryWaterResources" child with the camera reflection (CargarTemporaryWaterResources 001:268-278) (the HQ water's
-		// AguaHQ_ControllerAsset is not the prefab's: DrawPoligonPTW_Controller.CrearAguaHQ (005 .8:114) puts it on the object it names
+		// AguaHQ_ControllerAsset is not the prefab's: DrawPoligonPTW_Controller.CrearAguaHQ (005 .CamposYAgua:114) puts it on the object it names
 		// "AguaHQ_ControllerAsset", above the water, whose Init 005:96 finds it below)
 		// (its 8 LODs "FoamParticles_Lod0..7": FoamParticlesControllerPTW.Awake 001:27-57, UpdateLOD 001:136 each one, from the
 		// manager's Update 001:303)

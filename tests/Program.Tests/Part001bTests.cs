@@ -47,7 +47,7 @@ public class Part001bTests
 	}
 
 	// selectable-bounds: "draw polygon" (the floor-plan generator), three points: each marker is made selectable
-	// (SeleccionableRuntimeTransformController.AwakeINT, DrawPoligonPTW_Controller.9:96) with its world box on its point; a
+	// (SeleccionableRuntimeTransformController.AwakeINT, PoligonoData:96) with its world box on its point; a
 	// left click in the generator hands the three to the runtime editor's list of selectable objects (PoligonGenerator
 	// Controller.Update :1016).
 	[Fact]

@@ -34,7 +34,7 @@ public class ReloadTests
 		Assert.NotNull(bundle.AssetBundle.LoadAsset(nombre));
 	}
 
-	// A box drawn with the cube tool (2×1×1), ended (End Draw leaves its placement on its offset, CrearPrimitiva .5:39) and
+	// A box drawn with the cube tool (2×1×1), ended (End Draw leaves its placement on its offset, CrearPrimitiva .SeleccionYArrastre:39) and
 	// moved with its position form (its object's transform), saved and reopened: the box comes back where it was (the offset
 	// and the object's local transform, "ObjectOffsetLP" and "OLP" in DrawPoligonPTW_Controller.ToXML, put back by CrearObjeto
 	// .14:307-318) with its mesh (the file's ProBuilder mesh, rebuilt by CrearObjeto's ProBuilder branch, CintaMain .14:134-290), 24 vertices in
