@@ -52,22 +52,22 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
     internal GameObject CrearOlasHQ(AssetMesh AssetMesh)
     {
         this.AssetMesh = AssetMesh;
-        GameObject XXX;
+        GameObject olas;
         // Spawn point is 2.5 units ahead of the main camera and 0.5 up; with no main camera it
         // falls back to the world origin.
         Vector3 posicion = Camera.main != null ? Camera.main.transform.position + Camera.main.transform.forward * 2.5f + Vector3.up * 0.5f : Vector3.zero;
-        XXX=EnviromentPTW.CrearOlasHQ();
+        olas=EnviromentPTW.CrearOlasHQ();
         GameObject Plano = new GameObject();
         Plano.name = "OlasHQ";
         Transform P = ObjectOffset.transform.parent;
         // ObjectOffset is detached so its world position can be set to the water's without the
         // parent's transform getting in the way; the old parent is restored afterwards.
         ObjectOffset.transform.SetParent(null);
-        ObjectOffset.transform.position = XXX.transform.position;
+        ObjectOffset.transform.position = olas.transform.position;
         Plano.transform.SetParent(ObjectOffset.transform);
         Plano.transform.localPosition = Vector3.zero;
-        XXX.transform.SetParent(Plano.transform);
-        XXX.transform.localPosition = Vector3.zero;
+        olas.transform.SetParent(Plano.transform);
+        olas.transform.localPosition = Vector3.zero;
         ObjectOffset.transform.SetParent(P);
         // The vertex pivot follows the offset's restored local position, so pivot and offset start
         // at the same spot.
@@ -96,21 +96,21 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
     internal GameObject CrearAguaHQ(AssetMesh AssetMesh)
     {
         this.AssetMesh = AssetMesh;
-        GameObject XXX;
+        GameObject agua;
         Vector3 posicion = Camera.main != null ? Camera.main.transform.position + Camera.main.transform.forward * 2.5f + Vector3.up * 0.5f : Vector3.zero;
-        XXX = EnviromentPTW.CrearAguaHQ(posicion, Vector3.one,Asset.IDAsset);
+        agua = EnviromentPTW.CrearAguaHQ(posicion, Vector3.one,Asset.IDAsset);
         GameObject Plano = new GameObject();
         Plano.name = "AguaHQ_ControllerAsset";
         Transform P = ObjectOffset.transform.parent;
         ObjectOffset.transform.SetParent(null);
-        ObjectOffset.transform.position = XXX.transform.position;
+        ObjectOffset.transform.position = agua.transform.position;
         Plano.transform.SetParent(ObjectOffset.transform);
         Plano.transform.localPosition = Vector3.zero;
         // The water component is given ScaleTransformadaPosition before reparenting, so it can
         // read the parent's scale from then on.
-        XXX.GetComponent<WaterSystemKiptoFX_PTW>().PadreLocalScale = ScaleTransformadaPosition;
-        XXX.transform.SetParent(Plano.transform);
-        XXX.transform.localPosition = Vector3.zero;
+        agua.GetComponent<WaterSystemKiptoFX_PTW>().PadreLocalScale = ScaleTransformadaPosition;
+        agua.transform.SetParent(Plano.transform);
+        agua.transform.localPosition = Vector3.zero;
         Plano.AddComponent<AguaHQ_ControllerAsset>().Init(Plano);
         ObjectOffset.transform.SetParent(P);
         VerticesPivot.transform.localPosition = ObjectOffset.transform.localPosition;

@@ -868,8 +868,8 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
         // disposal and the destruction of the GameObject.
         try
         {
-            int num = ColliderControllerPTW.Count;
-            for (int i = 0; i < num; i++)
+            int numColliders = ColliderControllerPTW.Count;
+            for (int i = 0; i < numColliders; i++)
             {
                 ColliderControllerPTW[i].Dispose();
             }
