@@ -19,19 +19,19 @@ public static class Scenes
 			// (001:360) sol.GetComponentInChildren<AuraLight>()
 			"Light+AuraLight",
 			// the main camera (the scene's first camera, CintaMain_MeshEditor.Camara): PanelOcclusionCulling.Init
-			// (CintaMain .3:371) HelperCache.MainCamera.GetComponent<GDOC>()
-			// CintaMain .3:381 HelperCache.MainCameraAudioListener (MainCamera.GetComponentInChildren<AudioListener>) as a
+			// (CintaMain .MainYEventos:371) HelperCache.MainCamera.GetComponent<GDOC>()
+			// CintaMain .MainYEventos:381 HelperCache.MainCameraAudioListener (MainCamera.GetComponentInChildren<AudioListener>) as a
 			// new scene's camera has; CamaraUnderWaterPTW (EnviromentPTW_Controller.CamaraInicial) is the main camera's:
 			// its FixedUpdate (001:219) reads Cam = GetComponentInChildren<Camera>
-			// the view buttons tween the main camera (CintaMain .4:298-325 MoveCamaraOrtografica, PlayersControllersCam 001:314
-			// CamaraPrincipal.GetComponent<MoveCamaraOrtografica>()); CintaMain .3:395 PPV = MainCamera.GetComponentInChildren<PostProcessVolumePTW>() (play mode .15:747),
+			// the view buttons tween the main camera (CintaMain .VistasYEscena:298-325 MoveCamaraOrtografica, PlayersControllersCam 001:314
+			// CamaraPrincipal.GetComponent<MoveCamaraOrtografica>()); CintaMain .MainYEventos:395 PPV = MainCamera.GetComponentInChildren<PostProcessVolumePTW>() (play mode .ModoSeleccionYPlay:747),
 			// whose Awake (005:55-70) reads the PostProcessVolume and PostProcessLayer on/below the camera
 			// the player rig is the main camera's own (PlayersControllersCam.ActivarCamara 001:315-380 CamaraPrincipal.gameObject
 			// .GetComponent<CameraFadeOnStart / TPCamera / PlayerControllerThirdPersonPTW / VehicleCameraController /
 			// PlayerControllerAvionPTW / PlayerControllerHelicopteroPTW>(), all off in edit mode (its CamaraEdicion case); the
 			// controllers' OnExitPlayMode (001 PlayerControllerThirdPersonPTW:145, Avion:97, Helicoptero:105) deactivate
-			// their object and MoveCamaraOrtografica.ExitPlayMode (001:948, CintaMain .9:64) activates it again); Play_Click (.15:656)
-			// and ExitPlayMode (.9:63) MoveCamaraOrtografica.gameObject.GetComponent<AuraCamera>()
+			// their object and MoveCamaraOrtografica.ExitPlayMode (001:948, CintaMain .UpdateYTeclado:64) activates it again); Play_Click (.ModoSeleccionYPlay:656)
+			// and ExitPlayMode (.UpdateYTeclado:63) MoveCamaraOrtografica.gameObject.GetComponent<AuraCamera>()
 			"Camera+GDOC+AudioListener+CamaraUnderWaterPTW+MoveCamaraOrtografica+PostProcessVolumePTW+UnityEngine.Rendering.PostProcessing.PostProcessVolume+UnityEngine.Rendering.PostProcessing.PostProcessLayer+AuraCamera+~CameraFadeOnStart+~UnrealTPS.TPCamera+~PlayerControllerThirdPersonPTW+~EVP.VehicleCameraController+~PlayerControllerAvionPTW+~PlayerControllerHelicopteroPTW",
 			// the virtual camera template, inactive in the scene (CinemaChineCorePTW:94 clones ItemVCam beside it; every other
 			// CinemachinePTW field, e.g. MonitorPreviewPanelController.VCam, gets it instead of the main camera): its own
@@ -121,17 +121,17 @@ public static class Scenes
 			"MPTW_Manager/!MPTW_Decode",
 			// the real vertices' gizmo pool (CintaMain_MeshEditor.VerticePrefabReales below) and its item template, inactive; the
 			// handle's own collider (its VerticeGizmoPTW.Collider, below): a click selects the object hit, and the editor's selection
-			// handler takes the handle from it (CintaMain .8:68 Selected[i].GetComponent<VerticeGizmoPTW>()); on Ignore Raycast: the
-			// program's own rays (Faces mode's CintaMain .12:301, whose hit FaceOver reads as a triangle of the object) pass it by
+			// handler takes the handle from it (CintaMain .SeleccionCambiadaYFinArrastre:68 Selected[i].GetComponent<VerticeGizmoPTW>()); on Ignore Raycast: the
+			// program's own rays (Faces mode's CintaMain .AristasCarasYDibujo:301, whose hit FaceOver reads as a triangle of the object) pass it by
 			"List1_GameObjects_PollingPTWArray/!VerticeGizmoPTW+BoxCollider^Ignore Raycast",
 			// BezierEditorPTW.Awake (001:125-129) GameObjectDragAndDrop.Camera.GetComponent<MoveCamaraOrtografica>(): the spline
 			// editor's own camera
 			"BezierEditorPTW/Camera+MoveCamaraOrtografica",
-			// the editor before the 2D canvas: CintaMain_MeshEditor.Awake -> Main (005 .3:260-261) gives SIX2D a new BancoFotos,
+			// the editor before the 2D canvas: CintaMain_MeshEditor.Awake -> Main (005 .MainYEventos:260-261) gives SIX2D a new BancoFotos,
 			// then Canvas2DController.Awake (001:410-414) sets the canvas's own (with its FotosFiltrosItem) and the filter camera,
 			// which every photo filter needs (BancoFotos.cs:69 SIX2D.BancoFotos.FiltroCameraHelperPTW)
 			// the properties panel before the editor: its Awake (005:46-49) hands the forms their scene references
-			// (HelperCache.ReferenciasExternas) and subscribes to its buttons, then CintaMain.Main (.3:302) hides it; the forms'
+			// (HelperCache.ReferenciasExternas) and subscribes to its buttons, then CintaMain.Main (.MainYEventos:302) hides it; the forms'
 			// shared toggle and sliders (FormularioPropiedadesReferenciasExternas, below): CamaraMagicaPropiedadesController.Awake
 			// (005:132), TerraionPropiedadesController.Awake (005:23-25)
 			"FormularioPropiedadesController/ShowMainScreen=Toggle",
@@ -140,13 +140,13 @@ public static class Scenes
 			"FormularioPropiedadesController/AmbientSkyColorIntensity_OutDoor_Voxelland=SliderPTW",
 			// the VR camera holder (CintaMain_MeshEditor.MainCameraPadre/.MainCameraXR, below) is the camera rig: MainCameraXR.Awake
 			// (001:59) GetComponentInChildren<HVRCameraRigPTW>(true), which Enabled (001:238) turns on and off with it in VR; in play
-			// the main camera goes under it (CintaMain .15:795), where EnterVR (001:90) finds its third-person camera
+			// the main camera goes under it (CintaMain .ModoSeleccionYPlay:795), where EnterVR (001:90) finds its third-person camera
 			"MainCameraXR+HVRCameraRigPTW",
 			"CintaMain_MeshEditor",
-			// the soundtrack editor, a panel of the editor's (CintaMain_MeshEditor.EditTrakerPTWController, .3:267), under it: its
+			// the soundtrack editor, a panel of the editor's (CintaMain_MeshEditor.EditTrakerPTWController, .MainYEventos:267), under it: its
 			// Padre (below), which StopSix (005:729) puts it back under after a presentation (not before the editor's own entry: the
 			// editor wakes after the curve editor, whose OnEnable saves the click-select setting its Hide restores, BezierEditorPTW
-			// :341, :350, from the editor's Main .3:332)
+			// :341, :350, from the editor's Main .MainYEventos:332)
 			"CintaMain_MeshEditor/EditTrakerPTWController",
 			// Canvas2DController.Awake (001:401) Canvas2D = GetComponent<Canvas>() (SetEdit2D 001:646 uses it)
 			"Canvas2DSIX+Canvas",
@@ -171,8 +171,8 @@ public static class Scenes
 			// (001:300) IK.LookTarget, InverseKinematics.HeadIKSync (001 UnrealTPS:57) moves it, TPCMotorExtension.ToBytes (001:69) sends it
 			"MetaversoController/Head_IK_Target=Transform",
 			// the play-mode rigs CintaMain_MeshEditor.Players[TipoControllerPlayer] (below), inactive until played: the third
-			// person (.3:384 GetComponentInChildren<CapsuleCollider>), the car (CrearGizmoPlayer -> DefaultCarProperties .3:471
-			// GetComponentInChildren<VehicleController_PTW>(), then its Awake by hand .3:473: EVP.VehicleController, Rigidbody, its
+			// person (.MainYEventos:384 GetComponentInChildren<CapsuleCollider>), the car (CrearGizmoPlayer -> DefaultCarProperties .MainYEventos:471
+			// GetComponentInChildren<VehicleController_PTW>(), then its Awake by hand .MainYEventos:473: EVP.VehicleController, Rigidbody, its
 			// VehicleLuces; play activates it, PlayerControllerCarPTW.Init 001:110, its Update drives it and L its lights :563), the plane and the helicopter (PlayerController:44-50
 			// GetComponent<PlayerTransformsUtiles>()); the car's Awake (VehicleController_PTW 001:254-255) also takes its
 			// EVP.VehicleStandardInput and EVP.VehicleAudio (its Update drives them; UpdateFuel 001:525 the rev counter)
@@ -224,14 +224,14 @@ public static class Scenes
 			// the third person's health and ammo bars (PlayerControllerThirdPersonPTW.Update 001:246-265 Vida.value =
 			// CharacterHealth.Health, Balas.value = bullets / max; SetField below)
 			"Camera/Vida=UnityEngine.UI.Slider", "Camera/Balas=UnityEngine.UI.Slider",
-			// the play-mode resolution slider, a percentage (CintaMain .15:611 PlaymodeResolucion_slider, Play_Click .15:653
+			// the play-mode resolution slider, a percentage (CintaMain .ModoSeleccionYPlay:611 PlaymodeResolucion_slider, Play_Click .ModoSeleccionYPlay:653
 			// PlayModeResolucion.value * 0.01f; SetField below)
 			"CintaMain_MeshEditor/PlayModeResolucion=UnityEngine.UI.Slider",
-			// the environment's editable object, its own (CintaMain .3:644-659 CrearDrawPoligonoEnviroment gives it the environment's
+			// the environment's editable object, its own (CintaMain .MainYEventos:644-659 CrearDrawPoligonoEnviroment gives it the environment's
 			// AssetMesh and object, helperPTW.AssetEnviroment; the sun button, PanelTipoSelectorController.Luz_Click 005:219, selects
 			// it): not a scene camera's (DrawCamara_Controller.RefreshGizmo 005:49 reads the camera's key)
 			"CintaMain_MeshEditor/DrawpoligonoEnviroment=DrawPoligonPTW_Controller",
-			// the alignment sphere A, the angles holder's anchor: the editor moves and shows it (CintaMain .7:158-162, .8:255), the
+			// the alignment sphere A, the angles holder's anchor: the editor moves and shows it (CintaMain .InicioArrastreYElementos:158-162, .SeleccionCambiadaYFinArrastre:255), the
 			// holder measures from it and goes under it (PortaAngulosController:31, :159, :221; SetField below), its own sphere script
 			"CintaMain_MeshEditor/AlingObjectASphera=AlingObjectSpheraController/PortaAngulos=PortaAngulosController",
 			// the physics properties panel (CintaMain_MeshEditor.PropiedadesObjeto), closed until the properties button opens it:
@@ -258,11 +258,11 @@ public static class Scenes
 			// ColorAmbiente.Show); PathBarController.Hide (005:628, every Escape) closes it, and closing an open one resets the
 			// selection mode (ColorAmbiente_HideEvent 005:235)
 			"!PanelColorAmbienteController",
-			// the move gizmo carries the dimension labels: CintaMain .5:393, .6:1112/1116
+			// the move gizmo carries the dimension labels: CintaMain .StartYColocarObjetos:393, .OpcionesSeleccionYGizmo:1112/1116
 			// EditorGizmoSystem.ActiveGizmo.GetComponent<TranslationGizmoCotasPTW>()
 			"TranslationGizmo_V12+TranslationGizmoCotasPTW",
-			// and so do the rotation and scale gizmos: .6:1112 asks the active gizmo whichever it is (each selection while the
-			// rotation or scale form has made it the active one, RotationController/ScaleController.Init ChangeGizmo), .5:393 the
+			// and so do the rotation and scale gizmos: .OpcionesSeleccionYGizmo:1112 asks the active gizmo whichever it is (each selection while the
+			// rotation or scale form has made it the active one, RotationController/ScaleController.Init ChangeGizmo), .StartYColocarObjetos:393 the
 			// scale gizmo being dragged
 			"RotationGizmo_V12+TranslationGizmoCotasPTW", "ScaleGizmo_V12+TranslationGizmoCotasPTW",
 			// the autoplay panel is shown on demand: its OnEnable (005:279) hides GizmoPlayer, made with the first scene
@@ -352,15 +352,15 @@ public static class Scenes
 			// GetComponentInChildren<AguaMeshCollider>, <MeshRenderer>; AguaMeshCollider (001:56-59) its parent's MeshRenderer,
 			// PlanoTransformada's MeshFilter and MeshCollider. After the editor and before the environment in the scene: its Awake refreshes
 			// the sky (AguaVolumetricaPropiedades:424) only once the environment is there, its Start after the editor's
-			// Start has set the sky up (CintaMain .5:26 CrearDrawPoligonoEnviroment). The plane's MeshCollider is on the
+			// Start has set the sky up (CintaMain .StartYColocarObjetos:26 CrearDrawPoligonoEnviroment). The plane's MeshCollider is on the
 			// AguaMeshCollider's own object (PlanoTransformada below): CamaraUnderWaterPTW.FixedUpdate (001:234) takes the water
 			// from the hit collider's object, a[i].collider.gameObject.GetComponent<AguaMeshCollider>()
 			"AguaVolumetricaPTW+MeshRenderer/AguaMeshCollider+MeshFilter+MeshCollider",
-			// CintaMain_MeshEditor.Main (.3:281) voxeland.GetComponentInChildren<VoxelGrassPTW>; EnviromentPTW_Controller.AwakeInt
+			// CintaMain_MeshEditor.Main (.MainYEventos:281) voxeland.GetComponentInChildren<VoxelGrassPTW>; EnviromentPTW_Controller.AwakeInt
 			// (001:469) GetComponentInChildren<Voxeland>; EnviromentPTW.ClearLand (001:720, every CloseEscena)
 			// Voxeland.gameObject.GetComponent<VoxelGrassPTW>()
 			"EnviromentPTW_Controller/Voxeland+VoxelGrassPTW",
-			// the environment's controller asset: CintaMain .3:656 (CrearDrawPoligonoEnviroment, at the editor's start)
+			// the environment's controller asset: CintaMain .MainYEventos:656 (CrearDrawPoligonoEnviroment, at the editor's start)
 			// Asset.ControllerAssets.Add(Objeto.GetComponentInChildren<EnviromentAssetController>(true)); the clock/sky forms cast
 			// Assets[0].ControllerAsset to it (CHoraPropiedadesController:21, CCielo:65)
 			"EnviromentPTW_Controller+EnviromentAssetController",
@@ -370,10 +370,10 @@ public static class Scenes
 			// the environment's underwater rendering: EnviromentPTW_Controller.AwakeInt (001:489)
 			// GetComponentInChildren<LuxWater_UnderWaterRenderingPTW>(); AguasPTW.SetCamUnderWaterActiva (001:37) uses it
 			"EnviromentPTW_Controller/LuxWater_UnderWaterRenderingPTW",
-			// the KWS water manager: EnviromentPTW.CrearAguaHQ (001:409, the editor's "water HQ" CintaMain .15:446) takes its water
+			// the KWS water manager: EnviromentPTW.CrearAguaHQ (001:409, the editor's "water HQ" CintaMain .ModoSeleccionYPlay:446) takes its water
 			// from WaterSystemKriptoManager.DameCuboAgua (001:431), whose pool its Awake/Inicializar (001:217, 228-233) builds
 			"WaterSystemKriptoManager",
-			// the shared tooltip panel (CintaMain .3:301 HelperCache.ToolTipBlack = ToolTipBlack), under a canvas, with its text:
+			// the shared tooltip panel (CintaMain .MainYEventos:301 HelperCache.ToolTipBlack = ToolTipBlack), under a canvas, with its text:
 			// ToolTipBlack.Show (001:172-178) ToolTip.GetComponentInParent<Canvas>(), GetComponentsInChildren<TextMeshProUGUI>
 			"CintaMain_MeshEditor/Canvas/Tooltip=UnityEngine.UI.Image/TMPro.TextMeshProUGUI",
 			// the easing item's button with its image (ItemTweenType_Controller.Resaltar 001:70 Boton.GetComponent<Image>())
@@ -440,7 +440,7 @@ public static class Scenes
 			// the Lua editor's word list pops up while typing (WordListBehaviour.OnEnable 005:264 reads its Container); it sits in
 			// the Lua editor (LuaPTW_EditorController.WordList 005:144), its original place (WordListBehaviour.Padre, below),
 			// active: its Awake (005:159-197) reads its parts (its Container child :165-168, the item prefab below) and hides it. Last:
-			// the Lua editor wakes after the editor, whose Main (LUAPTW_Interprete.Init .3:304) looks for it under Basix1 first, and
+			// the Lua editor wakes after the editor, whose Main (LUAPTW_Interprete.Init .MainYEventos:304) looks for it under Basix1 first, and
 			// then registers itself (LuaPTW_EditorController.Awake :193)
 			"LuaPTW_EditorController/WordListBehaviour",
 			"LuaPTW_EditorController/WordListBehaviour/Container=UnityEngine.UI.VerticalLayoutGroup");
@@ -523,10 +523,10 @@ public static class Scenes
 	// says which line of the code needs it. Art stays blank placeholders.
 	static void Description()
 	{
-		// the editor's camera is the scene's main camera (the "Camera" entry): CintaMain .3:344 helperPTW.Cameramain = Camara
-		// (HelperCache.MainCamera, which .3:371 asks for its GDOC and .3:381 for its AudioListener)
+		// the editor's camera is the scene's main camera (the "Camera" entry): CintaMain .MainYEventos:344 helperPTW.Cameramain = Camara
+		// (HelperCache.MainCamera, which .MainYEventos:371 asks for its GDOC and .MainYEventos:381 for its AudioListener)
 		EngineHost.SetField("CintaMain_MeshEditor.Camara", typeof(Camera));
-		// CintaMain_MeshEditor.UpdateVersionInfo (.2:890) reads the third dot-separated part of the version.
+		// CintaMain_MeshEditor.UpdateVersionInfo (.HerramientasYActualizaciones:890) reads the third dot-separated part of the version.
 		EngineHost.SetField("CintaMain_MeshEditor.ProgramVersion", "1.0.0");
 		// the scene's lighting settings: CieloPTW.Init (001:358) Sol = RenderSettings.sun, SolIntensityMax = Sol.intensity;
 		// EnviromentPTW_Controller.AwakeInt (001:497) new Material(RenderSettings.skybox)
@@ -541,10 +541,10 @@ public static class Scenes
 		EngineHost.SetField("PanelTipoSelectorController.BotonesModoSeleccion", Miembros<HelperCache.TipoModoSeleccion>());
 		EngineHost.SetField("PanelAddTimeController.OpcionSeleccionada", Miembros<TipoAddTime>());
 		// MaterialesyShadersController.DameProflate (005:235) Instantiate(ProflarePrefab[tipo]).GetComponentInChildren<ProFlare>():
-		// the lens-flare prefabs, up to index 5 (CintaMain .3:652 DameProflate(5, ...)), blank
+		// the lens-flare prefabs, up to index 5 (CintaMain .MainYEventos:652 DameProflate(5, ...)), blank
 		EngineHost.AddPrefab("MaterialesyShadersController.ProflarePrefab", "ProFlare");
 		EngineHost.SetField("MaterialesyShadersController.ProflarePrefab", 6);
-		// CintaMain .3:384 Players[0].GetComponentInChildren<CapsuleCollider>(true) (the local avatar until one is made, .4:406),
+		// CintaMain .MainYEventos:384 Players[0].GetComponentInChildren<CapsuleCollider>(true) (the local avatar until one is made, .VistasYEscena:406),
 		// helperPTW.DamePlayerTransform (005:611) Players[(int)TipoControllerPlayer]: the four rigs placed above
 		// (the plane's and the helicopter's by their own scripts, PlayerControllerAvionPTW.Init 001:151 / HelicopterController 001:152
 		// Target.GetComponent<...>(): each rig holds a PlayerTransformsUtiles, the first below would be the third person's)
@@ -598,7 +598,7 @@ public static class Scenes
 		// AplicarDefaultMaterial(CintaMain_MeshEditor.DefaultMaterial)) and a boolean's result looks its materials up among the
 		// system ones by name (FromBolean .MallaYVertices:94 -> AssetMesh.MaterialItemDataFromMeshRenderer, AssetMeshPTW:1073)
 		EngineHost.SetField("CintaMain_MeshEditor.DefaultMaterial", defaultPrototype);
-		// the selection outline materials (HelperCache.SiluetaMaterial, CintaMain .3:354; _WireFrame, MaterialesyShadersController:168)
+		// the selection outline materials (HelperCache.SiluetaMaterial, CintaMain .MainYEventos:354; _WireFrame, MaterialesyShadersController:168)
 		// have their own outline shaders: ColliderControllerPTW.UpdateMaterialesOriginales (001:658-659) drops from an object's
 		// materials those with the outline shaders (as blank placeholders they had the scene materials' "Standard": a selected
 		// box lost its own material)
@@ -606,7 +606,7 @@ public static class Scenes
 		EngineHost.SetField("MaterialesyShadersController.SiluetaMaterial_WireFrame", new Material(Shader.Find("Silueta WireFrame")) { name = "SiluetaMaterial_WireFrame" });
 		// MaterialesyShadersController.SetCursor (005:109, every selection-mode change) CursoresIcon[(int)CursoresType]
 		EngineHost.SetField("MaterialesyShadersController.CursoresIcon", Miembros<CursoresType>());
-		// PanelObjetoController.BotonVisible (005:43, from SetModo_Seleccion .15:55) Botones[(int)TipoBotonPanelObjeto]: one button
+		// PanelObjetoController.BotonVisible (005:43, from SetModo_Seleccion .ModoSeleccionYPlay:55) Botones[(int)TipoBotonPanelObjeto]: one button
 		// object per member
 		EngineHost.SetField("PanelObjetoController.Botones", Miembros<TipoBotonPanelObjeto>());
 		// LuaPTW_EditorController.CargarEventoDisparadorDropDown (005:735-747): the trigger dropdown lists the TipoEventoBasix
@@ -621,7 +621,7 @@ public static class Scenes
 		// SpritesFXBoton[(int)SoundTransitionPTW_Type]: one blank sprite per transition kind
 		EngineHost.SetField("EditTrakerPTWController.SpritesFXBoton", Miembros<SoundTransitionPTW.SoundTransitionPTW_Type>());
 		// "add track" (EditTrakerPTWController.AddTrack_Click 005:607) AvisarA.SendMessage(Mensaje), Mensaje "SeleccionarCancionMSG":
-		// the editor's object, whose CintaMain_MeshEditor.SeleccionarCancionMSG (.10:335) opens the file picker for the song
+		// the editor's object, whose CintaMain_MeshEditor.SeleccionarCancionMSG (.DeshacerYAlinear:335) opens the file picker for the song
 		EngineHost.SetField("EditTrakerPTWController.AvisarA", typeof(CintaMain_MeshEditor));
 		// the track editor's parent, the editor's object it sits under (path above): PlaySix (005:721) takes it out to the scene's
 		// root for the presentation, StopSix (:729) puts it back under Padre
@@ -739,12 +739,12 @@ public static class Scenes
 		EngineHost.SetField("CintaMain_MeshEditor.PlayModeResolucion.minValue", 10f);
 		EngineHost.SetField("CintaMain_MeshEditor.PlayModeResolucion.maxValue", 100f);
 		EngineHost.SetField("CintaMain_MeshEditor.PlayModeResolucion.value", 100f);
-		// the player kind: Play_Click (CintaMain .15:657-716) casts TipoControllerPlayerDropDonw.value to TipoControllerPlayer (0 third
+		// the player kind: Play_Click (CintaMain .ModoSeleccionYPlay:657-716) casts TipoControllerPlayerDropDonw.value to TipoControllerPlayer (0 third
 		// person, 1 car, 2 plane, 3 helicopter), as the dropdown lists them
 		EngineHost.SetField("CintaMain_MeshEditor.TipoControllerPlayerDropDonw", new[] { "Third Person", "Car", "Plane", "Helicopter" });
-		// the main camera and the VR rig above it in play: ColocarPlayerAfterPlayMode (CintaMain .15:791-797) puts MainCameraTransform
-		// under MainCameraPadre, MainCameraXR_VRPosicionadoVisor (.15:813) MainCameraPadre.GetComponent<MainCameraXR>(); the exit
-		// (.9:64 MoveCamaraOrtografica.ExitPlayMode, 001:949) takes the main camera out again
+		// the main camera and the VR rig above it in play: ColocarPlayerAfterPlayMode (CintaMain .ModoSeleccionYPlay:791-797) puts MainCameraTransform
+		// under MainCameraPadre, MainCameraXR_VRPosicionadoVisor (.ModoSeleccionYPlay:813) MainCameraPadre.GetComponent<MainCameraXR>(); the exit
+		// (.UpdateYTeclado:64 MoveCamaraOrtografica.ExitPlayMode, 001:949) takes the main camera out again
 		EngineHost.SetField("CintaMain_MeshEditor.MainCameraTransform", typeof(CamaraUnderWaterPTW));
 		EngineHost.SetField("CintaMain_MeshEditor.MainCameraPadre", typeof(MainCameraXR));
 		// set at run time: AnchorVR_PTW.Awake (001:41-83) makes its child Hijo and, when none is given, its world-space Canvas and
@@ -809,9 +809,9 @@ public static class Scenes
 		EngineHost.SetField("PlaneGeneratorController.axisCombo.listView", typeof(UIWidgets.ListView));
 		EngineHost.SetField("PlaneGeneratorController.axisCombo.listView.DataSource", Enum.GetNames(typeof(ProBuilder2.Common.Axis)));
 		// the editable-object template DrawPoligonPTW_Controller.CrearobjetoVacio (005 .Creacion:399) Instantiates for every new object
-		// (InitColliders .Inicializacion:882: a MeshRenderer beside each MeshFilter; CrearGizmoPlayer .3:578 GetComponentInChildren<
-		// PlayerController>(true) on the player gizmo made from it); the same for old files (.13:593, .14:35) and folders
-		// (AddCarpeta .2:531-549); its selected-faces and selected-submesh overlays (MeshfilterCarasSeleccionadas/
+		// (InitColliders .Inicializacion:882: a MeshRenderer beside each MeshFilter; CrearGizmoPlayer .MainYEventos:578 GetComponentInChildren<
+		// PlayerController>(true) on the player gizmo made from it); the same for old files (.CargarFichero:593, .CrearObjetoYGuardar:35) and folders
+		// (AddCarpeta .HerramientasYActualizaciones:531-549); its selected-faces and selected-submesh overlays (MeshfilterCarasSeleccionadas/
 		// MeshRendererCarasSeleccionadas, ...SubmeshSeleccionado), each a MeshFilter with its MeshRenderer (as the camera item's below),
 		// hidden until faces are selected: CarasSeleccionadasMeshVisible (.Clonado:610-613) shows it only when its renderer is off and
 		// hides it as SetActive(false) with the renderer off (SubMesh... .Clonado:596-597 the same), so InitColliders (.Inicializacion:801, .Inicializacion:880-888,
@@ -833,8 +833,8 @@ public static class Scenes
 		// has none (Refresh_VerticesRealesGizmos .Creacion:227 returns for it; with a wired pb_Object child it threw at .Creacion:244 on the folder's
 		// MeshPTWData, cloned from CarpetaItem's uninitialised AssetMesh, and .Creacion:265 renamed it "Error_New Building")
 		EngineHost.SetField("DrawPoligonPTW_Controller._m_mesh", null);
-		// the scene cameras' pool item (CintaMain .3:292 Camaras = new List1_GameObjects_PollingPTW(CamaraTV_Item)): CrearCamara
-		// (.13:494-496, the main camera of every new scene) DameObjetoLibre<DrawCamara_Controller>().CameraGizmos.ActivarTodo;
+		// the scene cameras' pool item (CintaMain .MainYEventos:292 Camaras = new List1_GameObjects_PollingPTW(CamaraTV_Item)): CrearCamara
+		// (.CargarFichero:494-496, the main camera of every new scene) DameObjetoLibre<DrawCamara_Controller>().CameraGizmos.ActivarTodo;
 		// DrawCamara_Controller.Awake GetComponentInChildren<CameraGizmos>(true), CinemachinePTW.Init (005:541) its Camera
 		// its selected-faces and selected-submesh overlays (DrawPoligonPTW_Controller.MeshfilterCarasSeleccionadas/
 		// MeshRendererCarasSeleccionadas, ...SubmeshSeleccionado), each a MeshFilter with its MeshRenderer (InitColliders .Inicializacion:882)
@@ -852,7 +852,7 @@ public static class Scenes
 		// :183, PoligonoData.CrearGameObjects 005:90), whose angle label reads their mesh's vertices
 		// 0-2 (CrearCotasData :1561-1565, CotaverticeData:197): a small cube, as PoligonGeneratorController.OnRenderObject
 		// (:1274) sizes each marker to a quarter of its camera distance times the laser's scale (a unit mesh: a quarter of the view);
-		// on "Ignore Raycast" (LayersPTW.LayerMaskIgnoreSelection), as the hit marker the rays place (CintaMain .12:320): the laser's
+		// on "Ignore Raycast" (LayersPTW.LayerMaskIgnoreSelection), as the hit marker the rays place (CintaMain .AristasCarasYDibujo:320): the laser's
 		// ray (PoligonGeneratorController:1099, no mask) passes the markers' box colliders (PoligonoData:95) to the clicked ground, so a corner
 		// clicked again is the stored one (ExistePunto :1480)
 		EngineHost.SetField("CintaMain_MeshEditor.ObjetoVacio", EngineHost.Prefab("MeshFilter+MeshRenderer^Ignore Raycast").With("sharedMesh", Cubo(0.1f)));
@@ -878,7 +878,7 @@ public static class Scenes
 		// the road template DrawPoligonPTW_Controller.CreateRoad (.Clonado:738) clones: its road and ground splines (RoadSplinePTW.Road,
 		// TierraItem, in that order); the road makes its direction arrows itself (RoadDirectionVisible 005:858 when null)
 		EngineHost.AddPrefab("CintaMain_MeshEditor.RoadITEM", "RoadSplinePTW", "RoadSplinePTW/Road=SplineStudio+MeshFilter+MeshRenderer+MeshCollider", "RoadSplinePTW/Tierra=!SplineStudio+MeshFilter+MeshRenderer");
-		// the editor's flat video player (its "YouTube" button, CintaMain .7:719 CrearYoutube -> .10:981
+		// the editor's flat video player (its "YouTube" button, CintaMain .InicioArrastreYElementos:719 CrearYoutube -> .DeshacerYAlinear:981
 		// Instantiate(SystemGameObjectsPTW.YoutubePlayer3DItemPrefab).GetComponentInChildren<YoutubePlayerPTW>(true)); the video
 		// asset's controller on it (VideoPlayerPropiedadesController.Init 005 Assets[0].DameController<VideoPlayerAssetController>());
 		// its object and editor are the run time's (ControllerAssets.DrawPoligonPTW_Controller, Objeto, Pivot: None in the prefab)
@@ -887,7 +887,7 @@ public static class Scenes
 			EngineHost.SetField("VideoPlayerAssetController." + f, null);
 		EngineHost.SetField("RoadSplinePTW.Road", typeof(SplineStudio));
 		// the road template's own spline points (serialized in the author's prefab): a new road's curve is built from them
-		// (RoadGenerator_Click → Road_Edit .15:394 BezierEditorPTW.CrearCurva(Road.ToXML()); BezierCurveController.DrawCurve
+		// (RoadGenerator_Click → Road_Edit .ModoSeleccionYPlay:394 BezierEditorPTW.CrearCurva(Road.ToXML()); BezierCurveController.DrawCurve
 		// 001:728 reads its last point); three, as the curve editor's own new curve (BezierEditorPTW.CrearCurva 001:960-982), 10 m apart
 		EngineHost.SetField("RoadSplinePTW.Road.ControlPoints", new object[] { new { Position = new Vector3(0, 0, 0) },
 			new { Position = new Vector3(0, 0, 10) }, new { Position = new Vector3(0, 0, 20) } });
@@ -974,7 +974,7 @@ public static class Scenes
 		// SeleccionarGizmo (001:185) puts back when the pointer leaves it
 		EngineHost.SetField("GizmoRotacionController.Gizmoseleccionado", null);
 		// the editor's click selects among the scene's objects, not the view cube's faces (their layer, above: its own camera's,
-		// GizmoRotacionController.UpdateTouch 001:79 CamaraGizmo); the object layer's bit is the editor's to set (CintaMain .15:24)
+		// GizmoRotacionController.UpdateTouch 001:79 CamaraGizmo); the object layer's bit is the editor's to set (CintaMain .ModoSeleccionYPlay:24)
 		EngineHost.SetField("ObjectSelectionSettings.SelectableLayers", ~(1 << 31));
 		EngineHost.SetField("GizmoRotacionController.Gizmos", new[] { typeof(MeshRenderer), typeof(MeshRenderer), typeof(MeshRenderer),
 			typeof(MeshRenderer), typeof(MeshRenderer), typeof(MeshRenderer), typeof(MeshRenderer) });
@@ -1073,7 +1073,7 @@ public static class Scenes
 		EngineHost.SetField("WeaponIK.leftHandPivot", typeof(Transform));
 		EngineHost.SetField("WeaponIK.rightHandPivot", typeof(Transform));
 		EngineHost.SetField("WeaponZoom.weaponIKPivots", null);
-		// CintaMain .5:57-70 VerticePrefabReales.GetComponent<List1_GameObjects_PollingPTWArray>() (InitPrecarga, then
+		// CintaMain .StartYColocarObjetos:57-70 VerticePrefabReales.GetComponent<List1_GameObjects_PollingPTWArray>() (InitPrecarga, then
 		// .Item.GetComponent<VerticeGizmoPTW>()): the pool of the real vertices' gizmos, its item the inactive gizmo below it
 		EngineHost.SetField("CintaMain_MeshEditor.VerticePrefabReales", typeof(List1_GameObjects_PollingPTWArray));
 		EngineHost.SetField("List1_GameObjects_PollingPTWArray.Item", typeof(VerticeGizmoPTW));
@@ -1094,7 +1094,7 @@ public static class Scenes
 		// None in the scene: the environment controller's object and label are its asset's (ControllerAssets fields set by the code)
 		foreach (var f in new[] { "DrawPoligonPTW_Controller", "CanvasGizmos2DController", "Pivot", "Objeto" })
 			EngineHost.SetField("EnviromentAssetController." + f, null);
-		// the sound element template (CintaMain .7:676 CrearSoundElement1 Instantiate(AudioElement), under the new object's root):
+		// the sound element template (CintaMain .InicioArrastreYElementos:676 CrearSoundElement1 Instantiate(AudioElement), under the new object's root):
 		// its sound and its controller asset (InventarioController:132 DameController<AudioSource_ControllerAsset>() on a new sound
 		// element; AudioSource_ControllerAsset.AudioSource; its label on cloning, PostClonado 005:58 Gizmos2DType.Sonido); the
 		// controller's pivot and label are its asset's (None, as the environment controller's above); its object is the sound's
@@ -1175,7 +1175,7 @@ public static class Scenes
 		// None in the scene: CharacterInventory.ArmaSelecionadaIK is the weapon picked up in play (001 CharacterInventory:211);
 		// a made WeaponIK would run its Update (001 WeaponIK:117) with no character
 		EngineHost.SetField("CharacterInventory.ArmaSelecionadaIK", null);
-		// None in the scene: MainCameraXR.PlayerTransformsUtiles is the user's avatar's (CintaMain .15:815); its Update
+		// None in the scene: MainCameraXR.PlayerTransformsUtiles is the user's avatar's (CintaMain .ModoSeleccionYPlay:815); its Update
 		// (001:218) reads it whenever set
 		EngineHost.SetField("MainCameraXR.PlayerTransformsUtiles", null);
 		// the VR rig's prefab: MainCameraXR.EnterVR (001:78) Instantiate(VRHurricanePTWPrefab).GetComponentInChildren<VRHurricanePTW>()
@@ -1190,7 +1190,7 @@ public static class Scenes
 		// PanelResolucionController (001:21-62) Resoluciones[ResolucionDrop.value]: the presets and the dropdown listing them, same order
 		EngineHost.SetField("PanelResolucionController.Resoluciones", new[] { new Vector2(1280, 720), new Vector2(1366, 768), new Vector2(1600, 900), new Vector2(1920, 1080), new Vector2(2560, 1440), new Vector2(3840, 2160) });
 		EngineHost.SetField("PanelResolucionController.ResolucionDrop", new[] { "1280 x 720", "1366 x 768", "1600 x 900", "1920 x 1080", "2560 x 1440", "3840 x 2160" });
-		// the shared tooltip panel (path above): CintaMain .3:301 HelperCache.ToolTipBlack = ToolTipBlack
+		// the shared tooltip panel (path above): CintaMain .MainYEventos:301 HelperCache.ToolTipBlack = ToolTipBlack
 		EngineHost.SetField("CintaMain_MeshEditor.ToolTipBlack", typeof(UnityEngine.UI.Image));
 		// the 2D editor's tooltip panel (path above; SIX2D_EditorController.OnEnable 005:66 HelperCache.ToolTipBlack = ToolTipBack)
 		EngineHost.SetField("SIX2D_EditorController.ToolTipBack", typeof(UnityEngine.UI.Image));
@@ -1224,8 +1224,8 @@ public static class Scenes
 		EngineHost.SetField("ScrollViewAssetTextController.Asset", null);
 		EngineHost.SetField("PanelBezierController.Curva", null);
 		EngineHost.SetField("MetaversoController.AvatarActual", null);
-		// None in the scene, set at run time: the player gizmo (CrearGizmoPlayer at CloseEscena .4:526 / avatar load .4:412;
-		// CloseEscena .4:463 reads it when set), the active light, the object being placed, the active folder, the align-by-vertex
+		// None in the scene, set at run time: the player gizmo (CrearGizmoPlayer at CloseEscena .VistasYEscena:526 / avatar load .VistasYEscena:412;
+		// CloseEscena .VistasYEscena:463 reads it when set), the active light, the object being placed, the active folder, the align-by-vertex
 		// objects
 		foreach (var f in new[] { "GizmoPlayer", "LuzActiva", "AssetAColocar", "Carpeta_DrawPoligonPTW_Activo", "AlingObjectA", "AlingObjectB", "AlingObjectC" })
 			EngineHost.SetField("CintaMain_MeshEditor." + f, null);

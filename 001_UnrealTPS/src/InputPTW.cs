@@ -2,11 +2,11 @@
 // facade over UnityEngine.Input, with a focus "module": while a panel has called SetModuloActivo(its
 // name), keys asked for with another module name are not seen; "" is nobody: every module's keys are
 // seen (the panels give the focus back with SetModuloActivo() / ReleaseModuloActivo, and the editor
-// keeps its keys, CintaMain .9:458); a key asked with "" is a global key, seen whoever holds the focus
-// (the editor's own "" keys while it holds it, PanelTipoSelectorController:566, CintaMain .9:449; its
-// Escape and M while the script editor holds it, .9:393); in play (IsPlayingPresentacion) the keyboard
+// keeps its keys, CintaMain .UpdateYTeclado:458); a key asked with "" is a global key, seen whoever holds the focus
+// (the editor's own "" keys while it holds it, PanelTipoSelectorController:566, CintaMain .UpdateYTeclado:449; its
+// Escape and M while the script editor holds it, .UpdateYTeclado:393); in play (IsPlayingPresentacion) the keyboard
 // is the player's: no focus hides a key (nothing gives the vehicles the focus, PlaneMovement:164,
-// VehicleController_PTW:563, and the editor keeps its own from its Init, CintaMain .3:289, through
+// VehicleController_PTW:563, and the editor keeps its own from its Init, CintaMain .MainYEventos:289, through
 // Play_Click). Also the cursor switches (CursorActivar/CursorDesactivar/CursorSwich and the
 // CursorVisibleChange event), the weapon-number keys and the camera-offset keys. CursorPTW wraps the
 // engine's Cursor; MouseButtonPTW names the mouse buttons.
@@ -144,7 +144,7 @@ public static class InputPTW
 	/// <summary>Activar/desactivar el occlusion culling (O).</summary>
 	public static bool OclusionCulling_Down { get { return Input.GetKeyDown(KeyCode.O) && Permitido("", false, true); } }
 	/// <summary>Guardar el arma (0). Tecla de juego: la leen los jugadores en play mode, con el foco en el módulo que sea
-	/// (el editor se queda con el foco, CintaMain .3:289), salvo mientras se escribe.</summary>
+	/// (el editor se queda con el foco, CintaMain .MainYEventos:289), salvo mientras se escribe.</summary>
 	public static bool DesactivarArma { get { return Input.GetKeyDown(KeyCode.Alpha0) && Permitido("", true, true); } }
 
 	/// <summary>

@@ -34,7 +34,7 @@ public static partial class StringExtensions
 		GUIUtility.systemCopyBuffer = cadena ?? "";
 	}
 
-	/// <summary>La ruta con sus separadores (\ o /) cambiados por Separador (CintaMain_MeshEditor.2: install.xml).</summary>
+	/// <summary>La ruta con sus separadores (\ o /) cambiados por Separador (CintaMain_MeshEditor.HerramientasYActualizaciones: install.xml).</summary>
 	public static string FormatoPath(this string path, string Separador)
 	{
 		if (path == null) return null;

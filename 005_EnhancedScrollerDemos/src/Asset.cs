@@ -245,7 +245,7 @@ public class Asset : AssetBase
 		DrawPoligonPTW_Controller Controller = DrawPoligonPTW_Controller;
 		if (_GameObject == null || Controller == null) return;
 		// A ProBuilder mesh gets its runtime side (type, collider, portal) here: its form and the loader find it
-		// (Pb_ObjectPropiedadesController.Init 005:44, CintaMain .17:158 DameController<pb_ObjectController>()), and
+		// (Pb_ObjectPropiedadesController.Init 005:44, CintaMain .CargarObjetosFichero:158 DameController<pb_ObjectController>()), and
 		// pb_ObjectController.Init (005:336) takes the object and this asset.
 		if (_GameObject.GetComponent<ProBuilder2.Common.pb_Object>() != null && _GameObject.GetComponent<pb_ObjectController>() == null)
 			_GameObject.AddComponent<pb_ObjectController>().Init(_GameObject, this);

@@ -265,7 +265,7 @@ public partial class CintaMain_MeshEditor
                         PanelTipoSelector.BotonesModoSeleccion[3].isOn = true;
                         Objetos_Count = Objetos.Count;
                         // The whole-object gizmos switched off at the top are switched back on (those of the objects the user has
-                        // not locked), so a click picks whole objects again (the selection handler, CintaMain .8:108)
+                        // not locked), so a click picks whole objects again (the selection handler, CintaMain .SeleccionCambiadaYFinArrastre:108)
                         for (i = 0; i < Objetos_Count; i++) Objetos[i].VerticeGizmoObjetoEntero.enabled = Objetos[i].EnabledToModify;
                         // Puts back the layer bit cleared at the top of the method, so whole
                         // objects can be picked again.

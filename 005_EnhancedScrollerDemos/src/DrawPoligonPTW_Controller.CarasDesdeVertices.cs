@@ -1,4 +1,4 @@
-// The author's own code, missing from the tree, written from its caller (CintaMain_MeshEditor.6,
+// The author's own code, missing from the tree, written from its caller (CintaMain_MeshEditor.OpcionesSeleccionYGizmo,
 // SelectFacesFromVertex): the piece of DrawPoligonPTW_Controller that picks an object's faces from
 // the selected vertices. Face (CarasDesdeVerticesPTW) finds the faces the vertices cover and selects
 // them; FaceSelecciona holds them, FaceColicion the already selected faces the vertices touch, and

@@ -471,7 +471,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
 
         Nuevo.CrearNodo("VerticePivot", VerticesPivot.transform.localPosition);
         // The offset's position in every version: End Draw leaves a drawn object's placement there (CrearPrimitiva .SeleccionYArrastre:39),
-        // and both loads apply it (CintaMain .14:307, RotacionPosicionScala .Clonado:396).
+        // and both loads apply it (CintaMain .CrearObjetoYGuardar:307, RotacionPosicionScala .Clonado:396).
         Nuevo.CrearNodo("ObjectOffsetLP", ObjectOffset.transform.localPosition);
         // Save versions below 1 also write the older offset scale and rotation object transforms.
         if (helperPTW.CintaMain_MeshEditor.VersionFicheroXML_ToSave < 1)

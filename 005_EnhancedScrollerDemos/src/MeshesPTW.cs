@@ -417,8 +417,8 @@ public class MeshesPTW
             case TipodeMayaMeshMaker.Objetos:
             case TipodeMayaMeshMaker.QUADS:
                 break;
-            // A store object (CintaMain .13 CrearObjetoFromAsset) is saved as its AssetDB and bundle XML, under the kind
-            // LoadMeshMakerFile.CargarMallas reads back (MeshMakerPTWSinMesh) and CintaMain .17 instances from its bundle.
+            // A store object (CintaMain .CargarFichero CrearObjetoFromAsset) is saved as its AssetDB and bundle XML, under the kind
+            // LoadMeshMakerFile.CargarMallas reads back (MeshMakerPTWSinMesh) and CintaMain .CargarObjetosFichero instances from its bundle.
             case TipodeMayaMeshMaker.SingleObject_FromAsset:
             case TipodeMayaMeshMaker.NuevoXML:
                 {

@@ -14,7 +14,7 @@ public class AvatarTests
 	static AvatarBaseController Entrar(out string usuario, out string url)
 	{
 		// a fresh program is not playing (a static: a test that entered play mode and never left would make CintaMain.SetAvatar,
-		// .4:423, start play mode inside the avatar's loaded handler)
+		// .VistasYEscena:423, start play mode inside the avatar's loaded handler)
 		url = "https://models.readyplayer.me/" + Guid.NewGuid().ToString("N") + ".glb";
 		usuario = Game.LogIn(avatarURL: url);
 		var metaverso = Game.Find<MetaversoController>();

@@ -31,8 +31,8 @@ public static class Game
 		if (Server == null) throw new InvalidOperationException("no server");
 		// The program's statics outlive EngineHost.Reset (one process runs every test), and a test stopped half-way leaves some
 		// of them up; they are put back to a fresh program's values first, each stopping jobs while up:
-		// - helperPTW.CargandoFichero ("a file is loading"): CrearCamaraPrincipal_Asset (CintaMain .13:444) raises it around
-		//   CrearCamara and a throw there never lowers it, nor does a load cut short; while up, UpdateAnimaciones (.9:372) steps no
+		// - helperPTW.CargandoFichero ("a file is loading"): CrearCamaraPrincipal_Asset (CintaMain .CargarFichero:444) raises it around
+		//   CrearCamara and a throw there never lowers it, nor does a load cut short; while up, UpdateAnimaciones (.UpdateYTeclado:372) steps no
 		//   interpolator and Asset.BasixObject makes no script object;
 		// - helperPTW.IsPlayingPresentacion (play mode, HelperCache.EnterPlayMode 001:557): the editor's camera moves no more;
 		// - helperPTW.EntradoSaliendodeSIX (a Six-mode switch, PanelTipoSelectorController 005:108, a MEC coroutine): the transform
@@ -40,10 +40,10 @@ public static class Game
 		// - LUAPTW_Interprete.BloqueSeleccionado (the script editor's selected block, none in a fresh program): a block of an
 		//   earlier test's editor, destroyed with it, is where LUAVisualScript_Controller.AddBloque (005:178) would put a new one;
 		// - EnviromentPTW.EditandoMundo (the terrain editor is open): the terrain editor's update runs in every later scene;
-		// - helperPTW.IsplayingJuego (a game running): CintaMain.SetAvatar (.4:423) starts play mode when the user's avatar loads;
+		// - helperPTW.IsplayingJuego (a game running): CintaMain.SetAvatar (.VistasYEscena:423) starts play mode when the user's avatar loads;
 		// - a module's keyboard focus (InputPTW.ModuloActivo), the account panel or the visual script editor open
 		//   (HelperCache.EditandoPreferenciasUsuario, BasixEditorActivo), network panels open (HelperNetWork.PanelesNetworkActivos):
-		//   Escape does not reach the editor (CintaMain .9:155, .9:290, .9:320), play mode renders no camera image (PanelPlayer 001:66);
+		//   Escape does not reach the editor (CintaMain .UpdateYTeclado:155, .UpdateYTeclado:290, .UpdateYTeclado:320), play mode renders no camera image (PanelPlayer 001:66);
 		// - avatars loading (MetaversoController.AvataresPendientes), the minigame running and its players (MinijuegoBase.Activo, Yo,
 		//   Jugadores) and the minigames' static events, which only the running metaverse controller subscribes to;
 		// - an avatar flying (FlyCharacterPTW.Flying, 001:27): the third person's camera zooms past the avatar as in flight
@@ -228,8 +228,8 @@ public static class Game
 	// The first line of a bundle file in the engine stand-in's format.
 	public const string Bundle = "AssetBundle stand-in\n";
 
-	// The left click that puts a new store asset where the pointer is: it follows the pointer until then (CintaMain .5:469
-	// ColocarObjetoconelRaton, UpdateColocandoAseet .5:551), then ends selected.
+	// The left click that puts a new store asset where the pointer is: it follows the pointer until then (CintaMain .StartYColocarObjetos:469
+	// ColocarObjetoconelRaton, UpdateColocandoAseet .StartYColocarObjetos:551), then ends selected.
 	public static void Colocar()
 	{
 		EngineHost.PressMouseButton(0);

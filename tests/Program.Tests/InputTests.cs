@@ -1,5 +1,5 @@
 // The keyboard focus of the program's input facade (InputPTW, 001) as its users meet it, from the start (the vehicles' keys in
-// play while the editor keeps the focus it takes at its Init, CintaMain .3:289: ShotTests.Plane_/Helicopter_ZFires...).
+// play while the editor keeps the focus it takes at its Init, CintaMain .MainYEventos:289: ShotTests.Plane_/Helicopter_ZFires...).
 using System;
 using UnityEngine;
 using Xunit;
@@ -8,7 +8,7 @@ public class InputTests
 {
 	// The editor's keys once a panel has given the focus back ("" = nobody holds it): the materials panel takes the keyboard
 	// focus when shown (PanelMaterialesController.Show 005:197), Escape closes it and it gives the focus back with
-	// SetModuloActivo() (005:236); the editor's Delete (CintaMain .9:458, its own module) then asks whether to delete the
+	// SetModuloActivo() (005:236); the editor's Delete (CintaMain .UpdateYTeclado:458, its own module) then asks whether to delete the
 	// selection (PreguntarSiDestruir), and Return (ModalScreenController:116, a key asked with no module) answers the box.
 	[Fact]
 	public void Editor_DeleteAfterAPanelClosedAndReturnAnswers()

@@ -99,7 +99,7 @@ public class MetaverseTests
 		try
 		{
 			var metaverso = Abrir(nombre);
-			// the scene has its terrain (shown): the load's end joins once the terrain's rebuild is done (CintaMain .4:579-584,
+			// the scene has its terrain (shown): the load's end joins once the terrain's rebuild is done (CintaMain .VistasYEscena:579-584,
 			// FinalizadoEnviroment), and the terrain editor knows the load is over (VoxelandController :1334)
 			Assert.False(helperPTW.CintaMain_MeshEditor.OcultarEnviroment.isOn);
 			Assert.True(Game.Until(() => Conectado(metaverso, puerto), 120));

@@ -93,7 +93,7 @@ public class MouseSelectionTests
 
 	// select with a click, move with the gizmo: the new cube's vertex handles on its corners; a click in empty space leaves
 	// nothing selected; a click on the cube selects it
-	// (the selection kit's click on its whole-object gizmo, CintaMain .8 EditorObjectSelection_SelectionChanged) and shows the
+	// (the selection kit's click on its whole-object gizmo, CintaMain .SeleccionCambiadaYFinArrastre EditorObjectSelection_SelectionChanged) and shows the
 	// move gizmo on it; its X handle dragged right moves the cube along X only, and its position form shows where it went.
 	[Fact]
 	public void ClickSelectsTheCubeAndItsXHandleMovesIt()
@@ -112,7 +112,7 @@ public class MouseSelectionTests
 			Assert.Same(cubo, Assert.Single(editor.ObjetosSeleccionados));
 			Assert.True(editor.EditorGizmoSystem.ActiveGizmo.gameObject.activeInHierarchy);
 			var errores = Game.Errores(() => ArrastrarX(editor, 100));
-			// no error on the drag's frames: the angles holder (its distance readout, CintaMain .8:621) under the editor's sphere A,
+			// no error on the drag's frames: the angles holder (its distance readout, CintaMain .SeleccionCambiadaYFinArrastre:621) under the editor's sphere A,
 			// where PortaAngulosController:31 puts it
 			Assert.Empty(errores);
 			Assert.Same(editor.AlingObjectASphera.transform, editor.PortaAngulos.transform.parent);
@@ -174,7 +174,7 @@ public class MouseSelectionTests
 	}
 
 	// select a face and extrude it: the Faces button, a click on the cube's face in front (the face under the pointer,
-	// CintaMain .12 UpdateNearestFace) selects it; E extrudes it (four new side faces); Ctrl+Z takes it back with no error (the
+	// CintaMain .AristasCarasYDibujo UpdateNearestFace) selects it; E extrudes it (four new side faces); Ctrl+Z takes it back with no error (the
 	// selected faces' overlay, rebuilt while the old mesh is restored, before its selection), Redo again.
 	[Fact]
 	public void ClickedFaceExtrudesWithEAndUndoes()

@@ -116,7 +116,7 @@ public class Part001bTests
 	// XR stand-in's VRHurricanePTW.XRPresente, a device): MainCameraXR.EnterVR makes the VR rig once, VR turns on (both eyes on
 	// the main camera, the controllers and the VR canvas up, the tracked headset under the height holder); the headset reports
 	// 1.7 m: the holder takes it off so the view starts at the rig's origin, and the user's avatar is taken for the camera
-	// height (VRPosicionadoVisor -> CintaMain .15:815). Escape: the exit's frames, VR off, the VR canvas and controllers away.
+	// height (VRPosicionadoVisor -> CintaMain .ModoSeleccionYPlay:815). Escape: the exit's frames, VR off, the VR canvas and controllers away.
 	[Fact]
 	public void VR_PlayInVRWithAHeadsetAndEscapeLeavesIt()
 	{

@@ -6,8 +6,8 @@ using Xunit;
 
 public class Part005Tests
 {
-	// boolean-ops: box A selected (the active object), the editor's boolean button (BooleanObject_Click, CintaMain .4:794:
-	// the selection mode's Escape deselects A, then the top action panel's BoolOperation for A, .4:800) opens the boolean
+	// boolean-ops: box A selected (the active object), the editor's boolean button (BooleanObject_Click, CintaMain .VistasYEscena:794:
+	// the selection mode's Escape deselects A, then the top action panel's BoolOperation for A, .VistasYEscena:800) opens the boolean
 	// panel for A; the next object the user makes active is B, hidden while chosen; "subtract" leaves in A's mesh the half
 	// of A outside B, and A is shown again; the top panel's end button closes the operation.
 	[Fact]

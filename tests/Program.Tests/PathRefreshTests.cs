@@ -16,7 +16,7 @@ public class PathRefreshTests
 		var editor = Game.NewExperience();
 		var caja = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
 		var asset = (Asset)caja.Asset;
-		// placed as the editor places a new object (CintaMain_MeshEditor.5.cs:587: its pivot and animation vertices)
+		// placed as the editor places a new object (CintaMain_MeshEditor.StartYColocarObjetos.cs:587: its pivot and animation vertices)
 		asset.InitVertices();
 		ModoSix();
 		var path = asset.PathActivo;
@@ -45,7 +45,7 @@ public class PathRefreshTests
 		Application.logMessageReceived += anotar;
 		var caja = DrawPoligonPTW_Controller.CrearPrimitivaVacia(Vector3.one, Vector3.zero);
 		var asset = (Asset)caja.Asset;
-		// not placed by the editor (no InitVertices, as a drawn primitive, CintaMain_MeshEditor.16.cs:163): its keys are in
+		// not placed by the editor (no InitVertices, as a drawn primitive, CintaMain_MeshEditor.CamposYPrimitivas.cs:163): its keys are in
 		// the space of its controller's red animation vertex
 		ModoSix();
 		var path = asset.PathActivo;

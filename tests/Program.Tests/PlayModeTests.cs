@@ -14,8 +14,8 @@ public class PlayModeTests
 		return Game.NewExperience();
 	}
 
-	// The Escape key, pressed for one frame (CintaMain .9 EscapeUpdate -> EscapeKey_Click), then the frames of the exit. The open
-	// network panels take an Escape first (.9:290 HelperNetWork.OcultarTodoslosPanelesActivos, a static list): panels of an
+	// The Escape key, pressed for one frame (CintaMain .UpdateYTeclado EscapeUpdate -> EscapeKey_Click), then the frames of the exit. The open
+	// network panels take an Escape first (.UpdateYTeclado:290 HelperNetWork.OcultarTodoslosPanelesActivos, a static list): panels of an
 	// earlier test's scene, destroyed with it, are not open in this program.
 	internal static void Escape()
 	{
@@ -58,7 +58,7 @@ public class PlayModeTests
 		Assert.Null(camara.transform.parent);
 		Assert.Same(camara, Camera.main);
 	}
-	// The player kind chosen in the editor's dropdown (its change handler moves the player gizmo, CintaMain .3:598), then Play.
+	// The player kind chosen in the editor's dropdown (its change handler moves the player gizmo, CintaMain .MainYEventos:598), then Play.
 	internal static PlayersControllersCam Jugar(CintaMain_MeshEditor editor, TipoControllerPlayer tipo)
 	{
 		editor.TipoControllerPlayerDropDonw.value = (int)tipo;

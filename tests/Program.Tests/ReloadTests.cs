@@ -13,7 +13,7 @@ public class ReloadTests
 	// asset's bundle again as the unity3d bundle it is (LoadMeshMakerFile 864-873, MMtype.Unity3d = the store's mm 0) and ends;
 	// the reopened scene holds the store asset's object under its scene name, rebuilt from its bundle with its part (saved with
 	// its AssetDB and bundle XML, MeshesPTW.ToBytes; read back by LoadMeshMakerFile.CargarMallas; instanced again by
-	// CintaMain .17), and its bundle is loaded in the scene.
+	// CintaMain .CargarObjetosFichero), and its bundle is loaded in the scene.
 	[Fact]
 	public void SceneWithAStoreAsset_SavedAndReopened()
 	{
@@ -37,7 +37,7 @@ public class ReloadTests
 	// A box drawn with the cube tool (2×1×1), ended (End Draw leaves its placement on its offset, CrearPrimitiva .SeleccionYArrastre:39) and
 	// moved with its position form (its object's transform), saved and reopened: the box comes back where it was (the offset
 	// and the object's local transform, "ObjectOffsetLP" and "OLP" in DrawPoligonPTW_Controller.ToXML, put back by CrearObjeto
-	// .14:307-318) with its mesh (the file's ProBuilder mesh, rebuilt by CrearObjeto's ProBuilder branch, CintaMain .14:134-290), 24 vertices in
+	// .CrearObjetoYGuardar:307-318) with its mesh (the file's ProBuilder mesh, rebuilt by CrearObjeto's ProBuilder branch, CintaMain .CrearObjetoYGuardar:134-290), 24 vertices in
 	// a 2×1×1 box, and the scene's camera under its own name.
 	[Fact]
 	public void DrawnBox_SavedAndReopened_KeepsItsMesh()

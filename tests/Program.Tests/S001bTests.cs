@@ -779,7 +779,7 @@ public class S001bTests
 	{
 		Inicio();
 		var coche = Game.Find<VehicleController_PTW>();
-		coche.Awake(); // the car is inactive until played: its Awake runs by hand, as CintaMain.DefaultCarProperties (.3:473) runs it
+		coche.Awake(); // the car is inactive until played: its Awake runs by hand, as CintaMain.DefaultCarProperties (.MainYEventos:473) runs it
 		var motor = coche.GetComponent<EVP.VehicleController>();
 		var velocimetro = coche.Velicimetro;
 		velocimetro.stopangle = 200;
@@ -1098,7 +1098,7 @@ public class S001bTests
 	{
 		Inicio();
 		var coche = Game.Find<VehicleController_PTW>();
-		coche.Awake(); // the car is inactive until played: its Awake runs by hand, as CintaMain.DefaultCarProperties (.3:473) runs it
+		coche.Awake(); // the car is inactive until played: its Awake runs by hand, as CintaMain.DefaultCarProperties (.MainYEventos:473) runs it
 		var motor = coche.GetComponent<EVP.VehicleController>();
 		coche.SetSteer(0.3f);
 		coche.SetBrake(0.5f);

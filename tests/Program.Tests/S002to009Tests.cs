@@ -49,7 +49,7 @@ public class S002to009Tests
 
 	// minigame-countdown-and-start + minigame-ingame-hud: with a team holding me, Start counts down from 6 to "GO" on the log
 	// panel, then the host's match starts: the options close, the end rule's time limit is set, the editor goes into play mode
-	// with the third-person player (MetaversoController.StartMinijuego -> CintaMain .5:101 Play_Click(false)) and the in-game
+	// with the third-person player (MetaversoController.StartMinijuego -> CintaMain .StartYColocarObjetos:101 Play_Click(false)) and the in-game
 	// canvas runs the match (its clock advances a second in a second of frames, CanvasPuntosMinijuegoPlayMode.FixedUpdate).
 	[Fact]
 	public void CuentaAtrasYEmpiezaLaPartida()

@@ -19,8 +19,8 @@ public class ShotTests
 		EngineHost.Run(3);
 	}
 
-	// The Escape key for one frame (CintaMain .9 EscapeUpdate), then the frames of the exit; network panels of an earlier
-	// test's scene, destroyed with it, are not open here (they would take the Escape first, .9:290).
+	// The Escape key for one frame (CintaMain .UpdateYTeclado EscapeUpdate), then the frames of the exit; network panels of an earlier
+	// test's scene, destroyed with it, are not open here (they would take the Escape first, .UpdateYTeclado:290).
 	static void Escape()
 	{
 		HelperNetWork.PanelesNetworkActivos.RemoveAll(p => p == null);
@@ -90,7 +90,7 @@ public class ShotTests
 	// ExplosionEvent (AnimacionesAnim3d_Controller -> PlaneMovementAnimacionesController -> PlaneMovement / HelicopterController)
 	// -> its player controller makes the explosion there (ExplosionesSystemController.CrearExplosion 11). Released: the gun is off.
 	// The key is read for the vehicle's own input module (InputPTW.GetKey(KeyCode.Z, name), PlaneMovement:164,
-	// HelicopterController:91) while the editor keeps the keyboard focus (CintaMain .3:289): in play no focus hides a key.
+	// HelicopterController:91) while the editor keeps the keyboard focus (CintaMain .MainYEventos:289): in play no focus hides a key.
 	static void AmetralladoraDispara(TipoControllerPlayer tipo)
 	{
 		Game.LogIn();

@@ -112,9 +112,9 @@ namespace RTEditor_V12
         /// <summary>Makes these objects the selection (null: none). With CancelSelectionChangeEvent the change is flagged
         /// (CancelSelectionChangeUntilNextUpdate) so SelectionChanged handlers can tell it came from a script.
         /// The event's DeselectActionType is None: a script setting the selection is no deselect action of the user's, and
-        /// the editor's handler ignores it (CintaMain_MeshEditor.8:27) — its callers do the editor's side themselves
-        /// (DesseleccionarTodoslosObjetos .4:790 then DesseleccionarTodos, DesseleccionarTodoslosVertices .12:241-245,
-        /// SeleccionarObjetos .9:950-968) and BooleanObject_Click (.4:798-800) needs DrawPoligonPTW_Activo kept through the
+        /// the editor's handler ignores it (CintaMain_MeshEditor.SeleccionCambiadaYFinArrastre:27) — its callers do the editor's side themselves
+        /// (DesseleccionarTodoslosObjetos .VistasYEscena:790 then DesseleccionarTodos, DesseleccionarTodoslosVertices .AristasCarasYDibujo:241-245,
+        /// SeleccionarObjetos .UpdateYTeclado:950-968) and BooleanObject_Click (.VistasYEscena:798-800) needs DrawPoligonPTW_Activo kept through the
         /// deselection its EscapeKey makes. Handlers without that check (PanelCotaController:440, PoligonGeneratorController
         /// :1948) tell script changes by CancelNextUpdate.</summary>
         public void SetSelectedObjects(List<GameObject> selectedObjects, bool allowUndoRedo = true, bool CancelSelectionChangeEvent = false)
@@ -203,7 +203,7 @@ namespace RTEditor_V12
 
         /// <summary>Delete key: the handlers may shrink the list or cancel; the objects left are deselected and destroyed. The
         /// editor's whole objects (their VerticeGizmoObjetoEntero) are the program's to delete: its own Delete asks to confirm
-        /// first (CintaMain .9:458 PreguntarSiDestruir, then Eliminar_OK deletes what is still selected).</summary>
+        /// first (CintaMain .UpdateYTeclado:458 PreguntarSiDestruir, then Eliminar_OK deletes what is still selected).</summary>
         void DeleteSelection()
         {
             List<GameObject> toDelete = _selectedObjects.Where(g => g != null && g.GetComponent<VerticeGizmoObjetoEntero>() == null).ToList();

@@ -64,7 +64,7 @@ namespace Voxeland5
         }
 
         /// <summary>Rebuilds every chunk: a job of the worker queue, applied a few frames later (the scripts wait for the queue
-        /// to empty: EnviromentPTW_Controller.FixedUpdate/RegenerandoUpdate 001:584-611, the load's end CintaMain .4:584).</summary>
+        /// to empty: EnviromentPTW_Controller.FixedUpdate/RegenerandoUpdate 001:584-611, the load's end CintaMain .VistasYEscena:584).</summary>
         public void Rebuild()
         {
             ThreadWorker.Start("Rebuild", this, () => { foreach (var c in chunks.All()) if (c != null) c.RebuildAll(); });
