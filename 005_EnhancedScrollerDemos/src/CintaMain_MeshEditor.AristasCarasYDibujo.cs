@@ -289,11 +289,11 @@ public partial class CintaMain_MeshEditor : UnityEngine.MonoBehaviour
         }
         Edge.Isnull = true;
         EditorObjectSelection.CancelNextUpdate = true;
-        UnityEngine.Vector3 vector = UnityEngine.Input.mousePosition;
-        UnityEngine.Ray ray = Camara.ScreenPointToRay(vector);
+        UnityEngine.Vector3 posicionRaton = UnityEngine.Input.mousePosition;
+        UnityEngine.Ray ray = Camara.ScreenPointToRay(posicionRaton);
 
         // A mouse position left of or below the screen origin is ignored.
-        if (vector.x < 0 || vector.y < 0)
+        if (posicionRaton.x < 0 || posicionRaton.y < 0)
         {
             return;
         }
@@ -340,10 +340,10 @@ public partial class CintaMain_MeshEditor : UnityEngine.MonoBehaviour
     public void UpdateNearVertex(bool EjecutarAling)
     {
         EditorObjectSelection.CancelNextUpdate = true;
-        UnityEngine.Vector3 vector = UnityEngine.Input.mousePosition;
-        UnityEngine.Ray ray = Camara.ScreenPointToRay(vector);
+        UnityEngine.Vector3 posicionRaton = UnityEngine.Input.mousePosition;
+        UnityEngine.Ray ray = Camara.ScreenPointToRay(posicionRaton);
 
-        if (vector.x < 0 || vector.y < 0)
+        if (posicionRaton.x < 0 || posicionRaton.y < 0)
         {
             return;
         }
@@ -444,10 +444,10 @@ public partial class CintaMain_MeshEditor : UnityEngine.MonoBehaviour
             Face.Isnull = true;
             return;
         }
-        UnityEngine.Vector3 vector = UnityEngine.Input.mousePosition;
-        UnityEngine.Ray ray = Camara.ScreenPointToRay(vector);
+        UnityEngine.Vector3 posicionRaton = UnityEngine.Input.mousePosition;
+        UnityEngine.Ray ray = Camara.ScreenPointToRay(posicionRaton);
 
-        if (vector.x < 0 || vector.y < 0)
+        if (posicionRaton.x < 0 || posicionRaton.y < 0)
         {
             return;
         }
@@ -500,9 +500,9 @@ public partial class CintaMain_MeshEditor : UnityEngine.MonoBehaviour
 
     public void UpdateSelectSurfaceVertex()
     {
-        UnityEngine.Vector3 vector = UnityEngine.Input.mousePosition;
-        UnityEngine.Ray ray = Camara.ScreenPointToRay(vector);
-        if (vector.x < 0 || vector.y < 0)
+        UnityEngine.Vector3 posicionRaton = UnityEngine.Input.mousePosition;
+        UnityEngine.Ray ray = Camara.ScreenPointToRay(posicionRaton);
+        if (posicionRaton.x < 0 || posicionRaton.y < 0)
         {
             return;
         }
@@ -667,10 +667,10 @@ public partial class CintaMain_MeshEditor : UnityEngine.MonoBehaviour
         PTWGizmos.lineMaterial = MaterialLineasGizmo;
         PTWGizmosVerticesReales.lineMaterial = MaterialLineasGizmoVerticesReales;
 
-        UnityEngine.Vector3 vector = UnityEngine.Input.mousePosition;
-        UnityEngine.Ray ray = Camara.ScreenPointToRay(vector);
+        UnityEngine.Vector3 posicionRaton = UnityEngine.Input.mousePosition;
+        UnityEngine.Ray ray = Camara.ScreenPointToRay(posicionRaton);
 
-        if (vector.x < 0 || vector.y < 0)
+        if (posicionRaton.x < 0 || posicionRaton.y < 0)
         {
             return;
         }

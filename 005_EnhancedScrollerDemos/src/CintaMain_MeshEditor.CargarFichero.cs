@@ -383,33 +383,33 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
     {
         // The lookup calls Asset on every object without a null check, unlike the AssetDB lookup
         // above. It logs an error and returns null when no object is found.
-        var v = Objetos.Find(e => e.Asset.IDAsset == IDasset);
-        if (v != null)
-            return v;
+        var objeto = Objetos.Find(e => e.Asset.IDAsset == IDasset);
+        if (objeto != null)
+            return objeto;
         Debug.LogError("DameObjeto Error!!");
         return null;
     }
 
     public Asset DameAsset(long IDasset)
     {
-        var v = Objetos.Find(e => e.Asset.IDAsset == IDasset);
-        if (v != null)
-            return v.Asset;
+        var objeto = Objetos.Find(e => e.Asset.IDAsset == IDasset);
+        if (objeto != null)
+            return objeto.Asset;
         Debug.LogError("DameAsset Error!!");
         return null;
     }
 
     public Transform DameTransformAsset(long IDasset, out Asset Asset)
     {
-        var v = Objetos.Find(e => e.Asset.IDAsset == IDasset);
-        if (v != null)
+        var objeto = Objetos.Find(e => e.Asset.IDAsset == IDasset);
+        if (objeto != null)
         {
-            v.InitVerticePivotRotation();
-            Asset = v.Asset;
+            objeto.InitVerticePivotRotation();
+            Asset = objeto.Asset;
             // The returned transform is the pivot copy, moved to the current world pose of the
             // vertices pivot. Callers share this one transform per object.
-            v.VerticePivot0.SetPositionAndRotation(v.VerticesPivot.position, v.VerticesPivot.rotation);
-            return v.VerticePivot0;
+            objeto.VerticePivot0.SetPositionAndRotation(objeto.VerticesPivot.position, objeto.VerticesPivot.rotation);
+            return objeto.VerticePivot0;
         }
         Debug.LogError("DameTransformAsset Error!!");
         Asset = null;

@@ -851,25 +851,25 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
     }
     public bool UpdateVersionInfo()
     {
-        string riuta = "";
+        string rutaInstalacion = "";
         try
         {
             // Drops the last path segment of the data folder: with a data path of
             // "/x/Six3D/App_Data" the "/" added here is stripped again, the last "/" is found, and
-            // riuta becomes "/x/Six3D/". With no "/" after the first character, the path becomes
+            // rutaInstalacion becomes "/x/Six3D/". With no "/" after the first character, the path becomes
             // empty.
-            riuta = Application.dataPath.ToString() + "/";
-            var pypy = riuta;
-            pypy = pypy.Substring(0, pypy.Length - 1);
-            int lul = pypy.LastIndexOf("/");
-            if (lul > 0)
+            rutaInstalacion = Application.dataPath.ToString() + "/";
+            var rutaSinBarra = rutaInstalacion;
+            rutaSinBarra = rutaSinBarra.Substring(0, rutaSinBarra.Length - 1);
+            int ultimaBarra = rutaSinBarra.LastIndexOf("/");
+            if (ultimaBarra > 0)
             {
-                riuta = riuta.Substring(0, lul) + "/";
+                rutaInstalacion = rutaInstalacion.Substring(0, ultimaBarra) + "/";
             }
             else
-                riuta = "";
+                rutaInstalacion = "";
             PTW_XML Sysinfo = new PTW_XML();
-            Sysinfo.CrearNodo("Six3dPath", riuta);
+            Sysinfo.CrearNodo("Six3dPath", rutaInstalacion);
             Sysinfo.XML = Sysinfo.CrearNodoFinal("Install", Sysinfo.XML);
             File.WriteAllText(Application.persistentDataPath + "/install.xml", Sysinfo.XML.ToString());
         }
