@@ -266,25 +266,25 @@ public class BloqueLua_FOR_DataFinal : BloqueLuaData_Final
     /// </summary>
     public override int VariableReferencias(VariableLUA variable)
     {
-        int num = 0;
+        int referencias = 0;
         base.VariableReferencias(variable);
         VariableIndice = VariableIndice.Trim();
         VariableIndice = VariableIndice + " ";
-        num = num + LUAPTW_Interprete.VariableReferenciasExpresion(VariableIndice, variable.Nombre);
+        referencias = referencias + LUAPTW_Interprete.VariableReferenciasExpresion(VariableIndice, variable.Nombre);
         Inicio = Inicio.Trim();
         Inicio = Inicio + " ";
-        num = num + LUAPTW_Interprete.VariableReferenciasExpresion(Inicio, variable.Nombre);
+        referencias = referencias + LUAPTW_Interprete.VariableReferenciasExpresion(Inicio, variable.Nombre);
         Final = Final.Trim();
         Final = Final + " ";
-        num = num + LUAPTW_Interprete.VariableReferenciasExpresion(Final, variable.Nombre);
+        referencias = referencias + LUAPTW_Interprete.VariableReferenciasExpresion(Final, variable.Nombre);
         Step = Step.Trim();
         Step = Step + " ";
-        num = num + LUAPTW_Interprete.VariableReferenciasExpresion(Step, variable.Nombre);
+        referencias = referencias + LUAPTW_Interprete.VariableReferenciasExpresion(Step, variable.Nombre);
         for (int i = 0; i < BloqueFOR.Count; i++)
         {
-            num = num + BloqueFOR[i].VariableReferencias(variable);
+            referencias = referencias + BloqueFOR[i].VariableReferencias(variable);
         }
-        return (num);
+        return (referencias);
     }
 
 }

@@ -55,23 +55,23 @@ public class BloqueLua_While_DataFinal : BloqueLuaData_Final
 		// The condition is renamed in place without going through the setter, so CondicionID is
 		// not recomputed here.
 		_Condicion = LUAPTW_Interprete.Refactorizar(_Condicion, nombreVariableAntigua, nombreVariableNueva);
-		for (int num = 0; num < BloqueWhile.Count; num++)
+		for (int i = 0; i < BloqueWhile.Count; i++)
 		{
-			BloqueWhile[num].Refactorizar(nombreVariableAntigua, nombreVariableNueva);
+			BloqueWhile[i].Refactorizar(nombreVariableAntigua, nombreVariableNueva);
 		}
 	}
 
 	public override int VariableReferencias(VariableLUA variable)
 	{
-		int num = 0;
+		int referencias = 0;
 		// The base count is discarded; only the condition and the nested blocks add to the total.
 		base.VariableReferencias(variable);
-		num += LUAPTW_Interprete.VariableReferenciasExpresion(_Condicion, variable.Nombre);
-		for (int num3 = 0; num3 < BloqueWhile.Count; num3++)
+		referencias += LUAPTW_Interprete.VariableReferenciasExpresion(_Condicion, variable.Nombre);
+		for (int i = 0; i < BloqueWhile.Count; i++)
 		{
-			num += BloqueWhile[num3].VariableReferencias(variable);
+			referencias += BloqueWhile[i].VariableReferencias(variable);
 		}
-		return num;
+		return referencias;
 	}
 
 	public override TipoErroresBloqueAsignacion CheckError()
@@ -207,11 +207,11 @@ public class BloqueLua_While_DataFinal : BloqueLuaData_Final
 		stringBuilder.Append(stringBuilder2);
 		stringBuilder.Append(LUAPTW_Interprete.AddDebugLine(stringBuilder2, base.SenteciaID));
 		stringBuilder.Append(LUAPTW_Interprete.AddDebugLinePause(base.SenteciaID));
-		for (int num2 = 0; num2 < BloqueWhile.Count; num2++)
+		for (int i = 0; i < BloqueWhile.Count; i++)
 		{
 			// Nested blocks are rendered through their BloqueAsignacion, two columns deeper than
 			// this block.
-			StringBuilder value = BloqueWhile[num2].BloqueAsignacion.ToLua(indentacion + 2);
+			StringBuilder value = BloqueWhile[i].BloqueAsignacion.ToLua(indentacion + 2);
 			stringBuilder.Append(value);
 		}
 		stringBuilder.Append(indenString).Append("end --while ")

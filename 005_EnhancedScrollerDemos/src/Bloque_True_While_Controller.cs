@@ -37,9 +37,9 @@ public class Bloque_True_While_Controller : BloqueLUA_Controller
 	public override void UnSelect()
 	{
 		base.UnSelect();
-		for (int num = 0; num < BloquesController.Count; num++)
+		for (int i = 0; i < BloquesController.Count; i++)
 		{
-			BloquesController[num].UnSelect();
+			BloquesController[i].UnSelect();
 		}
 	}
 
@@ -90,9 +90,9 @@ public class Bloque_True_While_Controller : BloqueLUA_Controller
 		// For a While_Block, each nested child removes itself; the loop keeps reading index 1
 		// until fewer than two are left, then index 0 is handled separately.
 		Bloque_True_While_Controller bloque_True_While_Controller = (Bloque_True_While_Controller)BloqueController;
-		for (int num = 0; num < bloque_True_While_Controller.BloquesController.Count; num = 1)
+		for (int i = 0; i < bloque_True_While_Controller.BloquesController.Count; i = 1)
 		{
-			bloque_True_While_Controller.BloquesController[num].DelBloqueData();
+			bloque_True_While_Controller.BloquesController[i].DelBloqueData();
 		}
 		if (bloque_True_While_Controller.BloquesController.Count != 0)
 		{
@@ -108,22 +108,22 @@ public class Bloque_True_While_Controller : BloqueLUA_Controller
 
 	public override void UpdateSize()
 	{
-		float num = 0f;
-		for (int num2 = 0; num2 < BloquesController.Count; num2++)
+		float alto = 0f;
+		for (int i = 0; i < BloquesController.Count; i++)
 		{
-			num += BloquesController[num2].Alto;
+			alto += BloquesController[i].Alto;
 		}
 		// An empty body falls back to the starting height so the drop area stays visible. Example:
 		// no children, altoInicial 40, AltoOffset 5, gives a height of 45.
-		if (num == 0f)
+		if (alto == 0f)
 		{
-			num = altoInicial;
+			alto = altoInicial;
 		}
-		num += AltoOffset;
-		BloqueGrid.GetComponent<RectTransform>().sizeDelta = new Vector2(BloqueGrid.GetComponent<RectTransform>().sizeDelta.x, num);
-		base.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(base.gameObject.GetComponent<RectTransform>().sizeDelta.x, num);
+		alto += AltoOffset;
+		BloqueGrid.GetComponent<RectTransform>().sizeDelta = new Vector2(BloqueGrid.GetComponent<RectTransform>().sizeDelta.x, alto);
+		base.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(base.gameObject.GetComponent<RectTransform>().sizeDelta.x, alto);
 		// The label only shows once the body is taller than 80 units.
-		LabelParte.gameObject.SetActive(num > 80f);
+		LabelParte.gameObject.SetActive(alto > 80f);
 		// The parent while block is resized after this one, so the change travels up the tree.
 		BloqueLUA_While.UpdateSize();
 	}
@@ -162,9 +162,9 @@ public class Bloque_True_While_Controller : BloqueLUA_Controller
 	public override void EnableDrop(bool value)
 	{
 		base.EnableDrop(value);
-		for (int num = 0; num < BloquesController.Count; num++)
+		for (int i = 0; i < BloquesController.Count; i++)
 		{
-			BloquesController[num].EnableDrop(value);
+			BloquesController[i].EnableDrop(value);
 		}
 	}
 
@@ -176,9 +176,9 @@ public class Bloque_True_While_Controller : BloqueLUA_Controller
 		{
 			return;
 		}
-		for (int num = 0; num < BloquesController.Count; num++)
+		for (int i = 0; i < BloquesController.Count; i++)
 		{
-			BloquesController[num].Maximizado = false;
+			BloquesController[i].Maximizado = false;
 		}
 	}
 }
