@@ -164,16 +164,16 @@ public class DrawCamara_Controller : DrawPoligonPTW_Controller
 			VCam.Transposer.ModificandoOffset = true;
 			// The delta runs from the current gizmo position back to the start. For example, a
 			// gizmo moved +1 on x gives (-1,0,0), and subtracting that raises the offset x by 1.
-			Vector3 vector = StartDrag - helperPTW.CintaMain_MeshEditor.ActiveGizmo.PositionGizmo_Real;
+			Vector3 delta = StartDrag - helperPTW.CintaMain_MeshEditor.ActiveGizmo.PositionGizmo_Real;
 			// The conjugate of the reference orientation turns the world delta into that frame.
-			Vector3 vector2 = VCam.Transposer.GetReferenceOrientation().Conjugate() * vector;
+			Vector3 deltaOrientado = VCam.Transposer.GetReferenceOrientation().Conjugate() * delta;
 			if (AplicarDeltaDragOrientado)
 			{
-				VCam.Transposer.m_FollowOffset -= vector2;
+				VCam.Transposer.m_FollowOffset -= deltaOrientado;
 			}
 			else
 			{
-				VCam.Transposer.m_FollowOffset -= vector;
+				VCam.Transposer.m_FollowOffset -= delta;
 			}
 			// The child is reset so the offset alone holds the motion. The gizmo then snaps to the
 			// new camera position and becomes the next start, so each update applies only the
