@@ -42,11 +42,11 @@ public static partial class MeshExtensions
     public static int[] Vertex2Triangles(this Mesh Mesh, List<Vector3> Vertex)
     {
         List<int> list = new List<int>();
-        List<Vector3> list2 = new List<Vector3>(Mesh.vertices);
+        List<Vector3> meshVertices = new List<Vector3>(Mesh.vertices);
         int count = Vertex.Count;
         for (int i = 0; i < count; i++)
         {
-            int item = list2.FindIndex((Vector3 t) => t.x == Vertex[i].x && t.y == Vertex[i].y && t.z == Vertex[i].z);
+            int item = meshVertices.FindIndex((Vector3 t) => t.x == Vertex[i].x && t.y == Vertex[i].y && t.z == Vertex[i].z);
             list.Add(item);
         }
         return list.ToArray();
@@ -94,13 +94,13 @@ public static partial class MeshExtensions
     {
         if (Mesh.isReadable)
         {
-            Vector3[] array = Mesh.vertices;
-            int num = array.Length;
-            for (int i = 0; i < num; i++)
+            Vector3[] positions = Mesh.vertices;
+            int length = positions.Length;
+            for (int i = 0; i < length; i++)
             {
-                array[i] = localToWorldMatrix.MultiplyPoint3x4(array[i]) - PivotOffset;
+                positions[i] = localToWorldMatrix.MultiplyPoint3x4(positions[i]) - PivotOffset;
             }
-            return array;
+            return positions;
         }
         return new Vector3[0];
 
@@ -118,18 +118,18 @@ public static partial class MeshExtensions
         {
             Index = 0;
             Vector3 result = Vector3.zero;
-            float num = float.MaxValue;
-            Vector3[] array = Mesh.vertices;
-            int num2 = array.Length;
-            for (int i = 0; i < num2; i++)
+            float minDistance = float.MaxValue;
+            Vector3[] positions = Mesh.vertices;
+            int length = positions.Length;
+            for (int i = 0; i < length; i++)
             {
-                Vector3 vector = localToWorldMatrix.MultiplyPoint3x4(array[i]);
-                float num3 = Vector3.Distance(vector, Posicion);
-                if (num > num3)
+                Vector3 worldPosition = localToWorldMatrix.MultiplyPoint3x4(positions[i]);
+                float distance = Vector3.Distance(worldPosition, Posicion);
+                if (minDistance > distance)
                 {
                     Index = i;
-                    result = vector;
-                    num = num3;
+                    result = worldPosition;
+                    minDistance = distance;
                 }
             }
             return result;
@@ -147,17 +147,17 @@ public static partial class MeshExtensions
     {
         PivotNearGizmo.transform.SetParent(gameobjectOffsettransform.transform);
         Vector3 result = Vector3.zero;
-        float num = float.MaxValue;
+        float minSqrDistance = float.MaxValue;
         Vector3[] vertices = Mesh.vertices;
-        int num2 = vertices.Length;
-        for (int i = 0; i < num2; i++)
+        int length = vertices.Length;
+        for (int i = 0; i < length; i++)
         {
             PivotNearGizmo.transform.localPosition = vertices[i];
-            float num3 = Vector3.SqrMagnitude(PivotNearGizmo.transform.position - Posicion);
-            if (num > num3)
+            float sqrDistance = Vector3.SqrMagnitude(PivotNearGizmo.transform.position - Posicion);
+            if (minSqrDistance > sqrDistance)
             {
                 result = PivotNearGizmo.transform.position;
-                num = num3;
+                minSqrDistance = sqrDistance;
             }
         }
         return result;
@@ -168,13 +168,13 @@ public static partial class MeshExtensions
     public static List<int> DameIndices(this Mesh Mesh, Vector3 PosicionVertice, Matrix4x4 localToWorldMatrix)
     {
         List<int> list = new List<int>();
-        Vector3[] array = vertices(Mesh, localToWorldMatrix);
-        int num = array.Length;
-        for (int i = 0; i < num; i++)
+        Vector3[] positions = vertices(Mesh, localToWorldMatrix);
+        int length = positions.Length;
+        for (int i = 0; i < length; i++)
         {
             // Positions within the 0.001 tolerance count as the same vertex, so every welded copy
             // at that spot is returned.
-            if (PosicionVertice.EsExatamenteIgual(array[i], true, 0.001f))
+            if (PosicionVertice.EsExatamenteIgual(positions[i], true, 0.001f))
             {
                 list.Add(i);
             }
@@ -201,13 +201,13 @@ public static partial class MeshExtensions
     /// </summary>
     public static void desplazarVertices(this Mesh Mesh, Vector3 offset)
     {
-        Vector3[] array = Mesh.vertices;
-        int num = array.Length;
-        for (int i = 0; i < num; i++)
+        Vector3[] positions = Mesh.vertices;
+        int length = positions.Length;
+        for (int i = 0; i < length; i++)
         {
-            array[i] -= offset;
+            positions[i] -= offset;
         }
-        Mesh.SetVertices(new List<Vector3>(array));
+        Mesh.SetVertices(new List<Vector3>(positions));
         Mesh.RecalculateBounds();
         Mesh.RecalculateNormals();
         Mesh.RecalculateTangents();
@@ -225,7 +225,7 @@ public static partial class MeshExtensions
         List<Vector3> source = Mesh.Triangles2Vertex(vertices, triangles);
         Vector2[] uv = Mesh.uv;
         List<Vector3> list = new List<Vector3>();
-        List<Vector2> list2 = new List<Vector2>();
+        List<Vector2> newUv = new List<Vector2>();
         int triangle;
 
         int length = triangles.Length;
@@ -234,12 +234,12 @@ public static partial class MeshExtensions
 
             if (list.AddIfnoExist(vertices[triangles[triangle]]))
             {
-                list2.Add(uv[triangles[triangle]]);
+                newUv.Add(uv[triangles[triangle]]);
             }
         }
         Mesh.Clear();
         Mesh.vertices = list.ToArray();
-        Mesh.uv = list2.ToArray();
+        Mesh.uv = newUv.ToArray();
         triangles = Mesh.Vertex2Triangles(source);
         Mesh.SetTriangles(triangles, 0);
         Mesh.RecalculateBounds();
@@ -522,12 +522,12 @@ public static partial class MeshExtensions
 
         for (int m = 0; m < sm; m++)
         {
-            List<byte> list2 = new List<byte>();
+            List<byte> triangleBytes = new List<byte>();
 
-            list2.AddRange(Mesh.GetTriangles(m).toBytes());
-            XXML.CrearNodo("TC", list2.Count);
+            triangleBytes.AddRange(Mesh.GetTriangles(m).toBytes());
+            XXML.CrearNodo("TC", triangleBytes.Count);
 
-            list.Add(list2.ToArray());
+            list.Add(triangleBytes.ToArray());
         }
 
         xml = XXML.CrearNodoFinal("trian", XXML.XML).ToString();
@@ -541,9 +541,9 @@ public static partial class MeshExtensions
 
         if (meshRenderer != null)
         {
-            int num4 = meshRenderer.sharedMaterials.Length;
+            int materialCount = meshRenderer.sharedMaterials.Length;
 
-            for (int n0 = 0; n0 < num4; n0++)
+            for (int n0 = 0; n0 < materialCount; n0++)
             {
                 string MatName = meshRenderer.sharedMaterials[n0].name;
                 // Strips suffixes such as the "(Instance)" Unity adds to instanced materials, so
@@ -576,12 +576,12 @@ public static partial class MeshExtensions
 
         for (int m = 0; m < sm; m++)
         {
-            List<byte> list2 = new List<byte>();
+            List<byte> indexBytes = new List<byte>();
 
-            list2.AddRange(Mesh.GetIndices(m).toBytes());
-            XXML.CrearNodo("TC", list2.Count);
+            indexBytes.AddRange(Mesh.GetIndices(m).toBytes());
+            XXML.CrearNodo("TC", indexBytes.Count);
 
-            list.Add(list2.ToArray());
+            list.Add(indexBytes.ToArray());
         }
 
         xml = XXML.CrearNodoFinal("indices", XXML.XML).ToString();
