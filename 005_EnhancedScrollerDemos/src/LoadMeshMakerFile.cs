@@ -44,8 +44,8 @@ using PorralCore;
             this.CargandoMallas = true;
             var XML = new PTW_XML(xml);
             this.MeshsMakers =  new List<MeshPTW>();
-            var num = XML.ToINT32(XML.Nodo("num", "", "0",true, false, false));
-            Progreso2.Init("Loading Meshes", num, TipoBarraProgreso.Discreta);
+            var numeroMallas = XML.ToINT32(XML.Nodo("num", "", "0",true, false, false));
+            Progreso2.Init("Loading Meshes", numeroMallas, TipoBarraProgreso.Discreta);
 
             int index = 0;
             Progreso3.Init("Download Objects", 1f, TipoBarraProgreso.Continua);
@@ -286,18 +286,18 @@ using PorralCore;
 
         AssetMM CreatAssetMM() {
             GameObject ObjPadre = new GameObject();
-            GameObject gameObject1 = new GameObject();
-            gameObject1.name = "ObjectOffset";
-            GameObject gameObject3 = new GameObject();
-            gameObject3.name = "RotacionObject";
+            GameObject objectOffset = new GameObject();
+            objectOffset.name = "ObjectOffset";
+            GameObject rotacionObject = new GameObject();
+            rotacionObject.name = "RotacionObject";
             GameObject miniTrans = new GameObject();
             miniTrans.name = "VerticesPivot";
             miniTrans.transform.SetParent(ObjPadre.transform);
-            gameObject1.transform.SetParent(gameObject3.transform);
-            gameObject3.transform.SetParent(ObjPadre.transform);
+            objectOffset.transform.SetParent(rotacionObject.transform);
+            rotacionObject.transform.SetParent(ObjPadre.transform);
             var MiniAsset = ObjPadre.AddComponent<AssetMM>();
-            MiniAsset.ObjectOffset = gameObject1;
-            MiniAsset.RotacionObject = gameObject3;
+            MiniAsset.ObjectOffset = objectOffset;
+            MiniAsset.RotacionObject = rotacionObject;
             MiniAsset.VerticesPivot = miniTrans;
             MiniAsset.gameObject.name = "AssetMM";
             return MiniAsset;
@@ -453,13 +453,13 @@ using PorralCore;
             Progreso1.Init("Loading MM File...(Loading PTW MeshRenderesPTW)", 9f, TipoBarraProgreso.Discreta);
             Progreso1.value = 6f;
             if (this.Resultado.Objetos != null) {
-                int num2 = this.Resultado.Objetos.Count;
-                for (int j = 0; j < num2; j++) {
+                int numeroObjetos = this.Resultado.Objetos.Count;
+                for (int j = 0; j < numeroObjetos; j++) {
                     ObjetoFicheroMeshPTW objetoFicheroMesh = this.Resultado.Objetos[j];
                     if (!objetoFicheroMesh.EsDesatadoReal) {
 
-                        int num4 = objetoFicheroMesh.MeshPTW.Count;
-                        for (int i = 0; i < num4; i++) {
+                        int numeroMallas = objetoFicheroMesh.MeshPTW.Count;
+                        for (int i = 0; i < numeroMallas; i++) {
                             MeshPTW mesh = objetoFicheroMesh.MeshPTW[i];
                             mesh.CargarMaterialesalMeshRenderer(MaterialesEnFichero, MaterialesyShaders);
                             objetoFicheroMesh.MeshPTW[i] = mesh;
@@ -581,11 +581,11 @@ using PorralCore;
             PivotAssetMM.transform.SetPositionAndRotation(Vector3.zero, Quaternion.identity);
             //1º RehacerJerarquia                
             AssetMM[] objetos = ObjetoInstanciado.Objeto.GetComponentsInChildren<AssetMM>(true);
-            int num = objetos.Length;
-            for (int i = 0; i < num; i++) {
+            int cantidad = objetos.Length;
+            for (int i = 0; i < cantidad; i++) {
                 MeshFilter[] componentsInChildren = objetos[i].GetComponentsInChildren<MeshFilter>(true);
-                int num4 = componentsInChildren.Length;
-                for (int j = 0; j < num4; j++) {
+                int numeroFiltros = componentsInChildren.Length;
+                for (int j = 0; j < numeroFiltros; j++) {
                     if (componentsInChildren != null) {
                         MyMeshsFilters.Add(componentsInChildren[j]);
                         componentsInChildren[j].transform.SetParent(PivotAssetMM.transform);
@@ -594,10 +594,10 @@ using PorralCore;
                 UnityEngine.Object.DestroyImmediate(objetos[i].gameObject);
             }
             //2º RechacerCentroProCenterentreVertices 
-            num = MyMeshsFilters.Count;
+            cantidad = MyMeshsFilters.Count;
             Vector3 v = Vector3.zero;
             float maxY = float.MaxValue;
-            for (int k = 0; k < num; k++) {
+            for (int k = 0; k < cantidad; k++) {
                 v += MyMeshsFilters[k].gameObject.transform.localPosition;
                 Vector3 VerticeMasortheimportanto = MyMeshsFilters[k].sharedMesh.VerticeMas(TipoVerticeMas.Abajo, MyMeshsFilters[k].gameObject.transform.localToWorldMatrix);
                 if (VerticeMasortheimportanto.y<maxY)
@@ -605,8 +605,8 @@ using PorralCore;
                     maxY = VerticeMasortheimportanto.y;
                 }
             }
-            if (num != 0) {
-                v /= num;
+            if (cantidad != 0) {
+                v /= cantidad;
                 v = new Vector3(v.x, maxY, v.z);
             }
             else {
@@ -620,11 +620,11 @@ using PorralCore;
             this.xml = xml1;
             var XML = new PTW_XML(xml1);
             string variable;
-            int num = 0;
+            int numeroNodos = 0;
             List<string> Ids = new List<string>();
             List<string> NuevosIDs = new List<string>();
             while (!XML.EOF) {
-                num++;
+                numeroNodos++;
                 variable = XML.Nodo("IDAsset", "", "0",true, false, false);
                 if (!XML.EOF) {
                     
@@ -633,7 +633,7 @@ using PorralCore;
                 }
             }
             Progreso2.value = 0;
-            Progreso2.Init("RenameID", num, TipoBarraProgreso.Discreta);
+            Progreso2.Init("RenameID", numeroNodos, TipoBarraProgreso.Discreta);
 
             XML.InitReadPosition();
             float index = 0f;
