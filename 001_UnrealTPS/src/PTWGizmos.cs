@@ -138,26 +138,26 @@ public class PTWGizmos
 		bool result = true;
 		if (p < 0.0)
 		{
-			float num = q / p;
-			if (num > u2)
+			float ratio = q / p;
+			if (ratio > u2)
 			{
 				result = false;
 			}
-			else if (num > u1)
+			else if (ratio > u1)
 			{
-				u1 = num;
+				u1 = ratio;
 			}
 		}
 		else if (p > 0.0)
 		{
-			float num2 = q / p;
-			if (num2 < u1)
+			float ratio = q / p;
+			if (ratio < u1)
 			{
 				result = false;
 			}
-			else if (num2 < u2)
+			else if (ratio < u2)
 			{
-				u2 = num2;
+				u2 = ratio;
 			}
 		}
 		else if (q < 0.0)
@@ -168,30 +168,30 @@ public class PTWGizmos
 	}
 	/// <summary>
 	/// Clips the segment to bounds in x and y only and leaves z as is. Returns false when no part
-	/// lies inside. For x from -5 to 5 against xMin 0 and xMax 10, num3 is 10, num becomes 0.5, and
+	/// lies inside. For x from -5 to 5 against xMin 0 and xMax 10, dx is 10, tStart becomes 0.5, and
 	/// p1.x becomes 0.
 	/// </summary>
 	protected bool segment_rect_intersection(Rect bounds, ref Vector3 p1, ref Vector3 p2)
 	{
-		float num = 0f;
-		float num2 = 1f;
+		float tStart = 0f;
+		float tEnd = 1f;
 
-		float num3 = p2.x - p1.x;
-		if (this.clip_test(-num3, p1.x - bounds.xMin, ref num, ref num2) && this.clip_test(num3, bounds.xMax - p1.x, ref num, ref num2))
+		float dx = p2.x - p1.x;
+		if (this.clip_test(-dx, p1.x - bounds.xMin, ref tStart, ref tEnd) && this.clip_test(dx, bounds.xMax - p1.x, ref tStart, ref tEnd))
 		{
-			float num4 = p2.y - p1.y;
-			if (this.clip_test(-num4, p1.y - bounds.yMin, ref num, ref num2) && this.clip_test(num4, bounds.yMax - p1.y, ref num, ref num2))
+			float dy = p2.y - p1.y;
+			if (this.clip_test(-dy, p1.y - bounds.yMin, ref tStart, ref tEnd) && this.clip_test(dy, bounds.yMax - p1.y, ref tStart, ref tEnd))
 			{
 				// p2 must be moved before p1, since both are computed from the unclipped p1.
-				if (num2 < 1.0)
+				if (tEnd < 1.0)
 				{
-					p2.x = p1.x + num2 * num3;
-					p2.y = p1.y + num2 * num4;
+					p2.x = p1.x + tEnd * dx;
+					p2.y = p1.y + tEnd * dy;
 				}
-				if (num > 0.0)
+				if (tStart > 0.0)
 				{
-					p1.x += num * num3;
-					p1.y += num * num4;
+					p1.x += tStart * dx;
+					p1.y += tStart * dy;
 				}
 				return true;
 			}
@@ -288,13 +288,13 @@ public class PTWGizmos
 	public void DrawBox(Rect box, Color color, float width)
 	{
 		Vector3 start = new Vector3(box.xMin, box.yMin);
-		Vector3 vector = new Vector3(box.xMax, box.yMin);
-		Vector3 vector2 = new Vector3(box.xMax, box.yMax);
-		Vector3 vector3 = new Vector3(box.xMin, box.yMax);
-		DrawLine(start, vector, color, width);
-		DrawLine(vector, vector2, color, width);
-		DrawLine(vector2, vector3, color, width);
-		DrawLine(vector3, start, color, width);
+		Vector3 topRight = new Vector3(box.xMax, box.yMin);
+		Vector3 bottomRight = new Vector3(box.xMax, box.yMax);
+		Vector3 bottomLeft = new Vector3(box.xMin, box.yMax);
+		DrawLine(start, topRight, color, width);
+		DrawLine(topRight, bottomRight, color, width);
+		DrawLine(bottomRight, bottomLeft, color, width);
+		DrawLine(bottomLeft, start, color, width);
 	}
 	public void DrawBox(Vector3 topLeftCorner, Vector3 bottomRightCorner, Color color, float width)
 	{
@@ -312,18 +312,18 @@ public class PTWGizmos
 	/// <param name="width">the width of the box outline</param>
 	public void DrawRoundedBox(Rect box, float radius, Color color, float width)
 	{
-		Vector3 vector = new Vector3(box.xMin + radius, box.yMin);
-		Vector3 vector2 = new Vector3(box.xMax - radius, box.yMin);
-		Vector3 vector3 = new Vector3(box.xMax, box.yMin + radius);
-		Vector3 vector4 = new Vector3(box.xMax, box.yMax - radius);
-		Vector3 vector5 = new Vector3(box.xMax - radius, box.yMax);
-		Vector3 vector6 = new Vector3(box.xMin + radius, box.yMax);
-		Vector3 vector7 = new Vector3(box.xMin, box.yMax - radius);
-		Vector3 vector8 = new Vector3(box.xMin, box.yMin + radius);
-		DrawLine(vector, vector2, color, width);
-		DrawLine(vector3, vector4, color, width);
-		DrawLine(vector5, vector6, color, width);
-		DrawLine(vector7, vector8, color, width);
+		Vector3 topEdgeStart = new Vector3(box.xMin + radius, box.yMin);
+		Vector3 topEdgeEnd = new Vector3(box.xMax - radius, box.yMin);
+		Vector3 rightEdgeStart = new Vector3(box.xMax, box.yMin + radius);
+		Vector3 rightEdgeEnd = new Vector3(box.xMax, box.yMax - radius);
+		Vector3 bottomEdgeStart = new Vector3(box.xMax - radius, box.yMax);
+		Vector3 bottomEdgeEnd = new Vector3(box.xMin + radius, box.yMax);
+		Vector3 leftEdgeStart = new Vector3(box.xMin, box.yMax - radius);
+		Vector3 leftEdgeEnd = new Vector3(box.xMin, box.yMin + radius);
+		DrawLine(topEdgeStart, topEdgeEnd, color, width);
+		DrawLine(rightEdgeStart, rightEdgeEnd, color, width);
+		DrawLine(bottomEdgeStart, bottomEdgeEnd, color, width);
+		DrawLine(leftEdgeStart, leftEdgeEnd, color, width);
 
 		Vector3 startTangent;
 		Vector3 endTangent;
@@ -331,23 +331,23 @@ public class PTWGizmos
 		// Each corner is a cubic with handles radius/2 along the edges, so radius 10 puts the
 		// handles 5 units from the ends. The corner chord is radius times 1.414, so with the
 		// segment rule a radius below about 2.12 draws no corners.
-		float num = radius / 2f;
+		float handleLength = radius / 2f;
 
-		startTangent = new Vector3(vector8.x, vector8.y - num);
-		endTangent = new Vector3(vector.x - num, vector.y);
-		DrawBezier(vector8, startTangent, vector, endTangent, color, width);
+		startTangent = new Vector3(leftEdgeEnd.x, leftEdgeEnd.y - handleLength);
+		endTangent = new Vector3(topEdgeStart.x - handleLength, topEdgeStart.y);
+		DrawBezier(leftEdgeEnd, startTangent, topEdgeStart, endTangent, color, width);
 
-		startTangent = new Vector3(vector2.x + num, vector2.y);
-		endTangent = new Vector3(vector3.x, vector3.y - num);
-		DrawBezier(vector2, startTangent, vector3, endTangent, color, width);
+		startTangent = new Vector3(topEdgeEnd.x + handleLength, topEdgeEnd.y);
+		endTangent = new Vector3(rightEdgeStart.x, rightEdgeStart.y - handleLength);
+		DrawBezier(topEdgeEnd, startTangent, rightEdgeStart, endTangent, color, width);
 
-		startTangent = new Vector3(vector4.x, vector4.y + num);
-		endTangent = new Vector3(vector5.x + num, vector5.y);
-		DrawBezier(vector4, startTangent, vector5, endTangent, color, width);
+		startTangent = new Vector3(rightEdgeEnd.x, rightEdgeEnd.y + handleLength);
+		endTangent = new Vector3(bottomEdgeStart.x + handleLength, bottomEdgeStart.y);
+		DrawBezier(rightEdgeEnd, startTangent, bottomEdgeStart, endTangent, color, width);
 
-		startTangent = new Vector3(vector6.x - num, vector6.y);
-		endTangent = new Vector3(vector7.x, vector7.y + num);
-		DrawBezier(vector6, startTangent, vector7, endTangent, color, width);
+		startTangent = new Vector3(bottomEdgeEnd.x - handleLength, bottomEdgeEnd.y);
+		endTangent = new Vector3(leftEdgeStart.x, leftEdgeStart.y + handleLength);
+		DrawBezier(bottomEdgeEnd, startTangent, leftEdgeStart, endTangent, color, width);
 	}
 
 	/// <summary>
@@ -439,13 +439,13 @@ public class PTWGizmos
 	{
 		SentidoAngulos = Vector3.zero;
 		Vector3 discPlaneNormal = Vector3.Cross(firstPoint - discCenter, secondPoint - discCenter);
-		Vector3 vector = firstPoint - discCenter;
-		Vector3 vector2 = secondPoint - discCenter;
-		vector.Normalize();
-		vector2.Normalize();
+		Vector3 firstArm = firstPoint - discCenter;
+		Vector3 secondArm = secondPoint - discCenter;
+		firstArm.Normalize();
+		secondArm.Normalize();
 		float discRadiusMultiplier = 1f;
 
-		if (Vector3.Dot(Vector3.Cross(vector, vector2), discPlaneNormal) < 0.0f)
+		if (Vector3.Dot(Vector3.Cross(firstArm, secondArm), discPlaneNormal) < 0.0f)
 			discRadiusMultiplier = -1f;
 		else
 			discRadiusMultiplier = 1f;
@@ -453,7 +453,7 @@ public class PTWGizmos
 		discPlaneNormal.Normalize();
 		// 57.29578 converts radians to degrees. The acos result lies in [0, 180], so the sector is
 		// always the shorter arc.
-		float angle = RTEditor_V12.MathHelper.SafeAcos(Vector3.Dot(vector, vector2)) * 57.29578f * discRadiusMultiplier;
+		float angle = RTEditor_V12.MathHelper.SafeAcos(Vector3.Dot(firstArm, secondArm)) * 57.29578f * discRadiusMultiplier;
 		// At exactly 180 degrees the arms are opposite and their cross product is zero. The normal
 		// is therefore replaced by world down and the angle is moved just past 180.
 		if (angle == 180)
@@ -475,8 +475,8 @@ public class PTWGizmos
 		Quaternion quaternion = Quaternion.AngleAxis(angle, discPlaneNormal);
 		// Draws one triangle per whole degree, so 90 degrees gives 90 triangles. Under 2 degrees
 		// nothing is drawn.
-		int num = (int)(180f * Mathf.Abs(angle) / 180f);//Cantidad de triangulos visible
-		if (num < 2)
+		int triangleCount = (int)(180f * Mathf.Abs(angle) / 180f);//Cantidad de triangulos visible
+		if (triangleCount < 2)
 		{
 			return;
 		}
@@ -484,20 +484,20 @@ public class PTWGizmos
 		discMaterial.SetPass(0);
 		GL.Begin(4);
 		GL.Color(discColor);
-		float d = 1f / (float)(num - 1);
+		float d = 1f / (float)(triangleCount - 1);
 		// Starts on the rim at the first arm. The j = 0 step lands on this same point, so the
-		// first triangle has no area and num - 1 wedges cover the arc.
-		Vector3 vector3 = discCenter + vector * discRadius;
+		// first triangle has no area and triangleCount - 1 wedges cover the arc.
+		Vector3 previousRimPoint = discCenter + firstArm * discRadius;
 		int j = 0;
-		while (j < num)
+		while (j < triangleCount)
 		{
-			Vector3 vector4 = Quaternion.Slerp(Quaternion.identity, quaternion, d * (float)j) * vector;
-			vector4.Normalize();
-			Vector3 vector5 = discCenter + vector4 * discRadius;
+			Vector3 armDirection = Quaternion.Slerp(Quaternion.identity, quaternion, d * (float)j) * firstArm;
+			armDirection.Normalize();
+			Vector3 rimPoint = discCenter + armDirection * discRadius;
 			GL.Vertex(discCenter);
-			GL.Vertex(vector5);
-			GL.Vertex(vector3);
-			vector3 = vector5;
+			GL.Vertex(rimPoint);
+			GL.Vertex(previousRimPoint);
+			previousRimPoint = rimPoint;
 			j++;
 		}
 		GL.End();
@@ -505,25 +505,25 @@ public class PTWGizmos
 
 	public static void Draw3DFilledDisc(Vector3 discCenter, Vector3 firstPoint, Vector3 secondPoint, Vector3 discPlaneNormal, Color discColor, Material discMaterial)
 	{
-		Vector3 vector = firstPoint - discCenter;
-		Vector3 vector2 = secondPoint - discCenter;
+		Vector3 firstArm = firstPoint - discCenter;
+		Vector3 secondArm = secondPoint - discCenter;
 		// The radius is the first arm's length; the second point only gives a direction.
-		float discRadius = vector.magnitude;
-		vector.Normalize();
-		vector2.Normalize();
+		float discRadius = firstArm.magnitude;
+		firstArm.Normalize();
+		secondArm.Normalize();
 		float discRadiusMultiplier = 1f;
 		// The given normal decides the turn direction. If the arc runs the other way around it,
 		// the angle is negated so the sector still sweeps from the first arm to the second.
-		if (Vector3.Dot(Vector3.Cross(vector, vector2), discPlaneNormal) < 0.0f)
+		if (Vector3.Dot(Vector3.Cross(firstArm, secondArm), discPlaneNormal) < 0.0f)
 			discRadiusMultiplier = -1f;
 		else
 			discRadiusMultiplier = 1f;
 		discPlaneNormal.Normalize();
 
-		float num = RTEditor_V12.MathHelper.SafeAcos(Vector3.Dot(vector, vector2)) * 57.29578f * discRadiusMultiplier;
-		Quaternion quaternion = Quaternion.AngleAxis(num, discPlaneNormal);
-		int num2 = (int)(180f * Mathf.Abs(num) / 180f);
-		if (num2 < 2)
+		float angle = RTEditor_V12.MathHelper.SafeAcos(Vector3.Dot(firstArm, secondArm)) * 57.29578f * discRadiusMultiplier;
+		Quaternion quaternion = Quaternion.AngleAxis(angle, discPlaneNormal);
+		int triangleCount = (int)(180f * Mathf.Abs(angle) / 180f);
+		if (triangleCount < 2)
 		{
 			return;
 		}
@@ -531,18 +531,18 @@ public class PTWGizmos
 		discMaterial.SetPass(0);
 		GL.Begin(4);
 		GL.Color(discColor);
-		float d = 1f / (float)(num2 - 1);
-		Vector3 vector3 = discCenter + vector * discRadius;
+		float d = 1f / (float)(triangleCount - 1);
+		Vector3 previousRimPoint = discCenter + firstArm * discRadius;
 		int j = 0;
-		while (j < num2)
+		while (j < triangleCount)
 		{
-			Vector3 vector4 = Quaternion.Slerp(Quaternion.identity, quaternion, d * (float)j) * vector;
-			vector4.Normalize();
-			Vector3 vector5 = discCenter + vector4 * discRadius;
+			Vector3 armDirection = Quaternion.Slerp(Quaternion.identity, quaternion, d * (float)j) * firstArm;
+			armDirection.Normalize();
+			Vector3 rimPoint = discCenter + armDirection * discRadius;
 			GL.Vertex(discCenter);
-			GL.Vertex(vector5);
-			GL.Vertex(vector3);
-			vector3 = vector5;
+			GL.Vertex(rimPoint);
+			GL.Vertex(previousRimPoint);
+			previousRimPoint = rimPoint;
 			j++;
 		}
 		GL.End();
