@@ -121,7 +121,7 @@ public class TMPInputFieldPTW : TMP_InputField
 		{
 			return;
 		}
-		bool flag = false;
+		bool eventoConsumido = false;
 		while (Event.PopEvent(@event))
 		{
 			EventType rawType = @event.rawType;
@@ -135,25 +135,25 @@ public class TMPInputFieldPTW : TMP_InputField
 						if (commandName != null && commandName == "SelectAll")
 						{
 							base.SelectAll();
-							flag = true;
+							eventoConsumido = true;
 						}
 					}
 				}
 			}
 			else
 			{
-				flag = true;
-				bool flag2;
+				eventoConsumido = true;
+				bool eliminadoTexto;
 				// Must run before base.KeyPressed, because the deleted range is read from the
 				// selection and caret as they stand before the edit.
-				this.KeyPressedPTW(@event, out flag2);
+				this.KeyPressedPTW(@event, out eliminadoTexto);
 				TMP_InputField.EditState editState = base.KeyPressed(@event);
 				if (editState == TMP_InputField.EditState.Finish)
 				{
 					base.SendOnSubmit();
 					base.DeactivateInputField(false);
 				}
-				else if (flag2)
+				else if (eliminadoTexto)
 				{
 					// The caret is captured before the effect refresh rewrites the text with tags,
 					// then mapped back to a string index in the new text.
@@ -164,7 +164,7 @@ public class TMPInputFieldPTW : TMP_InputField
 				}
 			}
 		}
-		if (flag)
+		if (eventoConsumido)
 		{
 			this.m_TextComponent.SetAllDirty();
 			base.UpdateLabel();
@@ -277,12 +277,12 @@ public class TMPInputFieldPTW : TMP_InputField
 	protected TMP_InputField.EditState KeyPressedPTW(Event evt, out bool EliminadoTexto)
 	{
 		EventModifiers modifiers = evt.modifiers;
-		// The shortcut key is Command on macOS and Control elsewhere; flag4 means that key alone,
+		// The shortcut key is Command on macOS and Control elsewhere; soloControl means that key alone,
 		// without Shift or Alt.
-		bool flag = SystemInfo.operatingSystemFamily == OperatingSystemFamily.MacOSX ? ((modifiers & EventModifiers.Command) > EventModifiers.None) : ((modifiers & EventModifiers.Control) > EventModifiers.None);
-		bool flag2 = (modifiers & EventModifiers.Shift) > EventModifiers.None;
-		bool flag3 = (modifiers & EventModifiers.Alt) > EventModifiers.None;
-		bool flag4 = flag && !flag3 && !flag2;
+		bool teclaControl = SystemInfo.operatingSystemFamily == OperatingSystemFamily.MacOSX ? ((modifiers & EventModifiers.Command) > EventModifiers.None) : ((modifiers & EventModifiers.Control) > EventModifiers.None);
+		bool teclaShift = (modifiers & EventModifiers.Shift) > EventModifiers.None;
+		bool teclaAlt = (modifiers & EventModifiers.Alt) > EventModifiers.None;
+		bool soloControl = teclaControl && !teclaAlt && !teclaShift;
 		EliminadoTexto = false;
 		switch (evt.keyCode)
 		{
@@ -354,7 +354,7 @@ public class TMPInputFieldPTW : TMP_InputField
 			}
 			return TMP_InputField.EditState.Continue;
 		case KeyCode.V:
-			if (!flag4)
+			if (!soloControl)
 			{
 				return TMP_InputField.EditState.Continue;
 			}
@@ -385,7 +385,7 @@ public class TMPInputFieldPTW : TMP_InputField
 			}
 			return TMP_InputField.EditState.Continue;
 		case KeyCode.X:
-			if (!flag4)
+			if (!soloControl)
 			{
 				return TMP_InputField.EditState.Continue;
 			}
@@ -424,9 +424,9 @@ public class TMPInputFieldPTW : TMP_InputField
 	{
 		if (fin < inicio)
 		{
-			int num = inicio;
+			int inicioAnterior = inicio;
 			inicio = fin;
-			fin = num;
+			fin = inicioAnterior;
 		}
 		// Indices are normalised so inicio <= fin whichever way the user dragged.
 		this.inicio = inicio;
@@ -472,7 +472,7 @@ public class TMPInputFieldPTW : TMP_InputField
 	{
 		// Read before base.Append moves the positions; used below if the base call leaves the text
 		// unchanged.
-		int num = Math.Min(this.stringPositionInternal, this.stringSelectPositionInternal);
+		int posicionInsercion = Math.Min(this.stringPositionInternal, this.stringSelectPositionInternal);
 		int caretPosition = base.caretPosition;
 		if (!this.insertandoCadena)
 		{
@@ -495,8 +495,8 @@ public class TMPInputFieldPTW : TMP_InputField
 			base.caretPosition = caretPosition + 1;
 			if (text == this.m_Text)
 			{
-				// When the base rejected the character, it is inserted directly at num.
-				this.m_Text = this.m_Text.Insert(num, input.ToString());
+				// When the base rejected the character, it is inserted directly at posicionInsercion.
+				this.m_Text = this.m_Text.Insert(posicionInsercion, input.ToString());
 				DebugPTW.logError("texto no cambiado");
 				return;
 			}
@@ -663,29 +663,29 @@ public class TMPInputFieldPTW : TMP_InputField
 				{
 					text = this.text;
 				}
-				string text2 = this.EffectsTextPTW.TextoconEtiquetasdeEffectos(text, this, false, false);
-				this.TieneEtiquetasdeEfectos = (text2 != text);
-				string text3 = this.EffectsTextPTW.TextoconEtiquetasdeEffectos(text, this, false, true);
-				if (obligar || text2 != this.TextoconEtiquetasdeEffectos0 || this.TextoconEtiquetasdeRTF0 != text3)
+				string textoEfectos = this.EffectsTextPTW.TextoconEtiquetasdeEffectos(text, this, false, false);
+				this.TieneEtiquetasdeEfectos = (textoEfectos != text);
+				string textoRTF = this.EffectsTextPTW.TextoconEtiquetasdeEffectos(text, this, false, true);
+				if (obligar || textoEfectos != this.TextoconEtiquetasdeEffectos0 || this.TextoconEtiquetasdeRTF0 != textoRTF)
 				{
 					if (this.EtiquetasRTFPTW)
 					{
-						if (obligar || text2 != this.TextoconEtiquetasdeEffectos0)
+						if (obligar || textoEfectos != this.TextoconEtiquetasdeEffectos0)
 						{
-							this.RefreshAnimator(true, text2);
+							this.RefreshAnimator(true, textoEfectos);
 						}
 						this.AplicandoTextEffectEnFotogramaAnterior = true;
-						if (obligar || this.TextoconEtiquetasdeRTF0 != text3)
+						if (obligar || this.TextoconEtiquetasdeRTF0 != textoRTF)
 						{
-							base.text = text3;
-							this.TextoconEtiquetasdeRTF0 = text3;
+							base.text = textoRTF;
+							this.TextoconEtiquetasdeRTF0 = textoRTF;
 						}
 						if (base.gameObject.activeInHierarchy)
 						{
 							base.StartCoroutine(this.DesactivarActivar());
 						}
 					}
-					this.TextoconEtiquetasdeEffectos0 = text2;
+					this.TextoconEtiquetasdeEffectos0 = textoEfectos;
 					this.SelectTextoNextFrame = true;
 				}
 				this.Cancel_UpdateTextEffect = false;
