@@ -17,16 +17,16 @@ public class ParrafosInfo
 	/// </summary>
 	public void Init(string text, TMPInputFieldPTW padre)
 	{
-		string[] array = text.Split("\n".ToCharArray());
+		string[] lineas = text.Split("\n".ToCharArray());
 		this.Parrafos.Clear();
-		int num = array.Length;
-		int num2 = 0;
-		int num3 = 0;
-		for (int i = 0; i < num; i++)
+		int cantidad = lineas.Length;
+		int inicio = 0;
+		int fin = 0;
+		for (int i = 0; i < cantidad; i++)
 		{
-			num3 = num2 + array[i].Length;
-			ParrafoInfo item = new ParrafoInfo(array[i], num2, num3, padre);
-			num2 += array[i].Length;
+			fin = inicio + lineas[i].Length;
+			ParrafoInfo item = new ParrafoInfo(lineas[i], inicio, fin, padre);
+			inicio += lineas[i].Length;
 			this.Parrafos.Add(item);
 		}
 	}
