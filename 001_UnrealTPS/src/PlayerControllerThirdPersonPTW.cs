@@ -103,7 +103,7 @@ public class PlayerControllerThirdPersonPTW : PlayerControllerPTW
 
             // Each configured weapon is added to the inventory in list order; weapon selection
             // later indexes this list by the weapon type value.
-            for (int i = 0, num = ArmasPerson.Count; i < num; i++)
+            for (int i = 0, cantidad = ArmasPerson.Count; i < cantidad; i++)
             {
                 CharacterInventory.AddWeapon(ArmasPerson[i].WeaponID.Weapon);
             }

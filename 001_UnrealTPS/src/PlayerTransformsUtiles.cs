@@ -91,14 +91,14 @@ public class PlayerTransformsUtiles : MonoBehaviour
         }
         inicializado = true;
         Renderer[] rs = GetComponentsInChildren<Renderer>(true);
-        int num = rs.Length;
+        int cantidad = rs.Length;
         // Bounds cover every child renderer, inactive ones included; with no renderers no points
         // are built and DamePosition fails.
-        if (num > 0)
+        if (cantidad > 0)
         {
             Bounds b = new Bounds(rs[0].bounds.center, rs[0].bounds.size);
 
-            for (int i = 1; i < num; i++)
+            for (int i = 1; i < cantidad; i++)
             {
                 b.Encapsulate(rs[i].bounds);
             }
@@ -200,7 +200,7 @@ public class PlayerTransformsUtiles : MonoBehaviour
     public void CrearCollidersEditMode()
     {
         CollidersEditMode = GetComponentsInChildren<Collider>(true);
-        for (int i = 0, num = CollidersEditMode.Length; i < num; i++)
+        for (int i = 0, cantidad = CollidersEditMode.Length; i < cantidad; i++)
         {
             // Every collider, inactive ones included, gets a ColliderControllerPTW so the avatar
             // can be selected in edit mode.
@@ -328,7 +328,7 @@ public class PlayerTransformsUtiles : MonoBehaviour
     {
         if (CollidersEditMode != null)
         {
-            for (int i = 0, num = CollidersEditMode.Length; i < num; i++)
+            for (int i = 0, cantidad = CollidersEditMode.Length; i < cantidad; i++)
             {
                 // Expects every collider to have a ColliderControllerPTW from
                 // CrearCollidersEditMode.

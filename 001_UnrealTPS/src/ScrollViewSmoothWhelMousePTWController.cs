@@ -179,12 +179,12 @@ public class ScrollViewSmoothWhelMousePTWController : MonoBehaviour, IScrollHand
         if (RectViewPort != null)
         {
             ForzarUpdateElementosVisibles = false;
-            int num = Elementos.Count;
-            if (num == 0)
+            int cantidad = Elementos.Count;
+            if (cantidad == 0)
             {
                 Vector2 v = Vector2.zero;
                 Hijos(ref v);
-                num = Elementos.Count;
+                cantidad = Elementos.Count;
             }
             var xyz = new Vector3[4];
 
@@ -192,7 +192,7 @@ public class ScrollViewSmoothWhelMousePTWController : MonoBehaviour, IScrollHand
             Vector2 ViewPortWorldCorners_Ys = new Vector2(Mathf.Min(xyz[0].y, xyz[1].y, xyz[2].y, xyz[3].y), Mathf.Max(xyz[0].y, xyz[1].y, xyz[2].y, xyz[3].y));
             Vector2 ViewPortWorldCorners_Xs = new Vector2(Mathf.Min(xyz[0].x, xyz[1].x, xyz[2].x, xyz[3].x), Mathf.Max(xyz[0].x, xyz[1].x, xyz[2].x, xyz[3].x));
 
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < cantidad; i++)
             {
                 Elementos[i].UpdateVisible(ViewPortWorldCorners_Xs, ViewPortWorldCorners_Ys,Vertical);
             }
@@ -205,7 +205,7 @@ public class ScrollViewSmoothWhelMousePTWController : MonoBehaviour, IScrollHand
 
     public int Hijos(ref Vector2 SizeTotal)
     {
-        int num = 0;
+        int cantidad = 0;
         SizeTotal = Vector2.zero;
         Elementos.Clear();
         Transform[] Ts = Content.GetComponentsInChildren<Transform>(Item != null);
@@ -221,7 +221,7 @@ public class ScrollViewSmoothWhelMousePTWController : MonoBehaviour, IScrollHand
                     {
                         DebugPTW.LogError("El hijo :'" + RT.name + "' tiene unos anchors no compatibles con el ScrollViewSmoothWhelMousePTWController");
                     }
-                    num++;
+                    cantidad++;
                     SizeTotal = SizeTotal + RT.rect.size;
                     ScrollViewItemVisibleController V = Ts[i].GetComponent<ScrollViewItemVisibleController>();
                     if (V != null)
@@ -232,7 +232,7 @@ public class ScrollViewSmoothWhelMousePTWController : MonoBehaviour, IScrollHand
                 }
             }
         }
-        return num;
+        return cantidad;
     }
     public void MostrarPrimerElemento()
     {
