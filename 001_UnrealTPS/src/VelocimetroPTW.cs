@@ -94,12 +94,12 @@ public class VelocimetroPTW : MonoBehaviour
     public void UpdateCronometro(float miliseconds)
     {
         TimeSpan timespan = TimeSpan.FromSeconds(miliseconds);
-        string text2 = string.Format("{0:D2}:{1:D2}:{2:D3}", new object[]
+        string textoCronometro = string.Format("{0:D2}:{1:D2}:{2:D3}", new object[]
         {
             timespan.Minutes,
             timespan.Seconds,
             timespan.Milliseconds
         });
-        Cronometro.text = text2;
+        Cronometro.text = textoCronometro;
     }
 }
