@@ -395,21 +395,21 @@ public class AguaVolumetricaPropiedades
 
 		// Actualizar matriz dirección ola gerstner
 		Vector4 GFree = Mat.GetVector("_GFrequency");
-		float GGF = Mat.GetFloat("_GGlobalFrequency");
-		Mat.SetVector("_GFinalFrequency", GFree * GGF);
+		float globalFrequency = Mat.GetFloat("_GGlobalFrequency");
+		Mat.SetVector("_GFinalFrequency", GFree * globalFrequency);
 		Vector4 GSpeed = Mat.GetVector("_GSpeed");
-		float GGS = Mat.GetFloat("_GGlobalSpeed");
-		Mat.SetVector("_GFinalSpeed", GSpeed * GGS);
+		float globalSpeed = Mat.GetFloat("_GGlobalSpeed");
+		Mat.SetVector("_GFinalSpeed", GSpeed * globalSpeed);
 		Vector4 GRotation = Mat.GetVector("_GRotation");
 		// Every wave direction starts as (1, 0, 0) and is turned by its own angle plus
 		// _GGlobalRotation. Only x and z are kept. An angle of 0 gives (1, 0) and an angle of 90
 		// gives (0, -1).
 		GSpeed = Mat.GetVector("_GSpeed");
-		float GG = _GGlobalRotation;
-		Vector3 DirectionA = Quaternion.AngleAxis(GRotation.x + GG, Vector3.up) * new Vector3(1, 0, 0);
-		Vector3 DirectionB = Quaternion.AngleAxis(GRotation.y + GG, Vector3.up) * new Vector3(1, 0, 0);
-		Vector3 DirectionC = Quaternion.AngleAxis(GRotation.z + GG, Vector3.up) * new Vector3(1, 0, 0);
-		Vector3 DirectionD = Quaternion.AngleAxis(GRotation.w + GG, Vector3.up) * new Vector3(1, 0, 0);
+		float globalRotation = _GGlobalRotation;
+		Vector3 DirectionA = Quaternion.AngleAxis(GRotation.x + globalRotation, Vector3.up) * new Vector3(1, 0, 0);
+		Vector3 DirectionB = Quaternion.AngleAxis(GRotation.y + globalRotation, Vector3.up) * new Vector3(1, 0, 0);
+		Vector3 DirectionC = Quaternion.AngleAxis(GRotation.z + globalRotation, Vector3.up) * new Vector3(1, 0, 0);
+		Vector3 DirectionD = Quaternion.AngleAxis(GRotation.w + globalRotation, Vector3.up) * new Vector3(1, 0, 0);
 		// These directions are written into this.Mat here, like the derived speeds.
 		_GDirectionAB = new Vector4(DirectionA.x, DirectionA.z, DirectionB.x, DirectionB.z);
 		_GDirectionCD = new Vector4(DirectionC.x, DirectionC.z, DirectionD.x, DirectionD.z);
@@ -420,7 +420,7 @@ public class AguaVolumetricaPropiedades
 		{ // Solo el mar se integra en el viento.
 			// Only the sea writes its rotation into the shared wind. Any other water reads the
 			// wind and never sets it. The sky is refreshed so it follows the new wind at once.
-			EnviromentPTW.Viento.Rotacion = GG;
+			EnviromentPTW.Viento.Rotacion = globalRotation;
 			if (EnviromentPTW.Cielo != null)
 				EnviromentPTW.Cielo.Update();
 		}
