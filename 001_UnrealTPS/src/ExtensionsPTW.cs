@@ -238,17 +238,17 @@ public static class Vector3Extensions
     public static void Restar(ref Vector3 Original, Vector3 Restando)
     {
         // The subtraction runs in double and is cast back to float only once per axis.
-        double xx = Original.x;
-        double yy = Original.y;
-        double zz = Original.z;
+        double x = Original.x;
+        double y = Original.y;
+        double z = Original.z;
 
-        xx -= Restando.x;
-        yy -= Restando.y;
-        zz -= Restando.z;
+        x -= Restando.x;
+        y -= Restando.y;
+        z -= Restando.z;
 
-        Original.x = (float)xx;
-        Original.y = (float)yy;
-        Original.z = (float)zz;
+        Original.x = (float)x;
+        Original.y = (float)y;
+        Original.z = (float)z;
     }
 
     public static Vector3 Restar(this Vector3 A, Vector3 B)
