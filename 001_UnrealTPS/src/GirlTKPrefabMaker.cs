@@ -561,7 +561,7 @@ public class GirlTKPrefabMaker : MonoBehaviour {
     }
 
     public void CreateCopy() {
-        GameObject Gglaso;
+        GameObject copyGlasses;
         GameObject GO = Instantiate(gameObject, transform.position, transform.rotation);
         // Walks the copy's children from index 28 down to 1 so that destroying one does not shift
         // the ones still to be visited. Child 0 is never checked. The copy keeps only the active
@@ -573,14 +573,14 @@ public class GirlTKPrefabMaker : MonoBehaviour {
             }
         }
         if (!GOglasses.activeSelf) {
-            Gglaso = GO.transform.Find("ROOT/TK/TK Pelvis/TK Spine/TK Spine1/TK Spine2/TK Neck/TK Head/Glasses").gameObject;
-            DestroyImmediate(Gglaso);
+            copyGlasses = GO.transform.Find("ROOT/TK/TK Pelvis/TK Spine/TK Spine1/TK Spine2/TK Neck/TK Head/Glasses").gameObject;
+            DestroyImmediate(copyGlasses);
         }
         DestroyImmediate(GO.GetComponent<GirlTKPrefabMaker>());
 
     }
     public void FIX() {
-        GameObject Gglaso;
+        GameObject copyGlasses;
         GameObject GO = Instantiate(gameObject, transform.position, transform.rotation);
 
         // Same trimming as CreateCopy, after which the source object is destroyed too.
@@ -591,8 +591,8 @@ public class GirlTKPrefabMaker : MonoBehaviour {
             }
         }
         if (!GOglasses.activeSelf) {
-            Gglaso = GO.transform.Find("ROOT/TK/TK Pelvis/TK Spine/TK Spine1/TK Spine2/TK Neck/TK Head/Glasses").gameObject;
-            DestroyImmediate(Gglaso);
+            copyGlasses = GO.transform.Find("ROOT/TK/TK Pelvis/TK Spine/TK Spine1/TK Spine2/TK Neck/TK Head/Glasses").gameObject;
+            DestroyImmediate(copyGlasses);
         }
         DestroyImmediate(GO.GetComponent<GirlTKPrefabMaker>());
         DestroyImmediate(gameObject);
