@@ -143,10 +143,10 @@ public class Asset2D : AssetBase
 			for (int i = 0; i < qntityHijos; i++)
 			{
 				retorno.AddIfnoExist(Hijos[i]);
-				List<Asset2D> dd = Hijos[i].Descendencia;
-				if (dd != null)
+				List<Asset2D> descendenciaHijo = Hijos[i].Descendencia;
+				if (descendenciaHijo != null)
 				{
-					retorno.AddRange(dd);
+					retorno.AddRange(descendenciaHijo);
 				}
 			}
 			return retorno;
