@@ -163,10 +163,10 @@ public class CScapePTW : MonoBehaviour
 
                 // A single block is replayed through the same path used for loading a whole city:
                 // BarriosFromXML is refilled with just this block.
-                CScapeElementoPTW xx = new CScapeElementoPTW();
-                xx.FromXML(U.XML);
+                CScapeElementoPTW barrioGuardado = new CScapeElementoPTW();
+                barrioGuardado.FromXML(U.XML);
 
-                BarriosFromXML.Add(xx);
+                BarriosFromXML.Add(barrioGuardado);
 
                 Timing.RunCoroutine(CrearBarriosFromXML());
                 break;
@@ -180,10 +180,10 @@ public class CScapePTW : MonoBehaviour
 
                 BarriosFromXML.Clear();
 
-                xx = new CScapeElementoPTW();
-                xx.FromXML(U.XML);
+                barrioGuardado = new CScapeElementoPTW();
+                barrioGuardado.FromXML(U.XML);
 
-                BarriosFromXML.Add(xx);
+                BarriosFromXML.Add(barrioGuardado);
 
                 Timing.RunCoroutine(CrearBarriosFromXML());
                 break;
@@ -209,10 +209,10 @@ public class CScapePTW : MonoBehaviour
 
                 BarriosFromXML.Clear();
 
-                CScapeElementoPTW xx = new CScapeElementoPTW();
-                xx.FromXML(R.XML);
+                CScapeElementoPTW barrioGuardado = new CScapeElementoPTW();
+                barrioGuardado.FromXML(R.XML);
 
-                BarriosFromXML.Add(xx);
+                BarriosFromXML.Add(barrioGuardado);
 
                 Timing.RunCoroutine(CrearBarriosFromXML());
                 break;
@@ -225,10 +225,10 @@ public class CScapePTW : MonoBehaviour
 
                 BarriosFromXML.Clear();
 
-                xx = new CScapeElementoPTW();
-                xx.FromXML(R.XML);
+                barrioGuardado = new CScapeElementoPTW();
+                barrioGuardado.FromXML(R.XML);
 
-                BarriosFromXML.Add(xx);
+                BarriosFromXML.Add(barrioGuardado);
 
                 Timing.RunCoroutine(CrearBarriosFromXML());
                 break;
