@@ -172,8 +172,8 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                         else
                         {
                             AssetItemNuevo.Asset.TipoGameObject = TipoGameObject.MeshRenderer;
-                            var temp = GameObjectNew.GetAddComponent<MeshFilter>();
-                            temp.mesh = new Mesh();
+                            var meshFilterCarpeta = GameObjectNew.GetAddComponent<MeshFilter>();
+                            meshFilterCarpeta.mesh = new Mesh();
                             mesh.TipodeMayaMeshMaker = TipodeMayaMeshMaker.Carpeta;
                         }
                         break;
@@ -263,15 +263,15 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                 if (mesh.MaterialsName.Length == 0)
                 {
                     List<string> nmateriales = new List<string>();
-                    int geha = AssetItemNuevo.sharedMaterials.Length;
-                    for (int j = 0; j < geha; j++)
+                    int cantidadMateriales = AssetItemNuevo.sharedMaterials.Length;
+                    for (int j = 0; j < cantidadMateriales; j++)
                     {
                         nmateriales.Add(AssetItemNuevo.sharedMaterials[j].name);
                     }
                     mesh.MaterialsName = nmateriales.ToArray();
                 }
-                int kk = mesh._MaterialsName.Length;
-                for (int jj = 0; jj < kk; jj++)
+                int cantidadNombres = mesh._MaterialsName.Length;
+                for (int jj = 0; jj < cantidadNombres; jj++)
                 {
                     Material MaterialEconTemp = helperPTW.MaterialesyShadersController.DameMaterial(mesh._MaterialsName[jj]);
                     materiales.Add(MaterialEconTemp);
