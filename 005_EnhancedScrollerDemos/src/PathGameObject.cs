@@ -2981,27 +2981,27 @@ public class PathGameObject : IEquatable<PathGameObject>
 				int p0 = key;
 				int p1 = key + 1;
 
-				Vector3 pp0;
+				Vector3 punto0;
 				// The leading Catmull-Rom control point comes from the previous key only when its
 				// index is above 0. Otherwise it comes from KeyInicio, so segments 0 and 1 both
 				// use KeyInicio.
 				if (p0 - 1 > 0)
-					pp0 = Keys[p0 - 1].Position;
+					punto0 = Keys[p0 - 1].Position;
 				else
-					pp0 = KeyInicio.Position;
-				Vector3 pp1 = Keys[p0].Position;
-				Vector3 pp2 = Keys[ClampListPosCatmullRom(p1)].Position;
-				Vector3 pp3;
+					punto0 = KeyInicio.Position;
+				Vector3 punto1 = Keys[p0].Position;
+				Vector3 punto2 = Keys[ClampListPosCatmullRom(p1)].Position;
+				Vector3 punto3;
 				// The trailing control point falls back to KeyFinal past the last key. That lets
 				// the curve leave the final key with a controlled tangent.
 				if (p1 + 1 < Keys.Count)
-					pp3 = Keys[p1 + 1].Position;
+					punto3 = Keys[p1 + 1].Position;
 				else
-					pp3 = KeyFinal.Position;
+					punto3 = KeyFinal.Position;
 
-				// Catmull-Rom passes through pp1 at 0 and pp2 at 1. pp0 and pp3 only shape the
+				// Catmull-Rom passes through punto1 at 0 and punto2 at 1. punto0 and punto3 only shape the
 				// tangents.
-				Pos = Vector3PTW.CatmullRom(pp0, pp1, pp2, pp3, PorcentajeTramo);
+				Pos = Vector3PTW.CatmullRom(punto0, punto1, punto2, punto3, PorcentajeTramo);
 
 			}
 		}
