@@ -676,14 +676,14 @@ public class PoligonGeneratorController : MonoBehaviour
 
     List<Vector3> PuntosMuro_OLD(List<Vector3> Puntos0, Vector3 p1, Vector3 p2, int i, Vector3 OffsetY)
     {
-        var pp = AnchoMuros.Value * PoligonoData.Puntos[i].transform.right.normalized;
+        var norma = AnchoMuros.Value * PoligonoData.Puntos[i].transform.right.normalized;
         List<Vector3> vertices0 = new List<Vector3>();
         Vector3 dir = PoligonoData.Puntos[i].transform.forward.normalized;
         p2 += dir * 0.035f;
-        vertices0.Add(p1 - pp + OffsetY);
+        vertices0.Add(p1 - norma + OffsetY);
         vertices0.Add(p1 + OffsetY);
         vertices0.Add(p2 + OffsetY);
-        vertices0.Add(p2 - pp + OffsetY);
+        vertices0.Add(p2 - norma + OffsetY);
 
         return vertices0;
     }
@@ -856,7 +856,7 @@ public class PoligonGeneratorController : MonoBehaviour
         var vertices0 = new List<Vector3>();
         Vector3 dir = PoligonoData.Puntos[i].transform.forward.normalized;
 
-        Vector3 ppppp2 = p2;
+        Vector3 p2Original = p2;
 
         // The wall end is pushed 0.035 along the segment direction, so p2 reaches slightly past
         // the corner point.
@@ -884,7 +884,7 @@ public class PoligonGeneratorController : MonoBehaviour
 
 
 
-        var P3_1 = ppppp2 - Norma1;
+        var P3_1 = p2Original - Norma1;
         var P4 = P3 - Norma1;
 
         var Linea2 = new LinePTW(P3_1, P4, Color.green);
