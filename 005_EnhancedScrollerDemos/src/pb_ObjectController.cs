@@ -375,15 +375,15 @@ public class pb_ObjectController : ControllerAssets   {
         base.FromXML_Especifico(xml);
         PTW_XML PadreXML=new PTW_XML(xml);
         // Missing nodes fall back to defaults: type 0, target -1, empty link, flags on.
-        PTW_XML pp = new PTW_XML(PadreXML.Nodo("pbc","","0",true,false,false));
-        Tipo = (TipoPbObject)pp.Nodo("T", "", "0", true, false, false).ToINT();        
-        IDAssetGoto= pp.Nodo("IDAG", "", "-1",true, false,false).ToLong();
-        ShareLink = pp.Nodo("SL", "", "", true, false, false);
-        SiempreVisible = pp.Nodo("SV", "", "1", true, false, false).Tobool();      
-        IDAyVuelta = pp.Nodo( "IyV", "","1",true, false,false).toBool();
-        ViewPortalEffect = pp.Nodo("VPE", "", "1", true, false, false).toBool();       
-        VerOtroLado = pp.Nodo("VoD", "", "1", true, false, false).toBool();
-        VisibleGizmo3D = pp.Nodo("VG3D", "", "", true, false, false).toBool();
+        PTW_XML pbcXML = new PTW_XML(PadreXML.Nodo("pbc","","0",true,false,false));
+        Tipo = (TipoPbObject)pbcXML.Nodo("T", "", "0", true, false, false).ToINT();        
+        IDAssetGoto= pbcXML.Nodo("IDAG", "", "-1",true, false,false).ToLong();
+        ShareLink = pbcXML.Nodo("SL", "", "", true, false, false);
+        SiempreVisible = pbcXML.Nodo("SV", "", "1", true, false, false).Tobool();      
+        IDAyVuelta = pbcXML.Nodo( "IyV", "","1",true, false,false).toBool();
+        ViewPortalEffect = pbcXML.Nodo("VPE", "", "1", true, false, false).toBool();       
+        VerOtroLado = pbcXML.Nodo("VoD", "", "1", true, false, false).toBool();
+        VisibleGizmo3D = pbcXML.Nodo("VG3D", "", "", true, false, false).toBool();
         CargarPortal();
     }
 
