@@ -204,11 +204,11 @@ public class CanalBase
         int cc = datagrama.Datagramas.Count;
         for (int i = 0; i < cc; i++)
         {
-            var dd = datagrama.Datagramas[i];
-            var enviado = SendDatagrama(dd, ref Conexion);
+            var datagramaOriginal = datagrama.Datagramas[i];
+            var enviado = SendDatagrama(datagramaOriginal, ref Conexion);
             // Once sent to an earlier connection of the channel it stays sent, so a failed send to
             // a later one does not send it to all of them again next frame.
-            enviado.Enviado |= dd.Enviado;
+            enviado.Enviado |= datagramaOriginal.Enviado;
             datagrama.Datagramas[i] = enviado;
         }
     }
@@ -532,14 +532,14 @@ public class CanalBase
     public virtual void UpdateDataGramasRecibidos(ref NetworkConnectionPTW c, ushort ClienteID, bool UpdateFromServerConection)
     {
         var SyncManager = HelperNetWork.NetworkSyncManagerPTW;
-        var dd = c.DatagramasRecibidos.Datagramas;
+        var datagramas = c.DatagramasRecibidos.Datagramas;
 
 
-        dd = dd.OrderBy(w => w.Cabecera.NumeroDatagrana).ToList();
-        int cc = dd.Count;
+        datagramas = datagramas.OrderBy(w => w.Cabecera.NumeroDatagrana).ToList();
+        int cc = datagramas.Count;
         for (int i = 0; i < cc; i++)
         {
-            DatagramaPTW datagramaPTW = dd[i];
+            DatagramaPTW datagramaPTW = datagramas[i];
             if (datagramaPTW.CheckCRC32)
             {
                 if (UpdateFromServerConection || (!UpdateFromServerConection && (ClienteID == 0 || datagramaPTW.Cabecera.DeboProcesarlo(ClienteID))))
@@ -713,7 +713,7 @@ public class CanalBase
             {
                 var localEndpoint = m_driver.LocalEndPoint();
                 c.TimeWithoutSendData = 0;
-                var qq = m_driver.RemoteEndPoint(c.m_connection);
+                var remoteEndpoint = m_driver.RemoteEndPoint(c.m_connection);
                 TimeWithoutSendData = 0;
                 c.SendErrorStatus = (StatusCode)m_driver.BeginSend(c.m_connection, out DataStreamWriter writer);
                 if (c.SendErrorStatus != StatusCode.Success)
