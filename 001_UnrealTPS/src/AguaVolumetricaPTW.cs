@@ -88,7 +88,7 @@ public class AguaVolumetricaPTW : MonoBehaviour
 
     public GameObject Duplicar(Vector3 posicion, Vector3 Size,long AssetID)
     {
-        GameObject Item = Instantiate(gameObject) as GameObject;
+        GameObject Item = Instantiate(gameObject);
         // Size is scaled up tenfold, so a Size of (2,1,3) gives a local scale of (20,10,30).
         Item.transform.localScale = Size*10;
         Item.transform.position = posicion;

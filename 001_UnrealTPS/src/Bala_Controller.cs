@@ -185,7 +185,7 @@ public class Bala_Controller : MonoBehaviour
         // destroyed objects.
         if (Bala.Muerte != null && !object.Equals(Bala.Muerte.Explosion, null))
         {
-            GameObject Expl = (GameObject)GameObject.Instantiate(Bala.Muerte.Explosion);
+            GameObject Expl = GameObject.Instantiate(Bala.Muerte.Explosion);
 
             if (Expl)
             {

@@ -82,7 +82,7 @@ public class Balas_Controller : MonoBehaviour
                 }
                 
 
-                GameObject newBullet = (GameObject)GameObject.Instantiate(AnclajesBala[i].BalaItem.gameObject, AnclajesBala[i].BalaItem.gameObject.transform.parent);
+                GameObject newBullet = GameObject.Instantiate(AnclajesBala[i].BalaItem.gameObject, AnclajesBala[i].BalaItem.gameObject.transform.parent);
                 newBullet.name = AnclajesBala[i].BalaItem.gameObject.name + "_" + i;
                 newBullet.transform.SetParent(AnclajesBala[i].PuntoAnclaje);
 

@@ -20,7 +20,7 @@ public static class HelperCache
     public static event SaltarSixDelegate SaltarSix;
     public static bool ObliagarCameraMovementEsteFotograma = true;
     public static OpcionesJuego GameOptions = new OpcionesJuego();
-    private static EquipoBase _miequipo = new EquipoBase((byte)0, "nulo");
+    private static EquipoBase _miequipo = new EquipoBase(0, "nulo");
     /// <summary>
     /// Rejects null and keeps the previous team. Swapping teams moves the team colour out of, and
     /// back into, INKCanvasPTW's counted colours.
@@ -712,7 +712,7 @@ public static class HelperCache
 
                 if (Textura.Isnull())
                 {
-                    Textura = (UnityEngine.Texture2D)HelperCache.TexturaNula.Clone();
+                    Textura = HelperCache.TexturaNula.Clone();
                 }
 
                 www.LoadImageIntoTexture(Textura);

@@ -116,7 +116,7 @@ public class HttpwebrequestPTW
 				}
 				else
 				{
-					Textura = (Texture2D)HelperCache.TexturaNula.Clone();
+					Textura = HelperCache.TexturaNula.Clone();
 				}
 			}
 			else if (Textura == null)
@@ -157,7 +157,7 @@ public class HttpwebrequestPTW
 				}
 				else
 				{
-					texture2D = (Texture2D)HelperCache.TexturaNula.Clone();
+					texture2D = HelperCache.TexturaNula.Clone();
 				}
 				// The full-size image is cached before resizing, so both the original and the
 				// "-min" copy exist on disk.
