@@ -88,8 +88,8 @@ public class AuraPTW
     public void FromLuz(AuraLight aura)
     {
         strength = aura.strength;
-        enabled = ((AuraLight)aura).enabled;
-        overridingScattering = ((AuraLight)aura).overridingScattering;
+        enabled = aura.enabled;
+        overridingScattering = aura.overridingScattering;
     }
 
     /// <summary>

@@ -36,13 +36,13 @@ public static class ComponentExtensions
         try
         {
             T[] tt;
-           tt = (T[])componente.transform.parent.GetComponentsInChildren<T>(IncluirOcultos);
+           tt = componente.transform.parent.GetComponentsInChildren<T>(IncluirOcultos);
             if(tt.Length > 0)
             {
                 return tt[0];
 
             }
-            tt = (T[])componente.transform.parent.parent.GetComponentsInChildren<T>(IncluirOcultos);
+            tt = componente.transform.parent.parent.GetComponentsInChildren<T>(IncluirOcultos);
             if (tt.Length > 0)
             {
                 return tt[0];

@@ -73,7 +73,7 @@ public class FileHistory
 
     public void Save()
     {
-        string nuevoxml = (string)ToXML().ToString();
+        string nuevoxml = ToXML().ToString();
         File.WriteAllText(fichero, nuevoxml);
     }
 

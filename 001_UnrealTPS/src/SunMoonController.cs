@@ -97,7 +97,7 @@ using UnityEditor;
 			{
 				MoonLigth.color=value;
 				
-				UIWidgets.ColorHSV colorHsv = new UIWidgets.ColorHSV((Color)value);
+				UIWidgets.ColorHSV colorHsv = new UIWidgets.ColorHSV(value);
 				colorHsv.V=254;
 				colorHsv.A=128;
 				MoonImage.color=(Color)colorHsv;

@@ -392,7 +392,7 @@ public class YoutubePlayerPTW : MonoBehaviour
             
             if (TexturaEscena != null)
             {
-                Texture = (RenderTexture)TexturaEscena.RenderTexture;
+                Texture = TexturaEscena.RenderTexture;
                 Texture.depth = 0;
             }
 
