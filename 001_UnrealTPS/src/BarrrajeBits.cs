@@ -12,7 +12,7 @@ public static class BitArrayExtensions
 
         for (int i = 0, j = BitArray.Count; i < j; i++)
         {
-            sb.Append(((bool)BitArray.Get(i)) ? "1" : "0");
+            sb.Append(BitArray.Get(i) ? "1" : "0");
         }
 
         return sb.ToString();
@@ -72,7 +72,7 @@ public static class BitArrayExtensions
             {
                 // The bit at offset k adds 2^k, so the first bit read is the least significant.
                 // For example, bits 1,0,1 then five 0s give 1 + 4 = 5.
-                representa += ((bool)bitarray[i]) ? BitinByteValue(NumBitInByte) : representa0;
+                representa += bitarray[i] ? BitinByteValue(NumBitInByte) : representa0;
                 NumBitInByte++;
                 if (NumBitInByte > 7)
                 {
@@ -143,8 +143,8 @@ public static class BitArrayExtensions
             int inicio = 31;
             for (int i = to - 1; i >= frombit; i--)
             {
-                representa += ((bool)bitarray[i]) ? Math.Pow(2, inicio) : 0;
-                returnNumber[i - frombit] = (bool)bitarray[i];
+                representa += bitarray[i] ? Math.Pow(2, inicio) : 0;
+                returnNumber[i - frombit] = bitarray[i];
                 inicio -= 1;
             }
             string prueba = new BitArray(returnNumber).ToStringZeroOne();
@@ -240,7 +240,7 @@ public class BitArrayWritePTW
             return defecto;
         }
         int BitLenght = 8;
-        byte representa = (byte)BitArrayExtensions.ReturnByteNumber(BA, Cursor, BitLenght);
+        byte representa = BitArrayExtensions.ReturnByteNumber(BA, Cursor, BitLenght);
         Cursor += BitLenght;
         return representa;
     }
@@ -248,7 +248,7 @@ public class BitArrayWritePTW
     {
         // The BitArray built from a byte lists its bits least significant first, which matches the
         // order ReturnByteNumber reads them in.
-        BitArray tmp = new BitArray(new byte[] { (byte)valor });
+        BitArray tmp = new BitArray(new byte[] { valor });
         Cursor += tmp.Count;
         BA = BA.Append(tmp);
     }
@@ -278,7 +278,7 @@ public class BitArrayWritePTW
         StringBuilder sb = new StringBuilder();
         for (int i = 0, j = BA.Count; i < j; i++)
         {
-            sb.Append(((bool)BA[i]) ? "1" : "0");
+            sb.Append(BA[i] ? "1" : "0");
         }
 
         return sb.ToString();
@@ -355,13 +355,13 @@ public class BitArrayReadPTW
             returnNumber[igual] = BA[i].ToBool();
             igual++;
         }
-        byte representa = (byte)BitArrayExtensions.ReturnByteNumber(new BitArray(returnNumber), 0, BitLenght);
+        byte representa = BitArrayExtensions.ReturnByteNumber(new BitArray(returnNumber), 0, BitLenght);
         Cursor += BitLenght;
         return representa;
     }
     public void WriteByte(byte valor)
     {
-        BitArray tmp = new BitArray(new byte[] { (byte)valor });
+        BitArray tmp = new BitArray(new byte[] { valor });
         Cursor += tmp.Count;
         BA = BA + tmp.ToStringZeroOne();
     }
