@@ -44,21 +44,21 @@ public static class floatExtensions
     }
     public static string ToStringSizeMemory(this float num, CultureInfo cultureInfo)
     {
-        if (num < (float)1024)
+        if (num < 1024f)
         {
             return num.ToString("N", cultureInfo) + "b";
         }
-        else if (num >= (float)1024 && num < (float)1048576)
+        else if (num >= 1024f && num < 1048576f)
         {
-            return (num / (float)1024).ToString("N2", cultureInfo) + "Kb";
+            return (num / 1024f).ToString("N2", cultureInfo) + "Kb";
         }
-        else if (num >= (float)1048576 && num < (float)1073741824)
+        else if (num >= 1048576f && num < 1073741824f)
         {
-            return (num / (float)1048576).ToString("N2", cultureInfo) + "Mb";
+            return (num / 1048576f).ToString("N2", cultureInfo) + "Mb";
         }
-        else if (num >= (float)1073741824 && num < (float)1099511627776)
+        else if (num >= 1073741824f && num < 1099511627776f)
         {
-            return (num / (float)1073741824).ToString("N2", cultureInfo) + "Gb";
+            return (num / 1073741824f).ToString("N2", cultureInfo) + "Gb";
         }
         return "---";
     }
@@ -68,10 +68,10 @@ public static class floatExtensions
     /// </summary>
     public static string ToTimeString(this float duracion, TipoTimeToString Tipo = TipoTimeToString.HorasMinutosSegundosyMilisegundos)
     {
-        float ms = (int)(duracion * (float)1000);
-        float hours = ms / (float)3600000;
-        float minutes = (ms % (float)3600000) / (float)60000;
-        float seconds = (ms % (float)60000) / (float)1000;
+        float ms = (int)(duracion * 1000f);
+        float hours = ms / 3600000f;
+        float minutes = (ms % 3600000f) / 60000f;
+        float seconds = (ms % 60000f) / 1000f;
         bool negativo = false;
         if (hours < 0.0f || minutes < 0.0f || seconds < 0.0f || ms < 0.0f)
         {

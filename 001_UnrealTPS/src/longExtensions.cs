@@ -9,21 +9,21 @@ public static class longExtensions
     /// </summary>
     public static string ToStringSizeMemory(this long num, CultureInfo cultureInfo)
     {
-        if (num < (long)1024)
+        if (num < 1024L)
         {
             return num.ToString("N", cultureInfo) + "b";
         }
-        else if (num >= (long)1024 && num < (long)1048576)
+        else if (num >= 1024L && num < 1048576L)
         {
-            return ((float)num / (float)1024).ToString("N2", cultureInfo) + "Kb";
+            return ((float)num / 1024f).ToString("N2", cultureInfo) + "Kb";
         }
-        else if (num >= (long)1048576 && num < (long)1073741824)
+        else if (num >= 1048576L && num < 1073741824L)
         {
-            return ((float)num / (float)1048576).ToString("N2", cultureInfo) + "Mb";
+            return ((float)num / 1048576f).ToString("N2", cultureInfo) + "Mb";
         }
-        else if (num >= (long)1073741824 && num < (long)1099511627776)
+        else if (num >= 1073741824L && num < 1099511627776L)
         {
-            return ((float)num / (float)1073741824).ToString("N2", cultureInfo) + "Gb";
+            return ((float)num / 1073741824f).ToString("N2", cultureInfo) + "Gb";
         }
         return "---";
     }
