@@ -22,8 +22,8 @@ public static class CameraExtensions
         }
 
         // Renders at the screen resolution with a 24-bit depth buffer into a temporary texture.
-        RenderTexture rt = new RenderTexture((int)(Screen.width), (int)(Screen.height), 24);
-        Texture2D colorImage = new Texture2D((int)Screen.width, (int)Screen.height, TextureFormat.RGB24, false);
+        RenderTexture rt = new RenderTexture(Screen.width, Screen.height, 24);
+        Texture2D colorImage = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
 
         Cam.targetTexture = rt;
         Cam.Render();

@@ -94,7 +94,7 @@ public class FormularioPropiedadesPaintBallController : PropiedadesMiniJuegoBase
             OpcionesPaintBallData.ReplayWithPointsofLossPlayer = ReplayWithPointsofLossPlayer.isOn;
             OpcionesPaintBallData.StolenPointsToVictim = StolenPointsToVictim.isOn;
             OpcionesPaintBallData.StolenLifeToVictim = StolenLifeToVictim.isOn;
-            OpcionesPaintBallData.Tinta = (OpcionesPaintBall.TipoTinta)(int)TipoTinta.DameIDSeleccionado();
+            OpcionesPaintBallData.Tinta = (OpcionesPaintBall.TipoTinta)TipoTinta.DameIDSeleccionado();
             base.ToData();
             UpdateForm();
         }

@@ -157,7 +157,7 @@ public class PhotoshopRealTimeController : MonoBehaviour
             MaterialCortinillas = null;
             if (MaterialCortinillas == null)
             {
-                MaterialCortinillas = new Material(SIX2D.Canvas2D.BlendShaders[(int)i]);
+                MaterialCortinillas = new Material(SIX2D.Canvas2D.BlendShaders[i]);
                 // The frame number in the name tells successive instances apart.
                 MaterialCortinillas.name = MaterialCortinillas.name + "_" + Time.frameCount.ToString();
             }

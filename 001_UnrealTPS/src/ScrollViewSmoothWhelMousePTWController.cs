@@ -291,7 +291,7 @@ public class ScrollViewSmoothWhelMousePTWController : MonoBehaviour, IScrollHand
                 PaddingTop = ContentGroupGrid.padding.top;
                 int numitems = (int)(Content.rect.width / ContentGroupGrid.cellSize.x);
                 int sobrante = (int)(Content.rect.width - (numitems * ContentGroupGrid.cellSize.x + numitems * ContentGroupGrid.spacing.x));
-                int extraleft = (int)((sobrante) / 2);
+                int extraleft = (sobrante) / 2;
                 ContentGroupGrid.padding.left = extraleft;
 
             }
