@@ -84,7 +84,7 @@ public class BoundHandle2DPTW : MonoBehaviour, IBeginDragHandler, IDragHandler, 
 
             // Converts the screen delta into this handle's local space, so a rotated frame still
             // resizes along its own axes.
-            Delta = MyRect.InverseTransformVector((Vector2)(eventData.delta * Corrector));
+            Delta = MyRect.InverseTransformVector(eventData.delta * Corrector);
 
             // X and Y handles drop the other component; Free and any unknown value keep both.
             switch (BoundHandleDesplazamiento)
