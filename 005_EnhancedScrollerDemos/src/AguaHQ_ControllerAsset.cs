@@ -254,7 +254,7 @@ public class AguaHQ_ControllerAsset : ControllerAssets
         // Obligar makes the next set of PropiedadActiva apply even when the value is equal. The
         // passed property is ignored and the current one is applied again.
         ObligarAplicarPropiedad = Obligar;
-        AplicarTo((PropiedadObjetoPTW)PropiedadActiva);
+        AplicarTo(PropiedadActiva);
     }
 
     public override void AplicarTo(PropiedadObjetoPTW propiedad)

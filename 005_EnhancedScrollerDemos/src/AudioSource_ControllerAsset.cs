@@ -176,7 +176,7 @@ public class AudioSource_ControllerAsset : ControllerAssets
     public override void FinCargaEscena()
     {
         base.FinCargaEscena();
-        AplicarTo((PropiedadObjetoPTW)PropiedadActiva);
+        AplicarTo(PropiedadActiva);
         FinalizandoCargadeEscena = false;
     }
 
@@ -190,7 +190,7 @@ public class AudioSource_ControllerAsset : ControllerAssets
     {
         if (PropiedadActiva == null) PropiedadActiva = new AudioSourcePropiedad(null);
         FromAsset(PropiedadActiva);
-        return (AudioSourcePropiedad)PropiedadActiva;
+        return PropiedadActiva;
     }
 
 
@@ -224,7 +224,7 @@ public class AudioSource_ControllerAsset : ControllerAssets
                 // Marked dirty before ToAsset, which then assigns the property and clears the
                 // flag.
                 PropiedadActiva.isDirty = true;
-                ToAsset((AudioSourcePropiedad)PropiedadActiva);
+                ToAsset(PropiedadActiva);
             }
         }
     }
@@ -233,7 +233,7 @@ public class AudioSource_ControllerAsset : ControllerAssets
     {
         ObligarAplicarPropiedad = Obligar;
         // The property argument is not used; the current property is applied again.
-        AplicarTo((PropiedadObjetoPTW)PropiedadActiva);
+        AplicarTo(PropiedadActiva);
     }
 
 

@@ -51,7 +51,7 @@ public class CLocalRotations : Propiedades_BasePTW
             // indices in file order.
             scale.index = items.Count;
             scale.FromXML(Metito);
-            ADDorModify((Propiedad_BasePTW)scale);
+            ADDorModify(scale);
             Metito = P.NodoForXML(this.Nodo);
         }
     }

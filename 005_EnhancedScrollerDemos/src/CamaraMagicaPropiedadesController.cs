@@ -580,7 +580,7 @@ public class CamaraMagicaPropiedadesController : PropiedadesFormularioController
     public override void ToForm()
     {
         // With no subkey, the form is filled from the live virtual camera's current state.
-        ToForm((CineMachinePropiedadPTW)null);
+        ToForm(null);
     }
 
     public void ToForm(CineMachinePropiedadPTW Subkey)

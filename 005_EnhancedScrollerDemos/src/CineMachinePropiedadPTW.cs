@@ -594,7 +594,7 @@ public class SonidoPosicionalPTW : PropiedadObjetoPTW
     {
         // This requires a ControllerAsset_SonidoPosicional on the object; if there is none,
         // GetComponent returns null and the call throws.
-        Objeto.GetComponent<ControllerAsset_SonidoPosicional>().AplicarTo((PropiedadObjetoPTW)this);
+        Objeto.GetComponent<ControllerAsset_SonidoPosicional>().AplicarTo(this);
     }
 
 

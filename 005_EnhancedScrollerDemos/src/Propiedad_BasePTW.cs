@@ -257,7 +257,7 @@ public class Propiedad_BasePTW : IComparable<Propiedad_BasePTW>, IEquatable<Prop
         // "En" falls back to "True", so a missing node leaves the key enabled. The other nodes
         // fall back to "0".
         this.enabled = ptw_xml.Nodo("En", "", "True").toBool();
-        this.TweenType = (EaseType)ptw_xml.Nodo("TT", "", "0").ToEaseType();
+        this.TweenType = ptw_xml.Nodo("TT", "", "0").ToEaseType();
 
         this.Asincrona = ptw_xml.Nodo("A", "", "0").toBool();
     }

@@ -67,7 +67,7 @@ public class Texto2dWorldPropiedad_ControllerAsset : ControllerAssets
     {
         if (PropiedadActiva == null) PropiedadActiva = new Texto2dWorldPropiedad();
         FromAsset(PropiedadActiva);
-        return (Texto2dWorldPropiedad)PropiedadActiva;
+        return PropiedadActiva;
     }
 
     public override StringBuilder ToXML_Especifico()
