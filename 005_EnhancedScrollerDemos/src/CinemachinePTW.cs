@@ -51,7 +51,7 @@ public class CinemachinePTW : MonoBehaviour {
         Transposer.CinemachineVirtualCamera = VCam;
         // The look-at handle is a clone of the camera's own key handle. It is translation-only,
         // shares its parent and starts hidden.
-        LookAtKeyNaranja = (KeyFrameNaranjaController)Instantiate(KeyNaranjaItem).GetComponent<KeyFrameNaranjaController>();
+        LookAtKeyNaranja = Instantiate(KeyNaranjaItem).GetComponent<KeyFrameNaranjaController>();
         LookAtKeyNaranja.SoloTraslacion = true;
         LookAtKeyNaranja.SetParent(KeyNaranjaItem.transform.parent);
         LookAtKeyNaranja.Visible(false);

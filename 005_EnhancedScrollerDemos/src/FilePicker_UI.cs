@@ -876,7 +876,7 @@ public class FilePicker_UI : MonoBehaviour, IEnhancedScrollerDelegate
         AddFavoritos(Path);
 
         //Aquí instanciamos el fichero.    
-        GameObject fileItem = Instantiate(HDDItem) as GameObject;
+        GameObject fileItem = Instantiate(HDDItem);
 
         fileItem.name = string.Format("file_{0:00}", UnidadesHD.Count);
         fileItem.transform.SetParent(fondoHDDS.transform);
@@ -968,7 +968,7 @@ public class FilePicker_UI : MonoBehaviour, IEnhancedScrollerDelegate
 
         // The first entry is always My Pictures. Later entries are cloned from it, so they start
         // with its settings until Path is set.
-        GameObject primerItem = Instantiate(HDDItem,fondoHDDS.transform) as GameObject;
+        GameObject primerItem = Instantiate(HDDItem,fondoHDDS.transform);
 
         primerItem.SetActive(true);
         primerItem.GetComponent<FilePicker_HDD>().Path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyPictures);
@@ -987,7 +987,7 @@ public class FilePicker_UI : MonoBehaviour, IEnhancedScrollerDelegate
                 contador++;
 
                 //Aquí instanciamos el fichero.    
-                GameObject fileItem = Instantiate(primerItem) as GameObject;
+                GameObject fileItem = Instantiate(primerItem);
 
                 fileItem.SetActive(true);
                 fileItem.name = string.Format("file_{0:00}", UnidadesHD.Count);
@@ -1010,7 +1010,7 @@ public class FilePicker_UI : MonoBehaviour, IEnhancedScrollerDelegate
                 contador++;
 
                 //Aquí instanciamos el fichero.    
-                GameObject fileItem = Instantiate(primerItem) as GameObject;
+                GameObject fileItem = Instantiate(primerItem);
 
                 fileItem.SetActive(true);
                 fileItem.name = string.Format("file_{0:00}", UnidadesHD.Count);

@@ -42,7 +42,7 @@ public class FileUnidades : MonoBehaviour
 
         for (var i = 0; i < itemsCount; ++i)
         {
-            items[i] = Instantiate(UnidadesListItem) as GameObject;
+            items[i] = Instantiate(UnidadesListItem);
             items[i].name = string.Format("file_{0:00}", i);
 
             var position = pivot.transform.position;

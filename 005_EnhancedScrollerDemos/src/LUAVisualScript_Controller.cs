@@ -239,7 +239,7 @@ public class LUAVisualScript_Controller : MonoBehaviour
                         else
                             BloquesData_Insert(BloqueSeleccionado, BloqueData);
                     }
-                    BloqueItem = Instantiate(LUA_AsignacionITEM, LUA_AsignacionITEM.transform.parent) as BloqueLUA_Asignacion_Controller;
+                    BloqueItem = Instantiate(LUA_AsignacionITEM, LUA_AsignacionITEM.transform.parent);
                     BloqueItem.Show();
                     BloqueItem.BloqueData = BloqueData;
 
@@ -254,7 +254,7 @@ public class LUAVisualScript_Controller : MonoBehaviour
                 }
                 else
                 {
-                    BloqueItem = Instantiate(LUA_AsignacionITEM, LUA_AsignacionITEM.transform.parent) as BloqueLUA_Asignacion_Controller;
+                    BloqueItem = Instantiate(LUA_AsignacionITEM, LUA_AsignacionITEM.transform.parent);
                     BloqueItem.Show();
                     BloqueItem.BloqueData = BloqueData;
                     // AddData is forwarded so the parent block registers the data only when it is
@@ -293,7 +293,7 @@ public class LUAVisualScript_Controller : MonoBehaviour
                         }
                     }
 
-                    BloqueItem = Instantiate(LUA_IF_ITEM, LUA_IF_ITEM.transform.parent) as BloqueLUA_IF_Controller;
+                    BloqueItem = Instantiate(LUA_IF_ITEM, LUA_IF_ITEM.transform.parent);
                     BloqueItem.Show();
                     BloqueItem.BloqueData = BloqueLUA_IF_Data;
                     // FromBloqueData runs before the item is placed, so the controller shows the
@@ -309,7 +309,7 @@ public class LUAVisualScript_Controller : MonoBehaviour
                 }
                 else
                 {
-                    BloqueItem = Instantiate(LUA_IF_ITEM, LUA_IF_ITEM.transform.parent) as BloqueLUA_IF_Controller;
+                    BloqueItem = Instantiate(LUA_IF_ITEM, LUA_IF_ITEM.transform.parent);
                     BloqueItem.Show();
                     BloqueItem.BloqueData = BloqueLUA_IF_Data;
                     BloqueItem.FromBloqueData();
@@ -330,7 +330,7 @@ public class LUAVisualScript_Controller : MonoBehaviour
                     BloqueLUA_FOR_Data = (BloqueLua_FOR_Data)BloqueDataCreado;
                 }
 
-                BloqueItem = Instantiate(LUA_FOR_ITEM, LUA_FOR_ITEM.transform.parent) as BloqueLUA_FOR_Controller;
+                BloqueItem = Instantiate(LUA_FOR_ITEM, LUA_FOR_ITEM.transform.parent);
                 BloqueItem.Show();
                 BloqueItem.BloqueData = BloqueLUA_FOR_Data;
                 BloqueItem.FromBloqueData();
@@ -375,7 +375,7 @@ public class LUAVisualScript_Controller : MonoBehaviour
                     BloqueLUA_While_Data = (BloqueLua_While_Data)BloqueDataCreado;
                 }
 
-                BloqueItem = Instantiate(LUA_While_ITEM, LUA_While_ITEM.transform.parent) as BloqueLUA_While_Controller;
+                BloqueItem = Instantiate(LUA_While_ITEM, LUA_While_ITEM.transform.parent);
                 BloqueItem.Show();
                 BloqueItem.BloqueData = BloqueLUA_While_Data;
                 BloqueItem.FromBloqueData();
@@ -420,7 +420,7 @@ public class LUAVisualScript_Controller : MonoBehaviour
                     BloqueLUA_Repeat_Data = (BloqueLua_Repeat_Data)BloqueDataCreado;
                 }
 
-                BloqueItem = Instantiate(LUA_Repeat_ITEM, LUA_Repeat_ITEM.transform.parent) as BloqueLUA_Repeat_Controller;
+                BloqueItem = Instantiate(LUA_Repeat_ITEM, LUA_Repeat_ITEM.transform.parent);
                 BloqueItem.Show();
                 BloqueItem.BloqueData = BloqueLUA_Repeat_Data;
                 BloqueItem.FromBloqueData();
@@ -466,7 +466,7 @@ public class LUAVisualScript_Controller : MonoBehaviour
                     BloqueLUA_Sentencia_Data = (BloqueLua_Sentencia_Data)BloqueDataCreado;
                 }
 
-                BloqueItem = Instantiate(LUA_Sentencia_ITEM, LUA_Sentencia_ITEM.transform.parent) as BloqueLUA_Sentencia_Controller;
+                BloqueItem = Instantiate(LUA_Sentencia_ITEM, LUA_Sentencia_ITEM.transform.parent);
                 BloqueItem.Show();
                 BloqueItem.BloqueData = BloqueLUA_Sentencia_Data;
                 BloqueItem.FromBloqueData();
@@ -720,7 +720,7 @@ public class LUAVisualScript_Controller : MonoBehaviour
         // data list skips both branches.
         if ((LUAPTW_Interprete.BloquesData != null && LUAPTW_Interprete.BloquesData.Count == 0) || (LUAPTW_Interprete.BloquesData != null && LUAPTW_Interprete.BloquesData[0].Tipo != BloqueLuaTipo.PrimeraLinea)) //Si es que todavia no existe la primera linea la creo.
         {
-            BloqueLUA_Controller ItemPrimeraLineaObject = (BloqueLUA_Controller)Instantiate(DropBoXRoot_PrimeraLineaITEM, Root);
+            BloqueLUA_Controller ItemPrimeraLineaObject = Instantiate(DropBoXRoot_PrimeraLineaITEM, Root);
             BloqueLuaData PrimeraLineaData = new BloqueLuaData();
             PrimeraLineaData.Tipo = BloqueLuaTipo.PrimeraLinea;
             ItemPrimeraLineaObject.BloqueData = PrimeraLineaData;
@@ -735,7 +735,7 @@ public class LUAVisualScript_Controller : MonoBehaviour
         }
         else if (LUAPTW_Interprete.BloquesData != null && LUAPTW_Interprete.BloquesData[0].Tipo == BloqueLuaTipo.PrimeraLinea && LUAPTW_Interprete.BloquesData[0].BloqueAsignacion == null) //Si existe la primera sin ninguna clase por deafult
         {
-            BloqueLUA_Controller ItemPrimeraLineaObject = (BloqueLUA_Controller)Instantiate(DropBoXRoot_PrimeraLineaITEM, Root);
+            BloqueLUA_Controller ItemPrimeraLineaObject = Instantiate(DropBoXRoot_PrimeraLineaITEM, Root);
             ItemPrimeraLineaObject.BloqueData = LUAPTW_Interprete.BloquesData[0];
             ItemPrimeraLineaObject.Show();
             ItemPrimeraLineaObject.Show();

@@ -24,14 +24,14 @@ using UnityEngine;
 			int tope = Valor2Quesitos(25);
 			int auxTope = 0;
 			int i = 0;
-			GameObject principal = Instantiate(quesito, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+			GameObject principal = Instantiate(quesito, new Vector3(0, 0, 0), Quaternion.identity);
 			// Children are rotated before parenting and keep that world angle, so copy i sits at i
 			// * GradosporQuesito degrees.
 			principal.transform.Rotate(Vector3.up, 1 * auxTope * GradosporQuesito);
 			principal.transform.GetComponent<Renderer>().material = material[0];
 			for (i = auxTope + 1; i <= tope; i++)
 			{
-				GameObject hijo = Instantiate(quesito, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+				GameObject hijo = Instantiate(quesito, new Vector3(0, 0, 0), Quaternion.identity);
 				hijo.transform.Rotate(Vector3.up, 1 * i * GradosporQuesito);
 				hijo.transform.parent = principal.transform;
 				hijo.transform.GetComponent<Renderer>().material = material[0];
@@ -44,12 +44,12 @@ using UnityEngine;
 			//representamos 10%
 			auxTope = i;
 			tope = auxTope + Valor2Quesitos(10);
-			principal = Instantiate(quesito, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+			principal = Instantiate(quesito, new Vector3(0, 0, 0), Quaternion.identity);
 			principal.transform.Rotate(Vector3.up, 1 * auxTope * GradosporQuesito);
 			principal.transform.GetComponent<Renderer>().material = material[1];
 			for (i = auxTope + 1; i <= tope; i++)
 			{
-				GameObject hijo = Instantiate(quesito, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+				GameObject hijo = Instantiate(quesito, new Vector3(0, 0, 0), Quaternion.identity);
 				hijo.transform.Rotate(Vector3.up, 1 * i * GradosporQuesito);
 				hijo.transform.GetComponent<Renderer>().material = material[1];
 				hijo.transform.parent = principal.transform;
@@ -61,12 +61,12 @@ using UnityEngine;
 			//representamos 25%
 			auxTope += i- auxTope;
 			tope = auxTope + Valor2Quesitos(25);
-			principal = Instantiate(quesito, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+			principal = Instantiate(quesito, new Vector3(0, 0, 0), Quaternion.identity);
 			principal.transform.Rotate(Vector3.up, 1 * auxTope * GradosporQuesito);
 			principal.transform.GetComponent<Renderer>().material = material[2];
 			for (i = auxTope + 1; i <= tope; i++)
 			{
-				GameObject hijo = Instantiate(quesito, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+				GameObject hijo = Instantiate(quesito, new Vector3(0, 0, 0), Quaternion.identity);
 				hijo.transform.Rotate(Vector3.up, 1 * i * GradosporQuesito);
 				hijo.transform.parent = principal.transform;
 				hijo.transform.GetComponent<Renderer>().material = material[2];
@@ -78,12 +78,12 @@ using UnityEngine;
 			//representamos 25%
 			auxTope += i - auxTope;
 			tope = auxTope + Valor2Quesitos(25);
-			principal = Instantiate(quesito, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+			principal = Instantiate(quesito, new Vector3(0, 0, 0), Quaternion.identity);
 			principal.transform.Rotate(Vector3.up, 1 * auxTope * GradosporQuesito);
 			principal.transform.GetComponent<Renderer>().material = material[3];
 			for (i = auxTope + 1; i <= tope; i++)
 			{
-				GameObject hijo = Instantiate(quesito, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+				GameObject hijo = Instantiate(quesito, new Vector3(0, 0, 0), Quaternion.identity);
 				hijo.transform.Rotate(Vector3.up, 1 * i * GradosporQuesito);
 				hijo.transform.parent = principal.transform;
 				hijo.transform.GetComponent<Renderer>().material = material[3];
@@ -95,12 +95,12 @@ using UnityEngine;
 			//representamos 15%
 			auxTope += i - auxTope;
 			tope = auxTope + Valor2Quesitos(15);
-			principal = Instantiate(quesito, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+			principal = Instantiate(quesito, new Vector3(0, 0, 0), Quaternion.identity);
 			principal.transform.Rotate(Vector3.up, 1 * auxTope * GradosporQuesito);
 			principal.transform.GetComponent<Renderer>().material = material[4];
 			for (i = auxTope + 1; i <= tope; i++)
 			{
-				GameObject hijo = Instantiate(quesito, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+				GameObject hijo = Instantiate(quesito, new Vector3(0, 0, 0), Quaternion.identity);
 				hijo.transform.Rotate(Vector3.up, 1 * i * GradosporQuesito);
 				hijo.transform.parent = principal.transform;
 				hijo.transform.GetComponent<Renderer>().material = material[4];

@@ -537,7 +537,7 @@ public class WordListBehaviour : MonoBehaviour, IPointerEnterHandler, IPointerEx
 
     protected virtual WordListItemBehaviour InsertWord(string word)
     {
-        GameObject newWord = Instantiate(ItemPrefab) as GameObject;
+        GameObject newWord = Instantiate(ItemPrefab);
         newWord.transform.SetParent(Container, false);
 
         WordListItemBehaviour listItemBehaviour = newWord.GetComponent<WordListItemBehaviour>();

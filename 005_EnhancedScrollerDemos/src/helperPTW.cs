@@ -1065,7 +1065,7 @@ public static PlayerTransformsUtiles PlayerActivo { get { return HelperCache.Pla
 	{
 		// Loads from Resources under "prefab/"; with the default name "0", the name gets the
 		// runtime key suffix.
-		GameObject _GameObject = (GameObject)ObjectPTW.Instantiate(Resources.Load<GameObject>("prefab/" + Prefab), LocalPosition, Quaternion.identity);
+		GameObject _GameObject = ObjectPTW.Instantiate(Resources.Load<GameObject>("prefab/" + Prefab), LocalPosition, Quaternion.identity);
 		if (NombreenEscena == "0")
 		{
 			_GameObject.name = Prefab + DameKey(_GameObject);
@@ -1093,7 +1093,7 @@ public static PlayerTransformsUtiles PlayerActivo { get { return HelperCache.Pla
 		{
 			if (Sistema)
 			{
-				GameObject _GameObject = (GameObject)ObjectPTW.Instantiate(Resources.Load<GameObject>("prefab/" + Prefab), LocalPosition, Quaternion.identity);
+				GameObject _GameObject = ObjectPTW.Instantiate(Resources.Load<GameObject>("prefab/" + Prefab), LocalPosition, Quaternion.identity);
 				if (NombreenEscena == "0")
 				{
 					_GameObject.name = Prefab + DameKey(_GameObject);
@@ -1116,7 +1116,7 @@ public static PlayerTransformsUtiles PlayerActivo { get { return HelperCache.Pla
 				CrearCollidersYLOD(ObjetoBundle);
 				// The bundle prefab is prepared once before it is cloned, so every clone inherits
 				// its colliders and LODs.
-				GameObject _GameObject = (GameObject)ObjectPTW.Instantiate(ObjetoBundle.GameObjeto, LocalPosition, Quaternion.identity);
+				GameObject _GameObject = ObjectPTW.Instantiate(ObjetoBundle.GameObjeto, LocalPosition, Quaternion.identity);
 				if (NombreenEscena == "0")
 				{
 					_GameObject.name = Prefab + DameKey(_GameObject);
