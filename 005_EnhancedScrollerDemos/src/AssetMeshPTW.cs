@@ -33,7 +33,7 @@ public partial class AssetMesh : IComparable<AssetMesh>, IEquatable<AssetMesh>
     {
         get
         {
-            return MethodExtenders.IsNull(_Controller) ? (List<ColliderControllerPTW>) null : _Controller.ColliderControllerPTW;
+            return MethodExtenders.IsNull(_Controller) ? null : _Controller.ColliderControllerPTW;
         }
     }
 
@@ -1023,7 +1023,7 @@ public partial class AssetMesh : IComparable<AssetMesh>, IEquatable<AssetMesh>
         List<AssetDB> AssetsDBList = new List<AssetDB>();
         AssetDB assetDb = new AssetDB();
         AssetsDBList.Add(AssetDB);
-        if ((int)AssetDB.Bundle.mm == 0)
+        if (AssetDB.Bundle.mm == 0)
         {
             return AssetsDBList;
         }

@@ -807,7 +807,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour {
         if(!LocalRotation)PositionTransformada.RotateAroundPivotFromGlobalGizmo(positionGizmo, antiguaRotacion, nuevaRotacion);
         else PositionTransformada.RotateAroundPivot(positionGizmo, nuevaRotacion, LocalRotation);
         // The properties form is refreshed only when property type 0 is selected.
-        if ((int)helperPTW.CintaMain_MeshEditor.FormularioPropiedadesController.TipoPropiedadSeleccionada == 0) {
+        if (helperPTW.CintaMain_MeshEditor.FormularioPropiedadesController.TipoPropiedadSeleccionada == 0) {
             helperPTW.CintaMain_MeshEditor.FormularioPropiedadesController.FormularioActivo.ToForm();
         }
     }

@@ -384,7 +384,7 @@ public class PanelMaterialesController : MonoBehaviour, IEnhancedScrollerDelegat
                             MaterialesDataFiltrados.Add(MaterialesData[i]);
                             total++;
                         }
-                        else if (MaterialesData[i].GrupoMaterial == Grupo || (int)Grupo == 0)
+                        else if (MaterialesData[i].GrupoMaterial == Grupo || Grupo == 0)
                         {
                             MaterialesDataFiltrados.Add(MaterialesData[i]);
                             total++;
@@ -396,7 +396,7 @@ public class PanelMaterialesController : MonoBehaviour, IEnhancedScrollerDelegat
                 {
                 }
             }
-            else if ((int)Grupo != 0)
+            else if (Grupo != 0)
             {
                 if (MaterialesData[i].GrupoMaterial == Grupo)
                 {

@@ -262,7 +262,7 @@ public class Pb_ObjectPropiedadesController : PropiedadesFormularioController
             // is always set.
             if (Assets == null) Assets = new Asset[] { helperPTW.CintaMain_MeshEditor.DrawpoligonoEnviroment.Asset };           
             var Propiedad = (PbObject_Propiedad)Asset.PathActivo.DameSubKeyActiva(TipoPropiedadObjeto.pb_Oject);
-                Propiedad.Tipo = (TipoPbObject)(int)TipoPb_Object.value;
+                Propiedad.Tipo = (TipoPbObject)TipoPb_Object.value;
                 Propiedad.IDAssetGoto = Controller.IDAssetGoto;
                 Propiedad.ShareLink = Controller.ShareLink;
                 // Whichever toggle pair is visible holds the user's latest choice.

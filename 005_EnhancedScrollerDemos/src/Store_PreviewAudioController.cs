@@ -318,7 +318,7 @@ public class Store_PreviewAudioController : MonoBehaviour
     void DescargarBundles()
     {
         // Only the first bundle is loaded; the mm field chooses the file extension.
-        string extension = (int)BundlesaCargar[0].mm == 0 ? ".unity3d" : ".sixmm";
+        string extension = BundlesaCargar[0].mm == 0 ? ".unity3d" : ".sixmm";
 
         string url = helperPTW.ServidorURLCargaFichero + "/SIX/bundles/" + BundlesaCargar[0].PathDB + "/" + BundlesaCargar[0].BundlefileTablaBundles + "_" + helperPTW.Plataforma() + extension;
 

@@ -356,7 +356,7 @@ public class VM_PTW
     {
         // Casting to int treats the enum value 0 as "never started", so Run only resumes a
         // coroutine that is live and not finished.
-        if (Estado != EstadoEjecucion.Finalizado && (int)Estado != 0)
+        if (Estado != EstadoEjecucion.Finalizado && Estado != 0)
         {
             // With ReinitToUltimaSentencia set and UltimaSentenciaID at -1, no statement id
             // matches in StepDebug, so execution only stops at a breakpoint.
