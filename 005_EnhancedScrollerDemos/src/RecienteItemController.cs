@@ -215,7 +215,7 @@ public class RecienteItemController : MonoBehaviour
                 // later code never sees a null image.
                 if (tex.Isnull())
                 {
-                    tex = (Texture2D)helperPTW.Texturanula.Clone();
+                    tex = helperPTW.Texturanula.Clone();
                 }
             
                 // The previous texture is released before the new one is assigned, so repeated
@@ -234,7 +234,7 @@ public class RecienteItemController : MonoBehaviour
             }
             else
             {
-                IconoPresentaciontexture = (Texture2D)helperPTW.Texturanula.Clone();
+                IconoPresentaciontexture = helperPTW.Texturanula.Clone();
             }
         }
         FinCargaMiniatura.Invoke();

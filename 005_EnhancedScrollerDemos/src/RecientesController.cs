@@ -197,7 +197,7 @@ public class RecientesController : MonoBehaviour
                         // An image that fails to decode is replaced with a clone of the
                         // placeholder texture, so the row never shows an empty icon.
                         if (t2d.Isnull())
-                            t2d = (Texture2D)helperPTW.Texturanula.Clone();
+                            t2d = helperPTW.Texturanula.Clone();
                         // The row's old texture is released before it is replaced, so reloads do
                         // not pile up textures.
                         Recientes[i].IconoPresentacionDisposeTexture();
@@ -206,7 +206,7 @@ public class RecientesController : MonoBehaviour
                             HelperCache.GuardarTextureenCache(t2d, NombreFoto, "miniaturas", 75, true);
                     }
                     else
-                        Recientes[i].IconoPresentaciontexture = (Texture2D)helperPTW.Texturanula.Clone();
+                        Recientes[i].IconoPresentaciontexture = helperPTW.Texturanula.Clone();
                 }
                 catch (System.Exception)
                 {
@@ -696,7 +696,7 @@ public class RecientesController : MonoBehaviour
             Texture2D t2d = new Texture2D(0, 0);
             www.LoadImageIntoTexture(t2d);
             if (t2d.Isnull())
-                t2d = (Texture2D)helperPTW.Texturanula.Clone();
+                t2d = helperPTW.Texturanula.Clone();
             RecienteItem_Data.IconoPresentacion = t2d;
             if (!FicheroenCache)
             {
@@ -705,7 +705,7 @@ public class RecientesController : MonoBehaviour
             }
         }
         else
-            RecienteItem_Data.IconoPresentacion = (Texture2D)helperPTW.Texturanula.Clone();
+            RecienteItem_Data.IconoPresentacion = helperPTW.Texturanula.Clone();
 
         CargarSIX(RecienteItem_Data);
         // Shared-link arguments are cleared only after the load starts. Otherwise the
