@@ -122,9 +122,9 @@ public class AssetsSplineController : MonoBehaviour
             Seleccionado.AssetSplineData.To = tmp;
         }
         TextInfoPercentajeTrack.text = "Generate Assets From " + (Seleccionado.AssetSplineData.From * Road.Road.TotalLength).ToString("0.00") + " Units To " + (Seleccionado.AssetSplineData.To * Road.Road.TotalLength).ToString("0.00") + " Units";
-        TextInfoEstadisticas.text = "Object Vertex: " + ((int)Seleccionado.AssetSplineData.AssetInventario.AssetInstanciado.VertexCount).ToStringSeparacion(Ologin.cultureInfo) + System.Environment.NewLine +
+        TextInfoEstadisticas.text = "Object Vertex: " + Seleccionado.AssetSplineData.AssetInventario.AssetInstanciado.VertexCount.ToStringSeparacion(Ologin.cultureInfo) + System.Environment.NewLine +
                                     "Nº Objects: " + Seleccionado.AssetSplineData.ObjetosTotales + System.Environment.NewLine +
-                                    "Total Vertex: " + ((int)Seleccionado.AssetSplineData.VertexTotales).ToStringSeparacion(Ologin.cultureInfo) + System.Environment.NewLine +
+                                    "Total Vertex: " + Seleccionado.AssetSplineData.VertexTotales.ToStringSeparacion(Ologin.cultureInfo) + System.Environment.NewLine +
                                     " Men: " + Seleccionado.AssetSplineData.MemoriaTotal.ToStringSizeMemory(Ologin.cultureInfo);
         UpdateContentSize();
     }

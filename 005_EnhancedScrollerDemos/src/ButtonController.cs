@@ -17,7 +17,7 @@ public class ButtonController : MonoBehaviour
 
     public void OnMouseOver()
     {
-        m_TextMeshPro.color = new Color32((byte)255, (byte)200, (byte)0, (byte)255);
+        m_TextMeshPro.color = new Color32(255, 200, 0, 255);
     }
 
     public void OnMouseExit()

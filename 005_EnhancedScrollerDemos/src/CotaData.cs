@@ -347,7 +347,7 @@ public class CotaData
                 DiferenciaActualDelta = System.Math.Abs(Vector3DD.Distance(Pos, Pos0) - nuevovalor);
                 if (DiferenciaActualDelta > 0.2f)
                 {
-                    NuevoValor = new Vector3DD(Dir,DiferenciaActualDelta * 0.001 * (double)signo);
+                    NuevoValor = new Vector3DD(Dir,DiferenciaActualDelta * 0.001 * signo);
                     // A degenerate direction, such as two coincident points, can yield an infinite
                     // step; in that case the previous step is reused.
                     if (NuevoValor.isInfinity())

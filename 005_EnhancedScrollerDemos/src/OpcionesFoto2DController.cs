@@ -123,7 +123,7 @@ public class OpcionesFoto2DController : MonoBehaviour
         {
             OptionDataPTW Item = new OptionDataPTW();
             Item.text = ((PhotoshopRealTimeController.BlendShadersPTW_Type) i).ToString();
-            Item.ID = (long) i;
+            Item.ID = i;
             Opciones.Add(Item);
         }
 

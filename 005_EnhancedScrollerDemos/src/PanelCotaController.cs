@@ -189,7 +189,7 @@ public class PanelCotaController : MonoBehaviour
         if (CotasController != null && CotasController.Count > 0 && CotasController[CotasController.Count - 1].CotaData.Valor != valor0)
         {
             valor0 = CotasController[CotasController.Count - 1].CotaData.Valor;
-            ValordelaCota.text = Math.Round((double)valor0, 5).ToString("0.0###");
+            ValordelaCota.text = Math.Round(valor0, 5).ToString("0.0###");
         }
         if (InputPTW.GetKeyDown(KeyCode.Escape, this.name))
         {

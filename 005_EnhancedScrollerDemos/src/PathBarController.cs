@@ -470,7 +470,7 @@ public class PathBarController : MonoBehaviour
         hours = millisecs / 3600000;
         mins = ((millisecs % 3600000) / 60000);
         seconds = ((millisecs % 60000) / 1000);
-        millisecs = (int)(millisecs - ((hours * 3600000) + (mins * 60000) + (seconds * 1000)));
+        millisecs = millisecs - ((hours * 3600000) + (mins * 60000) + (seconds * 1000));
         // Hours are computed and returned but left out of the text, so a duration of 3725 s reads
         // as "02:05:000". The milliseconds field is padded to at least two digits, not three.
         return mins.ToString("D2") + ":" +

@@ -300,9 +300,9 @@ public class Texture2dFiltersPTW
 		float green = 0;
 		float red = 0;
 
-		float blueFactor = (float)blueLevel;
-		float greenFactor = (float)greenLevel;
-		float redFactor = (float)redLevel;
+		float blueFactor = blueLevel;
+		float greenFactor = greenLevel;
+		float redFactor = redLevel;
 
 		for (int i = 0; i + 4 <= pixelBuffer.Length; i += 4)
 		{

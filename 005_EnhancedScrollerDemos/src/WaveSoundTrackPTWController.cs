@@ -982,8 +982,8 @@ public class WaveSoundTrackPTWController : MonoBehaviour
     /// </summary>
     void DrawLine(Texture2D tex, int x1, int y1, int x2, int y2, Color col)
     {
-        int dy = (int)(y1 - y2);
-        int dx = (int)(x1 - x2);
+        int dy = y1 - y2;
+        int dx = x1 - x2;
         int stepx, stepy;
 
         if (dy < 0) { dy = (-dy); stepy = -1; }
