@@ -69,7 +69,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                 // Yields about every 5% of objects. For MAX = 100 the divisor is (int)(5 + 1) = 6;
                 // for MAX = 10 it is (int)1.5 = 1, so it yields on every object. The +1 keeps the
                 // divisor at 1 or more.
-                if (bycle1 % (int)((float)MAX * 0.05f + 1) == 0)
+                if (bycle1 % (int)(MAX * 0.05f + 1) == 0)
                 {
                     yield return MovementEffects.Timing.WaitForOneFrame;
                 }

@@ -407,7 +407,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         int CountObjetos = Objetos.Count;
         int TotalSize = 0;
         PTW_XML XML = new PTW_XML();
-        Progreso.maxValue = (float)CountObjetos;
+        Progreso.maxValue = CountObjetos;
         Progreso.value = 0;
         float Porcentaje0 = helperPTW.Porcentaje;
         helperPTW.Porcentaje = 0;

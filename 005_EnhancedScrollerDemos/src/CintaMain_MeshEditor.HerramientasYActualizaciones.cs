@@ -538,7 +538,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         CarpetaItem.Asset.Clonable = true;
         GameObject objeto = CarpetaItem.GetComponentInChildren<MeshRenderer>(true).gameObject;
         CarpetaItem.Objeto = objeto;
-        AssetMesh apijs = (AssetMesh)CarpetaItem.CrearAssetMeshFromClone(CarpetaItem, CarpetaItem.AssetMesh);
+        AssetMesh apijs = CarpetaItem.CrearAssetMeshFromClone(CarpetaItem, CarpetaItem.AssetMesh);
         apijs.Asset = CarpetaItem.Asset;
         CarpetaItem.Asset.TipoGameObject = TipoGameObject.Carpeta;
         CarpetaItem.AssetMesh.TipoMaya = (TipodeMayaMeshMaker)(-1);

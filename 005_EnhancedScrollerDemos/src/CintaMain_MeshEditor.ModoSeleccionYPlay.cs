@@ -801,7 +801,7 @@ public partial class CintaMain_MeshEditor
                 MainCameraTransform.localPosition = Vector3.zero;
                 MainCameraTransform.localEulerAngles = new Vector3(0, 0, 0);
                 // Only the target's yaw is copied, so the camera starts level behind the player.
-                MainCameraPadre.transform.eulerAngles = new Vector3(0, ((PlayerControllerPTW)HelperCache.PlayerControllerThirdPersonPTW).Target.eulerAngles.y, 0);
+                MainCameraPadre.transform.eulerAngles = new Vector3(0, HelperCache.PlayerControllerThirdPersonPTW.Target.eulerAngles.y, 0);
 
                 TPCamera.enabled = true;
                 TPCamera.Start();
