@@ -125,8 +125,8 @@ public class BloqueLua_FOR_DataFinal : BloqueLuaData_Final
         base.FromXML(xml1, CrearSentenciaID, ClaseBasixPadre, BasixObjectActivo);
 
         PTW_XML xml = new PTW_XML(xml1);
-        FromXML_Condicion(xml.NodotoStringBuilder("Con"), (ClaseBasix)ClaseBasixPadre);
-        BloqueFOR = LUAPTW_Interprete.XMLtoLista(xml.NodotoStringBuilder("BFor"), CrearSentenciaID, (ClaseBasix)ClaseBasixPadre);
+        FromXML_Condicion(xml.NodotoStringBuilder("Con"), ClaseBasixPadre);
+        BloqueFOR = LUAPTW_Interprete.XMLtoLista(xml.NodotoStringBuilder("BFor"), CrearSentenciaID, ClaseBasixPadre);
         return true;
     }
     /// <summary>
@@ -142,13 +142,13 @@ public class BloqueLua_FOR_DataFinal : BloqueLuaData_Final
         // Substring(0, 1) throws on an empty value, so each node is expected to hold at least one
         // character.
         if (inicio.Substring(0, 1) != "@") { Inicio = inicio; }
-        else { InicioID = inicio; Inicio = LUAPTW_Interprete.IDExpresionToTextExpresion(InicioID, (ClaseBasix)ClaseBasixPadre); }
+        else { InicioID = inicio; Inicio = LUAPTW_Interprete.IDExpresionToTextExpresion(InicioID, ClaseBasixPadre); }
         inicio = xml.Nodo("f", "", "", true);
         if (inicio.Substring(0, 1) != "@") { Final = inicio; }
-        else { FinalID = inicio; Final = LUAPTW_Interprete.IDExpresionToTextExpresion(FinalID, (ClaseBasix)ClaseBasixPadre); }
+        else { FinalID = inicio; Final = LUAPTW_Interprete.IDExpresionToTextExpresion(FinalID, ClaseBasixPadre); }
         inicio = xml.Nodo("s", "", " ", true);
         if (inicio.Substring(0, 1) != "@") { Step = inicio; }
-        else { StepID = inicio; Step = LUAPTW_Interprete.IDExpresionToTextExpresion(StepID, (ClaseBasix)ClaseBasixPadre); }
+        else { StepID = inicio; Step = LUAPTW_Interprete.IDExpresionToTextExpresion(StepID, ClaseBasixPadre); }
 
     }
 
@@ -159,9 +159,9 @@ public class BloqueLua_FOR_DataFinal : BloqueLuaData_Final
     {
         PTW_XML xml = new PTW_XML();
         xml.CrearNodo("Vi--T", VariableIndice);
-        xml.CrearNodo("i", LUAPTW_Interprete.TextExpresionToIDExpresion(Inicio, (ClaseBasix)ClaseBasixPadre, null));
-        xml.CrearNodo("f", LUAPTW_Interprete.TextExpresionToIDExpresion(Final, (ClaseBasix)ClaseBasixPadre, null));
-        xml.CrearNodo("s", LUAPTW_Interprete.TextExpresionToIDExpresion(Step, (ClaseBasix)ClaseBasixPadre, null));
+        xml.CrearNodo("i", LUAPTW_Interprete.TextExpresionToIDExpresion(Inicio, ClaseBasixPadre, null));
+        xml.CrearNodo("f", LUAPTW_Interprete.TextExpresionToIDExpresion(Final, ClaseBasixPadre, null));
+        xml.CrearNodo("s", LUAPTW_Interprete.TextExpresionToIDExpresion(Step, ClaseBasixPadre, null));
         return xml.XML;
 
     }

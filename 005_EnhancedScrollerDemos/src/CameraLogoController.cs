@@ -16,8 +16,8 @@ public class CameraLogoController : MonoBehaviour
         var EFC = CamaraLogo.gameObject.GetComponents<MonoBehaviour>();
         for (int i=0;i<EFC.Length;i++)
         {
-            if (EFC[i] != (MonoBehaviour)this) Efectos.Add(EFC[i]);
-            if (EFC[i] != (MonoBehaviour)this && EFC[i].enabled)
+            if (EFC[i] != this) Efectos.Add(EFC[i]);
+            if (EFC[i] != this && EFC[i].enabled)
             {
                 EfectoActivo = Efectos.Count - 1;
             }

@@ -163,7 +163,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour{
     private void UpdateColocandoAseet(out RaycastHit MasCercano) {
         Objeto.transform.position = PegadoAlSuelo.Calcular(Objeto.transform.position);   
 
-        var terrainMask = (LayerMask)helperPTW.CintaMain_MeshEditor.InstanciarFromInventario;
+        var terrainMask = helperPTW.CintaMain_MeshEditor.InstanciarFromInventario;
         IMDraw.WireDisc3D(puntoColision(helperPTW.CamaraPrincipal_3D, null, terrainMask, out MasCercano),
             Quaternion.identity, 0.25f, IMDrawAxis.Y, Color.green);
         Objeto.transform.position =new Vector3(Objeto.transform.position.x,MasCercano.point.y+Pivot2CenterDownDelta+0.01f,Objeto.transform.position.z);

@@ -231,7 +231,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
     /// </summary>
     internal void EstablecerMaterialZBrush()
     {
-        if (((MeshRenderer)m_Mesh.GetComponent<MeshRenderer>()).material.shader != helperPTW.CintaMain_MeshEditor.MaterialTierra.shader)
+        if (m_Mesh.GetComponent<MeshRenderer>().material.shader != helperPTW.CintaMain_MeshEditor.MaterialTierra.shader)
         {
             Material MaterialNew = new Material(helperPTW.CintaMain_MeshEditor.MaterialTierra);
             MaterialNew.name = MaterialNew.name + "_clone";

@@ -147,7 +147,7 @@ public class Escena
     internal bool ExisteTextura(Texture Texture)
     {
         // Textures are matched by the Unity object name, not by reference.
-        if (Texturas.Find(e => ((UnityEngine.Object)e.Textura).name == ((UnityEngine.Object)Texture).name) != null)
+        if (Texturas.Find(e => e.Textura.name == Texture.name) != null)
         {
             return true;
         }

@@ -1044,7 +1044,7 @@ public class PoligonGeneratorController : MonoBehaviour
             {
 
                 EditorObjectSelection.CancelNextUpdate = true;
-                EditorObjectSelection.SetSelectedObjects((List<GameObject>)null, true, true);
+                EditorObjectSelection.SetSelectedObjects(null, true, true);
                 int count = ElementosSeleccionados != null ? ElementosSeleccionados.Count : 0;
                 for (int i = 0; i < count; i++)
                 {
@@ -1211,7 +1211,7 @@ public class PoligonGeneratorController : MonoBehaviour
 
         if (EditorGizmoSystem.ActiveGizmo != null)
         {
-            EditorObjectSelection.SetSelectedObjects((List<GameObject>)null, false, false);
+            EditorObjectSelection.SetSelectedObjects(null, false, false);
             EditorGizmoSystem.ActiveGizmo.Hide();
         }
 
@@ -1620,7 +1620,7 @@ public class PoligonGeneratorController : MonoBehaviour
       
 
         EditorObjectSelection.CancelNextUpdate = true;
-        EditorObjectSelection.SetSelectedObjects((List<GameObject>)null, true, true);
+        EditorObjectSelection.SetSelectedObjects(null, true, true);
 
         PuntaLaser.SetActive(false);
         PuntaLaser.GetComponent<Renderer>().sharedMaterial.color = Color0;

@@ -206,7 +206,7 @@ public class Pruebas : MonoBehaviour {
         int Num = Fotos.Count;
         for (int index = 0; index < Num; index++)
         {
-            TexturaEscena TEX = new TexturaEscena((GameObject)null, -1);
+            TexturaEscena TEX = new TexturaEscena(null, -1);
             
             // Each photo is copied into a new texture rather than having the bank hold the source
             // texture.

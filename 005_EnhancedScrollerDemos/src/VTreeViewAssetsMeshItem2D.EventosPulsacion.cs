@@ -132,7 +132,7 @@ public partial class VTreeViewAssetsMeshItem2D : VirtualizingTreeViewItemPTW
     {
         if (data != null)
         {
-            VTreeView_LayersAssetMeshNew2D VTMAM = (VTreeView_LayersAssetMeshNew2D)TreeView;
+            VTreeView_LayersAssetMeshNew2D VTMAM = TreeView;
 
             VTMAM.VisibleGizmo_click((VTreeViewAssetsMeshItem2D)data.TreeViewItem);
         }
@@ -142,7 +142,7 @@ public partial class VTreeViewAssetsMeshItem2D : VirtualizingTreeViewItemPTW
     {
         if (data != null)
         {
-            VTreeView_LayersAssetMeshNew2D VTMAM = (VTreeView_LayersAssetMeshNew2D)TreeView;
+            VTreeView_LayersAssetMeshNew2D VTMAM = TreeView;
 
             VTMAM.Visible_click((VTreeViewAssetsMeshItem2D)data.TreeViewItem);
         }
@@ -152,7 +152,7 @@ public partial class VTreeViewAssetsMeshItem2D : VirtualizingTreeViewItemPTW
     {
         if (data != null)
         {
-            VTreeView_LayersAssetMeshNew2D VTMAM = (VTreeView_LayersAssetMeshNew2D)TreeView;
+            VTreeView_LayersAssetMeshNew2D VTMAM = TreeView;
 
             VTMAM.VisibleGizmo3D_click((VTreeViewAssetsMeshItem2D)data.TreeViewItem);
         }
@@ -163,7 +163,7 @@ public partial class VTreeViewAssetsMeshItem2D : VirtualizingTreeViewItemPTW
 
         if (data != null)
         {
-            VTreeView_LayersAssetMeshNew2D VTMAM = (VTreeView_LayersAssetMeshNew2D)TreeView;
+            VTreeView_LayersAssetMeshNew2D VTMAM = TreeView;
             PanelOpcionesLayer.OpcionseleccionadaDropDow(Visible.isOn,
                 EnabledToModify.isOn,
                 VisibleGizmo.isOn,
@@ -180,7 +180,7 @@ public partial class VTreeViewAssetsMeshItem2D : VirtualizingTreeViewItemPTW
     {
         if (data != null)
         {
-            VTreeView_LayersAssetMeshNew2D VTMAM = (VTreeView_LayersAssetMeshNew2D)TreeView;
+            VTreeView_LayersAssetMeshNew2D VTMAM = TreeView;
             // Holding Left Control adds the asset to the current selection instead of replacing
             // it.
             VTMAM.SeleccionarenTreeview(data.Asset, Input.GetKey(KeyCode.LeftControl), false, false);
@@ -192,7 +192,7 @@ public partial class VTreeViewAssetsMeshItem2D : VirtualizingTreeViewItemPTW
     /// </summary>
     public void EditarRoad_Click()
     {
-        VTreeView_LayersAssetMeshNew2D VTMAM = (VTreeView_LayersAssetMeshNew2D)TreeView;
+        VTreeView_LayersAssetMeshNew2D VTMAM = TreeView;
         VTMAM.EditarRoad_Click(data.Asset);
     }
 

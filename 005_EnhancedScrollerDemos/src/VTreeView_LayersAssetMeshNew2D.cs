@@ -850,12 +850,12 @@ public class VTreeView_LayersAssetMeshNew2D : VTreeViewPTWCore
             {
      
                 case ItemDropAction.SetLastChild:
-                    elem._Asset.PadreAsset = ((TreeViewAssetMeshDataNew2D)Target)._Asset;
+                    elem._Asset.PadreAsset = Target._Asset;
                     elem.Padre = Target;
                     break;
                 case ItemDropAction.SetPrevSibling:
                 case ItemDropAction.SetNextSibling:
-                    elem._Asset.PadreAsset = ((TreeViewAssetMeshDataNew2D)Target)._Asset.PadreAsset;
+                    elem._Asset.PadreAsset = Target._Asset.PadreAsset;
                     elem.Padre = Target.Padre;
                     break;
 
