@@ -513,7 +513,7 @@ public static PositionsGrid GenHexDistribution(int mapWidth,int mapHeight,float 
 			tile = CreateHexGO(item.position, item.Name);
 			tile.transform.localEulerAngles = Vector3.zero;
 			// The key comes from DameInidices, not from item.Coord.
-			tile.index = new CubeIndex(x, 0, (int)y);
+			tile.index = new CubeIndex(x, 0, y);
 			grid.Add(tile.index.ToString(), tile);
 		}
 	}

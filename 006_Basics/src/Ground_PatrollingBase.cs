@@ -1059,7 +1059,7 @@ public class Ground_PatrollingBase : MonoBehaviour
             {
                 // A hit-reaction clip is chosen by matching its points variable to the damage.
                 // With no match, the crossfade is called with a null clip.
-                AnimationClipPTWNew ClipAtaque = _animator.DameClip(TipoAnimacion.Hit, (float)Damage, TipoVariableClip.Puntos);
+                AnimationClipPTWNew ClipAtaque = _animator.DameClip(TipoAnimacion.Hit, Damage, TipoVariableClip.Puntos);
                 if (ClipAtaque != null)
                 {
                     RecibiendoGolpe = _animator.CrossFadeInFixedTime(TipoAnimacion.Hit, .2f, ClipAtaque);

@@ -71,7 +71,7 @@ public class ManadaPTW
         SlotActivoIndex = SlotActivoIndex > (100f / (PorcentajeSlot * 100f)) - 1 ? 0 : SlotActivoIndex;
         // With 10 items and 0.25, each slot covers (int)2.5 = 2 items, so slots cover 0-2, 2-4,
         // 4-6, 6-8 and items 8 and 9 never fall in a slot.
-        SlotActivoInicio = (int)((int)(Count * PorcentajeSlot) * SlotActivoIndex);
+        SlotActivoInicio = (int)(Count * PorcentajeSlot) * SlotActivoIndex;
         SlotActivoFinal = SlotActivoInicio + (int)(Count * PorcentajeSlot);
 
         // Every item is updated each frame; only the UpdateGround flag depends on whether its
