@@ -130,7 +130,7 @@ public class Usuarios
 
     public bool ExisteSolitiudEnviadaoRecibida(decimal Idusuario)
     {
-        if (Lista.Find(e => (decimal)e.IDUsuario == Idusuario) != null)
+        if (Lista.Find(e => e.IDUsuario == Idusuario) != null)
         {
             return true;
         }

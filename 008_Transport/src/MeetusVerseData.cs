@@ -586,7 +586,7 @@ public class MensajeCola_GoodBayServer : MensajeColaBase
         xml.AppendXML(base.ToXML());
         // The ushort is written as an int and cast back when read, so values outside 0 to 65535
         // wrap around.
-        xml.CrearNodo("CID", (int)ClienteID, true);
+        xml.CrearNodo("CID", ClienteID, true);
         xml.CrearNodo("IDU", IDUsuario, true);
         xml.CrearNodo("NJ", NombreJugador, true);
         return xml.CrearNodoFinal("Mensaje", xml.XML);

@@ -36,7 +36,7 @@ public class MensajeCola_HelloServer : MensajeColaBase
         TM.AppendXML(base.ToXML());
         // ClienteID is written as an int and cast back to ushort in FromXML, so values above 65535
         // cannot occur.
-        TM.CrearNodo("CID", (int)ClienteID, true);
+        TM.CrearNodo("CID", ClienteID, true);
         TM.CrearNodo("IDU", IDUsuario, true);
         TM.CrearNodo("NJ", NombreJugador, true);
         return TM.CrearNodoFinal("Mensaje", TM.XML);

@@ -118,7 +118,7 @@ public struct CabeceraMensaje
     {
         get
         {
-            BytesWriterPTW writer = new BytesWriterPTW((int)LongitudCabecera);
+            BytesWriterPTW writer = new BytesWriterPTW(LongitudCabecera);
 
 
             writer.WriteBytes((byte)(int)Tipo);

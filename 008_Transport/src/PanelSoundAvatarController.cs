@@ -55,7 +55,7 @@ public Toggle ShowAudioAllSpheres;
             NetAudioConfig MensajeVivo = (NetAudioConfig)Mensaje;
             var Avatar = HelperNetWork.DameAvatar(Mensaje.IDusuario);
             if (Avatar != null)
-                Avatar.MensajeRecibidoRaise((NetMensajeBase)Mensaje, DatagramaContenedor, Canal);
+                Avatar.MensajeRecibidoRaise(Mensaje, DatagramaContenedor, Canal);
 
         }
     }
