@@ -87,7 +87,7 @@ namespace GPUInstancer
         /// <summary>The same, the callback given the new colour.</summary>
         public void SetOnValueChangeCallback(UnityAction<Color> onValueChange)
         {
-            _onValueChange = onValueChange == null ? null : (UnityAction)(() => onValueChange(_color));
+            _onValueChange = onValueChange == null ? null : () => onValueChange(_color);
         }
     }
 }

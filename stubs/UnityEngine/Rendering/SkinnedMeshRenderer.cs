@@ -14,6 +14,6 @@ namespace UnityEngine
             set { m_Bones = value == null ? new Transform[0] : (Transform[])value.Clone(); }
         }
 
-        internal override Bounds? LocalBounds() => sharedMesh != null ? sharedMesh.bounds : (Bounds?)null;
+        internal override Bounds? LocalBounds() => sharedMesh != null ? sharedMesh.bounds : null;
     }
 }

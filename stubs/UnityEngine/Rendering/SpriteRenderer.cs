@@ -6,6 +6,6 @@ namespace UnityEngine
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
 
-        internal override Bounds? LocalBounds() => sprite != null ? sprite.bounds : (Bounds?)null;
+        internal override Bounds? LocalBounds() => sprite != null ? sprite.bounds : null;
     }
 }
