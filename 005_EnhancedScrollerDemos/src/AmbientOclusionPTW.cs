@@ -58,7 +58,7 @@ public class AmbientOclusionPTW
         // Get the AO component
         var PostProcesing_AO = PostProcesing.AmbientOcclusion;
         // Only 1 or 0 come back from the volume.
-        this.Enabled = PostProcesing_AO.active ? (TogglePTWValor)1 : (TogglePTWValor)0;
+        this.Enabled = PostProcesing_AO.active ? TogglePTWValor.On : TogglePTWValor.Off;
         this.Intensity = PostProcesing_AO.intensity.value;
         this.radius = PostProcesing_AO.radius.value;
         this.Color = PostProcesing_AO.color.value;

@@ -73,7 +73,7 @@ public class SSRPTW
         var SSR = PostProcesing.ScreenSpaceReflections;
         var VEffect = PostProcesing.SSREffect;
 
-        this.Enabled = VEffect.enabled ? (TogglePTWValor)1 : (TogglePTWValor)0;
+        this.Enabled = VEffect.enabled ? TogglePTWValor.On : TogglePTWValor.Off;
         this.DistanceFade = VEffect.settings.linearCoefficient;
         // Reading back always gives a whole number, since the iteration count is an int.
         this.MaxDistance = VEffect.settings.maxRaymarchIterations;

@@ -67,7 +67,7 @@ public class VignettingPTW
         // Get the vignette
         var Vignette = PostProcesing.Vignette;
         // Only 1 or 0 come back from the volume, whatever toggle value was stored before.
-        this.Enabled = Vignette.active ? (TogglePTWValor)1 : (TogglePTWValor)0;
+        this.Enabled = Vignette.active ? TogglePTWValor.On : TogglePTWValor.Off;
         this.Vignette_Color = Vignette.color.value;
         this.Vignetting = Vignette.intensity.value;
         this.Smoothness = Vignette.smoothness.value;
