@@ -517,7 +517,7 @@ public partial class CintaMain_MeshEditor
             {
                 for (int i = 0, n = Hits.Length; i < n; i++)
                 {
-                    if (Hits[i].collider.gameObject.layer == 27) //"Terrain"
+                    if (Hits[i].collider.gameObject.layer == LayersPTW.Terrain)
                     {
                         RoadController.Objeto.transform.position = Hits[i].point;
                     }
@@ -570,7 +570,7 @@ public partial class CintaMain_MeshEditor
             {
                 for (int i = 0, n = Hits.Length; i < n; i++)
                 {
-                    if (Hits[i].collider.gameObject.layer == 27) //"Terrain"
+                    if (Hits[i].collider.gameObject.layer == LayersPTW.Terrain)
                     {
                         DrawPoligonPTW_Controller.Objeto.transform.position = Hits[i].point;
                     }
