@@ -269,14 +269,14 @@ using UnityEngine;
 
             if (WithBitConverter)
             {
-                List<byte> pepe = new List<byte>();
+                List<byte> listaBytes = new List<byte>();
                 for (int i = 0, j = vectores.Length; i < j; i++)
                 {
-                    byte[] world = toBytes(vectores[i]);
+                    byte[] bytesVector = toBytes(vectores[i]);
 
-                    pepe.AddRange(world);
+                    listaBytes.AddRange(bytesVector);
                 }
-                return pepe.ToArray();
+                return listaBytes.ToArray();
             }
             // The components are flattened as x, y, z per vector, in array order, so
             // Bytes2Vectors3 can read them back in the same order.
@@ -297,14 +297,14 @@ using UnityEngine;
 
             if (WithBitConverter)
             {
-                List<byte> pepe = new List<byte>();
+                List<byte> listaBytes = new List<byte>();
                 for (int i = 0, j = vectores.Length; i < j; i++)
                 {
-                    byte[] world = toBytes(vectores[i]);
+                    byte[] bytesVector = toBytes(vectores[i]);
 
-                    pepe.AddRange(world);
+                    listaBytes.AddRange(bytesVector);
                 }
-                return pepe.ToArray();
+                return listaBytes.ToArray();
             }
             int Longitud = vectores.Length;
             float[] floatsG = new float[Longitud * 2];

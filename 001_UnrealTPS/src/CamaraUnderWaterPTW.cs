@@ -316,17 +316,17 @@ public class CamaraUnderWaterPTW : MonoBehaviour
                 if (a[i].point.y > aY)
                 {
                     bool I1 = false, I2 = false, I3 = false, I4 = false;
-                    RaycastHit Ho;
+                    RaycastHit impactoLateral;
                     // Rock above the eye is not enough: terrain must also lie within 50 units on
                     // all four horizontal sides.
-                    Physics.Raycast(Transformada.position, Transformada.right, out Ho, 50, TerrainLayerINT);
-                    I1 = Ho.collider != null;
-                    Physics.Raycast(Transformada.position, -Transformada.right, out Ho, 50, TerrainLayerINT);
-                    I2 = Ho.collider != null;
-                    Physics.Raycast(Transformada.position, Transformada.forward, out Ho, 50, TerrainLayerINT);
-                    I3 = Ho.collider != null;
-                    Physics.Raycast(Transformada.position, -Transformada.forward, out Ho, 50, TerrainLayerINT);
-                    I4 = Ho.collider != null;
+                    Physics.Raycast(Transformada.position, Transformada.right, out impactoLateral, 50, TerrainLayerINT);
+                    I1 = impactoLateral.collider != null;
+                    Physics.Raycast(Transformada.position, -Transformada.right, out impactoLateral, 50, TerrainLayerINT);
+                    I2 = impactoLateral.collider != null;
+                    Physics.Raycast(Transformada.position, Transformada.forward, out impactoLateral, 50, TerrainLayerINT);
+                    I3 = impactoLateral.collider != null;
+                    Physics.Raycast(Transformada.position, -Transformada.forward, out impactoLateral, 50, TerrainLayerINT);
+                    I4 = impactoLateral.collider != null;
                     if(!(I1 && I2 && I3 && I4))
                     {
                         break;

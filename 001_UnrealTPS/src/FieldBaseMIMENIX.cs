@@ -238,9 +238,9 @@ public class FieldBaseMIMENIX
 
                 case TypesMIMENIX.Enum:
 
-                    int catv = To.GetValue<int>();
-                    int cbtv = From.GetValue<int>();              
-                    SetValue(PorcentajeSUBsegmento == 1 ? catv : cbtv);
+                    int aenum = To.GetValue<int>();
+                    int benum = From.GetValue<int>();              
+                    SetValue(PorcentajeSUBsegmento == 1 ? aenum : benum);
 
                     return true;
 

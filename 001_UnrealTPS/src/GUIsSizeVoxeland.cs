@@ -143,9 +143,9 @@ public class GUIsSizeVoxeland
             // Swapped heights are written back so both fields show min below max.
             if (PlanosAlturas.x > PlanosAlturas.y)
             {
-                float Nt = PlanosAlturas.x;
+                float temporal = PlanosAlturas.x;
                 PlanosAlturas.x = PlanosAlturas.y;
-                PlanosAlturas.y = Nt;
+                PlanosAlturas.y = temporal;
 
                 AlturaMinima.text = PlanosAlturas.x.ToString();
                 AlturaMaxima.text = PlanosAlturas.y.ToString();

@@ -300,9 +300,9 @@ public class BancoCancionesPTW
         // the read that finds nothing more.
         while (!Helper.EOF)
         {
-            CancionPTW KK = new CancionPTW();
-            KK.FromXML(NodoCancion);
-            AddCancion(KK);
+            CancionPTW cancion = new CancionPTW();
+            cancion.FromXML(NodoCancion);
+            AddCancion(cancion);
             NodoCancion = Helper.NodotoStringBuilder("Cancion", "", "", true);
         }
     }

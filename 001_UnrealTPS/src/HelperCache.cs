@@ -649,8 +649,8 @@ public static class HelperCache
     public static byte[] GuardarTextureenCacheConMiniatura(Texture2D Textura, string NombreFicheroSinPath, string SubDirectorioCache, int quality = 75, bool Guardar = true)
     {
         var Miniatura = Textura.ResizePTW(0.25f);
-        var ssss = NombreFicheroSinPath.Split(".".ToCharArray());
-        var NombreMiniatura = ssss[0] + "-min." + ssss[ssss.Length - 1];
+        var partesNombre = NombreFicheroSinPath.Split(".".ToCharArray());
+        var NombreMiniatura = partesNombre[0] + "-min." + partesNombre[partesNombre.Length - 1];
         GuardarTextureenCache(Miniatura, NombreMiniatura, SubDirectorioCache, quality, Guardar);
         return GuardarTextureenCache(Textura, NombreFicheroSinPath, SubDirectorioCache, quality, Guardar);
     }
@@ -677,8 +677,8 @@ public static class HelperCache
         // can be read back.
         if (miniatura)
         {
-            var ssss = NombreFicheroSinPath.Split(".".ToCharArray());
-            NombreFicheroSinPath = ssss[0] + "-min." + ssss[ssss.Length - 1];
+            var partesNombre = NombreFicheroSinPath.Split(".".ToCharArray());
+            NombreFicheroSinPath = partesNombre[0] + "-min." + partesNombre[partesNombre.Length - 1];
         }
 
         try

@@ -81,12 +81,12 @@ public struct KeyAnim
         XML.CrearNodo("T", Type);
         XML.CrearNodo("Pn", PropertyName);
         XML.CrearNodo("V", Value);
-        var dasd = AnimationPTW_Key_Data;
+        var datosAnteriores = AnimationPTW_Key_Data;
         CalcularTipoKey(PropertyName);
         // Keeps the earlier data object (with any edited values) only when the recalculated kind
         // matches it; otherwise the fresh data stays.
-        if (dasd != null && AnimationPTW_Key_Data != null && dasd.TipoKeyAnimationClipPTW == AnimationPTW_Key_Data.TipoKeyAnimationClipPTW)
-            AnimationPTW_Key_Data = dasd;
+        if (datosAnteriores != null && AnimationPTW_Key_Data != null && datosAnteriores.TipoKeyAnimationClipPTW == AnimationPTW_Key_Data.TipoKeyAnimationClipPTW)
+            AnimationPTW_Key_Data = datosAnteriores;
         XML.CrearNodo("TipoKEY", (int)this.TipoKey);
         if (this.AnimationPTW_Key_Data != null)
             XML.XML.Append(AnimationPTW_Key_Data.ToXML(this.TipoKey));

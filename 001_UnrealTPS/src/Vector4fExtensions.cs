@@ -13,10 +13,10 @@ public static class Vector4fExtensions
     /// </summary>
     public  static Vector3[] ToVector3Array<T>(this T[] vector, Vector4f[] vector4f) where T : struct
     {
-        int il = vector4f.Length;
-        Vector3[] vectoresResposnse = new Vector3[il];
+        int longitud = vector4f.Length;
+        Vector3[] vectoresResposnse = new Vector3[longitud];
 
-        for (int i = 0; i < il; i++)
+        for (int i = 0; i < longitud; i++)
         {
             // Array elements are variables, so Set writes in place rather than into a copy.
             vectoresResposnse[i].Set(vector4f[i].X, vector4f[i].Y, vector4f[i].Z);
