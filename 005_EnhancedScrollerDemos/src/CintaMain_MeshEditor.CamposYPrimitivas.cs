@@ -160,118 +160,118 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
 
         // One empty primitive is created up front and shared by every case. An action not listed
         // in the switch still gets this object, but with no panel init and no name.
-        var Pgit = DrawPoligonPTW_Controller.CrearPrimitivaVacia(false);
+        var controladorPoligono = DrawPoligonPTW_Controller.CrearPrimitivaVacia(false);
         switch (TipodeAction)
         {
             case TipodeAction.DrawPoligono:
-                PanelTopActionController.Init(TipodeAction.DrawPoligono,"End Draw Poligon",Pgit);
-                Pgit.AssetMesh.Nombre = "New Poligon";
+                PanelTopActionController.Init(TipodeAction.DrawPoligono,"End Draw Poligon",controladorPoligono);
+                controladorPoligono.AssetMesh.Nombre = "New Poligon";
                 EditandoPrimitivaProcedural = true;
 
                 break;
             case TipodeAction.ArchGenerator:
-                PanelTopActionController.Init(TipodeAction.ArchGenerator, "End Draw Arch", Pgit);
+                PanelTopActionController.Init(TipodeAction.ArchGenerator, "End Draw Arch", controladorPoligono);
                 AddLog("Configure Arch a press 'End Draw Arch'");
-                Pgit.AssetMesh.Nombre = "New Arch";
+                controladorPoligono.AssetMesh.Nombre = "New Arch";
                 EditandoPrimitivaProcedural = true;
 
                 break;
 
             case TipodeAction.ConeGenerator:
-                PanelTopActionController.Init(TipodeAction.ConeGenerator, "End Draw Cone", Pgit);
+                PanelTopActionController.Init(TipodeAction.ConeGenerator, "End Draw Cone", controladorPoligono);
                 AddLog("Configure Cone a press 'End Draw Cone'");
-                Pgit.AssetMesh.Nombre = "New Cone";
+                controladorPoligono.AssetMesh.Nombre = "New Cone";
                 EditandoPrimitivaProcedural = true;
 
                 break;
 
             case TipodeAction.CubeGenerator:
-                PanelTopActionController.Init(TipodeAction.CubeGenerator, "End Draw Cube", Pgit);
+                PanelTopActionController.Init(TipodeAction.CubeGenerator, "End Draw Cube", controladorPoligono);
                 AddLog("Configure Cube a press 'End Draw Cube'");
-                Pgit.AssetMesh.Nombre = "New Cube";
+                controladorPoligono.AssetMesh.Nombre = "New Cube";
                 EditandoPrimitivaProcedural = true;
 
                 break;
 
             // Unlike the other cases, CurveStairs leaves EditandoPrimitivaProcedural unchanged.
             case TipodeAction.CurveStairs:
-                PanelTopActionController.Init(TipodeAction.CurveStairs, "End Draw Curve Stairs", Pgit);
+                PanelTopActionController.Init(TipodeAction.CurveStairs, "End Draw Curve Stairs", controladorPoligono);
                 AddLog("Configure Stairs a press 'End Draw Curve Stairs'");
-                Pgit.AssetMesh.Nombre = "New Curve Stairs";
+                controladorPoligono.AssetMesh.Nombre = "New Curve Stairs";
                 break;
 
             case TipodeAction.Cylinder:
-                PanelTopActionController.Init(TipodeAction.Cylinder, "End Draw Cylinder", Pgit);
+                PanelTopActionController.Init(TipodeAction.Cylinder, "End Draw Cylinder", controladorPoligono);
                 AddLog("Configure Cylinder a press 'End Draw Cylinder'");
-                Pgit.AssetMesh.Nombre = "New Cylinder";
+                controladorPoligono.AssetMesh.Nombre = "New Cylinder";
 
                 EditandoPrimitivaProcedural = true;
                 break;
 
             case TipodeAction.Door:
-                PanelTopActionController.Init(TipodeAction.Door, "End Draw Door", Pgit);
+                PanelTopActionController.Init(TipodeAction.Door, "End Draw Door", controladorPoligono);
                 AddLog("Configure Door a press 'End Draw Door'");
-                Pgit.AssetMesh.Nombre = "New Door";
+                controladorPoligono.AssetMesh.Nombre = "New Door";
 
                 EditandoPrimitivaProcedural = true;
                 break;
 
             case TipodeAction.Icosahedro:
-                PanelTopActionController.Init(TipodeAction.Icosahedro, "End Draw Icosahedron", Pgit);
+                PanelTopActionController.Init(TipodeAction.Icosahedro, "End Draw Icosahedron", controladorPoligono);
                 AddLog("Configure Icosahedron a press 'End Draw Icosahedron'");
-                Pgit.AssetMesh.Nombre = "New Icosahedron";
+                controladorPoligono.AssetMesh.Nombre = "New Icosahedron";
 
                 EditandoPrimitivaProcedural = true;
                 break;
 
             case TipodeAction.PipeGenerator:
-                PanelTopActionController.Init(TipodeAction.PipeGenerator, "End Draw Pipe", Pgit);
+                PanelTopActionController.Init(TipodeAction.PipeGenerator, "End Draw Pipe", controladorPoligono);
                 AddLog("Configure Pipe a press 'End Draw Pipe'");
-                Pgit.AssetMesh.Nombre = "New Pipe";
+                controladorPoligono.AssetMesh.Nombre = "New Pipe";
 
                 EditandoPrimitivaProcedural = true;
                 break;
 
             case TipodeAction.PlaneGenerator:
-                PanelTopActionController.Init(TipodeAction.PlaneGenerator, "End Draw Plane", Pgit);
+                PanelTopActionController.Init(TipodeAction.PlaneGenerator, "End Draw Plane", controladorPoligono);
                 AddLog("Configure Plane a press 'End Draw Plane'");
-                Pgit.AssetMesh.Nombre = "New Plane";
+                controladorPoligono.AssetMesh.Nombre = "New Plane";
 
                 EditandoPrimitivaProcedural = true;
                 break;
 
             case TipodeAction.Prims:
-                PanelTopActionController.Init(TipodeAction.Prims, "End Draw Prims", Pgit);
+                PanelTopActionController.Init(TipodeAction.Prims, "End Draw Prims", controladorPoligono);
                 AddLog("Configure Prims a press 'End Draw Prims'");
-                Pgit.AssetMesh.Nombre = "New Prims";
+                controladorPoligono.AssetMesh.Nombre = "New Prims";
 
                 EditandoPrimitivaProcedural = true;
                 break;
 
             case TipodeAction.StairsGenerator:
-                PanelTopActionController.Init(TipodeAction.StairsGenerator, "End Draw Stairs", Pgit);
+                PanelTopActionController.Init(TipodeAction.StairsGenerator, "End Draw Stairs", controladorPoligono);
                 AddLog("Configure Stairs a press 'End Draw Stairs'");
-                Pgit.AssetMesh.Nombre = "New Stairs";
+                controladorPoligono.AssetMesh.Nombre = "New Stairs";
 
                 EditandoPrimitivaProcedural = true;
                 break;
 
             case TipodeAction.Torus:
-                PanelTopActionController.Init(TipodeAction.Torus, "End Draw Torus", Pgit);
+                PanelTopActionController.Init(TipodeAction.Torus, "End Draw Torus", controladorPoligono);
                 AddLog("Configure Torus a press 'End Draw Torus'");
-                Pgit.AssetMesh.Nombre = "New Torus";
+                controladorPoligono.AssetMesh.Nombre = "New Torus";
 
                 EditandoPrimitivaProcedural = true;
                 break;
         }
 
         // The new primitive must be the active one before PostCrearPrimitiva runs on it.
-        DrawPoligonPTW_Activo = Pgit;
-        PostCrearPrimitiva(Pgit);
+        DrawPoligonPTW_Activo = controladorPoligono;
+        PostCrearPrimitiva(controladorPoligono);
 
         // Freehand polygons have no bounds yet to search with, so only generated shapes look for a
         // matching object.
-        if (TipodeAction != TipodeAction.DrawPoligono) EncontrarObjetoPrimitiva(Pgit.Bounds, Pgit.Objeto);
+        if (TipodeAction != TipodeAction.DrawPoligono) EncontrarObjetoPrimitiva(controladorPoligono.Bounds, controladorPoligono.Objeto);
         EditandoPrimitiva = true;
     }
     #endregion
@@ -511,10 +511,10 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
 
         var pgGameObject = ObjectPTW.Instantiate(poligonoVerticesGameobjectITEM.gameObject, poligonoVerticesGameobjectITEM.transform.parent);
 
-        var Pgit = pgGameObject.GetComponentInChildren<DrawPoligonPTW_Controller>(true);
+        var controladorPoligono = pgGameObject.GetComponentInChildren<DrawPoligonPTW_Controller>(true);
 
 
-        this.PanelTopActionController.Init(TipodeAction.Rokuro,"End Draw Rokuro",Pgit);
+        this.PanelTopActionController.Init(TipodeAction.Rokuro,"End Draw Rokuro",controladorPoligono);
 
 
 
@@ -541,11 +541,11 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         AssetMesh asset = new AssetMesh(new ObjetoFicheroMeshPTW(TipoGameObject.Rokuro));
         asset.PoligonDataPTW = new PoligonDataPTW();
         // Init receives the asset before it is named and added to the scene.
-        Pgit.Init(this, asset);
+        controladorPoligono.Init(this, asset);
 
         asset.Nombre = "New Mesh";
 
-        DrawPoligonPTW_Activo = Pgit;
+        DrawPoligonPTW_Activo = controladorPoligono;
         this.Escena.AddAsset(asset);
 
         #endregion
@@ -567,7 +567,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         // Each draw instantiates a new copy of the template item under the template's own parent.
         var pgGameObject = ObjectPTW.Instantiate(poligonoVerticesGameobjectITEM.gameObject, poligonoVerticesGameobjectITEM.transform.parent);
 
-        var Pgit = pgGameObject.GetComponentInChildren<DrawPoligonPTW_Controller>(true);
+        var controladorPoligono = pgGameObject.GetComponentInChildren<DrawPoligonPTW_Controller>(true);
 
 
 
@@ -586,11 +586,11 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         #region Inicial el Poligono
         AssetMesh asset = new AssetMesh(new ObjetoFicheroMeshPTW(TipoGameObject.PrivimitaBox));
         asset.PoligonDataPTW = new PoligonDataPTW();
-        Pgit.Init(this, asset);
+        controladorPoligono.Init(this, asset);
 
         asset.Nombre = "New Box Mesh";
 
-        DrawPoligonPTW_Activo = Pgit;
+        DrawPoligonPTW_Activo = controladorPoligono;
         this.Escena.AddAsset(asset);
 
         #endregion

@@ -27,11 +27,11 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         int ObjetosCount = Objetos.Count;
         for (int i = 0; i < ObjetosCount; i++)
         {
-            int customerevolucionsCount = Objetos[i].CarasSeleccionadas.Count;
-            for (int n = 0; n < customerevolucionsCount; n++)
+            int carasCount = Objetos[i].CarasSeleccionadas.Count;
+            for (int n = 0; n < carasCount; n++)
             {
-                FaceSeleccionada Ee = new FaceSeleccionada(Objetos[i].CarasSeleccionadas[n], Objetos[i]);
-                CarasSeleccionadas.Add(Ee);
+                FaceSeleccionada caraSeleccionada = new FaceSeleccionada(Objetos[i].CarasSeleccionadas[n], Objetos[i]);
+                CarasSeleccionadas.Add(caraSeleccionada);
             }
         }
         if (CarasSeleccionadas.Count > 0)
