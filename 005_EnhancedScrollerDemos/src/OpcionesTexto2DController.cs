@@ -300,9 +300,9 @@ public class OpcionesTexto2DController : MonoBehaviour
         this.Cursiva.isOn = false;
         this.Subrayado.isOn = false;
         List<EffectTextPTW> Etiquetas = NuevasEtiquetas.Etiquetas;
-        int ii = Etiquetas.Count;
+        int cantidad = Etiquetas.Count;
 
-        for (int i = 0; i < ii; i++)
+        for (int i = 0; i < cantidad; i++)
         {
             EffectTextRTF_TypePTW TRTF = Etiquetas[i].TipoRTF;
             switch (TRTF)
@@ -771,11 +771,11 @@ public class OpcionesTexto2DController : MonoBehaviour
     {
         try
         {
-            int ii = Materiales.Count;
+            int cantidad = Materiales.Count;
 
             Material.ClearOptions();
             List<Dropdown.OptionData> Items = new List<Dropdown.OptionData>();
-            for (int i = 0; i < ii; i++)
+            for (int i = 0; i < cantidad; i++)
             {
                 Dropdown.OptionData data2 = new Dropdown.OptionData(Materiales.Items[i].name);
 
@@ -799,7 +799,7 @@ public class OpcionesTexto2DController : MonoBehaviour
     {
         try
         {
-            int ii = Fonts.Count;
+            int cantidad = Fonts.Count;
 
             BevelType.ClearOptions();
             List<Dropdown.OptionData> Items = new List<Dropdown.OptionData>();
@@ -825,11 +825,11 @@ public class OpcionesTexto2DController : MonoBehaviour
     {
         try
         {
-            int ii = Fonts.Count;
+            int cantidad = Fonts.Count;
 
             TipoLetra.ClearOptions();
             List<Dropdown.OptionData> Items = new List<Dropdown.OptionData>();
-            for (int i = 0; i < ii; i++)
+            for (int i = 0; i < cantidad; i++)
             {
                 Dropdown.OptionData data2 = new Dropdown.OptionData(Fonts.Items[i].name);
 

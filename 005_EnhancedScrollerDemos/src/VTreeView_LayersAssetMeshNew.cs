@@ -800,9 +800,9 @@ public class VTreeView_LayersAssetMeshNew : VTreeViewPTWCore
 		bool Usado = false;
 		TreeViewAssetMeshDataNew Target = (TreeViewAssetMeshDataNew)args.DropTarget;
 		List<object> SeleccionadosOrigen = new List<object>(args.DragItems);
-		int ji = SeleccionadosOrigen.Count;
+		int cantidad = SeleccionadosOrigen.Count;
 		
-		for (int i = 0; i < ji; i++)
+		for (int i = 0; i < cantidad; i++)
 		{
 			TreeViewAssetMeshDataNew Item = (TreeViewAssetMeshDataNew)SeleccionadosOrigen[i];
 			if (((args.Action == ItemDropAction.SetLastChild || args.Action== ItemDropAction.SetNextSibling) &&
@@ -817,7 +817,7 @@ public class VTreeView_LayersAssetMeshNew : VTreeViewPTWCore
 					break;
 				else
 				{
-					ji = SeleccionadosOrigen.Count;
+					cantidad = SeleccionadosOrigen.Count;
 					i = -1;
 				}
 			}
@@ -845,9 +845,9 @@ public class VTreeView_LayersAssetMeshNew : VTreeViewPTWCore
 	{
 		TreeViewAssetMeshDataNew Target = (TreeViewAssetMeshDataNew)args.DropTarget;
 		List<object> SeleccionadosOrigen = new List<object>(args.DragItems);
-		int ji = SeleccionadosOrigen.Count;
+		int cantidad = SeleccionadosOrigen.Count;
 		
-		for (int i = 0; i < ji; i++)
+		for (int i = 0; i < cantidad; i++)
 		{
 			TreeViewAssetMeshDataNew Item = (TreeViewAssetMeshDataNew)SeleccionadosOrigen[i];
 
@@ -894,8 +894,8 @@ public class VTreeView_LayersAssetMeshNew : VTreeViewPTWCore
 	/// </summary>
 	public override void UpdateZorder(List<DataItemBase> elementos, int index)
 	{
-		int ji = elementos.Count;
-		for (int i = 0; i < ji; i++)
+		int cantidad = elementos.Count;
+		for (int i = 0; i < cantidad; i++)
 		{
 			index++;
 			elementos[i].Zorder = index;
@@ -903,13 +903,13 @@ public class VTreeView_LayersAssetMeshNew : VTreeViewPTWCore
 			// the next item and its children.
 			try
 			{
-				TreeViewAssetMeshDataNew daa= (TreeViewAssetMeshDataNew)elementos[i];
-				if (daa != null)
+				TreeViewAssetMeshDataNew datosItem= (TreeViewAssetMeshDataNew)elementos[i];
+				if (datosItem != null)
 				{
-					daa.Asset.Zorder = elementos[i].Zorder;
+					datosItem.Asset.Zorder = elementos[i].Zorder;
 				}
 				
-				if (daa != null && daa.Asset.Asset.IsExpandedinTreeView)
+				if (datosItem != null && datosItem.Asset.Asset.IsExpandedinTreeView)
 					TreeViewExpand(elementos[i]);
 				
 			}
@@ -948,8 +948,8 @@ public class VTreeView_LayersAssetMeshNew : VTreeViewPTWCore
 		List<TreeViewAssetMeshDataNew> ItemsData2 = new List<TreeViewAssetMeshDataNew>();
 
 		HashSet<AssetMesh> Listados = new HashSet<AssetMesh>();
-		int jjj = Assets1.Count;
-		for (int i = 0; i < jjj; i++)
+		int cantidad = Assets1.Count;
+		for (int i = 0; i < cantidad; i++)
 		{
 			int retorno = Assets1[i].Nombre.IndexOf(filter, System.StringComparison.OrdinalIgnoreCase);
 			TreeViewAssetMeshDataNew TV;
@@ -1028,8 +1028,8 @@ public class VTreeView_LayersAssetMeshNew : VTreeViewPTWCore
 
 
 
-		int jjj = Assets1.Count;
-		for (int i = 0; i < jjj; i++)
+		int cantidad = Assets1.Count;
+		for (int i = 0; i < cantidad; i++)
 		{
 			TreeViewAssetMeshDataNew TV = new TreeViewAssetMeshDataNew(Assets1[i].Nombre);
 			
@@ -1067,9 +1067,9 @@ public class VTreeView_LayersAssetMeshNew : VTreeViewPTWCore
 	private List<AssetMesh> SeleccionarCarpetas(List<AssetMesh> assets1, int seleccionada)
 	{
 		List<AssetMesh> ToReturn = new List<AssetMesh>();
-		int jjj = assets1.Count;
+		int cantidad = assets1.Count;
 
-		for (int i = 0; i < jjj; i++)
+		for (int i = 0; i < cantidad; i++)
 		{
 			if (assets1[i].IsGameFolder && assets1[i].TipoCarpeta == seleccionada && !ToReturn.Contains(assets1[i]))
 			{
@@ -1098,9 +1098,9 @@ public class VTreeView_LayersAssetMeshNew : VTreeViewPTWCore
 
 		q1.Asset.Hijos.Sort();
 
-		int jjj = q1.Asset.Hijos.Count;
+		int cantidad = q1.Asset.Hijos.Count;
 
-		for (int i = 0; i < jjj; i++)
+		for (int i = 0; i < cantidad; i++)
 		{
 			TreeViewAssetMeshDataNew Hijo = new TreeViewAssetMeshDataNew(q1.Asset.Hijos[i].Nombre);
 			Hijo.Padre = q1;

@@ -776,15 +776,15 @@ public class VTreeView_LayersAssetMeshNew2D : VTreeViewPTWCore
       
         for (int i = 0; i < BORRAR.Count; ++i)
         {
-            TreeViewAssetMeshDataNew2D aaa = (TreeViewAssetMeshDataNew2D)BORRAR[i];
+            TreeViewAssetMeshDataNew2D itemArrastrado = (TreeViewAssetMeshDataNew2D)BORRAR[i];
 
 
             // Dropping an item into or after its own descendant would create a cycle, so that item
             // is removed.
             if ((args.Action == ItemDropAction.SetLastChild || args.Action == ItemDropAction.SetNextSibling) &&
-                (Target.Asset.EsDescendiente(aaa.Asset) ))
+                (Target.Asset.EsDescendiente(itemArrastrado.Asset) ))
             {
-                BORRAR.Remove(aaa);
+                BORRAR.Remove(itemArrastrado);
                 Cancelado = true;
                 if (BORRAR.Count == 0) break;
                 else i = -1;
@@ -792,9 +792,9 @@ public class VTreeView_LayersAssetMeshNew2D : VTreeViewPTWCore
             else
             {
                 // Items confined to their family cannot leave it.
-                if (aaa.ConfinadoalaFamilia && !aaa.Asset.EsdeMiFamilia(Target.Asset))
+                if (itemArrastrado.ConfinadoalaFamilia && !itemArrastrado.Asset.EsdeMiFamilia(Target.Asset))
                 {
-                    BORRAR.Remove(aaa);
+                    BORRAR.Remove(itemArrastrado);
                     Cancelado = true;
                     if (BORRAR.Count == 0) break;
                     else i = -1;
@@ -802,10 +802,10 @@ public class VTreeView_LayersAssetMeshNew2D : VTreeViewPTWCore
                 else
                 {
                     // An item dropped onto itself is removed from the drag.
-                    if (aaa == Target && aaa.Asset.EsdeMiFamilia(Target.Asset))
+                    if (itemArrastrado == Target && itemArrastrado.Asset.EsdeMiFamilia(Target.Asset))
                     {
                         
-                        BORRAR.Remove(aaa);
+                        BORRAR.Remove(itemArrastrado);
                         Cancelado = true;
                         if (BORRAR.Count == 0) break;
                         else i = -1;
