@@ -36,12 +36,12 @@ public class BasixProgram
         PTW_XML _PTWXML = new PTW_XML(PTWXML.NodotoStringBuilder("VGlobals", "", "", true, false));
         while (!_PTWXML.EOF)
         {
-            StringBuilder Ve = _PTWXML.NodotoStringBuilder("Vlua", "", "0", true, false);
+            StringBuilder nodoVariable = _PTWXML.NodotoStringBuilder("Vlua", "", "0", true, false);
             // The reader signals the end by setting EOF on the read that finds no further node, so
             // a node is only kept when EOF is still false after reading it.
             if (!_PTWXML.EOF)
             {
-                VariableLUA Variabe = VariableLUA.FromXML(Ve, null, true);
+                VariableLUA Variabe = VariableLUA.FromXML(nodoVariable, null, true);
                 VariablesGlobales.Add(Variabe);
             }
         }

@@ -748,8 +748,8 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
     /// </summary>
     public void InitColliders()
     {
-        var gotm = AssetMesh.TipoMaya;
-        if (gotm == TipodeMayaMeshMaker.GameObjectFolder)
+        var tipoMaya = AssetMesh.TipoMaya;
+        if (tipoMaya == TipodeMayaMeshMaker.GameObjectFolder)
         {
             return;
         }
@@ -839,7 +839,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
                             {
                                 cc = (ColliderControllerPTW) GameObjectExtensions.AddComponentSiNoExiste<ColliderControllerPTW>(Colliders[i].gameObject, "ColliderControllerPTW");
                             }
-                            cc.TipoMaya = gotm;
+                            cc.TipoMaya = tipoMaya;
                             cc.Collider = Colliders[i];
                             cc.DrawPoligonPTW_Objeto = gameObject;
                             cc.TipoGameObject = TipoPlayer;
@@ -890,7 +890,7 @@ public partial class DrawPoligonPTW_Controller : MonoBehaviour
                         var meshcol = previa[i].gameObject.AddComponent<MeshCollider>();
                         meshcol.sharedMesh = previa[i].sharedMesh;
                         cc.Collider = meshcol;
-                        cc.TipoMaya = gotm;
+                        cc.TipoMaya = tipoMaya;
                         if (AssetMesh != null)
                         {
                             AssetMesh.AddColliders(cc, previa[i], MR);

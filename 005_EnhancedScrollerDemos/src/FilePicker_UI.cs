@@ -783,9 +783,9 @@ public class FilePicker_UI : MonoBehaviour, IEnhancedScrollerDelegate
 
             LabelFileName.text = Archivo.Replace("\\", "");
 
-                string ndfn = LabelPath.text + Archivo;
+                string rutaCompleta = LabelPath.text + Archivo;
 
-                WWW Foto = new WWW("File:///" + WWW.EscapeURL(ndfn, System.Text.Encoding.Default).Replace("+", "%20"));
+                WWW Foto = new WWW("File:///" + WWW.EscapeURL(rutaCompleta, System.Text.Encoding.Default).Replace("+", "%20"));
                 yield return Foto;
 
                 if (Foto.error == "" || Foto.error == null)

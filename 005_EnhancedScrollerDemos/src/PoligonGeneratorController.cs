@@ -893,11 +893,11 @@ public class PoligonGeneratorController : MonoBehaviour
         var Intersection = Vector3.zero;
 
         // The intersection is taken on the XZ plane and its height is forced to AlturaNivel. When
-        // the two offset lines are parallel, Hyt is false and the plain offset end p2 - Norma is
+        // the two offset lines are parallel, hayInterseccion is false and the plain offset end p2 - Norma is
         // used instead.
-        var Hyt = LineIntersection(P0, P1, P3_1, P4, ref Intersection);
+        var hayInterseccion = LineIntersection(P0, P1, P3_1, P4, ref Intersection);
         Intersection = new Vector3(Intersection.x, AlturaNivel, Intersection.z);
-        if (Hyt)
+        if (hayInterseccion)
         {
             LineasInterseccion.Add(new LinePTW(Intersection, Intersection + new Vector3(0, 20, 0), Color.magenta));
         }
@@ -927,7 +927,7 @@ public class PoligonGeneratorController : MonoBehaviour
             LineasGizmo.Add(new LinePTW(vertices0[vertices0.Count - 1], vertices0[vertices0.Count - 1] + new Vector3(0, 10, 0), Color.blue));
 
 
-            if (!Hyt)
+            if (!hayInterseccion)
             {
                 vertices0.Add(p2 - Norma);
             }
@@ -964,7 +964,7 @@ public class PoligonGeneratorController : MonoBehaviour
             LineasGizmo.Add(new LinePTW(vertices0[vertices0.Count - 1], vertices0[vertices0.Count - 1] + new Vector3(0, 10, 0), Color.blue));
 
 
-            if (!Hyt)
+            if (!hayInterseccion)
             {
                 vertices0.Add(p2 - Norma + a);
             }

@@ -59,10 +59,10 @@ public class main : MonoBehaviour {
             
             Vector3 p = Input.mousePosition;
 
-            Ray rray = Camera.main.ScreenPointToRay(p);
+            Ray rayo = Camera.main.ScreenPointToRay(p);
             if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit))
             {
-                Debug.Log(hit.transform.name  + " Rayo: "  + rray.ToString());
+                Debug.Log(hit.transform.name  + " Rayo: "  + rayo.ToString());
                 HitSeleccionado = hit;
             }
         }

@@ -308,7 +308,7 @@ public class CanalBase
                                 {
                                     HelperNetWork.Log(TipoCanalSTR(c) + "::-> Recibido MensajeSIX: " + datagramaPTW.Cabecera.NumeroDatagrana, TipoCanal);
                                 }
-                                NetMensajeBase Mq = Mensaje;
+                                NetMensajeBase mensajeSIX = Mensaje;
                                 if (c.IDUsuario != datagramaPTW.Cabecera.IDUsuairoSenderOriginal)
                                 {
                                     if (c.IDUsuario != HelperNetWork.IDUsuarioNull)
@@ -320,7 +320,7 @@ public class CanalBase
                                         c.IDUsuario = datagramaPTW.Cabecera.IDUsuairoSenderOriginal;
                                     }
                                 }
-                                var RespuestaDatagrama = ADDDataToSend(Mq, datagramaPTW.Cabecera.Tipo, 0, c.IDUsuario);
+                                var RespuestaDatagrama = ADDDataToSend(mensajeSIX, datagramaPTW.Cabecera.Tipo, 0, c.IDUsuario);
 
 
                                 if (!(!HelperNetWork.NetworkControllerPTW.DebugOptions.Logs.LogMensajesSIX && !HelperNetWork.NetworkControllerPTW.DebugOptions.Logs.LogACK) && maxMensajes > 0)
@@ -334,8 +334,8 @@ public class CanalBase
                                 {
                                     HelperNetWork.Log(TipoCanalSTR(c) + "::-> Recibido MensajeSIX: " + datagramaPTW.Cabecera.NumeroDatagrana, TipoCanal);
                                 }
-                                NetMensajeBase Mq = Mensaje;
-                                HelperNetWork.NetworkControllerPTW.MensajesSIXRecibido(Mq, datagramaPTW.Cabecera.IDUsuairoSenderOriginal);
+                                NetMensajeBase mensajeSIX = Mensaje;
+                                HelperNetWork.NetworkControllerPTW.MensajesSIXRecibido(mensajeSIX, datagramaPTW.Cabecera.IDUsuairoSenderOriginal);
                             }
                         }
                         break;
