@@ -182,7 +182,7 @@ public class Canvas2DSIX : Canvas2DController
 
 		form.AddField("datos", item.RecordSetPTW.ToXML_Records(false).ToString().Encode64());
 		form.AddField("IDDataSource", item.IDDataSource.ToString().Encode64());
-		string url = "http://www.app-server.example/Formularios/Account/Database/DataSourceADD.aspx";
+		string url = "https://www.app-server.example/Formularios/Account/Database/DataSourceADD.aspx";
 
 
 		UnityWebRequest www = UnityWebRequest.Post(url, form);
