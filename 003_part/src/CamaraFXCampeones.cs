@@ -58,9 +58,9 @@ public class CamaraFXCampeones : MonoBehaviour
 
             Avatar.transform.SetParent(PhotoPoint.transform);
 
-            // Faces the camera first, then keeps only the yaw so the avatar stands upright.
-            Avatar.transform.LookAt(CamaraCampeones.transform);
+            // Moves to the photo point, faces the camera, then keeps only the yaw so the avatar stands upright.
             Avatar.transform.localPosition = Vector3.zero;
+            Avatar.transform.LookAt(CamaraCampeones.transform);
 
             Avatar.transform.localEulerAngles = Avatar.transform.localEulerAngles.y * Vector3.up;
 
