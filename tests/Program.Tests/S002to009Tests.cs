@@ -116,6 +116,10 @@ public class S002to009Tests
 	{
 		var metaverso = Entrar();
 		var mg = AbrirMinijuegoComoAnfitrion(metaverso, 1);
+		// the photo point away from where my avatar stands, the champions' camera in front of it
+		var fx = metaverso.MinijuegoController.Winner.FXCamera;
+		fx.PhotoPoint.position = new Vector3(5, 0, 0);
+		fx.CamaraCampeones.transform.position = new Vector3(5, 1, -3);
 		var equipos = metaverso.MinijuegoController.TeamsPanel;
 		equipos.AddTeam_Click();
 		equipos.AddTeam_Click();
@@ -129,6 +133,11 @@ public class S002to009Tests
 		Assert.Equal(0f, ganador.GraficoAnillo.values[1]);
 		Assert.True(Esperar(() => ganador.FXCamera.Avatar == AvatarBaseController.MiAvatar.AvatarObject, 60 * 10));
 		Assert.Same(ganador.FXCamera.PhotoPoint, ganador.FXCamera.Avatar.transform.parent);
+		// the champion stands upright at the photo point, facing the camera
+		Assert.Equal(0f, Vector3.Distance(fx.PhotoPoint.position, fx.Avatar.transform.position), 3);
+		var haciaCamara = fx.CamaraCampeones.transform.position - fx.Avatar.transform.position;
+		haciaCamara.y = 0;
+		Assert.Equal(0f, Vector3.Angle(haciaCamara, fx.Avatar.transform.forward), 0);
 		Assert.Equal(mg.Equipos[0].Nombre, ganador.EquipoCampeonLabel.text);
 		long yo = Ologin.IDUsuario.ToLong();
 		Assert.True(Esperar(() => { lock (Game.Server.Lock) return Game.Server.Estado.Victorias.ContainsKey(yo); }));
