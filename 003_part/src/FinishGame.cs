@@ -126,6 +126,6 @@ public class FinishMeta : FinishGameBase_data
 {
     public FinishMeta()
     {
-
+        Tipo = FinishGameTipo.Meta;
     }
 }
