@@ -128,6 +128,7 @@ public class CLocalRotations : Propiedades_BasePTW
         {
             Propiedad = (CLocalRotation)PropiedadPatonCojo;
         }
+        Propiedad.LocalRotation = LocalRotation;
         Propiedad.LadoLittle = LadoLitle;
         Propiedad.LookAt = LookAt;
         Propiedad.RotacionTangencial = RotacionTangencial;
