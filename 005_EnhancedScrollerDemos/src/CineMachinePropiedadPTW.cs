@@ -896,16 +896,16 @@ public class MaterialPropiedadPTW : PropiedadObjetoPTW
         ((Asset)Path.Asset).AplicarTextura(this);
     }
 
-    public void CopyTo(ref CZoom Destino)
+    public void CopyTo(ref MaterialPropiedadPTW Destino)
     {
         float PorcentajeSegmento = Destino.PorcentajeSegmento;
         Destino.FromXML(this.ToXML());
         Destino.PorcentajeSegmento = PorcentajeSegmento;
     }
 
-    internal CZoom Clone()
+    internal MaterialPropiedadPTW Clone()
     {
-        var Clon = new CZoom();
+        var Clon = new MaterialPropiedadPTW();
         Clon.FromXML(this.ToXML());
         return Clon;
     }
