@@ -303,6 +303,9 @@ public class S008Tests
 		tp2.FromBytes(tp.ToBytes(), 0);
 		Assert.Equal(30f, tp2.FinishTime.Time);
 		Assert.Equal(7, tp2.FinishPuntos.PuntosObjetivo);
+		// the finish-line rule's type byte picks its class again on the receiving side
+		var meta = MinijuegoBase.CrearFinishObject(FinishGameTipo.Meta);
+		Assert.IsType<FinishMeta>(MinijuegoBase.CrearFinishObject((FinishGameTipo)meta.ToBytes()[0]));
 	}
 
 	// minigame-ingame-hud + flip-board-text: the MM:SS flip clock (125.7 s shows 0,2,0,5) and a flip sentence
