@@ -98,6 +98,21 @@ public class S005aTests
 		var copia = new CLocalRotations(path);
 		copia.FromXML(rotaciones.ToXML(), path, 0);
 		Assert.Equal(2, copia.items.Count);
+		// the key at 0.5 holds the quarter turn it was given, also after the round trip
+		Assert.Equal(0f, Quaternion.Angle(Quaternion.Euler(0, 90, 0), ((CLocalRotation)copia.items.Find(k => k.PorcentajeSegmento == 0.5f)).LocalRotation), 1);
+	}
+
+	// misc-object-keyframes: a material key's copy is a material key with its material, glow and add settings.
+	[Fact]
+	public void MaterialKeyClone()
+	{
+		var path = NuevoAsset(Editor(), "material").DameDefaultPath(true);
+		var clave = new MaterialPropiedadPTW { Path = path, Material = new MaterialPTW("Diffuse"), Glow = true, AddEffect = true };
+		PropiedadObjetoPTW copia = clave.Clone();
+		var material = Assert.IsType<MaterialPropiedadPTW>(copia);
+		Assert.Equal("Diffuse", material.Material.Material.shader.name);
+		Assert.True(material.Glow);
+		Assert.True(material.AddEffect);
 	}
 
 	// misc-object-keyframes: a zone key between two keys is placed at its fraction of the segment.
