@@ -77,6 +77,7 @@ public class  AuraCameraData {
         PTW_Xml.CrearNodo("GlobalLigthColor", GlobalLigthColor, true);
         PTW_Xml.CrearNodo("GlobalLigthStrength", GlobalLigthStrength, true);
         PTW_Xml.CrearNodo("Quality", (int)Aura_Quality, true);
+        PTW_Xml.CrearNodo("ApplyVolumetricligth", ApplyVolumetricligth, true);
         StringBuilder finalnodo = PTW_Xml.CrearNodoFinal("AuraCameraData", PTW_Xml.XML);
 
 
@@ -99,6 +100,7 @@ public class  AuraCameraData {
         GlobalLigthColor = PTW_Xml.Nodo("GlobalLigthColor").ToColor();
         GlobalLigthStrength = PTW_Xml.Nodo("GlobalLigthStrength").ToFloat();
         Aura_Quality = (Aura_Quality)(int)PTW_Xml.Nodo("Quality").ToFloat();
+        ApplyVolumetricligth = PTW_Xml.Nodo("ApplyVolumetricligth", "", "1").ToBool();
     }
 
     /// <summary>
