@@ -15,7 +15,7 @@ public static class ColorExtensions
     {
         return ColorUtility.ToHtmlStringRGBA(color);
     }
-    public static void FromHexColor(this Color color, string hexcolor)
+    public static void FromHexColor(this ref Color color, string hexcolor)
     {
         ColorUtility.TryParseHtmlString(hexcolor, out color);
     }
