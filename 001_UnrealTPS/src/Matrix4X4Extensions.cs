@@ -19,7 +19,7 @@ public static class Matrix4x4Extensions
     /// <summary>
     /// Reads the rows back by the same node names and in the same order that ToXML writes them.
     /// </summary>
-    public static void FromXML(this Matrix4x4 M,string xml)
+    public static void FromXML(this ref Matrix4x4 M,string xml)
     {
         PTW_XML lxml = new PTW_XML(xml);
         M.SetRow(0,lxml.Nodo("m0").toVector4());
