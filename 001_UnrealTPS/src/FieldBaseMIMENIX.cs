@@ -192,12 +192,10 @@ public class FieldBaseMIMENIX
                     return true;
                 case TypesMIMENIX.Color:
                 case TypesMIMENIX.Color32:
-                    Vector4 ac = To.GetValue<Vector4>();
-                    Vector4 bc = From.GetValue<Vector4>();
+                    Color ac = To.GetValue<Color>();
+                    Color bc = From.GetValue<Color>();
 
-                    // Color fields are read as Vector4 here, and the arguments are passed as (To,
-                    // From), the reverse of the order the other numeric branches use.
-                    SetValue(Vector4PTW.Lerp(ac, bc, PorcentajeSUBsegmento, TweenType));
+                    SetValue((Color)Vector4PTW.Lerp(bc, ac, PorcentajeSUBsegmento, TweenType));
                     return true;
 
                 case TypesMIMENIX.String:
