@@ -209,28 +209,28 @@ public class FieldBaseMIMENIX
 
                 case TypesMIMENIX.Texture:
 
-                    // Unlike the Bool, String and Enum branches, at PorcentajeSUBsegmento == 1
-                    // this assigns From's texture, and To's otherwise.
+                    // As in the Bool, String and Enum branches, at PorcentajeSUBsegmento == 1
+                    // this assigns To's texture, and From's otherwise.
                     if (PorcentajeSUBsegmento == 1)
                     {
-                        SetValue(From.GetValue<Texture>());
+                        SetValue(To.GetValue<Texture>());
                     }
                     else
                     {
 
-                        SetValue(To.GetValue<Texture>());
+                        SetValue(From.GetValue<Texture>());
                     }
                     return true;
 
                 case TypesMIMENIX.Texture2D:
                     if (PorcentajeSUBsegmento == 1)
                     {
-                        SetValue((Texture)From.GetValue<Texture2D>());
+                        SetValue((Texture)To.GetValue<Texture2D>());
                     }
                     else
                     {
 
-                        SetValue((Texture)To.GetValue<Texture2D>());
+                        SetValue((Texture)From.GetValue<Texture2D>());
                     }
                     return true;
 
