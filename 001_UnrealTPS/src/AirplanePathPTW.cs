@@ -68,7 +68,7 @@ public class PathBarrelRoll
         path = AirplanePath;
     }
 
-    private void Update()
+    public void Update()
     {
         if (rolling)
         {
