@@ -59,11 +59,10 @@ public class AnimClip_Controller : MonoBehaviour
     public void Refresh()
     {
         ToForm();
-        // Editors and keys are matched by index, which assumes the first key belongs to the first
-        // editor.
+        // Each editor gets the clip's key with its own key's path, property and kind.
         for (int i = 0; i < KeysController.Count; i++)
         {
-            KeysController[i].Refresh(AnimationClipPTW.KeysAnim[i]);
+            KeysController[i].Refresh(AnimationClipPTW.KeysAnim.Find(e => e.Path == KeysController[i].KeyAnim.Path && e.PropertyName == KeysController[i].KeyAnim.PropertyName && e.TipoKey == KeysController[i].KeyAnim.TipoKey));
         }
 
         this.MostrarKeys();
@@ -102,7 +101,7 @@ public class AnimClip_Controller : MonoBehaviour
         ContentKeysAlto = 0;
         var b = false;
         // Only one audio editor is added per clip, however many audio keys the clip has, and it is
-        // bound to the first key.
+        // bound to the first audio key.
         for (int i = 0; i < AnimationClipPTW.KeysAnim.Count; i++)
         {
             if (AnimationClipPTW.KeysAnim[i].TipoKey == TipoKeyAnimationClipPTW.PropiedadAudio)
@@ -118,7 +117,7 @@ public class AnimClip_Controller : MonoBehaviour
             var aux = GameObject.Instantiate((PropiedadAudio_KeyController)DameItemsKeys(TipoKeyAnimationClipPTW.PropiedadAudio));
             aux.gameObject.transform.SetParent(ContentKeys.transform);
             aux.gameObject.SetActive(true);
-            aux.init(AnimationClipPTW.KeysAnim[0], this);
+            aux.init(AnimationClipPTW.KeysAnim.Find(e => e.TipoKey == TipoKeyAnimationClipPTW.PropiedadAudio), this);
             ContentKeysAlto += aux.Alto;
             this.KeysController.Add(aux);
         }
