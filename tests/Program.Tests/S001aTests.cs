@@ -114,6 +114,12 @@ public class S001aTests
 		copia.FromXML(fog.ToXML().ToString());
 		Assert.Equal(4, copia.height);
 		Assert.Equal(-1, copia.baselineHeight);
+		// the sky's aura camera with its volumetric light switched off stays off through its XML
+		var aura = env.Cielo.AuraCameraData.Clone();
+		aura.ApplyVolumetricligth = false;
+		var auraLeida = new AuraCameraData();
+		auraLeida.FromXML(aura.ToXML().ToString());
+		Assert.False(auraLeida.ApplyVolumetricligth);
 	}
 
 	// bytes-helpers: floats, ints and vectors to bytes and back, and a length-prefixed record.
@@ -251,6 +257,9 @@ public class S001aTests
 	{
 		Inicio();
 		Assert.Equal("FF0000FF", Color.red.ToHexColor());
+		var color = Color.black;
+		color.FromHexColor("#FF0000FF");
+		Assert.Equal(Color.red, color);
 		Assert.Equal(5f, 0f.Lerp(10f, 0.5f, EaseType.linear), 3);
 		Assert.True(5.Between(5, 9));
 		Assert.False(5.Between(5, 9, true));
@@ -1117,5 +1126,22 @@ public class S001aTests
 		Assert.Equal(0.5f, leidos.Zoom, 3);
 		Assert.Equal(FiltrosCameraHelperPTW.FiltrosCamaraPTW_Type.CameraFilterPack_Color_GrayScale, Assert.Single(leidos.FiltrosMagicos.Filtros_CameraFilterPack).Tipo);
 		pagina.Dispose();
+	}
+
+	// airplane-path: while the path plays, the roll key starts a barrel roll driven frame by frame by the path's holder,
+	// turning the plane round its axis.
+	[Fact]
+	public void AirplaneBarrelRoll()
+	{
+		Inicio();
+		var path = new AirplanePathPTW { Playing = true };
+		var roll = new PathBarrelRoll();
+		roll.Start(path);
+		EngineHost.PressKey(KeyCode.B);
+		EngineHost.Run(1);
+		roll.Update();
+		EngineHost.Run(1);
+		roll.Update();
+		Assert.True(path.RollOffset > 0f);
 	}
 }
