@@ -179,6 +179,11 @@ public class S001bTests
 		Assert.True(leida.EsIgual(b));
 		b.localPosition = Vector3.zero;
 		Assert.False(leida.EsIgual(b));
+		// a matrix through its XML back into a matrix variable
+		var matriz = Matrix4x4.TRS(new Vector3(1, 2, 3), Quaternion.identity, new Vector3(2, 2, 2));
+		var matrizLeida = Matrix4x4.identity;
+		matrizLeida.FromXML(matriz.ToXML().ToString());
+		Assert.Equal(matriz, matrizLeida);
 	}
 
 	// six-variables-memory: the scene's variables (made by the 2D canvas's start) saved and loaded back.
