@@ -670,6 +670,10 @@ public static class Scenes
 			EngineHost.Prefab("FinishGamePuntosController"), EngineHost.Prefab("FinishGameTimeOrPuntosController") });
 		EngineHost.SetField("MiniGameOptionsController.MinijuegosCanvas", new object[] { CanvasMinijuego("MinijuegoCanvasinGameBase", TipoMinijuego.Nodefinido),
 			CanvasMinijuego("CanvasPaintBall", TipoMinijuego.PaintBall) });
+		// the 3D-animation clip row's key editors, inactive, found by kind: AnimClip_Controller.Init (001:117, 135)
+		// DameItemsKeys(PropiedadAudio) (the audio key's volume), DameItemsKeys(HumoLibre) (the smoke key's instances)
+		EngineHost.SetField("AnimClip_Controller.ItemsKeys", new object[] { EngineHost.Prefab("!PropiedadAudio_KeyController"),
+			EngineHost.Prefab("!Humo_KeyController").With("TipoKey", TipoKeyAnimationClipPTW.HumoLibre) });
 		// the metaverse's minigames, inspector entries (MetaversoController.Minijuegos; MiniJuegosController.Init 003:59 shows the
 		// first, MiniGameOptionsController.CargarComboMinijuegos 003:158 lists them by name): the base minigame with the end rules
 		// whose panels the end-rule editor holds above (CargarComboFinishGame 003:97 lists FinishGameTypes, the first the data's)
