@@ -22,8 +22,11 @@ public class Part001aTests
 	{
 		var editor = EscenaNueva();
 		string nombre = "Avion" + System.Guid.NewGuid().ToString("N").Substring(0, 6);
-		string Clip(string n) => "<AnimClip><N>" + n + "</N><D></D><TA>0</TA><KeysAnim></KeysAnim><V>1</V><S>0</S><On>0</On><Off>0</Off><Rescalar>1</Rescalar></AnimClip>";
-		string clips = "<Animaciones><AnimGroup><NG>Motor</NG><Anims3DItems><Anim3DItem><N>Helice</N><D></D>" + Clip("Girar") + Clip("Parar")
+		string Clip(string n, string keys = "") => "<AnimClip><N>" + n + "</N><D></D><TA>0</TA><KeysAnim>" + keys + "</KeysAnim><V>1</V><S>0</S><On>0</On><Off>0</Off><Rescalar>1</Rescalar></AnimClip>";
+		// "Girar" switches the object on and plays its sound: an enable key, then an audio key
+		string keys = "<KeyAnim><P></P><T>UnityEngine.Behaviour</T><Pn>m_Enabled</Pn><V>1</V><TipoKEY>0</TipoKEY></KeyAnim>"
+			+ "<KeyAnim><P></P><T>UnityEngine.AudioSource</T><Pn>m_Volume</Pn><V>1</V><TipoKEY>1</TipoKEY></KeyAnim>";
+		string clips = "<Animaciones><AnimGroup><NG>Motor</NG><Anims3DItems><Anim3DItem><N>Helice</N><D></D>" + Clip("Girar", keys) + Clip("Parar")
 			+ "</Anim3DItem></Anims3DItems></AnimGroup></Animaciones>";
 		var objeto = Game.DeLaTienda(editor, nombre, TipoGameObject.Asset3DAnimationPTW, Game.Bundle + "[" + nombre + "]\nAnimacionesAnim3d_Controller+MeshFilter+MeshRenderer\n"
 			+ "[@ID@_Animaciones.xml]\n" + clips + "\n");
@@ -43,6 +46,8 @@ public class Part001aTests
 		var sel = Assert.Single(sub.AnimationClipsSeleccionados.Seleccionados);
 		Assert.Equal(("Motor", "Helice", "Girar"), (sel.Animgroup, sel.Anim3dItem, sel.AnimClip));
 		Assert.True(sel.AnimationClipMIMENIX.Seleccionado && sel.AnimationClipMIMENIX.On);
+		// the clip's one key editor, the audio one, edits its audio key
+		Assert.Equal(TipoKeyAnimationClipPTW.PropiedadAudio, Assert.Single(girar.KeysController).KeyAnim.TipoKey);
 		// the group's caption button: collapsed to its caption
 		grupo.Maximizado_Click();
 		Assert.False(grupo.isMaximizado);
@@ -112,6 +117,14 @@ public class Part001aTests
 		radio.value = 0.5f;
 		Assert.Equal(0.5f, SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_AAA_SuperComputer>().Radius);
 		Assert.Contains("<n>Radius</n><T>5</T><i>1</i><v>0.5</v>", fila.Filtro.PropiedadesXML);
+		// two keyframes of the filter's properties, its border colour black then white: a quarter of the way the colour is a
+		// quarter of the way from the first to the second
+		form.Reflect.SetValue("_BorderColor", Color.black);
+		var desde = form.Reflect.Clone(false);
+		form.Reflect.SetValue("_BorderColor", Color.white);
+		var hasta = form.Reflect.Clone(false);
+		form.Reflect.Interpolate(desde, hasta, 0.25f, EaseType.linear, true);
+		Assert.Equal(0.25f, SIX2D.FiltrosCamaraPTW.GetComponent<CameraFilterPack_AAA_SuperComputer>()._BorderColor.r, 3);
 		CerrarPagina(editor);
 	}
 
