@@ -42,16 +42,20 @@ public class MPTW_Decode : MonoBehaviour
     public void AplicarParcheAlFotogramaAnterior()
     {
         AplicandoParche = true;
-        BinaryPatchUtility bs = new BinaryPatchUtility(ParcheAplicadoOK, ParcheAplicadoERROR);
+        // The frame state and the streams are handed to this patch's callback, since the chunk path
+        // nulls or replaces FrameParchearActual, and another patch replaces input and output, before
+        // the background patch finishes.
+        FrameParcheadorPTW frame = FrameParchearActual;
         // The keyframe bytes are the patch source; the result replaces them in ParcheAplicadoOK,
         // so later patches build on the patched image.
-        input = new MemoryStream(FrameParchearActual.FotogramaBase.Data, true);
-        output = new MemoryStream();
+        MemoryStream entrada = input = new MemoryStream(frame.FotogramaBase.Data, true);
+        MemoryStream salida = output = new MemoryStream();
         try
         {
-            var ParcheActual = FrameParchearActual.ParcheActual.Data;
-            // The patch is applied on a background coroutine; input and output are fields, so
-            // starting another patch before this one finishes replaces them.
+            var ParcheActual = frame.ParcheActual.Data;
+            FramebyChunksPTW parche = frame.ParcheActual;
+            BinaryPatchUtility bs = new BinaryPatchUtility(() => ParcheAplicadoOK(frame, parche, entrada, salida), ParcheAplicadoERROR);
+            // The patch is applied on a background coroutine.
             this.StartCoroutineAsync(bs.Apply(input, () => new MemoryStream(ParcheActual, true), output));
         }
         catch (Exception e)
@@ -66,7 +70,7 @@ public class MPTW_Decode : MonoBehaviour
         AplicandoParche = false;
     }
 
-    private void ParcheAplicadoOK()
+    private void ParcheAplicadoOK(FrameParcheadorPTW frame, FramebyChunksPTW parche, MemoryStream input, MemoryStream output)
     {
         AplicandoParche = false;
         
@@ -74,14 +78,14 @@ public class MPTW_Decode : MonoBehaviour
         {
             if (SizeParche != null && SizeParche.IsActive())
             {
-                SizeParche.text = "F:"+FrameParchearActual.ParcheActual.FrameID.ToString()+" :: " + FrameParchearActual.ParcheActual.Data.Length.ToStringSizeMemory() + " FP";
+                SizeParche.text = "F:"+parche.FrameID.ToString()+" :: " + parche.Data.Length.ToStringSizeMemory() + " FP";
             }
             // With no patch held, the base bytes are kept unchanged and re-decoded.
-            if (!FrameParchearActual.CargandoFrameBase)
+            if (!frame.CargandoFrameBase)
             {
-                FrameParchearActual.FotogramaBase.Data = output.ToArray();
+                frame.FotogramaBase.Data = output.ToArray();
             }
-            ProcesarImagenJPG(FrameParchearActual.FotogramaBase.Data);                
+            ProcesarImagenJPG(frame.FotogramaBase.Data);                
     
             output?.Dispose(); 
             input?.Dispose(); 
