@@ -569,6 +569,20 @@ public class S001bTests
 		Assert.True(EngineHost.RunUntil(() => decoder.ReceivedTexture2D != null && decoder.ReceivedTexture2D.width == 40, 120));
 		Assert.Equal(20, decoder.ReceivedTexture2D.height);
 		Assert.True(decoder.ReceivedTexture2D.GetPixel(20, 10).r > 0.8f);
+		// the rest of that frame, a patch to a blue picture, then a patch chunk of the next buffer: the patched
+		// picture is shown
+		for (int i = 0; i < pixeles.Length; i++) pixeles[i] = Color.blue;
+		pantalla.SetPixels(pixeles);
+		byte[] azul = pantalla.EncodeToJPG(90);
+		byte[] parche = null;
+		var crear = new BsDiff.ParchearBytes(p => parche = p, null).Create(jpg, azul);
+		while (crear.MoveNext()) { }
+		recibidos.Clear();
+		foreach (var d in MPTWChuncks.CrearChuncks((byte)decoder._meta_label, 1, 2, true, 256, jpg).Skip(1)) recibidos.Add(new MensajeSIXRecibido(new Screenbytes_MSG(d), 8));
+		foreach (var d in MPTWChuncks.CrearChuncks((byte)decoder._meta_label, 1, 3, false, 256, parche)) recibidos.Add(new MensajeSIXRecibido(new Screenbytes_MSG(d), 8));
+		recibidos.Add(new MensajeSIXRecibido(new Screenbytes_MSG(MPTWChuncks.CrearChuncks((byte)decoder._meta_label, 2, 4, false, 256, parche)[0]), 8));
+		metaverso.GestionarMensajesMetaverso.NetworkController_MensajesSIXRecibidosEvent(recibidos);
+		Assert.True(EngineHost.RunUntil(() => decoder.ReceivedTexture2D.GetPixel(20, 10).b > 0.8f, 120));
 	}
 
 	// metaverse-session: starting the metaverse (what the login does) makes its network manager once, with
