@@ -249,7 +249,8 @@ public class PTWTweenAnimation : MonoBehaviour
             {
 
                 // Decrementing only when positive keeps -1 meaning infinite. For example, Times 1
-                // becomes 0 and no new cycle starts; on the next call Fin takes the stop branch.
+                // becomes 0 and no new cycle starts; Fin is called again at once and takes the stop
+                // branch.
                 if (Times > 0)
                 {
                     Times--;
@@ -261,6 +262,10 @@ public class PTWTweenAnimation : MonoBehaviour
                 if (Times != 0 || Times == -1)
                 {
                     Inicializar(0, 1, false);
+                }
+                else
+                {
+                    Fin();
                 }
 
             }
