@@ -749,7 +749,7 @@ public class PTW_XML
 					if (QuitarResultadodelXML)
 					{
 					    string tNuevoXML = XMLToString;
-					    tNuevoXML = tNuevoXML.Replace(salida, "");
+					    tNuevoXML = tNuevoXML.Remove(pos, PoscionFinal - pos);
 					    XML = new StringBuilder(tNuevoXML);
 					}
 					return salida;
