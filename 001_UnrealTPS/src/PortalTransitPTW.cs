@@ -55,8 +55,8 @@ public class PortalTransitPTW : PortalTransition
         }
     }
     /// <summary>
-    /// Reopens the effect on every physics step while a transient stays inside, and keeps the exit
-    /// collider enabled.
+    /// Opens the effect, if it is not already open, while a transient stays inside, and keeps the
+    /// exit collider enabled.
     /// </summary>
     public void OnTriggerStay(Collider other)
     {
@@ -127,7 +127,6 @@ public class PortalTransitPTW : PortalTransition
     public void AbrirPortales(bool obligar)
     {
 
-        PortalesAbiertos = false;
         if ((!PortalesAbiertos || obligar) && ViewPortalEffect && PortalAnimationDesde != null)
         {
             PortalesAbiertos = true;
