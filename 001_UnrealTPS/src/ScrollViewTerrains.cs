@@ -38,13 +38,12 @@ public class ScrollViewTerrains : MonoBehaviour
             TMP.ClickPricipal += TMP_ClickPricipal;
             TMP.SeleccionadaTierraSwap += SeleccionadaTierraSwap;
             TMP.ClickOpcionesEvent += TMP_ClickOpcionesEvent;
-            // The main terrain toggle is set before this button is added, so SetTierraPrincipal's
-            // bounds check skips it when the index equals the current count.
+            // The button is added first, so SetTierraPrincipal's bounds check finds it.
+            Botones.Add(TMP);
             if(i== EnviromentPTW.EnviromentPTW_Controller.TierraPricipal)
             {
                 SetTierraPrincipal(i);
             }
-            Botones.Add(TMP);
         }
         // CancelEvent keeps the initial toggle change from calling into the controller before it
         // is assigned.
