@@ -29,17 +29,22 @@ public class ScrollViewTerrains : MonoBehaviour
         // One button per land type; button i carries ID i, matching the landTypes index.
         for (int i = 0, max = VoxelandController.voxeland.landTypes.array.Length; i < max; i++)
         {
-            GameObject go = Instantiate(BotonItem.gameObject, Content.transform);
-            var TMP = go.GetComponentInChildren<BotonImagen>(true);
-            go.gameObject.SetActive(true);
+            // Buttons made by an earlier call (Init runs each time the editor is shown) are kept, so
+            // none is made twice.
+            if (i >= Botones.Count)
+            {
+                GameObject go = Instantiate(BotonItem.gameObject, Content.transform);
+                var TMP = go.GetComponentInChildren<BotonImagen>(true);
+                go.gameObject.SetActive(true);
             
-            TMP.Init(EnviromentPTW.DameTexturaEnviromentIcon(i), VoxelandController.voxeland.landTypes.array[i].name, i);
-            TMP.ClickEvent += TMP_ClickEvent;
-            TMP.ClickPricipal += TMP_ClickPricipal;
-            TMP.SeleccionadaTierraSwap += SeleccionadaTierraSwap;
-            TMP.ClickOpcionesEvent += TMP_ClickOpcionesEvent;
-            // The button is added first, so SetTierraPrincipal's bounds check finds it.
-            Botones.Add(TMP);
+                TMP.Init(EnviromentPTW.DameTexturaEnviromentIcon(i), VoxelandController.voxeland.landTypes.array[i].name, i);
+                TMP.ClickEvent += TMP_ClickEvent;
+                TMP.ClickPricipal += TMP_ClickPricipal;
+                TMP.SeleccionadaTierraSwap += SeleccionadaTierraSwap;
+                TMP.ClickOpcionesEvent += TMP_ClickOpcionesEvent;
+                // The button is added first, so SetTierraPrincipal's bounds check finds it.
+                Botones.Add(TMP);
+            }
             if(i== EnviromentPTW.EnviromentPTW_Controller.TierraPricipal)
             {
                 SetTierraPrincipal(i);
