@@ -122,6 +122,10 @@ public class S001bTests
 		Assert.Equal(1.5f, r.Nodo("F").ToFloat());
 		Assert.Equal("texto con <etiquetas> y acentos: áé", r.Nodo("T--T"));
 		Assert.Equal("def", r.Nodo("NoEsta", "", "def"));
+		// A node read and taken out of the text (as an asset's children are) leaves the other nodes whole.
+		var q = new PTW_XML("<E>1</E><N>10</N>");
+		Assert.Equal("1", q.Nodo("E", "", "", true, false, true));
+		Assert.Equal("10", q.Nodo("N"));
 	}
 
 	// rotation-math: the SQUAD spline passes through its key rotations and stays unit length between them.
@@ -409,6 +413,15 @@ public class S001bTests
 		EngineHost.Run(40);
 		Assert.Equal(10f, puerta.transform.localPosition.x, 2);
 		Assert.True(fin);
+		// A count of one cycle (a single shot's) ends after that cycle: it stops and tells its listeners.
+		var una = new GameObject("una").AddComponent<PTWTweenAnimation>();
+		una.Times = 1;
+		bool finUna = false;
+		una.FinLeanTweenEvent += () => finUna = true;
+		una.Reinit();
+		EngineHost.Run(70);
+		Assert.True(finUna);
+		Assert.False(una.enabled);
 	}
 
 	// texture-and-misc-extensions: a mesh cloned keeps its vertices and triangles and is a new mesh.
