@@ -103,6 +103,43 @@ public class EnvironmentTests
 		finally { Salir(editor); }
 	}
 
+	// terrain-palettes-and-options: the land palette opens with the environment's main land, read from a saved environment
+	// (here "Rock"), marked as the main one.
+	[Fact]
+	public void TerrainPalettes_MarkTheMainLand()
+	{
+		Game.LogIn();
+		var experiencia = Game.NewExperience();
+		var entorno = EnviromentPTW.EnviromentPTW_Controller;
+		entorno.FromXML(entorno.ToXML().ToString().Replace("<TierraPrincipal>0</TierraPrincipal>", "<TierraPrincipal>1</TierraPrincipal>"));
+		Assert.Equal(1, entorno.TierraPricipal);
+		experiencia.MakeEnviroment_Click();
+		var editor = helperPTW.CintaMain_MeshEditor.CanvasEnviromentPTW;
+		try
+		{
+			Assert.True(Game.Until(() => editor.ScrollViewTerrains.Content.transform.childCount > 0, 10));
+			Assert.True(Boton(editor.ScrollViewTerrains, "Rock").Principal.isOn);
+		}
+		finally { Salir(editor); }
+	}
+
+	// terrain-palettes-and-options: the terrain editor left and opened again shows its land palette with one button per land
+	// type, as the first time.
+	[Fact]
+	public void TerrainPalettes_ReopenedShowOneButtonPerLand()
+	{
+		var editor = EditorDeTerreno();
+		int botones = editor.ScrollViewTerrains.Content.transform.childCount;
+		Salir(editor);
+		helperPTW.CintaMain_MeshEditor.MakeEnviroment_Click();
+		try
+		{
+			EngineHost.Run(60);
+			Assert.Equal(botones, editor.ScrollViewTerrains.Content.transform.childCount);
+		}
+		finally { Salir(editor); }
+	}
+
 	// water-property-panels: a new lake (the editor's "square water"), its Water properties shown (as its property button
 	// does): the sea panel shows the lake's settings; the bump rotation slider moved, the wave rotation follows it and
 	// both reach the lake's water material.
