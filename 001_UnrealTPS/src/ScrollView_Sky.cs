@@ -463,8 +463,7 @@ public class ScrollView_Sky : MonoBehaviour
 
     private void PanelAuraMoon_Modificado()
     {
-        // Writes into SunAuraPTW, the same target the sun panel writes to.
-        PanelAuraMoon.ToData(EnviromentPTW.Cielo.SunMoon.SunAuraPTW, LightType.Directional);
+        PanelAuraMoon.ToData(EnviromentPTW.Cielo.SunMoon.MoonAuraPTW, LightType.Directional);
         ToCielo();
     }
 
