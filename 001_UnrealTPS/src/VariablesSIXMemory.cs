@@ -58,9 +58,7 @@ public static class VariablesSIXMemory
     }
 
     /// <summary>
-    /// Clears everything, loads the variables, then waits for the data sources. The last call
-    /// parses VariablesSIX again and adds the variables a second time. They are new objects, so the
-    /// Contains check does not stop them.
+    /// Clears everything, loads the variables, then waits for the data sources.
     /// </summary>
     public static IEnumerator<float> FromXML(string xml)
     {
@@ -68,8 +66,6 @@ public static class VariablesSIXMemory
         PTW_XML XML = new PTW_XML(xml);
         VariableMemoryState.FromXML_Variables(XML.Nodo("VariablesSIX", "", "0", true, false, false));
         yield return Timing.WaitUntilDone(Timing.RunCoroutine(VariableMemoryState.FromXML_DataSources(XML.Nodo("DataSources", "", "0", true, false, false))));
-
-        VariableMemoryState.FromXML(xml);
     }
 
     public static VariableBaseMIMENIX CrearVariableSinAdd(TipoVariableSIX tipo)
