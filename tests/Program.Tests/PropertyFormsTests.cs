@@ -157,6 +157,24 @@ public class PropertyFormsTests
 		Assert.IsType<TormentasPropiedadesController>(Boton(TipoPropiedadObjeto.Tormentas));
 	}
 
+	// The sky form opened with the sun button: a value changed on the moon's aura panel goes to the moon's aura and
+	// stays on the moon's light
+	[Fact]
+	public void SunButton_MoonAuraPanelEditsTheMoon()
+	{
+		Game.LogIn();
+		Game.NewExperience();
+		Game.Find<PanelTipoSelectorController>().Luz_Click();
+		EngineHost.Run(2);
+		var sky = Assert.IsType<SkyPropiedadesController>(Game.Find<FormularioPropiedadesController>().FormularioActivo).Sky;
+		var sunMoon = EnviromentPTW.Cielo.SunMoon;
+		sky.PanelAuraMoon.Scattering.value = 0.2f;
+		sky.PanelAuraMoon.ToData();
+		EngineHost.Run(2);
+		Assert.Equal(0.2f, sunMoon.MoonAuraPTW.overridingScattering, 3);
+		Assert.Equal(0.2f, sunMoon.MoonAuraLight.overridingScattering, 3);
+	}
+
 	// A store light, put in the scene with a click, its row chosen: its light button opens the light form, showing the light's range
 	[Fact]
 	public void Light_RowOpensTheLightForm()
