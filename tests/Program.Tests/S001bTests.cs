@@ -198,9 +198,11 @@ public class S001bTests
 		Assert.NotNull(VariablesSIXMemory.VariableMemoryState);
 		var vidas = VariablesSIXMemory.CrearVariable("vidas", TipoVariableSIX.Number, 3f);
 		var nombre = VariablesSIXMemory.CrearVariable("nombre", TipoVariableSIX.String, "Ana");
+		int cuantas = VariablesSIXMemory.VariableMemoryState.Variables.Count;
 		string xml = VariablesSIXMemory.ToXML().ToString();
 		MovementEffects.Timing.RunCoroutine(VariablesSIXMemory.FromXML(xml));
 		EngineHost.Run(5);
+		Assert.Equal(cuantas, VariablesSIXMemory.VariableMemoryState.Variables.Count);
 		Assert.Equal(3f, System.Convert.ToSingle(VariablesSIXMemory.DameVariable(vidas.IDvar).value));
 		Assert.Equal("Ana", VariablesSIXMemory.DameVariable(nombre.IDvar).value);
 		Assert.Equal("vidas", VariablesSIXMemory.DameVariable(vidas.IDvar).Name);
