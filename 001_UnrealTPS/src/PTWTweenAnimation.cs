@@ -230,7 +230,7 @@ public class PTWTweenAnimation : MonoBehaviour
                 if (ping)
                 {
 
-                    Inicializar(0, 1, true);
+                    Inicializar(1, 0, true);
                 }
                 else
                 {
@@ -240,7 +240,7 @@ public class PTWTweenAnimation : MonoBehaviour
                     {
                         FinCicloLeanTweenEvent();
                     }
-                    Inicializar(1, 0, true);
+                    Inicializar(0, 1, true);
                 }
 
                 ping = !ping;
