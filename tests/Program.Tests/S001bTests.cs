@@ -424,6 +424,14 @@ public class S001bTests
 		EngineHost.Run(70);
 		Assert.True(finUna);
 		Assert.False(una.enabled);
+		// A ping-pong tween, past its way out, comes back from To (three quarters out, a quarter into the return).
+		var vaiven = new GameObject("vaiven").AddComponent<PTWTweenAnimation>();
+		vaiven.PingPong = true;
+		vaiven.Position = true;
+		vaiven.To_Position = new Vector3(10, 0, 0);
+		vaiven.Reinit();
+		EngineHost.Run(75);
+		Assert.InRange(vaiven.transform.localPosition.x, 6f, 9f);
 	}
 
 	// texture-and-misc-extensions: a mesh cloned keeps its vertices and triangles and is a new mesh.
