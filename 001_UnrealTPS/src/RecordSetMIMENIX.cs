@@ -286,7 +286,11 @@ public class RecordSetPTW
 
     public void RemoveRecord(RecordPTW Record)
     {
-        Records.Remove(Record);
+        int TheIndex = Records.IndexOf(Record);
+        if (Records.Remove(Record) && Cursor >= TheIndex)
+        {
+            Cursor--;
+        }
     }
 
     public void Ocultar(RecordPTW Record)
