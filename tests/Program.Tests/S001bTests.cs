@@ -105,6 +105,10 @@ public class S001bTests
 		Assert.Equal("Puntos", copia.Name);
 		Assert.Equal(2, copia.RecordSetPTW.Count);
 		Assert.Equal("Bea", copia.RecordSetPTW.Records[1].GetValue(0).ToString());
+		// A filter that takes out a record before the cursor leaves the cursor on its record.
+		set.SetCursorAtRecord(b);
+		ds.Filtrar("Nombre", "Bea", DataSourceFilter.Igual);
+		Assert.Same(b, set.Records[set.Cursor]);
 	}
 
 	// ptw-xml-format: nodes of several value types written and read back by name, compressed "--T" text too.
