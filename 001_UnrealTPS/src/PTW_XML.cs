@@ -66,7 +66,7 @@ public class PTW_XML
 
     public PTW_XML(StringBuilder XML1)
     {
-        this.XML = XML1;
+        this.XML = XML1 ?? new StringBuilder();
         DecimalSep = System.Globalization.CultureInfo.CurrentUICulture.NumberFormat.NumberDecimalSeparator;
 
         if (XML1 == null)
