@@ -12,7 +12,7 @@ public class RoadGroundMaterialColliderPTW : MonoBehaviour
     public event UpdateMaterialConPropiedadesFisicasTramo UpdateMaterialGroud;
 
     public List<MeshCollider> Colliders = new List<MeshCollider>();
-    internal void UpdateFisicaMaterial(Collider Col, GroundMaterial m_impactedGroundMaterial)
+    internal void UpdateFisicaMaterial(Collider Col, ref GroundMaterial m_impactedGroundMaterial)
     {
         // The index in Colliders is the piece number; colliders not listed raise no event.
         var fi = Colliders.FindIndex(e => e==Col);
