@@ -281,6 +281,7 @@ public class PanelMaterialesController : MonoBehaviour, IEnhancedScrollerDelegat
         MaterialNew = new Material(MaterialesyShaders.Standard);
        
         MaterialNew.name = "New Material";
+        MaterialNuevo = new MaterialesMeshPTW(MaterialNew, GrupoMaterial.User);
         EditarMaterial(MaterialNuevo);
 
     }
