@@ -38,8 +38,14 @@ public class PbObject_Propiedad : PropiedadObjetoPTW
     {
         var P = new PTW_XML();
         P.XML=base.ToXML();
-        // Only the type is serialized here; the target, link and flags are not written.
+        // The type, target, link and flags, under the tags pb_ObjectController uses for them.
         P.CrearNodo("T", (int)Tipo);
+        P.CrearNodo("IDAG", IDAssetGoto);
+        P.CrearNodo("SL", ShareLink);
+        P.CrearNodo("SV", SiempreVisible);
+        P.CrearNodo("IyV", IDAyVuelta);
+        P.CrearNodo("VPE", ViewPortalEffect);
+        P.CrearNodo("VoD", VerOtroLado);
         return P.CrearNodo_sinGuardar("pbobj",P.XML);
     }
 
@@ -49,6 +55,12 @@ public class PbObject_Propiedad : PropiedadObjetoPTW
         P.XML = Nodo;
         base.FromXML(Nodo);
         Tipo = (TipoPbObject)P.Nodo("T").ToINT();
+        IDAssetGoto = P.Nodo("IDAG", "", "-1").ToLong();
+        ShareLink = P.Nodo("SL", "", "");
+        SiempreVisible = P.Nodo("SV", "", "1").toBool();
+        IDAyVuelta = P.Nodo("IyV", "", "1").toBool();
+        ViewPortalEffect = P.Nodo("VPE", "", "1").toBool();
+        VerOtroLado = P.Nodo("VoD", "", "1").toBool();
     }
 
     /// <summary>
