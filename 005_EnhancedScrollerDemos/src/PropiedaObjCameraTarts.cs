@@ -542,7 +542,7 @@ public class CMotionBlur : PropiedadObjetoPTW
     public void ToCamera(CMotionBlur mB, UnityEngine.Camera Camara, UnityEngine.Rendering.PostProcessing.PostProcessVolume PostEffect)
     {
     }
-    public void CopyTo(ref CZoom Destino)
+    public void CopyTo(ref CMotionBlur Destino)
     {
         // The destination's PorcentajeSegmento is restored after FromXML, just as in CZoom.CopyTo.
         float Porcentaje = Destino.PorcentajeSegmento;
