@@ -46,14 +46,13 @@ public class ComposerSettingsData
     }
 
     /// <summary>
-    /// Reads a "CSD" block produced by ToXML. Both damping values are set to zero here rather than
-    /// read from "HD" and "VD", so they do not round-trip. A saved 10 comes back as 0.
+    /// Reads a "CSD" block produced by ToXML, every field under the tag ToXML wrote it with.
     /// </summary>
     public void FromXML(string xml)
     {
         PTW_XML XML = new PTW_XML(xml);
-        m_HorizontalDamping = 0;
-        m_VerticalDamping = 0;
+        m_HorizontalDamping = XML.Nodo("HD").ToFloat();
+        m_VerticalDamping = XML.Nodo("VD").ToFloat();
         m_ScreenX = XML.Nodo("SX").ToFloat();
         m_ScreenY = XML.Nodo("SY").ToFloat();
         m_DeadZoneWidth = XML.Nodo("DZW").ToFloat();
@@ -124,7 +123,7 @@ public class ComposerSettingsData
 
     /// <summary>
     /// These defaults apply only to instances that are not loaded from XML or from a composer.
-    /// FromXML replaces them all, including the damping values, which it sets to zero.
+    /// FromXML replaces them all.
     /// </summary>
     public float m_HorizontalDamping = 10f;
 
