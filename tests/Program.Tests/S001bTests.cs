@@ -937,6 +937,10 @@ public class S001bTests
 		Assert.False(panel.gameObject.activeSelf);
 		Assert.True(descargado);
 		Assert.Null(panel.Material);
+		// the add-material button opens the panel on a new material
+		lista.AddMaterial_Click();
+		Assert.True(panel.gameObject.activeInHierarchy);
+		Assert.Equal("New Material", panel.Name.text);
 	}
 
 	// smooth-scroll-pager: two wheel notches over the scene's smooth scroll view move its content down step by step over
