@@ -288,17 +288,23 @@ public class S005cTests
 		Assert.Equal(.5f, b.PorcentajeSegmento, 4);
 	}
 
-	// mesh-object-types: the mesh-object subkey keeps its type (the portal target starts at -1)
+	// mesh-object-types: the mesh-object subkey keeps its type, portal target, share link and flags (the target starts at -1)
 	[Fact]
 	public void PbObjectPropiedad_RoundTripsThroughXML()
 	{
 		Game.Start(3);
-		var a = new PbObject_Propiedad(null) { Tipo = TipoPbObject.PortalObject, PorcentajeSegmento = .3f };
+		var a = new PbObject_Propiedad(null) { Tipo = TipoPbObject.PortalObject, PorcentajeSegmento = .3f, IDAssetGoto = 7, ShareLink = "six7", IDAyVuelta = false, VerOtroLado = false };
 		var b = new PbObject_Propiedad(null);
 		Assert.Equal(-1, b.IDAssetGoto);
 		b.FromXML(a.ToXML());
 		Assert.Equal(TipoPbObject.PortalObject, b.Tipo);
 		Assert.Equal(.3f, b.PorcentajeSegmento, 4);
+		// its target, share link and flags too
+		Assert.Equal(7, b.IDAssetGoto);
+		Assert.Equal("six7", b.ShareLink);
+		Assert.False(b.IDAyVuelta);
+		Assert.False(b.VerOtroLado);
+		Assert.True(b.SiempreVisible);
 	}
 
 	// folder-types
