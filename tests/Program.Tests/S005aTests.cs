@@ -115,6 +115,19 @@ public class S005aTests
 		Assert.True(material.AddEffect);
 	}
 
+	// misc-object-keyframes: a motion blur key copied onto another motion blur key gives it its settings.
+	[Fact]
+	public void MotionBlurKeyCopyTo()
+	{
+		Editor();
+		var clave = new CMotionBlur { ShutterAngle = 90, SampleCount = 4 };
+		var destino = new CMotionBlur { PorcentajeSegmento = 0.5f };
+		clave.CopyTo(ref destino);
+		Assert.Equal(90f, destino.ShutterAngle);
+		Assert.Equal(4, destino.SampleCount);
+		Assert.Equal(0.5f, destino.PorcentajeSegmento);
+	}
+
 	// misc-object-keyframes: a zone key between two keys is placed at its fraction of the segment.
 	[Fact]
 	public void ZoneKeyInterpolates()
@@ -975,6 +988,7 @@ public class S005aTests
 		var leida = new CineMachinePropiedadPTW(camara.PathActivo, camara.VirtualCamara);
 		leida.FromXML(key.ToXML());
 		Assert.Equal(0.5f, leida.Damping.x, 3);
+		Assert.Equal(0.5f, leida.ComposerSettingsData.m_HorizontalDamping, 3);
 	}
 
 	// basix-script-panel-and-harness: a box drawn with the cube button and its row clicked, the properties panel shows its
