@@ -406,7 +406,7 @@ public class EditTrakerPTWController : MonoBehaviour
     {
         if (!CargandoTracks)
         {
-            var tiempo = Cursor.value * _TiempoTimeLineSIX; 
+            var tiempo = Cursor.value * _TiempoTimeLine; 
         Play(tiempo); 
         }
     }
