@@ -1203,6 +1203,14 @@ public class S005cTests
 		Assert.Equal(3f, fila.Track.Final, 2);
 		Assert.Contains(fila.Track, helperPTW.SixActivo.SixMontajeActivo.Tracks);
 		Assert.True(Esperar(() => fila.rawimage != null && fila.rawimage.Length > 0 && fila.rawimage.All(r => r != null && r.texture != null)));
+		// zoomed out to twice the Six's span, the time cursor dragged to 4% of its range plays the mix from 4% of the span
+		// shown (60 s), 2.4 s, not from 4% of the unzoomed span
+		Assert.True(Esperar(() => !ed.CargandoTracks));
+		ed.Zoom.value = 0.5f;
+		ed.Zoom_Drag();
+		ed.Cursor.value = 0.04f;
+		ed.Cursor_Drag();
+		Assert.Equal(2.4f, fila.AudioSource.time, 2);
 	}
 
 	// scene-save-dialog: after File > New, File > Save opens the save dialog filled from the scene's item; with a name and
