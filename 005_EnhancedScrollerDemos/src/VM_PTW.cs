@@ -744,6 +744,8 @@ public class VM_PTWlite
             UserData.RegisterType<VM_PTWlite>(InteropAccessMode.Default, null);
 
             script = new Script();
+            funcion = null;
+            _corrutina = null;
         script.Globals["this"] = this;
             script.Globals["aritmetica"] = 0;
     }
@@ -755,8 +757,8 @@ public class VM_PTWlite
         if (Estado == EstadoEjecucion.Ejecutando) { return; }
         ErrorLUA = global::ErrorLUA.NoError;
 
-        // The script is rebuilt on every run unless FastScript is set; note that funcion and the
-        // coroutine are only reset when Dispose is called, not by Init.
+        // The script is rebuilt on every run unless FastScript is set; Init also drops funcion and
+        // the coroutine of the old script, so the rebuilt one compiles and runs the code again.
         if (script == null || !LUAPTW_Interprete.FastScript)
         {
             Init(codigo);
