@@ -341,6 +341,22 @@ public class S005cTests
 		Assert.Equal("6", e.Resultado);
 	}
 
+	// arithmetic-in-text: with "fast script" off each run rebuilds the script; the second run still gives the result, not 0
+	[Fact]
+	public void ExpresionAritmetica_WithoutFastScript_EvaluatesEachRun()
+	{
+		Game.Start(3);
+		LUAPTW_Interprete.FastScript = false;
+		try
+		{
+			var e = new VM_ExpresionAritmetica { Expresion = "2*3" };
+			Assert.True(e.Ejecutar());
+			Assert.True(e.Ejecutar());
+			Assert.Equal("6", e.Resultado);
+		}
+		finally { LUAPTW_Interprete.FastScript = true; }
+	}
+
 	// path-bar-timeline: the bar's time text
 	[Fact]
 	public void PathBar_TimeText()
