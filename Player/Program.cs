@@ -148,6 +148,8 @@ public static class Scenes
 			// editor wakes after the curve editor, whose OnEnable saves the click-select setting its Hide restores, BezierEditorPTW
 			// :341, :350, from the editor's Main .MainYEventos:332)
 			"CintaMain_MeshEditor/EditTrakerPTWController",
+			// its zoom slider, with the start value its reset gives (SetField below)
+			"CintaMain_MeshEditor/EditTrakerPTWController/Zoom=UnityEngine.UI.Slider",
 			// Canvas2DController.Awake (001:401) Canvas2D = GetComponent<Canvas>() (SetEdit2D 001:646 uses it)
 			"Canvas2DSIX+Canvas",
 			// its OnEnable (005:66) makes its own tooltip panel the shared one (HelperCache.ToolTipBlack): a panel under a canvas
@@ -626,6 +628,10 @@ public static class Scenes
 		// the track editor's parent, the editor's object it sits under (path above): PlaySix (005:721) takes it out to the scene's
 		// root for the presentation, StopSix (:729) puts it back under Padre
 		EngineHost.SetField("EditTrakerPTWController.Padre", typeof(CintaMain_MeshEditor));
+		// the track editor's zoom slider starts unzoomed, the value ResetZoom_Click (005:305) gives it (1 / MultiplicadorZoom, 1 for
+		// the Six's 30 s): Zoom_Drag (:745) shows the Six's span over it, and Cursor_Drag (:409) plays the time under the cursor
+		EngineHost.SetField("EditTrakerPTWController.Zoom", typeof(UnityEngine.UI.Slider));
+		EngineHost.SetField("EditTrakerPTWController.Zoom.value", 1f);
 		// the word list's places: Padre its original parent, the Lua editor (path above), where SetOriginalParent (005:150) puts it
 		// back (LuaPTW_EditorController.ClearScript 005:296, as the visual script editor opens or closes); PanelCodigo the Lua
 		// editor's code panel (LuaPTW_EditorController.PanelCodigo 005:66), where PonerenPanelCodigo (:602) puts it as it pops up
