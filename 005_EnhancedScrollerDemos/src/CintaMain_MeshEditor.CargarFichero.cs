@@ -305,19 +305,18 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                         FicheroMeshPTW.ObjetosDesatados.Remove(desatado);
                         elemdesatado.Asset.IDAsset = Objetodesatado.IDAsset;
                         intentos++;
+                        // The index steps back only when the piece was created and taken out of the
+                        // list; a failed piece stays in the list, is skipped for the rest of this
+                        // pass and is retried on the next one.
+                        i--;
+                        nobjetosdesatados--;
                     }
-                    // The index steps back whenever a parent was found, even if creating the piece
-                    // failed; a failed piece stays in the list, is skipped for the rest of this
-                    // pass and is retried on the next one.
-                    i--;
-                    nobjetosdesatados--;
                 }
             }
         }
         while (FicheroMeshPTW.ObjetosDesatados.Count != 0 && intentos > -2);
-        // This compares the count left at the end of the last pass with the list size. A pass that
-        // skipped pieces, and then ran out of attempts, reports here.
-        if (nobjetosdesatados != FicheroMeshPTW.ObjetosDesatados.Count)
+        // Pieces still in the list once the attempts ran out were never created, and report here.
+        if (FicheroMeshPTW.ObjetosDesatados.Count != 0)
             Debug.LogError("Objetos desatados no creados!!!");
         List<AssetMesh> LAssetIDPadreCambiados = new List<AssetMesh>();
         nobjetosdesatados = LObjsPadresDiferentes.Count;
