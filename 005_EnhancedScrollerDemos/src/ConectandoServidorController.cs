@@ -29,8 +29,8 @@ public class ConectandoServidorController : MonoBehaviour
 	/// </summary>
 	public void ShowMsg(string Mensaje, string TextoBoton, GameObject AvisarA, string MensajeSend, bool ProgresoCircular)
     {
-		L53.gameObject.SetActive(false);
 		Show(Mensaje, "Aceptar", false);
+		L53.gameObject.SetActive(false);
 		if (TextoBoton!="")
 		{
 			Boton.GetComponentInChildren<Text>(true).text = TextoBoton;
