@@ -717,6 +717,34 @@ public class S005cTests
 		Assert.Equal(antes + 1, store.ElementosCarrito);
 	}
 
+	// store-purchase-currency: a cart the user can't pay for, bought: the message says so, with its button and without the
+	// waiting spinner
+	[Fact]
+	public void Cart_PurchaseWithoutFundsShowsTheMessageWithoutTheSpinner()
+	{
+		Game.LogIn();
+		long id;
+		lock (Game.Server.Lock)
+		{
+			id = Game.Server.Estado.Tienda.Keys.DefaultIfEmpty(0).Max() + 1;
+			Game.Server.Estado.Tienda[id] = new ProgramServerStub.ItemTienda { Id = id, Nombre = "Casa", PrecioDiamantes = 1000000 };
+		}
+		var sel = Game.Find<SeleccionarTipoMonedaController>();
+		sel.PonerTile(new TileAssetStore { Name = "Casa", idassetDB = id.ToString(), preciodiamantes = 1000000 });
+		sel.Diamantes_Click();
+		var carrito = Game.Find<CarritodelaCompraController>();
+		// the instructions banner stretches the folder panel (the scene's link, not in the description)
+		carrito.PanelInstruccionesCarpetaDescargas.PanelCarptetaDescargas = carrito.PanelCarpetasDescargas.gameObject.GetComponent<RectTransform>() ?? carrito.PanelCarpetasDescargas.gameObject.AddComponent<RectTransform>();
+		carrito.gameObject.SetActive(true); // the cart shown (its lines' prefab is not in the description)
+		carrito.Comprar_Click();
+		carrito.SeleccionadoDirectorio(new CarpetaDescargasItemData { ID = "1", Nombre = "Assets" });
+		carrito.PanelInstruccionesCarpetaDescargas.Aceptar_Click();
+		var cartel = carrito.CartelCargando;
+		Assert.True(Game.Until(() => cartel.Boton.gameObject.activeSelf, 10));
+		Assert.Equal("Saldo insuficiente para realizar la compra", cartel.Texto.text);
+		Assert.False(cartel.L53.activeSelf);
+	}
+
 	// scene-loading-screen: loading a scene from the Recientes window: the loading screen shows the scene's name,
 	// counts a view and fetches the scene's file and land file from the server into the cache
 	[Fact]
