@@ -324,10 +324,10 @@ public class CursorGeneralPanel : MonoBehaviour
         if (!Cargando)
         {
             Cargando = true;
-            // Hours and milliseconds are discarded, so a duration of an hour or more shows only
-            // the minute part.
+            // Hours are shown as minutes, so a duration of an hour or more keeps them; milliseconds
+            // are discarded.
             PathBarController.ToTime(helperPTW.SixActivo.Duracion, out int h, out int Minutos, out int Segundos, out int Milisegundo);
-            Minutes.text = Minutos.ToString("00");
+            Minutes.text = (h * 60 + Minutos).ToString("00");
             Seconds.text = Segundos.ToString("00");
             Minutes.interactable = (helperPTW.SixActivo.Timing != MeshMakerPTW.TimingSixType.Inmediato);
             Seconds.interactable = (helperPTW.SixActivo.Timing != MeshMakerPTW.TimingSixType.Inmediato);
