@@ -97,6 +97,27 @@ public class EditorTests
 		Assert.Same(editor.transform, pistas.transform.parent);
 	}
 
+	// six-timing: in Six mode a duration of 90 minutes typed in the timeline's fields stays 90 minutes when the Six's name is
+	// then changed
+	[Fact]
+	public void SixDuration_OverAnHourKeptWhenTheNameChanges()
+	{
+		EscenaNueva();
+		var modo = Game.Find<PanelTipoSelectorController>();
+		modo.EditSix.isOn = true;
+		modo.EditSix_Click();
+		Assert.True(Game.Until(() => !helperPTW.EntradoSaliendodeSIX, 10));
+		var cursor = Game.Find<CursorGeneralPanel>();
+		cursor.Minutes.text = "90";
+		cursor.Seconds.text = "00";
+		cursor.Time_Change();
+		Assert.Equal(5400f, helperPTW.SixActivo.Duracion);
+		cursor.Name.text = "Intro";
+		cursor.ToSix();
+		Assert.Equal(5400f, helperPTW.SixActivo.Duracion);
+		Assert.Equal("90", cursor.Minutes.text);
+	}
+
 	// A new experience with a second camera (the camera preview's "add camera"), in Six mode, its director's cut open and ready
 	// (the soundtrack editor loads the montage's tracks over frames, EditTrakerPTWController.CargarTracks).
 	static CintaMain_MeshEditor CorteDeDirector()
