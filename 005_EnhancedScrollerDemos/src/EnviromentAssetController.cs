@@ -166,6 +166,7 @@ public class EnviromentAssetController:ControllerAssets
     {
         dateyGPS.Date = EnviromentPTW.Cielo.SunMoon.Date ;
         dateyGPS.latitud = EnviromentPTW.Cielo.SunMoon.latitud ;
+        dateyGPS.longitud = EnviromentPTW.Cielo.SunMoon.longitud ;
         dateyGPS.TimeZone = EnviromentPTW.Cielo.SunMoon.TimeZone ;
         dateyGPS.isCustomTimezone = EnviromentPTW.Cielo.SunMoon.isCustomTimezone;
     }
