@@ -175,6 +175,27 @@ public class PropertyFormsTests
 		Assert.Equal(0.2f, sunMoon.MoonAuraLight.overridingScattering, 3);
 	}
 
+	// The sun button, then the date and place form: a longitude typed and calculated goes to the environment's key, and so
+	// does a second one typed over it
+	[Fact]
+	public void SunButton_DateFormKeepsTheLongitudeInTheKey()
+	{
+		Game.LogIn();
+		Game.NewExperience();
+		Game.Find<PanelTipoSelectorController>().Luz_Click();
+		EngineHost.Run(2);
+		var form = Assert.IsType<DateyGPSPropiedadesController>(Boton(TipoPropiedadObjeto.CDateyGPS)).TiempoYClimaController;
+		foreach (var longitud in new[] { "10", "20" })
+		{
+			form.Longitud.text = longitud;
+			form.ModificadaLatitud_Longitud();
+			form.Calcular_Click();
+		}
+		var key = (CDateyGPS)helperPTW.AssetEnviroment.PathActivo.DameSubKeyActiva(TipoPropiedadObjeto.CDateyGPS);
+		Assert.Equal(20, EnviromentPTW.Cielo.SunMoon.longitud, 3);
+		Assert.Equal(20, key.longitud, 3);
+	}
+
 	// A store light, put in the scene with a click, its row chosen: its light button opens the light form, showing the light's range
 	[Fact]
 	public void Light_RowOpensTheLightForm()
