@@ -188,6 +188,7 @@ public class EnviromentAssetController:ControllerAssets
     {
         subkey.AmbienOclussionVoxelland = EnviromentPTW.Voxeland.landTypes.ambientOcclusion ;
         subkey.AmbientSkyColorIntensity_InDoor =  EnviromentPTW.Cielo.AmbientSkyColorIntensity_InDoor ;
+        subkey.AmbientSkyColorIntensity_OutDoor =  EnviromentPTW.Cielo.AmbientSkyColorIntensity_OutDoor ;
     }
     /// <summary>
     /// The material is reapplied so the new ambient occlusion shows, and the sky intensity is
