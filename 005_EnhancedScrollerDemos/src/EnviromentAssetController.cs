@@ -69,6 +69,8 @@ public class EnviromentAssetController:ControllerAssets
         Cielo.AuraCameraData.EffectIntensity = EnviromentPTW.Cielo.AuraCameraData.EffectIntensity;
         Cielo.AuraCameraData.GlobalLigthStrength = EnviromentPTW.Cielo.AuraCameraData.GlobalLigthStrength;
         Cielo.AuraCameraData.UseGlobalLigth = EnviromentPTW.Cielo.AuraCameraData.UseGlobalLigth;
+        Cielo.AuraCameraData.GlobalLigthColor = EnviromentPTW.Cielo.AuraCameraData.GlobalLigthColor;
+        Cielo.AuraCameraData.Aura_Quality = EnviromentPTW.Cielo.AuraCameraData.Aura_Quality;
 
 		LensFlareProPTW lensFlareProPTW = EnviromentPTW.Cielo.SunMoon.LensFlareProPTW;
 		Cielo.LensFlareProPTW.enabled = lensFlareProPTW.enabled;
