@@ -98,6 +98,7 @@ public class EnviromentAssetController:ControllerAssets
         EnviromentPTW.Cielo.Exposure = Cielo.Exposure;
         EnviromentPTW.Cielo.ColorNubes = Cielo.CloudsColor;
         EnviromentPTW.Cielo.SkyTint = Cielo.TintColor;
+        EnviromentPTW.Cielo.NaturalSkyColor = Cielo.NaturalSkyColor;
         EnviromentPTW.Cielo.GroundColor = Cielo.GroundColor;
         EnviromentPTW.Cielo.FogData.lightColor = Cielo.FogData.lightColor;
         EnviromentPTW.Cielo.FogData.Density = Cielo.FogData.Density;
