@@ -67,6 +67,24 @@ public static class Scenes
 			"CasillaAssetController/Valoracion=ValoracionController/Estrellas 0=Image", "CasillaAssetController/Valoracion=ValoracionController/Estrellas 1=Image",
 			"CasillaAssetController/Valoracion=ValoracionController/Estrellas 2=Image", "CasillaAssetController/Valoracion=ValoracionController/Estrellas 3=Image",
 			"CasillaAssetController/Valoracion=ValoracionController/Estrellas 4=Image",
+			// the store's rating summary (ReviewsScrollViewController.PanelResumen, the scene's one, before the cart line's below) and
+			// its five star bars (SetField below): PanelResumenController.FromXML/FromTile/Clear (005 ReviewsScrollViewController:101-124) Estrellas[c].Init
+			"PanelResumenController/Estrellas 0=EstrellaBarraItemController", "PanelResumenController/Estrellas 1=EstrellaBarraItemController",
+			"PanelResumenController/Estrellas 2=EstrellaBarraItemController", "PanelResumenController/Estrellas 3=EstrellaBarraItemController",
+			"PanelResumenController/Estrellas 4=EstrellaBarraItemController",
+			// the cart's invoice line template (CarritodelaCompraController.LineaFactura, hidden by its Awake 005:47-49, pooled under
+			// its parent): PaginaClick (005:93, Show) DameObjetoLibre().GetComponent<LineaFacturaController>().Tile; the Tile setter
+			// (005:37-47) Panelresumen.Clear / FromTile, the line's own summary with its five bars (FromTile Estrellas[0..4])
+			"CarritodelaCompraController/LineaFactura=LineaFacturaController/Panelresumen=PanelResumenController/Estrellas 0=EstrellaBarraItemController",
+			"CarritodelaCompraController/LineaFactura=LineaFacturaController/Panelresumen=PanelResumenController/Estrellas 1=EstrellaBarraItemController",
+			"CarritodelaCompraController/LineaFactura=LineaFacturaController/Panelresumen=PanelResumenController/Estrellas 2=EstrellaBarraItemController",
+			"CarritodelaCompraController/LineaFactura=LineaFacturaController/Panelresumen=PanelResumenController/Estrellas 3=EstrellaBarraItemController",
+			"CarritodelaCompraController/LineaFactura=LineaFacturaController/Panelresumen=PanelResumenController/Estrellas 4=EstrellaBarraItemController",
+			// the download folder panel's tree and its row template, inactive: TreeView.CreateRow (001:472) clones ItemContainerPrefab
+			// per folder, PanelCarpetasDescargasController.OnItemDataBinding (005:47) e.ItemPresenter.GetComponent<TreeView_DirectoriosItem>()
+			// .Init, whose base (ItemTreeViewBase.Init 001:30) GetComponentInChildren<TreeViewItem>(true); the tree's scroll view: a
+			// folder selected, PanelTreeViewBase.JumpTo (001:995) Treeview.GetComponent<ScrollRect>().verticalScrollbar
+			"PanelCarpetasDescargasController/Treeview=Battlehub.UIControlsPTW.TreeView+ScrollRect/ItemContainerPrefab=!TreeView_DirectoriosItem+Battlehub.UIControlsPTW.TreeViewItem",
 			// the soundtrack editor's track row template (EditTrakerPTWController.WaveSoundTrackPTW, cloned per track, inactive):
 			// WaveSoundTrackPTWController.Init (005:192) Onda.GetComponentInChildren<RectTransform>(true), the waveform's rect;
 			// WidthTexturas (:114) RawImageITEM.GetComponentInChildren<LayoutElement>(), Dibujar (:498) Instantiate(RawImageITEM)
@@ -1148,6 +1166,13 @@ public static class Scenes
 		// the five star images placed below the rating (paths above): ValoracionController.PonerValoracion (005:30-41)
 		EngineHost.SetField("ValoracionController.Estrellas", new[] { typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Image),
 			typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Image) });
+		// the five star bars placed below each rating summary (paths above): PanelResumenController.FromTile (005 ReviewsScrollViewController:108-112) Estrellas[0..4]
+		EngineHost.SetField("PanelResumenController.Estrellas", new[] { typeof(EstrellaBarraItemController), typeof(EstrellaBarraItemController),
+			typeof(EstrellaBarraItemController), typeof(EstrellaBarraItemController), typeof(EstrellaBarraItemController) });
+		// the download folder panel the purchase banner stretches: PanelInstruccionesCarpetaDescargasController.Show (005:35-41,
+		// CarritodelaCompraController.Comprar_Click :241) PanelCarptetaDescargas.anchoredPosition / sizeDelta, Hide (005:81)
+		// PanelCarptetaDescargas.GetComponentInChildren<PanelCarpetasDescargasController>(true).Hide(): the folder panel's rect
+		EngineHost.SetField("PanelInstruccionesCarpetaDescargasController.PanelCarptetaDescargas", typeof(PanelCarpetasDescargasController));
 		// MetaversoController.AwakeINT (001:690, at login): Instantiate(NetworkManagerPrefab).GetComponent<NetworkControllerPTW>(),
 		// GetComponentInChildren<SIXPPEditorController>(true), GetComponent<LobbyManagerPTW>() (RequireComponent brings
 		// NetworkControllerPTW)
