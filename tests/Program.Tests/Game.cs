@@ -98,8 +98,9 @@ public static class Game
 
 	// The editor with a user logged in, as its user gets there: a new account on the server's stand-in (a developer one,
 	// TipoUsuario 4, may make new experiences; with the avatar URL an earlier session's account panel saved,
-	// updateavatarinfo.aspx, when given), the login form filled and sent. The user's name.
-	public static string LogIn(bool desarrollador = true, string avatarURL = null)
+	// updateavatarinfo.aspx, and the download folders an earlier session's store saved, assetstore_actualizardirectorios.aspx,
+	// when given), the login form filled and sent. The user's name.
+	public static string LogIn(bool desarrollador = true, string avatarURL = null, string carpetasDescargas = null)
 	{
 		Start(30);
 		string usuario = "u" + Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -111,6 +112,9 @@ public static class Game
 		if (avatarURL != null)
 			Server.Responder(ProgramServerStub.Peticion.Crear("/formularios/account/social/updateavatarinfo.aspx", new System.Collections.Generic.Dictionary<string, string>
 				{ { "idusuario", Server.Estado.CuentaPorUsuario(usuario).Id.ToString() }, { "avatarURL", avatarURL } }));
+		if (carpetasDescargas != null)
+			Server.Responder(ProgramServerStub.Peticion.Crear("/formularios/account/assetstore_actualizardirectorios.aspx", new System.Collections.Generic.Dictionary<string, string>
+				{ { "idusario", ProgramServerStub.Peticion.Encode64(Server.Estado.CuentaPorUsuario(usuario).Id.ToString()) }, { "xmldir", ProgramServerStub.Peticion.Encode64(carpetasDescargas) } }));
 		var login = Find<Controller_Login_UI>();
 		LoginField(login, "Usuario").text = usuario;
 		LoginField(login, "PassWordLabel").text = "secreto1";

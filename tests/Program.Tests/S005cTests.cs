@@ -722,22 +722,23 @@ public class S005cTests
 	[Fact]
 	public void Cart_PurchaseWithoutFundsShowsTheMessageWithoutTheSpinner()
 	{
-		Game.LogIn();
+		Game.LogIn(carpetasDescargas: "<c><n>Assets</n><id>1</id><ie>False</ie><cs></cs></c>");
 		long id;
 		lock (Game.Server.Lock)
 		{
 			id = Game.Server.Estado.Tienda.Keys.DefaultIfEmpty(0).Max() + 1;
 			Game.Server.Estado.Tienda[id] = new ProgramServerStub.ItemTienda { Id = id, Nombre = "Casa", PrecioDiamantes = 1000000 };
 		}
-		var sel = Game.Find<SeleccionarTipoMonedaController>();
-		sel.PonerTile(new TileAssetStore { Name = "Casa", idassetDB = id.ToString(), preciodiamantes = 1000000 });
-		sel.Diamantes_Click();
-		var carrito = Game.Find<CarritodelaCompraController>();
-		// the instructions banner stretches the folder panel (the scene's link, not in the description)
-		carrito.PanelInstruccionesCarpetaDescargas.PanelCarptetaDescargas = carrito.PanelCarpetasDescargas.gameObject.GetComponent<RectTransform>() ?? carrito.PanelCarpetasDescargas.gameObject.AddComponent<RectTransform>();
-		carrito.gameObject.SetActive(true); // the cart shown (its lines' prefab is not in the description)
+		var store = Game.Find<AssetStoreController>();
+		// the tile's buy button, diamonds chosen, then the store's cart tab (it shows the cart with its line)
+		store.Comprar_Click(new TileAssetStore { Name = "Casa", idassetDB = id.ToString(), preciodiamantes = 1000000 });
+		Game.Find<SeleccionarTipoMonedaController>().Diamantes_Click();
+		store.Pestana_Click((int)PestanaTiendaController.PestanasTiendaType.Carrito);
+		var carrito = store.CarritodelaCompra;
+		Assert.True(carrito.gameObject.activeSelf);
+		// buy: the folder panel opens with the user's first download folder picked (Init(true)); accepted
 		carrito.Comprar_Click();
-		carrito.SeleccionadoDirectorio(new CarpetaDescargasItemData { ID = "1", Nombre = "Assets" });
+		Assert.True(Game.Until(() => carrito.PanelInstruccionesCarpetaDescargas.Finalizar.interactable, 10));
 		carrito.PanelInstruccionesCarpetaDescargas.Aceptar_Click();
 		var cartel = carrito.CartelCargando;
 		Assert.True(Game.Until(() => cartel.Boton.gameObject.activeSelf, 10));
