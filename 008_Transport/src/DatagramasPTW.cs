@@ -183,13 +183,10 @@ public struct DatagramasPTW
             // DatagramaPTW is a struct, so AddDatos returns the changed copy and it has to be
             // stored back into DatagramaActivo.
             DatagramaActivo = DatagramaActivo.AddDatos(bytes);
-            // NumDatagramas starts at 1 and only grows until Dispose sets it to the list count, so
-            // this branch runs only after a Dispose has left the list empty.
-            if (NumDatagramas == 0)
-            {
-                // Comparo por valor de numero de datagrama y no por referencia del objeto, para eliminar los repetidos, porque no me deberían llegar
-                AddtoListaDatagramas(DatagramaActivo);
-            }
+            // The list holds its own copy of the struct, so the changed one replaces it there (or
+            // goes back in after a Dispose has taken it out).
+            // Comparo por valor de numero de datagrama y no por referencia del objeto, para eliminar los repetidos, porque no me deberían llegar
+            AddtoListaDatagramas(DatagramaActivo);
             return (this);
         }
         catch (Exception e)
