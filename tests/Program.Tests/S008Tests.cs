@@ -111,6 +111,25 @@ public class S008Tests
 		Assert.Equal(5, chatRecibido.IDusuario);
 	}
 
+	// reliable-datagram-protocol: two players chat in the same frame; the server's acknowledgements and relays of
+	// both go out, and each player gets both lines.
+	[Fact]
+	public void DosChatsEnElMismoFrameLleganAmbos()
+	{
+		var nc = Servidor(out int puerto);
+		var a = Cliente(puerto, 1, "ana", 5);
+		var b = Cliente(puerto, 2, "bea", 6);
+		var conexiones = nc.Servidor.Canales[CanalComunicacion.Canal200].Conexiones;
+		Assert.True(Esperar(() => conexiones.Count == 2 && conexiones.All(c => c.IDUsuario == 5 || c.IDUsuario == 6), a, b));
+		var recibidos = new List<string>();
+		nc.MensajeRecibido += (m, d, canal) => { if (m is NetMensajeChat chat) recibidos.Add((canal == a.Canales[CanalComunicacion.Canal200] ? "a:" : "b:") + chat.MensajeTexto); };
+		a.SendMensaje(new NetMensajeChat(5, "hola"), CanalComunicacion.Canal200, TipoDatagrama.MandameAcusedeRecibo);
+		b.SendMensaje(new NetMensajeChat(6, "adios"), CanalComunicacion.Canal200, TipoDatagrama.MandameAcusedeRecibo);
+		Assert.True(Esperar(() => recibidos.Count >= 4, a, b));
+		Frames(30, a, b);
+		Assert.Equal(new[] { "a:adios", "a:hola", "b:adios", "b:hola" }, recibidos.OrderBy(r => r));
+	}
+
 	// net-message-codecs: a chat message's bytes (11-byte header, then the text) read back.
 	[Fact]
 	public void MensajeChatIdaYVuelta()
