@@ -371,7 +371,8 @@ public class SliderMultikeyController : MonoBehaviour
             var count = porcentajes.Count;
             for (int i = 0; i < count; i++)
             {
-                var p = porcentajes[i].porcentaje + delta;
+                // The dragged key's entries already hold their own delta, so only the rest is added.
+                var p = porcentajes[i].porcentaje + delta - porcentajes[i].delta;
                 if (p > 1 || p < 0)
                 {
                     found = false;
@@ -385,7 +386,7 @@ public class SliderMultikeyController : MonoBehaviour
             {
                 if (found == true && UnityEngine.Input.GetKey(KeyCode.LeftControl))
                 {
-                    porcentajes[i].AddDelta(delta);
+                    porcentajes[i].AddDelta(delta - porcentajes[i].delta);
                 }
 
                 // Needs every entry linked to a key, which holds only after Init.
