@@ -807,6 +807,10 @@ public class S001bTests
 		EngineHost.Run(1);
 		claves.Sliders[0].OnValueChange(0.3f);
 		Assert.Equal(new[] { 0.3f, 0.6f, 0.6f }, claves.porcentajes.Select(d => (float)System.Math.Round(d.porcentaje, 3)));
+		Assert.Equal(0.3f, claves.Sliders[0].value, 3);
+		claves.Sliders[1].OnValueChange(0.85f);
+		Assert.Equal(new[] { 0.55f, 0.85f, 0.85f }, claves.porcentajes.Select(d => (float)System.Math.Round(d.porcentaje, 3)));
+		claves.Sliders[1].OnValueChange(0.6f);
 		claves.Sliders[0].OnValueChange(0.8f);
 		Assert.Equal(0.3f, claves.Sliders[0].value, 3);
 		Assert.Equal(0.6f, claves.porcentajes[2].porcentaje, 3);
