@@ -438,8 +438,8 @@ public class Ground_PatrollingBase : MonoBehaviour
     {
         PTW_XML _xml = new PTW_XML();
         MonoData.SetMono(this);
-        MonoData.FromXML("Ground_PatrollingBaseData");
-        animator.Animations.FromXMLINT("AnimationsPTW");
+        MonoData.FromXML(xml);
+        animator.Animations.FromXMLINT(xml);
 
 
     }
