@@ -553,6 +553,25 @@ public class S008Tests
 		Assert.Same(ataque, clipAtaque.Clip);
 	}
 
+	// spawner-xml-save-load: a spawner's patrols saved and read back keep their speed ranges and animation points.
+	[Fact]
+	public void PatrullasDesdeXml()
+	{
+		var c = Criatura(out _, out _);
+		var patrulla = c.gameObject.AddComponent<Ground_PatrollingBase>();
+		var spawn = new GameObject("Spawn").AddComponent<FIMSpace.Basics.Spawn>();
+		spawn.Patrolling.Add(patrulla);
+		patrulla.MonoData.SpeedGeneralRange = new Vector2(2, 3);
+		patrulla.MonoData.ToMono();
+		string xml = spawn.Patrollings_ToXML().ToString();
+		patrulla.MonoData.SpeedGeneralRange = new Vector2(5, 5);
+		patrulla.MonoData.ToMono();
+		c.Animations.Animaciones[1].Clips[0].Puntos = 40;
+		spawn.Patrollings_FromXML(xml);
+		Assert.Equal(new Vector2(2, 3), patrulla.SpeedGeneralRange);
+		Assert.Equal(25f, c.Animations.Animaciones[1].Clips[0].Puntos);
+	}
+
 	// transform-net-sync: on the running server an object's moved transform is serialized with its change mask, and
 	// another object applies the bytes as a client does.
 	[Fact]
