@@ -111,7 +111,8 @@ public class VerticeGizmoPTW : GizmoObjetoPTW
                 if (value)
                 {
                     SetColor(_lineColorSeleccionado);
-                    MaterialVerticeCubo.color = _lineColorSeleccionado;
+                    if (MaterialVerticeCubo)
+                        MaterialVerticeCubo.color = _lineColorSeleccionado;
 
                     // Selecting also reactivates the handle in case distance culling hid it.
                     this.gameObject.SetActive(true);
@@ -120,7 +121,8 @@ public class VerticeGizmoPTW : GizmoObjetoPTW
                 else
                 {
                     SetColorNormal();
-                    MaterialVerticeCubo.color = _lineColorNormal;
+                    if (MaterialVerticeCubo)
+                        MaterialVerticeCubo.color = _lineColorNormal;
 
                     ParalizadoporPlanodeCorte = false;
                     VerticeCuboVisible(false);
