@@ -535,9 +535,12 @@ public class VerticeGizmoPTW : GizmoObjetoPTW
         {
             if (MeshRenderers[iii] == null)
             {
-                // Rebuilding the renderer list while iterating can shorten the list, and the
-                // current entry may still be null.
+                // Rebuilding the renderer list drops the destroyed entry and shortens the list, so
+                // the count is read again and the same index is tried on the rebuilt list.
                 UpdateMeshRenderes();
+                i = MeshRenderers.Count;
+                iii--;
+                continue;
             }
             MeshRenderers[iii].materials[0].color = Color;
         }
