@@ -22,7 +22,7 @@ public class PipeGeneratorController : MonoBehaviour
         Cancel = true;
         radius.Value = 0.5f;
         height.Value = 1;
-        thickness.Value = 2;
+        thickness.Value = 0.2f;
         subdivAxis.ValueMax = 5;
         subdivHeight.ValueMax = 5;
         DrawPoligonPTW_Controller = drawPoligonPTW_Controller;
