@@ -920,6 +920,8 @@ public class S005cTests
 		Assert.Equal(TipodeAction.PipeGenerator, cinta.TipodeAction);
 		var pipe = cinta.DrawPoligonPTW_Activo;
 		Assert.True(pipe.m_Mesh.faceCount > 6);
+		// The new pipe is hollow: radius 0.5 less its wall leaves a hole of 0.3 round its axis (x 0, z -0.5).
+		Assert.Equal(0.3f, pipe.m_Mesh.vertices.Min(v => new Vector2(v.x, v.z + 0.5f).magnitude), 3);
 		bar.Button_Click();
 		Assert.False(bar.gameObject.activeSelf);
 		Assert.Contains(pipe, cinta.Objetos);
