@@ -67,11 +67,11 @@ public class GizmosController : MonoBehaviour
     Vector3 InicioDrag;
     Vector3 Point1;
     bool drag;
-    void OnTouchDown(RaycastHit hit)
+    void OnTouchDown(Vector3 point)
     {
-        Debug.Log("PresS Gizmo:" + hit.ToString());
-        InicioDrag = hit.point;
-        Point1 = hit.point;
+        Debug.Log("PresS Gizmo:" + point.ToString());
+        InicioDrag = point;
+        Point1 = point;
         drag = true;
         targetPos = Cinta.position;
     }
@@ -81,24 +81,24 @@ public class GizmosController : MonoBehaviour
      [SerializeField]
      bool  EjeYActivo =false;
 
-    void OnTouchUp(RaycastHit hit)
+    void OnTouchUp(Vector3 point)
     {
       
         dragging = false;
     }
-    void OnTouchStay(RaycastHit hit)
+    void OnTouchStay(Vector3 point)
     {
 
         dragging = true;
         drag = true;
-        if (Point1.x != hit.point.x)
+        if (Point1.x != point.x)
         {
             if (!EjeYActivo)
             {
                 // Only the x delta since the last point moves the strip, scaled by 1/Rozamiento,
                 // so Rozamiento must not be 0. For example, a move of 0.5 with Rozamiento 2 shifts
                 // the target by 0.25.
-                targetPos = ((new Vector3(targetPos.x, 0, 0)) + (new Vector3((hit.point.x - Point1.x) * (1 / Rozamiento), targetPos.y, targetPos.z)));
+                targetPos = ((new Vector3(targetPos.x, 0, 0)) + (new Vector3((point.x - Point1.x) * (1 / Rozamiento), targetPos.y, targetPos.z)));
             }
             else
             {
@@ -107,14 +107,14 @@ public class GizmosController : MonoBehaviour
                 // last point on x.
                 if(Mathf.Abs(targetPos.x-Point1.x) >.8)
                 {
-                    Yup = ((hit.point.y - Point1.y) * (1 / Rozamiento));
+                    Yup = ((point.y - Point1.y) * (1 / Rozamiento));
                 }
                 else
                 {
                     Yup = 0;
                 }
                             
-                targetPos = ((new Vector3(targetPos.x, targetPos.y, 0)) + (new Vector3((hit.point.x - Point1.x) * (1 / Rozamiento), Yup, targetPos.z)));
+                targetPos = ((new Vector3(targetPos.x, targetPos.y, 0)) + (new Vector3((point.x - Point1.x) * (1 / Rozamiento), Yup, targetPos.z)));
                 // Vertical position is clamped to the range -1.5 to 1.
                 if (targetPos.y < -1.5)
                 {
@@ -129,7 +129,7 @@ public class GizmosController : MonoBehaviour
 
             // Nothing is recomputed unless the hit point's x changes, so a purely vertical move is
             // ignored.
-            Point1 = hit.point;
+            Point1 = point;
         }
     }
 }

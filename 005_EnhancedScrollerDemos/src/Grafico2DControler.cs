@@ -36,8 +36,8 @@ public class Grafico2DControler : MonoBehaviour
 
                 if (Input.GetMouseButtonDown(0))
                 {
-                    // Receivers get a Vector3 hit point. The drag handlers in GizmosController
-                    // take a RaycastHit, so their parameter types do not match.
+                    // Receivers get a Vector3 hit point, as the drag handlers in GizmosController
+                    // take it.
                     recipient.SendMessage("OnTouchDown", hit.point, SendMessageOptions.DontRequireReceiver);
                 }
                 if (Input.GetMouseButtonUp(0))
