@@ -959,4 +959,36 @@ public class S005bTests
 		Assert.NotNull(editor.AddBloque(BloqueLuaTipo.Asignacion));
 		Assert.Equal(antes + 1, editor.BloquesLUAControllers.Count);
 	}
+
+	// scene-ui-misc-helpers: a strip dragged by its gizmo, as a scene holds them (the touch controller on the main camera's
+	// view, the gizmo on a box before it): the box pressed, the pointer held and moved right over it: the strip follows it.
+	[Fact]
+	public void SceneUiMiscHelpers_PressedGizmoDragsItsStrip()
+	{
+		Game.Start(30);
+		var camara = Camera.main;
+		var toques = new GameObject("toques").AddComponent<Grafico2DControler>();
+		toques.Camera = camara;
+		toques.Default = ~0;
+		var caja = GameObject.CreatePrimitive(PrimitiveType.Cube);
+		caja.transform.position = camara.transform.position + camara.transform.forward * 5;
+		caja.transform.rotation = camara.transform.rotation;
+		var gizmo = caja.AddComponent<GizmosController>();
+		gizmo.Cinta = new GameObject("cinta").transform;
+		Vector3 desde = camara.WorldToScreenPoint(caja.transform.position);
+		Vector3 hasta = camara.WorldToScreenPoint(caja.transform.position + camara.transform.right * 0.3f);
+		EngineHost.SetMousePosition(new Vector3(desde.x, desde.y, 0));
+		EngineHost.PressMouseButton(0);
+		for (int i = 1; i <= 10; i++)
+		{
+			EngineHost.Step();
+			Vector3 p = Vector3.Lerp(desde, hasta, i / 10f);
+			EngineHost.SetMousePosition(new Vector3(p.x, p.y, 0));
+		}
+		EngineHost.Step();
+		EngineHost.ReleaseMouseButton(0);
+		EngineHost.Run(120);
+		// The pointer moved 0.3 right at the box's centre, 0.27 on its front face, where the presses hit it.
+		Assert.Equal(0.27f, gizmo.Cinta.position.x, 2);
+	}
 }
