@@ -97,7 +97,7 @@ public class ScrollViewSmoothWhelMousePTWController : MonoBehaviour, IScrollHand
             }
             else
             {
-                if (ScrollView.horizontalScrollbar.value == 0)
+                if (ScrollView.horizontalScrollbar.value == 0 && Bajando)
                 {
                     CanceUpdate = true;
                     Velocidad = 0;
@@ -446,7 +446,7 @@ public class ScrollViewSmoothWhelMousePTWController : MonoBehaviour, IScrollHand
         }
         if (ScrollView.horizontalScrollbar != null)
         {
-            if (ScrollView.horizontalScrollbar.value == 0 || ScrollView.horizontalScrollbar.value == 1)
+            if ((ScrollView.horizontalScrollbar.value == 0 && Bajando) || (ScrollView.horizontalScrollbar.value == 1 && !Bajando))
             {
                 CancelScroll();
             }
