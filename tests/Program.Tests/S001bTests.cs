@@ -977,6 +977,20 @@ public class S001bTests
 		vista.OnPointerExit(null);
 		EngineHost.Run(5);
 		Assert.Equal(y, contenido.anchoredPosition.y);
+		// a copy of the view set to scroll sideways only before it wakes, its ten items side by side, resting at its left edge: two
+		// wheel notches up move its content left, the view toward its last items
+		vista.gameObject.SetActive(false);
+		var lateral = Object.Instantiate(vista.gameObject).GetComponent<ScrollViewSmoothWhelMousePTWController>();
+		var scroll = lateral.GetComponentInChildren<UnityEngine.UI.ScrollRect>(true);
+		scroll.vertical = false;
+		lateral.gameObject.SetActive(true);
+		EngineHost.Run(2);
+		Assert.Equal(0, scroll.horizontalScrollbar.value);
+		rueda.scrollDelta = new Vector2(0, 1);
+		lateral.OnScroll(rueda);
+		lateral.OnScroll(rueda);
+		EngineHost.Run(20);
+		Assert.True(scroll.content.anchoredPosition.x <= -20, "the content is at " + scroll.content.anchoredPosition);
 	}
 
 	// orbit-pan-zoom-camera: the scene's free camera pans against a middle-button drag and turns (yaw about the world's up)
