@@ -324,10 +324,8 @@ public static partial class GameObjectExtensions
 
             if (TenerEnCuentalaTransformada)
             {
-                // Renderer bounds are already in world space. This multiplies the size by
-                // lossyScale again and moves the center to the pivot. For example, a size of 2
-                // with a lossyScale of 3 becomes 6.
-                bounds.size = new Vector3(bounds.size.x * GameObject.transform.lossyScale.x, bounds.size.y * GameObject.transform.lossyScale.y, bounds.size.z * GameObject.transform.lossyScale.z);
+                // Renderer bounds are already in world space, scale included, so the size is kept
+                // as it is and only the center moves to the pivot.
                 bounds.center = GameObject.transform.position;
             }
             return bounds;
