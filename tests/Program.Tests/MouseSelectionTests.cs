@@ -129,7 +129,8 @@ public class MouseSelectionTests
 
 	// framing: the cube clicked, the camera moved aside (the pointer off the move gizmo, the right arrow held: the cube some 48
 	// degrees off the view), Ctrl+F: the camera flies to the cube and turns to it, the cube near the centre of the view (the
-	// flight aims at its pivot lifted by half its height, EncontrarObjeto 001:834, here the middle of its top face).
+	// flight aims at its pivot lifted by half its height, EncontrarObjeto 001:834, here the middle of its top face); scaled, it
+	// is framed by its own size.
 	[Fact]
 	public void CtrlFFramesTheClickedCube()
 	{
@@ -147,6 +148,16 @@ public class MouseSelectionTests
 			Tecla(KeyCode.F, KeyCode.LeftControl);
 			EngineHost.Run(200);
 			Assert.InRange(Vector3.Angle(camara.forward, Caja(cubo).center - camara.position), 0f, 20f);
+			// made three times taller in its scale form, Ctrl+F again: the camera stops twice its box's half-diagonal from the
+			// point it frames (the move gizmo on the cube, CintaMain .HerramientasYActualizaciones EncontrarObjeto), its box taken once
+			PropertyFormsTests.Fila(editor, cubo);
+			var escala = Assert.IsType<ScaleController>(PropertyFormsTests.Boton(TipoPropiedadObjeto.LocalScale)).Scale;
+			escala.Y.Spinner.Value = 3;
+			escala.Y.ToData();
+			Tecla(KeyCode.F, KeyCode.LeftControl);
+			EngineHost.Run(200);
+			var gizmo = editor.EditorGizmoSystem.ActiveGizmo.transform;
+			Assert.Equal(2 * Caja(cubo).extents.magnitude, (camara.position - gizmo.position).magnitude, 2);
 		});
 	}
 
