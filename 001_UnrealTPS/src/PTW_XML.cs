@@ -622,7 +622,7 @@ public class PTW_XML
         }
         // Every assignment recomputes the cached string that all reads use. Appending to the
         // returned builder does not update that cache, so reads only see new nodes after XML is
-        // reassigned or Reset is called.
+        // reassigned or the node list (Nodos) is rebuilt.
         set
         {
             XMLint = value;
@@ -1133,7 +1133,7 @@ public class PTW_XML
     {
         if (ListaNodos_Dirty)
         {
-            XMLstring = XMLToString;
+            XMLstring = XMLToString = XMLint.ToString();
             ListaNodos.Clear();
             // PrimerNodo and SiguienteNodo move the shared node cursor and set EOF, so building
             // the list leaves EOF true.
