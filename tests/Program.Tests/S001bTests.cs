@@ -120,6 +120,9 @@ public class S001bTests
 		x.CrearNodo("N", 42);
 		x.CrearNodo("F", 1.5f);
 		x.CrearNodo("T--T", "texto con <etiquetas> y acentos: áé");
+		// The nodes just written are listed, and the text reads back with the compressed one decompressed.
+		Assert.Equal(new[] { "N", "F", "T--T" }, x.Nodos);
+		Assert.Equal("<N>42</N><F>1.5</F><T--T>texto con <etiquetas> y acentos: áé</T--T>", x.XMLRaw());
 		string xml = x.CrearNodoFinal("Raiz", x.XML).ToString();
 		var r = new PTW_XML(new PTW_XML(xml).Nodo("Raiz"));
 		Assert.Equal(42, r.Nodo("N").ToINT());
