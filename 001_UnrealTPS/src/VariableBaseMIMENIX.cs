@@ -25,7 +25,10 @@ public class VariableBaseMIMENIX
         XML.CrearNodo("IDvar", IDvar, true);
         XML.CrearNodo("IDAsset", IDAsset, true);
 
-        return XML.XML;
+        // The typed variables add their Esp node and wrap the whole in Var themselves; a variable
+        // of a type with no class of its own (Table, Function …) is wrapped here, as the loader
+        // (FromXML_Variables) only reads Var nodes.
+        return GetType() == typeof(VariableBaseMIMENIX) ? XML.CrearNodoFinal("Var", XML.XML) : XML.XML;
     }
 
     public virtual void Dispose()
