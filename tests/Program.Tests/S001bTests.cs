@@ -205,6 +205,7 @@ public class S001bTests
 		Assert.NotNull(VariablesSIXMemory.VariableMemoryState);
 		var vidas = VariablesSIXMemory.CrearVariable("vidas", TipoVariableSIX.Number, 3f);
 		var nombre = VariablesSIXMemory.CrearVariable("nombre", TipoVariableSIX.String, "Ana");
+		var tabla = VariablesSIXMemory.CrearVariable("tabla", TipoVariableSIX.Table, null);
 		int cuantas = VariablesSIXMemory.VariableMemoryState.Variables.Count;
 		string xml = VariablesSIXMemory.ToXML().ToString();
 		MovementEffects.Timing.RunCoroutine(VariablesSIXMemory.FromXML(xml));
@@ -213,6 +214,8 @@ public class S001bTests
 		Assert.Equal(3f, System.Convert.ToSingle(VariablesSIXMemory.DameVariable(vidas.IDvar).value));
 		Assert.Equal("Ana", VariablesSIXMemory.DameVariable(nombre.IDvar).value);
 		Assert.Equal("vidas", VariablesSIXMemory.DameVariable(vidas.IDvar).Name);
+		// A variable of a type with no class of its own (a table) comes back too.
+		Assert.Equal("tabla", VariablesSIXMemory.DameVariable(tabla.IDvar)?.Name);
 	}
 
 	// physics-query-helpers: the volume of a closed mesh, scaled by its transform (mirrored axes too).
