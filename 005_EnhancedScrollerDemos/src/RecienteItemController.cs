@@ -470,7 +470,7 @@ public class RecienteItemController : MonoBehaviour
         }
         else
         {
-            HelperCache.MsgBox_Iniciar(null, "Error Deleted", parametros1[1], MsgboxIcon.Error, MsgboxButtons.OK);
+            HelperCache.MsgBox_Iniciar(null, "Error Deleted", parametros1.Length > 1 ? parametros1[1] : www.error ?? www.text, MsgboxIcon.Error, MsgboxButtons.OK);
         }
 
     }
