@@ -47,11 +47,11 @@ public class VM_PTW
         // dropped even if it came from another event type or collision.
         if (Frame == Time.frameCount) { return; }
         Frame = Time.frameCount;
+        // The frame stamp is stored before this check, but the object and event only after it, so
+        // a call rejected here leaves the running call's object and event in place.
+        if (Estado == EstadoEjecucion.Ejecutando || Estado == EstadoEjecucion.EsperandoSentenciaSincrona) { return; }
         this.BasixObject = BasixObject;
         this.Evento = Evento;
-        // The frame stamp, object and event are stored before this check, so a call rejected here
-        // still replaces the event that later state changes are written to.
-        if (Estado == EstadoEjecucion.Ejecutando || Estado == EstadoEjecucion.EsperandoSentenciaSincrona) { return; }
         ErrorString = "";
         ErrorLUA = global::ErrorLUA.NoError;
         
