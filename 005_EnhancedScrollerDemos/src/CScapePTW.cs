@@ -71,7 +71,7 @@ public class CScapePTW : MonoBehaviour
     public event SinParametrosDelegado MakeUndoEvent;
     public event SinParametrosDelegado MakeRedoEvent;
     public event DelegadoCancel BeforeCrearCity;
-    public delegate void DelegadoCancel(bool cancel);
+    public delegate void DelegadoCancel(ref bool cancel);
     #endregion Eventos
 
     #region Estaticos
@@ -738,7 +738,7 @@ public class CScapePTW : MonoBehaviour
     {
         bool Cancel = false;
 
-        BeforeCrearCity?.Invoke(Cancel);
+        BeforeCrearCity?.Invoke(ref Cancel);
         if (!Cancel)
         {
             BarrioActivo = null;
