@@ -86,7 +86,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
         Resources.UnloadUnusedAssets();
         this.OcultarEnviroment.isOn = true;
         // Garbage collection stays disabled for the whole load to avoid pauses; restoring it is
-        // left to the end-of-load step.
+        // left to the end-of-load step, or to the failure paths below.
         GarbageCollector.GCMode = GarbageCollector.Mode.Disabled;
         float Inicio = Time.unscaledTime;
         helperPTW.CargandoFichero = true;
@@ -105,6 +105,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
             Recientes.Hide();
             this.Camara.enabled = false;
             helperPTW.CargandoFichero = false;
+            GarbageCollector.GCMode = GarbageCollector.Mode.Enabled;
             Recientes.Show();
             yield break;
         }
@@ -183,6 +184,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                 HelperCache.MsgBox_Iniciar(gameObject, "Carga Fichero", "Error al Cargar el fichero. Intentalo de nuevo", MsgboxIcon.Error, MsgboxButtons.OK, "VolverACargarFichero", "");
             else
                 HelperCache.MsgBox_Iniciar(gameObject, "Carga Fichero BackUp", "El fichero de Backup no pertenece al usuario con el que te has logueado. No se puede cargar el fichero", MsgboxIcon.Error, MsgboxButtons.OK, "VolverACargarFichero", "");
+            GarbageCollector.GCMode = GarbageCollector.Mode.Enabled;
             TimingPTW.KillCoroutines();
         }
         yield break;
