@@ -184,6 +184,7 @@ public partial class CintaMain_MeshEditor : MonoBehaviour
                 HelperCache.MsgBox_Iniciar(gameObject, "Carga Fichero", "Error al Cargar el fichero. Intentalo de nuevo", MsgboxIcon.Error, MsgboxButtons.OK, "VolverACargarFichero", "");
             else
                 HelperCache.MsgBox_Iniciar(gameObject, "Carga Fichero BackUp", "El fichero de Backup no pertenece al usuario con el que te has logueado. No se puede cargar el fichero", MsgboxIcon.Error, MsgboxButtons.OK, "VolverACargarFichero", "");
+            helperPTW.CargandoFichero = false;
             GarbageCollector.GCMode = GarbageCollector.Mode.Enabled;
             TimingPTW.KillCoroutines();
         }
