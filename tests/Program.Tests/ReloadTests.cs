@@ -125,6 +125,34 @@ public class ReloadTests
 		return reabierto();
 	}
 
+	// mm-file-load: a user saves a scene (its backup is kept in this machine's cache); another user logs in on the same machine
+	// and opens that backup from the recents: the load refuses it with its message. Garbage collection, off during the load, is
+	// on again; after OK, in a new experience, Escape deselects a drawn box (it is ignored while a file is loading).
+	[Fact]
+	public void BackupOfAnotherUser_RefusedAndTheEditorWorksOn()
+	{
+		Game.LogIn();
+		var datos = Game.Save(Game.NewExperience());
+		Game.LogIn();
+		datos.CargandoBackUP = true;
+		Game.Find<RecientesController>().CargarSIX(datos);
+		var caja = Game.Find<ModalScreenController>();
+		Assert.True(Game.Until(() => caja.isActiveAndEnabled && caja.Msgbox_Mensaje.text.Contains("Backup")));
+		Assert.Equal(UnityEngine.Scripting.GarbageCollector.Mode.Enabled, UnityEngine.Scripting.GarbageCollector.GCMode);
+		caja.OK_Click();
+		var editor = Game.NewExperience();
+		editor.CubeGenerator_Click();
+		EngineHost.Run(2);
+		editor.PanelTopActionController.Button_Click();
+		EngineHost.Run(2);
+		Assert.Single(editor.ObjetosSeleccionados);
+		EngineHost.PressKey(KeyCode.Escape);
+		EngineHost.Step();
+		EngineHost.ReleaseKey(KeyCode.Escape);
+		EngineHost.Run(2);
+		Assert.Empty(editor.ObjetosSeleccionados);
+	}
+
 	// water-volumetric (001-a): a new round lake ("Round water") and a box lake, saved and opened again from the recents: each
 	// comes back as a lake of its own shape, its template's water body (the lake saves its water's XML, MeshesPTW.ToBytes;
 	// its EsAguaRedonda picks the template, EnviromentPTW.CrearAguaFromXML 001:749).
