@@ -55,8 +55,9 @@ public class BloqueLua_Sentencia_Data : BloqueLuaData
     }
 
     /// <summary>
-    /// PlaySound and SentenciaEscrita keep existing statement data and only create it when missing,
-    /// while Break and Return always replace it with fresh data. Other types leave BloqueAsignacion
+    /// PlaySound keeps existing sound data and only creates it when missing or of another type, and
+    /// SentenciaEscrita keeps any existing statement data and only creates it when missing, while
+    /// Break and Return always replace it with fresh data. Other types leave BloqueAsignacion
     /// untouched.
     /// </summary>
     public void CrearSentenciaFinalData(TipoSentencia Tipo, BloqueLuaData BloqueLuaData)
@@ -66,7 +67,7 @@ public class BloqueLua_Sentencia_Data : BloqueLuaData
         switch (Tipo)
         {
             case TipoSentencia.PlaySound:
-                if (BloqueAsignacion == null || BloqueAsignacion.GetSentenciaData() == null)
+                if (BloqueAsignacion == null || !(BloqueAsignacion.GetSentenciaData() is Sentencia_PlaySound_Data))
                 {
                     BloqueAsignacion = new BloqueLua_Sentencia_DataFinal();
                     Sentencia_PlaySound_Data S = new Sentencia_PlaySound_Data();
