@@ -419,6 +419,8 @@ public static class Scenes
 			// scene's LuaPTW_EditorController (its LuaEditor) for the sound bank, so they are scene objects
 			"LUAVisualScript_Controller/!Sentencia_Escrita_Controller", "LUAVisualScript_Controller/!Sentencia_PlaySound_Controller",
 			"LUAVisualScript_Controller/!Sentencia_Break_Controller", "LUAVisualScript_Controller/!Sentencia_Return_Controller",
+			// the sound bank itself (LuaPTW_EditorController.DameBancoSonidos 005:77 GetComponent<mainLUAVB>().Sonidos), beside the Lua editor
+			"LuaPTW_EditorController+mainLUAVB",
 			// the terrain editor's brush size panel (VoxelandController.SizesVoxeland, a [Serializable] GUIsSizeVoxeland; its
 			// fields below): VoxelandController.ToBrush (001:1503-1517) -> GUIsSizeVoxeland.PanelSizeActivar/toBrush (001:35-110),
 			// the cutting planes' events (001:160-200)
