@@ -1312,7 +1312,8 @@ public class S005cTests
 	}
 
 	// statement-editor-rows: in a new scene's script editor for a box, a "written statement" block gets its row; code typed
-	// in the row goes into the statement's data spaced out (shown back in the row), and an error mark colours the row
+	// in the row goes into the statement's data spaced out (shown back in the row), and an error mark colours the row; a
+	// "play sound" block from the script menu gets the sound row
 	[Fact]
 	public void StatementRow_WritesItsCodeAndMarksErrors()
 	{
@@ -1333,5 +1334,9 @@ public class S005cTests
 		Assert.Equal("x = 1", fila.SentenciaDataBase.DameSentenciaData(LUAPTW_Interprete.BasixObjectActivo).sentencia);
 		fila.MarcarError(true);
 		Assert.Equal(fila.ColorError, fila.Sentencia.GetComponent<UnityEngine.UI.Image>().color);
+		// the script menu's "play sound" adds a statement block with the sound row
+		Game.Find<OpcionesLuaVisualScript_Controller>().AddFunctions_Click(TipoSentencia.PlaySound);
+		var sonido = editor.BloquesLUAControllers.OfType<BloqueLUA_Sentencia_Controller>().Last();
+		Assert.IsType<Sentencia_PlaySound_Controller>(sonido.SentenciaController);
 	}
 }
