@@ -27,6 +27,9 @@ public class BezierEditorPTW : MonoBehaviour
     public float _arrowConeLength = 1.19f;
     public List<string> Undo = new List<string>();
     public List<string> Redo = new List<string>();
+    // The curve each snapshot in Undo and Redo was taken from, at the same index.
+    private List<BezierCurveController> UndoCurvas = new List<BezierCurveController>();
+    private List<BezierCurveController> RedoCurvas = new List<BezierCurveController>();
     /// <summary>
     /// Preset curve definitions fed to BezierCurveController.FromXML; each point carries a
     /// position, two control vectors and per-point values.
@@ -290,6 +293,8 @@ public class BezierEditorPTW : MonoBehaviour
         RegistrarEventos(false);
         Undo.Clear();
         Redo.Clear();
+        UndoCurvas.Clear();
+        RedoCurvas.Clear();
         UndoBoton.interactable = false;
         RedoBoton.interactable = false;
     }
@@ -1112,22 +1117,26 @@ public class BezierEditorPTW : MonoBehaviour
         if (Curva != null)
         {
             Undo.Add(Curva.ToXML().ToString());
+            UndoCurvas.Add(Curva);
             UndoBoton.interactable = true;
         }
     }
     /// <summary>
-    /// The newest snapshot is applied to the current Curva, whatever curve it was taken from, and
-    /// the shape it replaces is kept in Redo. The selection is dropped afterwards even when there
-    /// was nothing to undo.
+    /// The newest snapshot is applied to the curve it was taken from, which becomes the current
+    /// Curva, and the shape it replaces is kept in Redo. The selection is dropped afterwards even
+    /// when there was nothing to undo.
     /// </summary>
     public void MakeUndo()
     {
         if (Undo.Count > 0)
         {
+            if (Curva != UndoCurvas[UndoCurvas.Count - 1]) Curva = UndoCurvas[UndoCurvas.Count - 1];
             Redo.Add(Curva.ToXML().ToString());
+            RedoCurvas.Add(Curva);
             Curva.FromXML(Undo[Undo.Count - 1]);
             RedoBoton.interactable = true;
-            Undo.Remove(Undo[Undo.Count - 1]);
+            Undo.RemoveAt(Undo.Count - 1);
+            UndoCurvas.RemoveAt(UndoCurvas.Count - 1);
             CurvaModificada(true);
         }
         DesseleccionarTodos();
@@ -1144,16 +1153,19 @@ public class BezierEditorPTW : MonoBehaviour
     }
 
     /// <summary>
-    /// The newest redo snapshot is applied to the current Curva, and the shape it replaces is kept
-    /// in Undo. The selection is dropped afterwards.
+    /// The newest redo snapshot is applied to the curve it was taken from, which becomes the current
+    /// Curva, and the shape it replaces is kept in Undo. The selection is dropped afterwards.
     /// </summary>
     public void MakeRedo()
     {
         if (Redo.Count > 0)
         {
+            if (Curva != RedoCurvas[RedoCurvas.Count - 1]) Curva = RedoCurvas[RedoCurvas.Count - 1];
             Undo.Add(Curva.ToXML().ToString());
+            UndoCurvas.Add(Curva);
             Curva.FromXML(Redo[Redo.Count - 1]);
-            Redo.Remove(Redo[Redo.Count - 1]);
+            Redo.RemoveAt(Redo.Count - 1);
+            RedoCurvas.RemoveAt(RedoCurvas.Count - 1);
             CurvaModificada(true);
         }
         DesseleccionarTodos();
