@@ -782,7 +782,8 @@ public class S001aTests
 	}
 
 	// bezier-editor: the editor's curve editor makes a preset curve (three points, drawn); a point moved after an undo
-	// snapshot comes back with undo, and the curve's XML makes an equal copy.
+	// snapshot comes back with undo, and the curve's XML makes an equal copy; after another curve is made, undo still
+	// goes back on the curve it was taken from.
 	[Fact]
 	public void BezierEditor()
 	{
@@ -804,6 +805,17 @@ public class S001aTests
 		var copia = bez.CrearCurva(true, bez.CurvaXML, (Transform)null);
 		Assert.Equal(2, bez.Curvas.Count);
 		Assert.Equal(curva.Puntos.ConvertAll(p => p.transform.localPosition), copia.Puntos.ConvertAll(p => p.transform.localPosition));
+		// a point moved, then another curve made (now the current one, its making the newest undo step): the second undo puts
+		// the point back, and the new curve keeps its own shape
+		bez.AddUndo(curva);
+		curva.Puntos[1].SetPosition(curva.Puntos[1].Position + Vector3.right);
+		var otra = bez.CrearCurva(true, TipoCurvaBezier.AbiertayRedonda, TipoSpline.Spline);
+		var forma = otra.Puntos.ConvertAll(p => p.transform.localPosition);
+		bez.MakeUndo();
+		bez.MakeUndo();
+		Assert.True(Vector3.Distance(antes, curva.Puntos[1].transform.localPosition) < 1e-4f);
+		Assert.Equal(forma.Count, otra.Puntos.Count);
+		for (int i = 0; i < forma.Count; i++) Assert.True(Vector3.Distance(forma[i], otra.Puntos[i].transform.localPosition) < 1e-4f);
 	}
 
 	// explosion-system: the scene's explosion hub puts the effect of a type at the hit point of a plain (not deformable)
