@@ -227,8 +227,7 @@ public class PhotoshopRealTimeController : MonoBehaviour
                         if (Transicion.Dirty || Transicion.BlendFilter == BlendShadersPTW_Type.DissolveFireShader)
                         {
                             material.SetTexture(_GradientID, SIX2D.Canvas2D.GradientTextures[Transicion.GradientTexture_ID]);
-                            // This branch binds the gradient texture to the ramp slot too.
-                            material.SetTexture(_RampID, SIX2D.Canvas2D.GradientTextures[Transicion.GradientTexture_ID]);
+                            material.SetTexture(_RampID, SIX2D.Canvas2D.RampTextures[Transicion.RampTexture_ID]);
                             material.SetFloat(_ThicknessID, Transicion.Thickness);
                         }
                     }
