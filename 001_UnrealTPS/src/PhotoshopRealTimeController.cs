@@ -214,6 +214,10 @@ public class PhotoshopRealTimeController : MonoBehaviour
                 {
                     // With no target texture, both slots get the source, so the blend shows one
                     // image.
+                    if (Transicion.BlendFilter != BlendFilter0)
+                    {
+                        CrearMaterialCortinillas();
+                    }
                     if (Transicion.Dirty || Transicion.BlendFilter == BlendShadersPTW_Type.DissolveFireShader || Transicion != Transicion0 || TexturaFrom.name != TexturaFromName)
                     {
                         Transicion0 = Transicion;
