@@ -513,9 +513,10 @@ public class VM_PTW
     {
         if (ObjetoColision != null)
         {
-            // Throws if the colliding object has no BasixObject component; the Show and Hide
-            // variants check for it first.
-            return ObjetoColision.gameObject.GetComponent<BasixObject>().ClaseBasix.Nombre;
+            // An object with no BasixObject component, such as plain scenery, has no class and
+            // gives "", as no colliding object does; the Show and Hide variants check it the same way.
+            BasixObject ObjetoBasix = ObjetoColision.gameObject.GetComponent<BasixObject>();
+            return ObjetoBasix != null ? ObjetoBasix.ClaseBasix.Nombre : "";
         }
         else { return "";  }
     }
