@@ -458,6 +458,50 @@ public class S005cTests
 		Assert.Equal(2.0, vm.script.Globals.Get("x").Number);
 	}
 
+	// lua-vm: a box's collision script (its OnCollisionEnter event; a written statement asks the class of what it hit) played
+	// from the script editor; the box hits plain scenery (a collider with no script object): the script runs to its end, no
+	// error, and the class it gets is "".
+	[Fact]
+	public void LuaVm_CollisionWithPlainSceneryHasNoClass()
+	{
+		Game.LogIn();
+		var editor = Game.NewExperience();
+		LUAPTW_Interprete.BasixProgram = new BasixProgram();
+		try
+		{
+			editor.CubeGenerator_Click();
+			var caja = Game.Find<CubeGeneratorController>().DrawPoligonPTW_Controller;
+			var form = Assert.IsType<BasixScriptPTW_Controller>(EditorTests.Formulario(TipoPropiedadObjeto.BasixScript, caja.Asset));
+			form.AbrirBasixEditor_Click();
+			EngineHost.Run(5);
+			var script = Game.Find<LUAVisualScript_Controller>();
+			var lua = LUAPTW_Interprete.LuaControllers.LuaPTW_EditorController;
+			lua.EventoDisparador.value = (int)TipoEventoBasix.OnCollisionEnter;
+			lua.Eventodisparador_UpadteSelected();
+			var bloque = (BloqueLUA_Sentencia_Controller)script.AddBloque(BloqueLuaTipo.Sentencia);
+			bloque.TipoSentencia = TipoSentencia.SentenciaEscrita;
+			var fila = Assert.IsType<Sentencia_Escrita_Controller>(bloque.SentenciaController);
+			fila.Sentencia.text = "clase = this.CollisionObject_GetClass()";
+			fila.ToData();
+			script.Play_Click();
+			EngineHost.Run(5);
+			var suelo = new GameObject("suelo").AddComponent<BoxCollider>();
+			var objeto = caja.Asset.BasixObject;
+			var errores = Game.Errores(() =>
+			{
+				objeto.OnCollisionEnter(new Collision(suelo, Vector3.zero, Vector3.up, Vector3.down));
+				EngineHost.Run(5);
+			});
+			Assert.Empty(errores);
+			var evento = objeto.ClaseBasix.Eventos.Find(e => e.Tipo == TipoEventoBasix.OnCollisionEnter);
+			Assert.Equal("", evento.Script.VM.script.Globals.Get("clase").String);
+		}
+		finally
+		{
+			LUAPTW_Interprete.BasixProgram = new BasixProgram();
+		}
+	}
+
 	// ground-snap: a point drops onto the ground below it (ground layer); a box that is not ground is
 	// passed through, and a point just under the ground comes up onto it
 	[Fact]
