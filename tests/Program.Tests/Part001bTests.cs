@@ -79,7 +79,8 @@ public class Part001bTests
 	// photo-transition-player: a picture added with the 2D editor; its options panel's transition list (ComboCortinilla_Change)
 	// set to "circle": at its next refresh the photo's transition player (PhotoshopRealTimeController.UpdatePTW, driven by the
 	// photo's filters, Asset2DFotosFiltrosPTW.UpdatePTW) shows it through a blend material of the circle shader, the picture in
-	// both slots (no second picture) at blend 0; "no transition" again: the photo shows its bare picture.
+	// both slots (no second picture) at blend 0; "fire dissolve": its ramp slot gets the transition's ramp picture; "no
+	// transition" again: the photo shows its bare picture.
 	[Fact]
 	public void PhotoTransition_ThePanelsTransitionShowsThroughItsBlendShader()
 	{
@@ -98,6 +99,12 @@ public class Part001bTests
 			Assert.Same(imagen.Textura, pantalla.material.GetTexture("_MainTex2"));
 			Assert.Equal(0f, pantalla.material.GetFloat("_Blend"));
 			Assert.Null(pantalla.texture);
+			panel.CortinillaSelector.value = (int)PhotoshopRealTimeController.BlendShadersPTW_Type.DissolveFireShader + 1;
+			panel.ComboCortinilla_Change();
+			EngineHost.Run(30);
+			var transicion = foto.FotosFiltros.PhotoshopRealTimeController.Transicion;
+			Assert.Same(SIX2D.Canvas2D.BlendShaders[(int)PhotoshopRealTimeController.BlendShadersPTW_Type.DissolveFireShader], pantalla.material.shader);
+			Assert.Same(SIX2D.Canvas2D.RampTextures[transicion.RampTexture_ID], pantalla.material.GetTexture("_Ramp"));
 			panel.CortinillaSelector.value = 0;
 			panel.ComboCortinilla_Change();
 			EngineHost.Run(30);
