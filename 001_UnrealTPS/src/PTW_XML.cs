@@ -689,11 +689,11 @@ public class PTW_XML
             // before the cursor is not found until Reset or InitReadPosition is called.
             pos = psubstr.IndexOf(NombreNodoAb, Posicion, StringComparison.Ordinal);
             // Nested nodes with the same name are matched by counting opens against closes. If no
-            // open tag was found, pos is -1 and the search starts at 0, but the result is then
-            // unused.
+            // open tag was found, pos is -1 and both searches start at 0, but their results are
+            // then unused.
             PoscionFinal = PosicionFinal(NombreNodoAb, NombreNodoCe, pos + 1);
             if (Posicion == 0 & NombrenodoPadre != "")
-                FinalPadre = psubstr.IndexOf(NombreNodoCe, pos, StringComparison.Ordinal);
+                FinalPadre = psubstr.IndexOf(NombreNodoCe, pos + 1, StringComparison.Ordinal);
             // The second test only holds when pos != -1 already holds, so in practice the node is
             // accepted whenever it was found. FinalPadre does not limit the match.
             if (pos != -1 || (pos != -1 && pos < FinalPadre & NombrenodoPadre != ""))
