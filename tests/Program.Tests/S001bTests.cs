@@ -129,6 +129,8 @@ public class S001bTests
 		Assert.Equal(1.5f, r.Nodo("F").ToFloat());
 		Assert.Equal("texto con <etiquetas> y acentos: áé", r.Nodo("T--T"));
 		Assert.Equal("def", r.Nodo("NoEsta", "", "def"));
+		// A missing node asked for within a parent, on the first lookup, gives the default asked for too.
+		Assert.Equal("def", new PTW_XML(xml).Nodo("NoEsta", "Raiz", "def"));
 		// A node read and taken out of the text (as an asset's children are) leaves the other nodes whole.
 		var q = new PTW_XML("<E>1</E><N>10</N>");
 		Assert.Equal("1", q.Nodo("E", "", "", true, false, true));
