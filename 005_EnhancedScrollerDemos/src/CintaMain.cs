@@ -562,33 +562,33 @@ public class CintaMain : MonoBehaviour
     public void UpdateXMLAssetDB_Version(ref StringBuilder XMLAssetDB)
     {
 
-        // Only XML that contains "Especifico" is rewritten. Each long attribute or tag name is
-        // replaced by its short form everywhere in the text, so a substring that happens to match
-        // (for example any text containing "Enable") is shortened as well. The order matters where
-        // one name contains another.
+        // Only XML that contains "Especifico" is rewritten. Each long node name is replaced by its
+        // short form in its opening and closing tags only, so names, values and other nodes that
+        // merely contain one of these words (an asset named "Humanoid robot", an "Enabled" node)
+        // are kept.
         if (XMLAssetDB.ToString().IndexOf("Especifico") != -1)
         {
 
             // StringBuilder.Replace edits the builder in place and returns that same instance, so
             // the caller's builder changes even before the ref assignment.
-            XMLAssetDB = XMLAssetDB.Replace("InstanciarPosicionLibre", "IPS");
-            XMLAssetDB = XMLAssetDB.Replace("NombreAssetenEscena", "NAE");
-            XMLAssetDB = XMLAssetDB.Replace("NombreAssetPublico", "NAP");
-            XMLAssetDB = XMLAssetDB.Replace("Enable", "E");
-            XMLAssetDB = XMLAssetDB.Replace("TieneHijos", "TH");
-            XMLAssetDB = XMLAssetDB.Replace("VisibleenPanel", "VeP");
-            XMLAssetDB = XMLAssetDB.Replace("Modificable", "M");
-            XMLAssetDB = XMLAssetDB.Replace("MinimizadoenPanel", "MeP");
+            XMLAssetDB = XMLAssetDB.Replace("<InstanciarPosicionLibre>", "<IPS>").Replace("</InstanciarPosicionLibre>", "</IPS>");
+            XMLAssetDB = XMLAssetDB.Replace("<NombreAssetenEscena>", "<NAE>").Replace("</NombreAssetenEscena>", "</NAE>");
+            XMLAssetDB = XMLAssetDB.Replace("<NombreAssetPublico>", "<NAP>").Replace("</NombreAssetPublico>", "</NAP>");
+            XMLAssetDB = XMLAssetDB.Replace("<Enable>", "<E>").Replace("</Enable>", "</E>");
+            XMLAssetDB = XMLAssetDB.Replace("<TieneHijos>", "<TH>").Replace("</TieneHijos>", "</TH>");
+            XMLAssetDB = XMLAssetDB.Replace("<VisibleenPanel>", "<VeP>").Replace("</VisibleenPanel>", "</VeP>");
+            XMLAssetDB = XMLAssetDB.Replace("<Modificable>", "<M>").Replace("</Modificable>", "</M>");
+            XMLAssetDB = XMLAssetDB.Replace("<MinimizadoenPanel>", "<MeP>").Replace("</MinimizadoenPanel>", "</MeP>");
             
-            XMLAssetDB = XMLAssetDB.Replace("Humanoid", "H");
-            XMLAssetDB = XMLAssetDB.Replace("TipoGameObject", "TGO");
-            XMLAssetDB = XMLAssetDB.Replace("Objeto2D", "i2d");
-            XMLAssetDB = XMLAssetDB.Replace("EsTexto", "ET");
+            XMLAssetDB = XMLAssetDB.Replace("<Humanoid>", "<H>").Replace("</Humanoid>", "</H>");
+            XMLAssetDB = XMLAssetDB.Replace("<TipoGameObject>", "<TGO>").Replace("</TipoGameObject>", "</TGO>");
+            XMLAssetDB = XMLAssetDB.Replace("<Objeto2D>", "<i2d>").Replace("</Objeto2D>", "</i2d>");
+            XMLAssetDB = XMLAssetDB.Replace("<EsTexto>", "<ET>").Replace("</EsTexto>", "</ET>");
             
-            XMLAssetDB = XMLAssetDB.Replace("Zorder", "Zo");
-            XMLAssetDB = XMLAssetDB.Replace("EsSubAsset", "ESA");
-            XMLAssetDB = XMLAssetDB.Replace("PivotInicial", "Pvi");
-            XMLAssetDB = XMLAssetDB.Replace("AsociacionPadreHijo", "APH");
+            XMLAssetDB = XMLAssetDB.Replace("<Zorder>", "<Zo>").Replace("</Zorder>", "</Zo>");
+            XMLAssetDB = XMLAssetDB.Replace("<EsSubAsset>", "<ESA>").Replace("</EsSubAsset>", "</ESA>");
+            XMLAssetDB = XMLAssetDB.Replace("<PivotInicial>", "<Pvi>").Replace("</PivotInicial>", "</Pvi>");
+            XMLAssetDB = XMLAssetDB.Replace("<AsociacionPadreHijo>", "<APH>").Replace("</AsociacionPadreHijo>", "</APH>");
 
         }
     }
