@@ -31,6 +31,13 @@ public class BundleTests
 		Assert.NotNull(go.GetComponent<MeshFilter>());
 		Assert.NotNull(go.transform.Find("Pata").GetComponent<MeshRenderer>());
 		Assert.Contains(helperPTW.AssetInstanciado, helperPTW.escenaMM.DiapositivaROOT.AssetsDiapositiva_Listalineal);
+		// a name holding a word that is also an old long node name of the store's XML keeps it, and its prefab is found
+		var primero = helperPTW.AssetInstanciado;
+		string robot = "Humanoid" + System.Guid.NewGuid().ToString("N").Substring(0, 6);
+		tienda.Descargar(Game.Publicar(robot, TipoGameObject.Asset3D, Game.Bundle + "[" + robot + "]\nMeshFilter+MeshRenderer\n"), Ologin.IDUsuario, true);
+		Assert.True(Game.Until(() => helperPTW.AssetInstanciado != null && helperPTW.AssetInstanciado != primero));
+		Assert.Equal(robot, helperPTW.AssetInstanciado.AssetDB.AssetName);
+		Assert.NotNull(helperPTW.AssetInstanciado.GameObject.GetComponent<MeshFilter>());
 	}
 
 	// helper-asset-instancing: a store asset whose XML lists a part of it as a sub-asset (its nested "Assets"): the slide's
