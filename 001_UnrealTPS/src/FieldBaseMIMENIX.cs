@@ -420,12 +420,10 @@ public class FieldBaseMIMENIX
                 break;
 
             case TypesMIMENIX.Byte:
-                // The overload chosen here is SetValue(int), which accepts only Interger or Enum,
-                // so Byte and Char fields throw on this path.
-                SetValue((int)(byte)valor);
+                field.SetValue((byte)valor);
                 break;
             case TypesMIMENIX.Char:
-                SetValue((int)(char)valor);
+                field.SetValue((char)valor);
                 break;
             case TypesMIMENIX.String:
                 field.SetValue((string)valor);
