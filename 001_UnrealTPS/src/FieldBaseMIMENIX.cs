@@ -372,6 +372,9 @@ public class FieldBaseMIMENIX
                     SetValue((Texture2D)SIX2D.BancoFotos.DameTextura(v.ToLong(), GO, field.Name));
                 }
                 break;
+            case TypesMIMENIX.Byte:
+                SetValue((object)(byte)v.ToINT());
+                break;
             case TypesMIMENIX.DateTime:
 
                 break;
