@@ -202,8 +202,8 @@ public class FieldBaseMIMENIX
                 case TypesMIMENIX.Char:
                 case TypesMIMENIX.Byte:
                 case TypesMIMENIX.DateTime:
-                    string as1 = To.GetValue<string>();
-                    string bstr = From.GetValue<string>();
+                    object as1 = To.GetValue<object>();
+                    object bstr = From.GetValue<object>();
                     SetValue(PorcentajeSUBsegmento == 1 ? as1 : bstr);
                     return true;
 
