@@ -1022,14 +1022,13 @@ public static class TypeExtensions
             case TypeCode.Int64:
             case TypeCode.UInt64:
 
-                // Integer types of every width map to Interger, but SetValue and GetValue work
-                // with int. Fields of other widths therefore fail the cast in GetValue<int> or in
-                // the reflection set.
-                if (tipo.IsEnum == false)
+                // Only int maps to Interger, as SetValue and GetValue work with int. Integer fields
+                // of other widths stay NoDefinido, so they are not reflected.
+                if (tipo == typeof(int))
                 {
                     tres = TypesMIMENIX.Interger;
                 }
-                else
+                else if (tipo.IsEnum)
                 {
                     tres = TypesMIMENIX.Enum;
                 }
