@@ -53,11 +53,11 @@ public class FieldBaseMIMENIX
     {
         get
         {
-            // The owning GameObject is resolved once and cached. Only a direct MonoBehaviour
-            // subclass is unwrapped; any other RootObject is cast to GameObject, and that cast
-            // throws for other types.
+            // The owning GameObject is resolved once and cached. A MonoBehaviour, direct or
+            // indirect subclass, is unwrapped; any other RootObject is cast to GameObject, and that
+            // cast throws for other types.
             if (_go == null && RootObject != null) {
-                if (RootObject.GetType().BaseType == typeof(MonoBehaviour)) {
+                if (RootObject is MonoBehaviour) {
                     _go = ((MonoBehaviour)RootObject).gameObject;
                 }
                 else { _go = (GameObject)RootObject; }
