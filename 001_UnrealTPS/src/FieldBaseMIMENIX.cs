@@ -853,7 +853,7 @@ public static class FieldInfoExtensions
             XML.XML.Append(field.RangeAtributeToXML());
             // ToString uses the current culture, so float text may use a comma as the decimal
             // separator.
-            XML.CrearNodo("v", field.GetValue(rootObject).ToString(), true);
+            XML.CrearNodo("v", field.GetValue(rootObject)?.ToString(), true);
             //Devuelvo toda la cadena de texto con mi variable en formato XML
             return XML.CrearNodoFinal("fl", XML.XML);
         }
