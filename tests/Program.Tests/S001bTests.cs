@@ -257,7 +257,8 @@ public class S001bTests
 	}
 
 	// reflected-object-fields: a scene script's public fields read, written and restored from XML
-	// through reflection; a field set on a script found by its type name.
+	// through reflection, a byte field too, which a blend between two snapshots also sets; a field
+	// set on a script found by its type name.
 	[Fact]
 	public void ReflectedObjectFields()
 	{
@@ -267,10 +268,17 @@ public class S001bTests
 		var r = new ReflectedObjectPTW(env, "entorno");
 		Assert.Equal(1.5f, r.Getvalue<float>("IluminacinoTiempo"));
 		string xml = r.ToXML().ToString();
+		var desde = r.Clone(false);
 		r.SetValue("IluminacinoTiempo", 4f);
 		Assert.Equal(4f, env.IluminacinoTiempo);
+		r.SetValue("VoxelandErrorAreaType", (byte)7); // a byte field, saved as 5 (its inspector value)
+		Assert.Equal(7, env.VoxelandErrorAreaType);
+		var hasta = r.Clone(false);
 		r.FromXML(xml);
 		Assert.Equal(1.5f, env.IluminacinoTiempo);
+		Assert.Equal(5, env.VoxelandErrorAreaType);
+		r.Interpolate(desde, hasta, 1f, EaseType.linear, true);
+		Assert.Equal(7, env.VoxelandErrorAreaType);
 		Assert.True(ReflexionScriptsPTW.SetVariable(env.gameObject, "EnviromentPTW_Controller", "RadioAccionMultiplicador", 0.75f));
 		Assert.Equal(0.75f, env.RadioAccionMultiplicador);
 	}
