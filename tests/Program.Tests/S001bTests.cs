@@ -1201,7 +1201,8 @@ public class S001bTests
 
 	// reflected-field-controls: the scene's reflected-properties form, opened on a script, makes one captioned slider per
 	// number field (showing its value) and one toggle per bool; its saved XML brings the values back onto the script
-	// and its sliders.
+	// and its sliders. On the sea's script it leaves out the long id and shows its two toggles; a camera effect's
+	// texture comes back from its saved XML.
 	[Fact]
 	public void ReflectedFieldControls()
 	{
@@ -1220,6 +1221,16 @@ public class S001bTests
 		Assert.Equal(0.1f, script.follow);
 		Assert.False(script.lockCursor);
 		Assert.Equal(0.1f, form.Sliders.Single(s => s.field.Name == "follow").value);
+		form.Init(Game.Find<AguaVolumetricaPTW>(), "Agua"); // its long AssetID gets no int slider
+		Assert.Empty(form.Sliders);
+		Assert.Equal(2, form.Bools.Count);
+		var blend = Camera.main.gameObject.AddComponent<CC_Blend>(); // a CC_Base, not a MonoBehaviour directly
+		var foto = blend.texture = new Texture2D(4, 4);
+		form.Init(blend, "Blend"); // its picker puts the texture in the photo bank
+		guardado = form.ToXML().ToString();
+		blend.texture = null;
+		form.FromXML(guardado);
+		Assert.Same(foto, blend.texture);
 	}
 
 	// ui-small-helpers: the scene's expanded-panel container holds one child at a time: the sky's colour picker expanded
