@@ -104,7 +104,7 @@ public class ReloadTests
 	}
 
 	// The object's script form, its "edit" button, frames run (the script object's Start): the visual script editor.
-	static LUAVisualScript_Controller AbrirScript(DrawPoligonPTW_Controller objeto)
+	internal static LUAVisualScript_Controller AbrirScript(DrawPoligonPTW_Controller objeto)
 	{
 		var form = Assert.IsType<BasixScriptPTW_Controller>(EditorTests.Formulario(TipoPropiedadObjeto.BasixScript, objeto.Asset));
 		form.AbrirBasixEditor_Click();

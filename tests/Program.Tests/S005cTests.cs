@@ -471,10 +471,7 @@ public class S005cTests
 		{
 			editor.CubeGenerator_Click();
 			var caja = Game.Find<CubeGeneratorController>().DrawPoligonPTW_Controller;
-			var form = Assert.IsType<BasixScriptPTW_Controller>(EditorTests.Formulario(TipoPropiedadObjeto.BasixScript, caja.Asset));
-			form.AbrirBasixEditor_Click();
-			EngineHost.Run(5);
-			var script = Game.Find<LUAVisualScript_Controller>();
+			var script = ReloadTests.AbrirScript(caja);
 			var lua = LUAPTW_Interprete.LuaControllers.LuaPTW_EditorController;
 			lua.EventoDisparador.value = (int)TipoEventoBasix.OnCollisionEnter;
 			lua.Eventodisparador_UpadteSelected();
