@@ -375,6 +375,9 @@ public class FieldBaseMIMENIX
             case TypesMIMENIX.Byte:
                 SetValue((object)(byte)v.ToINT());
                 break;
+            case TypesMIMENIX.Char:
+                SetValue((object)(char)v.ToINT());
+                break;
             case TypesMIMENIX.DateTime:
 
                 break;
